@@ -1,0 +1,162 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB;
+using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker;
+
+namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
+{
+    public class InstallerEngine : IInstallerEngine
+    {
+        private static InstallerEngine instance;
+        private String automationBuilderVersion;
+
+        /// <summary>
+        /// Reads the suite version once. If the version checker throws, the exception leaves
+        /// Instance and no engine is stored, so the next access tries again.
+        /// </summary>
+        private InstallerEngine()
+        {
+            try
+            {
+                IVersionChecker1 InstallerVersionChkr;
+                InstallerVersionChkr = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+                automationBuilderVersion = InstallerVersionChkr.GetAutomationBuilderVersion;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+   
+        public String AutomationBuilderVersion { get { return automationBuilderVersion; } }
+       
+
+        public static InstallerEngine Instance
+        {
+            get
+            { 
+                // Created on the first access to Instance; later accesses return the same engine.
+                if (instance == null)
+                {
+                    instance = new InstallerEngine();
+                }
+                return instance;                
+            }
+        }
+
+        /// <summary>
+        /// Install Component - Call the install on InstallerComponent
+        /// </summary>
+        /// <param name="component"></param>
+        /// <returns></returns>
+        public InstallStatus InstallComponent(IInstallerComponent component)
+        {
+            return component.Install();
+            
+        }
+
+        /// <summary>
+        /// Uninstall Component - Call Uninstall on Instaler Component
+        /// </summary>
+        /// <param name="component"></param>
+        /// <returns></returns>
+        public InstallStatus UninstallComponent(IInstallerComponent component)
+        {
+            return component.Uninstall();
+        }
+
+        /// <summary>
+        /// Uninstall component
+        /// </summary>
+        /// <param name="installCheckId"></param>
+        /// <param name="installCheckVersion"></param>
+        /// <param name="componentType"></param>
+        /// <returns></returns>
+        public InstallStatus UninstallComponent(String installCheckId, String installCheckVersion, ComponentType componentType)
+        {
+            if (componentType == ComponentType.CodesysPackage) // Package Manager specific
+            {
+                int returnVal = 0;
+                ProcessStartInfo startInfo;
+                String profilePath =string.Empty;
+                String culture = string.Empty;
+                startInfo = new ProcessStartInfo("PackageManager");
+                //PackageManager.exe --Profile "Profile Path" --uninstall "Package, version string" -nogui
+                startInfo.Arguments = "--profile \"" + profilePath + "\" " + "--culture\"" + culture + "\" " + "--uninstall \"" + StripQuotes(installCheckId) + "," + StripQuotes(installCheckVersion) + "\"";
+                startInfo.CreateNoWindow = true;
+                Process p = Process.Start(startInfo);
+                // The wait for the package manager is capped at 10000 ms (10 seconds) before its
+                // exit code is read.
+                p.WaitForExit(10000);
+                returnVal = p.ExitCode;
+                p.Close();
+
+                // Only exit code 0 counts as success.
+                if (returnVal == 0)
+                {
+                    return InstallStatus.UninstallationSuccess;
+                }
+                else
+                {
+                    return InstallStatus.UninstallationFail;
+                }
+            }
+            else if (componentType == ComponentType.Setup)
+            {
+                //MSIEXEC.exe /X {ProductCode}
+                ProcessStartInfo startInfo = new ProcessStartInfo("msiexec");
+                startInfo.Arguments = "/X \"" + StripQuotes(installCheckId) + "\"";
+                startInfo.CreateNoWindow = true;
+                Process p = Process.Start(startInfo);
+                // Waits with no time limit until msiexec ends.
+                p.WaitForExit();
+                Int32 returnVal = p.ExitCode;
+                p.Close();
+                // Only exit code 0 counts as success.
+                if (returnVal == 0)
+                {
+                    return InstallStatus.UninstallationSuccess;
+                }
+                else
+                {
+                    return InstallStatus.UninstallationFail;
+                }
+            }
+            else if (componentType == ComponentType.FileList)
+            {
+                // FileList components cannot be uninstalled by id and version.
+                throw new NotSupportedException();
+            }
+            // Any other component type gives Unknown.
+            return InstallStatus.Unknown;
+        }
+
+        /// <summary>
+        /// Rollback Component
+        /// </summary>
+        /// <param name="NewComponent"></param>
+        /// <param name="originalComponent"></param>
+        /// <returns></returns>
+        public InstallStatus RollbackComponent(IInstallerComponent NewComponent, IInstallerComponent originalComponent)
+        {
+            //Uninstall new component
+            UninstallComponent(NewComponent);
+            //Install originally installed component
+            InstallComponent(originalComponent);
+            // The new component is uninstalled before the original is reinstalled. Neither step's
+            // status is checked, so the result is always None.
+            return InstallStatus.None;            
+        }
+
+        /// <summary>
+        /// Removes every double quote so a value cannot close the quoted argument it is placed in;
+        /// null becomes empty. For example, ab"c becomes abc.
+        /// </summary>
+        private static String StripQuotes(String value)
+        {
+            return value == null ? string.Empty : value.Replace("\"", string.Empty);
+        }
+    }
+}

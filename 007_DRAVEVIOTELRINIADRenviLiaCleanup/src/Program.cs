@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using DRAVEVIO.TELRINIA.DRenviLia.CleanupTool.Properties;
+using DRAVEVIO.TELRINIA.DRenviLia.Logging;
+
+namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
+{    
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static void Main(string[] cmdLineArgs)
+        {
+            // Start log to file so that our functions can log to file
+            // even before launching into the GUI
+            StartWritingToLogFile();
+
+            // Visual styles and text rendering must be set before the first form is created,
+            // including when only the silent path runs.
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            
+            // The header is already written by now, so argument parsing can log, and the log
+            // records the run even when the arguments are not valid.
+            if (cmdLineArgs.Length > 0)
+            {
+                CleanUpUtility.ResolveSilentArguments(cmdLineArgs);
+            }
+
+            // Any non-empty argument list goes to ResolveSilentArguments, and that call decides
+            // the mode; with no arguments the flag keeps its default and the window is shown.
+            if (!CleanUpUtility.isSilentActivity)
+            {
+                Application.Run(new CleanUpTool());
+            }
+            else
+            {
+                // The silent path runs the clean-up on the main thread and returns from Main when
+                // it ends, with no message loop.
+                CleanUpUtility objCleanUpUtility = new CleanUpUtility();
+                objCleanUpUtility.StartCleanUp();
+            }           
+        }
+        
+        
+        /// <summary>
+        /// This functions starts logging of any messages generated from 
+        /// any utility to a log file.
+        /// </summary>
+        public static void StartWritingToLogFile()
+        {            
+            // Log to file
+            System.Text.StringBuilder buff = new System.Text.StringBuilder();
+
+            buff.Append(Environment.NewLine);
+            buff.Append(new string('*', 100));
+            buff.Append(Environment.NewLine);
+
+            buff.Append("Product Name: " + Application.ProductName);
+            buff.Append(Environment.NewLine);
+
+            buff.Append("Product Version: " + Application.ProductVersion);
+            buff.Append(Environment.NewLine);
+
+            buff.Append("Date of Event: " + DateTime.Now.ToString());               
+            buff.Append(Environment.NewLine);
+
+            // If either query throws, both lines are left out, but the closing rule and both log
+            // writes still happen.
+            try
+            {
+                string osType = System.Environment.Is64BitOperatingSystem ? "64-bit Operating System" : "32-bit Operating System";
+                buff.Append("System Type: " + osType);
+                buff.Append(Environment.NewLine);
+
+                string net_version = Environment.Version.ToString();
+                buff.Append(".NET version: " + net_version);
+                buff.Append(Environment.NewLine);
+            }
+            catch { }
+
+            
+            buff.Append(new string('*', 100));
+
+            // Log to file
+            Log.Summary.LogInformation(buff.ToString());
+            // The same header goes to both logs so each file can be matched to its run.
+            Log.Detailed.LogInformation(buff.ToString());
+        }                        
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Diagnostics;
+using DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB;
+using DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerStatusReport;
+using DRAVEVIO.TELRINIA.DRenviLia.Utilities;
+
+namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
+{
+    /// <summary>
+    /// Installer engine : Currently supports installation of software components
+    /// which are available in the 
+    /// configured database
+    /// </summary>
+    public class InstallerEngine : IInstallerEngine
+    {
+        #region Data Members
+
+        //Singleton instance of the Install Engine
+        private static InstallerEngine instance;
+
+        private string driveApplicationBuilderVersion;
+
+        #endregion
+
+        #region Constructor
+        private InstallerEngine()
+        {
+            try
+            {
+                DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker.IVersionChecker1 versionChkr = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+                driveApplicationBuilderVersion = ((DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker.IVersionChecker)versionChkr).GetDriveApplicationBuilderVersion;
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        #endregion
+        #region Properties
+
+        public string DriveApplicationBuilderVersion
+        {
+            get { return driveApplicationBuilderVersion; }
+        }
+
+        /// <summary>
+        /// Instance of the singleton class
+        /// </summary>
+        public static InstallerEngine Instance
+        {
+            get
+            {
+                // Created on first access. The constructor reads the tool version once, so
+                // DriveApplicationBuilderVersion keeps that value for the life of the process.
+                return instance ?? (instance = new InstallerEngine());
+            }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Returns the status of the executed command
+        /// </summary>
+        public InstallStatus InstallComponent(IInstallerComponent component)
+        {
+            return component.Install();
+        }
+
+        public InstallStatus UninstallComponent(IInstallerComponent component)
+        {
+            return component.Uninstall();
+        }
+
+        public InstallStatus UninstallComponent(string installCheckId, string installCheckVersion, ComponentType componentType)
+        {
+            if (componentType == ComponentType.CodesysPackage)
+            {
+                int exitCode = 0;
+                string systemName = "";
+                string vendorName = "";
+                string profileDir = "";
+                string cultureText = "";
+                ProcessStartInfo simctlProcessInfo = new ProcessStartInfo("PackageManager");
+                simctlProcessInfo.Arguments = "--profile \"" + profileDir + "\" --culture\"" + cultureText + "\" --uninstall \"" + systemName + "," + vendorName + "\"";
+                simctlProcessInfo.CreateNoWindow = true;
+                System.Diagnostics.Process simprocess = System.Diagnostics.Process.Start(simctlProcessInfo);
+                // Waits at most 10 seconds (10000 ms) for the package manager to exit.
+                simprocess.WaitForExit(10000);
+                exitCode = simprocess.ExitCode;
+                simprocess.Close();
+                if (exitCode == 0)
+                {
+                    return InstallStatus.UninstallationSuccess;
+                }
+                else
+                {
+                    return InstallStatus.UninstallationFail;
+                }
+            }
+            else if (componentType == ComponentType.Setup)
+            {
+                ProcessStartInfo simctlProcessInfo = new ProcessStartInfo("msiexec");
+                // /X tells msiexec to uninstall the product identified by installCheckId.
+                simctlProcessInfo.Arguments = "/X " + QuoteArgument(installCheckId);
+                simctlProcessInfo.CreateNoWindow = true;
+                System.Diagnostics.Process simprocess = System.Diagnostics.Process.Start(simctlProcessInfo);
+                // Waits with no time limit, so this call blocks until msiexec exits.
+                simprocess.WaitForExit();
+                int exitCode = simprocess.ExitCode;
+                simprocess.Close();
+                // Only exit code 0 counts as success. Any other code is reported as a failure.
+                if (exitCode == 0)
+                {
+                    return InstallStatus.UninstallationSuccess;
+                }
+                else
+                {
+                    return InstallStatus.UninstallationFail;
+                }
+            }
+            else if (componentType == ComponentType.FileList)
+            {
+                // FileList components cannot be uninstalled by identifier.
+                throw new NotSupportedException();
+            }
+            else
+            {
+                // Other component types start no process.
+                return InstallStatus.Unknown;
+            }
+        }
+
+        public InstallStatus RollbackComponent(IInstallerComponent NewComponent, IInstallerComponent originalComponent)
+        {
+            // Uninstalls the new component before reinstalling the original. Both statuses are
+            // discarded, so the method always returns None.
+            UninstallComponent(NewComponent);
+
+            InstallComponent(originalComponent);
+            return InstallStatus.None;
+        }
+
+        private static string QuoteArgument(string value)
+        {
+            // Strips embedded double quotes so the value cannot end the quoted argument early,
+            // then wraps it in quotes. For example, ab"c becomes "abc", and null becomes "".
+            return "\"" + (value ?? string.Empty).Replace("\"", string.Empty) + "\"";
+        }
+
+        #endregion
+    }
+}

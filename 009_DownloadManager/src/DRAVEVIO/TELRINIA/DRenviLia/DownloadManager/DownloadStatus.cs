@@ -1,0 +1,25 @@
+using System.Net.NetworkInformation;
+using DRAVEVIO.TELRINIA.DRenviLia.DownloadManager.Properties;
+
+namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+{
+    /// <summary>
+    /// Outcome of a download, read by callers after DownloadCompleted.
+    /// </summary>
+    public enum DownloadStatus
+    {
+        None,
+        AlreadyDownloaded,
+        DownloadStarted,
+        DownloadResumed,
+        DownloadCompleted,
+        DownloadFailed,
+        DownloadCanceled,
+        ProxyConfigurationRequired,
+        ProxyAuthenticationRequired,
+        ServerAuthenticationRequired,
+        ProtocolError,
+        Unknown,
+        InvalidDownload
+    }
+}

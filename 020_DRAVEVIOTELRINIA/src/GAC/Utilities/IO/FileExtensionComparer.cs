@@ -1,0 +1,32 @@
+using System.Collections.Generic;
+
+namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
+{
+	/// <summary>
+	/// Two names are equal when their extensions match; null never equals anything.
+	/// </summary>
+	internal class FileExtensionComparer : IEqualityComparer<string>
+	{
+
+		public bool Equals(string fileName1, string fileName2)
+		{
+			if (fileName1 == null || fileName2 == null)
+				return false;
+			if (CommonUtility.GetFileExtensionName(fileName1) ==
+						CommonUtility.GetFileExtensionName(fileName2))
+			{
+				return true;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Hashes the whole name, so names equal by extension can hash differently and hash-based
+		/// collections may not match them.
+		/// </summary>
+		public int GetHashCode(string fileName)
+		{
+			return fileName.GetHashCode();
+		}
+	}
+}
