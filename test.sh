@@ -1,0 +1,9 @@
+#!/usr/bin/env bash
+# Builds every project of the solution, then runs the tests under mono (README: "Build and test").
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build DRAVEVIO.slnx -nologo -v q
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+cd tests/bin/Debug
+xvfb-run -a mono "$runner" DRAVEVIO.Tests.dll -noappdomain
