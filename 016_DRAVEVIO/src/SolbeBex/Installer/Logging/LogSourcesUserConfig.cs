@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.Logging
+namespace DRAVEVIO.SolbeBex.Installer.Logging
 {
     /// <summary>
     /// Configures all <see cref="LogSource"/> objects with settings variables from a file to which your application is allowed to write. This is to provide variables while your application is running. See LogSources.user.config

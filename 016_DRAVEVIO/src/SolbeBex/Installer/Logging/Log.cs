@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.DRenviLia.Logging
+namespace DRAVEVIO.SolbeBex.Installer.Logging
 {
     /// <summary>
     /// Central location for all log sources in the application.

@@ -4,7 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.Logging
+namespace DRAVEVIO.SolbeBex.Installer.Logging
 {
     /// <summary>
     /// Resolves the log folder, the archive folder, the file name base and the retention settings

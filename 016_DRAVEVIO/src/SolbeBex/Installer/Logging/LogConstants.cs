@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.DRenviLia.Logging
+namespace DRAVEVIO.SolbeBex.Installer.Logging
 {
     /// <summary>
     /// Class to contain all the constans

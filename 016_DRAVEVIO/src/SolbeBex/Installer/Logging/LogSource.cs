@@ -6,7 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.Logging
+namespace DRAVEVIO.SolbeBex.Installer.Logging
 {
     /// <summary>
     /// Facility for instantiating a <see cref="System.Diagnostics.TraceSource"/> and dispensing TraceSource's with other classes.
