@@ -172,7 +172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(id));
             ErrorBase.Require(!string.IsNullOrEmpty(version));
 
-            var compXmlObj = new ComponentXmlObject();
+            IComponentXmlObject compXmlObj = new ComponentXmlObject();
             IList<IComponentXmlObject> lstCompXmlObj = new List<IComponentXmlObject>();
 
             // The ID and version rule is the same as in the installer matching: same GUID, and

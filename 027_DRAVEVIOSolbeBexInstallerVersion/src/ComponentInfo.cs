@@ -6,7 +6,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
   /// <summary>
   /// Component information
   /// </summary>
-  public class ComponentInfo : IComponentInfo
+  public partial class ComponentInfo : IComponentInfo
   {
     #region Private fields
     private string compDesId;

@@ -1,7 +1,7 @@
-using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB;
-using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 {
     /// <summary>
     /// Enumeration which specifies the type of AB component.
@@ -12,7 +12,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// Unspecified value
         /// </summary>
         [EnumDescription("Unspecified")]
-        Unspecified,
+        None,
 
         /// <summary>
         /// CODESYS packages
@@ -40,5 +40,17 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </remarks>
         [EnumDescription("FileListComponent")]
         FileListComponent,        
+
+        /// <summary>
+        /// A setup component installed as an additional tool.
+        /// </summary>
+        AdditionalSetup,
+
+        /// <summary>
+        /// Kinds of installed product, in the order they are uninstalled: plug-ins, firmware, software.
+        /// </summary>
+        Plugin,
+        Firmware,
+        Software,
     }
 }

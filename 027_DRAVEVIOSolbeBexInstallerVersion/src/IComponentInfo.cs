@@ -1,6 +1,7 @@
+using System;
 using System.Collections.Generic;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 {
     /// <summary>
     /// Component information definition of a component
@@ -45,7 +46,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// Gets the collection of key files (full path).
         /// </summary>
         /// <value>The key files (full path)</value>
-        Dictionary<string, string> CollKeyFiles { get; }
+        Dictionary<string, Tuple<string, string>> CollKeyFiles { get; }
 
         /// <summary>
         /// Gets the description of the component.

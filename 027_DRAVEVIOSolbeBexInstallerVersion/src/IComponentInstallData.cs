@@ -1,6 +1,6 @@
 using System;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 {
     /// <summary>
     /// Interface definition of the installation data of a component.

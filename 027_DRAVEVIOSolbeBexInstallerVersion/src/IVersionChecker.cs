@@ -1,6 +1,7 @@
+using System;
 using System.Collections.Generic;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 {
     /// <summary>
     /// Automation Builder version checker definition.
@@ -10,17 +11,27 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <summary>
         /// Gets the Automation Builder version the installer is compatible with.
         /// </summary>
-        string GetAutomationBuilderVersion { get; }
+        string GetDriveApplicationBuilderVersion { get; }
 
         /// <summary>
         /// Gets the Automation Builder version including revision the installer is compatible with.
         /// </summary>
-        string GetAutomationBuilderVersionWithRevision { get; }
+        string GetDriveApplicationBuilderVersionWithRevision { get; }
 
         /// <summary>
         /// Gets the Automation Builder release label the installer is compatible with.
         /// </summary>
-        string GetAutomationBuilderReleaseLabel { get; }
+        string GetDriveApplicationBuilderReleaseLabel { get; }
+
+        /// <summary>
+        /// Creates the component information of a component checked by its install check id and version.
+        /// </summary>
+        IComponentInfo CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp);
+
+        /// <summary>
+        /// Creates the component information of a component checked by its key files.
+        /// </summary>
+        IComponentInfo CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDesc, ComponentType typeOfComp);
 
         /// <summary>
         /// Checks a component to see if it is installed on the local machine.
@@ -74,7 +85,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// Gets the release version of AB from the AB version description file.
         /// </summary>
         /// <param name="abVersionDescFile">The ab version description file.</param>
-        string GetAutomationBuilderLatestReleasedVersion(string abVersionDescFile);
+        string GetDriveApplicationBuilderLatestReleasedVersion(string abVersionDescFile);
 
         /// <summary>
         /// Gets the component XML object.

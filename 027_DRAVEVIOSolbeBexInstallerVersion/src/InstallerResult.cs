@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 {
     /// <summary>
     /// An enumeration of potential outcomes when trying to check if a version of a component is already installed and the result.

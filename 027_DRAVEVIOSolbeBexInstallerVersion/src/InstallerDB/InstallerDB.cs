@@ -618,7 +618,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
                         path = Path.GetFullPath(description);
                     }
 
-                    if (File.Exists(path))
+                    if (System.IO.File.Exists(path))
                     {
                         isString = DescriptionStringType.File;
                         break;

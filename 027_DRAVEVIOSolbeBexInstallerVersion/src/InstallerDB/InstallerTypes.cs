@@ -2,7 +2,7 @@ using System;
 using System.CodeDom.Compiler;
 using System.Xml.Serialization;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 {
     /// <summary>
     /// Possible string types.

@@ -1,6 +1,6 @@
 using System;
 
-namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
+namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
 {
     /// <summary>
     /// Hash Algorithm types.
