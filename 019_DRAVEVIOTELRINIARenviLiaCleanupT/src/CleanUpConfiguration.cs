@@ -11,7 +11,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     [System.Xml.Serialization.XmlRootAttribute(Namespace="", IsNullable=false)]
-    public class CleanUpConfiguration {
+    public partial class CleanUpConfiguration {
         
         private object[] processesToBeStoppedField;
 
@@ -118,7 +118,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
-    public class CleanUpConfigurationRegistryCleanUp {
+    public partial class CleanUpConfigurationRegistryCleanUp {
         
         private object[] registryFiles64Field;
         

@@ -48,6 +48,15 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
             // Example: "A.ZIP" gives "zip".
             return Path.GetExtension(fileName).TrimStart('.').ToLowerInvariant();
         }
+        public static int GetPortNo()
+        {
+            int portno = Constants.WebServerPortNo;
+            if (int.TryParse(GetValueFromAppSettings(Constants.WebServerPortNoKey), out int portNoFromConfig))
+            {
+                portno = portNoFromConfig;
+            }
+            return portno;
+        }
 
         /// <summary>
         /// Gets the path of temporary file folder.

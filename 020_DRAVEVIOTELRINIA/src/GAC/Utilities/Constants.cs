@@ -14,6 +14,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
         /// <summary>
         /// Format placeholders: {0} is the port and {1} is the version suffix.
         /// </summary>
+        internal const string WebServerPortNoKey = "DRAVEVIO.TELRINIA.Scripting.PortNo";
+        internal const int WebServerPortNo = 11030;
         internal const string WebServerHealthCheckUrl = "http://127.0.0.1:{0}/AB{1}/status";
         internal const string PythonEditorServerProcessName = "PythonEditorServer";
         internal const string ScriptFolderName = "NodeServer";

@@ -1,5 +1,4 @@
 using _3S.CoDeSys.Compression.Zip;
-using _3S.CoDeSys.Compression.Zip.Compression.Streams;
 using DRAVEVIO.TELRINIA.GAC.Utilities.IO;
 using DRAVEVIO.TELRINIA.GAC.Utilities.Properties;
 using System;
