@@ -88,7 +88,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             }
         }
 
-        private void webClient_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        private void webClient_DownloadProgressChanged(object sender, System.Net.DownloadProgressChangedEventArgs e)
         {
             if (e.BytesReceived != 0)
             {

@@ -9,6 +9,7 @@ using System.Globalization;
 using Microsoft.Win32;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.ProductResources;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
 
 
 namespace DRAVEVIO.SolbeBex.Installer.Utilities

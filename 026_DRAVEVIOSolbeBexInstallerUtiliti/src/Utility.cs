@@ -34,6 +34,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
     using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
     using DRAVEVIO.SolbeBex.Installer.ProductResources;
     using DRAVEVIO.SolbeBex.Installer.Logging;
+    using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
+    using DRAVEVIO.TELRINIA.GAC.Utilities.Retry;
     #endregion
 
     /// <summary>
@@ -2541,9 +2543,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             try
             {
                 // A null registry value would throw here, and the catch only logs a warning.
-                if (!RegistryUtility.Instance.GetValue("IsLicenseAccepted").Equals(isSetUpInstalled ? "1" : "0"))
+                if (!RegistryUtility.GetValue("IsLicenseAccepted").Equals(isSetUpInstalled ? "1" : "0"))
                 {
-                    RegistryUtility.Instance.AddSubkeyValue("IsLicenseAccepted", isSetUpInstalled ? "1" : "0");
+                    RegistryUtility.AddSubkeyValue("IsLicenseAccepted", isSetUpInstalled ? "1" : "0");
 
                     if (isSetUpInstalled)
                     {

@@ -9,6 +9,9 @@ using DRAVEVIO.TELRINIA.GAC.Utilities.Packaging;
 using DRAVEVIO.TELRINIA.GAC.Utilities.Retry;
 using System.IO.Packaging;
 
+// The program's VerifySign (SolbeBex Utilities) verifies its files through this helper.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("DRAVEVIO.SolbeBex.Installer.Utilities")]
+
 namespace DRAVEVIO.TELRINIA.GAC.Utilities.Security
 {
     internal static class SignatureVerifierHelper

@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities.Properties {
+namespace DRAVEVIO.SolbeBex.Installer.Utilities.Properties {
     using System;
     
     
@@ -29,7 +29,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities.Properties {
         public static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DRAVEVIO.TELRINIA.DRenviLia.Utilities.Properties.Resources", typeof(Resources).Assembly);
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DRAVEVIO.SolbeBex.Installer.Utilities.Properties.Resources", typeof(Resources).Assembly);
                     resourceMan = temp;
                 }
                 return resourceMan;
