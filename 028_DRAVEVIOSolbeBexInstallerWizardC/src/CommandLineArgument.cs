@@ -98,7 +98,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
             #region Loop based on each command type.
             foreach (CommandType type in Enum.GetValues(typeof(CommandType)))
             {
-                var enumDesc = type.GetEnumDescriptionFrom();
+                var enumDesc = Utility.GetEnumDescriptionFrom(type);
                 // Matching is by prefix, so a description that is itself a prefix of another
                 // switch's description can capture the wrong token.
                 var findItem = listAC.ToList().FirstOrDefault(objKey => (objKey.ToLower().StartsWith(enumDesc)));
@@ -117,12 +117,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                         break;
                     case CommandType.Install:
                         // Any value that is not recognised, including an absent switch, falls
-                        // through to InstallMaintenanceReq.
+                        // through to Nothing.
                         TypeOfInstall = ((cmdVal == "install")
                                             ? InstallType.Install
                                                 : (cmdVal == "update") ? InstallType.Update
                                                     : (cmdVal == "uninstall") ? InstallType.Uninstall :
-                                                    (cmdVal == "downloadonly") ? InstallType.DownloadOnly : InstallType.InstallMaintenanceReq);
+                                                    (cmdVal == "downloadonly") ? InstallType.DownloadOnly : InstallType.Nothing);
                         break;
                     case CommandType.Language:
                         // An unknown code falls back to "en". "zh" maps to "zh-CHS". An absent
@@ -135,27 +135,27 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                     case CommandType.OptionType:
                         OptionSetSelected =
                             (String.IsNullOrEmpty(cmdVal))
-                                ? OptionSetType.Empty
+                                ? OptionSetType.Nothing
                                 : ((cmdVal.Equals("professional"))
-                                        ? OptionSetType.Professional
-                                        : (cmdVal.Equals("premium")) ? OptionSetType.Premium
-                                            : (cmdVal.Equals("standard")) ? OptionSetType.Standard
-                                                : OptionSetType.Empty);
+                                        ? OptionSetType.ProfessionalEdition
+                                        : (cmdVal.Equals("premium")) ? OptionSetType.PremiumEdition
+                                            : (cmdVal.Equals("standard")) ? OptionSetType.StandardEdition
+                                                : OptionSetType.Nothing);
                         break;
                     case CommandType.TriggerType:
                         TypeOfTrigger = ((cmdVal == "silent")
                                             ? TriggerType.Silent
                                                 : (cmdVal == "runonce") ? TriggerType.RunOnce
                                                     : (cmdVal == "partialui") ? TriggerType.PartialUI
-                                                        : (cmdVal == "relaunch") ? TriggerType.Relaunch : TriggerType.Empty);
+                                                        : (cmdVal == "relaunch") ? TriggerType.Relaunch : TriggerType.FullUI);
                         break;
                     case CommandType.WizardPage:
                         TypeOfWizard = ((cmdVal == "start")
-                                            ? WizardType.WizardStart
-                                                : (cmdVal == "option") ? WizardType.OptionPage
-                                                    : (cmdVal == "license") ? WizardType.LicensePage
-                                                        : (cmdVal == "progress") ? WizardType.ProgressPage
-                                                            : (cmdVal == "finish") ? WizardType.WizardFinish : WizardType.WizardEmpty);
+                                            ? WizardType.Start
+                                                : (cmdVal == "option") ? WizardType.Option
+                                                    : (cmdVal == "license") ? WizardType.License
+                                                        : (cmdVal == "progress") ? WizardType.Progress
+                                                            : (cmdVal == "finish") ? WizardType.Finish : WizardType.NoWizard);
                         break;
                     case CommandType.DisplayResult:
                         IsDisplayResult = (cmdVal == "y");
@@ -180,7 +180,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                             // and is resolved beside the executable.
                             ABVersionDescriptionFile = Path.GetFullPath(Path.Combine(
                                                     Path.GetDirectoryName(Application.ExecutablePath),
-                                                    Constants.ConfigKey_VersionCheckXMLFile.GetValueFromAppSettings()));
+                                                    Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile)));
                         }
                         break;
                     case CommandType.UpdateManifestFile:

@@ -447,7 +447,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     var isAllUnChecked = xmlChildNodes.ToList().TrueForAll(xmlChildNode => (xmlChildNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Unchecked));
 
                     // parent node id child nodes are checked then its parent node set the checkState to CheckState else Indt.
-                    xmlParentNode.NodeCheckState = isAllChecked ? XmlTreeModelNodeCheckStateTypes.Checked : isAllUnChecked ? XmlTreeModelNodeCheckStateTypes.Unchecked : XmlTreeModelNodeCheckStateTypes.IndeterminateChecked;
+                    xmlParentNode.NodeCheckState = isAllChecked ? XmlTreeModelNodeCheckStateTypes.Checked : isAllUnChecked ? XmlTreeModelNodeCheckStateTypes.Unchecked : XmlTreeModelNodeCheckStateTypes.Indeterminate;
 
                     // for options, update the child nodes checkstate
                     if (XmlTreeViewFilterTypes.OptionsOnly == filterType)

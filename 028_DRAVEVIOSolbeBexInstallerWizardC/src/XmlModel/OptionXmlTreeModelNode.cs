@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Text;
-using DRAVEVIO.TELRINIA.DRenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 using System.ComponentModel;
-using DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker;
-using DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker.InstallerDB;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
+namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 {
     /// <summary>
     /// Class to represent the XML Model Node for Option
@@ -747,7 +747,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                 Name = xmlParams.QueryString(xPath + "//@name", string.Empty);
                 Version = xmlParams.QueryString(xPath + "//@version", string.Empty);
                 // Unrecognised or empty text gives NotSelected.
-                this.OptionPreSelectionType = GetEnumValue(xmlParams.QueryString(xPath + "//@optionPreSelectionType", string.Empty), OptionPreselectionEnumType.NotSelected);
+                this.OptionPreSelectionType = GetEnumValue(xmlParams.QueryString(xPath + "//@optionPreSelectionType", string.Empty), OptionPreselectionEnumType.Notselected);
                 IsSelected = xmlParams.Querybool(xPath + "//@selected", false);
                 Status = Utility.GetEnumValueFrom<XmlTreeModelNodeStatusTypes>(xmlParams.QueryString(xPath + "//@status", string.Empty), XmlTreeModelNodeStatusTypes.None);
                 IsPrevious = xmlParams.Querybool(xPath + "//@isPrevious", false);
@@ -921,7 +921,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
             string strPreSelectionType = "Notselected";
             switch (optionPreSelectionType)
             {
-                case OptionPreselectionEnumType.NotSelected:
+                case OptionPreselectionEnumType.Notselected:
                     strPreSelectionType = "Notselected";
                     break;
                 case OptionPreselectionEnumType.PreselectedMandatory:
@@ -945,12 +945,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
        private OptionPreselectionEnumType GetEnumValue(string description, OptionPreselectionEnumType defaultValue)
        {
            // Matching is case-sensitive; empty or unknown text gives NotSelected.
-           var returnValue = OptionPreselectionEnumType.NotSelected;
+           var returnValue = OptionPreselectionEnumType.Notselected;
 
            switch (description)
            {
                case "Notselected":
-                   returnValue = OptionPreselectionEnumType.NotSelected;
+                   returnValue = OptionPreselectionEnumType.Notselected;
                    break;
                case "PreselectedMandatory":
                    returnValue = OptionPreselectionEnumType.PreselectedMandatory;
