@@ -12,6 +12,7 @@ namespace DRAVEVIO.Tests
     /// one the shipped configuration names, made in Mono's registry.
     /// Note: the silent clean-up removes every key its configuration names.
     /// </summary>
+    [Collection("registry")]
     public class CleanupToolTests
     {
         private const string SetupSettingsKey = @"SOFTWARE\DRAVEVIO\Automation Builder Setup";
