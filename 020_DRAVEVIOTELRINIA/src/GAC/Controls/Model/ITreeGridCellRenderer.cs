@@ -1,7 +1,6 @@
 using _3S.CoDeSys.Controls.Controls;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.CoDeSys.Controls;
 
 namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using _3S.CoDeSys.Controls;
 using _3S.CoDeSys.Controls.Controls;
 using System.Linq;
 

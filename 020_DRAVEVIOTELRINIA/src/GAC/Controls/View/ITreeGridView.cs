@@ -3,7 +3,6 @@ using _3S.CoDeSys.Controls.Controls;
 namespace DRAVEVIO.TELRINIA.GAC.Controls.View
 {
     using System.Windows.Forms;
-    using _3S.CoDeSys.Controls;
     using DRAVEVIO.TELRINIA.GAC.Controls.Model;
 
     /// <summary>

@@ -187,7 +187,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                     from = _sequence.IndexOf(SelectedNode);
                 for (int index = from + 1; index < _sequence.Count; index++)
                 {
-                    if (_sequence[index].Data.Diff != ChangeType.None)
+                    if (_sequence[index].Data.Diff != ChangeType.Equal)
                         return index;
                 }
             }
@@ -210,7 +210,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                     from = _sequence.IndexOf(SelectedNode);
                 for (int index = from - 1; index >= 0; index--)
                 {
-                    if (_sequence[index].Data.Diff != ChangeType.None)
+                    if (_sequence[index].Data.Diff != ChangeType.Equal)
                         return index;
                 }
             }
@@ -230,7 +230,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         private IList<IDiffNode> GetSelectedBlock()
         {
             var block = new List<IDiffNode>();
-            if (SupportsMerging() && SelectedNode != null && SelectedNode.Data.Diff != ChangeType.None && SelectedNode.Data.CanMerge)
+            if (SupportsMerging() && SelectedNode != null && SelectedNode.Data.Diff != ChangeType.Equal && SelectedNode.Data.CanMerge)
             {
                 int index = _sequence.IndexOf(SelectedNode);
 
@@ -238,13 +238,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 block.Add(SelectedNode);
                 for (int before = index - 1; before >= 0; before--)
                 {
-                    if (_sequence[before].Data.Diff == ChangeType.None || !_sequence[before].Data.CanMerge || _sequence[before].Data.Accepted != SelectedNode.Data.Accepted)
+                    if (_sequence[before].Data.Diff == ChangeType.Equal || !_sequence[before].Data.CanMerge || _sequence[before].Data.Accepted != SelectedNode.Data.Accepted)
                         break;
                     block.Add(_sequence[before]);
                 }
                 for (int after = index + 1; after < _sequence.Count; after++)
                 {
-                    if (_sequence[after].Data.Diff == ChangeType.None || !_sequence[after].Data.CanMerge || _sequence[after].Data.Accepted != SelectedNode.Data.Accepted)
+                    if (_sequence[after].Data.Diff == ChangeType.Equal || !_sequence[after].Data.CanMerge || _sequence[after].Data.Accepted != SelectedNode.Data.Accepted)
                         break;
                     block.Add(_sequence[after]);
                 }
@@ -340,13 +340,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         {
             // Unchanged rows do not count, so a tree without differences counts as fully accepted
             // while merging is supported.
-            return SupportsMerging() && !_sequence.Any(n => !n.Data.Accepted && (n.Data.Diff != ChangeType.None));
+            return SupportsMerging() && !_sequence.Any(n => !n.Data.Accepted && (n.Data.Diff != ChangeType.Equal));
         }
 
         public DiffAcceptState GetCurrentAcceptState()
         {
             // A Diff value outside the three handled cases while accepted falls through to None.
-            if (SupportsMerging() && SelectedNode != null && SelectedNode.Data.Diff != ChangeType.None)
+            if (SupportsMerging() && SelectedNode != null && SelectedNode.Data.Diff != ChangeType.Equal)
             {
                 if (SelectedNode.Data.Accepted)
                 {
@@ -417,7 +417,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 if (right.ContainsKey(guid))
                 {
                     r = GetTimeStampAsString(right, guid);
-                    diff = left[guid] == right[guid] ? ChangeType.None : ChangeType.Changed;
+                    diff = left[guid] == right[guid] ? ChangeType.Equal : ChangeType.Changed;
                 }
                 // Matched keys are removed, so the second loop only sees keys that exist only on
                 // the right; Remove on a missing key is harmless.
@@ -444,7 +444,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 if (right.ContainsKey(key))
                 {
                     r = key + " = " + right[key];
-                    diff = left[key] == right[key] ? ChangeType.None : ChangeType.Changed;
+                    diff = left[key] == right[key] ? ChangeType.Equal : ChangeType.Changed;
                 }
                 right.Remove(key);
                 node.Add(new DiffNodeString(l, r, diff));

@@ -150,7 +150,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
 
         private FontStyle GetFontStyle(DiffNodeData data)
         {
-            return data.Diff == ChangeType.None ? FontStyle.Regular : FontStyle.Bold;
+            return data.Diff == ChangeType.Equal ? FontStyle.Regular : FontStyle.Bold;
         }
 
         private StringFormat GetStringFormat()
@@ -194,7 +194,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             }
             // The compare marker only appears on rows that differ and can be opened for a detailed
             // comparison.
-            return (data.Diff != ChangeType.None && data.CanCompare) ? Resources.ViewDiff : null;
+            return (data.Diff != ChangeType.Equal && data.CanCompare) ? Resources.ViewDiff : null;
         }
 
         private string GetText(DiffNodeData data)
@@ -233,7 +233,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// </summary>
         private Brush GetBackgroundBrush(DiffNodeData data)
         {
-            if (data.Diff == ChangeType.None)
+            if (data.Diff == ChangeType.Equal)
                 return Brushes.White;
             if ((data.Accepted || data.ParentAccepted) && (_column == TreeTableViewColumn.Left))
                 return Brushes.Gold;
