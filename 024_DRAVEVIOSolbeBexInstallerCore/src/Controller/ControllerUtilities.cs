@@ -1,7 +1,6 @@
-using DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common;
-using DRAVEVIO.TELRINIA.RenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 
-namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
+namespace DRAVEVIO.SolbeBex.Installer.Core.Controller
 {
     /// <summary>
     /// Values count up from zero in the order the steps run.

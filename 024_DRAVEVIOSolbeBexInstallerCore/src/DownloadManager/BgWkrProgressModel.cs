@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Threading;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>This class will use the background worker to download in/install software using background worker</summary>
     public class BgWkrProgressModel : IDisposable

@@ -1,6 +1,6 @@
 using System;
 
-namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     public class DownloadCompleteEventArgs : EventArgs
     {

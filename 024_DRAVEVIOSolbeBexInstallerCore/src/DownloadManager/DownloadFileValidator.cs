@@ -1,10 +1,10 @@
 using System;
 using System.IO;
-using DRAVEVIO.TELRINIA.Common.Utilities.Logging;
-using DRAVEVIO.TELRINIA.RenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Logging;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
 using System.Net;
 
-namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     public class DownloadFileValidator
     {
@@ -40,19 +40,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
                     if (Convert.ToInt32(fileSize) == this.fileDownloadData.FileDownloadedSize)
                     {
-                        return DownloadStatus.Completed;
+                        return DownloadStatus.DownloadCompleted;
                     }
                     else if (this.fileDownloadData.FileDownloadedSize < Convert.ToInt32(fileSize))
                     {
-                        return DownloadStatus.Downloading;
+                        return DownloadStatus.DownloadStarted;
                     }
                     else if (this.fileDownloadData.FileDownloadedSize > Convert.ToInt32(fileSize))
                     {
-                        return DownloadStatus.Failed;
+                        return DownloadStatus.DownloadFailed;
                     }
                     else
                     {
-                        return DownloadStatus.Failed;
+                        return DownloadStatus.DownloadFailed;
                     }
                 }
 
@@ -63,8 +63,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             {
                 string exceptionMessage = "Exception in checking if file already downloaded. Api Name : CheckIfFileDownloaded()" +
                                           "  Server File Path : " + serverFilePath + " LocalFilePath : " + localFilePath + " " + ex.Message;
-                LogBuilder.Instance.Write(exceptionMessage,
-                       System.Diagnostics.TraceEventType.Information);
+                Log.Detailed.LogInformation("{0}", exceptionMessage);
             }
             finally
             {
@@ -96,9 +95,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             }            
         }
 
+        public bool ValidateOnlyHashOfDownloadedFile()
+        {
+            if (string.IsNullOrEmpty(this.fileDownloadData.FileHashKey))
+            {
+                return false;
+            }
+
+            return CheckIfFileHashMatches();
+        }
+
         private bool CheckIfFileHashMatches()
         {
-            return HashCheckUtility.CheckIfHashedFilesEqual(this.fileDownloadData.FilePathName, HashAlgorithmType.Sha1, this.fileDownloadData.FileHashKey);
+            return HashCheckUtility.CheckIfHashedFilesEqual(this.fileDownloadData.FilePathName, HashAlgorithmType.SHA1, this.fileDownloadData.FileHashKey);
         }
 
         private bool CheckIfFileSizesAreEqual()

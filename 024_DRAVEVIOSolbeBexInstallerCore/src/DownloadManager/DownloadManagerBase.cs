@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Net;
 using System.IO;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>
     /// This is the base class for Download
@@ -187,7 +187,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
             {
                 FtpClientDownloader ftpDownLodr = new FtpClientDownloader(FileDownloadLink, FileDownloadScope);
                 ftpDownLodr.OnDownloadCompleted = this.OnDownloadCompleted;
-                ftpDownLodr.Download(downloadBgWkModel, downloadedFileHashKey);
+                ftpDownLodr.Download(downloadBgWkModel, SecuredUserString, SecuredUserDorwssap, downloadedFileHashKey);
 
                 this.FileDownloadStatus = ftpDownLodr.FileDownloadStatus;
                 this.ErrorDescription = ftpDownLodr.ErrorDescription;

@@ -1,7 +1,7 @@
 using System.Net.NetworkInformation;
-using DRAVEVIO.TELRINIA.DRenviLia.DownloadManager.Properties;
+using DRAVEVIO.SolbeBex.Installer.DownloadManager.Properties;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>
     /// Outcome of a download, read by callers after DownloadCompleted.

@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     public class FileData
     {

@@ -1,10 +1,10 @@
-namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     using System;
     using System.IO;
     using System.Net;
     using System.Text;
-    using DRAVEVIO.TELRINIA.Common.Utilities;
+    using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
 
     public class FtpClientDownloader : DownloadManagerBase
     {

@@ -4,12 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
-using DRAVEVIO.TELRINIA.DRenviLia.Logging;
-using DRAVEVIO.TELRINIA.DRenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Logging;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 using System.Diagnostics;
 using System.Net.NetworkInformation;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>
     /// Downloads one file over HTTP into FileDownloadScope, resuming from a partial local file and
@@ -49,13 +49,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
             FileInfoData.FilePathName = strFilePath;
             // A failed size probe yields 0, which later turns off the short-download retry and
             // lets the range request end at 0.
-            FileInfoData.FileActualSize = (ulong) (GetFileSizeFromServer(FileDownloadLink));
+            FileInfoData.FileActualSize = (uint) (GetFileSizeFromServer(FileDownloadLink));
 
             //if file already downloaded
             if (File.Exists(strFilePath))
             {
                 FileInfo fileInfo = new FileInfo(strFilePath);
-                FileInfoData.FileDownloadedSize = (ulong)(fileInfo != null ? Convert.ToUInt64(fileInfo.Length) : 0);             
+                FileInfoData.FileDownloadedSize = (uint)(fileInfo != null ? Convert.ToUInt64(fileInfo.Length) : 0);             
                 DownloadFileValidator validator = new DownloadFileValidator(FileInfoData);
                 // A matching hash means the local file is complete, so the network download is
                 // skipped.

@@ -1,6 +1,6 @@
-using DRAVEVIO.TELRINIA.DRenviLia.Logging;
+using DRAVEVIO.SolbeBex.Installer.Logging;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>
     /// Logging

@@ -4,9 +4,9 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
-using DRAVEVIO.TELRINIA.DRenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
     /// <summary>
     /// Downloads a file through WebClient and checks its hash afterwards if a hash key is given.

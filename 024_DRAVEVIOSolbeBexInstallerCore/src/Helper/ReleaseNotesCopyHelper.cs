@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml.Linq;
 using DRAVEVIO.SolbeBex.Installer.DownloadManager;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
@@ -117,8 +118,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                 dwnldmgr.Download(new DoWorkEventArgs(("")), releaseFilePath, installerFolderPath, null);
                 // FILEEXISTS is accepted so a Releases.xml already in the folder is parsed without
                 // a fresh download.
-                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DOWNLOADED ||
-                    dwnldmgr.FileDownloadStatus == DownloadStatus.FILEEXISTS)
+                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted ||
+                    dwnldmgr.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
                 {
                     return filePath;
                 }
@@ -241,7 +242,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
             {
 
                 dwnldmgr.Download(new DoWorkEventArgs(("")), _releaseNotesPackageUrl, tempPath, null);
-                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DOWNLOADED)
+                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted)
                 {
                     // Verification extracts into the same temp folder; only the missing-file and
                     // additional-file results are treated as failure.

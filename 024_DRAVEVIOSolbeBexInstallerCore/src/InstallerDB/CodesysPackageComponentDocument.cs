@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using System.Collections.Generic;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 using System.Globalization;
 using System.Linq;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 {
@@ -194,7 +196,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // At this point descriptionFilePath has not been set by the constructor, so it
                     // is still null unless a subclass or an initializer sets it first. The
                     // relative reference below is resolved against the directory of that file.
-                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.FileReference)
+                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
                     {
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                     }
@@ -243,7 +245,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // The user is asked to close the running application and then the running package
                 // manager before anything is pushed. Aborting either prompt ends the install
                 // without touching the package.
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrenInstallation);
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrenInstallation);
                 if (isUserAbortedCurrenInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
@@ -251,7 +253,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     return InstallStatus.InstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
                 if (isUserAbortedCurrenInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
@@ -350,7 +352,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         StatusMessage = String.Format(CultureInfo.CurrentUICulture, "Succesfully Installed component '{0}', Id: {1}, Version : {2} ***", name, this.Id, version);
                         Log.Detailed.LogInformation("Succesfully Installed component '{0}', Id: {1}, Version : {2}{3}", name, this.Id, version, Environment.NewLine);
-                        return installStatus = InstallStatus.Success;
+                        return installStatus = InstallStatus.InstallationSuccess;
                     }
                     else
                     {
@@ -358,7 +360,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         {
                             StatusMessage = String.Format(CultureInfo.CurrentUICulture, "Succesfully Installed component '{0}', Id: {1}, Version : {2} ***", name, this.Id, version);
                             Log.Detailed.LogInformation("{3}Succesfully Installed component '{0}', Id: {1}, Version : {2}, PackageID: {4} Version: {5}{3}", name, this.Id, version, Environment.NewLine, componentXml.Package_InstallCheck.PackageID, componentXml.Package_InstallCheck.Version);
-                            return installStatus = InstallStatus.Success;
+                            return installStatus = InstallStatus.InstallationSuccess;
                         }
                         else
                         {
@@ -405,12 +407,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                 if ((componentResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false)) != null)
                 {
-                    if (componentResult.CompInstallStatus == ComponentInstalledStatus.Equal ||
-                        componentResult.CompInstallStatus == ComponentInstalledStatus.HigherVersion)
+                    if (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
+                        componentResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled)
                     {
                         returnStatus = true;
                     }
-                    else if (componentResult.CompInstallStatus == ComponentInstalledStatus.UserSpecifiedInvalidVersionCheckInfo)
+                    else if (componentResult.CompInstallStatus == ComponentInstalledStatus.InvalidVersionCheckInfo)
                     {
                         Log.Detailed.LogInformation("User specified invalid version check info for component '{0}', Id: {1}, Version : {2}, ProductID: {3} Version: {4}", name, this.Id, version, componentXml.Package_InstallCheck.PackageID, componentXml.Package_InstallCheck.Version);
 
@@ -444,7 +446,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         public void GetInstalledVersionForAdditionalPackage()
         {
             IComponentInfo compInfo = new ComponentInfo(componentXml.General.ID, componentXml.General.Version, componentXml.Package_InstallCheck.PackageID, componentXml.Package_InstallCheck.Version,
-                                   null, componentXml.General.Name, componentXml.General.Description, DRAVEVIO.SolbeBex.Installer.VersionChecker.ComponentType.CodesysPackage);
+                                   null, componentXml.General.Name, componentXml.General.Description, DRAVEVIO.SolbeBex.Installer.VersionChecker.ComponentType.CodesysPackageComponent);
 
             IComponentResult componentResult;
 
@@ -470,7 +472,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 return InstallStatus.UninstallationSuccess;
                
             }
-            else if (componentResult.CompInstallStatus == ComponentInstalledStatus.UnableToDetermineStatus)
+            else if (componentResult.CompInstallStatus == ComponentInstalledStatus.SystemError)
             {
                 StatusMessage = String.Format(CultureInfo.CurrentUICulture, "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2} ***", name, this.Id, version);
                 Log.Detailed.LogInformation("{3}Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2}.{3}", name, this.Id, version,Environment.NewLine);
@@ -478,8 +480,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // successfully and no command is sent.
                 return InstallStatus.UninstallationSuccess;
             }
-            else if (componentResult.CompInstallStatus == ComponentInstalledStatus.Equal ||
-                     componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledVersionIsDifferent)
+            else if (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
+                     componentResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
             {
                 // For an installed package, the uninstall command is given the version that is
                 // actually installed, so a different installed version is still removed.
@@ -494,12 +496,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             // This includes NotInstalled, but that case has already returned above. In practice
             // only Equal and InstalledVersionIsDifferent reach the uninstall.
-            if (componentResult.CompInstallStatus == ComponentInstalledStatus.Equal ||
+            if (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
                 componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled ||
-                componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledVersionIsDifferent)
+                componentResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
             {
 
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrenInstallation);
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrenInstallation);
                 if (isUserAbortedCurrenInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
@@ -507,7 +509,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     return InstallStatus.UninstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
                 if (isUserAbortedCurrenInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
@@ -690,7 +692,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     // Old silent Package Manager.
                     SilentPackageManager spm = new SilentPackageManager(null);
-                    spm.Start(silentMode: false, startNew: true, args: command);
+                    spm.Start(waitForInit: false, waitForExit: true, additionalArguments: command);
                     returnVal = 0;
                 }
             }
@@ -750,8 +752,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             // None.
             IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
 
-            this.installStatus = (componentResult != null && (componentResult.CompInstallStatus == ComponentInstalledStatus.Equal ||
-              componentResult.CompInstallStatus == ComponentInstalledStatus.HigherVersion)) ? InstallStatus.AlreadyInstalled : InstallStatus.None;
+            this.installStatus = (componentResult != null && (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
+              componentResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled)) ? InstallStatus.AlreadyInstalled : InstallStatus.None;
         }
         #endregion
     }

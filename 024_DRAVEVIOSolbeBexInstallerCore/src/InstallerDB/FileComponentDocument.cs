@@ -13,6 +13,8 @@ using System.Collections.Generic;
 using DRAVEVIO.SolbeBex.Installer.DownloadManager;
 using System.Diagnostics;
 using System.Threading;
+using DRAVEVIO.TELRINIA.GAC.Utilities.Retry;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 {
@@ -176,7 +178,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             {
                 Text descriptionText = componentXml.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(componentXml.General.Description.Trim().Trim('$')));
                 description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
-                if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.FilePath)
+                if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
                 {
                     // A localized description that is a file path is made absolute relative to the
                     // folder of descriptionFilePath.
@@ -242,7 +244,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {            
             IComponentResult compResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
             // Both the same and another installed version count as Installed.
-            installStatus = compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.InstalledSameVersion || compResult.CompInstallStatus == ComponentInstalledStatus.InstalledAnotherVersion) ? InstallStatus.Installed : InstallStatus.None;
+            installStatus = compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.Installed || compResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled) ? InstallStatus.AlreadyInstalled : InstallStatus.None;
         }
 
         #region Install
@@ -264,7 +266,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
                 // Any installed version, not only this one, stops the install. The same rule sets
                 // installStatus in GetComponentInstallStatus.
-                if (compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.InstalledSameVersion || compResult.CompInstallStatus == ComponentInstalledStatus.InstalledAnotherVersion))
+                if (compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.Installed || compResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled))
                 {
                     return InstallStatus.AlreadyInstalled;
                 }
@@ -273,7 +275,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     bool isAbort = false;
                     // isAbort is set by the callee when the user chooses to abort while the
                     // package manager is running.
-                    Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, ref isAbort);
+                    Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, out isAbort);
                     if (isAbort)
                     {
                         Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ***", name, Id, version));
@@ -420,7 +422,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                 if (File.Exists(strDestinationFilePath))
                                                 {
                                                     string strBackupFilePath = Path.Combine(backupFolder, Path.GetRandomFileName());
-                                                    Utility.CopyFileWithRetry(strDestinationFilePath, strBackupFilePath);
+                                                    Utility.CopyFileWithRetry(strDestinationFilePath, strBackupFilePath, true);
 
                                                     var fileRestoreData = new BackupFileData
                                                     {
@@ -436,7 +438,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                 Log.Detailed.HandleException("Exception occured during copying file to temp folder for rollback", exception);
                                             }
 
-                                            Utility.CopyFileWithRetry(fileToCopy, strDestinationFilePath);
+                                            Utility.CopyFileWithRetry(fileToCopy, strDestinationFilePath, true);
 
                                             // Each file is written to the registry right after it
                                             // is copied. Uninstall reads this list to know what to
@@ -494,15 +496,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         // restart is pending.
                         NativeMethods.MoveFileEx(backupFolder, null, NativeMethods.MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Reboot is required." + Environment.NewLine));
-                        this.installStatus = InstallStatus.RestartFilesFound;
+                        this.installStatus = InstallStatus.InstallationSuccessRebootRequired;
                         return installStatus;
                     }
-                    this.installStatus = InstallStatus.Success;
+                    this.installStatus = InstallStatus.InstallationSuccess;
                         return installStatus;
                     }
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture,"Failed Installing component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                 Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Failed Installing component '{0}', Id: {1}, Version : {2} " + Environment.NewLine, name, Id, version));
-                this.installStatus = InstallStatus.Fail;
+                this.installStatus = InstallStatus.FilesInstallationFail;
                 return installStatus;
                 }
 
@@ -832,7 +834,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
             // A component that is not installed counts as successfully uninstalled, so Repair and
             // batch uninstall do not fail on it.
-            if (compResult.CompInstallStatus == ComponentInstalledStatus.NotInstalledOnTargetMachine)
+            if (compResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                   StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2} ***.", name, Id, version);
                   Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version));
@@ -854,7 +856,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         {
                             if (File.Exists(filePath))
                             {
-                                Utility.DeleteFileWithRetry(filetodelete);                              
+                                Utility.DeleteFileWithRetry(filetodelete, true);                              
                             }
                             // The registry entry is removed even when the file is already gone
                             // from disk, so a missing file does not keep the component listed as
@@ -885,7 +887,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
             finally
             {
-                Utility.DeleteDirectoryAndFilesWithRetry(dIBackupDir);
+                Utility.DeleteDirectoryAndFilesWithRetry(dIBackupDir, false);
             }
         }
 
@@ -1010,7 +1012,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                                     collFileHashIdPath,
                                                                     componentXml.General.Name,
                                                                     componentXml.General.Description,
-                                                                    ComponentType.SpecialFileList);
+                                                                    VersionChecker.ComponentType.FileListComponent);
 
                 IComponentResult result =  versionChecker.CheckIfComponentInstalled(componentInfoObj);                                                             
 
@@ -1044,7 +1046,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                 foreach (FileInfo file in Directory.GetFiles())
                 {
-                    Utility.CopyFileWithRetry(file.FullName,Path.Combine(BackupDirectory.FullName, file.Name));                    
+                    Utility.CopyFileWithRetry(file.FullName,Path.Combine(BackupDirectory.FullName, file.Name), true);                    
                 }          
             return true;
             }
@@ -1122,7 +1124,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 }
                             }
 
-                            Utility.CopyFileWithRetry(fileToCopy, strDestinationFilePath);
+                            Utility.CopyFileWithRetry(fileToCopy, strDestinationFilePath, true);
                             break;
                         }
                         catch (Exception exception)
@@ -1152,7 +1154,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         // is scheduled for deletion at reboot and the status is still
                         // InstallationRollBack.
                         Directory.Delete(backupFolder, true);
-                        installStatus = InstallStatus.InstallationRollBack;
+                        installStatus = InstallStatus.RollbackSuccess;
                         return installStatus;
                     }
                     catch (Exception)
@@ -1160,7 +1162,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         NativeMethods.MoveFileEx(backupFolder, null, NativeMethods.MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                         StatusMessage = "Reboot is required.";
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + StatusMessage + Environment.NewLine));
-                        this.installStatus = InstallStatus.InstallationRollBack;
+                        this.installStatus = InstallStatus.RollbackSuccess;
                         return installStatus;
                     }
                 }

@@ -175,7 +175,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         //Install only if it is not Installed
                         if ((checkExistingInstallerComponentStatus.CompInstallStatus == ComponentInstalledStatus.Installed) ||
-                            (checkExistingInstallerComponentStatus.CompInstallStatus == ComponentInstalledStatus.InstalledOldVersion))
+                            (checkExistingInstallerComponentStatus.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled))
                         {
                             // GetCompInstallData is read without a null check, so an Installed
                             // result must always carry install data.

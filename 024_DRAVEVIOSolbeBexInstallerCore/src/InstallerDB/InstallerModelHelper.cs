@@ -105,7 +105,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         public static DescriptionStringType CheckDescriptionStringType(string description, string xmlFilePath)
         {
-            var descriptionStringType = DescriptionStringType.RichText;
+            var descriptionStringType = DescriptionStringType.Text;
 
             // The do/while(false) lets break skip the later tests once a type is found; the first
             // match wins, so a file is preferred over a link.
@@ -126,7 +126,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                     if (System.IO.File.Exists(filePath))
                     {
-                        descriptionStringType = DescriptionStringType.HtmlFile;
+                        descriptionStringType = DescriptionStringType.File;
                         break;
                     }
                 }
@@ -141,7 +141,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // Only the http scheme counts, so an https link is treated as rich text.
                     if (Uri.TryCreate(description, UriKind.Absolute, out uriHyperlink) && uriHyperlink.Scheme == Uri.UriSchemeHttp)
                     {
-                        descriptionStringType = DescriptionStringType.HtmlHyperlink;
+                        descriptionStringType = DescriptionStringType.Url;
                         break;
                     }
                 }

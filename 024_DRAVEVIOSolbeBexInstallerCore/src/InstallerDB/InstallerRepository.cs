@@ -7,6 +7,7 @@ using System.Xml;
 using DRAVEVIO.SolbeBex.Installer.Core.Properties;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model;

@@ -6,6 +6,7 @@ using System.Linq;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 {
@@ -159,7 +160,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // A localized description may name a media file instead of holding text. That
                     // path is resolved relative to the folder of this description file, so
                     // "media\\a.htm" beside "C:\\pkg\\opt.xml" becomes "C:\\pkg\\media\\a.htm".
-                    if (InstallerModelHelper.CheckDescriptionStringType(this.description, this.descriptionFilePath) == DescriptionStringType.MediaPath)
+                    if (InstallerModelHelper.CheckDescriptionStringType(this.description, this.descriptionFilePath) == DescriptionStringType.File)
                     {
                         this.description = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.descriptionFilePath), this.description));                        
                     }
@@ -177,7 +178,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         var localizedString = this.optionXmlObj.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentCulture).Equals(this.optionXmlObj.General.ReleaseDescription.Trim().Trim('$')));
                         this.releaseNotes = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(localizedString);
-                        if (InstallerModelHelper.CheckDescriptionStringType(this.releaseNotes, this.descriptionFilePath) == DescriptionStringType.MediaPath)
+                        if (InstallerModelHelper.CheckDescriptionStringType(this.releaseNotes, this.descriptionFilePath) == DescriptionStringType.File)
                         {
                             this.releaseNotes = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(this.descriptionFilePath), this.releaseNotes));
                         }

@@ -220,7 +220,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // An older installed version still counts as satisfied; any other status ends
                     // the loop at once, so later components are not checked.
                     if (result.CompInstallStatus == VC.ComponentInstalledStatus.Installed
-                        || result.CompInstallStatus == VC.ComponentInstalledStatus.InstalledOlderVersion)
+                        || result.CompInstallStatus == VC.ComponentInstalledStatus.OlderVersionInstalled)
                     {
                         prerequisiteChkSuccess = true;
                     }

@@ -15,6 +15,7 @@ using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using DRAVEVIO.SolbeBex.Installer.Core.Properties;
 using DRAVEVIO.SolbeBex.Installer.DownloadManager;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 {
@@ -170,7 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     Text desc = _componentXml.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(_componentXml.General.Description.Trim().Trim('$')));
                     _description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(desc);
-                    if (InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.FilePath)
+                    if (InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.File)
                     {
                         _description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(_descriptionFilePath), _description));
                     }
@@ -437,8 +438,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             {
                 // Only an exact-version install or a subset at the maximum version counts as
                 // already installed.
-                _installStatus = (aResult.CompInstallStatus == ComponentInstalledStatus.AllSameVersionsInstalled ||
-                                  aResult.CompInstallStatus == ComponentInstalledStatus.SubSetAtMaxVersionInstalled)
+                _installStatus = (aResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
+                                  aResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled)
                                      ? InstallStatus.AlreadyInstalled : InstallStatus.None;
             }
         }
@@ -852,8 +853,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     switch (chkInstallStatus.CompInstallStatus)
                     {
-                        case ComponentInstalledStatus.SubSetAtMaxVersionInstalled:
-                        case ComponentInstalledStatus.AllSameVersionsInstalled:
+                        case ComponentInstalledStatus.NewerVersionInstalled:
+                        case ComponentInstalledStatus.Installed:
                             if (_componentXml.Setup_InstallCheck.Tool != null)
                             {
                                 Log.Detailed.LogInformation(string.Format("... component already installed, ProductKey: {0}, Version: {1}.", chkInstallStatus.GetCompInstallData.CompInstalledProductKey, chkInstallStatus.GetCompInstallData.CompInstalledProductVersion));
@@ -864,10 +865,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             }
                             _installStatus = InstallStatus.AlreadyInstalled;
                             return _installStatus;
-                        case ComponentInstalledStatus.InvalidVersionInfo:
+                        case ComponentInstalledStatus.InvalidVersionCheckInfo:
                             Log.Detailed.LogInformation("... invalid version check information.");
                             break;
-                        case ComponentInstalledStatus.DifferentVersionInstalled:
+                        case ComponentInstalledStatus.OlderVersionInstalled:
                             //Special order of installation - Uninstall currently installed SAP and then install it.
                             if (Guid.Parse(_componentXml.General.ID) == Guid.Parse("A1FC4087-766A-4EE4-9CFE-71F0EF065CE3"))
                             {
@@ -904,7 +905,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     WriteStatusMessage(StatusMessageResult.Fail);
                     Log.Detailed.LogErrorWithoutException("\t SetUp File name at " + installerFile + " mentioned in component description does not exist!");
-                    return _installStatus = InstallStatus.DownloadFileDoesNotExist;
+                    return _installStatus = InstallStatus.InstallationFail;
                 }
 
                 ProcessStartInfo procInfo;
@@ -930,7 +931,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // update arguments replace the normal ones. Otherwise the normal arguments are
                 // appended to the empty start value.
                 if (chkInstallStatus != null &&
-                    chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.DifferentVersionInstalled &&
+                    chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled &&
                     !string.IsNullOrEmpty(_componentXml.Setup_Install.Arguments_Update))
                 {
                     procInfo.Arguments = ResolveSetupArguments(Path.GetDirectoryName(installerFile), _componentXml.Setup_Install.Arguments_Update);
@@ -1003,7 +1004,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Reboot is required.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
-                        return _installStatus = InstallStatus.InstallationRequiresReboot;
+                        return _installStatus = InstallStatus.InstallationSuccessRebootRequired;
                     }
                     if ( processStatus == 1641 || processStatus == 1073807364 )
                     {
@@ -1035,12 +1036,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         // InvalidVersionInfo after a zero exit code is accepted as success. The
                         // same value in the next test can therefore never be reached.
-                        if ((ComponentInstalledStatus.AllSameVersionsInstalled == chkInstallStatus.CompInstallStatus) || (ComponentInstalledStatus.InvalidVersionInfo == chkInstallStatus.CompInstallStatus))
+                        if ((ComponentInstalledStatus.Installed == chkInstallStatus.CompInstallStatus) || (ComponentInstalledStatus.InvalidVersionCheckInfo == chkInstallStatus.CompInstallStatus))
                         {
                             Log.Detailed.LogInformation(Environment.NewLine + "Successfully Installed component." + Environment.NewLine);
                             return _installStatus = InstallStatus.InstallationSuccess;
                         }
-                        else if ((ComponentInstalledStatus.InstalledComponentNotFound == chkInstallStatus.CompInstallStatus) || (ComponentInstalledStatus.InvalidVersionInfo == chkInstallStatus.CompInstallStatus))
+                        else if ((ComponentInstalledStatus.NotInstalled == chkInstallStatus.CompInstallStatus) || (ComponentInstalledStatus.InvalidVersionCheckInfo == chkInstallStatus.CompInstallStatus))
                         {
                             Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "Failed Installing component." + Environment.NewLine);
                             _installStatus = InstallStatus.InstallationFail;
@@ -1097,7 +1098,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                                                                 _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                 // Only an installed component is repaired. A component that is not installed
                 // counts as successfully repaired.
-                if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.DifferentVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.SubSetAtMaxVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.AllSameVersionsInstalled)
+                if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
                 {
 
                     //Get the installer Product key
@@ -1162,7 +1163,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
                     else if (registryUninstallString != string.Empty)
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString, false);
-                    else if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.AllSameVersionsInstalled)
+                    else if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
                         return Uninstall();
 
                     // Call install Check again to Check the Status
@@ -1171,7 +1172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // Repair counts as successful only if the command exited with 0 and the
                     // install check then reports the same version. Any other outcome goes on to
                     // Uninstall.
-                    if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.AllSameVersionsInstalled && exitstatus == ExitcodeStatus.Success)
+                    if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed && exitstatus == ExitcodeStatus.Success)
                     {
                         return InstallStatus.RepairSuccess;
                     }
@@ -1233,7 +1234,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                 //For production scenarios, where uninstall string comes from some specified location
                 Log.Detailed.LogInformation(string.Format("'CompInstallStatus' is {0}.", chkInstallStatus.CompInstallStatus));
-                if (chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.DifferentVersionInstalled || chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.SubSetAtMaxVersionInstalled || chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.AllSameVersionsInstalled)
+                if (chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.Installed)
                 {
                    // In following case, we need to do manual uninstall of CodeSys V3.5.x
                    //CoDeSys does not have uninstall mechanism for SP.1 and hence uninstall fails.
@@ -1354,7 +1355,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                                                 _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                     // Uninstall succeeds only when the uninstaller exited with 0 and the install
                     // check no longer finds the component.
-                    if (chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.InstalledComponentNotFound && processResult == ExitcodeStatus.Success)
+                    if (chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.NotInstalled && processResult == ExitcodeStatus.Success)
                     {
                         WriteStatusMessage(StatusMessageResult.Success);
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);

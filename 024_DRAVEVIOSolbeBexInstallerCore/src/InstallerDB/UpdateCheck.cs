@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.Globalization;
 using DRAVEVIO.SolbeBex.Installer.DownloadManager;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using DRAVEVIO.SolbeBex.Installer.ProductResources;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
@@ -48,7 +49,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
 
             dmInstaller.Download(new DoWorkEventArgs(""), pathReleaseInfoFile, localCopyFileFolder);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.Complete || dmInstaller.FileDownloadStatus == DownloadStatus.NoUpdateAvailable)
+            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted || dmInstaller.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
             {
                 try
                 {
@@ -151,7 +152,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             DownloadManagerBase dmInstaller = new DownloadManagerBase();
             dmInstaller.Download(new DoWorkEventArgs(""), LatestUpdateLink, tempFldrPath);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.Complete)
+            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted)
             {
                 VerifySignResult vsr = VerifySign.ExtractFiles(updateCabFilePath, tempFldrPath);
 
@@ -187,7 +188,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
 
             dmInstaller.Download(new DoWorkEventArgs(""), webLink, folderPath);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.Complete || dmInstaller.FileDownloadStatus == DownloadStatus.NoUpdateAvailable)
+            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted || dmInstaller.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
             {
                 try
                 {

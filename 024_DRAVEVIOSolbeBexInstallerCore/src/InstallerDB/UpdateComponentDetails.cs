@@ -17,7 +17,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         DateTime dateOfInstall;
         bool bInstallAlways;
         UpdateAction updateAction;
-        ComponentType compType;
+        VersionChecker.ComponentType compType;
 
         public UpdateComponentDetails()
         {
@@ -178,7 +178,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
         }
 
-        public ComponentType CompType
+        public VersionChecker.ComponentType CompType
         {
             get
             {

@@ -142,7 +142,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(text);
 
                     if (InstallerModelHelper.CheckDescriptionStringType(
-                             description, descriptionFilePath) == DescriptionStringType.DescriptionFilePath)
+                             description, descriptionFilePath) == DescriptionStringType.File)
                     {
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                     }

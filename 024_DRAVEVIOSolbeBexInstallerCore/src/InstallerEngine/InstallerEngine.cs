@@ -4,6 +4,7 @@ using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.ProductResources;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using ComponentType = DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.ComponentType;
 
 namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
 {

@@ -294,6 +294,35 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet")]
     public partial class File
     {
+        private string nameField;
+
+        private string folderField;
+
+        /// <remarks/>
+        public string Name
+        {
+            get
+            {
+                return this.nameField;
+            }
+            set
+            {
+                this.nameField = value;
+            }
+        }
+
+        /// <remarks/>
+        public string Folder
+        {
+            get
+            {
+                return this.folderField;
+            }
+            set
+            {
+                this.folderField = value;
+            }
+        }
     }
 
     /// <remarks/>
@@ -304,6 +333,65 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet")]
     public partial class FileCopy
     {
+        private string sourceFilesField;
+
+        private string destinationFolderField;
+
+        private string destinationInstallerProductKeyField;
+
+        private long fileSizeField;
+
+        /// <remarks/>
+        public string SourceFiles
+        {
+            get
+            {
+                return this.sourceFilesField;
+            }
+            set
+            {
+                this.sourceFilesField = value;
+            }
+        }
+
+        /// <remarks/>
+        public string DestinationFolder
+        {
+            get
+            {
+                return this.destinationFolderField;
+            }
+            set
+            {
+                this.destinationFolderField = value;
+            }
+        }
+
+        /// <remarks/>
+        public string DestinationInstallerProductKey
+        {
+            get
+            {
+                return this.destinationInstallerProductKeyField;
+            }
+            set
+            {
+                this.destinationInstallerProductKeyField = value;
+            }
+        }
+
+        /// <remarks/>
+        public long FileSize
+        {
+            get
+            {
+                return this.fileSizeField;
+            }
+            set
+            {
+                this.fileSizeField = value;
+            }
+        }
     }
 
     /// <remarks/>
@@ -382,7 +470,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 
         private string fileURLField;
 
-        private string fileSizeField;
+        private long fileSizeField;
 
         private string fileHashField;
 
@@ -413,7 +501,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
         }
 
         /// <remarks/>
-        public string FileSize
+        public long FileSize
         {
             get
             {
@@ -761,7 +849,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     {
         private string fileNameField;
 
-        private string fileSizeField;
+        private long fileSizeField;
 
         private string setupLocationField;
 
@@ -785,7 +873,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
         }
 
         /// <remarks/>
-        public string FileSize
+        public long FileSize
         {
             get
             {
@@ -1201,6 +1289,8 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 
         private bool installForCompatibilitySpecifiedField;
 
+        private bool sharedField;
+
         /// <remarks/>
         public string ID
         {
@@ -1317,6 +1407,19 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
             set
             {
                 this.installForCompatibilitySpecifiedField = value;
+            }
+        }
+
+        /// <remarks/>
+        public bool Shared
+        {
+            get
+            {
+                return this.sharedField;
+            }
+            set
+            {
+                this.sharedField = value;
             }
         }
     }

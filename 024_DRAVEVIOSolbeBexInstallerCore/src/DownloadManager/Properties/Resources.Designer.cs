@@ -1,4 +1,4 @@
-namespace DRAVEVIO.TELRINIA.DRenviLia.DownloadManager.Properties {
+namespace DRAVEVIO.SolbeBex.Installer.DownloadManager.Properties {
     using System;
     
     

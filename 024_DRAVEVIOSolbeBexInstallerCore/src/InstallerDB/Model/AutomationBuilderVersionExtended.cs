@@ -47,7 +47,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
                     Version = abVersionObj.Version,
                 };
 
-                Version.TryParse(abVersionObj.Version, out versionObj);
+                System.Version.TryParse(abVersionObj.Version, out versionObj);
                 abVersion.VersionObj = versionObj;
                 abVersion.IsServiceRelease = versionObj.Build != 0;
                 abVersion.CompatibleComponentVersions = abVersionObj.CompatibleComponentVersions;

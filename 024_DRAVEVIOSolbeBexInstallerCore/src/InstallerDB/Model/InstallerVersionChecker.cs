@@ -52,12 +52,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			return ((IVersionChecker)versionChkr).CheckIfComponentInstalled(compInfo);
 		}
 
-		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDes, ComponentType typeOfComp)
+		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDes, VersionChecker.ComponentType typeOfComp)
 		{
 			return ((IVersionChecker)versionChkr).CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDes, typeOfComp);
 		}
 
-		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
 		{
 			return ((IVersionChecker)versionChkr).CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
 		}

@@ -110,7 +110,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 
 					// Only components reported as Installed_Older, meaning an older version is
 					// installed, need an upgrade.
-					if (isInstalledResult != null && isInstalledResult.CompInstallStatus == ComponentInstalledStatus.Installed_Older)
+					if (isInstalledResult != null && isInstalledResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
 					{
 						installedComptsLst.Add(isInstalledResult.GetCompInstallData);
 					}
