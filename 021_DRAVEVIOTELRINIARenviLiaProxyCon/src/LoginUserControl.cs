@@ -2,6 +2,9 @@ using System;
 using System.Net;
 using System.Windows.Forms;
 using DRAVEVIO.TELRINIA.RenviLia.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager;
+using ErrorBase = DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities.ErrorBase;
 
 namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 
 namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 {

@@ -4,6 +4,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     using System.Linq;
     using System.IO;
     using System.Globalization;
+    using DRAVEVIO.SolbeBex.Installer.Utilities;
+    using ErrorBase = DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities.ErrorBase;
     
     /// <summary>
     /// LogManager class will manage log files.

@@ -1,8 +1,8 @@
 using DRAVEVIO.TELRINIA.RenviLia.Utilities;
-using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
-using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
+using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB;
+using DRAVEVIO.TELRINIA.Common.Utilities;
 using DRAVEVIO.TELRINIA.GAC.Utilities;
-using DRAVEVIO.SolbeBex.Installer.ProductResources;
+using DRAVEVIO.TELRINIA.Installer.ProductResources;
 using System;
 using System.Text;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB;
-using DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
+using DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities;
 
 namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 {
