@@ -47,6 +47,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
 
         UpdatedFailedDuringPreparingForInstall, //=18
 
+        // The statuses the pages name besides the ones above.
+        PackageIntegrityCheckFailed, NotRequired, NotSupported, ArchitectureMismatchFailure, InProgress, TimeOut, Cancelled, Aborted,
+
         /// <summary>
         /// Unknown is returned for component types that have no uninstall handling.
         /// </summary>

@@ -1,11 +1,11 @@
 using System;
-using DRAVEVIO.TELRINIA.RenviLia.Utilities;
-using DRAVEVIO.TELRINIA.RenviLia.Wizard.Common;
-using DRAVEVIO.TELRINIA.DownloadManager;
-using DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager;
-using DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
+using DRAVEVIO.SolbeBex.Installer.DownloadManager;
+using DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager;
+using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
 
-namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages
+namespace DRAVEVIO.SolbeBex.Installer.Pages
 {
     public abstract class ProxyDialogModel : AbstractPageModel
     {
@@ -35,7 +35,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages
         private ProxyTestType proxyTestTypeDownload; 
         private bool useProxyConfigurations = false;
 
-        public XmlTreeModelNodeStatusTypes CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Requested;
+        public XmlTreeModelNodeStatusTypes CurrentComponentStatus = XmlTreeModelNodeStatusTypes.None;
         /// <summary>
         /// Shared by both handlers; the proxy address and credentials stored here are what later
         /// calls check to skip showing the forms again.
@@ -78,15 +78,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages
             string proxyTestTypeSetByUser = Utility.GetValueFromAppSettings(Constants.ConfigKey_ProxyTestType);
             // Matching is case-insensitive; an empty, missing or unrecognised value falls back to
             // NotSpecified, which turns proxy configuration off.
-            proxyTestTypeDownload = ( String.IsNullOrEmpty(proxyTestTypeSetByUser) ) ? ProxyTestType.NotSpecified
+            proxyTestTypeDownload = ( String.IsNullOrEmpty(proxyTestTypeSetByUser) ) ? ProxyTestType.None
                 : proxyTestTypeSetByUser.ToUpper().Equals("MANUAL") ? ProxyTestType.Manual
                 : proxyTestTypeSetByUser.ToUpper().Equals("AUTO") ? ProxyTestType.Auto
                 : proxyTestTypeSetByUser.ToUpper().Equals("LOGIN") ? ProxyTestType.Login
-                : ProxyTestType.NotSpecified;
+                : ProxyTestType.None;
 
             // Must run before ConfigureProxyToDownloadPackages, which reads this flag and the test
             // type; until then the flag stays false and the type holds its default.
-            useProxyConfigurations = (proxyTestTypeDownload != ProxyTestType.NotSpecified);
+            useProxyConfigurations = (proxyTestTypeDownload != ProxyTestType.None);
             if (useProxyConfigurations)
             {
                 Log.Detailed.LogInformation("User set the proxy configuration type to download the components is {0}.", proxyTestTypeDownload.ToString());
@@ -111,7 +111,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages
             {
                     Log.Detailed.LogInformation("The network credentials are set to download components.");
             }
-            else if(CurrentComponentStatus.Equals(XmlTreeModelNodeStatusTypes.Done))
+            else if(CurrentComponentStatus.Equals(XmlTreeModelNodeStatusTypes.Success))
             {
                     Log.Detailed.LogInformation("The current component {0} is downloaded succesfully. So preventing login form to show again.", compName);
             }                
@@ -155,7 +155,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages
             {
                     Log.Detailed.LogInformation("The network credentials alone are succesful in download components. So preventing proxy configuration form to show again. ");                    
             }
-            else if(CurrentComponentStatus.Equals(XmlTreeModelNodeStatusTypes.Done))
+            else if(CurrentComponentStatus.Equals(XmlTreeModelNodeStatusTypes.Success))
             {
                     Log.Detailed.LogInformation("The current component {0} is downloaded succesfully. So preventing proxy configuration form to show again.", compName);                    
             }

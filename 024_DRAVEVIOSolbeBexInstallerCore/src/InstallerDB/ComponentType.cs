@@ -11,6 +11,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         Setup,
 
-        FileList
+        FileList,
+
+        // The types the pages name besides the ones above.
+        Free, Licensed, EULA
     }
 }

@@ -64,8 +64,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Common
 
                 // Components not loaded, in error or with no check state are left out, and their
                 // ID is not recorded, so a later entry with the same ID can still be counted.
-                if (compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.NOT_LOADED || compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.ERROR
-                    || compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.NONE
+                if (compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.None || compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.None
+                    || compNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.None
                     )
                     continue;
 

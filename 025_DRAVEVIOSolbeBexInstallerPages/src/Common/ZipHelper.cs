@@ -2,13 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 
-using DRAVEVIO.TELRINIA.DRenviLia.Logging;
+using DRAVEVIO.SolbeBex.Installer.Utilities;
 
 using _3S.CoDeSys.Compression.Zip;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
+namespace DRAVEVIO.SolbeBex.Installer.Pages
 {
     /// <summary>
     /// Helper class to perform compression and decompression related operations 

@@ -22,6 +22,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
     using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
     using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
     using OptionDependency = DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel.OptionDependency;
+    using File = System.IO.File;
 
     #endregion Using Directives
 
@@ -285,12 +286,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 // DefaultOptionSetXmlInfo stays as it was.
                 string optionsetData = _model.DefaultOptionSetXmlInfo[selectedOptionsetIndex].Tag.ToString();
                 silentXtm = new XmlTreeModel();
-                silentXtm.LoadFromXmlData(optionsetData, InstallationMode.Modify, null);
+                silentXtm.LoadFromXmlData(optionsetData, InstallationMode.Maintenance, null);
                 IncludePreviousABVersionsComponents(silentXtm, previousABVersionOptionsList);
                 // The list is replaced only after the merge succeeds. From then on it holds just
                 // the silent option set, so later lookups by index see a single entry.
                 _model.DefaultOptionSetXmlInfo = new List<OptionSetXmlModel>();
-                silentXtm.SaveAsXmlRawData(InstallationMode.Modify, false);
+                silentXtm.SaveAsXmlRawData(InstallationMode.Maintenance, false);
                 _model.DefaultOptionSetXmlInfo.Add(silentXtm.OptionSetXmlInfo);
             }
             catch (Exception ex)
@@ -551,7 +552,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             if (File.Exists(offlineDataXmlPath) == true)
             {
                 // load the offline data xml from the downloaded xml
-                _model.XmlTvModel.LoadFromXml(offlineDataXmlPath, InstallationMode.Modify);
+                _model.XmlTvModel.LoadFromXml(offlineDataXmlPath, InstallationMode.Maintenance);
             }
 
             // First throws if no default option set has the offline tree's name. It also needs the
@@ -563,7 +564,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
             // A second tree is built from the default option set's online XML and kept separate
             // from the downloaded offline tree.
-            _model.OfflineXmlTreeModel.LoadFromXmlData(optionSetXmlModel.Tag.ToString(), InstallationMode.Modify, null);
+            _model.OfflineXmlTreeModel.LoadFromXmlData(optionSetXmlModel.Tag.ToString(), InstallationMode.Maintenance, null);
 
             // After this, only the offline option set remains selectable.
             this._model.DefaultOptionSetXmlInfo = new List<OptionSetXmlModel>() { _model.XmlTvModel.OptionSetXmlInfo };      
@@ -624,14 +625,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
                         foreach (IXmlTreeModelNode item in allOptionNodes)
                         {
-                            // In Modify, an option that is neither Enabled nor NotPossible is
+                            // In Modify, an option that is neither PreselectedMandatory nor NotselectedMandatory is
                             // checked when any of its components is installed in any way.
                             // GetInstalledStatus returns Unknown when there is no result, which
                             // also counts as installed here.
                             if (this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyInstallation)
                             {
-                                if ((item.OptionPreSelectionType != OptionPreselectionEnumType.Enabled)
-                                    && (item.OptionPreSelectionType != OptionPreselectionEnumType.NotPossible))
+                                if ((item.OptionPreSelectionType != OptionPreselectionEnumType.PreselectedMandatory)
+                                    && (item.OptionPreSelectionType != OptionPreselectionEnumType.NotselectedMandatory))
                                 {
                                     if (this.GetChildInstalledstatus(item))
                                     {
@@ -691,14 +692,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
                     switch (item.OptionPreSelectionType)
                     {
-                        case OptionPreselectionEnumType.Preselected:
+                        case OptionPreselectionEnumType.PreselectedOptional:
                             {
-                                // A Preselected option becomes Checked unless it is already
-                                // Locked, Empty or PreSelected, so states that cannot be changed
+                                // A PreselectedOptional option becomes Checked unless it is already
+                                // AlwaysChecked or AlwaysUnChecked, so states that cannot be changed
                                 // are kept. Parents are updated in every case.
-                                if ((item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Locked)
-                                    && (item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Empty)
-                                    && (item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.PreSelected))
+                                if ((item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
+                                    && (item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysUnChecked)
+                                    && (item.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked))
                                 {
                                     item.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
                                 }
@@ -707,16 +708,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                                 break;
                             }
 
-                        case OptionPreselectionEnumType.Enabled:
+                        case OptionPreselectionEnumType.PreselectedMandatory:
                             {
-                                item.NodeCheckState = XmlTreeModelNodeCheckStateTypes.PreSelected;
+                                item.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysChecked;
 
                                 break;
                             }
 
-                        case OptionPreselectionEnumType.NotPossible:
+                        case OptionPreselectionEnumType.NotselectedMandatory:
                             {
-                                item.NodeCheckState = XmlTreeModelNodeCheckStateTypes.NoCheckBoxButton;
+                                item.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysUnChecked;
 
                                 break;
                             }
@@ -778,8 +779,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                                                           where childXmlNodes.GetType() == typeof(CompXmlTreeModelNode)
                                                           select childXmlNodes).ToList();
 
-                // Any status other than None counts as installed, including Unknown and Less.
-                return nodeComponents.Any(item => GetInstalledStatus(item.ID.ToString(), item.Version) != ComponentInstalledStatus.None);
+                // Any status other than NotInstalled counts as installed, including Unknown and OlderVersionInstalled.
+                return nodeComponents.Any(item => GetInstalledStatus(item.ID.ToString(), item.Version) != ComponentInstalledStatus.NotInstalled);
             }
             return false;
         }
@@ -816,13 +817,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                         }
 
                         dependencyOption.Tooltip = info.ToString();
-                        // A dependency that is already PreSelected keeps its state. Otherwise it
+                        // A dependency that is already AlwaysChecked keeps its state. Otherwise it
                         // follows the dependent option: Checked, or Unchecked when that option is
-                        // Unchecked, NoCheckBoxButton or None.
-                        if (dependencyOption.NodeCheckState != XmlTreeModelNodeCheckStateTypes.PreSelected)
+                        // Unchecked, AlwaysUnChecked or None.
+                        if (dependencyOption.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
                         {
                             if (xmlTreeNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Unchecked ||
-                                xmlTreeNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.NoCheckBoxButton ||
+                                xmlTreeNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.AlwaysUnChecked ||
                                 xmlTreeNode.NodeCheckState == XmlTreeModelNodeCheckStateTypes.None)
                             {
                                 dependencyOption.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Unchecked;
@@ -924,22 +925,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 {
                     switch (overallCompInstallStatus)
                     {
-                        case ComponentInstalledStatus.Exact:
+                        case ComponentInstalledStatus.Installed:
                             {
                                 resultImageStatus.Add("UpToDate");
                                 break;
                             }
-                        case ComponentInstalledStatus.Greater:
+                        case ComponentInstalledStatus.NewerVersionInstalled:
                             {
                                 resultImageStatus.Add("NewVersion");
                                 break;
                             }
-                        case ComponentInstalledStatus.Less:
+                        case ComponentInstalledStatus.OlderVersionInstalled:
                             {
                                 resultImageStatus.Add("UpdateRequired");
                                 break;
                             }
-                        case ComponentInstalledStatus.None:
+                        case ComponentInstalledStatus.NotInstalled:
                             {
                                 resultImageStatus.Add("NotInstalled");
                                 break;
@@ -1007,13 +1008,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                      int compLatestVerComparisonRes = VersionComparer.ComapreVersionStrings(currAbVersion, component.Version);
 
                      if (compLatestVerComparisonRes == 0)
-                         return ComponentInstalledStatus.Exact;
+                         return ComponentInstalledStatus.Installed;
                      if (compLatestVerComparisonRes == -2)
-                         return ComponentInstalledStatus.None;
+                         return ComponentInstalledStatus.NotInstalled;
                      if (compLatestVerComparisonRes > 0)
-                         return ComponentInstalledStatus.Greater;
+                         return ComponentInstalledStatus.NewerVersionInstalled;
                      if (compLatestVerComparisonRes < 0)
-                         return ComponentInstalledStatus.Less;
+                         return ComponentInstalledStatus.OlderVersionInstalled;
                 }
             }
             catch
@@ -1047,22 +1048,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 {
                     switch (overallCompInstallStatus)
                     {
-                        case ComponentInstalledStatus.Exact:
+                        case ComponentInstalledStatus.Installed:
                             {
                                 resultImageStatus.Add("UpToDate");
                                 break;
                             }
-                        case ComponentInstalledStatus.Greater:
+                        case ComponentInstalledStatus.NewerVersionInstalled:
                             {
                                 resultImageStatus.Add("NewVersion");
                                 break;
                             }
-                        case ComponentInstalledStatus.Less:
+                        case ComponentInstalledStatus.OlderVersionInstalled:
                             {
                                 resultImageStatus.Add("UpdateRequired");
                                 break;
                             }
-                        case ComponentInstalledStatus.None:
+                        case ComponentInstalledStatus.NotInstalled:
                             {
                                 resultImageStatus.Add("NotInstalled");
                                 break;
@@ -1157,13 +1158,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             // the Standard/Professional/Default mapping decides the name. Unknown maps to an empty
             // name, which matches no option set unless one is named empty, and FindIndex then
             // returns -1.
-            var selectedOpnSetName = CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Unknown
+            var selectedOpnSetName = CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Nothing
                 ? string.Empty
-                : CommandLineArgument.Instance.OptionSetSelected == OptionSetType.DefaultInstallation
+                : CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Default
                     ? "Default Installation"
                     : "Customized Installation";
 
-            selectedOpnSetName = CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Unknown
+            selectedOpnSetName = CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Nothing
                 ? string.Empty
                 : CommandLineArgument.Instance.OptionSetSelected == OptionSetType.StandardEdition
                     ? "Standard Edition"
@@ -1289,29 +1290,29 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 OptionDependencyList = new System.Collections.ObjectModel.Collection<OptionDependency>(),
                 OptionPreSelectionType = subOptionInfo.Optional
             };
-            // updation goes here for the preselection option for Enabled/Preselected
+            // updation goes here for the preselection option for PreselectedMandatory/PreselectedOptional
 
             switch (optionXmlNodeData.OptionPreSelectionType)
             {
-                case OptionPreselectionEnumType.Preselected:
+                case OptionPreselectionEnumType.PreselectedOptional:
                     {
-                        if ((optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Locked)
-                            && (optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Empty) 
-                            && (optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.PreSelected))
+                        if ((optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
+                            && (optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysUnChecked) 
+                            && (optionXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked))
                         {
                             optionXmlNodeData.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
                         }
                         optionXmlNodeData.UpdateOptionParents(optionXmlNodeData.Parent);
                         break;
                     }
-                case OptionPreselectionEnumType.Enabled:
+                case OptionPreselectionEnumType.PreselectedMandatory:
                     {
-                        optionXmlNodeData.NodeCheckState = XmlTreeModelNodeCheckStateTypes.PreSelected;
+                        optionXmlNodeData.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysChecked;
                         break;
                     }
-                case OptionPreselectionEnumType.NotPossible:
+                case OptionPreselectionEnumType.NotselectedMandatory:
                     {
-                        optionXmlNodeData.NodeCheckState = XmlTreeModelNodeCheckStateTypes.NoCheckBoxButton;
+                        optionXmlNodeData.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysUnChecked;
                         break;
                     }
             }
@@ -1400,7 +1401,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
                             switch (subOptionPreSelectionType)
                             {
-                                case OptionPreselectionEnumType.Preselected:
+                                case OptionPreselectionEnumType.PreselectedOptional:
                                     {
                                         (childOption as OptionXmlTreeModelNode).UpdateOptionParents(childOption.Parent);
                                         break;
@@ -1438,20 +1439,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             try
             {
                 // In Modify and Installation Manager modes, installed options stay changeable. In
-                // other workflows they become PreSelected.
+                // other workflows they become AlwaysChecked.
                 if (this._model.WzdWorkflowType != WizardWorkflowTypes.ModifyInstallation
                     && this._model.WzdWorkflowType != WizardWorkflowTypes.RunningInstallationManagerMode)
                 {
                     XmlTreeModelNodeCheckStateTypes chkNode = GetXmlTreeNodeCheckState(opnXmlNodeData);
 
-                    // PreSelected is only ever applied, never taken away. The parents of a
-                    // PreSelected node are locked as well.
-                    if (opnXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.PreSelected && chkNode == XmlTreeModelNodeCheckStateTypes.PreSelected)
+                    // AlwaysChecked is only ever applied, never taken away. The parents of a
+                    // AlwaysChecked node are locked as well.
+                    if (opnXmlNodeData.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked && chkNode == XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
                     {
                         opnXmlNodeData.NodeCheckState = chkNode;
                     }
 
-                    if (opnXmlNodeData.NodeCheckState == XmlTreeModelNodeCheckStateTypes.PreSelected)
+                    if (opnXmlNodeData.NodeCheckState == XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
                     {
                         UpdateParentNodeCheckStateOnInstallStatus(opnXmlNodeData.Parent);
                     }
@@ -1473,10 +1474,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
         private void UpdateParentNodeCheckStateOnInstallStatus(IXmlTreeModelNode parent)
         {
             // This walks up until the root, or until it reaches a parent that is already
-            // PreSelected.
-            if (parent != null && parent.NodeCheckState != XmlTreeModelNodeCheckStateTypes.PreSelected)
+            // AlwaysChecked.
+            if (parent != null && parent.NodeCheckState != XmlTreeModelNodeCheckStateTypes.AlwaysChecked)
             {
-                parent.NodeCheckState = XmlTreeModelNodeCheckStateTypes.PreSelected; // to set immutable
+                parent.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysChecked; // to set immutable
                 this.UpdateParentNodeCheckStateOnInstallStatus(parent.Parent);
             }
         }
@@ -1494,7 +1495,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             {
                 if ((optionXmlNodeData != null) && optionXmlNodeData is OptionXmlTreeModelNode)
                 {
-                    checkState = (optionXmlNodeData as OptionXmlTreeModelNode).IsAnyComponentIsInstalled() ? XmlTreeModelNodeCheckStateTypes.PreSelected : optionXmlNodeData.NodeCheckState;
+                    checkState = (optionXmlNodeData as OptionXmlTreeModelNode).IsAnyComponentIsInstalled() ? XmlTreeModelNodeCheckStateTypes.AlwaysChecked : optionXmlNodeData.NodeCheckState;
                 }
             }
             return checkState;
@@ -1527,7 +1528,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 allOptionsList = _model.AllOptionsDictionary[((OptionSetXmlModel)_view.CmbOptionSet.SelectedItem).ID];
             }
 
-            _model.XmlTvModel.LoadFromXmlData(((OptionSetXmlModel)_view.CmbOptionSet.SelectedItem).Tag.ToString(), InstallationMode.Modify, allOptionsList);
+            _model.XmlTvModel.LoadFromXmlData(((OptionSetXmlModel)_view.CmbOptionSet.SelectedItem).Tag.ToString(), InstallationMode.Maintenance, allOptionsList);
             
             // Preselection runs again because reloading from XML rebuilds the nodes.
             SetPreSelection();
@@ -1537,7 +1538,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 _view.Label4.Text = Properties.Resources.ListActionMessage;
             }
 
-            _view.XmlTvOption.LoadTreeView(_model.XmlTvModel, XmlTreeViewFilterTypes.Modify);
+            _view.XmlTvOption.LoadTreeView(_model.XmlTvModel, XmlTreeViewFilterTypes.All);
             SetAllOptionsList();
 
             if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
@@ -1637,7 +1638,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             }
 
             _model.PrevABProfilesXmlTreeModel = new XmlTreeModel();
-            _model.PrevABProfilesXmlTreeModel.LoadFromXmlData(_model.PreviousABVersionsDefaultOptionSetXml.Tag.ToString(), InstallationMode.Modify, null);
+            _model.PrevABProfilesXmlTreeModel.LoadFromXmlData(_model.PreviousABVersionsDefaultOptionSetXml.Tag.ToString(), InstallationMode.Maintenance, null);
 
             SelectOldAbProfiles();
         }
@@ -1717,7 +1718,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             if (newVerOption.IsAnyComponentIsInstalled())
             {
                 // Modify only moves Unchecked to Checked, so it stays editable. Other workflows
-                // lock the option as PreSelected.
+                // lock the option as AlwaysChecked.
                 if (_model.WorkflowType == WizardWorkflowTypes.ModifyInstallation)
                 {
                     if (newVerOption.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Unchecked)
@@ -1727,7 +1728,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 }
                 else
                 {
-                    newVerOption.NodeCheckState = XmlTreeModelNodeCheckStateTypes.PreSelected;
+                    newVerOption.NodeCheckState = XmlTreeModelNodeCheckStateTypes.AlwaysChecked;
                 }
 
                 newVerOption.ImgNamesList = GetOptionImageStatus(newVerOption.Children.ToList().FindAll(x => (x.GetType() == typeof(CompXmlTreeModelNode))));

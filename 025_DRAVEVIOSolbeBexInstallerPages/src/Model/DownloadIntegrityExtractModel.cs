@@ -16,6 +16,7 @@ using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.Pages.Common;
 using DRAVEVIO.SolbeBex.Installer.Pages.Properties;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
 
@@ -173,7 +174,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       var components = CompXmlModelNodeList;
       // A null list counts as "nothing failed", so an empty result lets completion go ahead.
       IList<IXmlTreeModelNode> failedComponentsToDownload = 
-        components != null ? components.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.SuccessfullyCompleted) : new List<IXmlTreeModelNode>();
+        components != null ? components.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.Success) : new List<IXmlTreeModelNode>();
       // The installation page is skipped when setup was aborted or any component is unfinished;
       // any call to this method updates that flag as a side effect.
       IsInstallationPageSkipped = IsSetupProcessAborted || (failedComponentsToDownload != null && failedComponentsToDownload.Count > 0);
@@ -257,13 +258,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             {
               Directory.CreateDirectory(compDownloadPath);
             }
-            status = DownloadStatus.Checking;
+            status = DownloadStatus.DownloadStarted;
             int i = 0;
             if (WzdWorkflowType == WizardWorkflowTypes.InstallManagerMode || WzdWorkflowType == WizardWorkflowTypes.InstallOptionsMode)
             {
               // This flag is only recomputed in these two workflows; in any other workflow it
               // keeps whatever value it had before.
-              SkipDownloadIfCompInstalled = componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.Installed && !isUninstalledBeforeinstalled ; // this flag decides if the download is required or not for the current component
+              SkipDownloadIfCompInstalled = componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.AlreadyInstalled && !isUninstalledBeforeinstalled ; // this flag decides if the download is required or not for the current component
             }
             // Each component gets up to attemptsToDownloadComp (3) attempts, i = 0, 1, 2. Success,
             // already-present, cancel, skip and cancelled proxy prompts end the loop early; proxy,
@@ -283,17 +284,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 if (SkipDownloadIfCompInstalled)
                 {
                   Log.Detailed.LogInformation("User has not selected to copy data for offline installation. So preventing download of component {0} {1} V{2}, as the component is already installed.", componentDocument.Name, componentDocument.Id, componentDocument.Version);
-                  CurrentComponentStatus = XmlTreeModelNodeStatusTypes.SuccessfullyCompleted;
+                  CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Success;
                   componentDocument.StatusMessage = componentDocument.Name + " is already installed so skipping download as user is not intended to take offline copy to install offline. ."; //for integrtiy and extractio
                   numberOfComponentsPresent++;
                   if (UpdateTreeViewNodeStatusByNode != null)
-                    UpdateTreeViewNodeStatusByNode(compToDownloadNode, XmlTreeModelNodeStatusTypes.SuccessfullyCompleted);
+                    UpdateTreeViewNodeStatusByNode(compToDownloadNode, XmlTreeModelNodeStatusTypes.Success);
                   break;
                 }
               
                 // Once the user cancels the proxy dialog, every later component also fails at once
                 // here, because the flag is never cleared in this method.
-                if (IsProxySettingsCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.SuccessfullyCompleted)
+                if (IsProxySettingsCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Success)
                 {
                   ///User do not want to enter Proxy settings. Abort installation process
                   Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} : Proxy configuration required is cancelled by the user.", i));
@@ -302,7 +303,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                   break;
                 }
 
-                if (IsProxyAuthenticationCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.SuccessfullyCompleted)
+                if (IsProxyAuthenticationCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Success)
                 {
                   ///User do not want to enter Proxy authenticatin details. Abort installation process
                   Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} : Login details required to authenticate proxy server is cancelled by the user.", i));
@@ -328,7 +329,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
               if (status == DownloadStatus.DownloadCompleted)
               {
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Download of {1} is completed.", i, componentDocument.Name));
-                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.SuccessfullyCompleted;
+                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Success;
                 componentDocument.StatusMessage = componentDocument.Name + " downloaded successfully.";
                 if (updateTvTooltip != null && UpdateTvNodeStatus != null)
                 {
@@ -355,11 +356,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                 break;
               }
-              else if (status == DownloadStatus.DownloadAlreadyExist)
+              else if (status == DownloadStatus.AlreadyDownloaded)
               {
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is already downloaded.", i,
                   componentDocument.Name));
-                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.SuccessfullyCompleted;
+                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Success;
                 componentDocument.StatusMessage = componentDocument.Name + " is already downloaded.";
                 if (updateTvTooltip != null && UpdateTvNodeStatus != null)
                 {
@@ -381,7 +382,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
                 break;
               }
-              else if (status == DownloadStatus.Cancelled)
+              else if (status == DownloadStatus.DownloadCanceled)
               {
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Download of Component {1} is cancelled by the user.", i,
                   componentDocument.Name));
@@ -389,7 +390,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 componentDocument.StatusMessage = componentDocument.Name + " download is cancelled by the user..";
                 break;
               }
-              else if (status == DownloadStatus.UserAgentDialogOpened)
+              else if (status == DownloadStatus.ProxyConfigurationRequired)
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy configuration required to download component {1}.",
                   attemptsTriedToDownloadComp, componentDocument.Name);
@@ -397,7 +398,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = "Proxy configuration required for  the component " + componentDocument.Name;
               }
-              else if (status == DownloadStatus.UserAgentAuthenticationRequired || status == DownloadStatus.UserAgentAutoLoginSucceededButStillAuthenticationRequired)
+              else if (status == DownloadStatus.ProxyAuthenticationRequired || status == DownloadStatus.ServerAuthenticationRequired)
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy authentication required to download component {1}.",
                  attemptsTriedToDownloadComp, componentDocument.Name);
@@ -413,7 +414,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.NotStarted;
                 componentDocument.StatusMessage = componentDocument.Name + " is not yet started downloading.";
               }
-              else if(status == DownloadStatus.Failed)
+              else if(status == DownloadStatus.DownloadFailed)
               {
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is failed to download. Status is {2}", i,
                   componentDocument.Name, status.ToString()), TraceEventType.Error);
@@ -436,7 +437,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             // After all attempts, any status other than completed or already present puts the
             // component on the retry list.
-            if (status != DownloadStatus.DownloadCompleted && status != DownloadStatus.DownloadAlreadyExist)
+            if (status != DownloadStatus.DownloadCompleted && status != DownloadStatus.AlreadyDownloaded)
             {
               if (FailedComponentsList == null) FailedComponentsList = new List<IXmlTreeModelNode>();
               FailedComponentsList.Add(component);
@@ -460,7 +461,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
             updateTvTooltip(cmp);
-            if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.SuccessfullyCompleted))
+            if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.Success))
               UpdateTvNodeStatus(CurrentComponentStatus);
             // One failed component cancels the shared integrity and extraction tasks, so packages
             // still queued are not processed in this run.
@@ -472,7 +473,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           }
           else
           {
-            if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.SuccessfullyCompleted))
+            if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.Success))
             {
               XmlTvModel.UpdateXmlTreeNodeStatus(compToDownloadNode, CurrentComponentStatus);
             }
@@ -503,7 +504,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
           updateTvTooltip(cmp);
-          if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.SuccessfullyCompleted))
+          if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.Success))
             UpdateTvNodeStatus(CurrentComponentStatus);
         }
         else
@@ -657,7 +658,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           componentDocument = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(compXmlNode.ID, compXmlNode.Version, compXmlNode.IsExactMatch);
         }
 
-        if (componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.Installed && !isUninstalledBeforeinstalled)
+        if (componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.AlreadyInstalled && !isUninstalledBeforeinstalled)
         {
           Log.Detailed.LogInformation("Skipped Integrity Check of component {0} {1} V{2}, as the component is already installed.", componentDocument.Name, componentDocument.Id, componentDocument.Version);
           return 0;
@@ -780,7 +781,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           Log.Detailed.LogInformation("Deleting package {0}", fileToDelete);
           if (File.Exists(fileToDelete))
-            Utility.DeleteFileWithRetry(fileToDelete);
+            Utility.DeleteFileWithRetry(fileToDelete, false);
         }
       }
       return -1;
@@ -896,7 +897,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         componentDocument = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(compXmlNode.ID, compXmlNode.Version, compXmlNode.IsExactMatch);
       }
 
-      if(componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.Installed && !isUninstalledBeforeinstalled)
+      if(componentDocument != null && componentDocument.CompInstallStatus == InstallStatus.AlreadyInstalled && !isUninstalledBeforeinstalled)
       {
         return 0;
       }
@@ -996,14 +997,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             WriteToLogAsExtractionTask("Dequeued component " + comp.Name + " to Extract.");
             if (UpdateTreeViewNodeStatusByNode != null && WzdWorkflowType == WizardWorkflowTypes.Push)
             {
-              UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.CurrentlyInProgress);
+              UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.Running);
             }
             int res = ExtractPackage(comp, packageExtractionFolder);
             if (res == 0)
             {
               if (UpdateTreeViewNodeStatusByNode != null)
               {
-                UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.SuccessfullyCompleted);
+                UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.Success);
               }
               WriteToLogAsExtractionTask("Finished Extraction of " + comp.Name + "  is success");
               item = null;
@@ -1056,7 +1057,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// </summary>
     public void CancelExtractionIntegrityTask()
     {
-      ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.CurrentlyInProgress,XmlTreeModelNodeStatusTypes.Waiting);
+      ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.Running,XmlTreeModelNodeStatusTypes.NotStarted);
       ExtractionIntegrityCancelSource.Cancel();
     }
     private bool integrityTaskStarted =  false;
@@ -1156,7 +1157,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           XmlTvModel = new XmlTreeModel();
         }
-        XmlTvModel.LoadFromXmlData(unInstallationModel.OutputXmlData, InstallationMode.Normal);
+        XmlTvModel.LoadFromXmlData(unInstallationModel.OutputXmlData, InstallationMode.Install);
 
         IList<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false);
         CompXmlModelNodeList = AllXmlNodeOptions;
@@ -1169,7 +1170,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           XmlTvModel = new XmlTreeModel();
         }
-        XmlTvModel.LoadFromXmlData(optionsPageModel.CheckedOptionsXmlData, InstallationMode.Normal);
+        XmlTvModel.LoadFromXmlData(optionsPageModel.CheckedOptionsXmlData, InstallationMode.Install);
         List<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false).ToList();
 
         /// Remove Excluded components that are passed in Wizard agrument xml
@@ -1309,12 +1310,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             // Nodes left waiting or in progress after a silent run are recorded as failed, so the
             // saved XML shows no unfinished state.
-            if (comp.Status == XmlTreeModelNodeStatusTypes.Waiting || comp.Status == XmlTreeModelNodeStatusTypes.CurrentlyInProgress)
+            if (comp.Status == XmlTreeModelNodeStatusTypes.NotStarted || comp.Status == XmlTreeModelNodeStatusTypes.Running)
             {
               UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.Failed);
             }
           }
-        XmlTvModel.SaveAsXmlRawData(InstallationMode.Normal,false);
+        XmlTvModel.SaveAsXmlRawData(InstallationMode.Install,false);
         OutputXmlData = XmlTvModel.OptionSetXmlInfo.Tag.ToString();
         OutputXmlFullFilePath = XmlTvModel.OutputXmlFileFullPath;
     }

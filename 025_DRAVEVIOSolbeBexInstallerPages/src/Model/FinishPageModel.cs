@@ -160,15 +160,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // switch and then shares the error box below.
                             return;
 
-                        case MailStatusEnum.MailStatusMessage.Message:
+                        case MailStatusEnum.MailStatusMessage.Failed:
                             Log.Detailed.LogErrorWithoutException("Failed to send mail to support team");
                             break;
 
-                        case MailStatusEnum.MailStatusMessage.MAPIEx:
+                        case MailStatusEnum.MailStatusMessage.InitializationFailed:
                             Log.Detailed.LogErrorWithoutException("MAPIEx was not initialised");
                             break;
 
-                        case MailStatusEnum.MailStatusMessage.MAPISessionEx:
+                        case MailStatusEnum.MailStatusMessage.MailBoxOpenFailed:
                             Log.Detailed.LogErrorWithoutException(string.Format("Failed to open message store and outlook: {0}", ProductResources.InstallerProductResources.CheckInternetConnection));
                             break;
 
@@ -176,7 +176,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             Log.Detailed.LogErrorWithoutException("Login failed");
                             break;
 
-                        case MailStatusEnum.MailStatusMessage.MessageCreationEx:
+                        case MailStatusEnum.MailStatusMessage.MessageCreateFailed:
                             Log.Detailed.LogErrorWithoutException("Failed to create new mapi message");
                             break;
                             

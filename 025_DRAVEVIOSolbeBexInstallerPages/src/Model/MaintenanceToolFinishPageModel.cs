@@ -18,7 +18,6 @@ using DRAVEVIO.SolbeBex.Installer.Pages.View;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
 using DRAVEVIO.SolbeBex.Installer.Pages.Properties;
 using DRAVEVIO.SolbeBex.Installer.ProductResources;
-using DRAVEVIO.SolbeBex.Installer.Pages.DataAccess;
 
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
@@ -259,21 +258,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                     MailStatusEnum.MailStatusMessage status = Utility.OpenMailClientandAttachFiles(to, ZipFileName);
                     switch (status) {
-                        case MailStatusEnum.MailStatusMessage.MailSuccess:
+                        case MailStatusEnum.MailStatusMessage.Success:
                             Log.Detailed.LogInformation("Mail has been sent successfully along with zipped files to the support team");
                             System.Windows.Forms.MessageBox.Show(InstallerProductResources.SuccessStatusMail, "Success", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                             // The return skips the generic failure message below.
                             return;
-                        case MailStatusEnum.MailStatusMessage.MailFailed:
+                        case MailStatusEnum.MailStatusMessage.Failed:
                             Log.Detailed.LogErrorWithoutException("Failed to send mail to support team");
                             break;
-                        case MailStatusEnum.MailStatusMessage.MAPIExUninitialized:
+                        case MailStatusEnum.MailStatusMessage.InitializationFailed:
                             Log.Detailed.LogErrorWithoutException("MAPIEx was not initialised");
                             // Here the user sees a failure box, and because of the break the
                             // generic failure box below is shown as well.
                             System.Windows.Forms.MessageBox.Show(InstallerProductResources.FailedStatusMail, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                             break;
-                        case MailStatusEnum.MailStatusMessage.MessageStoreOutboxFailed:
+                        case MailStatusEnum.MailStatusMessage.MailBoxOpenFailed:
                             Log.Detailed.LogErrorWithoutException(@"Failed to open message store and outbox: " + InstallerProductResources.CheckInternetConnection);
                             System.Windows.Forms.MessageBox.Show(InstallerProductResources.CheckInternetConnection, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                             // The return means only the message about the connection is shown, not
@@ -282,14 +281,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         case MailStatusEnum.MailStatusMessage.LoginFailed:
                             Log.Detailed.LogErrorWithoutException("Login failed");
                             break;
-                        case MailStatusEnum.MailStatusMessage.NewMapiMessageFailed:
+                        case MailStatusEnum.MailStatusMessage.MessageCreateFailed:
                             Log.Detailed.LogErrorWithoutException("Failed to create new mapi message");
                             break;
                         default:
                             break;
                     }
-                    // This is reached for MailFailed, LoginFailed, NewMapiMessageFailed, any
-                    // status not listed, and MAPIExUninitialized.
+                    // This is reached for Failed, LoginFailed, MessageCreateFailed, any
+                    // status not listed, and InitializationFailed.
                     System.Windows.Forms.MessageBox.Show(InstallerProductResources.FailedStatusMail, Utility.GetAppProductName(), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 
                 }

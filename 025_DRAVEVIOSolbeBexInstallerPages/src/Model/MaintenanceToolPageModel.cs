@@ -15,8 +15,10 @@ using DRAVEVIO.SolbeBex.Installer.ProductResources;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
+using Component = DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB.Component;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
 using DRAVEVIO.SolbeBex.Installer.Pages.View;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 {
@@ -197,8 +199,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             foreach (IComponentInfo comp in desDoc.LstDistributedComponent)
             {
                 IComponentResult installResult = versionChecker.CheckIfComponentInstalled(comp);
-                if ((installResult.CompInstallStatus == ComponentInstalledStatus.InstalledCompliantVersion) ||
-                    (installResult.CompInstallStatus == ComponentInstalledStatus.InstalledCompliantNewerVersion))
+                if ((installResult.CompInstallStatus == ComponentInstalledStatus.Installed) ||
+                    (installResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled))
                 {
                     // Outside the DriveApplicationBuilder-specific action, a component is kept
                     // only if an option file lists it and it has not been added yet.

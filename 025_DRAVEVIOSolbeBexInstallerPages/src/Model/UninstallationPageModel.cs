@@ -14,9 +14,11 @@ using System.Diagnostics;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
+using Component = DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB.Component;
 using System.Threading.Tasks;
 using System.Threading;
 using DRAVEVIO.SolbeBex.Installer.Pages.Common;
+using File = System.IO.File;
 
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
@@ -83,7 +85,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             this.IsSetupReqForceRestart = false;
             this.IsSetupProcessAborted = false;
             this.IsInstallationStarted = false;
-            this.PageType = WizardPageType.UninstallProcess;
+            this.PageType = WizardPageType.ProcessingUninstall;
             GetProxyConfigIfSetByUser();
         }
 
@@ -94,7 +96,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             XmlTvModel = new XmlTreeModel();
 
-            XmlTvModel.LoadFromXml(xmlFileFullPath, InstallationMode.Uninstall);
+            XmlTvModel.LoadFromXml(xmlFileFullPath, InstallationMode.Maintenance);
         }
 
         public void SetupProgressCompleted()
@@ -198,14 +200,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 {
                     DownloadIntegrityExtractModel downloadIntegrityModel = absModel as DownloadIntegrityExtractModel;
                     xmlChkedOpnSetData = downloadIntegrityModel.OutputXmlData;
-                    XmlTvModel.LoadFromXmlData(xmlChkedOpnSetData, InstallationMode.None, null);
+                    XmlTvModel.LoadFromXmlData(xmlChkedOpnSetData, InstallationMode.Install, null);
                 }
                 else
                 {
                     if (typeof(OptionsPageModel) == this.PreviousModel.GetType())
                     {
                         xmlChkedOpnSetData = ((OptionsPageModel)this.PreviousModel).OutputXmlData;
-                        XmlTvModel.LoadFromXmlData(xmlChkedOpnSetData, InstallationMode.None, null);
+                        XmlTvModel.LoadFromXmlData(xmlChkedOpnSetData, InstallationMode.Install, null);
                     }
                     else if (typeof(MaintenanceToolPageModel) == this.PreviousModel.GetType())
                     {
@@ -215,7 +217,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         if (CommandLineArgument.Instance.IsInstallationSilent ) 
                             GetComponentsToUninstall();
 
-                        XmlTvModel.LoadFromList(ListComponentInstallData, InstallationMode.None);
+                        XmlTvModel.LoadFromList(ListComponentInstallData, InstallationMode.Install);
                     }
                 }
 
@@ -322,7 +324,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     transformedChkedOpnSets = Utility.GetXslTransformedOutputData(transformedChkedOpnSets, xslEliminateEmptyOptions);
 
                     DownloadXmlTvModel = new XmlTreeModel();
-                    DownloadXmlTvModel.LoadFromXmlData(transformedChkedOpnSets, InstallationMode.None, null);
+                    DownloadXmlTvModel.LoadFromXmlData(transformedChkedOpnSets, InstallationMode.Install, null);
                 }
                 else
                 {
@@ -442,8 +444,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                         // A lower installed version still counts as installed and gets
                         // uninstalled. A null result or any other status is skipped.
-                        if (result != null && (result.CompInstallStatus == ComponentInstalledStatus.Available ||
-                            result.CompInstallStatus == ComponentInstalledStatus.LowerVersionFound))
+                        if (result != null && (result.CompInstallStatus == ComponentInstalledStatus.Installed ||
+                            result.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled))
                         {
                             listComponets.Add(result.GetCompInstallData);
                         }
@@ -543,12 +545,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
                     // When no component document is found, the node is still reported, with status
                     // Done.
-                    XmlTreeModelNodeStatusTypes uninstallStatus = XmlTreeModelNodeStatusTypes.Done;
+                    XmlTreeModelNodeStatusTypes uninstallStatus = XmlTreeModelNodeStatusTypes.Success;
                     try
                     {
                         if (comp != null)
                         {
-                        InstallStatus status = InstallStatus.Failed;
+                        InstallStatus status = InstallStatus.UninstallationFail;
                         
                             status = comp.Uninstall();                        
 
@@ -556,30 +558,30 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         comp.StatusMessage = status.ToString();
                         switch (status)
                         {
-                            case InstallStatus.Success:
-                            case InstallStatus.RebootNeeded:
+                            case InstallStatus.UninstallationSuccess:
+                            case InstallStatus.InstallationSuccessRebootRequired:
                                 successCompCount++;
-                                uninstallStatus = XmlTreeModelNodeStatusTypes.Successful;
+                                uninstallStatus = XmlTreeModelNodeStatusTypes.Success;
                                 if (comp.InstallKey == ABPlatformProductKey)
                                 {
-                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Successful;
+                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Success;
 
                                 }
                                 break;
 
-                            case InstallStatus.Failed:
-                                uninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                            case InstallStatus.UninstallationFail:
+                                uninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 if (comp.InstallKey == ABPlatformProductKey)
                                 {
-                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
 
                                 }
                                 break;
                             case InstallStatus.Aborted:
-                                uninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                                uninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 if (comp.InstallKey == ABPlatformProductKey)
                                 {
-                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                                    ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
 
                                 }
                                 break;
@@ -594,7 +596,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     catch (Exception ex)
                     {
                         Log.Detailed.HandleException(ex, true);
-                        uninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                        uninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
                     }
                     finally
                     {
@@ -610,7 +612,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
             if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
             {
-                // Counts include RebootNeeded results. The registry and folder cleanup runs only
+                // Counts include InstallationSuccessRebootRequired results. The registry and folder cleanup runs only
                 // when every component reported success. With an empty list, 0 equals 0, so the
                 // cleanup still runs.
                 if (successCompCount == componentsToUninstall.Count())
@@ -712,7 +714,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             foreach (IXmlTreeModelNode selComp in CompXmlModelNodeList)
             {
-                InstallStatus status = InstallStatus.Failed;
+                InstallStatus status = InstallStatus.UninstallationFail;
                 IInstallerComponent comp = PackageDescriptionXmlCache.GetComponentDocument(selComp.ID, selComp.Version, selComp.IsExactMatch);
                 if (comp == null)
                 {
@@ -747,7 +749,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             }
                         }
 
-                        XmlTreeModelNodeStatusTypes uninstallStatus = XmlTreeModelNodeStatusTypes.Done;
+                        XmlTreeModelNodeStatusTypes uninstallStatus = XmlTreeModelNodeStatusTypes.Success;
                         try
                         {
                             if (comp != null)
@@ -756,22 +758,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 comp.StatusMessage = status.ToString();
                                 switch (status)
                                 {
-                                    case InstallStatus.Success:
-                                    case InstallStatus.RebootNeeded:
-                                        uninstallStatus = XmlTreeModelNodeStatusTypes.Successful;
+                                    case InstallStatus.UninstallationSuccess:
+                                    case InstallStatus.InstallationSuccessRebootRequired:
+                                        uninstallStatus = XmlTreeModelNodeStatusTypes.Success;
                                         if (comp.InstallKey == ABPlatformProductKey)
                                         {
-                                            ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Successful;
+                                            ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Success;
 
                                         }
                                         break;
 
-                                    case InstallStatus.Failed:
+                                    case InstallStatus.UninstallationFail:
                                     case InstallStatus.Aborted:
-                                        uninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                                        uninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
                                         if (comp.InstallKey == ABPlatformProductKey)
                                         {
-                                            ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                                            ABPlatformUninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
 
                                         }
                                         break;
@@ -781,7 +783,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         catch (Exception ex)
                         {
                             Log.Detailed.HandleException(ex, true);
-                            uninstallStatus = XmlTreeModelNodeStatusTypes.Error;
+                            uninstallStatus = XmlTreeModelNodeStatusTypes.Failed;
                         }
                         finally
                         {
@@ -803,19 +805,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             // Each check may set cancelClicked through ref. The first one the user cancels ends
             // the sequence, and the remaining checks are not shown.
-            Utility.ShowMsgIfCodeSysInstanceRuning(Properties.Resources.AB_Codesys_Running_Message, ref cancelClicked);
+            Utility.ShowMsgIfCodeSysInstanceRuning(Properties.Resources.AB_Codesys_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfGatewayInstanceRuning(Properties.Resources.AB_Gateway_Running_Message, ref cancelClicked);
+            Utility.ShowMsgIfGatewayInstanceRuning(Properties.Resources.AB_Gateway_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfOPCConfigInstanceRuning(Properties.Resources.AB_OPCConfig_Running_Message, ref cancelClicked);
+            Utility.ShowMsgIfOPCConfigInstanceRuning(Properties.Resources.AB_OPCConfig_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;
@@ -861,8 +863,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                         DownloadStatus downloadStatus = DownloadStatus.None;
 
-                        // Up to three attempts per component (0, 1, 2). Complete, AlreadyExists
-                        // and Cancel end the attempts at once. Proxy, credential, unknown and
+                        // Up to three attempts per component (0, 1, 2). DownloadCompleted, AlreadyDownloaded
+                        // and DownloadCanceled end the attempts at once. Proxy, credential, unknown and
                         // other failures fall through to the next attempt, so the user can be
                         // prompted and the download retried.
                         for (int attempts = 0; attempts != 3; attempts++)
@@ -879,17 +881,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // Once the user has cancelled proxy setup or login, every further
                             // attempt for a component not already marked successful ends here with
                             // Error. The prompt is not shown again.
-                            if (IsProxySettingsCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Successful)
+                            if (IsProxySettingsCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Success)
                             {
                                 Log.Detailed.LogInformation("Downloader Task:  " + String.Format(CultureInfo.CurrentUICulture, "Attemp #{0} : Proxy configuration required is cancelled by the user.", attempts));
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = selCompDoc.Name + " Proxy configuration required is cancelled by the user..";
                                 break;
                             }
-                            if (IsProxyAuthenticationCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Successful)
+                            if (IsProxyAuthenticationCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Success)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: uninstalling " + String.Format(CultureInfo.CurrentUICulture, "Attemp #{0} : Login details required to authenticate proxy server is cancelled by the user.", attempts));
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = selCompDoc.Name + " Login details required to authenticate proxy server is cancelled by the user..";
                                 break;
                             }
@@ -913,38 +915,38 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             downloadManagerBase.Download(new DoWorkEventArgs(this), ComponentDownloadLink, ComponentDownloadPath, hashKey);
                             downloadStatus  = downloadManagerBase.FileDownloadStatus;
                            
-                            if (downloadStatus == DownloadStatus.Complete)
+                            if (downloadStatus == DownloadStatus.DownloadCompleted)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + string.Format(CultureInfo.CurrentUICulture, "Downloader task while uninstalling Attemp #{0} :  Download of {1} is completed.", attempts, selCompDoc.Name));
                                 selCompDoc.StatusMessage = selCompDoc.Name + " downloaded successfully.";
                                 break;
                             }
-                            else if (downloadStatus == DownloadStatus.AlreadyExists)
+                            else if (downloadStatus == DownloadStatus.AlreadyDownloaded)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + string.Format(CultureInfo.CurrentUICulture, "Downloader task while uninstalling Attemp #{0} :  Component {1} is already downloaded.", attempts, selCompDoc.Name));
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Successful;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Success;
                                 selCompDoc.StatusMessage = selCompDoc.Name + " is already downloaded.";
                                 break;
                             }
-                            else if (downloadStatus == DownloadStatus.Cancel)
+                            else if (downloadStatus == DownloadStatus.DownloadCanceled)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + string.Format(CultureInfo.CurrentUICulture, "Downloader task while uninstalling Attemp #{0} :  Download of Component {1} is cancelled by the user.", attempts, selCompDoc.Name));
                                 selCompDoc.StatusMessage = selCompDoc.Name + " download is cancelled by the user..";
                                 break;
                             }
-                            else if (downloadStatus == DownloadStatus.ProxyConfigError)
+                            else if (downloadStatus == DownloadStatus.ProxyConfigurationRequired)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy configuration required to download component {1}.", currentAttempt, selCompDoc.Name));
                                 // No break here, unlike in the success and cancel branches. The
                                 // loop moves to the next attempt with the proxy flags set.
                                 IsProxyConfigExceptionOccured = true;
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy configuration required for  the component " + selCompDoc.Name;
                             }
-                            else if (downloadStatus == DownloadStatus.InvalidCredentials || downloadStatus == DownloadStatus.ProxyAuthenticationError)
+                            else if (downloadStatus == DownloadStatus.ServerAuthenticationRequired || downloadStatus == DownloadStatus.ProxyAuthenticationRequired)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy authentication required to download component {1}.", currentAttempt, selCompDoc.Name));
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy authentication required for the component " + selCompDoc.Name;
                                 IsProxyConfigExceptionOccured = true;
                                 IsProxyConfigLoginExcepOccurred = true;
@@ -952,14 +954,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             else if (downloadStatus == DownloadStatus.Unknown)
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is unknown.", attempts, selCompDoc.Name));
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Unknown;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.NotStarted;
                                 selCompDoc.StatusMessage = selCompDoc.Name + " is not yet started downloading.";
                             }
                             else
                             {
                                 Log.Detailed.LogInformation("Downloader Task: " + string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Status of Component {1} is {2}.", attempts, selCompDoc.Name, downloadStatus.ToString()));
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is failed to download.", attempts, selCompDoc.Name), TraceEventType.Error);
-                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                                CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = selCompDoc.Name + " is failed to download.";
                             }
                         }
@@ -967,7 +969,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     else if (selCompDoc == null)
                     {
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture,"Downloader Task: Downloader taks while uninstalling : Component is not found in PackageDescriptionXmlCache."));
-                        CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Error;
+                        CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                         lastComponentMessage = "Failed";
                     }
                     else
@@ -1011,7 +1013,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         private void SaveInstalledXmlData()
         {
             // Save the current installed option set for the next page
-            XmlTvModel.SaveAsXmlRawData(InstallationMode.None, false);
+            XmlTvModel.SaveAsXmlRawData(InstallationMode.Install, false);
 
             OutputXmlData = XmlTvModel.OptionSetXmlInfo.Tag.ToString();
             OutputXmlFullFilePath = XmlTvModel.OutputXmlFileFullPath;

@@ -11,12 +11,14 @@ using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.Pages.Model;
 using DRAVEVIO.SolbeBex.Installer.Pages.Properties;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
+using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB;
 using Res = DRAVEVIO.SolbeBex.Installer.Pages.Properties.Resources;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using System.Threading;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 {
@@ -98,11 +100,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // running executable rather than writing into the destination; the setup copy
                 // below then carries it along through the parent folder.
                 downloadIntegrityModel.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(downloadIntegrityModel.XmlTvModel, true);
-                downloadIntegrityModel.XmlTvModel.SaveAsXml(offlineInstallationDestinationPath, InstallationMode.TypicalInstallation, true);
+                downloadIntegrityModel.XmlTvModel.SaveAsXml(offlineInstallationDestinationPath, InstallationMode.Install, true);
                 	
                 //fetch the list of components which are marked as 'true' to be installed.
 				IList<IXmlTreeModelNode> list = downloadIntegrityModel != null ? downloadIntegrityModel.CompXmlModelNodeList : null;
-				IVersionChecker<IInstallerVersionChecker> versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+				IVersionChecker1 versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
 				// Any failure in this loop lands in the catch below, which reports it and stops,
 				// leaving whatever was already copied in place.
 				foreach (IXmlTreeModelNode node in list)

@@ -8,14 +8,11 @@ using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
 using DRAVEVIO.SolbeBex.Installer.Logging;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlView;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
-using DRAVEVIO.SolbeBex.Installer.Wizard.Common.Graphics;
 
 using DRAVEVIO.SolbeBex.Installer.Pages.Common;
 using DRAVEVIO.SolbeBex.Installer.Pages.Model;
 using DRAVEVIO.SolbeBex.Installer.Pages.Properties;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
-using DRAVEVIO.VersionChecker.Core;
-using DRAVEVIO.VersionChecker.Core.Logging;
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 {
@@ -202,7 +199,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             try
             {
-                // Only a running worker has nodes to mark Interrupted. Progress cleanup in finally
+                // Only a running worker has nodes to mark Aborted. Progress cleanup in finally
                 // still runs when the worker is idle or marking fails.
                 if (model.IsWorkerThreadBusy())
                 {
@@ -224,9 +221,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                // Unknown node states are switched to Interrupted. The installation page is
+                // NotStarted node states are switched to Aborted. The installation page is
                 // skipped because nothing usable was extracted.
-                model.ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.Unknown, XmlTreeModelNodeStatusTypes.Interrupted);
+                model.ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.NotStarted, XmlTreeModelNodeStatusTypes.Aborted);
                 model.IsInstallationPageSkipped = true;
             }
             catch (Exception ex)
@@ -246,16 +243,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             compXmlNodeList.ToList().ForEach(
                 compXmlNode =>
                 {
-                    // Nodes still None, Unknown or Success become Interrupted. Other states such
+                    // Nodes still None, NotStarted or Success become Aborted. Other states such
                     // as failures keep their status.
-                    if (((XmlTreeModelNodeStatusTypes.None == compXmlNode.Status) || (XmlTreeModelNodeStatusTypes.Unknown == compXmlNode.Status)) ||
+                    if (((XmlTreeModelNodeStatusTypes.None == compXmlNode.Status) || (XmlTreeModelNodeStatusTypes.NotStarted == compXmlNode.Status)) ||
                         (XmlTreeModelNodeStatusTypes.Success == compXmlNode.Status))
                     {
                         TreeNode[] tvNodes = xmlTvDownload.FindTreeViewNode(compXmlNode);
                         // Each model node must map to exactly one tree node. If more or none are
                         // found, tvNodes[0] below may be wrong or throw.
                         Log.Detailed.Require(tvNodes.Length == 1, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
-                        XmlTreeModelNodeStatusTypes changedTreeNodeStatus = XmlTreeModelNodeStatusTypes.Interrupted;
+                        XmlTreeModelNodeStatusTypes changedTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                         UpdateTreeViewNodeStatus(tvNodes[0], changedTreeNodeStatus);
                     }
                     compIndex++;
@@ -341,7 +338,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             TreeNode[] tvNodes = xmlTvDownload.FindTreeViewNode(compXmlNode);
             Log.Detailed.Require(tvNodes.Length == 1, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNode = tvNodes[0];
-            XmlTreeModelNodeStatusTypes changedTreeNodeStatus = XmlTreeModelNodeStatusTypes.Downloading;
+            XmlTreeModelNodeStatusTypes changedTreeNodeStatus = XmlTreeModelNodeStatusTypes.Running;
             // Status text is formatted on a worker thread, so this thread gets the main thread's
             // UI culture first. Without it, the resource lookup would use the worker's default
             // culture.
@@ -375,10 +372,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Log.Detailed.Require(tvNodes.Length == 1, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNodeExtracting = tvNodes[0];
 
-            // A node already marked Interrupted by a pause keeps that state. Later integrity or
+            // A node already marked Aborted by a pause keeps that state. Later integrity or
             // extraction updates for it are ignored. The check compares the image index with the
             // enum value, so the image list must follow the enum order.
-            if (CurrentTvNodeExtracting.SelectedImageIndex == (int)XmlTreeModelNodeStatusTypes.Interrupted)
+            if (CurrentTvNodeExtracting.SelectedImageIndex == (int)XmlTreeModelNodeStatusTypes.Aborted)
                 return;
 
             xmlTvDownload.Invoke(new UpdateTreeViewNodeStatusCallBack(UpdateTreeViewNodeStatus), CurrentTvNodeExtracting, currentTreeNodeStatus);

@@ -118,8 +118,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             // The tree is loaded before UpdateInstallationStatus runs, so it is shown even if the
             // status step fails.
-            this.model.XmlTvModel.LoadFromXmlData(xmlData, InstallationMode.Default, null);
-            this.xmlTvFinish.LoadTreeView(this.model.XmlTvModel, XmlTreeViewFilterTypes.Default);
+            this.model.XmlTvModel.LoadFromXmlData(xmlData, InstallationMode.Install, null);
+            this.xmlTvFinish.LoadTreeView(this.model.XmlTvModel, XmlTreeViewFilterTypes.All);
             this.UpdateInstallationStatus(xmlData);
         }
 
@@ -215,13 +215,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     Log.Detailed.LogCriticalWithoutException("Installation Finished - User cancelled installation of selected components intermediately.");
                 }
             }
-            else if (xmlParameters.QueryExists("/Product/OptionSet//*[@status != '" + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.NotApplicable) + "']"))
+            else if (xmlParameters.QueryExists("/Product/OptionSet//*[@status != '" + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.Success) + "']"))
             {
                 // set UI to install failed state.
                 if (Utility.IsOutlookAvailable()) {
                     // This branch is reached when at least one option node has a status other than
-                    // NotApplicable. Aborted nodes were handled above, so any remaining
-                    // non-NotApplicable status counts as a failure. The e-mail option is offered
+                    // Success. Aborted nodes were handled above, so any remaining
+                    // non-Success status counts as a failure. The e-mail option is offered
                     // only when Outlook is present.
                     this.checkBoxsenLogs.Visible = true;
                 }
@@ -504,7 +504,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             if (this.xmlTvFinish.Model != null)
             {
-                this.xmlTvFinish.Model.SaveAsXmlRawData(InstallationMode.Default, false);
+                this.xmlTvFinish.Model.SaveAsXmlRawData(InstallationMode.Install, false);
                 // The saved output is the text of the option set node's Tag, produced by
                 // SaveAsXmlRawData on the line above.
                 this.model.OutputXmlData = this.xmlTvFinish.Model.OptionSetXmlInfo.Tag.ToString();
@@ -597,7 +597,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         public bool CheckIfAllComponentsDownloadedHaveIntegrity()
         {
-            // The result is true only when every component's status is NotApplicable, and that
+            // The result is true only when every component's status is Success, and that
             // includes an empty list. Any other status blocks the copy.
             bool areAllFilesIntegrityCheckedOk = false;
             var pageModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
@@ -606,7 +606,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             IList<IXmlTreeModelNode> unFilteredList = listToLoad;
             IList<IXmlTreeModelNode> updatedUnFilteredList = unFilteredList.
                     ToList().
-                    FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.NotApplicable);
+                    FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.Success);
             if (updatedUnFilteredList != null && updatedUnFilteredList.Count == 0)
             {
                 areAllFilesIntegrityCheckedOk = true;

@@ -19,9 +19,7 @@ using DRAVEVIO.SolbeBex.Installer.ProductResources;
 using DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
-using DRAVEVIO.SolbeBex.Installer.Wizard.Common.Helper;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
-using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlReaderWriter;
 using System.ComponentModel;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
 using ComponentType = DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.ComponentType;
@@ -41,7 +39,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // nodes already at Success or Fail are not reinstalled.
             _installerSetupBackupData.IsRunningOnRestart = true;
             XmlTvModel = new XmlTreeModel ();
-            XmlTvModel.LoadFromXml ( xmlFileFullPath, InstallationMode.LoadOptions );
+            XmlTvModel.LoadFromXml ( xmlFileFullPath, InstallationMode.Install );
         }
 
         // This ctor is used from outside
@@ -231,7 +229,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     XmlTvModel = new XmlTreeModel ();
                 }
-                XmlTvModel.LoadFromXmlData( optionsXmlData, InstallationMode.LoadOptions, null );
+                XmlTvModel.LoadFromXmlData( optionsXmlData, InstallationMode.Install, null );
 
                 // All statuses start at None, so every component not yet Success or Fail is queued
                 // for installation.
@@ -433,17 +431,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private bool CheckRunningProcessForCodesys ()
         {
             var isCodesyProcessRunning = false;
-            Utility.ShowMsgIfCodeSysInstanceRuning ( Resources.AB_Codesys_Running_Message, ref isCodesyProcessRunning );
+            Utility.ShowMsgIfCodeSysInstanceRuning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfGatewayInstanceRuning ( Resources.AB_Gateway_Running_Message, ref isCodesyProcessRunning );
+            Utility.ShowMsgIfGatewayInstanceRuning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfOPCConfigInstanceRuning( Resources.AB_OPCConfig_Running_Message, ref isCodesyProcessRunning );
+            Utility.ShowMsgIfOPCConfigInstanceRuning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
@@ -546,7 +544,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         /// <summary>
         /// An option counts as installed only when it has components and none of them is still
-        /// pending. A pending component is one still NotStartedYet both in the options XML and in
+        /// pending. A pending component is one still None both in the options XML and in
         /// its description, or, after an uninstall-all, one whose description shows Success.
         /// </summary>
         private void DeleteParentOptionExtractedFolder ( string id, string xmlData )
@@ -589,9 +587,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                         // For example, "Tools.abpkg" becomes "Tools".
                                         component.ExtractedPath = doc.DownloadComponentName.Replace ( ".abpkg", "" ).Trim ();
 
-                                        if ( ( component.InstallationStatus == InstallStatus.NotStartedYet &&
-                                               doc.CompInstallStatus == InstallStatus.NotStartedYet ) ||
-                                             ( IsInstallationAfterUninstallAll && doc.CompInstallStatus == InstallStatus.Success ) )
+                                        if ( ( component.InstallationStatus == InstallStatus.None &&
+                                               doc.CompInstallStatus == InstallStatus.None ) ||
+                                             ( IsInstallationAfterUninstallAll && doc.CompInstallStatus == InstallStatus.InstallationSuccess ) )
                                         {
                                             isOptionInstalled = false;
                                             break;
@@ -621,19 +619,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             switch (compInstallStatus)
             {
-                case InstallStatus.NotStartedYet:
+                case InstallStatus.None:
                     return XmlTreeModelNodeStatusTypes.None;           
 
                 // The reboot is only noted here and performed when setup finishes, so the
                 // remaining components keep installing.
-                case InstallStatus.UserCancelledRebootPending:
+                case InstallStatus.InstallationSuccessRebootRequired:
                     _isCustomerPackageInstalled = true;
                     IsSetupReqRestartOnFinish = true;
                     return XmlTreeModelNodeStatusTypes.Success;
                     
                 // A mandatory reboot cancels the worker, so no further components are installed in
                 // this run. The silent path has no worker, so there it only sets the flag.
-                case InstallStatus.UserCancelledRebootMandatory:
+                case InstallStatus.InstallationSuccessRebootInitiated:
                     _isCustomerPackageInstalled = true;
                     IsSetupReqForceRestart = true;
                     if (BackGroundWorkerThread != null)
@@ -642,9 +640,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
                     return XmlTreeModelNodeStatusTypes.Success;
                     
-                // NotRequired is handled like Success, including the registry updates and the
+                // NotRequired is handled like InstallationSuccess, including the registry updates and the
                 // plugin-cache rebuild.
-                case InstallStatus.Success:
+                case InstallStatus.InstallationSuccess:
                 case InstallStatus.NotRequired:
                     {
                         _isCustomerPackageInstalled = true; 
@@ -660,23 +658,23 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                         return XmlTreeModelNodeStatusTypes.Success;
                     }
-                // AlreadyExists counts as success but skips the registry updates done for Success.
-                case InstallStatus.AlreadyExists:
+                // AlreadyInstalled counts as success but skips the registry updates done for InstallationSuccess.
+                case InstallStatus.AlreadyInstalled:
                     return XmlTreeModelNodeStatusTypes.Success;
 
-                case InstallStatus.Failed:
+                case InstallStatus.InstallationFail:
                 case InstallStatus.NotSupported:
                 case InstallStatus.ArchitectureMismatchFailure:
                 // InProgress here means the install did not finish, so it is rolled back like a
                 // failure.
                 case InstallStatus.InProgress:
                 case InstallStatus.TimeOut:
-                case InstallStatus.PrerequisiteMissing:
-                case InstallStatus.InvalidPackage:
+                case InstallStatus.PrerequisiteNotInstalled:
+                case InstallStatus.FilesInstallationFail:
                     component.Rollback();
-                    return XmlTreeModelNodeStatusTypes.Fail;
+                    return XmlTreeModelNodeStatusTypes.Failed;
 
-                // Cancelled and any unlisted status leave the node at None rather than Fail, so a
+                // Cancelled and any unlisted status leave the node at None rather than Failed, so a
                 // later pass does not skip it.
                 case InstallStatus.Cancelled:
                     return XmlTreeModelNodeStatusTypes.None;
@@ -758,7 +756,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // Nodes already marked Success or Fail are left out, so a resumed run only
                 // processes the components that are still open.
                 if ((node.Status != XmlTreeModelNodeStatusTypes.Success) &&
-                    (node.Status != XmlTreeModelNodeStatusTypes.Fail))
+                    (node.Status != XmlTreeModelNodeStatusTypes.Failed))
                 {
                     IInstallerComponent component = GetComponentDescription(node);
                     // Only Free components are grouped by profile. A Free component with no
@@ -911,7 +909,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
 
 
-                    var installResultNodeStatus = XmlTreeModelNodeStatusTypes.InProgress;
+                    var installResultNodeStatus = XmlTreeModelNodeStatusTypes.Running;
 
                     var component = GetComponentDescription ( compXmlNode );
                     if ( component != null )
@@ -919,13 +917,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         //if SharedComponents is not null, using it instead of SkipSharedComponentsForAdditionalTools. Current SharedComponents is only built for additional tools.
                         if ( SkipSharedComponentsForAdditionalTools == false || InstallerDataMgr.Instance.SharedComponents == null || !InstallerDataMgr.Instance.SharedComponents.ContainsKey( component.Id.ToString("B") ) )
                         {
-                            var compInstallStatus = InstallStatus.NotStartedYet;
+                            var compInstallStatus = InstallStatus.None;
                             try
                             {
                                 // An installed component is reinstalled only after an
                                 // uninstall-all. Otherwise it is skipped, but its licence and
                                 // platform registry values are still written.
-                                if ( IsInstallationAfterUninstallAll == true || component.CompInstallStatus != InstallStatus.Success ) 
+                                if ( IsInstallationAfterUninstallAll == true || component.CompInstallStatus != InstallStatus.InstallationSuccess ) 
                                 {
                                     bool isCommonComponent = false;
                                     // These two components are checked for running processes only
@@ -960,11 +958,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                                component.Id,
                                                component.Version);
                                         Log.Summary.LogCriticalWithoutException(component.StatusMessage);
-                                        installResultNodeStatus = XmlTreeModelNodeStatusTypes.Fail;
+                                        installResultNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
                                     }
                                     
                                 }
-                                else if ( component.CompInstallStatus == InstallStatus.Success )
+                                else if ( component.CompInstallStatus == InstallStatus.InstallationSuccess )
                                 {
                                     installResultNodeStatus = XmlTreeModelNodeStatusTypes.Success;
                                     Log.Detailed.LogInformation("Skipped installation of component {0} {1} V{2}, as the component is already installed.",
@@ -976,11 +974,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             catch ( Exception ex )
                             {
                                 Log.Detailed.HandleException(ex, true);
-                                installResultNodeStatus = XmlTreeModelNodeStatusTypes.Fail;
+                                installResultNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
                             }
 
                             // Status and cleanup are recorded even when the install threw. In that
-                            // case compInstallStatus is still NotStartedYet.
+                            // case compInstallStatus is still None.
                             var id = component.Id.ToString ();
 
                             //Update installation status to xml file
@@ -1017,7 +1015,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     else
                     {
                         Log.Summary.LogCriticalWithoutException( "Missing component description: ID '{0}', Version '{1}', exact match '{2}'.", compXmlNode.ID, compXmlNode.Version, compXmlNode.IsExactMatch );
-                        installResultNodeStatus = XmlTreeModelNodeStatusTypes.Fail;
+                        installResultNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
                     }
 
                     // The UI supplies both callbacks. When either is missing, as in silent mode,
@@ -1032,7 +1030,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
                     else
                     {
-                        XmlTvModel.UpdateXmlTreeNodeStatus ( compXmlNode, installResultNodeStatus, XmlTreeViewFilterTypes.ToShow );
+                        XmlTvModel.UpdateXmlTreeNodeStatus ( compXmlNode, installResultNodeStatus, XmlTreeViewFilterTypes.All );
                     }
                 }
 
@@ -1092,12 +1090,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         // those marked Install, are listed.
                         if ( InstallerDataMgr.Instance.ProductUpdate.PackagesContainComponentsForUpdate )
                         {
-                            if ( compNode.UpdateAction != UpdateAction.Update )
+                            if ( compNode.UpdateAction != UpdateAction.UpdateRequired )
                                 continue;
                         }
                         else
                         {
-                            if ( compNode.UpdateAction != UpdateAction.Install )
+                            if ( compNode.UpdateAction != UpdateAction.UpToDate )
                                 continue;
                         }
                         IXmlTreeModelNode updateNode = new CompXmlTreeModelNode
@@ -1115,7 +1113,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                         // Components to be installed are shown as already successful, and so is
                         // their package.
-                        if ( compNode.UpdateAction == UpdateAction.Install )
+                        if ( compNode.UpdateAction == UpdateAction.UpToDate )
                         {
                             updateNode.Status = XmlTreeModelNodeStatusTypes.Success;
                             packageNode.Status = XmlTreeModelNodeStatusTypes.Success;
@@ -1148,7 +1146,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         private void SaveInstalledXmlData ()
         {
-            XmlTvModel.SaveAsXmlRawData ( InstallationMode.LoadOptions, false );
+            XmlTvModel.SaveAsXmlRawData ( InstallationMode.Install, false );
 
             OutputXmlData = XmlTvModel.OptionSetXmlInfo.Tag.ToString ();
             OutputXmlFullFilePath = XmlTvModel.OutputXmlFileFullPath;
@@ -1175,7 +1173,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             SilentPackageManager spm = new SilentPackageManager(null);
 
-            if (spm.Start( startForMaintainance: true))
+            if (spm.Start( waitForInit: true))
             {
                 return true;
             }

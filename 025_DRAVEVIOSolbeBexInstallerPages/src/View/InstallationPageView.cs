@@ -170,7 +170,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         }
 
         /// <summary>
-        /// Marks each component whose status is still None, or the raw value -1, as NoUpdate so a
+        /// Marks each component whose status is still None, or the raw value -1, as Aborted so a
         /// stopped setup shows which components were not reached.
         /// </summary>
         private void UpdateTreeViewNodeAbortedStatus()
@@ -186,7 +186,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         // Each model node has to map to exactly one tree node; tvNodes[0] below
                         // relies on this.
                         Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
-                        XmlTreeModelNodeStatusTypes missStatus = XmlTreeModelNodeStatusTypes.NoUpdate;
+                        XmlTreeModelNodeStatusTypes missStatus = XmlTreeModelNodeStatusTypes.Aborted;
                         UpdateTreeViewNodeStatus(tvNodes[0], missStatus);
                     }
                     compIndex++;
@@ -278,7 +278,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             TreeNode[] tvNodes = xmlTvInstallation.FindTreeViewNode(compXmlNode);
             Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNode = tvNodes[0];
-            var sysStatus =  XmlTreeModelNodeStatusTypes.Installing;           
+            var sysStatus =  XmlTreeModelNodeStatusTypes.Running;           
 
             // Copies the main thread's UI culture onto this thread so the resource string below is
             // formatted in the same language.

@@ -80,7 +80,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 if (!installPageModel.IsInstallationXmlTreeNodesEmpty)
                 {
                     SetInstallerStatusInFinishPageModel(pageModelForTreeView);
-                    PrepareInstallTreeView(ref pageModelForTreeView, WizardPageType.ProductInstallation);
+                    PrepareInstallTreeView(ref pageModelForTreeView, WizardPageType.Processing);
                     //Even maintenance page is maintained as it contins uninstall operation.
                     pageModelForTreeView
                           = this.model.FindPreviousPageModel(typeof(UninstallationPageModel));
@@ -111,7 +111,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 DownloadIntegrityExtractModel tempModel
                             = (DownloadIntegrityExtractModel)pageModelForTreeView;
                 SetInstallerStatusInFinishPageModel(tempModel);
-                PrepareInstallTreeView(ref pageModelForTreeView, WizardPageType.DownloadIntegrityExtract);
+                PrepareInstallTreeView(ref pageModelForTreeView, WizardPageType.Download);
             }
             else
             {
@@ -127,7 +127,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 switch (this.model.WzdPageSkipped)
                 {
-                    case WizardPageType.ProductUninstallation:
+                    case WizardPageType.ProcessingUninstall:
                         AbstractPageModel pageModelForTreeView = this.model;
                         // Walks back along PreviousModel until a page of the exact type is found;
                         // there is no null guard, so the chain must contain that type or a
@@ -140,7 +140,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         PrepareUninstallTreeView(ref pageModelForTreeView);
                         break;
 
-                    case WizardPageType.DownloadIntegrityExtract:
+                    case WizardPageType.Download:
                         //Find the Model node of the download page.
                         AbstractPageModel pageModelForDTreeView = this.model;
                         do
@@ -155,7 +155,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // When installation was skipped both trees are built, uninstall first, and the
                     // search for the installation model starts from the uninstall model, so the
                     // installation page must come before the uninstall page in the chain.
-                    case WizardPageType.ProductInstallation:
+                    case WizardPageType.Processing:
                         //Find the Model node of the Uninstallation page.
                         AbstractPageModel pageModelForUnTreeView = this.model;
                         do
@@ -209,7 +209,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         /// <summary>
         /// The ref parameter is only read. pageType decides the cast, so passing
-        /// ProductInstallation with a model of another type throws InvalidCastException.
+        /// Processing with a model of another type throws InvalidCastException.
         /// </summary>
         private void PrepareInstallTreeView(
             ref AbstractPageModel wAbortedPageModel,
@@ -220,7 +220,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             string installXmlData = String.Empty;
             bool isInstallDataPersisted = false;
-            if (pageType == WizardPageType.ProductInstallation)
+            if (pageType == WizardPageType.Processing)
             {
                 if (null != ((InstallationPageModel)wAbortedPageModel).OutputXmlData)
                 {
@@ -232,7 +232,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                 }
             }
-            else if (pageType == WizardPageType.DownloadIntegrityExtract
+            else if (pageType == WizardPageType.Download
                 && null != ((DownloadIntegrityExtractModel)wAbortedPageModel).OutputXmlData)
                 installXmlData = ((DownloadIntegrityExtractModel)wAbortedPageModel).
                                                            OutputXmlData;
@@ -241,7 +241,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             if (!String.IsNullOrEmpty(installXmlData))
             {
                 model.XmlTvModel = new XmlTreeModel();
-                model.XmlTvModel.LoadFromXmlData(installXmlData, InstallationMode.Full, null);
+                model.XmlTvModel.LoadFromXmlData(installXmlData, InstallationMode.Install, null);
                 this.xmlTvFinish.LoadTreeView(model.XmlTvModel, XmlTreeViewFilterTypes.None);
 
                 model.InstallStatusOutputXml = installXmlData;
@@ -282,7 +282,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             if (!String.IsNullOrEmpty(uninstallXmlData))
             {
                 model.XmlTvUninstallModel = new XmlTreeModel();
-                model.XmlTvUninstallModel.LoadFromXmlData(uninstallXmlData, InstallationMode.Full, null);
+                model.XmlTvUninstallModel.LoadFromXmlData(uninstallXmlData, InstallationMode.Install, null);
                 this.xmlTvUninstallFinish.LoadTreeView(model.XmlTvUninstallModel, XmlTreeViewFilterTypes.None);
                 model.UnInstallStatusOutputXml = uninstallXmlData;
                 UpdateInstallationStatus(false);
@@ -330,13 +330,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     switch (this.model.WzdPageSkipped)
                     {
-                        case WizardPageType.DownloadIntegrityExtract:
+                        case WizardPageType.Download:
                             lblInstallFinish.Text = Resources.AB_Download_Aborted_Message;
                             break;
-                        case WizardPageType.ProductUninstallation:
+                        case WizardPageType.ProcessingUninstall:
                             lblInstallFinish.Text = InstallerProductResources.AB_Uninstallation_Aborted_Message;
                             break;
-                        case WizardPageType.ProductInstallation:
+                        case WizardPageType.Processing:
                             lblInstallFinish.Text = InstallerProductResources.AB_Installation_Aborted_Message;
                             break;
                         default:
@@ -360,7 +360,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     switch (model.WzdPageSkipped)
                     {
-                        case WizardPageType.DownloadIntegrityExtract:
+                        case WizardPageType.Download:
                             // FindPreviousPageModel is cast and dereferenced directly, so a
                             // DownloadIntegrityExtractModel must exist in the chain when this page
                             // type was skipped.
@@ -372,11 +372,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                 lblInstallFinish.Text = Resources.AB_Download_Failure_Message;
                             }
                             break;
-                        case WizardPageType.ProductUninstallation:
+                        case WizardPageType.ProcessingUninstall:
                             lblInstallFinish.Text = InstallerProductResources.AB_Uninstallation_Fail_Message;
                             this.lblStatus.Text = String.Format(CultureInfo.CurrentUICulture, Resources.AB_Uninstallation_StatusType_Failed1);
                             break;
-                        case WizardPageType.ProductInstallation:
+                        case WizardPageType.Processing:
                             lblInstallFinish.Text = InstallerProductResources.AB_Installation_Failure_Message;
                             break;
                         default:
@@ -680,7 +680,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // nothing is written back.
             if (xmlTvFinish.Model != null)
             {
-                xmlTvFinish.Model.SaveAsXmlRawData(InstallationMode.Full, false);
+                xmlTvFinish.Model.SaveAsXmlRawData(InstallationMode.Install, false);
                 model.OutputXmlData = xmlTvFinish.Model.OptionSetXmlInfo.Tag.ToString();
                 model.OutputXmlFullFilePath = xmlTvFinish.Model.OutputXmlFileFullPath;
             }

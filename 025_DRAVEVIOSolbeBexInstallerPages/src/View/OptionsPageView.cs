@@ -16,6 +16,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using File = System.IO.File;
 
 namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 {
@@ -255,8 +256,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 string description = selectedOptionNode.Description;
                 DescriptionStringType descriptionStringType = InstallerDataMgr.Instance.CheckDescriptionStringType(description);
-                if (descriptionStringType == DescriptionStringType.HttpUrl ||
-                    descriptionStringType == DescriptionStringType.FileUrl)
+                if (descriptionStringType == DescriptionStringType.Url ||
+                    descriptionStringType == DescriptionStringType.File)
                 {
                     // The description is a URI. Go there
                     webBrowserDescription.Navigate(description);
@@ -293,7 +294,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         webBrowserDescription.Navigate(offlinePath);
                     }
                 }
-                else if (descriptionStringType == DescriptionStringType.Html)
+                else if (descriptionStringType == DescriptionStringType.Text)
                 {
                     // The wrapper applies the dialog font to inline HTML text.
                     string htmlEXtra = "<HTML> " +
@@ -321,8 +322,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // The previous notes are cleared first, so a node whose notes cannot be resolved
                 // shows an empty page instead of another node's notes.
                 webBrowserReleaseNotes.DocumentText = string.Empty;
-                if (releaseNotesStringType == DescriptionStringType.HttpUrl ||
-                    releaseNotesStringType == DescriptionStringType.FileUrl)
+                if (releaseNotesStringType == DescriptionStringType.Url ||
+                    releaseNotesStringType == DescriptionStringType.File)
                 {
                     // The ReleaseNotes is a URI. Go there
                     webBrowserReleaseNotes.Navigate(releaseNotes);
@@ -354,7 +355,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         webBrowserReleaseNotes.Navigate(offlinePath);
                     }
                 }
-                else if (releaseNotesStringType == DescriptionStringType.Html)
+                else if (releaseNotesStringType == DescriptionStringType.Text)
                 {
                     string htmlEXtra = "<HTML> " +
                        "<body>" +
@@ -406,7 +407,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             else if (result != null)
                             {
                                 localPackage.SetupVersion = !string.IsNullOrEmpty(result.GetCompInstallData.CompDescVersion) ? result.GetCompInstallData.CompDescVersion : string.Empty;
-                                localPackage.InstalledVersion = result.GetCompInstallData.CompInstalledProductVersion != null && result.CompInstallStatus != ComponentInstalledStatus.CompNotInstalled ? result.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty;
+                                localPackage.InstalledVersion = result.GetCompInstallData.CompInstalledProductVersion != null && result.CompInstallStatus != ComponentInstalledStatus.NotInstalled ? result.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty;
                             }
 
                             // A trailing version is stripped from the display name. For example,
@@ -636,7 +637,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                     }
                                 });
 
-                xmlTvOption.Model.SaveAsXmlRawData(InstallationMode.None);
+                xmlTvOption.Model.SaveAsXmlRawData(InstallationMode.Install);
 
                 Controller.UpdateCurrentOptionSetXmlInfo(xmlTvOption.Model.OptionSetXmlInfo);
 

@@ -86,11 +86,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     OptionsPageModel prevModel = (OptionsPageModel)prevAbsPageModel;
                     //Convert down functional data to upgrade/uninstall data
                     model.XmlTvModel = new XmlTreeModel();
-                    model.XmlTvModel.LoadFromXmlData(prevModel.ComponentsToUninstallInModifyXmlData, InstallationMode.ModifyUninstall, null);
+                    model.XmlTvModel.LoadFromXmlData(prevModel.ComponentsToUninstallInModifyXmlData, InstallationMode.Maintenance, null);
                 }  
             }
 
-            xmlTvUnistallation.LoadTreeView(model.XmlTvModel, XmlTreeViewFilterTypes.BasedonOptionSetsXmlTree);
+            xmlTvUnistallation.LoadTreeView(model.XmlTvModel, XmlTreeViewFilterTypes.All);
 
             // Only the plain uninstall workflow also builds a download tree from the option set
             // selected on the options page. That tree is built only when it does not exist yet.
@@ -221,8 +221,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             compXmlNodeList.ToList<IXmlTreeModelNode>().ForEach(compXmlNode =>
                 {
                         //Only for the pending components update the status to "not completed"
-                        if (XmlTreeModelNodeStatusTypes.Default == compXmlNode.Status ||
-                        (XmlTreeModelNodeStatusTypes.Install == compXmlNode.Status))
+                        if (XmlTreeModelNodeStatusTypes.None == compXmlNode.Status ||
+                        (XmlTreeModelNodeStatusTypes.NotStarted == compXmlNode.Status))
                         {
                             //Find the corresponding tree view node
                             TreeNode[] tvNodeList = xmlTvUnistallation.FindTreeViewNode(compXmlNode);
@@ -349,7 +349,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // replaces it.
             CurrentTvNode = tvNodeList[0];
 
-            XmlTreeModelNodeStatusTypes currentTreeNodeStatus = XmlTreeModelNodeStatusTypes.PendingUpdate;
+            XmlTreeModelNodeStatusTypes currentTreeNodeStatus = XmlTreeModelNodeStatusTypes.Running;
 
             // This handler runs off the UI thread. Copying the main thread's UI culture makes the
             // resource string format in the user's language.
@@ -371,7 +371,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Log.Detailed.Require(1 == tvNodeList.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNode = tvNodeList[0];
 
-            XmlTreeModelNodeStatusTypes currentTreeNodeStatus = XmlTreeModelNodeStatusTypes.PendingUpdate;
+            XmlTreeModelNodeStatusTypes currentTreeNodeStatus = XmlTreeModelNodeStatusTypes.Running;
             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
             string strProgress = "";
             // This overload shows the model's ProgressStatusMessage rather than the component's

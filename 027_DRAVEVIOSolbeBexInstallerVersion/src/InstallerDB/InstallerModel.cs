@@ -402,6 +402,50 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet")]
     public partial class OptionDependency
     {
+        private string iDField;
+
+        private string nameField;
+
+        private string versionField;
+
+        /// <remarks/>
+        public string ID
+        {
+            get
+            {
+                return this.iDField;
+            }
+            set
+            {
+                this.iDField = value;
+            }
+        }
+
+        /// <remarks/>
+        public string Name
+        {
+            get
+            {
+                return this.nameField;
+            }
+            set
+            {
+                this.nameField = value;
+            }
+        }
+
+        /// <remarks/>
+        public string Version
+        {
+            get
+            {
+                return this.versionField;
+            }
+            set
+            {
+                this.versionField = value;
+            }
+        }
     }
 
     /// <remarks/>

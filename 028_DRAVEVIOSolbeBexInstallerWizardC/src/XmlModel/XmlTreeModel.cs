@@ -59,7 +59,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         }
 
         public void UpdateXmlTreeNodeStatus(IXmlTreeModelNode xmlModelNode,
-            XmlTreeModelNodeStatusTypes xmlTreeNodeStatus, XmlTreeViewFilterTypes filterType)
+            XmlTreeModelNodeStatusTypes xmlTreeNodeStatus, XmlTreeViewFilterTypes filterType = XmlTreeViewFilterTypes.All)
         {
             // The lock takes a fresh object on every call, so it never excludes another caller.
             lock (new Object())
@@ -193,7 +193,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// </summary>
         /// <param name="inputXmlRawData"></param>
         /// <param name="installMode"></param>
-        public void LoadFromXmlData(string inputXmlRawData, InstallationMode installMode, IList<IXmlTreeModelNode> allOptionsList=null)
+        public void LoadFromXmlData(string inputXmlRawData, InstallationMode installMode = InstallationMode.Install, IList<IXmlTreeModelNode> allOptionsList=null)
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(inputXmlRawData));
 

@@ -331,7 +331,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlView
         public bool IsNodeExpandedOrCollapsed { get; set; }
 
         /// <inherit/>
-        public void LoadTreeView(XmlTreeModel model, XmlTreeViewFilterTypes filterType)
+        public void LoadTreeView(XmlTreeModel model, XmlTreeViewFilterTypes filterType = XmlTreeViewFilterTypes.All)
         {
             Log.Detailed.Require(model != null);
             //Set Properties
