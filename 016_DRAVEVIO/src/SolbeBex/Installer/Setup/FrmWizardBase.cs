@@ -296,7 +296,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {
-                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.InstallationProgress)
+                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.Processing)
                         {
                             LoadCurrentPageView();
                             break;
@@ -393,9 +393,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
                 switch (data.CurrentPageType)
                 {
-                    case WizardPageType.Unknown:
+                    case WizardPageType.None:
                     case WizardPageType.Start:
-                    case WizardPageType.BackupFile:
+                    case WizardPageType.Intermediate:
                     {
                         string confirmMessage = String.Format(CultureInfo.CurrentUICulture,
                                                             Resources.Exit_AB_Installation);
@@ -412,7 +412,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     // always set. A confirmed abort only disables Cancel and Pause and pauses the
                     // worker thread.
                     case WizardPageType.Download:
-                    case WizardPageType.UninstallationProgress:
+                    case WizardPageType.ProcessingUninstall:
                     {
                         string confirmMessage =
                             data.CurrentPageType == WizardPageType.Download ?
@@ -439,7 +439,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         e.Cancel = true;
                         break;
                     }
-                    case WizardPageType.InstallationProgress:
+                    case WizardPageType.Processing:
                     {
                         string confirmMessage = Resources.Abort_AB_Installation_Process;
 
@@ -451,7 +451,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                             {
                                 // The page type is checked again after the modal dialog, in case
                                 // the setup reached the finish page while the user was answering.
-                                if (data.CurrentPageType != WizardPageType.FinishOrExit)
+                                if (data.CurrentPageType != WizardPageType.Finish)
                                 {
                                     btnCancel.Enabled = false;
                                     btnPause.Enabled = false;
@@ -468,7 +468,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         e.Cancel = true;
                         break;
                     }
-                    case WizardPageType.FinishOrExit:
+                    case WizardPageType.Finish:
                     {
                         //before exit check what the user wants to after finish - AB or AB ST
                         data.LaunchProcessesOnFinish();
@@ -732,7 +732,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {
-                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.FinishOrExit)
+                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.Finish)
                         {
                             data.CurrentPageModel.IsInstallationPageSkipped = true;
                             this.LoadCurrentPageView();
@@ -743,17 +743,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 }
                 else if(data.CurrentPageModel.IsInstallationPageSkipped && 
                     (data.CurrentPageType == WizardPageType.Download || 
-                    data.CurrentPageType == WizardPageType.UninstallationProgress))
+                    data.CurrentPageType == WizardPageType.ProcessingUninstall))
                 {
                     // The finish page is told whether it was reached by leaving uninstall
                     // progress. This is recorded as an aborted uninstall.
                     bool isUPP = false;
-                    if(data.CurrentPageType == WizardPageType.UninstallationProgress)
+                    if(data.CurrentPageType == WizardPageType.ProcessingUninstall)
                         isUPP = true;
 
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {
-                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.FinishOrExit)
+                        if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.Finish)
                         {
                             data.CurrentPageModel.IsUninstallProcessAborted = isUPP;
                             data.CurrentPageModel.IsInstallationPageSkipped = true;

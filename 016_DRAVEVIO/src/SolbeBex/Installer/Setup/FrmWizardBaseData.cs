@@ -23,7 +23,6 @@ using DRAVEVIO.SolbeBex.Installer.Pages.View;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common;
 using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel;
-using DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModels;
 
 #endregion // ProjectSpaceReferences
 
@@ -251,7 +250,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 }
 
                 // If install type is full and workflow specific elements are to be installed
-                if (CommandLineArgument.Instance.TypeOfInstall == InstallType.FullInstallation && CurrentWzdWorkflowType == WizardWorkflowTypes.None)
+                if (CommandLineArgument.Instance.TypeOfInstall == InstallType.Install && CurrentWzdWorkflowType == WizardWorkflowTypes.None)
                 {
                     // Assigning the property again rebuilds the list for the online workflow and
                     // moves to its second page. The loop below then walks the new list.
@@ -520,15 +519,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 
                 // The XML is written before the RunOnce entry, so the restarted instance finds the
                 // status file when it starts.
-                if (WizardPageType.Installation == this.CurrentPageModel.PageType)
+                if (WizardPageType.Processing == this.CurrentPageModel.PageType)
                 {
-                    (this.CurrentPageModel as InstallationPageModel).XmlTvModel.SaveAsXml(resumeXmlPath, InstallationMode.Normal, false);
+                    (this.CurrentPageModel as InstallationPageModel).XmlTvModel.SaveAsXml(resumeXmlPath, InstallationMode.Install, false);
                     Log.Summary.LogInformation("InstallationPageModel: resumed xml file path: " + resumeXmlPath);
                 }
                 
                 else if (WizardPageType.Finish == this.CurrentPageModel.PageType)
                 {
-                    (this.CurrentPageModel as FinishPageModel).XmlTvModel.SaveAsXml(resumeXmlPath, InstallationMode.Normal, false);
+                    (this.CurrentPageModel as FinishPageModel).XmlTvModel.SaveAsXml(resumeXmlPath, InstallationMode.Install, false);
                     Log.Summary.LogInformation("FinishPageModel: resumed xml file path: " + resumeXmlPath);
                 }
                 
@@ -955,7 +954,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             // When the list has no current page, the type falls back to Unknown instead of
             // throwing.
-            this.CurrentPageType = this.wzdPageList.Current != null ? this.wzdPageList.Current.PageType : WizardPageType.Unknown;
+            this.CurrentPageType = this.wzdPageList.Current != null ? this.wzdPageList.Current.PageType : WizardPageType.None;
         }
 
         /// <summary>
@@ -1032,12 +1031,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     // if current page is installation page model, save the latest component status in the RenviLia_Status.xml file.
                     if (this.CurrentPageModel.GetType() == typeof(InstallationPageModel))
                     {
-                        (this.CurrentPageModel as InstallationPageModel).XmlTvModel.SaveAsXml(strStatusXmlPath, InstallationMode.Normal, false);
+                        (this.CurrentPageModel as InstallationPageModel).XmlTvModel.SaveAsXml(strStatusXmlPath, InstallationMode.Install, false);
                     }
                     // if current page is Finish page model, it means installation is completed, complete the xml file.
                     else if (this.CurrentPageModel.GetType() == typeof(FinishPageModel))
                     {
-                        (this.CurrentPageModel as FinishPageModel).XmlTvModel.SaveAsXml(strStatusXmlPath, InstallationMode.Normal, false);
+                        (this.CurrentPageModel as FinishPageModel).XmlTvModel.SaveAsXml(strStatusXmlPath, InstallationMode.Install, false);
                     }
                     Log.Summary.LogInformation("Set up is stopped during silent installation due to Windows shutdown/restart. The current setup installed status is successfully written to RenviLia_Status.xml file.");
                 }

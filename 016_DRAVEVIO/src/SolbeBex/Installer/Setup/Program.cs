@@ -27,6 +27,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
     using DRAVEVIO.SolbeBex.Installer.Logging;
     using DRAVEVIO.SolbeBex.Installer.Pages.View;
     using DRAVEVIO.SolbeBex.Installer.ProductResources;
+    using DRAVEVIO.SolbeBex.Installer.Utilities.Security;
+    using HashAlgorithmType = DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities.HashAlgorithmType;
+    using HashCheckUtility = DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities.HashCheckUtility;
 
     /// <summary>
     /// Implementation  of Program.
@@ -832,7 +835,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             InstallerDataMgr.Instance.OptionDescriptionScope = optiondescScope;
             InstallerDataMgr.Instance.PackageScopePath = abpackageScope;
             InstallerDataMgr.Instance.DABVersionDescriptionFilePath = abVersionDescriptionFilePath;
-            InstallerDataMgr.Instance.InstallationMode = InstallMode.InstallModeInstall;
+            InstallerDataMgr.Instance.InstallationMode = InstallMode.Install;
             if (isValidRunOnceInstance)
             {
                 // On a RunOnce restart, the scope passed in holds the extracted packages, so it is
@@ -954,7 +957,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
                         Log.Summary.LogInformation(Resources.OptionsMissingInOffline + Environment.NewLine + installedPackagesList);
                         bool userConfirmation = false;
-                        Utility.ShowUserConfirmationMessage(Resources.OptionsMissingInOffline + Environment.NewLine + installedPackagesList, ref userConfirmation);
+                        Utility.ShowUserConfirmationMessage(Resources.OptionsMissingInOffline + Environment.NewLine + installedPackagesList, out userConfirmation);
                         if (!userConfirmation)
                         {
                             return false;
@@ -980,17 +983,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     // The new installer is launched only after a Yes and only when a link exists.
                     // A positive return value from the launch is reported as a download error.
-                    if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe) == DialogResult.Yes && !string.IsNullOrEmpty(update.LatestProductLink))
+                    if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe, null) == DialogResult.Yes && !string.IsNullOrEmpty(update.LatestProductLink))
                     {
                         int linkstate = update.LaunchdifferentVersion(update.LatestProductLink);
                         if (linkstate > 0)
                         {
-                            Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
+                            Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                         }
                     }
                     else if (string.IsNullOrEmpty(update.LatestProductLink))
                     {
-                        Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
+                        Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                     }
 
                     return true;
@@ -1050,7 +1053,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
             }
 
-            InstallerDataMgr.Instance.CreateRepository(InstallMode.InstallModeInstall, false);
+            InstallerDataMgr.Instance.CreateRepository(InstallMode.Install, false);
         }
 
         /// <summary>Method to Create the Hash String in a seperate thread for already downloaded packages from Website or additional tools package</summary>

@@ -79,27 +79,27 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // and processing flags win over being the last page.
                 if (this.CurrentIndex == 0)
                 {
-                    this.Current.PageType = WizardPageType.IntroPage;
+                    this.Current.PageType = WizardPageType.Start;
                 }
                 else if (this.Current.IsDownloadPage)
                 {
-                    this.Current.PageType = WizardPageType.DownloadingPage;
+                    this.Current.PageType = WizardPageType.Download;
                 }
                 else if (this.Current.IsProcessingPage)
                 {
-                    this.Current.PageType = WizardPageType.ProcessingPage;
+                    this.Current.PageType = WizardPageType.Processing;
                 }
                 else if (this.Current.IsProcessingUninstallPage)
                 {
-                    this.Current.PageType = WizardPageType.ProcessingPageForUninstall;
+                    this.Current.PageType = WizardPageType.ProcessingUninstall;
                 }
                 else if ((this.Count - 1) == this.CurrentIndex)
                 {
-                    this.Current.PageType = WizardPageType.LastPage;
+                    this.Current.PageType = WizardPageType.Finish;
                 }
                 else
                 {
-                    this.Current.PageType = WizardPageType.ContinuePage;
+                    this.Current.PageType = WizardPageType.Intermediate;
                 }
             }
         }
