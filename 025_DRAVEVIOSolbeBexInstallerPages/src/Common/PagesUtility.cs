@@ -79,9 +79,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Common
                 long lCompInstallLen = 0;
                 switch (wzdWorkflowType)
                 {
-                    case WizardWorkflowTypes.UninstallAndInstall:
-                    case WizardWorkflowTypes.Repair:
-                    case WizardWorkflowTypes.Update:
+                    case WizardWorkflowTypes.OnlineInstallation:
                         // Download size counts only when an update is needed or the component is
                         // neither installed nor downloaded.
                         if (compNode.ImgNamesList.Contains("UpdateRequired") ||
@@ -107,8 +105,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Common
                         sExtractSize = Utility.FormatByteSize(compNode.DownloadSize);
                         break;
 
-                    case WizardWorkflowTypes.Download:
-                    case WizardWorkflowTypes.UserUpload:
+                    case WizardWorkflowTypes.DownloadOffline:
                         if (compNode.ImgNamesList.Contains("Downloaded"))
                         {
                             sIsDwnloaded = "Already Downloaded";
@@ -120,8 +117,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Common
                         }
                         break;
 
-                    case WizardWorkflowTypes.UninstallOnly:
-                    case WizardWorkflowTypes.Cleanup:
+                    case WizardWorkflowTypes.UnInstallation:
                         // For these workflows space is reserved only for components marked as not
                         // installed.
                         if (compNode.ImgNamesList.Contains("NotInstalled"))

@@ -85,9 +85,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
             // Previous-product data is only gathered for workflows that can carry older profiles
             // over. All other workflows get an empty list, so no profile XML is built for them.
-            IList<PreviousProductInfo> cbpOpnComponentsList = workflowType == WizardWorkflowTypes.StandardInstallation
-                || workflowType == WizardWorkflowTypes.InstallAllPreviousProducts
-                || workflowType == WizardWorkflowTypes.ModifyInstallation
+            IList<PreviousProductInfo> cbpOpnComponentsList = workflowType == WizardWorkflowTypes.OnlineInstallation
+                || workflowType == WizardWorkflowTypes.OnlineInstallation
+                || workflowType == WizardWorkflowTypes.UnInstallation
                 || workflowType == WizardWorkflowTypes.OfflineInstallation
                 ? InstallerDataMgr.Instance.GetAllCbpOpnComponents() : new List<PreviousProductInfo>();
 
@@ -98,7 +98,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             this.LoadPreviousABVersionsDefaultOptionSetXml(cbpOpnComponentsList);
 
             if (workflowType == WizardWorkflowTypes.OfflineInstallation
-                || workflowType == WizardWorkflowTypes.ModifyOfflinePackage    // T647210
+                || workflowType == WizardWorkflowTypes.UnInstallation    // T647210
                 )
             {
                 PrepareOfflineInstallation(workflowType, cbpOpnComponentsList);
@@ -629,7 +629,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                             // checked when any of its components is installed in any way.
                             // GetInstalledStatus returns Unknown when there is no result, which
                             // also counts as installed here.
-                            if (this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyInstallation)
+                            if (this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                             {
                                 if ((item.OptionPreSelectionType != OptionPreselectionEnumType.PreselectedMandatory)
                                     && (item.OptionPreSelectionType != OptionPreselectionEnumType.NotselectedMandatory))
@@ -874,7 +874,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
             // T649189 - to avoid OutOfMemory seen while updating Drive Application Builder from Install Package 
             if (result == null
-                && this._model.WzdWorkflowType == WizardWorkflowTypes.RunningInstallationManagerMode
+                && this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
                 )
             {
                 IInstallerComponent mdbComponentObj = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, false);
@@ -917,11 +917,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     = this.GetComponentInstallStatus(result, component);
 
                 if (this._model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.StandardInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyOfflinePackage
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.AddNewOptions
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.RunningInstallationManagerMode)
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     switch (overallCompInstallStatus)
                     {
@@ -955,11 +955,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     }
                 }
 
-                if (this._model.WzdWorkflowType == WizardWorkflowTypes.InstallAllPreviousProducts
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.StandardInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.AddNewOptions
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.OfflinePackageDownload
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyInstallation)
+                if (this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     string compPackagePath = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, component.DownloadComponentName);
                     bool isFileExist = File.Exists(compPackagePath);
@@ -1001,7 +1001,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 // Only Installation Manager mode compares the installed product version against
                 // the component version. -2 maps to None. Any exception falls back to the
                 // checker's own status.
-                if (this._model.WzdWorkflowType == WizardWorkflowTypes.RunningInstallationManagerMode)  // added to improve performace
+                if (this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)  // added to improve performace
                 {
                     string currAbVersion =  result.GetCompInstallData != null && result.GetCompInstallData.CompInstalledProductVersion != null ? 
                                             result.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty;
@@ -1044,7 +1044,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 // This overload sets install images only for the offline workflows. Everywhere
                 // else it returns an empty list.
                 if (this._model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyOfflinePackage) // T647210
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation) // T647210
                 {
                     switch (overallCompInstallStatus)
                     {
@@ -1096,12 +1096,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             {
                 switch (this._model.WzdWorkflowType)
                 {
-                    case WizardWorkflowTypes.StandardInstallation:
-                    case WizardWorkflowTypes.Planning:
-                    case WizardWorkflowTypes.ModifyInstallation:
-                    case WizardWorkflowTypes.AddNewCustomerPackage:
-                    case WizardWorkflowTypes.AddNewOptions:
-                    case WizardWorkflowTypes.RunningInstallationManagerMode:
+                    case WizardWorkflowTypes.OnlineInstallation:
+                    case WizardWorkflowTypes.UnInstallation:
                         {
                             // For the worst-status image, the order is UpdateRequired, then
                             // NewVersion, then UpToDate, then NotInstalled. Only the first match
@@ -1130,10 +1126,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                             }
                             break;
                         }
-                    case WizardWorkflowTypes.OfflinePackageDownload:
-                    case WizardWorkflowTypes.ModifyOfflinePackage: // T647210
+                    case WizardWorkflowTypes.DownloadOffline:
                     case WizardWorkflowTypes.OfflineInstallation:
-                    case WizardWorkflowTypes.InstallAllPreviousProducts:
                         {
                             if (optionChildren.Any(x => x.ImgNamesList.Contains("Downloaded")))
                             {
@@ -1180,7 +1174,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             // LoadOfflineDefaultOptionSetXmlInfo leaves exactly one option set in the list. Other
             // workflows pass -1 back to the caller.
             if (this._model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
-                || this._model.WzdWorkflowType == WizardWorkflowTypes.ModifyOfflinePackage  // T647210
+                || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation  // T647210
                 )
             {
                 selectedOpnSetIndex = selectedOpnSetIndex == -1 ? 0 : selectedOpnSetIndex;
@@ -1194,7 +1188,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
         private void CustomerPackageIncludeInModifyWorkFlow(int nodeIndex, XMLParameters xmlParams)
         {
-            if (this._model.WzdWorkflowType.Equals(WizardWorkflowTypes.ModifyInstallation))
+            if (this._model.WzdWorkflowType.Equals(WizardWorkflowTypes.UnInstallation))
             {
                 // Custom packages are grouped under one synthetic "Custom Package" node with a new
                 // GUID each run. They are only added in Modify.
@@ -1440,8 +1434,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             {
                 // In Modify and Installation Manager modes, installed options stay changeable. In
                 // other workflows they become AlwaysChecked.
-                if (this._model.WzdWorkflowType != WizardWorkflowTypes.ModifyInstallation
-                    && this._model.WzdWorkflowType != WizardWorkflowTypes.RunningInstallationManagerMode)
+                if (this._model.WzdWorkflowType != WizardWorkflowTypes.UnInstallation
+                    && this._model.WzdWorkflowType != WizardWorkflowTypes.UnInstallation)
                 {
                     XmlTreeModelNodeCheckStateTypes chkNode = GetXmlTreeNodeCheckState(opnXmlNodeData);
 
@@ -1533,7 +1527,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             // Preselection runs again because reloading from XML rebuilds the nodes.
             SetPreSelection();
             
-            if (_model.WzdWorkflowType == WizardWorkflowTypes.ModifyInstallation)
+            if (_model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
             {
                 _view.Label4.Text = Properties.Resources.ListActionMessage;
             }
@@ -1542,7 +1536,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             SetAllOptionsList();
 
             if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
-                || _model.WzdWorkflowType == WizardWorkflowTypes.ModifyOfflinePackage  // T647210
+                || _model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation  // T647210
                 )
             {
                 SetPackageDetailsForOfflineInstallation(allOptionsList);
@@ -1719,7 +1713,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             {
                 // Modify only moves Unchecked to Checked, so it stays editable. Other workflows
                 // lock the option as AlwaysChecked.
-                if (_model.WorkflowType == WizardWorkflowTypes.ModifyInstallation)
+                if (_model.WorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     if (newVerOption.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Unchecked)
                     {

@@ -260,7 +260,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
             status = DownloadStatus.DownloadStarted;
             int i = 0;
-            if (WzdWorkflowType == WizardWorkflowTypes.InstallManagerMode || WzdWorkflowType == WizardWorkflowTypes.InstallOptionsMode)
+            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation || WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
             {
               // This flag is only recomputed in these two workflows; in any other workflow it
               // keeps whatever value it had before.
@@ -348,7 +348,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 
                 // Integrity checking and extraction start only in workflows that install packages;
                 // DownloadOnly and Publish just download.
-                if (!integrityTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOnly && WzdWorkflowType != WizardWorkflowTypes.Publish)
+                if (!integrityTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOffline && WzdWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdvancedMode)
                 {
                   IntegrityCheckerTask.Start();
                   integrityTaskStarted = true;
@@ -375,7 +375,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                   numberOfComponentsQueuedToIntegrity++;
                 }
 
-                if (!integrityTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOnly && WzdWorkflowType != WizardWorkflowTypes.Publish)
+                if (!integrityTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOffline && WzdWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdvancedMode)
                 {
                   IntegrityCheckerTask.Start();
                   integrityTaskStarted = true;
@@ -691,7 +691,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             bool runLocalFlow = false;
             // In the IntegrityValidation workflow, the local key is used when no certificate has
             // been recorded yet or the last one matches this subject.
-            if (WzdWorkflowType == WizardWorkflowTypes.IntegrityValidation)
+            if (WzdWorkflowType == WizardWorkflowTypes.None)
             {
               ///if the engineering certificate is used to sign builds, its corresponding local public key/Certficate must be used to verify signature
               if (VerifySign.LastUsedCertificate == null || VerifySign.LastUsedCertificate.Subject.Equals("CN=DABCertDRAVEVIO"))
@@ -837,7 +837,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
               // Extraction is started lazily on the first package that passes, at most once per
               // run, guarded by extractionTaskStarted.
-              if (!extractionTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOnly && WzdWorkflowType != WizardWorkflowTypes.Publish)
+              if (!extractionTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOffline && WzdWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdvancedMode)
               {
                 ExtractionTask.Start();
                 extractionTaskStarted = true;
@@ -995,7 +995,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             IXmlTreeModelNode comp = item as IXmlTreeModelNode;
             WriteToLogAsExtractionTask("Dequeued component " + comp.Name + " to Extract.");
-            if (UpdateTreeViewNodeStatusByNode != null && WzdWorkflowType == WizardWorkflowTypes.Push)
+            if (UpdateTreeViewNodeStatusByNode != null && WzdWorkflowType == WizardWorkflowTypes.None)
             {
               UpdateTreeViewNodeStatusByNode(comp, XmlTreeModelNodeStatusTypes.Running);
             }
@@ -1147,7 +1147,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
       // In an uninstall-only run reached straight from the uninstall page, the component list
       // comes from that page's output XML rather than the options page.
-      if (this.PreviousModel != null && CompXmlModelNodeList == null && WzdWorkflowType == WizardWorkflowTypes.UninstallOnly && PreviousModel.GetType() == typeof(UninstallationPageModel))
+      if (this.PreviousModel != null && CompXmlModelNodeList == null && WzdWorkflowType == WizardWorkflowTypes.UnInstallation && PreviousModel.GetType() == typeof(UninstallationPageModel))
       {
         //if the arguments are in Uninstall Only. For Uninstall/modify - from maintanence screen, with xml file 
         //and without -i argument, then also we should get from uninstallpage
@@ -1252,7 +1252,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// </summary>
     void downloadManagerBase_OnDownloadOnWorkerThreadStarted(object sender, DoWorkEventArgs e)
     {
-      if(WzdWorkflowType == WizardWorkflowTypes.Push || WzdWorkflowType == WizardWorkflowTypes.SoftwareDistributionTool)
+      if(WzdWorkflowType == WizardWorkflowTypes.None || WzdWorkflowType == WizardWorkflowTypes.None)
        PushComponents(e);
       else
        DownloadComponents(e);

@@ -138,9 +138,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             IsSetupReqRestartOnFinish = false;
             IsSetupReqForceRestart = false;
             IsSetupProcessAborted = false;
-            if (workflowType == WizardWorkflowTypes.MaintenanceToolSilentInstall
-                || workflowType == WizardWorkflowTypes.MaintenanceToolSilentUnInstall
-                || workflowType == WizardWorkflowTypes.MaintenanceToolSilentUpdate)
+            if (workflowType == WizardWorkflowTypes.UnInstallation
+                || workflowType == WizardWorkflowTypes.UnInstallation
+                || workflowType == WizardWorkflowTypes.UnInstallation)
                 _returnToHomePage = true;
         }
 

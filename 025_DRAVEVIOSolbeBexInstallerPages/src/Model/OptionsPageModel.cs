@@ -229,23 +229,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             // Workflow types without a case here keep whatever NextBtnText was set before.
             switch (WzdWorkflowType)
             {
-                case WizardWorkflowTypes.HybridInstallation:
-                case WizardWorkflowTypes.SilentInstallation:
+                case WizardWorkflowTypes.OnlineInstallation:
                     NextBtnText = Properties.Resources.Button_DownloadInstall;
                     break;
 
-                case WizardWorkflowTypes.Installation:
-                case WizardWorkflowTypes.Modify:
-                case WizardWorkflowTypes.Repair:
+                case WizardWorkflowTypes.OfflineInstallation:
+                case WizardWorkflowTypes.OfflineInstallAllTools:
+                case WizardWorkflowTypes.UnInstallation:
                     NextBtnText = Properties.Resources.Button_Install;
                     break;
                  
-                case WizardWorkflowTypes.LanguagePackInstall:
+                case WizardWorkflowTypes.InstallationTools:
                     NextBtnText = Properties.Resources.Button_Continue;
                     break;
 
-                case WizardWorkflowTypes.OfflineDownload:
-                case WizardWorkflowTypes.SilentDownload:
+                case WizardWorkflowTypes.DownloadOffline:
                     NextBtnText = Properties.Resources.Button_Download;
                     break;
             }

@@ -169,7 +169,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             // The download list and DownloaderTask are created once, for ModifyInstall only. Lines
             // 231 and 246 start that task, so this block must run before them.
-            if (this.WzdWorkflowType == WizardWorkflowTypes.ModifyInstall && DownloadCompXmlModelNodeList == null)
+            if (this.WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloadCompXmlModelNodeList == null)
             {
                
                     GetComponetsTreeModelforDouwnload();
@@ -238,7 +238,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             unInstallBgWorker = new BackgroundWorker();
                             unInstallBgWorker.WorkerReportsProgress = true;
                             unInstallBgWorker.WorkerSupportsCancellation = true;
-                            if (WzdWorkflowType == WizardWorkflowTypes.RepairInstall)
+                            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                             {
                                 unInstallBgWorker.DoWork += new DoWorkEventHandler(UninstallComponents);
                             }
@@ -251,7 +251,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // with the uninstall, and SaveInstalledXmlData below runs without
                             // waiting for the worker.
                             unInstallBgWorker.RunWorkerAsync();
-                            if (WzdWorkflowType == WizardWorkflowTypes.ModifyInstall)
+                            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                             {
                                 Log.Detailed.LogInformation("Downloader task while all the components gets uninstalled...");
                                 DownloaderTask.Start();
@@ -260,7 +260,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
             else
             {         
-                if (WzdWorkflowType == WizardWorkflowTypes.RepairInstall)
+                if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     // With null args, the worker checks in the handlers are skipped because
                     // unInstallBgWorker is null in silent mode.
@@ -268,7 +268,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
                 else
                 {
-                    if (WzdWorkflowType == WizardWorkflowTypes.ModifyInstall)
+                    if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
                         Log.Detailed.LogInformation("Downloader task while all the components gets uninstalled...");
                         DownloaderTask.Start();
@@ -278,7 +278,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // Afterwards the downloader is stopped with the same cancel, stop, pause and
                     // wait sequence used when the worker completes.
                     UninstallAllInstalledComponents(null, null);
-                    if (WzdWorkflowType == WizardWorkflowTypes.ModifyInstall)
+                    if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
                             // Shutdown order matters. Cancel first so the loop's next check
                             // breaks, then stop the download manager's current transfer, then
@@ -336,7 +336,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             // The downloader is stopped only after the uninstall worker ends, so downloading
             // overlaps the whole uninstall.
-            if (WzdWorkflowType == WizardWorkflowTypes.ModifyInstall && DownloaderTaskCancelSource != null && DownloaderTask != null)
+            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloaderTaskCancelSource != null && DownloaderTask != null)
             {
                     DownloaderTaskCancelSource.Cancel();
                     downloadManagerBase.IsDownloadStopped();
@@ -385,7 +385,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             //Move these two components to the top of the installed list
             uniqueComponents = uniqueComponents.OrderBy(i => i.CompInstalledProductKey != ABPlatformProductKey && i.CompInstalledProductKey != "{6224CD4D-84DA-4519-974C-18EA7E3D7533}").ToList();
 
-            if (WzdWorkflowType == WizardWorkflowTypes.ModifyUninstall)
+            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
             {
                 //==========================
                 //Removing the InstallationManager components from the list
@@ -519,7 +519,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     if (unInstallBgWorker.CancellationPending)
                     {
                         e.Cancel = true;
-                        if (WzdWorkflowType == WizardWorkflowTypes.ModifyInstall && DownloaderTask != null && DownloaderTaskCancelSource != null)
+                        if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloaderTask != null && DownloaderTaskCancelSource != null)
                         {
                          
                                 DownloaderTaskCancelSource.Cancel();

@@ -90,7 +90,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 AbstractPageModel prevOpnPageModel = model.PreviousModel;
                 // An update builds the tree from the options page's modify XML. It does not use
                 // the selected option set.
-                if (model.WzdWorkflowType == WizardWorkflowTypes.Update)
+                if (model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     prevOpnPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
                     if (prevOpnPageModel != null)
@@ -104,7 +104,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         Log.Detailed.Require(false, Resources.Error_Msg_InvalidOptionPage);
                     }
                 }
-                else if (model.WzdWorkflowType == WizardWorkflowTypes.Install || model.WzdWorkflowType == WizardWorkflowTypes.Modify || model.WzdWorkflowType == WizardWorkflowTypes.Maintenance)
+                else if (model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallAllTools || model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     prevOpnPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
 

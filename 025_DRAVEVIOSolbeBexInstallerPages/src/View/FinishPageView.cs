@@ -168,7 +168,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 string message = string.Empty;
                 // The message is chosen in this order: packaging workflow, then uninstall abort,
                 // then download abort, then the general install abort.
-                if (this.model.WzdWorkflowType == WizardWorkflowTypes.CustomPackagingForRunPackage)
+                if (this.model.WzdWorkflowType == WizardWorkflowTypes.None)
                     message = Properties.Resources.AB_Installation_Package_Aborted_Message;
                 else if (this.model.IsUninstallProcessAborted)
                 {
@@ -178,8 +178,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     // In the offline workflows the interrupted step is the integrity check rather
                     // than a download, so the integrity message is shown.
-                    if (this.model.WzdWorkflowType == WizardWorkflowTypes.PureOffline
-                        || this.model.WzdWorkflowType == WizardWorkflowTypes.DownloadOfflineWithServiceUpdates)
+                    if (this.model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
+                        || this.model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                         message = Properties.Resources.AB_Integrity_Aborted_Message;
                     else
                         message = Properties.Resources.AB_Download_Aborted_Message;
@@ -190,7 +190,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 }
                 // These two workflow types always show the shared additional tool package message,
                 // and the message chosen above is not used.
-                if(this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.AdditionalOptionDescription) || this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineWithServiceUpdates))
+                if(this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineForAdditionalTools) || this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.OfflineInstallationForAdditionalTools))
                 {
                     this.lblInstallFinish.Text = string.Format(
                         CultureInfo.CurrentUICulture,
@@ -232,7 +232,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     CultureInfo.CurrentUICulture,
                     Properties.Resources.AB_Installation_StatusType_Failed);
                 string message = string.Empty;
-                if (this.model.WzdWorkflowType == WizardWorkflowTypes.CustomPackagingForRunPackage)
+                if (this.model.WzdWorkflowType == WizardWorkflowTypes.None)
                     message = InstallerProductResources.AB_Installation_Package_Failure_Message;
                 else if (this.isDownloadAborted)
                 {
@@ -255,7 +255,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     message = InstallerProductResources.AB_Installation_Failure_Message;
                 // These two workflow types always show the shared additional tool package message
                 // in place of the one chosen above.
-                if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.AdditionalOptionDescription) || this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineWithServiceUpdates))
+                if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineForAdditionalTools) || this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.OfflineInstallationForAdditionalTools))
                 {
                     this.lblInstallFinish.Text = string.Format(
                         CultureInfo.CurrentUICulture,
@@ -283,7 +283,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // The generic success heading is set first, and some workflow types then overwrite
                 // it below.
                 this.pbPictureBox.Image = Properties.Resources.Success;
-                if (this.model.WzdWorkflowType == WizardWorkflowTypes.Download)
+                if (this.model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
                     // The Download workflow replaces the generic success heading with its own
                     // text.
@@ -294,13 +294,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         CultureInfo.CurrentUICulture,
                         Properties.Resources.AB_Download_Success_Message);
                 }
-                else if (this.model.WzdWorkflowType == WizardWorkflowTypes.CustomPackagingForRunPackage)
+                else if (this.model.WzdWorkflowType == WizardWorkflowTypes.None)
                 {
                     this.lblInstallFinish.Text = string.Format(
                         CultureInfo.CurrentUICulture,
                         Properties.Resources.AB_Installation_Package_Success_Message);
                 }
-                else if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineOptionDescription))
+                else if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.OfflineInstallationForAdvancedMode))
                 {
                     this.lblStatus.Text = string.Format(
                         CultureInfo.CurrentUICulture,
@@ -309,7 +309,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         CultureInfo.CurrentUICulture,
                         Properties.Resources.AB_Download_Additional_Tool_Success_Message);
                 }
-                else if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.AdditionalOptionDescription))
+                else if (this.model.WzdWorkflowType.Equals(WizardWorkflowTypes.DownloadOfflineForAdditionalTools))
                 {
                     this.lblInstallFinish.Text = string.Format(
                        CultureInfo.CurrentUICulture,
@@ -338,14 +338,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             // These two workflow types receive the "update tools" hint. The two run package types
             // below receive the "update application" hint instead.
-            bool isSerivePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.PureOffline || model.WzdWorkflowType == WizardWorkflowTypes.CustomPackaging;
+            bool isSerivePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation;
             string optDescScope = InstallerDataMgr.Instance.OptionDescriptionScope;
             // The option set description files are looked up for the current option description
             // scope.
             IList<string> optionSet = Utility.GetOptionSetDescFilesForAdditionalOptionDesc(optDescScope);
             //If there is no option set xmls then there is no additional tool or additional option description for real
             System.Windows.Visibility optionSetCountStatus = (optionSet == null || optionSet.Count >= 1) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
-            bool runPackage = model.WzdWorkflowType == WizardWorkflowTypes.DownloadOfflineWithServiceUpdates || model.WzdWorkflowType == WizardWorkflowTypes.AdditionalOptionDescription;
+            bool runPackage = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOfflineForAdditionalTools;
             // Neither hint is shown unless the application builder specific action is set.
             if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
             {

@@ -260,7 +260,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                 // The customer package descriptions are copied before the extracted folder below
                 // is deleted, because the copy reads from that folder.
-                if ( WzdWorkflowType.Equals ( WizardWorkflowTypes.CompleteInstallation ) )
+                if ( WzdWorkflowType.Equals ( WizardWorkflowTypes.OnlineInstallation ) )
                 {
                     if ( _isCustomerPackageInstalled )
                     {
@@ -695,7 +695,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                 // Same order as the silent path: copy customer descriptions first, then delete the
                 // extracted folder unless a restart is pending.
-                if (WzdWorkflowType.Equals(WizardWorkflowTypes.CompleteInstallation))
+                if (WzdWorkflowType.Equals(WizardWorkflowTypes.OnlineInstallation))
                 {
                     if (_isCustomerPackageInstalled)
                     {
@@ -807,7 +807,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 if (_installerSetupBackupData != null)
                 {
-                    if (WzdWorkflowType == WizardWorkflowTypes.SingleInstallFeatureAddEdit || WzdWorkflowType == WizardWorkflowTypes.SingleInstallFeatureRepair)
+                    if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation || WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
                         _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
                     }

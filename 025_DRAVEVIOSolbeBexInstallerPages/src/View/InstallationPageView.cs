@@ -89,9 +89,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // These workflows take the option XML already produced by the
                 // download/integrity/extract page, along with its restart and abort flags.
-                if (model.WzdWorkflowType == WizardWorkflowTypes.InstallOnline || model.WzdWorkflowType == WizardWorkflowTypes.DownloadAndInstallOnline ||
-                        model.WzdWorkflowType == WizardWorkflowTypes.InstallOffline || model.WzdWorkflowType == WizardWorkflowTypes.DifferentialUpdate ||
-                        model.WzdWorkflowType == WizardWorkflowTypes.Update)
+                if (model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOfflineForAdditionalTools ||
+                        model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools ||
+                        model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
                     // The "as" cast yields null if the previous page is not that model, and the
@@ -106,8 +106,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     model.XmlTvModel = new XmlTreeModel();
                     model.XmlTvModel.LoadFromXmlData(optionXmlRawData);                    
                 }
-                else if (model.WzdWorkflowType == WizardWorkflowTypes.PackageInstall || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOnly ||
-                    model.WzdWorkflowType == WizardWorkflowTypes.Downloadandpackageinstall)
+                else if (model.WzdWorkflowType == WizardWorkflowTypes.None || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline ||
+                    model.WzdWorkflowType == WizardWorkflowTypes.None)
                 {
                     AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
                     OptionsPageModel optModel = (OptionsPageModel)tempPageModel;
@@ -129,7 +129,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         "For the worflows - Install Online, Install Ofllien and Downlaod offline, Neither OptionsPageModel nor Download Page Model Page is previous model for this page!");
                 }
 
-                if (model.WzdWorkflowType == WizardWorkflowTypes.PackageInstall)
+                if (model.WzdWorkflowType == WizardWorkflowTypes.None)
                 {
                     // Applies only to PackageInstall; the false argument selects the removal
                     // branch of AddOrRemoveVersionToName for display names.

@@ -388,7 +388,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     // Maintenance mode is checked before the previous page type, so in that
                     // workflow the generic modify-failure texts are always used.
-                    if (model.WzdWorkflowType == WizardWorkflowTypes.MaintenanceMode)
+                    if (model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
                         lblInstallFinish.Text = Resources.AB_Modify_Failure;
                         this.lblStatus.Text = String.Format(CultureInfo.CurrentUICulture, Resources.AB_Modify_Failure_Status_Message);
@@ -458,7 +458,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         this.lblStatus.Text = String.Format(CultureInfo.CurrentUICulture, Resources.AB_Unistallation_StatusType_Success1);
                         // Only a full uninstall workflow marks IsUninstallAllSuccessful; a partial
                         // uninstall of options just shows the options success text.
-                        if (model.WzdWorkflowType == WizardWorkflowTypes.UninstallationMode1)
+                        if (model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                         {
                             this.lblInstallFinish.Text = string.Format(CultureInfo.CurrentUICulture, InstallerProductResources.AB_Uninstallation_Success_Message);
                             Log.Detailed.LogInformation(InstallerProductResources.AB_Uninstallation_Success_Message);

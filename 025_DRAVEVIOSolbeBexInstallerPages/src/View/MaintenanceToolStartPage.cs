@@ -232,7 +232,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Log.Detailed.Require(sender != null);
             try
             {
-                model.ChangeWizardWorkflowType(WizardWorkflowTypes.Uninstall);
+                model.ChangeWizardWorkflowType(WizardWorkflowTypes.UnInstallation);
                 Type dialogWindowType = this.ParentForm.GetType();
                 MethodInfo methInfoShow;
                 // Navigation is resolved by name on the hosting form. If that form has no public
@@ -262,7 +262,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     // The workflow type is set before the next page is requested, so the next page
                     // follows this workflow.
-                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.MaintenanceToolModify);
+                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.UnInstallation);
                     Type dialogWindowType = this.ParentForm.GetType();
                     MethodInfo methInfoShow;
                     methInfoShow = dialogWindowType.GetMethod("ShowNextWizardPage");
@@ -287,7 +287,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 }
                 else
                 {
-                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.MaintenanceToolRepair);
+                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.UnInstallation);
                     Type dialogWindowType = this.ParentForm.GetType();
                     MethodInfo methInfoShow;
                     methInfoShow = dialogWindowType.GetMethod("ShowNextWizardPage");
@@ -370,7 +370,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // by this point.
                     string packageExtractedScope = InstallerDataMgr.Instance.PackagesExtractedScopePath;
                     Log.Detailed.LogInformation("Package extracted scope path is {0}.", packageExtractedScope);
-                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.InstallCustomerSpecificPackage);
+                    model.ChangeWizardWorkflowType(WizardWorkflowTypes.OfflineInstallation);
                     Type dialogWindowType = this.ParentForm.GetType();
                     MethodInfo methInfoShow;
                     methInfoShow = dialogWindowType.GetMethod("ShowNextWizardPage");

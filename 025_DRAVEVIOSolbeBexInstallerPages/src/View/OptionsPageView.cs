@@ -187,8 +187,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             _selectedTreeNode = tv.tree.SelectedItem as IXmlTreeModelNode;
             // In package-details workflows the footer is always re-evaluated. In other workflows
             // it is re-evaluated only when a node is selected and Next is not yet enabled.
-            if (_optionPageModel.WzdWorkflowType != WizardWorkflowTypes.PackageDetailsView
-                && _optionPageModel.WzdWorkflowType != WizardWorkflowTypes.PackageDetailsView_Offline)
+            if (_optionPageModel.WzdWorkflowType != WizardWorkflowTypes.None
+                && _optionPageModel.WzdWorkflowType != WizardWorkflowTypes.None)
             {
                 //When value of _selectedTreeNode is null, there is no need to change footer, 
                 //because it is just unchecked one node.
@@ -271,7 +271,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     string parentFolderName = objDesPathInfo.Name;
 
                     if (_optionPageModel.WorkflowType == WizardWorkflowTypes.OfflineInstallation ||
-                        _optionPageModel.WorkflowType == WizardWorkflowTypes.AdvancedOfflineInstallationWithDetailView)
+                        _optionPageModel.WorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                     {
                         // The path is cut at the first occurrence of the folder name and re-rooted
                         // under the application folder. For example, "D:\x\Options\a.htm" becomes
@@ -337,7 +337,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     string parentFolderName = objDesPathInfo.Name;
 
                     if (_optionPageModel.WorkflowType == WizardWorkflowTypes.OfflineInstallation ||
-                        _optionPageModel.WorkflowType == WizardWorkflowTypes.AdvancedOfflineInstallationWithDetailView)
+                        _optionPageModel.WorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                     {
                         // This is the same re-rooting under the application folder as for
                         // descriptions. For example, "D:\x\OptionDescriptions\r.htm" becomes
@@ -398,7 +398,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         {
                             var result = versionChecker.CheckIfComponentInstalled(pkg.ID.ToString(), pkg.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
 
-                            if (_optionPageModel.WzdWorkflowType == WizardWorkflowTypes.AdvancedOfflineInstallation)
+                            if (_optionPageModel.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                             {
                                 localPackageInfo = PackageDescriptionXmlCache.GetComponentDocument(pkg.ID, pkg.Version, false);
                                 localPackage.SetupVersion = localPackageInfo != null ? localPackageInfo.Version : string.Empty;

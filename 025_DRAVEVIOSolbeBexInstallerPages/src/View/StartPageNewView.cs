@@ -89,8 +89,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // Offline workflows show only the single install button and the links button, with
                 // no hosted options control.
-                if (WizardWorkflowTypes.InstallAutomationBuilderOffline == this._model.WzdWorkflowType ||
-                    WizardWorkflowTypes.InstallAdditionalToolsOffline == this._model.WzdWorkflowType)
+                if (WizardWorkflowTypes.OfflineInstallation == this._model.WzdWorkflowType ||
+                    WizardWorkflowTypes.OfflineInstallationForAdditionalTools == this._model.WzdWorkflowType)
                 {
                     this.tblInstallAutomationBuilderBtnControl.Controls.Add(this.btnInstallOnlineOffline, 0, 0);
                     this.tblButtonsControl.Controls.Add(this.btnLinksAndInfo, 2, 0);
@@ -152,7 +152,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
                     else
                     {
-                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.InstallAdditionalToolsOnline);
+                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.DownloadOfflineForAdditionalTools);
 
                         if (this.ParentForm != null)
                         {
@@ -198,7 +198,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     {
                         // This handler prepares an offline package of additional tools, so it
                         // still needs the network.
-                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.PrepareAdditionalToolsOfflineInstall);
+                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.OfflineInstallationForAdvancedMode);
 
                         if (this.ParentForm != null)
                         {
@@ -241,7 +241,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     {
                         // Preparing the offline package downloads content, so a network check is
                         // required even though the result is used offline.
-                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.PrepareAutomationBuilderOfflineInstall);
+                        this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.DownloadOffline);
 
                         if (this.ParentForm != null)
                         {
@@ -287,11 +287,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             this._model.LoadViewData();
             this.AdvanceOpnUsrCtrl.Visible = this._model.IsAdvancedOptionVisible;
 
-            if (_model.WzdWorkflowType == WizardWorkflowTypes.InstallAdditionalToolsOffline)
+            if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
             {
                 this.btnInstallOnlineOffline.Text = InstallerProductResources.StartPageNewView_LoadUIData_Install_Additional_Tools_Offline;
             }
-            else if (_model.WzdWorkflowType == WizardWorkflowTypes.InstallAutomationBuilderOffline)
+            else if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation)
             {
                 this.btnInstallOnlineOffline.Text = string.Format(Resources.StartPageNewView_LoadUIData_Install_Automation_Builder_Offline, Utility.ApplicationProductName);
             }
@@ -371,8 +371,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // Offline install workflows skip the network check; only online installation
                     // requires a network.
                     if (!NetworkInterface.GetIsNetworkAvailable()
-                        && this._model.WzdWorkflowType != WizardWorkflowTypes.InstallAutomationBuilderOffline
-                        && this._model.WzdWorkflowType != WizardWorkflowTypes.InstallAdditionalToolsOffline)
+                        && this._model.WzdWorkflowType != WizardWorkflowTypes.OfflineInstallation
+                        && this._model.WzdWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                     {
                         MessageBox.Show(Resources.InternetConnectionErrorMessage, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
@@ -380,10 +380,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     {
                         // Offline workflows keep the workflow type set at start-up; every other
                         // type is switched to online installation here.
-                        if (WizardWorkflowTypes.InstallAutomationBuilderOffline != this._model.WzdWorkflowType &&
-                            WizardWorkflowTypes.InstallAdditionalToolsOffline != this._model.WzdWorkflowType)
+                        if (WizardWorkflowTypes.OfflineInstallation != this._model.WzdWorkflowType &&
+                            WizardWorkflowTypes.OfflineInstallationForAdditionalTools != this._model.WzdWorkflowType)
                         {
-                            this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.InstallAutomationBuilderOnline);
+                            this._model.ChangeWizardWorkflowType(WizardWorkflowTypes.OnlineInstallation);
                         }
 
                         if (this.ParentForm != null)

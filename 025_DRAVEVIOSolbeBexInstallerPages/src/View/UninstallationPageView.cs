@@ -67,7 +67,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // A modify-uninstall tree is rebuilt on every load from the options page's data. For
             // other workflows the tree is built only once, the first time XmlTvModel is still
             // null.
-            if (WizardWorkflowTypes.ModifyUninstall != model.WzdWorkflowType)
+            if (WizardWorkflowTypes.UnInstallation != model.WzdWorkflowType)
             {
                 if (model.XmlTvModel == null)
                 {
@@ -94,7 +94,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             // Only the plain uninstall workflow also builds a download tree from the option set
             // selected on the options page. That tree is built only when it does not exist yet.
-            if (WizardWorkflowTypes.Uninstall == model.WzdWorkflowType)
+            if (WizardWorkflowTypes.UnInstallation == model.WzdWorkflowType)
             {
                 if (model.DownloadXmlTvModel == null)
                 {
@@ -137,7 +137,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // Modify-uninstall passes true to GetAllOptionsComponents and the other workflows pass
             // false. The list chosen here is the component list the model works through.
             IList<IXmlTreeModelNode> list;
-            if (WizardWorkflowTypes.ModifyUninstall == model.WzdWorkflowType)
+            if (WizardWorkflowTypes.UnInstallation == model.WzdWorkflowType)
             {
                 list = xmlTvUnistallation.Model.GetAllOptionsComponents(true);
             }

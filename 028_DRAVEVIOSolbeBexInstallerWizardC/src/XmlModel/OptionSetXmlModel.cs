@@ -141,7 +141,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     // The flag is written only when xPath is exactly "/Product/OptionSet" under an
                     // ordinal comparison. It reads the static WorkflowTypes, so that must be set
                     // beforehand; left at None, "False" is written.
-                    if (WorkflowTypes == Common.WizardWorkflowTypes.DownloadOfflineAdditionalTools || WorkflowTypes == Common.WizardWorkflowTypes.InstallAdditionalTools)
+                    if (WorkflowTypes == Common.WizardWorkflowTypes.OfflineInstallationForAdvancedMode || WorkflowTypes == Common.WizardWorkflowTypes.DownloadOfflineForAdditionalTools)
                     {
                         xmlParams.WriteAttribute(xPath + "//@IsInstallOfflineAdditionalTools", "True");
                     }

@@ -1598,7 +1598,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             SelectPrevABVersionsDependantNodes(workFlow);
             // In Modify, InstallOffline and InstallOfflineAdditionalTools the option stays
             // user-changeable as Checked; in other workflows it is locked as AlwaysChecked.
-            _nodeCheckState = ((workFlow == WizardWorkflowTypes.Modify || workFlow == WizardWorkflowTypes.InstallOffline || workFlow == WizardWorkflowTypes.InstallOfflineAdditionalTools) ?
+            _nodeCheckState = ((workFlow == WizardWorkflowTypes.OfflineInstallAllTools || workFlow == WizardWorkflowTypes.OfflineInstallation || workFlow == WizardWorkflowTypes.OfflineInstallationForAdditionalTools) ?
                                             XmlTreeModelNodeCheckStateTypes.Checked : XmlTreeModelNodeCheckStateTypes.AlwaysChecked);
             OnPropertyChanged("IsChecked");
             TreeNodeCheckedState = _nodeCheckState.ToString();
@@ -1632,7 +1632,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                         // followed. InstallOfflineAdditionalTools is not in this test. In that
                         // workflow dependencies become AlwaysChecked while the option itself is
                         // Checked.
-                        optionDependentNode._nodeCheckState = ((workFlow == WizardWorkflowTypes.Modify || workFlow == WizardWorkflowTypes.InstallOffline) ? 
+                        optionDependentNode._nodeCheckState = ((workFlow == WizardWorkflowTypes.OfflineInstallAllTools || workFlow == WizardWorkflowTypes.OfflineInstallation) ? 
                                                                XmlTreeModelNodeCheckStateTypes.Checked : XmlTreeModelNodeCheckStateTypes.AlwaysChecked);
                         optionDependentNode.TreeNodeCheckedState = optionDependentNode._nodeCheckState.ToString();
                         OnPropertyChanged("IsChecked");

@@ -242,10 +242,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             get
             {
-                return (data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_ADDITIONAL_TOOLS_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.INSTALLATION_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_OFFLINE_INSTALLATION_WORKFLOW);
+                return (data.CurrentWzdWorkflowType == WizardWorkflowTypes.DownloadOfflineForAdditionalTools ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.OnlineInstallation ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallation);
             }
         }
 
@@ -256,10 +256,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             get
             {
-                return (data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_ADDITIONAL_TOOLS_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_DOWNLOAD_ADDITIONALTOOLS_AND_INSTALL_WORKFLOW ||
-                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_DOWNLOAD_AND_INSTALL_WORKFLOW);
+                return (data.CurrentWzdWorkflowType == WizardWorkflowTypes.OnlineInstallation ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.DownloadOfflineForAdditionalTools ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdvancedMode ||
+                        data.CurrentWzdWorkflowType == WizardWorkflowTypes.DownloadOffline);
             }
         }
         #endregion Methods
@@ -618,8 +618,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
                     {
-                        if (data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_ADDITIONAL_TOOLS_WORKFLOW
-                            || data.CurrentWzdWorkflowType == WizardWorkflowTypes.INSTALLATION_WORKFLOW)
+                        if (data.CurrentWzdWorkflowType == WizardWorkflowTypes.DownloadOfflineForAdditionalTools
+                            || data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                         {
                             // If another version needs uninstalling, or a newer one is present,
                             // the user must agree to continue. Agreeing skips both the uninstall
@@ -706,8 +706,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         return;
                     }
 
-                    if (data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_INSTALLATION_WORKFLOW
-                        || data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_OFFLINE_INSTALLATION_WORKFLOW)
+                    if (data.CurrentWzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
+                        || data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallation)
                     {
                         // pop-up message if user don't want to uninstall, and wants select partial components
                         if (!this.skipUninstallationInInstall)
@@ -727,8 +727,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // the finish page. The loop is capped at the page count, so it ends even if no
                 // finish page is found.
                 if(data.CurrentPageType == WizardPageType.Download &&
-                    (data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_DOWNLOAD_AND_INSTALL_WORKFLOW
-                    || data.CurrentWzdWorkflowType == WizardWorkflowTypes.AB_DOWNLOAD_ADDITIONALTOOLS_AND_INSTALL_WORKFLOW))
+                    (data.CurrentWzdWorkflowType == WizardWorkflowTypes.DownloadOffline
+                    || data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdvancedMode))
                 {
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {

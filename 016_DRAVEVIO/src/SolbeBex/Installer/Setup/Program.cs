@@ -69,7 +69,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <summary>
         /// Variable holding Workflow type.
         /// </summary>
-        private static WizardWorkflowTypes wzWorkflowType = WizardWorkflowTypes.NoWFType;
+        private static WizardWorkflowTypes wzWorkflowType = WizardWorkflowTypes.None;
 
         /// <summary>
         /// Variable holding resumed xml file path.
@@ -113,7 +113,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             abpackageScope = string.Empty;
             twoLetterISOLangName = string.Empty;
             resumedxmlFilePath = string.Empty;
-            wzWorkflowType = WizardWorkflowTypes.NoWFType;
+            wzWorkflowType = WizardWorkflowTypes.None;
             abVersionDescriptionFilePath = string.Empty;
             xmlOfflineInstallPath = string.Empty;
             isValidRunOnceInstance = false;
@@ -160,8 +160,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
                 // if the workflow is not either Silent/ Offline install of ADT&Codesys then the trigger to start hash calculation will initiated
                 // for the remaining workflows.
-                if (wzWorkflowType != WizardWorkflowTypes.OfflinePackageInstallationSilent &&
-                    wzWorkflowType != WizardWorkflowTypes.OfflinePackageInstallationSilentWithAdditionalTools)
+                if (wzWorkflowType != WizardWorkflowTypes.OfflineInstallation &&
+                    wzWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
                 {
                     // This runs without being awaited, alongside the rest of startup. Any
                     // exception is caught inside, so the TaskScheduler handler is not needed for
@@ -174,7 +174,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // if the Installer is restarted then the Wzkworlfflow type will be identified as a FreshInstallationSilent.
                 if (CheckIfInstallerRestarted())
                 {
-                    wzWorkflowType = WizardWorkflowTypes.FreshInstallationSilent;
+                    wzWorkflowType = WizardWorkflowTypes.OnlineInstallation;
                 }
 
                 // Scope validation comes after both the argument parse and the fallback to the
@@ -764,8 +764,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             }
             
             // Check if the workflow is to launch an additional web sokcet tools offline installer .
-            if (wzWorkflowType == WizardWorkflowTypes.OfflinePackageInstallationSilent ||
-                wzWorkflowType == WizardWorkflowTypes.OfflinePackageInstallationSilentWithAdditionalTools)
+            if (wzWorkflowType == WizardWorkflowTypes.OfflineInstallation ||
+                wzWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
             {
                 // get the additional tools install path
                 DirectoryInfo webBasedToolsDir = Directory.GetParent(System.Windows.Forms.Application.StartupPath);
@@ -895,7 +895,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     // IsOfflineInstallation is still set to true.
                     if (bool.TryParse(isInstallOfflineAdditionalTools, out isInstallAdditionalTools))
                     {
-                        wzWorkflowType = isInstallAdditionalTools ? WizardWorkflowTypes.OfflinePackageInstallationSilentWithAdditionalTools : WizardWorkflowTypes.OfflinePackageInstallationSilent;
+                        wzWorkflowType = isInstallAdditionalTools ? WizardWorkflowTypes.OfflineInstallationForAdditionalTools : WizardWorkflowTypes.OfflineInstallation;
                     }
                 }
             }
