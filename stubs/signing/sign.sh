@@ -30,6 +30,6 @@ rm -f "$setup_dir/Setup.exe.bak"
 signxml="$here/SignXml/bin/Debug/SignXml.exe"
 [ -f "$signxml" ] || dotnet build "$here/SignXml/SignXml.csproj" -nologo -v q >/dev/null
 mapfile -t xml < <(find "$setup_dir" -maxdepth 1 -name VersionCheck.xml; \
-  find "$setup_dir/OptionDescriptions" -type f \( -name '*.OptionSetDesc' -o -name '*.optionDesc' -o -name '*.AddnOptionSetDesc' \) 2>/dev/null)
+  find "$setup_dir/OptionDescriptions" -type f \( -name '*.OptionSetDesc' -o -name '*.OptionDesc' -o -name '*.AddnOptionSetDesc' \) 2>/dev/null)
 mono "$signxml" sign.pfx pfx.pass "${xml[@]}"
 echo "Signed $setup_dir/Setup.exe with $(openssl x509 -inform DER -in sign.cer -noout -subject)"

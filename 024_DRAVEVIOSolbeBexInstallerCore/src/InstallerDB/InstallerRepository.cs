@@ -140,7 +140,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
 
             // Validate the description files before loading
-            string[] searchPatterns = { "*.OptionSetDesc", "*.optionDesc", "*.AddnOptionSetDesc" };
+            string[] searchPatterns = { "*.OptionSetDesc", "*.OptionDesc", "*.AddnOptionSetDesc" };
 
             var descriptionfiles = GetFiles(scopePackagePath, searchPatterns, SearchOption.AllDirectories);
 

@@ -1683,6 +1683,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet", IsNullable = false)]
     public partial class Option
     {
         private Text[] stringsField;
@@ -1755,6 +1756,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet", IsNullable = false)]
     public partial class OptionSet
     {
         private Text[] stringsField;
