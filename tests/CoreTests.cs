@@ -117,7 +117,7 @@ namespace DRAVEVIO.Tests
         internal static string MakeDescription(string folder, string releaseInfoFile, string productVersion = "1.0.0.0")
         {
             string text = File.ReadAllText(Path.Combine(TestDirectory, "SampleData", "VersionCheck.xml"))
-                .Replace("<ReleaseInfoFile>ReleaseNotes.txt</ReleaseInfoFile>", "<ReleaseInfoFile>" + releaseInfoFile + "</ReleaseInfoFile>")
+                .Replace("<ReleaseInfoFile>http://127.0.0.1:8765/ReleaseNotes.txt</ReleaseInfoFile>", "<ReleaseInfoFile>" + releaseInfoFile + "</ReleaseInfoFile>")
                 .Replace("<FileSize>4096</FileSize>\n        <Arguments>", "<FileSize>4096</FileSize>\n        <SetupLocation>Setup</SetupLocation>\n        <Arguments>")
                 .Replace("<Version>1.0.0.0</Version>\n      <ReleaseLabel>", "<Version>" + productVersion + "</Version>\n      <ReleaseLabel>");
             string file = Path.Combine(folder, "VersionCheck.xml");
