@@ -27,7 +27,7 @@ namespace DRAVEVIO.Tests
             Assert.Equal("repository:1", result);
         }
 
-        [Fact(Skip = "The start page's layout resources (StartPageNewView.resources, 025) are not embedded yet: the wizard logs MissingManifestResourceException and shows no page.")]
+        [Fact]
         public void StartOpensTheWizardStartPage()
         {
             string result = RunInSetupDomain(true);
@@ -122,12 +122,23 @@ namespace DRAVEVIO.Tests
             using (Form form = (Form)Activator.CreateInstance(setup.GetType("DRAVEVIO.SolbeBex.Installer.Setup.FrmWizardBase", true), data))
             {
                 string page = null;
+                // Closing the wizard on its start page asks whether to cancel the setup: the answer is Yes.
+                var answer = new Timer { Interval = 100 };
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(open => open.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        box.DialogResult = DialogResult.Yes;
+                    }
+                };
                 form.Shown += (sender, e) =>
                 {
                     page = data.GetType().GetProperty("CurrentPageView").GetValue(data).GetType().Name;
+                    answer.Start();
                     form.Close();
                 };
                 Application.Run(form);
+                answer.Dispose();
                 return "start page:" + page;
             }
         }
