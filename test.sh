@@ -10,5 +10,6 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 cd tests/bin/Debug
 # The runner is the running exe: beside the tests, the program finds its _doc stylesheets as beside Setup.exe.
 cp -n "$runner"/xunit.console.exe* "$runner"/xunit.runner.*.dll .
-xvfb-run -a mono xunit.console.exe DRAVEVIO.Tests.dll -noappdomain -xml results.xml
+# One test at a time: Mono's crypto and registry are not safe to set up from several threads at once.
+xvfb-run -a mono xunit.console.exe DRAVEVIO.Tests.dll -noappdomain -parallel none -xml results.xml
 python3 -c "import xml.etree.ElementTree as E; a=E.parse('results.xml').getroot().find('assembly'); print('tests: %s passed, %s failed' % (a.get('passed'), a.get('failed')))"
