@@ -12,16 +12,21 @@ out="$here/out"
 mkdir -p "$out"
 cd "$out"
 
-if [ ! -f sign.pfx ] || [ ! -f sign.spc ]; then
+while [ ! -f sign.pfx ] || [ ! -f sign.spc ]; do
   rm -f root.* sign.* pfx.pass
   head -c 24 /dev/urandom | base64 | tr -dc 'A-Za-z0-9' > pfx.pass
   makecert -r -n "CN=DRAVEVIO Test Root" -cy authority -sv root.pvk root.cer >/dev/null
   makecert -n "CN=DABCertDRAVEVIO" -iv root.pvk -ic root.cer -cy end -eku 1.3.6.1.5.5.7.3.3 \
     -sv sign.pvk -p12 sign.pfx "$(cat pfx.pass)" sign.cer >/dev/null
+  # A new pair is made when Mono loads makecert's key without its private key (a private value shorter
+  # than its full length, about one key in a hundred: SignXml would have no signing key) or when openssl
+  # can't read makecert's certificate (a serial number with a leading zero byte, about one in three hundred).
+  [ "$(csharp -e 'new System.Security.Cryptography.X509Certificates.X509Certificate2("sign.pfx",
+    System.IO.File.ReadAllText("pfx.pass"), System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable).HasPrivateKey')" = true ] || continue
   # makecert writes only the .pfx when -p12 is given: the certificate is taken from it for the .spc.
-  openssl pkcs12 -in sign.pfx -passin "file:pfx.pass" -nokeys -clcerts | openssl x509 -outform DER -out sign.cer
+  openssl pkcs12 -in sign.pfx -passin "file:pfx.pass" -nokeys -clcerts | openssl x509 -outform DER -out sign.cer || continue
   cert2spc sign.cer sign.spc >/dev/null
-fi
+done
 certmgr -add -c Trust root.cer >/dev/null
 
 signcode -spc sign.spc -v sign.pvk -a sha1 -\$ commercial "$setup_dir/Setup.exe" >/dev/null
