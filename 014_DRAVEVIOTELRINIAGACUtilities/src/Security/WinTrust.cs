@@ -1,13 +1,11 @@
 using System;
-using System.Reflection;
 using System.Runtime.InteropServices;
 
 namespace DRAVEVIO.TELRINIA.GAC.Utilities.Security
 {
     /// <summary>
     /// Checks the Authenticode signature of a file: its hash, and that its certificate chains to a
-    /// trusted root. On Windows through WinVerifyTrust; under Mono through Mono's Authenticode reader,
-    /// which checks against Mono's trust store.
+    /// trusted root, through WinVerifyTrust.
     /// </summary>
     internal static class WinTrust
     {
@@ -57,11 +55,6 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Security
 
         internal static WinVerifyTrustResult VerifySignature(string filePath)
         {
-            if (Type.GetType("Mono.Runtime") != null)
-            {
-                return VerifySignatureMono(filePath);
-            }
-
             WinTrustFileInfo fileInfo = new WinTrustFileInfo { FilePath = Marshal.StringToCoTaskMemAuto(filePath) };
             IntPtr fileInfoPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(WinTrustFileInfo)));
             try
@@ -74,26 +67,6 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Security
             {
                 Marshal.FreeCoTaskMem(fileInfoPtr);
                 Marshal.FreeCoTaskMem(fileInfo.FilePath);
-            }
-        }
-
-        /// <summary>
-        /// Mono.Security's AuthenticodeDeformatter: Reason 0 trusted, 1 no signature, 2 hash mismatch
-        /// (file changed), other values an untrusted or invalid certificate.
-        /// </summary>
-        private static WinVerifyTrustResult VerifySignatureMono(string filePath)
-        {
-            Type deformatterType = Type.GetType("Mono.Security.Authenticode.AuthenticodeDeformatter, Mono.Security, Version=4.0.0.0, Culture=neutral, PublicKeyToken=0738eb9f132ed756", true);
-            object deformatter = Activator.CreateInstance(deformatterType, filePath);
-            bool trusted = (bool)deformatterType.GetMethod("IsTrusted").Invoke(deformatter, null);
-            int reason = (int)deformatterType.GetProperty("Reason").GetValue(deformatter, null);
-            if (trusted && reason == 0)
-                return WinVerifyTrustResult.Success;
-            switch (reason)
-            {
-                case 1: return WinVerifyTrustResult.FileNotSigned;
-                case 2: return WinVerifyTrustResult.SignatureOrFileCorrupt;
-                default: return WinVerifyTrustResult.UntrustedRoot;
             }
         }
     }
