@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Threading;
 using DRAVEVIO.SolbeBex.Installer.Utilities;
 using Xunit;
@@ -50,8 +51,13 @@ namespace DRAVEVIO.Tests
             }
 
             string mail = TheMail();
-            Assert.Contains("filename=\"BugReport.zip\"", mail);
             Assert.Contains(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("What I did")), mail);
+            string attached = mail.Split(new[] { "filename=\"BugReport.zip\"\r\n\r\n" }, StringSplitOptions.None)[1];
+            using (var zip = new ZipArchive(new MemoryStream(Convert.FromBase64String(attached.Substring(0, attached.IndexOf("--"))))))
+            using (var entry = new StreamReader(zip.GetEntry("Setup.log").Open()))
+            {
+                Assert.Equal("log", entry.ReadToEnd());
+            }
         }
 
         [Fact]

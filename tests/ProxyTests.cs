@@ -1,24 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager;
 using Xunit;
 
 namespace DRAVEVIO.Tests
 {
     /// <summary>
-    /// Proxy login (017): the login form keeps the user name, password and domain encrypted, and the
-    /// download reads each back into its network credential.
+    /// Proxy login (017), as the download page starts it (ProxyDialogModel): LoginHandler opens the login
+    /// form, the user types, and the form tries the credential against the download link, here a local
+    /// server that asks Basic auth and accepts user/secret.
     /// </summary>
     public class ProxyTests
     {
         [Fact]
-        public void LoginDataIsKeptEncryptedAndReadBack()
+        public void TheLoginFormRefusesAnEmptyPasswordThenTakesTheCredentialTheServerAccepts()
         {
-            byte[] name = CryptographyAlgorithm.Encrypt("proxyuser");
-            byte[] password = CryptographyAlgorithm.Encrypt("pässword");
-            byte[] domain = CryptographyAlgorithm.Encrypt("EXAMPLE");
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            var server = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
+            server.Prefixes.Add(url);
+            server.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext request = server.GetContext();
+                        var user = (HttpListenerBasicIdentity)request.User.Identity;
+                        request.Response.StatusCode = user.Name == "user" && user.Password == "secret" ? 200 : 401;
+                        request.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                    // Stopped.
+                }
+            }) { IsBackground = true }.Start();
 
-            Assert.Equal("proxyuser", CryptographyAlgorithm.Decrypt(name));
-            Assert.Equal("pässword", CryptographyAlgorithm.Decrypt(password));
-            Assert.Equal("EXAMPLE", CryptographyAlgorithm.Decrypt(domain));
+            var typed = new Queue<string>(new[] { "", "secret" });
+            var messages = new List<string>();
+            var handler = new LoginHandler();
+            using (var user = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                // One step a tick: answer a message box, else type the next password into the login form and press OK
+                // (after the tick, so that the timer answers the message box it may show).
+                user.Tick += (sender, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+                    Form login = Application.OpenForms.OfType<LoginForm>().FirstOrDefault();
+                    if (box != null)
+                    {
+                        messages.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+                        box.DialogResult = DialogResult.OK;
+                    }
+                    else if (login != null && login.Visible)
+                    {
+                        // A form shown again after both passwords is cancelled.
+                        string button = typed.Count > 0 ? "btnOk" : "btnCancel";
+                        login.Controls.Find("txtbxUsername", true)[0].Text = "user";
+                        login.Controls.Find("txtbxDwp", true)[0].Text = typed.Count > 0 ? typed.Dequeue() : "";
+                        login.BeginInvoke(new MethodInvoker(((Button)login.Controls.Find(button, true)[0]).PerformClick));
+                    }
+                };
+                user.Start();
+                handler.LaunchLoginForm(url);
+            }
+            server.Stop();
+
+            Assert.Equal(new[] { "Either username or password is empty." }, messages);
+            Assert.False(handler.IsLoginFormCancelled);
+            Assert.Equal("user", handler.UserNetworkCredential.UserName);
+            Assert.Equal("secret", handler.UserNetworkCredential.Password);
+            Assert.Equal("user", CryptographyAlgorithm.Decrypt(handler.UserSecuredName));
         }
     }
 }

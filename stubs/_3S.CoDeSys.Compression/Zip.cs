@@ -87,7 +87,6 @@ namespace _3S.CoDeSys.Compression.Zip
             if (_archive == null)
                 _archive = new ZipArchive(_baseStream, ZipArchiveMode.Create, true);
             _archive.Dispose();
-            _archive = null;
         }
 
         public override void Write(byte[] buffer, int offset, int count)

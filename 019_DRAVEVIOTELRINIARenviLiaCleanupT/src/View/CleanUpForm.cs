@@ -48,7 +48,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool.View
             this.cleanUpButton.Text = "Clean Up";
             this.cleanUpButton.Click += new EventHandler(this.cleanUpButton_Click);
 
-            this.closeButton.DialogResult = DialogResult.Cancel;
+            this.closeButton.Click += delegate { this.Close(); };
             this.closeButton.Location = new Point(273, 150);
             this.closeButton.Size = new Size(75, 25);
             this.closeButton.Text = "Close";
