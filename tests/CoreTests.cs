@@ -25,8 +25,8 @@ using DownloadProgressChangedEventArgs = DRAVEVIO.SolbeBex.Installer.DownloadMan
 
 namespace DRAVEVIO.Tests
 {
-    /// <summary>The download server of the plan: python3's http.server on a free local port, serving a temporary folder.</summary>
-    public sealed class LocalHttpServer : IDisposable
+    /// <summary>The download server: python3's http.server on a free local port, serving a temporary folder.</summary>
+    public sealed class LocalHttpServer : MarshalByRefObject, IDisposable
     {
         private readonly Process server;
 
@@ -326,7 +326,7 @@ namespace DRAVEVIO.Tests
 
             // Uninstall() runs the registered uninstall string through cmd.exe and the stand-in removes the key, but
             // this process's Mono registry keeps the key it has read (no cross-process refresh), so the check after
-            // it still finds the product: not testable in one process here (see report).
+            // it still finds the product: not testable in one process here.
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
@@ -32,7 +33,7 @@ namespace DRAVEVIO.Tests
     /// here: Mono has no WPF; their jobs are followed through their models.
     /// </summary>
     [Collection("registry")]
-    public class PagesTests : IClassFixture<LocalHttpServer>, IDisposable
+    public class PagesTests : MarshalByRefObject, IClassFixture<LocalHttpServer>, IDisposable
     {
         private readonly LocalHttpServer server;
         private readonly string folder = CoreData.NewFolder();
@@ -99,7 +100,7 @@ namespace DRAVEVIO.Tests
         {
             string samples = Path.Combine(CoreData.TestDirectory, "OptionDescriptions");
             File.WriteAllText(Path.Combine(scope, "Base.OptionSetDesc"), File.ReadAllText(Path.Combine(samples, "Base.OptionSetDesc"))
-                .Replace("PreselectedMandatory", "PreselectedOptional").Replace("<Name>Base</Name>", "<Name>Standard Edition</Name>"));
+                .Replace("PreselectedMandatory", "PreselectedOptional").Replace("<Name>Default Installation</Name>", "<Name>Standard Edition</Name>"));
             string option = File.ReadAllText(Path.Combine(samples, "Base.OptionDesc"));
             File.WriteAllText(Path.Combine(scope, "Base.OptionDesc"), setupOnly ? Regex.Replace(option, @"\s*<Component>\s*<ID>\{(3C1A|7F3E)[^<]*</ID>\s*<Version>[^<]*</Version>\s*</Component>", string.Empty) : option);
 
@@ -115,6 +116,48 @@ namespace DRAVEVIO.Tests
                 model.Controller.UpdateCurrentOptionSetXmlInfo(model.XmlTvModel.OptionSetXmlInfo);
             };
             return model;
+        }
+
+        /// <summary>
+        /// Runs the calling test again, with this class's set-up and clean-up, in a domain without an entry assembly
+        /// (true), unless it runs there (false). There Application.ProductVersion is the calling assembly's 1.0.0, as
+        /// Setup's (see StartTests): the pages' status XML (XmlTreeModel.SaveAsXmlRawData) reads it as a Version,
+        /// which the test runner's "2.9.3+…" is not.
+        /// </summary>
+        private bool RunInSetupDomain([CallerMemberName] string test = null)
+        {
+            if (System.Reflection.Assembly.GetEntryAssembly() == null)
+            {
+                return false;
+            }
+
+            AppDomain domain = AppDomain.CreateDomain("Setup", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                using (var tests = (PagesTests)domain.CreateInstanceAndUnwrap(GetType().Assembly.FullName, GetType().FullName, false, 0, null, new object[] { server }, null, null))
+                {
+                    tests.Run(test);
+                }
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+
+            return true;
+        }
+
+        /// <summary>Runs the named test here; its failure crosses back as text (xunit's exceptions do not serialize).</summary>
+        public void Run(string test)
+        {
+            try
+            {
+                GetType().GetMethod(test).Invoke(this, null);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw new Exception(e.InnerException.ToString());
+            }
         }
 
         /// <summary>The sample setup registered as the msiexec stand-in registers it, on disk for the stand-in's other process.</summary>
@@ -213,6 +256,11 @@ namespace DRAVEVIO.Tests
         [Fact]
         public void UncheckingAnInstalledOptionListsItsInstalledComponentsForUninstall()
         {
+            if (RunInSetupDomain())
+            {
+                return;
+            }
+
             // The sample option set of Setup, its option made optional so that it can be unchecked; its setup
             // component installed (registered as the msiexec stand-in does), the two others not.
             RegisterSetup();
@@ -226,7 +274,7 @@ namespace DRAVEVIO.Tests
             Assert.Empty(model.ComponentsToUninstallInModify);
 
             // The installed option is locked (AlwaysChecked) outside the modify workflow, whose options page cannot be
-            // built here (see report); unlocked as the modify workflow leaves it, then unchecked.
+            // built here; unlocked as the modify workflow leaves it, then unchecked.
             option.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
             option.IsChecked = false;
             Assert.True(model.CheckIfModificantionCaseExists());
@@ -260,6 +308,11 @@ namespace DRAVEVIO.Tests
         [Fact]
         public void TheUninstallPageRemovesTheComponentsOfADroppedOption()
         {
+            if (RunInSetupDomain())
+            {
+                return;
+            }
+
             RegisterSetup();
             OptionsPageModel options = OptionsPage(true);
             IXmlTreeModelNode option = options.XmlTvModel.GetAllOptions().Single();
@@ -320,6 +373,11 @@ namespace DRAVEVIO.Tests
         [Fact]
         public void TheInstallationPageInstallsTheExtractedSetup()
         {
+            if (RunInSetupDomain())
+            {
+                return;
+            }
+
             OptionsPageModel options = OptionsPage(true);
             options.Controller.SaveOptionData();
             Directory.CreateDirectory(Path.Combine(extracted, "SampleProduct", "Setup"));
@@ -335,6 +393,7 @@ namespace DRAVEVIO.Tests
 
             Assert.Equal(ComponentInstalledStatus.Installed, ((IVersionChecker)ABVersionChecker.Instance).CheckIfComponentInstalled(CoreData.SetupId, "1.0.0.0", InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false).CompInstallStatus);
             Assert.Matches("<Component [^>]*name=\"Sample Product\"[^>]* status=\"Success\"", model.OutputXmlData);
+            Assert.Matches("<Product [^>]*version=\"1.0\"", model.OutputXmlData);
             Assert.False(Directory.Exists(extracted));
         }
 

@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -10,7 +12,7 @@ namespace DRAVEVIO.Tests
 {
     /// <summary>
     /// Setup behind its signature check: Program.Main refuses the locally signed Setup.exe (its certificate
-    /// is not in the accepted thumbprint list), so these tests take the certificate that signed Setup.exe
+    /// is not in the accepted thumbprint list), so this test takes the certificate that signed Setup.exe
     /// (stubs/signing/sign.sh) as ExtractCertificate would have stored it, then run Main's next steps on
     /// Setup's own output folder and settings (Setup.exe.config), by reflection on Setup's types.
     /// </summary>
@@ -20,22 +22,12 @@ namespace DRAVEVIO.Tests
         private static readonly string SetupDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SetupWizardTests).Assembly.Location),
             "..", "..", "..", "016_DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug"));
 
-        [Fact]
-        public void StartVerifiesTheVersionDescriptionAndLoadsTheOptionDescriptions()
-        {
-            string result = RunInSetupDomain(false);
-            Assert.Equal("repository:1", result);
-        }
-
+        /// <summary>
+        /// The start verifies the version description, loads the option descriptions and opens the wizard
+        /// frame, at its designed size, on its start page.
+        /// </summary>
         [Fact]
         public void StartOpensTheWizardStartPage()
-        {
-            string result = RunInSetupDomain(true);
-            Assert.Equal("start page:StartPageNewView", result);
-        }
-
-        /// <summary>Runs the steps in an application domain that reads Setup.exe.config.</summary>
-        private static string RunInSetupDomain(bool openStartPage)
         {
             Assert.True(File.Exists(Path.Combine(SetupDir, "Setup.exe")), "Build Setup and run stubs/signing/sign.sh first.");
             AppDomainSetup domainSetup = new AppDomainSetup
@@ -47,7 +39,7 @@ namespace DRAVEVIO.Tests
             try
             {
                 SetupSteps steps = (SetupSteps)domain.CreateInstanceAndUnwrap(typeof(SetupSteps).Assembly.FullName, typeof(SetupSteps).FullName);
-                return steps.Run(SetupDir, openStartPage);
+                Assert.Equal("option sets:1, start page:StartPageNewView, frame:designed size", steps.Run(SetupDir));
             }
             finally
             {
@@ -61,7 +53,7 @@ namespace DRAVEVIO.Tests
     {
         private Assembly setup;
 
-        public string Run(string setupDir, bool openStartPage)
+        public string Run(string setupDir)
         {
             string setupExe = Path.Combine(setupDir, "Setup.exe");
             setup = Assembly.LoadFrom(setupExe);
@@ -110,18 +102,16 @@ namespace DRAVEVIO.Tests
             Type repository = Load(setupDir, "DRAVEVIO.SolbeBex.Installer.Core", "DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.InstallerRepository");
             object repositoryInstance = repository.GetProperty("Instance").GetValue(null);
             System.Collections.ICollection optionSets = (System.Collections.ICollection)repository.GetMethod("GetAllOptionSets").Invoke(repositoryInstance, null);
-            if (!openStartPage)
-            {
-                return "repository:" + optionSets.Count;
-            }
 
             // Main, UI mode: the wizard data (with the workflow the steps above chose), then the wizard frame showing its first page.
             object workflowType = program.GetField("wzWorkflowType", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             object data = Activator.CreateInstance(setup.GetType("DRAVEVIO.SolbeBex.Installer.Setup.FrmWizardBaseData", true),
                 false, workflowType);
-            using (Form form = (Form)Activator.CreateInstance(setup.GetType("DRAVEVIO.SolbeBex.Installer.Setup.FrmWizardBase", true), data))
+            using (Form form = (Form)Call(program, "CreateWizard", new[] { data }))
             {
-                string page = null;
+                string page = null, frame = null;
+                // FrmWizardBase.resx designs the frame at its MinimumSize: its client size within Windows' borders.
+                Size designed = (Size)new ComponentResourceManager(form.GetType()).GetObject("$this.MinimumSize");
                 // Closing the wizard on its start page asks whether to cancel the setup: the answer is Yes.
                 var answer = new Timer { Interval = 100 };
                 answer.Tick += (sender, e) =>
@@ -134,12 +124,13 @@ namespace DRAVEVIO.Tests
                 form.Shown += (sender, e) =>
                 {
                     page = data.GetType().GetProperty("CurrentPageView").GetValue(data).GetType().Name;
+                    frame = form.Size == designed ? "designed size" : form.Size + " instead of " + designed;
                     answer.Start();
                     form.Close();
                 };
                 Application.Run(form);
                 answer.Dispose();
-                return "start page:" + page;
+                return "option sets:" + optionSets.Count + ", start page:" + page + ", frame:" + frame;
             }
         }
 

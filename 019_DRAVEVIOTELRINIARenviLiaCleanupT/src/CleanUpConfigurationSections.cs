@@ -1,7 +1,7 @@
 #pragma warning disable 1591
 
-// Written for the build: CleanUpConfiguration.cs names these two sections but no version defines
-// them. Only the members CleanUpUtility reads are here, in the xsd style of CommonCleanUp.
+// The two clean-up sections that CleanUpConfiguration.cs names: only the members CleanUpUtility
+// reads, in the xsd style of CommonCleanUp.
 namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool {
     using System.Xml.Serialization;
 

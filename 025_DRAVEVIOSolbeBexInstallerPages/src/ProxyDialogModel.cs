@@ -77,7 +77,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
         {
             string proxyTestTypeSetByUser = Utility.GetValueFromAppSettings(Constants.ConfigKey_ProxyTestType);
             // Matching is case-insensitive; an empty, missing or unrecognised value falls back to
-            // NotSpecified, which turns proxy configuration off.
+            // None, which turns proxy configuration off.
             proxyTestTypeDownload = ( String.IsNullOrEmpty(proxyTestTypeSetByUser) ) ? ProxyTestType.None
                 : proxyTestTypeSetByUser.ToUpper().Equals("MANUAL") ? ProxyTestType.Manual
                 : proxyTestTypeSetByUser.ToUpper().Equals("AUTO") ? ProxyTestType.Auto

@@ -1,9 +1,9 @@
 namespace DRAVEVIO.SolbeBex.Installer.Pages
 {
     /// <summary>
-    /// Written from its callers (no version holds it): the pages reach the setup's settings key through
-    /// RegistryUtility.Instance, the older form of the version checker's static RegistryUtility, which
-    /// keeps that key (the same values Utility writes, e.g. IsLicenseAccepted).
+    /// The setup's settings key as the pages reach it, through RegistryUtility.Instance: the older
+    /// form of the version checker's static RegistryUtility, which keeps that key (the same values
+    /// Utility writes, e.g. IsLicenseAccepted).
     /// </summary>
     public class RegistryUtility
     {

@@ -7,10 +7,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool.View
     using DRAVEVIO.TELRINIA.RenviLia.CleanupTool.Properties;
 
     /// <summary>
-    /// The window Main runs without arguments. Written for the build, as no version holds it: it
-    /// lists the products CleanUpUtility.CleanupSelectedItem knows, by the exact texts it matches,
-    /// and cleans the checked ones after the user confirms, as the older tool asked before its
-    /// clean up. CleanupSelectedItem reports the result and sets the exit code.
+    /// The window Main runs without arguments: it lists the products
+    /// CleanUpUtility.CleanupSelectedItem knows, by the exact texts it matches, and cleans the
+    /// checked ones after the user confirms, as the older tool asked before its clean up.
+    /// CleanupSelectedItem reports the result and sets the exit code.
     /// </summary>
     public class CleanUpForm : Form
     {

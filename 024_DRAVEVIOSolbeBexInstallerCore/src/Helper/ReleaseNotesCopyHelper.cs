@@ -61,7 +61,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                             // data copies nothing.
                             return;
                         }
-                        // False covers any download status other than DOWNLOADED and a failed
+                        // False covers any download status other than DownloadCompleted and a failed
                         // signature check, and in that case nothing is copied.
                         var returnValue = CheckPackageDownload();
                         if (true == returnValue)
@@ -116,8 +116,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                 string filePath = Path.Combine(installerFolderPath, Path.GetFileName(releaseFilePath));
 
                 dwnldmgr.Download(new DoWorkEventArgs(("")), releaseFilePath, installerFolderPath, null);
-                // FILEEXISTS is accepted so a Releases.xml already in the folder is parsed without
-                // a fresh download.
+                // AlreadyDownloaded is accepted so a Releases.xml already in the folder is parsed
+                // without a fresh download.
                 if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted ||
                     dwnldmgr.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
                 {

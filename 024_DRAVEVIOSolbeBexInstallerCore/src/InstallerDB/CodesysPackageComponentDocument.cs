@@ -389,8 +389,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         /// <summary>
         /// Returns false whenever the installed-package list could not be obtained, so a failed
-        /// query looks the same as "not installed". Equal and HigherVersion count as installed. If
-        /// the version checker returns null, the result is also false.
+        /// query looks the same as "not installed". Installed and NewerVersionInstalled count as
+        /// installed. If the version checker returns null, the result is also false.
         /// </summary>
         public bool CheckIsPackageInstalled(bool beforeInstall)
         {
@@ -495,7 +495,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
 
             // This includes NotInstalled, but that case has already returned above. In practice
-            // only Equal and InstalledVersionIsDifferent reach the uninstall.
+            // only Installed and OlderVersionInstalled reach the uninstall.
             if (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||
                 componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled ||
                 componentResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
@@ -748,8 +748,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         private void GetComponentInstallStatus()
         {
-            // A null result, or any status other than Equal or HigherVersion, leaves the status as
-            // None.
+            // A null result, or any status other than Installed or NewerVersionInstalled, leaves
+            // the status as None.
             IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
 
             this.installStatus = (componentResult != null && (componentResult.CompInstallStatus == ComponentInstalledStatus.Installed ||

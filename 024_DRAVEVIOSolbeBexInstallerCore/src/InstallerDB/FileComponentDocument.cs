@@ -243,7 +243,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         private void GetComponentInstallStatus()
         {            
             IComponentResult compResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
-            // Both the same and another installed version count as Installed.
+            // Both the same and a newer installed version count as AlreadyInstalled.
             installStatus = compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.Installed || compResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled) ? InstallStatus.AlreadyInstalled : InstallStatus.None;
         }
 
@@ -264,7 +264,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 string strDownloadedFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, strDownLoadFileName);
                 IComponentResult compResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version,
                     InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
-                // Any installed version, not only this one, stops the install. The same rule sets
+                // This version or a newer one installed stops the install. The same rule sets
                 // installStatus in GetComponentInstallStatus.
                 if (compResult != null && (compResult.CompInstallStatus == ComponentInstalledStatus.Installed || compResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled))
                 {
@@ -492,8 +492,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         // With a null target and MOVEFILE_DELAY_UNTIL_REBOOT, the folder is
                         // deleted at the next reboot. The files were all copied, but the status
-                        // becomes RestartFilesFound instead of Success so the caller knows a
-                        // restart is pending.
+                        // becomes InstallationSuccessRebootRequired instead of InstallationSuccess
+                        // so the caller knows a restart is pending.
                         NativeMethods.MoveFileEx(backupFolder, null, NativeMethods.MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Reboot is required." + Environment.NewLine));
                         this.installStatus = InstallStatus.InstallationSuccessRebootRequired;
@@ -1152,7 +1152,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         // After a full restore the backup folder is removed. If removal fails, it
                         // is scheduled for deletion at reboot and the status is still
-                        // InstallationRollBack.
+                        // RollbackSuccess.
                         Directory.Delete(backupFolder, true);
                         installStatus = InstallStatus.RollbackSuccess;
                         return installStatus;

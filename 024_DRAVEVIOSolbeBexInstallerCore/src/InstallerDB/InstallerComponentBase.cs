@@ -169,7 +169,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     //Check if this component already installed.
                     IComponentResult checkExistingInstallerComponentStatus = InstallerDataMgr.Instance.InstallerVersionChkrInstance.CheckIfComponentInstalled(dependentComponent.ID.Trim(), dependentComponent.Version.Trim(), InstallerDataMgr.Instance.DABVersionDescriptionFilePath, dependentComponent.Exact);
 
-                    // A null result or any status other than Installed or InstalledOldVersion
+                    // A null result or any status other than Installed or OlderVersionInstalled
                     // counts as not installed, so the component is queued.
                     if (checkExistingInstallerComponentStatus != null)
                     {

@@ -87,7 +87,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         }
 
         /// <summary>
-        /// string may be a URI (that is {Common.Utilities.DescriptionStringType.HtmlFile}) or may be a
+        /// string may be a URI (that is {Common.Utilities.DescriptionStringType.File}) or may be a
         /// some other text (for example, rich text like HTML)
         /// </summary>
         /// <param name="description">

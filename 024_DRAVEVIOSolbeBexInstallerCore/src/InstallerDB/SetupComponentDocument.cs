@@ -1034,7 +1034,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                                                 InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                     if (chkInstallStatus != null)
                     {
-                        // InvalidVersionInfo after a zero exit code is accepted as success. The
+                        // InvalidVersionCheckInfo after a zero exit code is accepted as success. The
                         // same value in the next test can therefore never be reached.
                         if ((ComponentInstalledStatus.Installed == chkInstallStatus.CompInstallStatus) || (ComponentInstalledStatus.InvalidVersionCheckInfo == chkInstallStatus.CompInstallStatus))
                         {

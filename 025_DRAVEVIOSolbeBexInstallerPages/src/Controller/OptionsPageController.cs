@@ -136,7 +136,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                         }
                     }
 
-            // Only a real offline install merges previous-version profiles. ModifyOfflinePackage
+            // Only a real offline install merges previous-version profiles. UnInstallation
             // stops after setting the image states.
             if (workflowType == WizardWorkflowTypes.OfflineInstallation)
             {
@@ -1149,7 +1149,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
         public int GetOptionsetSelectedIndex()
         {
             // This first ternary's result is always overwritten by the next assignment, so only
-            // the Standard/Professional/Default mapping decides the name. Unknown maps to an empty
+            // the Standard/Professional/Default mapping decides the name. Nothing maps to an empty
             // name, which matches no option set unless one is named empty, and FindIndex then
             // returns -1.
             var selectedOpnSetName = CommandLineArgument.Instance.OptionSetSelected == OptionSetType.Nothing

@@ -347,7 +347,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
                 
                 // Integrity checking and extraction start only in workflows that install packages;
-                // DownloadOnly and Publish just download.
+                // DownloadOffline and OfflineInstallationForAdvancedMode just download.
                 if (!integrityTaskStarted && WzdWorkflowType != WizardWorkflowTypes.DownloadOffline && WzdWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdvancedMode)
                 {
                   IntegrityCheckerTask.Start();
@@ -689,7 +689,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             VerifySignResult res = VerifySignResult.None;
             bool runLocalFlow = false;
-            // In the IntegrityValidation workflow, the local key is used when no certificate has
+            // In the None workflow, the local key is used when no certificate has
             // been recorded yet or the last one matches this subject.
             if (WzdWorkflowType == WizardWorkflowTypes.None)
             {
@@ -719,7 +719,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 res = VerifySign.VerifySignature(downloadedFile);
               }
             }
-            // keyType is set only from runLocalFlow, so outside IntegrityValidation this log line
+            // keyType is set only from runLocalFlow, so outside the None workflow this log line
             // says End User even when the local key was used.
             string keyType = runLocalFlow ? "Local" : "End User";
             Log.Detailed.LogInformation("Verifying the integrity of AB packages with the {0} Certificate. ", keyType);

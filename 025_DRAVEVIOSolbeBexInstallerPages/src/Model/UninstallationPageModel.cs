@@ -167,7 +167,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         public override void PrepareModelDataInSilentMode()
         {
-            // The download list and DownloaderTask are created once, for ModifyInstall only. Lines
+            // The download list and DownloaderTask are created once, for UnInstallation only. Lines
             // 231 and 246 start that task, so this block must run before them.
             if (this.WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloadCompXmlModelNodeList == null)
             {
@@ -274,7 +274,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         DownloaderTask.Start();
                         IsInstallationAfterUninstallAll = true;
                     }
-                    // Silent ModifyInstall runs the uninstall with the downloader already running.
+                    // Silent UnInstallation runs the uninstall with the downloader already running.
                     // Afterwards the downloader is stopped with the same cancel, stop, pause and
                     // wait sequence used when the worker completes.
                     UninstallAllInstalledComponents(null, null);
@@ -544,7 +544,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     comp = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(Guid.Parse(selComp.CompDescId), selComp.CompDescVersion, true);
                 }
                     // When no component document is found, the node is still reported, with status
-                    // Done.
+                    // Success.
                     XmlTreeModelNodeStatusTypes uninstallStatus = XmlTreeModelNodeStatusTypes.Success;
                     try
                     {
@@ -880,7 +880,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                }
                             // Once the user has cancelled proxy setup or login, every further
                             // attempt for a component not already marked successful ends here with
-                            // Error. The prompt is not shown again.
+                            // Failed. The prompt is not shown again.
                             if (IsProxySettingsCancelled && CurrentComponentStatus != XmlTreeModelNodeStatusTypes.Success)
                             {
                                 Log.Detailed.LogInformation("Downloader Task:  " + String.Format(CultureInfo.CurrentUICulture, "Attemp #{0} : Proxy configuration required is cancelled by the user.", attempts));

@@ -345,7 +345,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
             string message = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Downloading, compXmlNode.Name);
             progressMessage = message;
-            // Invoke is synchronous. The label text is set before the node is marked Downloading,
+            // Invoke is synchronous. The label text is set before the node is marked Running,
             // and CurrentTvNode is set before ToolTipStatus can target it.
             this.Invoke(new Action<string>(UpdateProgessStatus), message);
             UpdateTreeViewNodeStatus(changedTreeNodeStatus);

@@ -285,7 +285,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 this.pbPictureBox.Image = Properties.Resources.Success;
                 if (this.model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
-                    // The Download workflow replaces the generic success heading with its own
+                    // The DownloadOffline workflow replaces the generic success heading with its own
                     // text.
                     this.lblStatus.Text = string.Format(
                         CultureInfo.CurrentUICulture,

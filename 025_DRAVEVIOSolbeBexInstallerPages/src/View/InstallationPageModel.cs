@@ -753,7 +753,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             foreach (IXmlTreeModelNode node in listToSort)
             {
-                // Nodes already marked Success or Fail are left out, so a resumed run only
+                // Nodes already marked Success or Failed are left out, so a resumed run only
                 // processes the components that are still open.
                 if ((node.Status != XmlTreeModelNodeStatusTypes.Success) &&
                     (node.Status != XmlTreeModelNodeStatusTypes.Failed))
@@ -1086,8 +1086,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                     foreach ( var compNode in packageInfo.ComponentsList )
                     {
-                        // Depending on the update mode, only components marked Update, or only
-                        // those marked Install, are listed.
+                        // Depending on the update mode, only components marked UpdateRequired, or only
+                        // those marked UpToDate, are listed.
                         if ( InstallerDataMgr.Instance.ProductUpdate.PackagesContainComponentsForUpdate )
                         {
                             if ( compNode.UpdateAction != UpdateAction.UpdateRequired )

@@ -131,7 +131,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                 if (model.WzdWorkflowType == WizardWorkflowTypes.None)
                 {
-                    // Applies only to PackageInstall; the false argument selects the removal
+                    // Applies only to the None workflow; the false argument selects the removal
                     // branch of AddOrRemoveVersionToName for display names.
                     model.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(model.XmlTvModel, false);
                 }
@@ -271,7 +271,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
          /// <summary>
          /// Called from the worker. It records the component's tree node, shows an "Installing"
-         /// label and marks the node Installing, marshalling each UI change through Invoke.
+         /// label and marks the node Running, marshalling each UI change through Invoke.
          /// </summary>
          private void OnTreeViewUpdateRequested(IXmlTreeModelNode compXmlNode)
         {

@@ -216,7 +216,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             //Component Index
             int compIndex = 1;
 
-            // Only components still in Default or Install status become Failed. Components that
+            // Only components still in None or NotStarted status become Failed. Components that
             // already finished or failed keep their status.
             compXmlNodeList.ToList<IXmlTreeModelNode>().ForEach(compXmlNode =>
                 {

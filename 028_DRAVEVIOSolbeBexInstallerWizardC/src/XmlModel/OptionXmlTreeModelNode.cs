@@ -746,7 +746,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
                 Name = xmlParams.QueryString(xPath + "//@name", string.Empty);
                 Version = xmlParams.QueryString(xPath + "//@version", string.Empty);
-                // Unrecognised or empty text gives NotSelected.
+                // Unrecognised or empty text gives Notselected.
                 this.OptionPreSelectionType = GetEnumValue(xmlParams.QueryString(xPath + "//@optionPreSelectionType", string.Empty), OptionPreselectionEnumType.Notselected);
                 IsSelected = xmlParams.Querybool(xPath + "//@selected", false);
                 Status = Utility.GetEnumValueFrom<XmlTreeModelNodeStatusTypes>(xmlParams.QueryString(xPath + "//@status", string.Empty), XmlTreeModelNodeStatusTypes.None);
@@ -944,7 +944,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <returns></returns>
        private OptionPreselectionEnumType GetEnumValue(string description, OptionPreselectionEnumType defaultValue)
        {
-           // Matching is case-sensitive; empty or unknown text gives NotSelected.
+           // Matching is case-sensitive; empty or unknown text gives Notselected.
            var returnValue = OptionPreselectionEnumType.Notselected;
 
            switch (description)
@@ -1596,8 +1596,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             // parents and the dependant check are bypassed.
             _isChecked = true;
             SelectPrevABVersionsDependantNodes(workFlow);
-            // In Modify, InstallOffline and InstallOfflineAdditionalTools the option stays
-            // user-changeable as Checked; in other workflows it is locked as AlwaysChecked.
+            // In OfflineInstallAllTools, OfflineInstallation and OfflineInstallationForAdditionalTools
+            // the option stays user-changeable as Checked; in other workflows it is locked as
+            // AlwaysChecked.
             _nodeCheckState = ((workFlow == WizardWorkflowTypes.OfflineInstallAllTools || workFlow == WizardWorkflowTypes.OfflineInstallation || workFlow == WizardWorkflowTypes.OfflineInstallationForAdditionalTools) ?
                                             XmlTreeModelNodeCheckStateTypes.Checked : XmlTreeModelNodeCheckStateTypes.AlwaysChecked);
             OnPropertyChanged("IsChecked");
@@ -1629,7 +1630,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     {
                         optionDependentNode._isChecked = true;
                         // Only direct dependencies are marked; their own dependencies are not
-                        // followed. InstallOfflineAdditionalTools is not in this test. In that
+                        // followed. OfflineInstallationForAdditionalTools is not in this test. In that
                         // workflow dependencies become AlwaysChecked while the option itself is
                         // Checked.
                         optionDependentNode._nodeCheckState = ((workFlow == WizardWorkflowTypes.OfflineInstallAllTools || workFlow == WizardWorkflowTypes.OfflineInstallation) ? 

@@ -301,7 +301,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
                     xmlParams.LoadXmlString("<Product></Product>");
                     xmlParams.WriteAttribute("/Product//@name", Utility.GetAppProductName());
-                    xmlParams.WriteAttribute("/Product//@version", Utility.GetAppProductVersion(getOnlyMajorMinor: false));
+                    xmlParams.WriteAttribute("/Product//@version", Utility.GetAppProductVersion(getOnlyMajorMinor: true));
                     //Serialize to xml
                     OptionSetXmlInfo.SerializeToXml(xmlParams, "/Product/OptionSet");
 
@@ -330,7 +330,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 case InstallationMode.Update:
                     xmlParams.LoadXmlString("<ProductUpdate></ProductUpdate>");
                     xmlParams.WriteAttribute("/ProductUpdate//@name", Utility.GetAppProductName());
-                    xmlParams.WriteAttribute("/ProductUpdate//@version", Utility.GetAppProductVersion(getOnlyMajorMinor: false));
+                    xmlParams.WriteAttribute("/ProductUpdate//@version", Utility.GetAppProductVersion(getOnlyMajorMinor: true));
 
                     nodeIndex = 1;
                     XmlModelNodes.ToList().ForEach((packageXmlModelNode) =>

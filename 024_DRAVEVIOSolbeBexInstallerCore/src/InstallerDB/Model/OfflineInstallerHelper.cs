@@ -108,7 +108,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 						InstallerDataMgr.Instance.DABVersionDescriptionFilePath,
 						false);
 
-					// Only components reported as Installed_Older, meaning an older version is
+					// Only components reported as OlderVersionInstalled, meaning an older version is
 					// installed, need an upgrade.
 					if (isInstalledResult != null && isInstalledResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
 					{

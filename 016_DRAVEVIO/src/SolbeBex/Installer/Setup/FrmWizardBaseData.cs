@@ -952,7 +952,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// </summary>
         private void SetCurrentPageType()
         {
-            // When the list has no current page, the type falls back to Unknown instead of
+            // When the list has no current page, the type falls back to None instead of
             // throwing.
             this.CurrentPageType = this.wzdPageList.Current != null ? this.wzdPageList.Current.PageType : WizardPageType.None;
         }

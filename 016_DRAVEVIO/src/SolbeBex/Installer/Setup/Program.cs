@@ -158,7 +158,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // there depends on the workflow type set here.
                 IdentifytheDefaultWorkflowRunning();
 
-                // if the workflow is not either Silent/ Offline install of ADT&Codesys then the trigger to start hash calculation will initiated
+                // if the workflow is not an Offline install (with or without additional tools) then the trigger to start hash calculation will initiated
                 // for the remaining workflows.
                 if (wzWorkflowType != WizardWorkflowTypes.OfflineInstallation &&
                     wzWorkflowType != WizardWorkflowTypes.OfflineInstallationForAdditionalTools)
@@ -171,7 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
                 PrepareInstallerScope(cmdLineArgs);
 
-                // if the Installer is restarted then the Wzkworlfflow type will be identified as a FreshInstallationSilent.
+                // if the Installer is restarted then the Wzkworlfflow type will be identified as an OnlineInstallation.
                 if (CheckIfInstallerRestarted())
                 {
                     wzWorkflowType = WizardWorkflowTypes.OnlineInstallation;
@@ -350,9 +350,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                             thrdSplashForm = null;
                         }
 
-                        // The form is pinned to 96 DPI font scaling with a 12-pixel Arial font, so
-                        // its layout scales from that base size.
-                        System.Windows.Forms.Application.Run(new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Font, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0))) });                        
+                        System.Windows.Forms.Application.Run(CreateWizard(frmWizardBaseData));
                     }
                 }
 
@@ -620,9 +618,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <param name="e">System.Threading.ThreadExceptionEventArgs</param>
         private static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
-            // Exceptions from the UI thread are routed to the same crash path, with the event args
-            // wrapped as the exception object.
-            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e, true));
+            // Exceptions from the UI thread are routed to the same crash path, with the exception
+            // as the exception object.
+            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, true));
         }
 
         /// <summary>
@@ -649,9 +647,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 }
                 else
                 {
-                    // This cast assumes the exception object is an Exception. For UI-thread
-                    // exceptions it is the ThreadExceptionEventArgs passed in above, so the cast
-                    // throws and the outer catch only logs it.
+                    // Both handlers pass an Exception as the exception object.
                     Exception exception = (Exception)e.ExceptionObject;
                     BugReport bugReport = new BugReport(exception);
                     CrashDialog crashDialog = new CrashDialog();
@@ -1042,6 +1038,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     Application.Exit();
                 }
             }
+        }
+
+        /// <summary>
+        /// Creates the wizard frame. It is pinned to 96 DPI scaling with a 12-pixel Arial font, so its
+        /// layout scales from that base size.
+        /// </summary>
+        private static FrmWizardBase CreateWizard(FrmWizardBaseData frmWizardBaseData)
+        {
+            return new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Dpi, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0))) };
         }
 
         /// <summary>Method to Prepare Installer related data</summary>
