@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager;
@@ -11,9 +13,11 @@ using Xunit;
 namespace DRAVEVIO.Tests
 {
     /// <summary>
-    /// Proxy login (017), as the download page starts it (ProxyDialogModel): LoginHandler opens the login
-    /// form, the user types, and the form tries the credential against the download link, here a local
-    /// server that asks Basic auth and accepts user/secret.
+    /// Proxy login and manual proxy configuration (017), as the download page starts them (ProxyDialogModel):
+    /// LoginHandler opens the login form, the user types, and the form tries the credential against the
+    /// download link, here a local server that asks Basic auth and accepts user/secret; ProxyHandler opens the
+    /// proxy form, and the form tries the proxy the user types, here a local one, against a download link whose
+    /// host does not resolve.
     /// </summary>
     public class ProxyTests
     {
@@ -80,6 +84,69 @@ namespace DRAVEVIO.Tests
             Assert.Equal("user", handler.UserNetworkCredential.UserName);
             Assert.Equal("secret", handler.UserNetworkCredential.Password);
             Assert.Equal("user", CryptographyAlgorithm.Decrypt(handler.UserSecuredName));
+        }
+
+        [Fact]
+        public void TheProxyFormComesBackForAnEmptyAddressThenSendsTheDownloadThroughTheProxyTyped()
+        {
+            var proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            string port = ((IPEndPoint)proxy.LocalEndpoint).Port.ToString();
+            var requests = new List<string>();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using (TcpClient client = proxy.AcceptTcpClient())
+                        {
+                            var reader = new StreamReader(client.GetStream());
+                            requests.Add(reader.ReadLine());
+                            while (!string.IsNullOrEmpty(reader.ReadLine()))
+                            {
+                                // Headers.
+                            }
+                            byte[] answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                            client.GetStream().Write(answer, 0, answer.Length);
+                        }
+                    }
+                }
+                catch (SocketException)
+                {
+                    // Stopped.
+                }
+            }) { IsBackground = true }.Start();
+
+            var typed = new Queue<string>(new[] { "", "127.0.0.1" });
+            var handler = new ProxyHandler("http://download.invalid/component.zip");
+            using (var user = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                // Each time the form shows: choose the manual configuration, type the next address (and the port
+                // with it) and press OK; a form shown again after both addresses is cancelled.
+                user.Tick += (sender, e) =>
+                {
+                    Form form = Application.OpenForms.Cast<Form>().FirstOrDefault(open => open.GetType().Name == "ProxyConfigurationForm");
+                    if (form != null && form.Visible)
+                    {
+                        string button = typed.Count > 0 ? "btnOk" : "btnCancel";
+                        string address = typed.Count > 0 ? typed.Dequeue() : "";
+                        ((RadioButton)form.Controls.Find("rbManualConfig", true)[0]).Checked = true;
+                        form.Controls.Find("tbProxyAddress", true)[0].Text = address;
+                        form.Controls.Find("tbPortAddress", true)[0].Text = address == "" ? "" : port;
+                        form.BeginInvoke(new MethodInvoker(((Button)form.Controls.Find(button, true)[0]).PerformClick));
+                    }
+                };
+                user.Start();
+                handler.GetProxySettingsToDownloadComponent("component", "No Proxy Found", true);
+            }
+            proxy.Stop();
+
+            Assert.Empty(typed);
+            Assert.Equal("127.0.0.1", handler.ProxyAddress);
+            Assert.Equal(int.Parse(port), handler.ProxyPortAddress);
+            Assert.False(handler.IsProxySettingsCancelled);
+            Assert.Equal(new[] { "GET http://download.invalid/component.zip HTTP/1.1" }, requests);
         }
     }
 }
