@@ -248,7 +248,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
-                else if (isSomeChecked)
+                else if (isSomeChecked && !isAllSuccess)
                 {
                     // At this level a single successful child, with at least one child not yet
                     // successful, marks the parent as still in progress.
@@ -313,6 +313,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 // holding one empty name. For example, "a,,b" gives ["a","b"].
                 this.ImgNamesList = new List<string>(imgNames.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
                 this.Description = xmlParams.QueryString(xPath + "//@description", string.Empty);
+                this.DownloadLink = xmlParams.QueryString(xPath + "//@downloadlink", string.Empty);
                 this.ReleaseNotes = xmlParams.QueryString(xPath + "//@releaseNotes", string.Empty);
                 this.Type = xmlParams.QueryString(xPath + "//@type", string.Empty);
 
