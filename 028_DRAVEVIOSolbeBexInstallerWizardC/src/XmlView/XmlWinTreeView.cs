@@ -382,10 +382,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlView
             //Check Node's checkstate
             List<TreeNode> lstChildNodes = selectedTvNode.Nodes.Cast<TreeNode>().ToList();
             int childNodesChecked = lstChildNodes.FindAll(obj => obj.StateImageIndex == (int) XmlTreeModelNodeCheckStateTypes.Checked).Count;
-            // Checked toggles to Unchecked; otherwise it becomes CheckedBothParentChild when any
-            // direct child is Checked or the node is Indeterminate, else Checked. Example:
-            // Unchecked with 2 of 3 children Checked gives CheckedBothParentChild.
-            selectedTvNode.StateImageIndex = selectedTvNode.StateImageIndex == (int) XmlTreeModelNodeCheckStateTypes.Checked
+            // Checked or CheckedBothParentChild toggles to Unchecked; otherwise it becomes
+            // CheckedBothParentChild when any direct child is Checked or the node is Indeterminate,
+            // else Checked. Example: Unchecked with 2 of 3 children Checked gives CheckedBothParentChild.
+            selectedTvNode.StateImageIndex = (selectedTvNode.StateImageIndex == (int) XmlTreeModelNodeCheckStateTypes.Checked
+                    || selectedTvNode.StateImageIndex == (int) XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild)
                 ? (int) XmlTreeModelNodeCheckStateTypes.Unchecked
                 : ((childNodesChecked > 0 || XmlTreeModelNodeCheckStateTypes.Indeterminate == (XmlTreeModelNodeCheckStateTypes) selectedTvNode.StateImageIndex) ? (int) XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild : (int) XmlTreeModelNodeCheckStateTypes.Checked);
             EndUpdate();
