@@ -671,9 +671,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
             while (xmlParentNode != null)
             {
-                // The first matching rule wins. Any-success is tested before all-success, so a
-                // parent whose children all succeeded gets IndeterminateRunning here. An empty
-                // child list gives NotStarted. When no rule matches, the status is left unchanged.
+                // The first matching rule wins. Some, not all, children succeeded gives
+                // IndeterminateRunning; all succeeded gives Success. An empty child list gives
+                // NotStarted. When no rule matches, the status is left unchanged.
                 bool isAllChildsNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.NotStarted == xmlChildNode.Status);
                 bool isAnyChildSuccess = xmlParentNode.Children.Any(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
                 bool isAnyChildAborted = xmlParentNode.Children.Any(xmlChildNode => XmlTreeModelNodeStatusTypes.Aborted == xmlChildNode.Status);
@@ -685,7 +685,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
-                else if (isAnyChildSuccess)
+                else if (isAnyChildSuccess && !isAllChildSuccess)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.IndeterminateRunning;
                 }
