@@ -106,8 +106,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                 // Check the status for the child nodes. 
                 bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
                 // Here a child in Success, not Running, is what marks the parent
-                // IndeterminateRunning. Because this test comes before the failure tests, a parent
-                // with both Success and Failed children becomes IndeterminateRunning.
+                // IndeterminateRunning, unless all children succeeded. Because this test comes
+                // before the failure tests, a parent with both Success and Failed children becomes
+                // IndeterminateRunning.
                 bool isIndeterminateRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status));
                 bool isChildFailed = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status));
                 bool allChildFailed = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
@@ -119,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
-                else if (isIndeterminateRunning)
+                else if (isIndeterminateRunning && !allChildrenSuccess)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.IndeterminateRunning;
                 }
