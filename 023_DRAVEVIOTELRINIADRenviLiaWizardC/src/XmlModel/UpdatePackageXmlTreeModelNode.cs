@@ -341,8 +341,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                 ImgNamesList = new List<string>(imgNames.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries));
                 Description = xmlParams.QueryString(xPath + "//@description", String.Empty);
                 ReleaseNotes = xmlParams.QueryString(xPath + "//@releaseNotes", String.Empty);
-                // The downloadlink attribute written by SerializeToXml is not read here, so
-                // DownloadLink keeps its current value. allOptionsList is not used.
+                DownloadLink = xmlParams.QueryString(xPath + "//@downloadlink", String.Empty);
+                // allOptionsList is not used.
                 Type = xmlParams.QueryString(xPath + "//@type", String.Empty);
 
                 // Children is replaced, not appended to, so reading twice does not duplicate
