@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Local test signing, the way a release build is signed (PLAN "Code signing"), with Mono's tools:
+# Local test signing, the way a release build is signed, with Mono's tools:
 # makes a test root certificate and a code-signing certificate issued by it (once, into stubs/signing/out,
 # which git ignores; its subject is the local certificate's name that VerifySign tells apart), trusts the root in the user's Mono Trust store (certmgr), Authenticode-signs Setup.exe
 # (cert2spc, signcode) and signs the run's XML data (version description, option descriptions) with an
