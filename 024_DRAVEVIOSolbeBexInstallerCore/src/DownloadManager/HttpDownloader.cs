@@ -448,7 +448,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         {
             try
             {
-                DownloadProgressChanged((uint)FileInfoData.FileDownloadedSize);
+                DownloadProgressChanged(FileInfoData.FileDownloadedSize);
             }
             catch { }
         }

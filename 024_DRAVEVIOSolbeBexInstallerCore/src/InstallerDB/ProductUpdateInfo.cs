@@ -209,7 +209,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             // with no prerequisite components it returns false.
             prerequisiteChkSuccess = false;
 
-            VC.IVersionChecker vcInstance = (VC.IVersionChecker)InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+            VC.IVersionChecker vcInstance = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
             foreach (VC.InstallerDB.Component componentToInstall in productUpdateXmlObj.UpdatePrerequisite.Component)
             {
                 // The Exact setting of each component is passed through to decide how strictly its

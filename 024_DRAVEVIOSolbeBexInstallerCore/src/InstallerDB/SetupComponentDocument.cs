@@ -762,12 +762,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
                             res.Append("\"");
-                            res.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)).ToString());
+                            res.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)));
                             res.Append("\"");
                         }
                         else
                         {
-                            res.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)).ToString());
+                            res.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)));
                         }
                         pathResolved = true;
                     }
@@ -1300,7 +1300,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
 
                     //Handle the case for linaro toolchain.
-                    if ((int)processResult == (int)ExitcodeStatus.UserCancelled)
+                    if (processResult == ExitcodeStatus.UserCancelled)
                     {
                         Log.Detailed.LogInformation("User cancelled the setup.");
                         WriteStatusMessage(StatusMessageResult.Success);
