@@ -38,15 +38,15 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     stream = response.GetResponseStream();
                     fileSize = Convert.ToInt32(response.ContentLength);
 
-                    if (Convert.ToInt32(fileSize) == this.fileDownloadData.FileDownloadedSize)
+                    if (fileSize == this.fileDownloadData.FileDownloadedSize)
                     {
                         return DownloadStatus.DownloadCompleted;
                     }
-                    else if (this.fileDownloadData.FileDownloadedSize < Convert.ToInt32(fileSize))
+                    else if (this.fileDownloadData.FileDownloadedSize < fileSize)
                     {
                         return DownloadStatus.DownloadStarted;
                     }
-                    else if (this.fileDownloadData.FileDownloadedSize > Convert.ToInt32(fileSize))
+                    else if (this.fileDownloadData.FileDownloadedSize > fileSize)
                     {
                         return DownloadStatus.DownloadFailed;
                     }
