@@ -39,87 +39,87 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 
 		/// <summary>
 		/// The explicit interface members below are reachable only through an IVersionChecker
-		/// reference, and each casts the wrapped instance to IVersionChecker before delegating.
+		/// reference, and each delegates to the wrapped instance.
 		/// </summary>
 		IComponentResult IVersionChecker.CheckIfComponentInstalled(string compDescId, string compDescVersion, string abVersionDescFile, bool exact)
 		{
-			return ((IVersionChecker)versionChkr).CheckIfComponentInstalled(compDescId, compDescVersion, abVersionDescFile, exact);
+			return versionChkr.CheckIfComponentInstalled(compDescId, compDescVersion, abVersionDescFile, exact);
 
 		}
 
 		IComponentResult IVersionChecker.CheckIfComponentInstalled(IComponentInfo compInfo)
 		{
-			return ((IVersionChecker)versionChkr).CheckIfComponentInstalled(compInfo);
+			return versionChkr.CheckIfComponentInstalled(compInfo);
 		}
 
 		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDes, VersionChecker.ComponentType typeOfComp)
 		{
-			return ((IVersionChecker)versionChkr).CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDes, typeOfComp);
+			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDes, typeOfComp);
 		}
 
 		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
 		{
-			return ((IVersionChecker)versionChkr).CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
+			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
 		}
 
 		string IVersionChecker.GetDriveApplicationBuilderLatestReleasedVersion(string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetDriveApplicationBuilderLatestReleasedVersion(abVersionDescFile);
+			return versionChkr.GetDriveApplicationBuilderLatestReleasedVersion(abVersionDescFile);
 		}
 
 		string IVersionChecker.GetDriveApplicationBuilderReleaseLabel
 		{
-			get { return ((IVersionChecker)versionChkr).GetDriveApplicationBuilderReleaseLabel; }
+			get { return versionChkr.GetDriveApplicationBuilderReleaseLabel; }
 		}
 
 		string IVersionChecker.GetDriveApplicationBuilderVersion
 		{
-			get { return ((IVersionChecker)versionChkr).GetDriveApplicationBuilderVersion; }
+			get { return versionChkr.GetDriveApplicationBuilderVersion; }
 		}
 
 		string IVersionChecker.GetDriveApplicationBuilderVersionWithRevision
 		{
-			get { return ((IVersionChecker)versionChkr).GetDriveApplicationBuilderVersionWithRevision; }
+			get { return versionChkr.GetDriveApplicationBuilderVersionWithRevision; }
 		}
 
 		string IVersionChecker.GetComponentDescription(string compDescId, string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetComponentDescription(compDescId, abVersionDescFile);
+			return versionChkr.GetComponentDescription(compDescId, abVersionDescFile);
 		}
 
 		string IVersionChecker.GetComponentName(string compDescId, string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetComponentName(compDescId, abVersionDescFile);
+			return versionChkr.GetComponentName(compDescId, abVersionDescFile);
 		}
 
 		IList<IComponentXmlObject> IVersionChecker.GetComponentXmlObject(string id, string version, string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetComponentXmlObject(id, version, abVersionDescFile);
+			return versionChkr.GetComponentXmlObject(id, version, abVersionDescFile);
 		}
 
 		IList<IInConsistentComponent> IVersionChecker.GetInConsistentComponentLst(string abVersionDescFile, out AutomationBuilderProduct abProductInfo)
 		{
-			return ((IVersionChecker)versionChkr).GetInConsistentComponentLst(abVersionDescFile, out abProductInfo);
+			return versionChkr.GetInConsistentComponentLst(abVersionDescFile, out abProductInfo);
 		}
 
 		IList<IComponentInstallData> IVersionChecker.GetInstalledComponentLst(string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetInstalledComponentLst(abVersionDescFile);
+			return versionChkr.GetInstalledComponentLst(abVersionDescFile);
 		}
 
 		IList<IComponentInstallData> IVersionChecker.GetLatestABVersionComponentsInstalled(string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetLatestABVersionComponentsInstalled(abVersionDescFile);
+			return versionChkr.GetLatestABVersionComponentsInstalled(abVersionDescFile);
 		}
 
 		IList<IComponentInstallData> IVersionChecker.GetLatestBaselineVersionComponentsInstalled(string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetLatestBaselineVersionComponentsInstalled(abVersionDescFile);
+			return versionChkr.GetLatestBaselineVersionComponentsInstalled(abVersionDescFile);
 		}
 
 		IList<IComponentInstallData> IVersionChecker.GetNewestComponentsVersionInstalled(string abVersionDescFile)
 		{
-			return ((IVersionChecker)versionChkr).GetNewestComponentsVersionInstalled(abVersionDescFile);
+			return versionChkr.GetNewestComponentsVersionInstalled(abVersionDescFile);
 		}
 
 		/// <summary>
@@ -128,7 +128,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 		/// </summary>
 		void IVersionChecker.SetLogFileToPath(string logFilePath)
 		{
-			((IVersionChecker)versionChkr).SetLogFileToPath(logFilePath);
+			versionChkr.SetLogFileToPath(logFilePath);
 		}
 
 		#endregion
