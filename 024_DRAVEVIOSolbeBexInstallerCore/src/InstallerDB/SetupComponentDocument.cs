@@ -1000,13 +1000,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     Log.Detailed.LogErrorWithoutException(string.Format("\t Exit Code of the Installer is : {0}", processStatus));
                     // Exit code 3010 is reported as success that needs a reboot. 1641 and
                     // 1073807364 are reported as plain success.
-                    if (processStatus == 3010)
+                    if (processStatus == InstallStatusInfo.ERROR_SUCCESS_REBOOT_REQUIRED)
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Reboot is required.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
                         return _installStatus = InstallStatus.InstallationSuccessRebootRequired;
                     }
-                    if ( processStatus == 1641 || processStatus == 1073807364 )
+                    if ( processStatus == InstallStatusInfo.ERROR_SUCCESS_REBOOT_INITIATED || processStatus == InstallStatusInfo.ERROR_UNKNOWN_EXITCODE__REBOOT_INITIATED )
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Automatic reboot is initiated.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
