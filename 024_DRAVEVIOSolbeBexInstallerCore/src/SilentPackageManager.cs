@@ -151,13 +151,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                         {
                             counter++;
                             string logMessage = string.Format("Trying to initialize component manager failed ({0}/{1}).", counter,
-                                3);
-                            if (counter < 3)
+                                Constants.RETRY_MAX);
+                            if (counter < Constants.RETRY_MAX)
                             {
-                                logMessage += string.Format(" Waiting for {0}ms and try again...", 5000);
+                                logMessage += string.Format(" Waiting for {0}ms and try again...", Constants.RETRY_WAIT_MS);
 
                                 Log.Detailed.LogInformation(logMessage);
-                                Thread.Sleep(5000);
+                                Thread.Sleep(Constants.RETRY_WAIT_MS);
                                 _prPackageManager = Process.Start(startInfo);
                             }
                             else
