@@ -676,10 +676,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     if (compDescCodesys != null)
                     {
                         component = new CodesysPackageComponentDocument(compDescCodesys);
-                        IInstallerComponent Addcomponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent DistributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id,component.Version,true);
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id,component.Version,true);
 
-                        if (Addcomponent == null && DistributedComponent == null)
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -687,10 +687,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     else if (compDescSetup != null) 
                     {
                         component = new SetupComponentDocument(compDescSetup);
-                        IInstallerComponent Addcomponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent DistributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
 
-                        if (Addcomponent == null && DistributedComponent == null)
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -698,10 +698,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     else if (compDescFile != null) 
                     {
                         component = new FileComponentDocument(compDescFile);
-                        IInstallerComponent Addcomponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent DistributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
 
-                        if (Addcomponent == null && DistributedComponent == null)
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -759,10 +759,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                             }
                                             else
                                             {
-                                                Guid GetCodesysComponentGuid = new Guid();
-                                                Guid.TryParse(compDescCodesys.General.ID, out GetCodesysComponentGuid);
+                                                Guid codesysComponentId = new Guid();
+                                                Guid.TryParse(compDescCodesys.General.ID, out codesysComponentId);
 
-                                                if (PackageDescriptionXmlCache.GetComponentDocument(GetCodesysComponentGuid, compDescCodesys.General.Version, true) == null)
+                                                if (PackageDescriptionXmlCache.GetComponentDocument(codesysComponentId, compDescCodesys.General.Version, true) == null)
                                                 {
                                                     PackageDescriptionXmlCache.AddCodesysPackageComponent(compDescCodesys);
                                                     component = new CodesysPackageComponentDocument(compDescCodesys);
@@ -782,10 +782,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                             }
                                             else
                                             {
-                                                Guid GetSetupComponentGuid = new Guid();
-                                                Guid.TryParse(compDescSetup.General.ID, out GetSetupComponentGuid);
+                                                Guid setupComponentId = new Guid();
+                                                Guid.TryParse(compDescSetup.General.ID, out setupComponentId);
 
-                                                if (PackageDescriptionXmlCache.GetComponentDocument(GetSetupComponentGuid, compDescSetup.General.Version, true) == null)
+                                                if (PackageDescriptionXmlCache.GetComponentDocument(setupComponentId, compDescSetup.General.Version, true) == null)
                                                 {
                                                     PackageDescriptionXmlCache.AddSetupComponent(compDescSetup);
                                                     component = new SetupComponentDocument(compDescSetup);
@@ -805,10 +805,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                             }
                                             else
                                             {
-                                                Guid GetFileComponentGuid = new Guid();
-                                                Guid.TryParse(compDescFileList.General.ID, out GetFileComponentGuid);
+                                                Guid fileComponentId = new Guid();
+                                                Guid.TryParse(compDescFileList.General.ID, out fileComponentId);
 
-                                                if (PackageDescriptionXmlCache.GetComponentDocument(GetFileComponentGuid, compDescFileList.General.Version, true) == null)
+                                                if (PackageDescriptionXmlCache.GetComponentDocument(fileComponentId, compDescFileList.General.Version, true) == null)
                                                 {
                                                     PackageDescriptionXmlCache.AddFileListComponent(compDescFileList);
                                                     component = new FileComponentDocument(compDescFileList);
