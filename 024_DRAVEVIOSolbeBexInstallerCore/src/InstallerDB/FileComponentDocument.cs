@@ -967,22 +967,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     keyFileObj =>
                     {
                         string strFilePath = string.Empty;
-                        string strTemp = string.Empty;
+                        string strDestinationFolder = string.Empty;
                         string strCompFileVer = keyFileObj.FileVersion;
 
                         if (string.IsNullOrEmpty(keyFileObj.DestinationInstallerProductKey))
                         {
-                            strTemp = keyFileObj.DestinationFolder;
-                            if (strTemp.Contains("%"))
+                            strDestinationFolder = keyFileObj.DestinationFolder;
+                            if (strDestinationFolder.Contains("%"))
                             {
-                                strTemp = InstallerUtilities.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
+                                strDestinationFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
                             }
                             // The folder and the file name are joined by plain concatenation, and
                             // Path.Combine with one element returns it unchanged.
                             // DestinationFolder must therefore end with a separator. For example,
                             // "C:\Tools\" and "a.dll" give "C:\Tools\a.dll", but "C:\Tools" gives
                             // "C:\Toolsa.dll".
-                            strFilePath = Path.Combine(new string[] { strTemp + keyFileObj.Name });
+                            strFilePath = Path.Combine(new string[] { strDestinationFolder + keyFileObj.Name });
                         }
                         else
                         {

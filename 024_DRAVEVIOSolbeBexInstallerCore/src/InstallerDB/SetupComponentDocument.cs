@@ -1094,11 +1094,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 string uninstallCommandArgument = string.Empty;
                 ExitcodeStatus exitstatus = ExitcodeStatus.Unknown;
                 //If not installed then return success.
-                IComponentResult isThisCmopInstalled = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
+                IComponentResult installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
                                                                                                 _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                 // Only an installed component is repaired. A component that is not installed
                 // counts as successfully repaired.
-                if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
+                if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                 {
 
                     //Get the installer Product key
@@ -1163,16 +1163,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
                     else if (registryUninstallString != string.Empty)
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString, false);
-                    else if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
+                    else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                         return Uninstall();
 
                     // Call install Check again to Check the Status
-                    isThisCmopInstalled = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
+                    installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
                                                                                    _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                     // Repair counts as successful only if the command exited with 0 and the
                     // install check then reports the same version. Any other outcome goes on to
                     // Uninstall.
-                    if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed && exitstatus == ExitcodeStatus.Success)
+                    if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed && exitstatus == ExitcodeStatus.Success)
                     {
                         return InstallStatus.RepairSuccess;
                     }

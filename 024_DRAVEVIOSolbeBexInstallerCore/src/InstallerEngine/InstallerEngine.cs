@@ -95,12 +95,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
                 procStartInfo.CreateNoWindow = true;
 
                 // Stat uninstallation
-                Process p = Process.Start(procStartInfo);
+                Process process = Process.Start(procStartInfo);
                 // The wait is capped at 10 seconds. ExitCode throws if the process is still
                 // running when that wait ends.
-                p.WaitForExit(10000);
-                pkgUninstallRetCode = p.ExitCode;
-                p.Close();
+                process.WaitForExit(10000);
+                pkgUninstallRetCode = process.ExitCode;
+                process.Close();
 
                 if (pkgUninstallRetCode == 0)
                 {
@@ -114,10 +114,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
             else if (componentType == ComponentType.Setup)
             {
                 // Start msiexec to uninstall the package.
-                Process p = Process.Start(new ProcessStartInfo("msiexec") { Arguments = $"/X \"{installCheckId?.Replace("\"", string.Empty)}\"", CreateNoWindow = true });
-                p.WaitForExit();
-                int exitCode = p.ExitCode;
-                p.Close();
+                Process process = Process.Start(new ProcessStartInfo("msiexec") { Arguments = $"/X \"{installCheckId?.Replace("\"", string.Empty)}\"", CreateNoWindow = true });
+                process.WaitForExit();
+                int exitCode = process.ExitCode;
+                process.Close();
 
                 if (exitCode == 0)
                 {

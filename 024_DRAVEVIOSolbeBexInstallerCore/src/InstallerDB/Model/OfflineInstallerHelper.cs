@@ -70,9 +70,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			}
 			catch (Exception ex)
 			{
-				string str = "Failed to detect the Completeness of offline instsller to upgrade all installed components.";
-				Log.Detailed.LogInformation("{0}.{1}", str, ex.Message);
-				Log.Detailed.HandleException(str, ex);
+				string failureMessage = "Failed to detect the Completeness of offline instsller to upgrade all installed components.";
+				Log.Detailed.LogInformation("{0}.{1}", failureMessage, ex.Message);
+				Log.Detailed.HandleException(failureMessage, ex);
 			}
 			return invalidOptionLst;
 		}
