@@ -9,9 +9,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// <summary>
         /// The value is stored as given, with no check for null or empty.
         /// </summary>
-        public static void SetInstallDir(string xb)
+        public static void SetInstallDir(string installDir)
 		{
-			_installdir = xb;
+			_installdir = installDir;
 		}
 		public static string GetInstallDir
 		{

@@ -143,12 +143,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
         /// <summary>
         /// Wrraper method to rollback installation the Component.
         /// </summary>
-        /// <param name="NewComponent">New component instance to rollback</param>
+        /// <param name="newComponent">New component instance to rollback</param>
         /// <param name="originalComponent">Original Component instance to rollback</param>
         /// <returns>Status</returns>
-        public InstallStatus RollbackComponent(IInstallerComponent NewComponent, IInstallerComponent originalComponent)
+        public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
-            UninstallComponent(NewComponent);
+            UninstallComponent(newComponent);
             InstallComponent(originalComponent);
             return InstallStatus.None;
         }
