@@ -124,7 +124,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			}
 			// Duplicates across previous products with the same id and installed version are
 			// collapsed to the first.
-			return previousInstalledComponentsAndNeedsUpdate = previousInstalledComponentsAndNeedsUpdate.GroupBy(comp => new { comp.CompDescId, comp.CompInstalledProductVersion })
+			return previousInstalledComponentsAndNeedsUpdate.GroupBy(comp => new { comp.CompDescId, comp.CompInstalledProductVersion })
 							   .Select(uniqComp => uniqComp.First()).ToList();
 		}
 		#endregion
