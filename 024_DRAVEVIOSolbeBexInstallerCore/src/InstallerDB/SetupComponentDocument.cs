@@ -762,12 +762,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
                             res.Append("\"");
-                            res.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)).ToString());
+                            res.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)));
                             res.Append("\"");
                         }
                         else
                         {
-                            res.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)).ToString());
+                            res.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)));
                         }
                         pathResolved = true;
                     }
@@ -1000,13 +1000,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     Log.Detailed.LogErrorWithoutException(string.Format("\t Exit Code of the Installer is : {0}", processStatus));
                     // Exit code 3010 is reported as success that needs a reboot. 1641 and
                     // 1073807364 are reported as plain success.
-                    if (processStatus == 3010)
+                    if (processStatus == InstallStatusInfo.ERROR_SUCCESS_REBOOT_REQUIRED)
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Reboot is required.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
                         return _installStatus = InstallStatus.InstallationSuccessRebootRequired;
                     }
-                    if ( processStatus == 1641 || processStatus == 1073807364 )
+                    if ( processStatus == InstallStatusInfo.ERROR_SUCCESS_REBOOT_INITIATED || processStatus == InstallStatusInfo.ERROR_UNKNOWN_EXITCODE__REBOOT_INITIATED )
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Automatic reboot is initiated.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
@@ -1094,11 +1094,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 string uninstallCommandArgument = string.Empty;
                 ExitcodeStatus exitstatus = ExitcodeStatus.Unknown;
                 //If not installed then return success.
-                IComponentResult isThisCmopInstalled = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
+                IComponentResult installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
                                                                                                 _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                 // Only an installed component is repaired. A component that is not installed
                 // counts as successfully repaired.
-                if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
+                if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                 {
 
                     //Get the installer Product key
@@ -1163,16 +1163,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
                     else if (registryUninstallString != string.Empty)
                         exitstatus = ExcecuteUninstallCommand(registryUninstallString, false);
-                    else if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed)
+                    else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                         return Uninstall();
 
                     // Call install Check again to Check the Status
-                    isThisCmopInstalled = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
+                    installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID,
                                                                                    _componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                     // Repair counts as successful only if the command exited with 0 and the
                     // install check then reports the same version. Any other outcome goes on to
                     // Uninstall.
-                    if (isThisCmopInstalled.CompInstallStatus == ComponentInstalledStatus.Installed && exitstatus == ExitcodeStatus.Success)
+                    if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed && exitstatus == ExitcodeStatus.Success)
                     {
                         return InstallStatus.RepairSuccess;
                     }
@@ -1300,7 +1300,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
 
                     //Handle the case for linaro toolchain.
-                    if ((int)processResult == (int)ExitcodeStatus.UserCancelled)
+                    if (processResult == ExitcodeStatus.UserCancelled)
                     {
                         Log.Detailed.LogInformation("User cancelled the setup.");
                         WriteStatusMessage(StatusMessageResult.Success);
