@@ -856,7 +856,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 foreach (IXmlTreeModelNode compXmlNode in treeNode.Value)
                 {
-                    var component = GetComponentDescription(compXmlNode as IXmlTreeModelNode);
+                    var component = GetComponentDescription(compXmlNode);
                     installListLog.Append("Key: '" + treeNode.Key + "', ");
                     if (component != null)
                     {

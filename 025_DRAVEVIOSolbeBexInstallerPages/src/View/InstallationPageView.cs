@@ -231,7 +231,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 if (userState.InstallationSteps == InstallSteps.Install)
                 {
                     lblInstall.Text = userState.CurrentTaskName;
-                    picInstall.Image = (Image)Properties.Resources.spinner;
+                    picInstall.Image = Properties.Resources.spinner;
                 }
                 xmlTvInstallation.Enabled = !userState.DisableComponentsInstallList;
             }

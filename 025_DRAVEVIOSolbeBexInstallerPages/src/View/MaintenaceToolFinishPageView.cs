@@ -709,11 +709,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // shown, so its visibility decides whether the report can also be sent.
                     if (checkBoxsenLogs.Visible)
                     {
-                        model.SaveAndSendErrorReport(((SaveFileDialog)fileDialog).FileName, checkBoxsenLogs.Checked);
+                        model.SaveAndSendErrorReport(fileDialog.FileName, checkBoxsenLogs.Checked);
                     }
                     else
                     {
-                        model.SaveErrorReport(((SaveFileDialog)fileDialog).FileName, false);
+                        model.SaveErrorReport(fileDialog.FileName, false);
                     }
                 }
             }
