@@ -966,7 +966,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         WriteToLogAsExtractionTask("PackgeExtractionFolder : " + packageExtractionFolder);
         bool getQCompleteStat = false;
        
-        object o = new object();
         while (!ExtractionIntegrityCancelToken.IsCancellationRequested)
         {
           

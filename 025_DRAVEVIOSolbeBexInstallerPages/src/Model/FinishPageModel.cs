@@ -328,8 +328,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 // The separator is joined by hand; the base path passed in already ends with a
                 // backslash, so the result contains a doubled one.
                 string imageFilePath = imageDirPath + @"\" + destFileName;
-                Object tmp = resImage.Clone();
-                clonedImage = (Bitmap)tmp;
+                clonedImage = (Bitmap)resImage.Clone();
                 clonedImage.Save(imageFilePath, System.Drawing.Imaging.ImageFormat.Png);
             }
             catch

@@ -448,8 +448,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 // A backslash is added before the file name, so imageDirPath may end in one (as it
                 // does here) and the result still works on Windows.
                 var destFilePath = imageDirPath + @"\" + destFileName;
-                var resImageClone = resImage.Clone();
-                imgToSave = (Bitmap)resImageClone;
+                imgToSave = (Bitmap)resImage.Clone();
                 imgToSave.Save(destFilePath, System.Drawing.Imaging.ImageFormat.Png);
             }
             catch { }
