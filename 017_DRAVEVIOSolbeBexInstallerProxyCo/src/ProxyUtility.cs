@@ -30,7 +30,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
             {
                 // Access type 0 is WINHTTP_ACCESS_TYPE_DEFAULT_PROXY. Flags 0 opens a synchronous
                 // session.
-                winHttpSession = WinHttpNativeMethods.WinHttpOpen(userAgent, 0, IntPtr.Zero, IntPtr.Zero, 0);
+                winHttpSession = WinHttpNativeMethods.WinHttpOpen(userAgent, WinHttpNativeMethods.WINHTTP_ACCESS_TYPE_DEFAULT_PROXY, IntPtr.Zero, IntPtr.Zero, 0);
             }
             bool success = WinHttpNativeMethods.WinHttpGetProxyForUrl(winHttpSession, destinationUrl, ref options, ref proxyInfo);
             // proxyInfo already holds managed strings, so the handle can be closed before the
