@@ -549,7 +549,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 string ctrlBldrInstalledVer = RegistryUtility.GetValueFromLocalMachine("PlatformVersion");
                 // The registry value is tried first. The product-code lookup is used only when the
                 // registry value is empty.
-                cbpInstalledVersion = string.IsNullOrEmpty(ctrlBldrInstalledVer) ? InstallerUtilities.GetInstalledProductVersion("{6224CD4D-84DA-4519-974C-18EA7E3D7533}") : ctrlBldrInstalledVer;
+                cbpInstalledVersion = string.IsNullOrEmpty(ctrlBldrInstalledVer) ? InstallerUtilities.GetInstalledProductVersion(InstallerUtilities.CBP23OlderVersionProductKey) : ctrlBldrInstalledVer;
             }
             catch
             {

@@ -383,7 +383,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             
             
             //Move these two components to the top of the installed list
-            uniqueComponents = uniqueComponents.OrderBy(i => i.CompInstalledProductKey != ABPlatformProductKey && i.CompInstalledProductKey != "{6224CD4D-84DA-4519-974C-18EA7E3D7533}").ToList();
+            uniqueComponents = uniqueComponents.OrderBy(i => i.CompInstalledProductKey != ABPlatformProductKey && i.CompInstalledProductKey != InstallerUtilities.CBP23OlderVersionProductKey).ToList();
 
             if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
             {

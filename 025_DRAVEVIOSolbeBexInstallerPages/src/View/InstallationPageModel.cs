@@ -930,7 +930,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                     // when the DriveApplicationBuilder-specific action is on. If
                                     // any checked process is found, the component fails without an
                                     // install attempt.
-                                    if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && ( component.Id == new Guid ( "{F8A33E2A-5B6A-474B-8ED2-293B4982D4E6}" ) || component.Id == new Guid ( "{C315F15A-00F5-44AA-A3D6-5B7CB90203A1}" ) ) )
+                                    if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && ( component.Id == new Guid ( InstallerUtilities.CodesysCompId ) || component.Id == new Guid ( InstallerUtilities.GatewayDriverCompId ) ) )
                                     {
                                         isCommonComponent = CheckRunningProcessForCodesys();
                                     }

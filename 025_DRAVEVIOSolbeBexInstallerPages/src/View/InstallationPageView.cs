@@ -74,7 +74,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // SaveAsXmlRawData fills OptionSetXmlInfo.Tag, so it has to run before Tag is read
                 // on the next line.
-                xmlTvInstallation.Model.SaveAsXmlRawData(0, false);
+                xmlTvInstallation.Model.SaveAsXmlRawData(InstallationMode.Install, false);
                 model.OutputXmlData = xmlTvInstallation.Model.OptionSetXmlInfo.Tag.ToString();
                 model.OutputXmlFullFilePath = xmlTvInstallation.Model.OutputXmlFileFullPath;
             }
