@@ -1605,10 +1605,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                         bool childexists = option.Children.ToList().Any(x => x.ID == child.ID && x.Version == child.Version);
                         if (childexists)
                         {
-                            var temp = option.Children.FirstOrDefault(x => x.ID == child.ID && x.Version == child.Version);
-                            child.Name = temp.Name;
-                            child.Description = temp.Description;
-                            child.ReleaseNotes = temp.ReleaseNotes;
+                            var matchingChild = option.Children.FirstOrDefault(x => x.ID == child.ID && x.Version == child.Version);
+                            child.Name = matchingChild.Name;
+                            child.Description = matchingChild.Description;
+                            child.ReleaseNotes = matchingChild.ReleaseNotes;
                         }
                     }
                 }

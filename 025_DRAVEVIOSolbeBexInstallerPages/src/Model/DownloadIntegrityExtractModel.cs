@@ -211,7 +211,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       int numberOfComponentsQueuedToIntegrity = 0, numberOfComponentsPresent = 0;
       IXmlTreeModelNode compToDownloadNode = null;
       IInstallerComponent actualComponent = null;
-      string cmp = string.Empty ;
+      string compStatusMessage = string.Empty ;
 
       try
       {
@@ -333,8 +333,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 componentDocument.StatusMessage = componentDocument.Name + " downloaded successfully.";
                 if (updateTvTooltip != null && UpdateTvNodeStatus != null)
                 {
-                  cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
-                  updateTvTooltip(cmp);
+                  compStatusMessage = actualComponent != null ? actualComponent.StatusMessage : compStatusMessage;
+                  updateTvTooltip(compStatusMessage);
                   UpdateTvNodeStatus(CurrentComponentStatus);
                 }
                
@@ -364,8 +364,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 componentDocument.StatusMessage = componentDocument.Name + " is already downloaded.";
                 if (updateTvTooltip != null && UpdateTvNodeStatus != null)
                 {
-                  cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
-                  updateTvTooltip(cmp);
+                  compStatusMessage = actualComponent != null ? actualComponent.StatusMessage : compStatusMessage;
+                  updateTvTooltip(compStatusMessage);
                   UpdateTvNodeStatus(CurrentComponentStatus);
                 }
 
@@ -447,7 +447,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Component is not found in PackageDescriptionXmlCache.", component.Name));
             CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
-            cmp = "Failed";
+            compStatusMessage = "Failed";
           }
           else
           {
@@ -459,8 +459,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
           if (updateTvTooltip != null && UpdateTvNodeStatus != null)
           {
-            cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
-            updateTvTooltip(cmp);
+            compStatusMessage = actualComponent != null ? actualComponent.StatusMessage : compStatusMessage;
+            updateTvTooltip(compStatusMessage);
             if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.Success))
               UpdateTvNodeStatus(CurrentComponentStatus);
             // One failed component cancels the shared integrity and extraction tasks, so packages
@@ -502,8 +502,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         }
         if (updateTvTooltip != null && UpdateTvNodeStatus != null)
         {
-          cmp = actualComponent != null ? actualComponent.StatusMessage : cmp;
-          updateTvTooltip(cmp);
+          compStatusMessage = actualComponent != null ? actualComponent.StatusMessage : compStatusMessage;
+          updateTvTooltip(compStatusMessage);
           if (!(CurrentComponentStatus == XmlTreeModelNodeStatusTypes.Success))
             UpdateTvNodeStatus(CurrentComponentStatus);
         }
@@ -604,13 +604,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     {
 
       string filename = Path.GetFileName(ComponentDownloadLink);
-      StringBuilder td = new StringBuilder();
+      StringBuilder downloadDetails = new StringBuilder();
       Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Download of file {0} is {1}. ", filename, e.Status.ToString()));
-      td.Append(string.Format(CultureInfo.CurrentUICulture, "Download File Status : {0}. ", e.Message));
-      td.Append(string.Format(CultureInfo.CurrentUICulture, "Download File Name : {0}. ", filename));
-      td.Append(string.Format(CultureInfo.CurrentUICulture, "Downloaded File size : {0} bytes. ", e.DownloadedSize));
-      td.Append(string.Format(CultureInfo.CurrentUICulture, "File Actual size : {0} bytes. ", e.ActualSize));
-      Log.Detailed.LogInformation(td.ToString());
+      downloadDetails.Append(string.Format(CultureInfo.CurrentUICulture, "Download File Status : {0}. ", e.Message));
+      downloadDetails.Append(string.Format(CultureInfo.CurrentUICulture, "Download File Name : {0}. ", filename));
+      downloadDetails.Append(string.Format(CultureInfo.CurrentUICulture, "Downloaded File size : {0} bytes. ", e.DownloadedSize));
+      downloadDetails.Append(string.Format(CultureInfo.CurrentUICulture, "File Actual size : {0} bytes. ", e.ActualSize));
+      Log.Detailed.LogInformation(downloadDetails.ToString());
     }
 
     #endregion Methods
@@ -1038,9 +1038,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         // The stopwatch is stopped and logged only if isStarted is set.
         if (isStarted)
         {
-          S1.Stop();
-          Log.Detailed.LogInformation("The integrity and extraction remaining time after download is TotalMinutes {0}", S1.Elapsed.TotalMinutes);
-          Log.Detailed.LogInformation("The integrity and extraction remaining time after download is TotalSeconds {0}", S1.Elapsed.TotalSeconds);
+          integrityExtractionStopwatch.Stop();
+          Log.Detailed.LogInformation("The integrity and extraction remaining time after download is TotalMinutes {0}", integrityExtractionStopwatch.Elapsed.TotalMinutes);
+          Log.Detailed.LogInformation("The integrity and extraction remaining time after download is TotalSeconds {0}", integrityExtractionStopwatch.Elapsed.TotalSeconds);
         }
       }
     }
@@ -1077,7 +1077,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     object extractionQueueLocker = new object();
     object flagsReaderLocker = new object();
     
-    private Stopwatch S1 = new Stopwatch();
+    private Stopwatch integrityExtractionStopwatch = new Stopwatch();
     bool isStarted = false;
    
     

@@ -83,9 +83,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             {
                 Version installedVersion;
                 Version RelVersion;
-                Boolean ty = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
-                Boolean res = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
-                if (ty && res && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
+                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
+                Boolean isInstalledVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
+                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
                     return true;
                 return false;
             }

@@ -327,14 +327,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // only match a reference entry whose description version compares equal to
                     // empty.
                     string compInstldVersion = component.CompInstalledProductVersion != null ? component.CompInstalledProductVersion.ToString() : string.Empty;
-                    IComponentInstallData id = prvCbpCompInstallData
+                    IComponentInstallData matchingReleasedComp = prvCbpCompInstallData
                                 .FirstOrDefault(latestComp => latestComp.CompInstalledProductKey == component.CompInstalledProductKey && VersionComparer.CheckIfVersionStringsEqual(compInstldVersion, latestComp.CompDescVersion));
                     // A component is marked false only when no released or baseline entry matches
                     // its product key and installed version, and it does not belong to this
                     // product's key. When the DriveApplicationBuilder-specific action is off, the
                     // reference list stays empty, so every component outside this product's key is
                     // marked false.
-                    if (id == null && component.CompInstalledProductKey != InstallerUtilities.ProductKey)//if getting null value means not installed in latestVersionRelease
+                    if (matchingReleasedComp == null && component.CompInstalledProductKey != InstallerUtilities.ProductKey)//if getting null value means not installed in latestVersionRelease
                     {
                         CompInstalledCollection.Add(component, false);
                     }
