@@ -67,7 +67,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             _optionPageModel = optionPageModel;
             // The model's controller must be an OptionsPageController. Otherwise Controller is
             // null and the next line throws.
-            this.Controller = optionPageModel.Controller as OptionsPageController;
+            this.Controller = optionPageModel.Controller;
             this.Controller.View = this;
 
             // Controls exist only after this call, so the handler wiring and LoadUIData must
