@@ -473,7 +473,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                 // The labels are updated on the UI thread before the bar. The sizes are already
                 // rounded to two decimals, for example 5767168 bytes gives 5.5 MB.
-                this.Invoke(new Action<double, double>(GetValue), receivedSize, fileSize);       
+                this.Invoke(new Action<double, double>(ShowDownloadedSizes), receivedSize, fileSize);       
 
                 // Reloads the bar maximum only when the total differs from the cached one, and
                 // never again once the cached one is Int32.MaxValue. Without the cache, every
@@ -501,7 +501,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void GetValue(double downloadingSizeInMb, double totalSizeInMb)
+        private void ShowDownloadedSizes(double downloadingSizeInMb, double totalSizeInMb)
         {
             lblDownloadStatus.Text = string.Format("{0} :", progressMessage);
             // The sizes are shown only once at least 1 MB has been received, because the cast

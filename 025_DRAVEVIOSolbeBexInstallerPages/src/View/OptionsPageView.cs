@@ -423,14 +423,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             {
                                 //Compare version and display a icon
                                 //If installed version and setup version not null and setup version > Installed version then UpdateVersion Icon else It should be UpToDate
-                                int result1 = !string.IsNullOrEmpty(localPackage.SetupVersion) && !string.IsNullOrEmpty(localPackage.InstalledVersion)
+                                int versionCompareResult = !string.IsNullOrEmpty(localPackage.SetupVersion) && !string.IsNullOrEmpty(localPackage.InstalledVersion)
                                    ? VersionComparer.ComapreVersionStrings(localPackage.InstalledVersion, localPackage.SetupVersion)
                                    : -2;
 
-                                string versionStatusIcon = result1 == 0 ? "UpToDate"
-                                    : result1 == -2 ? "NotInstalled"
-                                    : result1 > 0 ? "NewVersion"
-                                    : result1 < 0 ? "UpdateRequired"
+                                string versionStatusIcon = versionCompareResult == 0 ? "UpToDate"
+                                    : versionCompareResult == -2 ? "NotInstalled"
+                                    : versionCompareResult > 0 ? "NewVersion"
+                                    : versionCompareResult < 0 ? "UpdateRequired"
                                     : string.Empty;
                                 pkg.ImgNamesList.Add(versionStatusIcon);
                             }
