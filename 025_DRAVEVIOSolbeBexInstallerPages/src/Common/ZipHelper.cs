@@ -275,8 +275,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             {
                 // OrderBy is stable, so among entries of equal depth the first one in archive
                 // order wins.
-                var min = entryPaths.OrderBy(zipPath => zipPath.Split(new char[] { Path.DirectorySeparatorChar }).Length).ToList();
-                srcZipDirPath = Utility.GetDirectoryPath(min[0]) + Path.DirectorySeparatorChar;
+                var entryPathsByDepth = entryPaths.OrderBy(zipPath => zipPath.Split(new char[] { Path.DirectorySeparatorChar }).Length).ToList();
+                srcZipDirPath = Utility.GetDirectoryPath(entryPathsByDepth[0]) + Path.DirectorySeparatorChar;
             }
             return srcZipDirPath;
         }

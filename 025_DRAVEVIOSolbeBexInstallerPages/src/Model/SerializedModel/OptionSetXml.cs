@@ -31,17 +31,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model.SerializedModel
                 // Returns null when there are no options, but an empty list when there are options
                 // and none match. Callers must handle both.
                 if (MainOptions == null) return null;
-                foreach (var optional in MainOptions)
+                foreach (var option in MainOptions)
                 {
-                    if (optional.Components != null && optional.Components.Count > 0)
+                    if (option.Components != null && option.Components.Count > 0)
                     {
-                        if (optional.Components.Any(x => x.Id == id))
+                        if (option.Components.Any(x => x.Id == id))
                         {
-                            parentOptions.Add(optional);
+                            parentOptions.Add(option);
                         }
                     }
-                    if (optional.Options == null) continue;
-                    foreach (var subOptions in optional.Options)
+                    if (option.Options == null) continue;
+                    foreach (var subOptions in option.Options)
                     {
                         // Collects every option at any depth that directly lists the component, so
                         // one component can give several parents.
