@@ -83,9 +83,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             {
                 Version installedVersion;
                 Version RelVersion;
-                Boolean ty = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
-                Boolean res = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
-                if (ty && res && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
+                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
+                Boolean isInstalledVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
+                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
                     return true;
                 return false;
             }
@@ -328,8 +328,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 // The separator is joined by hand; the base path passed in already ends with a
                 // backslash, so the result contains a doubled one.
                 string imageFilePath = imageDirPath + @"\" + destFileName;
-                Object tmp = resImage.Clone();
-                clonedImage = (Bitmap)tmp;
+                clonedImage = (Bitmap)resImage.Clone();
                 clonedImage.Save(imageFilePath, System.Drawing.Imaging.ImageFormat.Png);
             }
             catch

@@ -327,14 +327,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // only match a reference entry whose description version compares equal to
                     // empty.
                     string compInstldVersion = component.CompInstalledProductVersion != null ? component.CompInstalledProductVersion.ToString() : string.Empty;
-                    IComponentInstallData id = prvCbpCompInstallData
+                    IComponentInstallData matchingReleasedComp = prvCbpCompInstallData
                                 .FirstOrDefault(latestComp => latestComp.CompInstalledProductKey == component.CompInstalledProductKey && VersionComparer.CheckIfVersionStringsEqual(compInstldVersion, latestComp.CompDescVersion));
                     // A component is marked false only when no released or baseline entry matches
                     // its product key and installed version, and it does not belong to this
                     // product's key. When the DriveApplicationBuilder-specific action is off, the
                     // reference list stays empty, so every component outside this product's key is
                     // marked false.
-                    if (id == null && component.CompInstalledProductKey != InstallerUtilities.ProductKey)//if getting null value means not installed in latestVersionRelease
+                    if (matchingReleasedComp == null && component.CompInstalledProductKey != InstallerUtilities.ProductKey)//if getting null value means not installed in latestVersionRelease
                     {
                         CompInstalledCollection.Add(component, false);
                     }
@@ -549,7 +549,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 string ctrlBldrInstalledVer = RegistryUtility.GetValueFromLocalMachine("PlatformVersion");
                 // The registry value is tried first. The product-code lookup is used only when the
                 // registry value is empty.
-                cbpInstalledVersion = string.IsNullOrEmpty(ctrlBldrInstalledVer) ? InstallerUtilities.GetInstalledProductVersion("{6224CD4D-84DA-4519-974C-18EA7E3D7533}") : ctrlBldrInstalledVer;
+                cbpInstalledVersion = string.IsNullOrEmpty(ctrlBldrInstalledVer) ? InstallerUtilities.GetInstalledProductVersion(InstallerUtilities.CBP23OlderVersionProductKey) : ctrlBldrInstalledVer;
             }
             catch
             {
