@@ -347,7 +347,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             try
             {
                 // A completed setup moves on as if the user had clicked Next.
-                btnNext_Click(this.btnNext, (EventArgs)e);
+                btnNext_Click(this.btnNext, e);
             }
             catch (System.Exception exc)
             {

@@ -201,23 +201,23 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             {
                 // Every enum value must be listed in one of these groups. A new value falls to the
                 // default branch and is reported through Log.Summary.Require.
-                switch ((int)workflowType)
+                switch (workflowType)
                 {
-                    case (int)WizardWorkflowTypes.None:
-                    case (int)WizardWorkflowTypes.OnlineInstallation:
-                    case (int)WizardWorkflowTypes.OfflineInstallation:
-                    case (int)WizardWorkflowTypes.DownloadOffline:
-                    case (int)WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
-                    case (int)WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
-                    case (int)WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
+                    case WizardWorkflowTypes.None:
+                    case WizardWorkflowTypes.OnlineInstallation:
+                    case WizardWorkflowTypes.OfflineInstallation:
+                    case WizardWorkflowTypes.DownloadOffline:
+                    case WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
+                    case WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
+                    case WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
                         this.WzdWorkflowPages.Add(workflowType, new WizardPagesList());
                         break;
-                    case (int)WizardWorkflowTypes.InstallationTools:
-                    case (int)WizardWorkflowTypes.DownloadAllToolsOffline:
-                    case (int)WizardWorkflowTypes.OfflineInstallAllTools:
+                    case WizardWorkflowTypes.InstallationTools:
+                    case WizardWorkflowTypes.DownloadAllToolsOffline:
+                    case WizardWorkflowTypes.OfflineInstallAllTools:
                         // Not handled in 3.1.0;
                         break;
-                    case (int)WizardWorkflowTypes.UnInstallation:
+                    case WizardWorkflowTypes.UnInstallation:
                         this.WzdWorkflowPages.Add(workflowType, new WizardPagesList());
                         break;
                     default:
@@ -559,12 +559,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             // This selects which option sets the options page offers, depending on the workflow.
             // Uninstallation needs none, so OptionSetList keeps its previous value there.
-            switch ((int)wzdWorkflowType)
+            switch (wzdWorkflowType)
             {
-                case (int)WizardWorkflowTypes.None:
-                case (int)WizardWorkflowTypes.OnlineInstallation:
-                case (int)WizardWorkflowTypes.DownloadOffline:
-                case (int)WizardWorkflowTypes.OfflineInstallation:
+                case WizardWorkflowTypes.None:
+                case WizardWorkflowTypes.OnlineInstallation:
+                case WizardWorkflowTypes.DownloadOffline:
+                case WizardWorkflowTypes.OfflineInstallation:
                     {
                         // Is it to be raunched from DriveApplicationBuilder Tool: In that case no pruning of optionsetlist.
                         bool driveApplicationBuilderSpecificAction = InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction;
@@ -580,16 +580,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         }
                     }
                     break;               
-                case (int)WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
-                case (int)WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
-                case (int)WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
+                case WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
+                case WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
+                case WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
                     {
                         // The additional-tools and advanced-mode workflows always use the
                         // additional option sets, whatever the DriveApplicationBuilder flag says.
                         OptionSetList = InstallerDataMgr.Instance.GetAllAdditionalOptionSets();
                     }
                     break;
-                case (int)WizardWorkflowTypes.UnInstallation:
+                case WizardWorkflowTypes.UnInstallation:
                     {
                         //Do nothing
                     }
@@ -614,12 +614,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             // controller takes OptionSetList when it is constructed.
             InitializeWorkflowSpecificData(workflowType);
 
-            switch ((int)workflowType)
+            switch (workflowType)
             {
             
                 // The None workflow has only the start page, where the user picks the real
                 // workflow. The selection event then switches the page list.
-                case (int)WizardWorkflowTypes.None:
+                case WizardWorkflowTypes.None:
                     {
                         StartPageNewModel startPageModel = new StartPageNewModel(workflowType);
                         startPageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -627,52 +627,52 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         wzdPages.Add(startPageModel);
                     }
                     break;
-                case (int)WizardWorkflowTypes.OnlineInstallation:
+                case WizardWorkflowTypes.OnlineInstallation:
                     {
                         wzdPages = PrepareOnlineInstWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.DownloadOffline:
+                case WizardWorkflowTypes.DownloadOffline:
                     {
                         wzdPages = PrepareDownloadOfflineWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.OfflineInstallation:
+                case WizardWorkflowTypes.OfflineInstallation:
                     {
                         wzdPages = PrepareOfflineInstWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
+                case WizardWorkflowTypes.OfflineInstallationForAdditionalTools:
                     {
                         wzdPages = PrepareOfflineAdditionalToolsInstWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
+                case WizardWorkflowTypes.DownloadOfflineForAdditionalTools:
                     {
                         wzdPages = PrepareWorkflowForAdditionalToolsInstWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
+                case WizardWorkflowTypes.OfflineInstallationForAdvancedMode:
                     {
                         // Advanced-mode offline installation deliberately reuses the
                         // download-offline page sequence.
                         wzdPages = PrepareDownloadOfflineWorkflowPages(workflowType);
                     }
                     break;
-                case (int)WizardWorkflowTypes.InstallationTools:
+                case WizardWorkflowTypes.InstallationTools:
                     {
                     }
                     break;
 
-                case (int)WizardWorkflowTypes.DownloadAllToolsOffline:
+                case WizardWorkflowTypes.DownloadAllToolsOffline:
                     {
                     }
                     break;
-                case (int)WizardWorkflowTypes.OfflineInstallAllTools:
+                case WizardWorkflowTypes.OfflineInstallAllTools:
                     {
                     }
                     break;
-                case (int)WizardWorkflowTypes.UnInstallation:
+                case WizardWorkflowTypes.UnInstallation:
                     {
                     }
                     break;
