@@ -558,7 +558,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
-                sbLogInfo.Append("Screen Resolution: " + (Screen.PrimaryScreen.Bounds.Width.ToString() + " x " + Screen.PrimaryScreen.Bounds.Height.ToString()).ToString());
+                sbLogInfo.Append("Screen Resolution: " + Screen.PrimaryScreen.Bounds.Width.ToString() + " x " + Screen.PrimaryScreen.Bounds.Height.ToString());
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the total RAM memory in the machine
@@ -693,7 +693,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
-                sbLogInfo.Append("Screen Resolution: " + (Screen.PrimaryScreen.Bounds.Width.ToString() + " x " + Screen.PrimaryScreen.Bounds.Height.ToString()).ToString());
+                sbLogInfo.Append("Screen Resolution: " + Screen.PrimaryScreen.Bounds.Width.ToString() + " x " + Screen.PrimaryScreen.Bounds.Height.ToString());
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the total RAM memory in the machine
@@ -1754,7 +1754,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 if (xeInstColumn1 != null)
                 {
-                    strQueryValue = xeInstColumn1.Element(ns + "Version").Value.ToString().Trim();
+                    strQueryValue = xeInstColumn1.Element(ns + "Version").Value.Trim();
                 }
                 return strQueryValue;
             }
@@ -1785,7 +1785,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 if (xeInstColumn2 != null)
                 {
-                    strQueryValue = xeInstColumn2.Value.ToString().Trim();
+                    strQueryValue = xeInstColumn2.Value.Trim();
                 }
 
                 return strQueryValue;
@@ -2739,7 +2739,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                                                                     .Select(nodeAtomationBuilberVersion => nodeAtomationBuilberVersion)
                                                                       .FirstOrDefault();
 
-                return localReleaseXmlDownloadNode != null && !string.IsNullOrEmpty(localReleaseXmlDownloadNode.Value) ? localReleaseXmlDownloadNode.Value.ToString().Trim() : string.Empty;
+                return localReleaseXmlDownloadNode != null && !string.IsNullOrEmpty(localReleaseXmlDownloadNode.Value) ? localReleaseXmlDownloadNode.Value.Trim() : string.Empty;
 
             }
             catch (Exception exp)

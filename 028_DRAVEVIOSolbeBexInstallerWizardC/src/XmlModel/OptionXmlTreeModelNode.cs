@@ -302,7 +302,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                                             // The target's previous tooltip is merged in only when
                                             // neither text contains the other, to avoid repeating
                                             // names.
-                                            if (!tooltip.ToString().Contains(isdOption.Tooltip) && !isdOption.Tooltip.ToString().Contains(tooltip.ToString()))
+                                            if (!tooltip.ToString().Contains(isdOption.Tooltip) && !isdOption.Tooltip.Contains(tooltip.ToString()))
                                             {
                                                 tooltip.Append(isdOption.Tooltip);
                                             }
@@ -1213,7 +1213,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             OptionXmlTreeModelNode subOption = null;
             // Matches when the lower-cased entry contains the lower-cased ID, so case and braces
             // in the entry are tolerated. Hidden sub-options are not searched.
-            if (optionDependentId.ToString().ToLower().Contains(option.ID.ToString().ToLower()))
+            if (optionDependentId.ToLower().Contains(option.ID.ToString().ToLower()))
             {
                 return option;
             }

@@ -422,7 +422,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlView
             // Matches on trimmed Name plus trimmed Version against CompName plus the trimmed
             // installed version, with a null version treated as empty. Example: name "Drv" and
             // version "2.1" match "Drv2.1". CompName itself is not trimmed.
-            return Nodes.OfType<TreeNode>().SelectMany(node => GetTreeViewNodeAndChildren(node)).Where(node => ((IXmlTreeModelNode)(node.Tag)).Name.Trim() + ((IXmlTreeModelNode)(node.Tag)).Version.ToString().Trim() == xmlModelNode.CompName + (xmlModelNode.CompInstalledProductVersion == null ? string.Empty : xmlModelNode.CompInstalledProductVersion.ToString().Trim())).Select(node => node).ToArray();
+            return Nodes.OfType<TreeNode>().SelectMany(node => GetTreeViewNodeAndChildren(node)).Where(node => ((IXmlTreeModelNode)(node.Tag)).Name.Trim() + ((IXmlTreeModelNode)(node.Tag)).Version.Trim() == xmlModelNode.CompName + (xmlModelNode.CompInstalledProductVersion == null ? string.Empty : xmlModelNode.CompInstalledProductVersion.ToString().Trim())).Select(node => node).ToArray();
         }
 
         /// <inherit/>
