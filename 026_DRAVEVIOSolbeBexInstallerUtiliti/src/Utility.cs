@@ -2632,8 +2632,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             // Only drive C is measured, whatever the install target is.
             DriveInfo info = new DriveInfo("c");
-            long freenumber = info.AvailableFreeSpace;
-            return freenumber;
+            return info.AvailableFreeSpace;
         }
 
 
@@ -2700,8 +2699,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>Rounded value</returns>  
         private static double RoundOfValue(double value, int noOfDecimalValuesToReturn)
         {
-            double roundedValue = Math.Round(value, noOfDecimalValuesToReturn, MidpointRounding.AwayFromZero);
-            return roundedValue;
+            return Math.Round(value, noOfDecimalValuesToReturn, MidpointRounding.AwayFromZero);
         }
 
         /// <summary>

@@ -693,7 +693,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         string strRequiredSpace = Utility.FormatByteSize(requiredDiskSpace);
                         string strAvailableSpace = Utility.FormatByteSize(freeDiskSpace);
                         string errMessage = string.Format(Resources.Error_Msg_LowDiskSpace, strRequiredSpace, strAvailableSpace);
-                        DialogResult actionResult = Utility.ShowErrorDialog(errMessage, null);
+                        Utility.ShowErrorDialog(errMessage, null);
                         return;
                     }
 

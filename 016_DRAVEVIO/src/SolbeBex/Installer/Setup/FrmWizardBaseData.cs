@@ -402,9 +402,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             // This is true only when the options page is showing directly after the start page.
             // Both model types must match exactly; subclasses do not count.
-            bool result = typeof(OptionsPageModel) == this.CurrentPageModel.GetType() && typeof(StartPageNewModel) == this.CurrentPageModel.PreviousModel.GetType();
-
-            return result;
+            return typeof(OptionsPageModel) == this.CurrentPageModel.GetType() && typeof(StartPageNewModel) == this.CurrentPageModel.PreviousModel.GetType();
         }
 
         /// <summary>
@@ -415,9 +413,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         {
             // This compares the exact type of the model before the current one with
             // FinishPageModel.
-            bool result = typeof(FinishPageModel) == this.CurrentPageModel.PreviousModel.GetType();
-
-            return result;
+            return typeof(FinishPageModel) == this.CurrentPageModel.PreviousModel.GetType();
         }
 
         /// <summary>
