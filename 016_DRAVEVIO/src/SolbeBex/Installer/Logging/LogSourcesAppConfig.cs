@@ -86,18 +86,18 @@ namespace DRAVEVIO.SolbeBex.Installer.Logging
             // Maps each switch name to its value, so a source can refer to a switch by name.
             foreach (var switchLvl in switches)
             {
-                var szProperties = ((ConfigurationElement) switchLvl).ElementInformation;
-                string name = szProperties.Properties["name"].Value as string;
-                string value = szProperties.Properties["value"].Value as string;
+                var elementInformation = ((ConfigurationElement) switchLvl).ElementInformation;
+                string name = elementInformation.Properties["name"].Value as string;
+                string value = elementInformation.Properties["value"].Value as string;
                 switchLevel[name] = value;
             }
 
             foreach (var source in sources)
             {
-                var szProperties = ((ConfigurationElement)source).ElementInformation;
-                string name = szProperties.Properties["name"].Value as string;
-                string switchValue = szProperties.Properties["switchValue"].Value as string;
-                string switchName = szProperties.Properties["switchName"].Value as string;
+                var elementInformation = ((ConfigurationElement)source).ElementInformation;
+                string name = elementInformation.Properties["name"].Value as string;
+                string switchValue = elementInformation.Properties["switchValue"].Value as string;
+                string switchName = elementInformation.Properties["switchName"].Value as string;
 
                 // A source with neither switchValue nor switchName makes the whole load fail.
                 if (switchName == null && switchValue == null)

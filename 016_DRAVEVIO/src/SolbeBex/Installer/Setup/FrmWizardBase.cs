@@ -747,15 +747,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     // The finish page is told whether it was reached by leaving uninstall
                     // progress. This is recorded as an aborted uninstall.
-                    bool isUPP = false;
+                    bool isUninstallProgressPage = false;
                     if(data.CurrentPageType == WizardPageType.ProcessingUninstall)
-                        isUPP = true;
+                        isUninstallProgressPage = true;
 
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {
                         if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.Finish)
                         {
-                            data.CurrentPageModel.IsUninstallProcessAborted = isUPP;
+                            data.CurrentPageModel.IsUninstallProcessAborted = isUninstallProgressPage;
                             data.CurrentPageModel.IsInstallationPageSkipped = true;
                             this.LoadCurrentPageView();
                             break;

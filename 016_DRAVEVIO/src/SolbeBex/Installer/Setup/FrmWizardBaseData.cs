@@ -260,20 +260,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // In silent mode the models do their work here, in list order, with no views
                 // shown. For example, in the online list the order is uninstall, then download,
                 // then install, then finish.
-                foreach (AbstractPageModel apm in this.wzdPageList)
+                foreach (AbstractPageModel pageModel in this.wzdPageList)
                 {
                     // Check if uninstall is already exited and next page is to deal with uninstall page : skip prepareing the mode data.
-                    if (apm is UninstallationPageModel && uninstall)
+                    if (pageModel is UninstallationPageModel && uninstall)
                     {
                         continue;
                     }
                     // This must be set before PrepareModelDataInSilentMode so the model can read
                     // it.
-                    apm.IsInstallationAfterUninstallAll = !uninstall;                    
-                    apm.PrepareModelDataInSilentMode();
+                    pageModel.IsInstallationAfterUninstallAll = !uninstall;                    
+                    pageModel.PrepareModelDataInSilentMode();
 
                     // If cancel is requested for the core installation. Break and load finish page.
-                    if (apm is DownloadIntegrityExtractModel && (apm as DownloadIntegrityExtractModel).IsCancelRequested)
+                    if (pageModel is DownloadIntegrityExtractModel && (pageModel as DownloadIntegrityExtractModel).IsCancelRequested)
                     {
                         // If the download was cancelled, the pages after it are not prepared. The
                         // wizard then goes to the finish page with whatever state exists.
