@@ -571,13 +571,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <summary>
         /// Gets a tabbed string.
         /// </summary>
-        /// <param name="st1">First string.</param>
-        /// <param name="st2">Second string.</param>
+        /// <param name="stLabel">Label, padded with dots.</param>
+        /// <param name="stValue">Value written after the dots.</param>
         /// <returns>Tabbed string.</returns>
-        private static string TabbedOutput(string st1, string st2)
+        private static string TabbedOutput(string stLabel, string stValue)
         {
             StringBuilder sbOutput = new StringBuilder();
-            sbOutput.Append(st1);
+            sbOutput.Append(stLabel);
             sbOutput.Append(' ');
             // The label is padded with dots up to column 40, so values line up. A label of 40
             // characters or more gets no dots, only the two spaces.
@@ -587,7 +587,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             }
 
             sbOutput.Append(' ');
-            sbOutput.Append(st2);
+            sbOutput.Append(stValue);
             return sbOutput.ToString();
         }
 

@@ -169,16 +169,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// total width, and the last cell is never padded. For example, {"ab","c"} with widths
         /// {5,3} gives "ab ..c ".
         /// </summary>
-        public static string TabbedOutput(string[] st1, int[] cellLength)
+        public static string TabbedOutput(string[] cellTexts, int[] cellLength)
         {
             StringBuilder tString = new StringBuilder();
             int totalLength = 0;
-            // cellLength must hold at least as many entries as st1, or the indexing throws
+            // cellLength must hold at least as many entries as cellTexts, or the indexing throws
             // IndexOutOfRangeException.
-            for (int x = 1; x <= st1.Count(); x = x + 1)
+            for (int x = 1; x <= cellTexts.Count(); x = x + 1)
             {
                 totalLength += cellLength[x - 1];
-                tString.Append(st1[x - 1]);
+                tString.Append(cellTexts[x - 1]);
                 tString.Append(' ');
                 // The width is cumulative, so a cell longer than its column pushes the next
                 // columns right and is not truncated.
@@ -186,7 +186,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     // Stops padding after the final cell, so the row ends with the text and one
                     // space and no trailing dots.
-                    if (x < st1.Count())
+                    if (x < cellTexts.Count())
                         tString.Append('.');
                     else
                         break;

@@ -1745,16 +1745,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // Last throws if no version entry matches the installed ProductVersion; the catch
                 // then returns an empty string.
-                XElement xeInstColumn1 = xmlSchemaAsXmlDoc.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                XElement installerComponent = xmlSchemaAsXmlDoc.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
                 .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
                 .Last()
                 .Elements(ns + "InstallerData").Elements(ns + "Component").Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "ID").Value
                 .Contains("A1FC4087-766A-4EE4-9CFE-71F0EF065CE3"))
                  .Last();
 
-                if (xeInstColumn1 != null)
+                if (installerComponent != null)
                 {
-                    strQueryValue = xeInstColumn1.Element(ns + "Version").Value.Trim();
+                    strQueryValue = installerComponent.Element(ns + "Version").Value.Trim();
                 }
                 return strQueryValue;
             }
@@ -1779,13 +1779,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 XNamespace ns = "http://intranet.example/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
 
                 // Only the first direct Version child of the root is read.
-                XElement xeInstColumn2 = xmlSchemaAsXmlDoc.Elements(ns + "Version")
+                XElement versionElement = xmlSchemaAsXmlDoc.Elements(ns + "Version")
                .Select(nodeAtomationBuilber_version => nodeAtomationBuilber_version)
                 .FirstOrDefault();
 
-                if (xeInstColumn2 != null)
+                if (versionElement != null)
                 {
-                    strQueryValue = xeInstColumn2.Value.Trim();
+                    strQueryValue = versionElement.Value.Trim();
                 }
 
                 return strQueryValue;
@@ -2282,11 +2282,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>True if running else false</returns>        
         public static bool CheckIfOPCConfigInstanceRunning()
         {
-            Process[] processGatewayRunning = Process.GetProcessesByName("OPCConfig");
+            Process[] processOpcConfigRunning = Process.GetProcessesByName("OPCConfig");
             try
             {
                 var opcConfigExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "3S Software\\CoDeSysOPC\\OPCConfig.exe");
-                return processGatewayRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(opcConfigExePath, StringComparison.CurrentCultureIgnoreCase)).Count() > 0;
+                return processOpcConfigRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(opcConfigExePath, StringComparison.CurrentCultureIgnoreCase)).Count() > 0;
             }
             catch
             {
@@ -2301,11 +2301,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>True if running else false</returns>        
         public static bool CheckIfCodeSysInstanceRunning()
         {
-            Process[] processGatewayRunning = Process.GetProcessesByName("Codesys");
+            Process[] processCodesysRunning = Process.GetProcessesByName("Codesys");
             try
             {
                 var codesysPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), "3S Software\\CoDeSys V2.3\\Codesys.exe");
-                return processGatewayRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(codesysPath, StringComparison.CurrentCultureIgnoreCase)).Count() > 0;
+                return processCodesysRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(codesysPath, StringComparison.CurrentCultureIgnoreCase)).Count() > 0;
             }
             catch
             {
