@@ -91,7 +91,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
         {
             CommandLineArgs = cmdLineArg;
             char[] delim = {','};
-            var listAC = cmdLineArg.Split(delim);
+            var argumentList = cmdLineArg.Split(delim);
 
             // A new list on every call, so exclusions from an earlier call are dropped.
             ListExcludeComponentInstallData = new List<Guid>();
@@ -101,7 +101,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                 var enumDesc = Utility.GetEnumDescriptionFrom(type);
                 // Matching is by prefix, so a description that is itself a prefix of another
                 // switch's description can capture the wrong token.
-                var findItem = listAC.ToList().FirstOrDefault(objKey => (objKey.ToLower().StartsWith(enumDesc)));
+                var findItem = argumentList.ToList().FirstOrDefault(objKey => (objKey.ToLower().StartsWith(enumDesc)));
                 var cmdVal = (!string.IsNullOrEmpty(findItem)) ? findItem.Substring(enumDesc.Trim().Length) : string.Empty;
                 //Remove ":" if exist
                 cmdVal = !string.IsNullOrEmpty(cmdVal) ? cmdVal.Trim().StartsWith(":") ? cmdVal.Trim().Substring(1).ToLower() : cmdVal.Trim().ToLower() : cmdVal;
@@ -112,8 +112,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                     case CommandType.PackageScope:
                         // Without an explicit switch, the first token is used as the scope, but
                         // only if it names an existing directory.
-                        PackageScope = (String.IsNullOrEmpty(cmdVal)) ? (Utility.IsDirectoryExists(listAC[0]))
-                                                                            ? listAC[0] : String.Empty : cmdVal;
+                        PackageScope = (String.IsNullOrEmpty(cmdVal)) ? (Utility.IsDirectoryExists(argumentList[0]))
+                                                                            ? argumentList[0] : String.Empty : cmdVal;
                         break;
                     case CommandType.Install:
                         // Any value that is not recognised, including an absent switch, falls

@@ -197,14 +197,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
         public bool SetCurrentIndex(int index)
         {
             // An out-of-range index is rejected and leaves CurrentIndex unchanged.
-            var rtn = (0 <= index && index < this.innerList.Count);
+            var isValidIndex = (0 <= index && index < this.innerList.Count);
 
-            if (rtn)
+            if (isValidIndex)
             {
                 this.CurrentIndex = index;
             }
 
-            return rtn;
+            return isValidIndex;
         }
 
         protected virtual void Dispose(bool disposing)

@@ -474,7 +474,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         {
             // Updaetes the parent node status.
             IXmlTreeModelNode xmlParentNode = this.Parent;
-            bool isAllUnChecked;
+            bool isAllNotStarted;
             bool isSomeRunning;
             bool isSomeAborted;
             bool isSomeFailed;
@@ -485,7 +485,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             while (xmlParentNode != null)
             {
                 // Filter the components under the IXmlTreeModelNode parent node and check all of whose checkstate
-                isAllUnChecked = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => (xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted));
+                isAllNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => (xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted));
 
                 // Some child node  is Running
                 isSomeRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Running == xmlChildNode.Status));
@@ -505,7 +505,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 // The first matching branch wins. Running outranks Aborted, which outranks Failed,
                 // so one running child hides any failures. If nothing matches, for example a mix
                 // of Success and NotStarted children, the parent keeps its previous status.
-                if (isAllUnChecked)
+                if (isAllNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }

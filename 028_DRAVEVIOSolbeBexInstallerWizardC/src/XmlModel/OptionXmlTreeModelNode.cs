@@ -273,23 +273,23 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                         // Substring match on the lower-case ID with braces stripped from the
                         // entry, so case and braces in the entry do not matter. Only entries of
                         // the list itself are searched, and the first match is used.
-                        var isdOption = allOptions.ToList().Find(n => n.ID.ToString().ToLower().Contains(optionDependency.ToLower().TrimStart('{').TrimEnd('}')));
+                        var dependencyOption = allOptions.ToList().Find(n => n.ID.ToString().ToLower().Contains(optionDependency.ToLower().TrimStart('{').TrimEnd('}')));
                         // The second condition tests this option's own list with the loop value,
                         // so it always holds here. The filter keeps every option that has at least
                         // one dependency.
                         List<IXmlTreeModelNode> allOptionDependency = allOptions.ToList<IXmlTreeModelNode>().FindAll(n => n.OptionDependencyGuidList.Count > 0 && OptionDependencyGuidList.Contains(optionDependency));
-                        if (isdOption != null)
+                        if (dependencyOption != null)
                         {
                             StringBuilder tooltip = new StringBuilder();
                             // Indeterminate dependants are not listed.
                             foreach (IXmlTreeModelNode option in allOptionDependency.Where(n => n.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Checked || n.NodeCheckState == XmlTreeModelNodeCheckStateTypes.AlwaysChecked || n.NodeCheckState == XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild))
                             {
-                                if (!isdOption.Name.Equals(option.Name))
+                                if (!dependencyOption.Name.Equals(option.Name))
                                 {
                                     bool isDependent = false;
                                     foreach (string optionDep in option.OptionDependencyGuidList)
                                     {
-                                        if (optionDep.ToLower().Contains(isdOption.ID.ToString().ToLower()))
+                                        if (optionDep.ToLower().Contains(dependencyOption.ID.ToString().ToLower()))
                                         {
                                             isDependent = true;
                                             break;
@@ -302,9 +302,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                                             // The target's previous tooltip is merged in only when
                                             // neither text contains the other, to avoid repeating
                                             // names.
-                                            if (!tooltip.ToString().Contains(isdOption.Tooltip) && !isdOption.Tooltip.Contains(tooltip.ToString()))
+                                            if (!tooltip.ToString().Contains(dependencyOption.Tooltip) && !dependencyOption.Tooltip.Contains(tooltip.ToString()))
                                             {
-                                                tooltip.Append(isdOption.Tooltip);
+                                                tooltip.Append(dependencyOption.Tooltip);
                                             }
                                             if (!tooltip.ToString().Contains(option.Name))
                                                 tooltip.Append(" ,  " + option.Name + " ");
@@ -318,7 +318,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                             }
                             // Assigned even when empty, which clears the tooltip. The Tooltip
                             // setter also blanks a text equal to the target's own name.
-                            isdOption.Tooltip = tooltip.ToString();
+                            dependencyOption.Tooltip = tooltip.ToString();
                             tooltip = new StringBuilder();
                         }
                     }
@@ -1112,9 +1112,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     {
                         // Braces, case and surrounding spaces are ignored, so "{X}" and "x"
                         // compare equal.
-                        string optionDependentIdWithBraces = optionDependentId.ToLower().Replace("{", "").Replace("}", "").Trim();
+                        string optionDependentIdWithoutBraces = optionDependentId.ToLower().Replace("{", "").Replace("}", "").Trim();
                         string optionIdWithoutBraces = optionId.ToLower().Replace("{", "").Replace("}", "").Trim();
-                        if ((optionDependentIdWithBraces == optionIdWithoutBraces) && (rootOption is OptionXmlTreeModelNode))
+                        if ((optionDependentIdWithoutBraces == optionIdWithoutBraces) && (rootOption is OptionXmlTreeModelNode))
                         {
                             OptionXmlTreeModelNode mainOption = rootOption as OptionXmlTreeModelNode;
                             if (mainOption != null && mainOption.IsChecked)

@@ -215,8 +215,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             IXmlTreeModelNode xmlParentNode = this.Parent;
             // These flags are recomputed for every ancestor on the way up. Each level is judged
             // only by its own direct children.
-            bool isAllUnChecked;
-            bool isSomeChecked;
+            bool isAllNotStarted;
+            bool isSomeSuccess;
             bool isSomeFailed;
             bool isAllFailed;
             bool isAllSuccess;
@@ -226,10 +226,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             while (xmlParentNode != null)
             {
                 // Filter the components under the IXmlTreeModelNode parent node and check all of whose checkstate
-                isAllUnChecked = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => (xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted));
+                isAllNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => (xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted));
 
                 // Some child nodes are checked.
-                isSomeChecked = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status));
+                isSomeSuccess = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status));
 
                 // Some child node is Failed
                 isSomeFailed = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status));
@@ -244,11 +244,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 // changes the result: with one child Success and one Failed, the parent becomes
                 // IndeterminateRunning, not Failed. If no branch matches, for example when every
                 // child is None, the parent's status is left unchanged.
-                if (isAllUnChecked)
+                if (isAllNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
-                else if (isSomeChecked && !isAllSuccess)
+                else if (isSomeSuccess && !isAllSuccess)
                 {
                     // At this level a single successful child, with at least one child not yet
                     // successful, marks the parent as still in progress.
