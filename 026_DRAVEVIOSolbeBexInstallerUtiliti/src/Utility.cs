@@ -514,7 +514,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 sbLogInfo.Append(Environment.NewLine);
 
                 // TELRINIAInstaller version
-                sbLogInfo.Append(string.Format("{0} Version: ", InstallerProductResources.ToolName) + InstallerUtilities.GetInstalledProductVersion("{39B46923-A213-49EE-AD16-8E546BA78967}"));
+                sbLogInfo.Append(string.Format("{0} Version: ", InstallerProductResources.ToolName) + InstallerUtilities.GetInstalledProductVersion(InstallerUtilities.ABPLATFORMPRODUCTKEY));
                 sbLogInfo.Append(Environment.NewLine);
 
                 // Date of the Installation
@@ -1378,7 +1378,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             Version cbpInstalledVersion;
             // A missing or unparsable version leaves the out value null, which means not
             // installed.
-            Version.TryParse(InstallerUtilities.GetInstalledProductVersion("{6224CD4D-84DA-4519-974C-18EA7E3D7533}"), out cbpInstalledVersion);
+            Version.TryParse(InstallerUtilities.GetInstalledProductVersion(InstallerUtilities.CBP23OlderVersionProductKey), out cbpInstalledVersion);
             if (cbpInstalledVersion != null)
             {
                 return true;
@@ -1749,7 +1749,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
                 .Last()
                 .Elements(ns + "InstallerData").Elements(ns + "Component").Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "ID").Value
-                .Contains("A1FC4087-766A-4EE4-9CFE-71F0EF065CE3"))
+                .Contains(InstallerUtilities.InstallationManagerComponentId))
                  .Last();
 
                 if (installerComponent != null)
