@@ -347,7 +347,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             try
             {
                 // A completed setup moves on as if the user had clicked Next.
-                btnNext_Click(this.btnNext, (EventArgs)e);
+                btnNext_Click(this.btnNext, e);
             }
             catch (System.Exception exc)
             {
@@ -693,7 +693,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         string strRequiredSpace = Utility.FormatByteSize(requiredDiskSpace);
                         string strAvailableSpace = Utility.FormatByteSize(freeDiskSpace);
                         string errMessage = string.Format(Resources.Error_Msg_LowDiskSpace, strRequiredSpace, strAvailableSpace);
-                        DialogResult actionResult = Utility.ShowErrorDialog(errMessage, null);
+                        Utility.ShowErrorDialog(errMessage, null);
                         return;
                     }
 
@@ -747,15 +747,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     // The finish page is told whether it was reached by leaving uninstall
                     // progress. This is recorded as an aborted uninstall.
-                    bool isUPP = false;
+                    bool isUninstallProgressPage = false;
                     if(data.CurrentPageType == WizardPageType.ProcessingUninstall)
-                        isUPP = true;
+                        isUninstallProgressPage = true;
 
                     for (int i = 0; i < data.WzdPagesCount; i++)
                     {
                         if (data.MoveToNextWizardPage() && data.CurrentPageType == WizardPageType.Finish)
                         {
-                            data.CurrentPageModel.IsUninstallProcessAborted = isUPP;
+                            data.CurrentPageModel.IsUninstallProcessAborted = isUninstallProgressPage;
                             data.CurrentPageModel.IsInstallationPageSkipped = true;
                             this.LoadCurrentPageView();
                             break;
