@@ -160,10 +160,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
             // absent value and an empty one both return an empty string.
             RegistryUtility.regKey = Registry.CurrentUser.CreateSubKey(RegistryUtility.subKeyName);
 
-            object d = RegistryUtility.regKey.GetValue(name);
-            if (d != null)
+            object value = RegistryUtility.regKey.GetValue(name);
+            if (value != null)
             {
-                return d.ToString();
+                return value.ToString();
             }
 
             return string.Empty;
