@@ -412,14 +412,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     {
                         NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", bufferVersion, ref size);
 
-                        const int bufferStrngSz = 512;
-                        int sizeInstll = bufferStrngSz;
+                        const int installDateBufferSize = 512;
+                        int installDateSize = installDateBufferSize;
 
-                        StringBuilder insllDate = new StringBuilder(bufferStrngSz);
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", insllDate, ref sizeInstll);
+                        StringBuilder installDate = new StringBuilder(installDateBufferSize);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installDate, ref installDateSize);
                         // MSI stores InstallDate as yyyyMMdd, e.g. "20200131"; an empty or
                         // differently formatted value throws and is reported as SystemError.
-                        _date = DateTime.ParseExact(insllDate.ToString(), "yyyyMMdd", null);
+                        _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
                     }
                     catch (Exception ex)
                     {
@@ -510,9 +510,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     // On a 64-bit OS only the Wow6432Node uninstall branch is read, so entries
                     // written by 64-bit installers are not found.
                     string keyPath = Environment.Is64BitOperatingSystem ? UnInstallation64BitPath : Uninstallation32BitPath;
-                    RegistryKey rkeyWOW6432 = keyToFind.OpenSubKey(keyPath + id);
+                    RegistryKey packageRegistryKey = keyToFind.OpenSubKey(keyPath + id);
 
-                    if (rkeyWOW6432 == null)
+                    if (packageRegistryKey == null)
                     {
                         keyToFind.Close();
                         return ComponentInstalledStatus.NotInstalled;
@@ -520,22 +520,22 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                     // The casts require string values; a DisplayVersion or InstallDate stored as
                     // another type throws and gives SystemError.
-                    regVer = (string)rkeyWOW6432.GetValue(DisplayVersion);
+                    regVer = (string)packageRegistryKey.GetValue(DisplayVersion);
 
-                    string regSetDate = (string)rkeyWOW6432.GetValue("InstallDate");
+                    string installDate = (string)packageRegistryKey.GetValue("InstallDate");
 
                     // A missing InstallDate is only logged and the date keeps its earlier value;
                     // the version check still runs.
-                    if (regSetDate == null)
+                    if (installDate == null)
                     {
                         ErrorBase.WriteToLog(string.Format("InstallDate key in registry null for the component ID {0}.", id));
                     }
                     else
                     {
-                        _date = DateTime.ParseExact(regSetDate.ToString(), "yyyyMMdd", null);
+                        _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
                     }
 
-                    rkeyWOW6432.Close();
+                    packageRegistryKey.Close();
                     keyToFind.Close();
                 }
                 catch
@@ -601,20 +601,20 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             // On 64-bit the Wow6432Node path is opened through the default view, so the key must
             // sit in the 32-bit branch.
-            string strizedVersion = Environment.Is64BitOperatingSystem ? CodeSysV23PathExact64 : CodeSysV23PathExact;
+            string setupInfoKeyPath = Environment.Is64BitOperatingSystem ? CodeSysV23PathExact64 : CodeSysV23PathExact;
 
             try
             {
-                using (RegistryKey setUpRegkey = Registry.LocalMachine.OpenSubKey(strizedVersion))
+                using (RegistryKey setUpRegkey = Registry.LocalMachine.OpenSubKey(setupInfoKeyPath))
                 {
                     if (setUpRegkey != null)
                     {
-                        string codesysserviceVersion = (string)setUpRegkey.GetValue("ServicePackNumber");
+                        string servicePackVersion = (string)setUpRegkey.GetValue("ServicePackNumber");
 
-                        string insllDate = (string)setUpRegkey.GetValue("InstallDate");
-                        if (insllDate != null)
+                        string installDate = (string)setUpRegkey.GetValue("InstallDate");
+                        if (installDate != null)
                         {
-                            _date = DateTime.ParseExact(insllDate.ToString(), "yyyyMMdd", null);
+                            _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
                         }
 
                         Version compVersion = null;
@@ -637,7 +637,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         {
                             // For example ServicePackNumber "6" gives 2.3.6; a missing value gives
                             // "2.3.", which fails to parse and is reported as SystemError.
-                            compInstalledVersion = new Version("2.3." + codesysserviceVersion);
+                            compInstalledVersion = new Version("2.3." + servicePackVersion);
                         }
                         catch (Exception)
                         {
