@@ -132,27 +132,27 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             ComponentInstalledStatus installStatus = ComponentInstalledStatus.Unknown;
             // Holds the product code actually queried; it may be replaced by a code read from the
             // registry below.
-            string localProdutKetStr = productId;
+            string productKey = productId;
 
             // if its Panel builder, then the setup id will have having a combination of Hex code + UUID + SW// from reg key
             if (compDescId.Equals(PBProductID.ToUpper()))
             {
-                if (!string.IsNullOrEmpty(localProdutKetStr))
+                if (!string.IsNullOrEmpty(productKey))
                 {
-                    localProdutKetStr = GetProductKeyValueOfPBFromRegistry(localProdutKetStr);
+                    productKey = GetProductKeyValueOfPBFromRegistry(productKey);
                     // An empty result leaves the state Unknown; the MSI and uninstall checks below
                     // then run only if a code was found.
-                    installStatus = string.IsNullOrEmpty(localProdutKetStr) ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Installed;
+                    installStatus = string.IsNullOrEmpty(productKey) ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Installed;
                 }
             }
             
-            else if (IsProductKeyRegistryPathProvided(localProdutKetStr))
+            else if (IsProductKeyRegistryPathProvided(productKey))
             {
                 // A "#"-prefixed key is replaced by the registry value it points to; an empty
                 // result is remembered so that the component is reported as not installed rather
                 // than unknown.
-                localProdutKetStr = GetProductKeyValueFromRegistry(localProdutKetStr);
-                if (string.IsNullOrEmpty(localProdutKetStr))
+                productKey = GetProductKeyValueFromRegistry(productKey);
+                if (string.IsNullOrEmpty(productKey))
                 {
                     bSetupProductKeyError = true;
                 }
@@ -173,14 +173,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             // The MSI database is queried first; the uninstall registry entry is tried only when
             // MSI reports nothing usable for the code.
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
-                installStatus = CheckIfMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion);
+                installStatus = CheckIfMSIProductInstalled(productKey, productVersion, isExactVersion);
                 if (installStatus == ComponentInstalledStatus.Unknown
                     || installStatus == ComponentInstalledStatus.NotInstalled
                     || installStatus == ComponentInstalledStatus.SystemError)
                 {
-                    installStatus = CheckNonMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion);
+                    installStatus = CheckNonMSIProductInstalled(productKey, productVersion, isExactVersion);
                 }
 
                 if (installStatus != ComponentInstalledStatus.Installed || installStatus != ComponentInstalledStatus.OlderVersionInstalled ||
@@ -189,7 +189,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     return installStatus;
                 }
             }
-            else if(bSetupProductKeyError  && string.IsNullOrEmpty(localProdutKetStr))
+            else if(bSetupProductKeyError  && string.IsNullOrEmpty(productKey))
             {
                 installStatus = ComponentInstalledStatus.NotInstalled;
                 return installStatus;
@@ -209,15 +209,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         }
 
         //specific to panel builder 2.5 [this code needs to be refactored when another generic solution for panel building is developed]
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey)
         {
             // this.productVersion must parse as a System.Version here; a range pattern or empty
             // string throws, because this method has no catch.
             Version productVersion = new Version(this.productVersion);
-            string panelBlderProdIDstrUnFrmtd = string.Empty;
+            string panelBuilderProductKey = string.Empty;
 
-            string pBshortVerRegPath = System.IO.Path.Combine(panelCommonRegPath, localProdutKetStr);
-            string pBshortVerRegPath32Bit = System.IO.Path.Combine(panel32BitOn64BitCommonRegPath, localProdutKetStr);
+            string pBshortVerRegPath = System.IO.Path.Combine(panelCommonRegPath, productKey);
+            string pBshortVerRegPath32Bit = System.IO.Path.Combine(panel32BitOn64BitCommonRegPath, productKey);
 
             // The base key is opened in the view that matches the OS bitness, so on 64-bit the
             // explicit Wow6432Node path below is read literally rather than redirected again.
@@ -261,7 +261,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                 string ietemVersion;
                                 if (productVersion.ToString().Equals((ietemVersion = uninstallKey.GetValue(DisplayVersion) as string)))
                                 {
-                                    panelBlderProdIDstrUnFrmtd = panelBuilderVersionWithoutParanthesis;
+                                    panelBuilderProductKey = panelBuilderVersionWithoutParanthesis;
                                     break;
                                 }
                             }
@@ -270,7 +270,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                     // Returns the first listed version whose DisplayVersion matches, or an empty
                     // string if none matches.
-                    return panelBlderProdIDstrUnFrmtd;
+                    return panelBuilderProductKey;
                 }
             }
             return string.Empty;
