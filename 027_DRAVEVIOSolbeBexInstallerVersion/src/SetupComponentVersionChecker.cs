@@ -258,8 +258,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         {
                             if (uninstallKey != null)
                             {
-                                string ietemVersion;
-                                if (productVersion.ToString().Equals((ietemVersion = uninstallKey.GetValue(DisplayVersion) as string)))
+                                if (productVersion.ToString().Equals(uninstallKey.GetValue(DisplayVersion) as string))
                                 {
                                     panelBuilderProductKey = panelBuilderVersionWithoutParanthesis;
                                     break;
