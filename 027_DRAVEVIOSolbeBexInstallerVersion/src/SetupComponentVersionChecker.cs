@@ -531,7 +531,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     }
                     else
                     {
-                        _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
+                        _date = DateTime.ParseExact(installDate, "yyyyMMdd", null);
                     }
 
                     packageRegistryKey.Close();
@@ -613,7 +613,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         string installDate = (string)setUpRegkey.GetValue("InstallDate");
                         if (installDate != null)
                         {
-                            _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
+                            _date = DateTime.ParseExact(installDate, "yyyyMMdd", null);
                         }
 
                         Version compVersion = null;
