@@ -45,41 +45,41 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         {
             // MaxProductMessageLength
 
-            int maxProductMessageLength1 = 1024;
-            StringBuilder bri = new StringBuilder(maxProductMessageLength1);
+            int maxProductMessageLength = 1024;
+            StringBuilder installLocation = new StringBuilder(maxProductMessageLength);
 
-            bri.Clear();
+            installLocation.Clear();
 
-            NativeMethods.MSI_ERROR status1 = NativeMethods.MSI_ERROR.ERROR_SUCCESS;
+            NativeMethods.MSI_ERROR status = NativeMethods.MSI_ERROR.ERROR_SUCCESS;
 
 
 
             // execute the function
-            status1 = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", bri, ref maxProductMessageLength1));
+            status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
 
             // check result
-            if (status1 == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
+            if (status == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
             {
-                return bri.ToString();
+                return installLocation.ToString();
             }
 
             // On ERROR_MORE_DATA, MsiGetProductInfo sets the length argument to the character
             // count needed, not counting the terminating null. Doubling it leaves room for that
             // null: if 1500 is needed, the retry buffer is 3000.
-            if (status1 == NativeMethods.MSI_ERROR.ERROR_MORE_DATA)
+            if (status == NativeMethods.MSI_ERROR.ERROR_MORE_DATA)
             {
                 //property value longer than maxProductMessageLength. maxProductMessageLength now contains the required length
                 //so retry with twice that length
-                maxProductMessageLength1 = maxProductMessageLength1 * 2;
-                bri.Capacity = maxProductMessageLength1;
+                maxProductMessageLength = maxProductMessageLength * 2;
+                installLocation.Capacity = maxProductMessageLength;
 
                 // execute the function
-                status1 = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", bri, ref maxProductMessageLength1));
+                status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
 
                 // check result
-                if (status1 == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
+                if (status == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
                 {
-                    return bri.ToString();
+                    return installLocation.ToString();
                 }
                 else
                 {
@@ -88,7 +88,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                     return null;
                 }
             }
-            else if (status1 == NativeMethods.MSI_ERROR.ERROR_UNKNOWN_PRODUCT)
+            else if (status == NativeMethods.MSI_ERROR.ERROR_UNKNOWN_PRODUCT)
             {
                 // Windows Installer does not know this product code, so the uninstall entry in the
                 // registry is tried. That lookup returns an empty string, never null, when nothing
