@@ -145,12 +145,12 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             foreach (string strVersion in lstVersionString)
             {
-                Version temp = null;
+                Version parsedVersion = null;
                 // The patterns allow empty parts such as "1..3.4", which fail here; a failed part
                 // is logged and skipped instead of thrown, so the caller sees a shorter list.
                 try
                 {
-                    temp = new Version(strVersion);
+                    parsedVersion = new Version(strVersion);
                 }
                 catch
                 {
@@ -158,9 +158,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                 }
                 // A skipped part shrinks the list, and the count checks in the comparison routines
                 // then report no match instead of indexing past the end.
-                if (null != temp)
+                if (null != parsedVersion)
                 {
-                    lstReturn.Add(temp);
+                    lstReturn.Add(parsedVersion);
                 }
             }
 
