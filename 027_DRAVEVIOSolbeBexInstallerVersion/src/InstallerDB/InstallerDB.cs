@@ -596,7 +596,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 
         public static DescriptionStringType CheckDescriptionStringType(string description, string xmlFilePath)
         {
-            DescriptionStringType isString = DescriptionStringType.Text;
+            DescriptionStringType descriptionStringType = DescriptionStringType.Text;
             bool isException = false;
 
             // check if it is a file
@@ -620,7 +620,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 
                     if (System.IO.File.Exists(path))
                     {
-                        isString = DescriptionStringType.File;
+                        descriptionStringType = DescriptionStringType.File;
                         break;
                     }
                 }
@@ -632,10 +632,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
                 //check if it is URL
                 try
                 {
-                    Uri isUrl;
-                    if (Uri.TryCreate(description, UriKind.Absolute, out isUrl) && isUrl.Scheme == Uri.UriSchemeHttp)
+                    Uri uri;
+                    if (Uri.TryCreate(description, UriKind.Absolute, out uri) && uri.Scheme == Uri.UriSchemeHttp)
                     {
-                        isString = DescriptionStringType.Url;
+                        descriptionStringType = DescriptionStringType.Url;
                         break;
                     }
                 }
@@ -648,7 +648,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
 
             } while (isException);
 
-            return isString;
+            return descriptionStringType;
         }
     }
 
