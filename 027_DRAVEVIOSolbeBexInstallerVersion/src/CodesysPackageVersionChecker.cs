@@ -198,11 +198,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
     /// <returns></returns>
     private static bool ValidateInstallVersionCheckInfoProvided(string installCheckId, string installCheckVersion)
     {
-      Version vs = null;
-      Guid vi = Guid.Empty;
+      Version parsedVersion = null;
+      Guid parsedId = Guid.Empty;
       // Both parts are trimmed first, so surrounding white space does not make otherwise valid
       // info fail.
-      return (Version.TryParse(installCheckVersion.Trim(), out vs) && Guid.TryParse(installCheckId.Trim(), out vi));
+      return (Version.TryParse(installCheckVersion.Trim(), out parsedVersion) && Guid.TryParse(installCheckId.Trim(), out parsedId));
     }
     /// <summary>
     /// Method to compare the version coming in range pattern with the checkpackage version
