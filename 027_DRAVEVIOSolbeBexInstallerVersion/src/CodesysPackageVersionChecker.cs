@@ -110,7 +110,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
       try
       {
-        compInstalledVersion = new Version(installedVersion.ToString());
+        compInstalledVersion = new Version(installedVersion);
       }
       catch
       {
