@@ -222,24 +222,24 @@ namespace DRAVEVIO.TELRINIA.Personalization
         /// </summary>
         private void SetErrorInField(ControlFields field, UserData.ValidationResult result)
         {
-            string errorSting = String.Empty;
+            string errorString = String.Empty;
 
             switch (result)
             {
                 case UserData.ValidationResult.InputIsNotValid:
-                    errorSting = Resources.ErrorFieldInvalid;
+                    errorString = Resources.ErrorFieldInvalid;
                     break;
                 case UserData.ValidationResult.DomainIsNotValid:
-                    errorSting = Resources.ErrorFieldDomain;
+                    errorString = Resources.ErrorFieldDomain;
                     break;
                 case UserData.ValidationResult.InputTooLong:
-                    errorSting = Resources.ErrorFieldTooLong;
+                    errorString = Resources.ErrorFieldTooLong;
                     break;
                 case UserData.ValidationResult.InputTooShort:
-                    errorSting = Resources.ErrorFieldTooShort;
+                    errorString = Resources.ErrorFieldTooShort;
                     break;
                 case UserData.ValidationResult.NotAllowedChar:
-                    errorSting = Resources.ErrorFieldCharacter;
+                    errorString = Resources.ErrorFieldCharacter;
                     break;
                 case UserData.ValidationResult.InputIsValid:
                     break;
@@ -248,7 +248,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
                     break;
                 default:
                     // Unknown error code intercepted
-                    errorSting = Resources.ErrorFieldInvalid;
+                    errorString = Resources.ErrorFieldInvalid;
                     break;
             }
 
@@ -259,28 +259,28 @@ namespace DRAVEVIO.TELRINIA.Personalization
                 switch (field)
                 {
                     case ControlFields.ControlTitle:
-                        _errorProvider[i].SetError(txtPhone, errorSting);
+                        _errorProvider[i].SetError(txtPhone, errorString);
                         break;
                     case ControlFields.ControlFirstName:
-                        _errorProvider[i].SetError(txtFirstName, errorSting);
+                        _errorProvider[i].SetError(txtFirstName, errorString);
                         break;
                     case ControlFields.ControlLastName:
-                        _errorProvider[i].SetError(txtLastName, errorSting);
+                        _errorProvider[i].SetError(txtLastName, errorString);
                         break;
                     case ControlFields.ControlCompany:
-                        _errorProvider[i].SetError(txtCompany, errorSting);
+                        _errorProvider[i].SetError(txtCompany, errorString);
                         break;
                     case ControlFields.ControlStreet:
-                        _errorProvider[i].SetError(txtStreet, errorSting);
+                        _errorProvider[i].SetError(txtStreet, errorString);
                         break;
                     case ControlFields.ControlZipCode:
-                        _errorProvider[i].SetError(txtZipCode, errorSting);
+                        _errorProvider[i].SetError(txtZipCode, errorString);
                         break;
                     case ControlFields.ControlCity:
-                        _errorProvider[i].SetError(txtCity, errorSting);
+                        _errorProvider[i].SetError(txtCity, errorString);
                         break;
                     case ControlFields.ControlCountry:
-                        _errorProvider[i].SetError(cboCountry, errorSting);
+                        _errorProvider[i].SetError(cboCountry, errorString);
                         break;
                     case ControlFields.ControlPhone:
                         // An empty phone is accepted. Turning the result into InputIsValid makes
@@ -290,7 +290,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
                             result = UserData.ValidationResult.InputIsValid;
                             break;
                         }
-                        _errorProvider[i].SetError(txtPhone, errorSting);
+                        _errorProvider[i].SetError(txtPhone, errorString);
                         break;
                     case ControlFields.ControlFax:
                         // An empty fax is accepted in the same way as phone.
@@ -299,10 +299,10 @@ namespace DRAVEVIO.TELRINIA.Personalization
                             result = UserData.ValidationResult.InputIsValid;
                             break;
                         }
-                        _errorProvider[i].SetError(txtFax, errorSting);
+                        _errorProvider[i].SetError(txtFax, errorString);
                         break;
                     case ControlFields.ControlEMail:
-                        _errorProvider[i].SetError(txtEmail, errorSting);
+                        _errorProvider[i].SetError(txtEmail, errorString);
                         break;
                 }
             }
