@@ -669,13 +669,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             // Add timestamps into lists
             foreach (var item in left.Keys.ToArray())
             {
-                string text1 = GetTimeStampAsString(left, item);
+                string leftText = GetTimeStampAsString(left, item);
 
-                string text2 = string.Empty;
+                string rightText = string.Empty;
                 IO.Diff.ChangeType type = IO.Diff.ChangeType.Deleted;
                 if (right.ContainsKey(item))
                 {
-                    text2 = GetTimeStampAsString(right, item);
+                    rightText = GetTimeStampAsString(right, item);
                     // The comparison uses the raw tick values, not the formatted text, so
                     // differences below a millisecond still count as Changed.
                     type = left[item] == right[item] ? IO.Diff.ChangeType.Equal : IO.Diff.ChangeType.Changed;
@@ -685,7 +685,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 // below.
                 right.Remove(item);
 
-                node.Add(new DiffNodeString(text1, text2, type));
+                node.Add(new DiffNodeString(leftText, rightText, type));
             }
 
             // Add the remaining items of the right dictionary as 'added'
@@ -710,13 +710,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             // Add strings into lists
             foreach (string item in left.Keys.ToArray())
             {
-                var text1 = item + " = " + left[item];
+                var leftText = item + " = " + left[item];
 
-                string text2 = string.Empty;
+                string rightText = string.Empty;
                 IO.Diff.ChangeType type = IO.Diff.ChangeType.Deleted;
                 if (right.ContainsKey(item))
                 {
-                    text2 = item + " = " + right[item];
+                    rightText = item + " = " + right[item];
                     // Values are compared by ordinal string equality, so case or whitespace
                     // differences count as Changed here.
                     type = left[item] == right[item] ? IO.Diff.ChangeType.Equal : IO.Diff.ChangeType.Changed;
@@ -724,7 +724,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
 
                 right.Remove(item);
 
-                node.Add(new DiffNodeString(text1, text2, type));
+                node.Add(new DiffNodeString(leftText, rightText, type));
             }
 
             // Add the remaining items of the right dictionary as 'added'

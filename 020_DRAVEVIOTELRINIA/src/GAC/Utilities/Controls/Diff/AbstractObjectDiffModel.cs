@@ -411,18 +411,18 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             // put all left side nodes in the tree first adding the right side if available
             foreach (var guid in left.Keys)
             {
-                var l = GetTimeStampAsString(left, guid);
-                var r = string.Empty;
+                var leftText = GetTimeStampAsString(left, guid);
+                var rightText = string.Empty;
                 var diff = ChangeType.OnlyLeft;
                 if (right.ContainsKey(guid))
                 {
-                    r = GetTimeStampAsString(right, guid);
+                    rightText = GetTimeStampAsString(right, guid);
                     diff = left[guid] == right[guid] ? ChangeType.Equal : ChangeType.Changed;
                 }
                 // Matched keys are removed, so the second loop only sees keys that exist only on
                 // the right; Remove on a missing key is harmless.
                 right.Remove(guid);
-                node.Add(new DiffNodeString(l, r, diff));
+                node.Add(new DiffNodeString(leftText, rightText, diff));
             }
             // put the rest of the right side nodes in the tree, they are not in the left side
             foreach (var guid in right.Keys)
@@ -438,16 +438,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             // put all left side nodes in the tree first adding the right side if available
             foreach (var key in left.Keys)
             {
-                var l = key + " = " + left[key];
-                var r = string.Empty;
+                var leftText = key + " = " + left[key];
+                var rightText = string.Empty;
                 var diff = ChangeType.OnlyLeft;
                 if (right.ContainsKey(key))
                 {
-                    r = key + " = " + right[key];
+                    rightText = key + " = " + right[key];
                     diff = left[key] == right[key] ? ChangeType.Equal : ChangeType.Changed;
                 }
                 right.Remove(key);
-                node.Add(new DiffNodeString(l, r, diff));
+                node.Add(new DiffNodeString(leftText, rightText, diff));
             }
             // put the rest of the right side nodes in the tree, they are not in the left side
             foreach (var key in right.Keys)
