@@ -331,12 +331,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
                     {
                         MD5CryptoServiceProvider md5Provider = new MD5CryptoServiceProvider();
 
-                        using (FileStream stream = File.OpenRead(fileInfo1.FullName))
-                        using (FileStream stream1 = File.OpenRead(fileInfo2.FullName))
+                        using (FileStream stream1 = File.OpenRead(fileInfo1.FullName))
+                        using (FileStream stream2 = File.OpenRead(fileInfo2.FullName))
                         {
                             // Equal MD5 hashes count as equal content, so the files are never
                             // compared byte by byte.
-                            if (md5Provider.ComputeHash(stream).SequenceEqual(md5Provider.ComputeHash(stream1)))
+                            if (md5Provider.ComputeHash(stream1).SequenceEqual(md5Provider.ComputeHash(stream2)))
                             {
                                 return true;
                             }
