@@ -602,15 +602,15 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 
 		private int CountWithoutExcluded(IEnumerable<string> fileNames, IEnumerable<string> exclusionFilter)
 		{
-			int num = 0;
+			int count = 0;
 			foreach (string fileName in fileNames)
 			{
 				if (!IsExcluded(fileName, exclusionFilter))
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 
 		public virtual void CreateOrReuseProjectDirectory()
