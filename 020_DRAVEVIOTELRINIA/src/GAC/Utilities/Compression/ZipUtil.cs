@@ -332,9 +332,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
             if (IsInflatedWithAbsolutePathNames(zipFile))
             {
                 var paths = new List<string>();
-                foreach (ZipEntry t in zipFile)
+                foreach (ZipEntry entry in zipFile)
                 {
-                    paths.Add(t.Name);
+                    paths.Add(entry.Name);
                 }
 
                 return FindCommonPath("\\", paths);
