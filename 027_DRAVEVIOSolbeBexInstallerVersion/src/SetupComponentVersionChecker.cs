@@ -388,7 +388,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                 // This product code is not checked through MSI; its setup information is read from
                 // a fixed registry key instead.
-                if (string.Equals(productCodeToFind, "{07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}"))
+                if (string.Equals(productCodeToFind, InstallerUtilities.StrCodesysV23ProductKey))
                 {
                     return CheckIfCodeSysV2_3Installed(version, exact);
                 }
