@@ -132,27 +132,27 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             ComponentInstalledStatus installStatus = ComponentInstalledStatus.Unknown;
             // Holds the product code actually queried; it may be replaced by a code read from the
             // registry below.
-            string localProdutKetStr = productId;
+            string productKey = productId;
 
             // if its Panel builder, then the setup id will have having a combination of Hex code + UUID + SW// from reg key
             if (compDescId.Equals(PBProductID.ToUpper()))
             {
-                if (!string.IsNullOrEmpty(localProdutKetStr))
+                if (!string.IsNullOrEmpty(productKey))
                 {
-                    localProdutKetStr = GetProductKeyValueOfPBFromRegistry(localProdutKetStr);
+                    productKey = GetProductKeyValueOfPBFromRegistry(productKey);
                     // An empty result leaves the state Unknown; the MSI and uninstall checks below
                     // then run only if a code was found.
-                    installStatus = string.IsNullOrEmpty(localProdutKetStr) ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Installed;
+                    installStatus = string.IsNullOrEmpty(productKey) ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Installed;
                 }
             }
             
-            else if (IsProductKeyRegistryPathProvided(localProdutKetStr))
+            else if (IsProductKeyRegistryPathProvided(productKey))
             {
                 // A "#"-prefixed key is replaced by the registry value it points to; an empty
                 // result is remembered so that the component is reported as not installed rather
                 // than unknown.
-                localProdutKetStr = GetProductKeyValueFromRegistry(localProdutKetStr);
-                if (string.IsNullOrEmpty(localProdutKetStr))
+                productKey = GetProductKeyValueFromRegistry(productKey);
+                if (string.IsNullOrEmpty(productKey))
                 {
                     bSetupProductKeyError = true;
                 }
@@ -173,14 +173,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             // The MSI database is queried first; the uninstall registry entry is tried only when
             // MSI reports nothing usable for the code.
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
-                installStatus = CheckIfMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion);
+                installStatus = CheckIfMSIProductInstalled(productKey, productVersion, isExactVersion);
                 if (installStatus == ComponentInstalledStatus.Unknown
                     || installStatus == ComponentInstalledStatus.NotInstalled
                     || installStatus == ComponentInstalledStatus.SystemError)
                 {
-                    installStatus = CheckNonMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion);
+                    installStatus = CheckNonMSIProductInstalled(productKey, productVersion, isExactVersion);
                 }
 
                 if (installStatus != ComponentInstalledStatus.Installed || installStatus != ComponentInstalledStatus.OlderVersionInstalled ||
@@ -189,7 +189,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     return installStatus;
                 }
             }
-            else if(bSetupProductKeyError  && string.IsNullOrEmpty(localProdutKetStr))
+            else if(bSetupProductKeyError  && string.IsNullOrEmpty(productKey))
             {
                 installStatus = ComponentInstalledStatus.NotInstalled;
                 return installStatus;
@@ -209,15 +209,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         }
 
         //specific to panel builder 2.5 [this code needs to be refactored when another generic solution for panel building is developed]
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey)
         {
             // this.productVersion must parse as a System.Version here; a range pattern or empty
             // string throws, because this method has no catch.
             Version productVersion = new Version(this.productVersion);
-            string panelBlderProdIDstrUnFrmtd = string.Empty;
+            string panelBuilderProductKey = string.Empty;
 
-            string pBshortVerRegPath = System.IO.Path.Combine(panelCommonRegPath, localProdutKetStr);
-            string pBshortVerRegPath32Bit = System.IO.Path.Combine(panel32BitOn64BitCommonRegPath, localProdutKetStr);
+            string pBshortVerRegPath = System.IO.Path.Combine(panelCommonRegPath, productKey);
+            string pBshortVerRegPath32Bit = System.IO.Path.Combine(panel32BitOn64BitCommonRegPath, productKey);
 
             // The base key is opened in the view that matches the OS bitness, so on 64-bit the
             // explicit Wow6432Node path below is read literally rather than redirected again.
@@ -258,10 +258,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         {
                             if (uninstallKey != null)
                             {
-                                string ietemVersion;
-                                if (productVersion.ToString().Equals((ietemVersion = uninstallKey.GetValue(DisplayVersion) as string)))
+                                if (productVersion.ToString().Equals(uninstallKey.GetValue(DisplayVersion) as string))
                                 {
-                                    panelBlderProdIDstrUnFrmtd = panelBuilderVersionWithoutParanthesis;
+                                    panelBuilderProductKey = panelBuilderVersionWithoutParanthesis;
                                     break;
                                 }
                             }
@@ -270,7 +269,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                     // Returns the first listed version whose DisplayVersion matches, or an empty
                     // string if none matches.
-                    return panelBlderProdIDstrUnFrmtd;
+                    return panelBuilderProductKey;
                 }
             }
             return string.Empty;
@@ -389,7 +388,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                 // This product code is not checked through MSI; its setup information is read from
                 // a fixed registry key instead.
-                if (string.Equals(productCodeToFind, "{07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}"))
+                if (string.Equals(productCodeToFind, InstallerUtilities.StrCodesysV23ProductKey))
                 {
                     return CheckIfCodeSysV2_3Installed(version, exact);
                 }
@@ -412,14 +411,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     {
                         NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", bufferVersion, ref size);
 
-                        const int bufferStrngSz = 512;
-                        int sizeInstll = bufferStrngSz;
+                        const int installDateBufferSize = 512;
+                        int installDateSize = installDateBufferSize;
 
-                        StringBuilder insllDate = new StringBuilder(bufferStrngSz);
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", insllDate, ref sizeInstll);
+                        StringBuilder installDate = new StringBuilder(installDateBufferSize);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installDate, ref installDateSize);
                         // MSI stores InstallDate as yyyyMMdd, e.g. "20200131"; an empty or
                         // differently formatted value throws and is reported as SystemError.
-                        _date = DateTime.ParseExact(insllDate.ToString(), "yyyyMMdd", null);
+                        _date = DateTime.ParseExact(installDate.ToString(), "yyyyMMdd", null);
                     }
                     catch (Exception ex)
                     {
@@ -510,9 +509,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     // On a 64-bit OS only the Wow6432Node uninstall branch is read, so entries
                     // written by 64-bit installers are not found.
                     string keyPath = Environment.Is64BitOperatingSystem ? UnInstallation64BitPath : Uninstallation32BitPath;
-                    RegistryKey rkeyWOW6432 = keyToFind.OpenSubKey(keyPath + id);
+                    RegistryKey packageRegistryKey = keyToFind.OpenSubKey(keyPath + id);
 
-                    if (rkeyWOW6432 == null)
+                    if (packageRegistryKey == null)
                     {
                         keyToFind.Close();
                         return ComponentInstalledStatus.NotInstalled;
@@ -520,22 +519,22 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                     // The casts require string values; a DisplayVersion or InstallDate stored as
                     // another type throws and gives SystemError.
-                    regVer = (string)rkeyWOW6432.GetValue(DisplayVersion);
+                    regVer = (string)packageRegistryKey.GetValue(DisplayVersion);
 
-                    string regSetDate = (string)rkeyWOW6432.GetValue("InstallDate");
+                    string installDate = (string)packageRegistryKey.GetValue("InstallDate");
 
                     // A missing InstallDate is only logged and the date keeps its earlier value;
                     // the version check still runs.
-                    if (regSetDate == null)
+                    if (installDate == null)
                     {
                         ErrorBase.WriteToLog(string.Format("InstallDate key in registry null for the component ID {0}.", id));
                     }
                     else
                     {
-                        _date = DateTime.ParseExact(regSetDate.ToString(), "yyyyMMdd", null);
+                        _date = DateTime.ParseExact(installDate, "yyyyMMdd", null);
                     }
 
-                    rkeyWOW6432.Close();
+                    packageRegistryKey.Close();
                     keyToFind.Close();
                 }
                 catch
@@ -601,20 +600,20 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             // On 64-bit the Wow6432Node path is opened through the default view, so the key must
             // sit in the 32-bit branch.
-            string strizedVersion = Environment.Is64BitOperatingSystem ? CodeSysV23PathExact64 : CodeSysV23PathExact;
+            string setupInfoKeyPath = Environment.Is64BitOperatingSystem ? CodeSysV23PathExact64 : CodeSysV23PathExact;
 
             try
             {
-                using (RegistryKey setUpRegkey = Registry.LocalMachine.OpenSubKey(strizedVersion))
+                using (RegistryKey setUpRegkey = Registry.LocalMachine.OpenSubKey(setupInfoKeyPath))
                 {
                     if (setUpRegkey != null)
                     {
-                        string codesysserviceVersion = (string)setUpRegkey.GetValue("ServicePackNumber");
+                        string servicePackVersion = (string)setUpRegkey.GetValue("ServicePackNumber");
 
-                        string insllDate = (string)setUpRegkey.GetValue("InstallDate");
-                        if (insllDate != null)
+                        string installDate = (string)setUpRegkey.GetValue("InstallDate");
+                        if (installDate != null)
                         {
-                            _date = DateTime.ParseExact(insllDate.ToString(), "yyyyMMdd", null);
+                            _date = DateTime.ParseExact(installDate, "yyyyMMdd", null);
                         }
 
                         Version compVersion = null;
@@ -637,7 +636,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         {
                             // For example ServicePackNumber "6" gives 2.3.6; a missing value gives
                             // "2.3.", which fails to parse and is reported as SystemError.
-                            compInstalledVersion = new Version("2.3." + codesysserviceVersion);
+                            compInstalledVersion = new Version("2.3." + servicePackVersion);
                         }
                         catch (Exception)
                         {
