@@ -204,11 +204,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // culture.
                 if (this.componentXml.General.Name.Contains('$'))
                 {
-                    var str = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str1)
+                    var componentNameText = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str)
                     {
-                        return str1.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Name.Trim().Trim(new[] { '$' }));
+                        return str.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Name.Trim().Trim(new[] { '$' }));
                     });
-                    this.name = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(str);
+                    this.name = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(componentNameText);
                 }
                 else
                 {
@@ -217,11 +217,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                 if (this.componentXml.General.Description.Contains('$'))
                 {
-                    var str1 = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str2)
+                    var descriptionText = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str)
                     {
-                        return str2.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Description.Trim().Trim(new[] { '$' }));
+                        return str.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Description.Trim().Trim(new[] { '$' }));
                     });
-                    this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(str1);
+                    this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
 
                     // A description that resolves to a relative path is made absolute against the
                     // folder of descriptionFilePath.
