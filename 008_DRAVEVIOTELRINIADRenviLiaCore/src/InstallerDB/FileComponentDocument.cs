@@ -492,10 +492,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                     // The original location is kept in fileBackupData.
                                                     string backupFilePath = Path.Combine(backupFolder, Path.GetRandomFileName());
                                                     Utility.CopyFileWithRetry(strDestinationFilePath, backupFilePath, true);
-                                                    BackupFileData obj = new BackupFileData();
-                                                    obj.sourceFile = backupFilePath;
-                                                    obj.destinationPath = strDestinationFilePath;
-                                                    fileBackupData.Add(obj);
+                                                    BackupFileData fileRestoreData = new BackupFileData();
+                                                    fileRestoreData.sourceFile = backupFilePath;
+                                                    fileRestoreData.destinationPath = strDestinationFilePath;
+                                                    fileBackupData.Add(fileRestoreData);
                                                 }
                                             }
                                             catch (Exception ex)
@@ -1119,10 +1119,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             if (fileBackupData != null)
             {
                 bool isInstall = false;
-                foreach (BackupFileData obj in fileBackupData)
+                foreach (BackupFileData fileDetails in fileBackupData)
                 {
-                    string strDestinationFilePath = obj.destinationPath;
-                    string strFilePath = obj.sourceFile;
+                    string strDestinationFilePath = fileDetails.destinationPath;
+                    string strFilePath = fileDetails.sourceFile;
 
                     int retries = 0;
                     while (retries < 3)
