@@ -33,15 +33,15 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 		{
 			ErrorBase.Require(!string.IsNullOrEmpty(productId));
 			ErrorBase.Require(!string.IsNullOrEmpty(productVersion));
-			string xMLFilePath = GetXMLFilePath();
-			ErrorBase.Require(!string.IsNullOrEmpty(xMLFilePath));
+			string mainXmlPath = GetXMLFilePath();
+			ErrorBase.Require(!string.IsNullOrEmpty(mainXmlPath));
 			// A missing XML means no package was ever recorded, reported as NotInstalled rather
 			// than an error.
-			if (!File.Exists(xMLFilePath))
+			if (!File.Exists(mainXmlPath))
 			{
 				return ComponentInstalledStatus.NotInstalled;
 			}
-			return CheckIsCodesysPackageInstalled(xMLFilePath, productId, productVersion, isExactVersion);
+			return CheckIsCodesysPackageInstalled(mainXmlPath, productId, productVersion, isExactVersion);
 		}
 
 		public override Version ComponentInstalledVersion => compInstalledVersion;
@@ -52,20 +52,20 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 		{
 			// A range pattern skips the plain version and Guid validation, so a malformed package
 			// id with a range still reaches the lookup.
-			bool flag = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
-			if (!flag && !ValidateInstallVersionCheckInfoProvided(packageId, version))
+			bool packageValidated = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
+			if (!packageValidated && !ValidateInstallVersionCheckInfoProvided(packageId, version))
 			{
 				return ComponentInstalledStatus.InvalidVersionCheckInfo;
 			}
-			string text = string.Empty;
-			text = GetInstalledPackageVersion(installedPackagesXmlFile, packageId);
-			if (string.IsNullOrEmpty(text))
+			string installedVersion = string.Empty;
+			installedVersion = GetInstalledPackageVersion(installedPackagesXmlFile, packageId);
+			if (string.IsNullOrEmpty(installedVersion))
 			{
 				return ComponentInstalledStatus.NotInstalled;
 			}
 			try
 			{
-				compInstalledVersion = new Version(text.ToString());
+				compInstalledVersion = new Version(installedVersion.ToString());
 			}
 			catch
 			{
@@ -73,30 +73,30 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 			}
 			// Result is 0 for a match, positive for newer, negative for older, and -2 when a range
 			// could not be evaluated.
-			int num = flag ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(text, version);
+			int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedVersion, version);
 			if (exact)
 			{
-				if (num != 0)
+				if (compareResult != 0)
 				{
 					return ComponentInstalledStatus.NotInstalled;
 				}
 				return ComponentInstalledStatus.Installed;
 			}
-			if (num == 0)
+			if (compareResult == 0)
 			{
 				return ComponentInstalledStatus.Installed;
 			}
 			// Checked before the sign tests because -2 would otherwise read as
 			// OlderVersionInstalled.
-			if (num == -2)
+			if (compareResult == -2)
 			{
 				return ComponentInstalledStatus.NotInstalled;
 			}
-			if (num > 0)
+			if (compareResult > 0)
 			{
 				return ComponentInstalledStatus.NewerVersionInstalled;
 			}
-			if (num < 0)
+			if (compareResult < 0)
 			{
 				return ComponentInstalledStatus.OlderVersionInstalled;
 			}
@@ -105,14 +105,14 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
 		private string GetInstalledPackageVersion(string installedPackagesXmlFile, string packageId)
 		{
-			string text = string.Empty;
+			string installedVersion = string.Empty;
 			try
 			{
 				// An apostrophe would end the quoted Guid in the XPath query, so such ids are
 				// treated as not installed.
 				if (packageId.Contains("'"))
 				{
-					return text;
+					return installedVersion;
 				}
 				XmlParameters xmlParameters = new XmlParameters();
 				xmlParameters.LoadXml(installedPackagesXmlFile);
@@ -120,35 +120,35 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 				string query = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']";
 				if (xmlParameters.QueryExists(query))
 				{
-					text = xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
+					installedVersion = xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
 					// Replaces the value from the line above with the largest of all matching
 					// entries, compared as strings, so "9.0" beats "10.0".
-					text = xmlParameters.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").Max();
-					string query2 = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
-					if (xmlParameters.QueryExists(query2))
+					installedVersion = xmlParameters.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").Max();
+					string installedDateQuery = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
+					if (xmlParameters.QueryExists(installedDateQuery))
 					{
 						// Parsed with the current culture; a bad date throws into the handler
 						// below.
 						_date = DateTime.Parse(xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate"));
 					}
 				}
-				return text;
+				return installedVersion;
 			}
 			catch (Exception ex)
 			{
 				ErrorBase.HandleException(ex, rethrow: true);
-				text = null;
-				return text;
+				installedVersion = null;
+				return installedVersion;
 			}
 		}
 
 		private static bool ValidateInstallVersionCheckInfoProvided(string packageId, string version)
 		{
-			Version result = null;
-			if (Version.TryParse(version.Trim(), out result))
+			Version parsedVersion = null;
+			if (Version.TryParse(version.Trim(), out parsedVersion))
 			{
-				Guid result2 = Guid.Empty;
-				return Guid.TryParse(packageId.Trim(), out result2);
+				Guid parsedGuid = Guid.Empty;
+				return Guid.TryParse(packageId.Trim(), out parsedGuid);
 			}
 			return false;
 		}
