@@ -185,7 +185,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 				// still be missing.
 				Directory.CreateDirectory(filePathWithMajorVersion);
 			}
-			return Path.Combine(filePathWithMajorVersion, "InstalledPackages.xml");
+			return Path.Combine(filePathWithMajorVersion, XMLFileName);
 		}
 	}
 }
