@@ -109,7 +109,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         public override ComponentInstalledStatus CheckIfComponentInstalled()
         {
             bool prodKeyPathFlag = false;
-            var status1 = ComponentInstalledStatus.Unknown;
+            var installStatus = ComponentInstalledStatus.Unknown;
             var setupProductKey = productId;
             // The product-code branch is taken only when the description id equals the product
             // constant in upper case; the product key then comes from the versioned registry
@@ -119,7 +119,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 if (!String.IsNullOrEmpty(setupProductKey))
                 {
                     setupProductKey = GetProductKeyValueOfPBFromRegistry(setupProductKey);
-                    status1 = String.IsNullOrEmpty(setupProductKey) ? ComponentInstalledStatus.NotInstalled : ComponentInstalledStatus.Installed;
+                    installStatus = String.IsNullOrEmpty(setupProductKey) ? ComponentInstalledStatus.NotInstalled : ComponentInstalledStatus.Installed;
                 }
                
             }
@@ -146,7 +146,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 }
                 
                 //2 Check for other if product id is provided.
-                 status1= ComponentInstalledStatus.Installed;
+                 installStatus= ComponentInstalledStatus.Installed;
                 
             }
 
@@ -156,36 +156,36 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 // The installer database is asked first; Unknown, NotInstalled and SystemError
                 // fall back to the uninstall registry entry, because the product may have been
                 // installed without Windows Installer.
-                status1 = CheckIfMSIProductInstalled(setupProductKey, productVersion, isExactVersion);
+                installStatus = CheckIfMSIProductInstalled(setupProductKey, productVersion, isExactVersion);
 
-                if (status1 == ComponentInstalledStatus.Unknown || status1 == ComponentInstalledStatus.NotInstalled ||
-                    status1 == ComponentInstalledStatus.SystemError)
+                if (installStatus == ComponentInstalledStatus.Unknown || installStatus == ComponentInstalledStatus.NotInstalled ||
+                    installStatus == ComponentInstalledStatus.SystemError)
                     // if( MSI Status check failed
                     //   then   go for Non MSI check 
-                    status1 = CheckNonMSIProductInstalled(setupProductKey, productVersion, isExactVersion);
+                    installStatus = CheckNonMSIProductInstalled(setupProductKey, productVersion, isExactVersion);
                 //If  status is  Installed ||  status is OlderVersionInstalled
                 // ||  status is  NewerVersionInstalled
                 //            then  return  the  value
-                if (status1 == ComponentInstalledStatus.Installed || status1 ==
+                if (installStatus == ComponentInstalledStatus.Installed || installStatus ==
                                                                               ComponentInstalledStatus.OlderVersionInstalled
-                    || status1 == ComponentInstalledStatus.NewerVersionInstalled)
+                    || installStatus == ComponentInstalledStatus.NewerVersionInstalled)
                 {
-                    return status1;
+                    return installStatus;
                 }
             }
             else if ((prodKeyPathFlag && string.IsNullOrEmpty(setupProductKey)))                 // When ProductId node is having value like #PREREQUISITE\PanelBuildPwCommonFilesID;ProductVersion
             {                                                                                    // and the query leaves setupProductKey empty, 
-                status1 = ComponentInstalledStatus.NotInstalled;                                 // the return status should be NotInstalled.
-                return status1;
+                installStatus = ComponentInstalledStatus.NotInstalled;                                 // the return status should be NotInstalled.
+                return installStatus;
             }
 
             //Check the file installed only if there is no errors
             if (null != keyFileIdPathColl && keyFileIdPathColl.Count > 0)
             {
-                status1 = CheckIfFilesAreInstalled();
-                return status1;
+                installStatus = CheckIfFilesAreInstalled();
+                return installStatus;
             }          
-            return status1;
+            return installStatus;
         }
         #endregion
 
