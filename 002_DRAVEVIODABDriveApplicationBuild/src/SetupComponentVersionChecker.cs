@@ -347,11 +347,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     return CheckIfCodeSysV2_3Installed(version, exact);
                 }
 
-                INSTALLSTATE iNSTALLSTATE = (INSTALLSTATE)NativeMethods.MsiQueryProductState(productCodeToFind);
+                INSTALLSTATE installState = (INSTALLSTATE)NativeMethods.MsiQueryProductState(productCodeToFind);
                 // Only DEFAULT and ABSENT count as present; any other state leaves the method at
                 // Unknown so the caller tries the registry check.
-                if (iNSTALLSTATE == INSTALLSTATE.INSTALLSTATE_DEFAULT
-                    || iNSTALLSTATE == INSTALLSTATE.INSTALLSTATE_ABSENT)
+                if (installState == INSTALLSTATE.INSTALLSTATE_DEFAULT
+                    || installState == INSTALLSTATE.INSTALLSTATE_ABSENT)
                 {
                     // bufsize is passed by ref and holds the returned length afterwards; a version
                     // string longer than the buffer is not retried.
