@@ -29,7 +29,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         Log.Detailed.LogInformation("Exception during preparing back up of set up data in temp folder. {0}", new object[1]
         {
-          (object)ex.Message
+          ex.Message
         });
       }
     }
@@ -40,13 +40,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         // Deletion runs on a background task so the caller is not blocked; exceptions inside the
         // task are caught by the method it runs.
-        Task.Factory.StartNew((System.Action) (() => this.DeleteSetUpDataIfNotInvokedFromBackUpPath()));
+        Task.Factory.StartNew(() => this.DeleteSetUpDataIfNotInvokedFromBackUpPath());
       }
       catch (Exception ex)
       {
         Log.Detailed.LogInformation("Exception during deleting back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -66,7 +66,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         Log.Detailed.LogInformation("Exception during deleting back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -97,7 +97,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         Log.Detailed.LogInformation("Exception during copying back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -111,7 +111,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       if (!directoryInfo.Exists)
         Log.Detailed.LogInformation("Source directory does not exist or could not be found: {0}", new object[1]
         {
-          (object) sourceDirName
+          sourceDirName
         });
       if (!Directory.Exists(destDirName))
         Directory.CreateDirectory(destDirName);
