@@ -82,16 +82,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
         string directoryName = Path.GetDirectoryName(Utility.GetApplicationFullPath());
         // A random name under the temp folder gives a new, non-colliding backup folder on each
         // call.
-        string path1 = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Directory.CreateDirectory(path1);
+        string backUpTempDirPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(backUpTempDirPath);
         DirectoryInfo directoryInfo = new DirectoryInfo(directoryName);
         DirectoryInfo[] directories = directoryInfo.GetDirectories();
         FileInfo[] files = directoryInfo.GetFiles();
-        this.CopySetUpData(directoryInfo.FullName, path1, true);
-        string path2 = Path.Combine(path1, Path.GetFileName(Utility.GetApplicationFullPath()));
+        this.CopySetUpData(directoryInfo.FullName, backUpTempDirPath, true);
+        string exePath = Path.Combine(backUpTempDirPath, Path.GetFileName(Utility.GetApplicationFullPath()));
         // Empty when the exe did not arrive in the copy, so later steps can tell the backup is
         // unusable.
-        InstallerDataMgr.Instance.SetUpTempBackupExePath = File.Exists(path2) ? path2 : string.Empty;
+        InstallerDataMgr.Instance.SetUpTempBackupExePath = File.Exists(exePath) ? exePath : string.Empty;
       }
       catch (Exception ex)
       {
@@ -125,8 +125,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
         return;
       foreach (DirectoryInfo subDir in directories)
       {
-        string destDirName1 = Path.Combine(destDirName, subDir.Name);
-        this.CopySetUpData(subDir.FullName, destDirName1, copySubDirs);
+        string subDirDestPath = Path.Combine(destDirName, subDir.Name);
+        this.CopySetUpData(subDir.FullName, subDirDestPath, copySubDirs);
       }
     }
   }
