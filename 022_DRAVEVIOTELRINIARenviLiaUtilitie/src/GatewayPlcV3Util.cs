@@ -127,20 +127,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     /// </summary>
     public static bool AreServicesValid()
     {
-      bool isValid = IsServiceControlValid() && IsGatewayServiceValid();
-      return isValid;
+      return IsServiceControlValid() && IsGatewayServiceValid();
     }
 
     private static bool IsServiceControlValid()
     {
-      bool isValid = IsServiceValid(SERVICECONTROL_SERVICENAME);
-      return isValid;
+      return IsServiceValid(SERVICECONTROL_SERVICENAME);
     }
 
     private static bool IsGatewayServiceValid()
     {
-      bool isValid = IsServiceValid(GATEWAY_SERVICENAME);
-      return isValid;
+      return IsServiceValid(GATEWAY_SERVICENAME);
     }
 
     /// <summary>

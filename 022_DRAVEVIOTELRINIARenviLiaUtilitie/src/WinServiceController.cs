@@ -42,8 +42,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         arguments.Append(" displayname=\"" + StripQuotes(service.DisplayName) + "\"");
       }
 
-      int exitCode = RunScExe(arguments.ToString());
-      return exitCode;
+      return RunScExe(arguments.ToString());
     }
 
 
@@ -51,9 +50,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     {
       // sc.exe delete
       string arguments = "delete \"" + StripQuotes(servicename) + "\"";
-      int exitCode = RunScExe(arguments);
-
-      return exitCode;
+      return RunScExe(arguments);
     }
 
 
@@ -61,9 +58,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     public static ServiceControllerStatus GetStatus(string serviceName)
     {
       // The status is read when the ServiceController is created, with no caching across calls.
-      ServiceControllerStatus status = new ServiceController(serviceName).Status;
-
-      return status;
+      return new ServiceController(serviceName).Status;
     }
 
 
@@ -139,9 +134,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
       // sc.exe config
       // may be used to edit (change) displayname, reassign path, change start type, etc.. 
       string arguments = "config \"" + StripQuotes(servicename) + "\" displayname=\"" + StripQuotes(displayname) + "\"";
-      int exitCode = RunScExe(arguments);
-
-      return exitCode;
+      return RunScExe(arguments);
     }
 
 
@@ -150,9 +143,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
       // sc.exe config
       // may be used to edit (change) displayname, reassign path, change start type, etc.. 
       string arguments = "config \"" + StripQuotes(servicename) + "\" binpath=\"" + StripQuotes(path) + "\"";
-      int exitCode = RunScExe(arguments);
-
-      return exitCode;
+      return RunScExe(arguments);
     }
 
 
