@@ -2363,7 +2363,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             ComputerInfo computerInfo = new ComputerInfo();
             //// TotalPhysicalMemory/1073741824 = TotalPhysicalMemory/1024 Byte * 1024 Byte * 1024 Byte
-            return (String)(Math.Round((double)(computerInfo.TotalPhysicalMemory / (1073741824)), 2) + " GB").ToString();
+            return Math.Round((double)(computerInfo.TotalPhysicalMemory / (1073741824)), 2) + " GB";
         }
 
         /// <summary>
