@@ -136,7 +136,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
                     while ((bytesRead = localStream.Read(baBuffer, 0, baBuffer.Length)) > 0)
                     {
-                        this.startRange += (long)bytesRead;
+                        this.startRange += bytesRead;
 
                         if (downloadBgModel != null)
                         {
