@@ -1683,24 +1683,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             string[] arguments = (!string.IsNullOrEmpty(argument)) ? argument.Split(' ') : null;
 
             StringBuilder args = new StringBuilder(string.Empty);
-            bool flag = false;
-            foreach (string a in arguments)
+            bool pathResolved = false;
+            foreach (string arg in arguments)
             {
-                flag = false;
-                if (a.StartsWith("-f") || a.StartsWith("/f"))
+                pathResolved = false;
+                if (arg.StartsWith("-f") || arg.StartsWith("/f"))
                 {
                     // Substring(3) assumes a three-character switch such as "/f1". A bare "/f" or
                     // "-f" throws ArgumentOutOfRangeException. Only relative paths are rewritten.
                     // For example, "/f1setup.iss" becomes "/f1\"<description dir>\setup.iss\""
                     // when a description file path is set.
-                    string a1 = a.Substring(3).Trim(Path.GetInvalidPathChars());
-                    if (!Path.IsPathRooted(a1))
+                    string fileName = arg.Substring(3).Trim(Path.GetInvalidPathChars());
+                    if (!Path.IsPathRooted(fileName))
                     {
-                        args.Append(a.Substring(0, 3));
+                        args.Append(arg.Substring(0, 3));
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
                             args.Append("\"");
-                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), a1)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)).ToString());
                             args.Append("\"");
                         }
                         else
@@ -1708,14 +1708,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             // This fallback resolves the path against the setup folder and adds no
                             // quotes. A path containing spaces will therefore split into several
                             // arguments.
-                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, a1)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)).ToString());
                         }
-                        flag = true;
+                        pathResolved = true;
                     }
                 }
-                if (!flag)
+                if (!pathResolved)
                 {
-                    args.Append(a);
+                    args.Append(arg);
                 }
                 args.Append(' ');
             }
