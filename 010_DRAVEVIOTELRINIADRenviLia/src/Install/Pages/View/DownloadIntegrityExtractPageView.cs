@@ -438,15 +438,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             try {
 
                 double recievedSize = ConvertBytesToMegaBytes(recvdSize);
-                double totalSize1 = ConvertBytesToMegaBytes(totalSize);
+                double totalSizeInMb = ConvertBytesToMegaBytes(totalSize);
 
                 recievedSize = Math.Round(recievedSize, 2, MidpointRounding.AwayFromZero);
-                totalSize1 = Math.Round(totalSize1, 2, MidpointRounding.AwayFromZero);
+                totalSizeInMb = Math.Round(totalSizeInMb, 2, MidpointRounding.AwayFromZero);
                 
                 // Sizes are rounded to two decimals before display, so "1572864" and "5242880"
                 // show as 1.5 of 5. GetValue runs on the UI thread, and Invoke blocks this caller
                 // until it returns.
-                this.Invoke(new Action<double, double>(GetValue), recievedSize, totalSize1);
+                this.Invoke(new Action<double, double>(GetValue), recievedSize, totalSizeInMb);
 
                 // Maximum is reset only when the total differs from the last one applied. A total
                 // of 0, or one that does not parse as an int (above int.MaxValue bytes, about 2
