@@ -85,17 +85,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             // Common is read before the product section, and this order decides which value wins
             // for duplicate keys.
             string sectionName = Utility.GetEnumDescriptionFrom(IniSection.Common);
-            List<IniFileSection> list = IniFileUtil.ReadIniFileOrdered(_iniFilePath, sectionName);
-            if (list != null && list.Any())
+            List<IniFileSection> commonSections = IniFileUtil.ReadIniFileOrdered(_iniFilePath, sectionName);
+            if (commonSections != null && commonSections.Any())
             {
-                _iniFileSections.AddRange(list);
+                _iniFileSections.AddRange(commonSections);
             }
 
             sectionName = Utility.GetEnumDescriptionFrom(section);
-            List<IniFileSection> list2 = IniFileUtil.ReadIniFileOrdered(_iniFilePath, sectionName);
-            if (list2 != null && list2.Any())
+            List<IniFileSection> productSections = IniFileUtil.ReadIniFileOrdered(_iniFilePath, sectionName);
+            if (productSections != null && productSections.Any())
             {
-                _iniFileSections.AddRange(list2);
+                _iniFileSections.AddRange(productSections);
             }
         }
 
