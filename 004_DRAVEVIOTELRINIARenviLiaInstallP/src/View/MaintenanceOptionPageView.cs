@@ -47,10 +47,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
 
         private void customeTreeView_Checked(System.Object sender, System.Windows.RoutedEventArgs e)
         {
-            var s = sender as CustomeTreeView;
+            var treeView = sender as CustomeTreeView;
             // The checked node's AllOptionsList is filled only while it is still null, so after
             // the first check it is never recomputed.
-            data_selected = (s.tree.SelectedItem);
+            data_selected = (treeView.tree.SelectedItem);
             if ((data_selected as IXmlTreeModelNode).AllOptionsList == null)
                 {
                     (data_selected as IXmlTreeModelNode).AllOptionsList = new List<IXmlTreeModelNode>();
@@ -62,7 +62,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                             // Each pass overwrites AllOptionsList, so only the options under the
                             // last top-level item remain. Any exception leaves the empty list
                             // assigned above.
-                            foreach (var item in s.tree.Items)
+                            foreach (var item in treeView.tree.Items)
                             {
                                 var abc = (item as IXmlTreeModelNode);
 
@@ -175,8 +175,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                     });
                 foreach (var c in child)
                 {
-                    var q = new PackageDetail();
-                    q.Description = (c.Description);
+                    var packageDetail = new PackageDetail();
+                    packageDetail.Description = (c.Description);
 						try
 						{
 							 // If the version check throws, the versions are left unset but the
@@ -184,8 +184,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
 							 var versionCheckResult = abv.CheckIfComponentInstalled(c.ID.ToString(), c.Version, InstallerDataMgr.Instance.ABVersionDescriptionFilePath, false);
 								// An empty string is used when the description file gives no setup
 								// version.
-								q.SetupVersion = (!string.IsNullOrEmpty(versionCheckResult.GetCompInstallData.CompDescVersion)) ? versionCheckResult.GetCompInstallData.CompDescVersion : string.Empty;
-                                q.InstalledVersion = versionCheckResult.GetCompInstallData.CompInstalledProductVersion.ToString();
+								packageDetail.SetupVersion = (!string.IsNullOrEmpty(versionCheckResult.GetCompInstallData.CompDescVersion)) ? versionCheckResult.GetCompInstallData.CompDescVersion : string.Empty;
+                                packageDetail.InstalledVersion = versionCheckResult.GetCompInstallData.CompInstalledProductVersion.ToString();
 						}
                         catch (Exception)
                         {
@@ -195,14 +195,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                     // removed, then the trailing space.
                     if (c.Name.Contains(c.Version))
                     {
-                        q.PackageName = c.Name.Remove(c.Name.Length - c.Version.Length).TrimEnd(' ');
+                        packageDetail.PackageName = c.Name.Remove(c.Name.Length - c.Version.Length).TrimEnd(' ');
                     }
                     else
                     {
-                        q.PackageName = c.Name;
+                        packageDetail.PackageName = c.Name;
                     }
-                    q.State = c.ImgNamesList.ToList();
-                    (node as IXmlTreeModelNode).PackageDetails.Add(q);
+                    packageDetail.State = c.ImgNamesList.ToList();
+                    (node as IXmlTreeModelNode).PackageDetails.Add(packageDetail);
 
                 }
                 var lv = packageDetails1.lineItemListView as System.Windows.Controls.ListView;
@@ -374,8 +374,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
         /// <param name="e">Event arguments</param>
         void customeTreeView_SelectionChanged(System.Object sender, System.Windows.RoutedEventArgs e) {
            
-            var s = sender as CustomeTreeView;
-            data_selected = (s.tree.SelectedItem);
+            var treeView = sender as CustomeTreeView;
+            data_selected = (treeView.tree.SelectedItem);
             try {
                 if (data_selected != null)
                 {
