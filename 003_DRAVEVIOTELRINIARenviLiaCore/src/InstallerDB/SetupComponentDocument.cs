@@ -876,13 +876,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     // 3010 and 1641 are the Windows Installer "reboot required" and "reboot
                     // initiated" results. They count as success and are returned before the
                     // post-install check, so the version check is not run again for them.
-                    if (exitCode == 3010)
+                    if (exitCode == InstallStatusInfo.ERROR_SUCCESS_REBOOT_REQUIRED)
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Reboot is required.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
                         return _installStatus = InstallStatus.RauSuccess;
                     }
-                    else if (exitCode == 1641 || exitCode == 1073807364)
+                    else if (exitCode == InstallStatusInfo.ERROR_SUCCESS_REBOOT_INITIATED || exitCode == InstallStatusInfo.ERROR_UNKNOWN_EXITCODE__REBOOT_INITIATED)
                     {
                         WriteStatusMessage(StatusMessageResult.Success, "Automatic reboot is initiated.");
                         Log.Detailed.LogInformation(Environment.NewLine + StatusMessage + Environment.NewLine);
