@@ -204,11 +204,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // culture.
                 if (this.componentXml.General.Name.Contains('$'))
                 {
-                    var str = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str1)
+                    var componentNameText = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str)
                     {
-                        return str1.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Name.Trim().Trim(new[] { '$' }));
+                        return str.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Name.Trim().Trim(new[] { '$' }));
                     });
-                    this.name = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(str);
+                    this.name = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(componentNameText);
                 }
                 else
                 {
@@ -217,11 +217,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                 if (this.componentXml.General.Description.Contains('$'))
                 {
-                    var str1 = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str2)
+                    var descriptionText = this.componentXml.Strings.ToList().Find(delegate(DriveApplicationBuilder.VersionChecker.InstallerDB.Text str)
                     {
-                        return str2.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Description.Trim().Trim(new[] { '$' }));
+                        return str.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Description.Trim().Trim(new[] { '$' }));
                     });
-                    this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(str1);
+                    this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
 
                     // A description that resolves to a relative path is made absolute against the
                     // folder of descriptionFilePath.
@@ -492,10 +492,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                     // The original location is kept in fileBackupData.
                                                     string backupFilePath = Path.Combine(backupFolder, Path.GetRandomFileName());
                                                     Utility.CopyFileWithRetry(strDestinationFilePath, backupFilePath, true);
-                                                    BackupFileData obj = new BackupFileData();
-                                                    obj.sourceFile = backupFilePath;
-                                                    obj.destinationPath = strDestinationFilePath;
-                                                    fileBackupData.Add(obj);
+                                                    BackupFileData fileRestoreData = new BackupFileData();
+                                                    fileRestoreData.sourceFile = backupFilePath;
+                                                    fileRestoreData.destinationPath = strDestinationFilePath;
+                                                    fileBackupData.Add(fileRestoreData);
                                                 }
                                             }
                                             catch (Exception ex)
@@ -1119,10 +1119,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             if (fileBackupData != null)
             {
                 bool isInstall = false;
-                foreach (BackupFileData obj in fileBackupData)
+                foreach (BackupFileData fileDetails in fileBackupData)
                 {
-                    string strDestinationFilePath = obj.destinationPath;
-                    string strFilePath = obj.sourceFile;
+                    string strDestinationFilePath = fileDetails.destinationPath;
+                    string strFilePath = fileDetails.sourceFile;
 
                     int retries = 0;
                     while (retries < 3)

@@ -29,7 +29,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         Log.Detailed.LogInformation("Exception during preparing back up of set up data in temp folder. {0}", new object[1]
         {
-          (object)ex.Message
+          ex.Message
         });
       }
     }
@@ -40,13 +40,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         // Deletion runs on a background task so the caller is not blocked; exceptions inside the
         // task are caught by the method it runs.
-        Task.Factory.StartNew((System.Action) (() => this.DeleteSetUpDataIfNotInvokedFromBackUpPath()));
+        Task.Factory.StartNew(() => this.DeleteSetUpDataIfNotInvokedFromBackUpPath());
       }
       catch (Exception ex)
       {
         Log.Detailed.LogInformation("Exception during deleting back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -66,7 +66,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         Log.Detailed.LogInformation("Exception during deleting back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -82,22 +82,22 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
         string directoryName = Path.GetDirectoryName(Utility.GetApplicationFullPath());
         // A random name under the temp folder gives a new, non-colliding backup folder on each
         // call.
-        string path1 = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Directory.CreateDirectory(path1);
+        string backUpTempDirPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        Directory.CreateDirectory(backUpTempDirPath);
         DirectoryInfo directoryInfo = new DirectoryInfo(directoryName);
         DirectoryInfo[] directories = directoryInfo.GetDirectories();
         FileInfo[] files = directoryInfo.GetFiles();
-        this.CopySetUpData(directoryInfo.FullName, path1, true);
-        string path2 = Path.Combine(path1, Path.GetFileName(Utility.GetApplicationFullPath()));
+        this.CopySetUpData(directoryInfo.FullName, backUpTempDirPath, true);
+        string exePath = Path.Combine(backUpTempDirPath, Path.GetFileName(Utility.GetApplicationFullPath()));
         // Empty when the exe did not arrive in the copy, so later steps can tell the backup is
         // unusable.
-        InstallerDataMgr.Instance.SetUpTempBackupExePath = File.Exists(path2) ? path2 : string.Empty;
+        InstallerDataMgr.Instance.SetUpTempBackupExePath = File.Exists(exePath) ? exePath : string.Empty;
       }
       catch (Exception ex)
       {
         Log.Detailed.LogInformation("Exception during copying back up of set up data in temp folder. {0}", new object[1]
         {
-          (object) ex.Message
+          ex.Message
         });
       }
     }
@@ -111,7 +111,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       if (!directoryInfo.Exists)
         Log.Detailed.LogInformation("Source directory does not exist or could not be found: {0}", new object[1]
         {
-          (object) sourceDirName
+          sourceDirName
         });
       if (!Directory.Exists(destDirName))
         Directory.CreateDirectory(destDirName);
@@ -125,8 +125,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
         return;
       foreach (DirectoryInfo subDir in directories)
       {
-        string destDirName1 = Path.Combine(destDirName, subDir.Name);
-        this.CopySetUpData(subDir.FullName, destDirName1, copySubDirs);
+        string subDirDestPath = Path.Combine(destDirName, subDir.Name);
+        this.CopySetUpData(subDir.FullName, subDirDestPath, copySubDirs);
       }
     }
   }
