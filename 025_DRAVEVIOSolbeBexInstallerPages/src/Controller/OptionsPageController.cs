@@ -86,7 +86,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             // Previous-product data is only gathered for workflows that can carry older profiles
             // over. All other workflows get an empty list, so no profile XML is built for them.
             IList<PreviousProductInfo> cbpOpnComponentsList = workflowType == WizardWorkflowTypes.OnlineInstallation
-                || workflowType == WizardWorkflowTypes.OnlineInstallation
                 || workflowType == WizardWorkflowTypes.UnInstallation
                 || workflowType == WizardWorkflowTypes.OfflineInstallation
                 ? InstallerDataMgr.Instance.GetAllCbpOpnComponents() : new List<PreviousProductInfo>();
@@ -918,9 +917,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
 
                 if (this._model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
                     || this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
                     || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
                     switch (overallCompInstallStatus)
@@ -956,10 +952,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 }
 
                 if (this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.OnlineInstallation
                     || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline
-                    || this._model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
+                    || this._model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
                     string compPackagePath = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, component.DownloadComponentName);
                     bool isFileExist = File.Exists(compPackagePath);
@@ -1434,8 +1428,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             {
                 // In Modify and Installation Manager modes, installed options stay changeable. In
                 // other workflows they become AlwaysChecked.
-                if (this._model.WzdWorkflowType != WizardWorkflowTypes.UnInstallation
-                    && this._model.WzdWorkflowType != WizardWorkflowTypes.UnInstallation)
+                if (this._model.WzdWorkflowType != WizardWorkflowTypes.UnInstallation)
                 {
                     XmlTreeModelNodeCheckStateTypes chkNode = GetXmlTreeNodeCheckState(opnXmlNodeData);
 

@@ -260,7 +260,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
             status = DownloadStatus.DownloadStarted;
             int i = 0;
-            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation || WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
+            if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
             {
               // This flag is only recomputed in these two workflows; in any other workflow it
               // keeps whatever value it had before.
@@ -1251,7 +1251,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// </summary>
     void downloadManagerBase_OnDownloadOnWorkerThreadStarted(object sender, DoWorkEventArgs e)
     {
-      if(WzdWorkflowType == WizardWorkflowTypes.None || WzdWorkflowType == WizardWorkflowTypes.None)
+      if(WzdWorkflowType == WizardWorkflowTypes.None)
        PushComponents(e);
       else
        DownloadComponents(e);

@@ -138,9 +138,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             IsSetupReqRestartOnFinish = false;
             IsSetupReqForceRestart = false;
             IsSetupProcessAborted = false;
-            if (workflowType == WizardWorkflowTypes.UnInstallation
-                || workflowType == WizardWorkflowTypes.UnInstallation
-                || workflowType == WizardWorkflowTypes.UnInstallation)
+            if (workflowType == WizardWorkflowTypes.UnInstallation)
                 _returnToHomePage = true;
         }
 

@@ -416,7 +416,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
              
 
             // Advanced options are hidden only for the repair and maintenance-tool workflows.
-            if (WzdWorkflowType != WizardWorkflowTypes.UnInstallation && WzdWorkflowType != WizardWorkflowTypes.UnInstallation)
+            if (WzdWorkflowType != WizardWorkflowTypes.UnInstallation)
             {
                 IsAdvancedOptionVisible = true;
             }

@@ -338,7 +338,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             // These two workflow types receive the "update tools" hint. The two run package types
             // below receive the "update application" hint instead.
-            bool isSerivePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation;
+            bool isSerivePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation;
             string optDescScope = InstallerDataMgr.Instance.OptionDescriptionScope;
             // The option set description files are looked up for the current option description
             // scope.

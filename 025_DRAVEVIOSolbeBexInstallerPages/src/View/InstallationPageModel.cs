@@ -807,7 +807,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 if (_installerSetupBackupData != null)
                 {
-                    if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation || WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
+                    if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
                         _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
                     }

@@ -106,8 +106,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     model.XmlTvModel = new XmlTreeModel();
                     model.XmlTvModel.LoadFromXmlData(optionXmlRawData);                    
                 }
-                else if (model.WzdWorkflowType == WizardWorkflowTypes.None || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline ||
-                    model.WzdWorkflowType == WizardWorkflowTypes.None)
+                else if (model.WzdWorkflowType == WizardWorkflowTypes.None || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
                     AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
                     OptionsPageModel optModel = (OptionsPageModel)tempPageModel;

@@ -187,8 +187,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             _selectedTreeNode = tv.tree.SelectedItem as IXmlTreeModelNode;
             // In package-details workflows the footer is always re-evaluated. In other workflows
             // it is re-evaluated only when a node is selected and Next is not yet enabled.
-            if (_optionPageModel.WzdWorkflowType != WizardWorkflowTypes.None
-                && _optionPageModel.WzdWorkflowType != WizardWorkflowTypes.None)
+            if (_optionPageModel.WzdWorkflowType != WizardWorkflowTypes.None)
             {
                 //When value of _selectedTreeNode is null, there is no need to change footer, 
                 //because it is just unchecked one node.
