@@ -403,7 +403,7 @@ namespace DRAVEVIO.Tests
             string reportFolder = Path.GetFullPath(Path.Combine(Utility.GetAppLogDirectory(), ".."));
             File.Delete(Path.Combine(reportFolder, "RenviLiaStatus.html"));
             // The finish page names its status file from Setup's settings: it runs in a domain that reads Setup.exe.config.
-            string setupConfig = Path.GetFullPath(Path.Combine(CoreData.TestDirectory, "..", "..", "..", "016_DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug", "Setup.exe.config"));
+            string setupConfig = Path.GetFullPath(Path.Combine(CoreData.TestDirectory, "..", "..", "..", "DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug", "Setup.exe.config"));
             AppDomain domain = AppDomain.CreateDomain("Setup", null, new AppDomainSetup { ApplicationBase = CoreData.TestDirectory, ConfigurationFile = setupConfig });
             try
             {

@@ -20,7 +20,7 @@ namespace DRAVEVIO.Tests
     {
         /// <summary>Setup's output folder, from the test folder tests/bin/Debug.</summary>
         private static readonly string SetupDir = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SetupWizardTests).Assembly.Location),
-            "..", "..", "..", "016_DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug"));
+            "..", "..", "..", "DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug"));
 
         /// <summary>
         /// The start verifies the version description, loads the option descriptions and opens the wizard

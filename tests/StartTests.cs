@@ -22,7 +22,7 @@ namespace DRAVEVIO.Tests
     public class StartTests : IClassFixture<LocalHttpServer>
     {
         internal static readonly string SetupDir = Path.GetFullPath(Path.Combine(CoreData.TestDirectory,
-            "..", "..", "..", "016_DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug"));
+            "..", "..", "..", "DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug"));
 
         private readonly LocalHttpServer server;
 

@@ -7,7 +7,7 @@
 # Usage: stubs/signing/sign.sh [Setup output folder]   (default: Setup's bin/Debug)
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
-setup_dir="$(cd "${1:-$here/../../016_DRAVEVIO/src/SolbeBex/Installer/Setup/bin/Debug}" && pwd)"
+setup_dir="$(cd "${1:-$here/../../DRAVEVIO/src/SolbeBex/Installer/Setup/bin/Debug}" && pwd)"
 out="$here/out"
 mkdir -p "$out"
 cd "$out"
