@@ -116,6 +116,10 @@ namespace DRAVEVIO.Tests
                 {
                     // Stopped.
                 }
+                catch (System.InvalidOperationException)
+                {
+                    // Stopped while a request was being answered: the next accept finds the listener closed.
+                }
             }) { IsBackground = true }.Start();
 
             var typed = new Queue<string>(new[] { "", "127.0.0.1" });
