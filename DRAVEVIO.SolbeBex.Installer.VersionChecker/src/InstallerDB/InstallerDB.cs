@@ -723,12 +723,12 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
                 settings.ValidationFlags |= System.Xml.Schema.XmlSchemaValidationFlags.ProcessSchemaLocation;
                 settings.ValidationFlags |= System.Xml.Schema.XmlSchemaValidationFlags.ReportValidationWarnings;
                 
-                XmlSerializer x = new XmlSerializer(typeof(T));
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
                 using (XmlReader reader = XmlReader.Create(xmlFilePath, settings))
                 {
                     try
                     {
-                        result = (T)x.Deserialize(reader);
+                        result = (T)serializer.Deserialize(reader);
                     }
                     catch (InvalidOperationException ie){
                         ErrorBase.WriteToLog(String.Format(CultureInfo.CurrentUICulture, "\t Failed to load XML: {0}, Reason: {1}", xmlFilePath, ie.Message) ,TraceEventType.Error);    
@@ -746,12 +746,12 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB
         {
             try
             {
-                XmlSerializer x = new XmlSerializer(typeof(T));
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
                 XmlWriterSettings settings = new XmlWriterSettings();
                 settings.Indent = true;
                 using (XmlWriter writer = System.Xml.XmlWriter.Create(xmlFilePath, settings))
                 {
-                    x.Serialize(writer, obj);
+                    serializer.Serialize(writer, obj);
                     writer.Close();
                 }
             }
