@@ -1027,13 +1027,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     }
                     else
                     {
-                        return -2;
+                        return NotInstalled;
                     }
                 }
 
                 return 0;
             }
-            return -2;
+            return NotInstalled;
         }
     }
 }
