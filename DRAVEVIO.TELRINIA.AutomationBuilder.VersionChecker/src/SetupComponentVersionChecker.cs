@@ -361,12 +361,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                             // Entries in the Versions list may lack the opening brace. One is
                             // prepended so the entry can be used as a product code, and the
                             // matching Uninstall subkey name is then looked up.
-                            string result = version.Contains("{") ? version : version.Insert(0, "{");
-                            using (RegistryKey regKey1 = Registry.LocalMachine.OpenSubKey(Path.Combine(pBUnInstallationPath, result)))
+                            string currentKey = version.Contains("{") ? version : version.Insert(0, "{");
+                            using (RegistryKey uninstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(pBUnInstallationPath, currentKey)))
                             {
-                                if (regKey1 != null)
+                                if (uninstallKey != null)
                                 {
-                                    string instalationVersion = regKey1.GetValue(DisplayVersion) as string;
+                                    string instalationVersion = uninstallKey.GetValue(DisplayVersion) as string;
                                     if (string.IsNullOrEmpty(instalationVersion))
                                     {
                                         continue;
@@ -378,7 +378,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                                     // guid, and an exact match stops the loop. For example, with
                                     // wanted 7.1 and entries at 7.0 and then 7.2, the result is
                                     // empty.
-                                    Pbguid = result;
+                                    Pbguid = currentKey;
                                     if (PbVersion.CompareTo(ver) == 0)
                                     {
                                         logMessages.Append(string.Format(" {0}", ver)); break;
