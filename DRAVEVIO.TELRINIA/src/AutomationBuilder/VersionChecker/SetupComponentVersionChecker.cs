@@ -353,23 +353,23 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // The Versions list is read from the 32-bit view, but the uninstall entries below
                 // are opened through Registry.LocalMachine, which uses the default view of the
                 // process.
-                using (RegistryKey key1 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, regView).OpenSubKey(panelBuilderCommonFolderpath))
+                using (RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, regView).OpenSubKey(panelBuilderCommonFolderpath))
                 {
-                    if (key1 != null)
+                    if (registryKey != null)
                     {
                         // Versions is cast to string[], so it must be a REG_MULTI_SZ value. A
                         // missing value or a value of another type throws into the catch block and
                         // returns an empty key.
-                        foreach (string item in (string[])key1.GetValue("Versions"))
+                        foreach (string item in (string[])registryKey.GetValue("Versions"))
                         {
                             // Entries may be stored without the opening brace. For example,
                             // "ABC-...}" becomes "{ABC-...}" to match the uninstall key name.
                             string currentKey = item.Contains("{") ? item : item.Insert(0, "{");
-                            using (RegistryKey key2 = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(System.IO.Path.Combine(uninstallationPath, currentKey)))
+                            using (RegistryKey uninstallKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(System.IO.Path.Combine(uninstallationPath, currentKey)))
                             {
-                                if (key2 != null)
+                                if (uninstallKey != null)
                                 {
-                                    var version = key2.GetValue(DisplayVersion) as string;
+                                    var version = uninstallKey.GetValue(DisplayVersion) as string;
 
                                     if (string.IsNullOrEmpty(version))
                                     {
@@ -1173,11 +1173,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // Both paths are built from the folder part, and the lookup always uses the 32-bit
                 // view, so OS bitness does not change the result.
                 var productFolderPath = System.Environment.Is64BitOperatingSystem ? alternatePath : localProductFolderPath;
-                using (RegistryKey key1 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, regView).OpenSubKey(productFolderPath))
+                using (RegistryKey registryKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, regView).OpenSubKey(productFolderPath))
                 {
-                    if (key1 != null)
+                    if (registryKey != null)
                     {
-                        var val = key1.GetValue(alternateProductFolderPathStr);
+                        var val = registryKey.GetValue(alternateProductFolderPathStr);
                         return val == null ? string.Empty : val.ToString();
                     }
                 }
