@@ -170,16 +170,16 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // "9.0". The first component in this order that is present in any version
                     // wins.
                     anyMatchingVersion = anyMatchingVersion.OrderBy(anyComp => anyComp.CompVersion).ToList();
-                    foreach (IComponentInfo teststr in anyMatchingVersion)
+                    foreach (IComponentInfo compInfo in anyMatchingVersion)
                     {
                         // Installed, NewerVersionInstalled and OlderVersionInstalled all count as
                         // present. Any other status moves on to the next candidate.
-                        ComponentInstalledStatus status = teststr.CompVersChecker.CheckIfComponentInstalled();
+                        ComponentInstalledStatus status = compInfo.CompVersChecker.CheckIfComponentInstalled();
                         if (status == ComponentInstalledStatus.Installed ||
                             status == ComponentInstalledStatus.NewerVersionInstalled ||
                             status == ComponentInstalledStatus.OlderVersionInstalled)
                         {
-                            compVersInfo = teststr;
+                            compVersInfo = compInfo;
                             break;
                         }
                     }
@@ -214,10 +214,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 distributedComponents?.Where(component => component.CompDescId == compDescId).ToList();
             }
             // Unknown is reported as a null result, not as a result object.
-            ComponentInstalledStatus status1 = compVersInfo != null ? compVersInfo.CompVersChecker.CheckIfComponentInstalled() : ComponentInstalledStatus.Unknown;
-            if (status1 != ComponentInstalledStatus.Unknown)
+            ComponentInstalledStatus compInstallStatus = compVersInfo != null ? compVersInfo.CompVersChecker.CheckIfComponentInstalled() : ComponentInstalledStatus.Unknown;
+            if (compInstallStatus != ComponentInstalledStatus.Unknown)
             {
-                result = new ComponentResultData(compVersInfo, status1);
+                result = new ComponentResultData(compVersInfo, compInstallStatus);
             }
 
             return result;
