@@ -362,12 +362,12 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     {
                         NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", strbufProductVersion, ref bufsize);
 
-                        int bufsize1 = 512;
-                        StringBuilder strbuf1InstallDate = new StringBuilder(bufsize1);
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", strbuf1InstallDate, ref bufsize1);
+                        int installDateSize = 512;
+                        StringBuilder installDate = new StringBuilder(installDateSize);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installDate, ref installDateSize);
                         // InstallDate must be exactly yyyyMMdd, such as "20190131"; any other text
                         // throws and gives SystemError even though the product is present.
-                        _date = DateTime.ParseExact(strbuf1InstallDate.ToString(),
+                        _date = DateTime.ParseExact(installDate.ToString(),
                                                               "yyyyMMdd", null);
                     }
                     catch (Exception ex)
