@@ -18,7 +18,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             if (profileCombobox != null && profileCombobox.Items.Count > 0)
             {
                 // 2.9.0.9
-                string maxVerConiner = String.Empty;
+                string profileVersion = String.Empty;
 
                 // Items that are not strings are ignored. Only items that mention "Automation
                 // Builder" take part.
@@ -28,10 +28,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 {
                     if (item.Contains("Automation Builder"))
                     {
-                        string curComboText = item.Split(' ').Last(); // 2.9.0.9
-                        maxVerConiner = profileToBeSelected.Split(' ').Last(); // 2.9.0.16
+                        string profileVersionToCheck = item.Split(' ').Last(); // 2.9.0.9
+                        profileVersion = profileToBeSelected.Split(' ').Last(); // 2.9.0.16
 
-                        if (maxVerConiner == String.Empty || CompareVersions(curComboText, maxVerConiner) > 0)
+                        if (profileVersion == String.Empty || CompareVersions(profileVersionToCheck, profileVersion) > 0)
                         {
                             profileToBeSelected = item;
                         }
