@@ -53,22 +53,22 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // Trim removes invalid path characters only at the ends, not inside the path.
                     keyFile.DestinationFolder = keyFile.DestinationFolder.Trim(Path.GetInvalidPathChars());
 
-                    string magicalDir;
+                    string keyFilePath;
                     if (string.IsNullOrEmpty(keyFile.DestinationInstallerProductKey))
                     {
-                        magicalDir = Path.Combine(keyFile.DestinationFolder, keyFile.Name);
+                        keyFilePath = Path.Combine(keyFile.DestinationFolder, keyFile.Name);
                     }
                     else
                     {
                         // With a product key the folder is made relative by stripping leading dots
                         // and backslashes, for example ".\\bin" becomes "bin", so it can be joined
                         // to that product's install location later.
-                        magicalDir = Path.Combine(keyFile.DestinationFolder.TrimStart('.', '\\'), keyFile.Name);
+                        keyFilePath = Path.Combine(keyFile.DestinationFolder.TrimStart('.', '\\'), keyFile.Name);
                         keyFileResolved.ProductKeyInstallLocation = keyFile.DestinationInstallerProductKey;
                     }
 
                     keyFileResolved.HashKey = keyFile.HashKey;
-                    keyFileResolved.Path = magicalDir;
+                    keyFileResolved.Path = keyFilePath;
                     this.KeyFiles.Add(keyFileResolved);
                 }
             }
