@@ -302,13 +302,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             string registryKey = this.GetRegistryKey();
             try
             {
-                using (RegistryKey currentUser = CommonUtility.LocalMachine32)
+                using (RegistryKey currentMachine = CommonUtility.LocalMachine32)
                 {
-                    if (currentUser != null)
+                    if (currentMachine != null)
                     {
                         // CreateSubKey opens the key when it exists, so this log line appears even
                         // when nothing was created.
-                        using (RegistryKey key = currentUser.CreateSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree))
+                        using (RegistryKey key = currentMachine.CreateSubKey(registryKey, RegistryKeyPermissionCheck.ReadWriteSubTree))
                         {
                             Log.Detailed.LogInformation("Created registry key: " + registryKey);
                             if (key != null)
