@@ -183,19 +183,19 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             IList<Version> lstVersion = new List<Version>();
             foreach (String version in versionArray)
             {
-                Version vTemp = null;
+                Version parsedVersion = null;
                 try
                 {
                     // The patterns allow empty components such as "1..2.3", which Version rejects;
                     // such entries are logged and skipped, so the list can hold fewer than two
                     // versions and the range then reports no match.
-                    vTemp = new Version(version);
+                    parsedVersion = new Version(version);
                 }
                 catch (Exception ex)
                 {
                     Log.Detailed.LogError(ex);
                 }
-                if (vTemp != null) lstVersion.Add(vTemp);
+                if (parsedVersion != null) lstVersion.Add(parsedVersion);
             }
             return lstVersion;
         }
