@@ -137,7 +137,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         {
             ErrorBase.Require(inputVersion != null, "Parameter inputVersion is either null or empty.");
             var versionStr = string.Empty;
-            Version newTary = null;
+            Version outVersion = null;
             try
             {
                 versionStr = inputVersion.ToString();
@@ -161,8 +161,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 }
                 // A failed parse of the padded text yields null, which callers treat as a failed
                 // comparison.
-                Version.TryParse(versionStr, out newTary);
-                return newTary;
+                Version.TryParse(versionStr, out outVersion);
+                return outVersion;
             }
             catch (Exception)
             {
