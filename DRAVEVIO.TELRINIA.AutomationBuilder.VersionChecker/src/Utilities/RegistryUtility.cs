@@ -62,10 +62,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             {
                 Log.Detailed.Require(name != string.Empty);
 
-                object obj = regKey.GetValue(name);
+                object value = regKey.GetValue(name);
                 // Requiring the value to exist first keeps a missing name from reaching
                 // DeleteValue.
-                Log.Detailed.Require(obj != null);
+                Log.Detailed.Require(value != null);
 
                 regKey.DeleteValue(name);
             }
