@@ -644,10 +644,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 		/// </summary>
 		public bool ExtractProjectDirectory()
 		{
-			string path = IsProjectPathValid();
-			if (path != null)
+			string errorMessage = IsProjectPathValid();
+			if (errorMessage != null)
 			{
-				throw new FileException(path);
+				throw new FileException(errorMessage);
 			}
 			_platformAdapter.LogMessage("Extract project: " + _platformAdapter.GetName(ProjectHandle, ObjectGuid));
 			try
