@@ -406,14 +406,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                             WriteHeader(cdWriter);
                         }
 
-                        string str;
+                        string message;
                         // This also writes entries enqueued while draining, so one pass may run
                         // longer than the queue size seen at the start.
                         while (_buffer.Count > 0)
                         {
-                            if (_buffer.TryDequeue(out str))
+                            if (_buffer.TryDequeue(out message))
                             {
-                                cdWriter.WriteLine(str);
+                                cdWriter.WriteLine(message);
                             }
                         }
 
