@@ -128,7 +128,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             }
             // Uses the same six columns as Format, but takes the time, process and thread from the
             // current moment and puts "TraceListenerFail" in the source column.
-            WriteLine(string.Format("{0} {1} {2} {3} {4} {5}", DateTime.Now.ToString("yyyyMMdd HH:mm:ss.fff"), Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture).PadLeft(5), Thread.CurrentThread.ManagedThreadId.ToString(CultureInfo.InvariantCulture).PadLeft(4), TraceEventType.Error.ToString().PadRight(11), "TraceListenerFail".PadRight(20), failMessage.ToString()));
+            WriteLine(string.Format("{0} {1} {2} {3} {4} {5}", DateTime.Now.ToString(LogConstants.TimeStampPattern), Process.GetCurrentProcess().Id.ToString(CultureInfo.InvariantCulture).PadLeft(LogConstants.ProcessIdWidth), Thread.CurrentThread.ManagedThreadId.ToString(CultureInfo.InvariantCulture).PadLeft(LogConstants.ThreadIdWidth), TraceEventType.Error.ToString().PadRight(LogConstants.EventTypeIdWidth), "TraceListenerFail".PadRight(LogConstants.SourceWidth), failMessage.ToString()));
         }
 
         private string FormatMsg(string message, params object[] messageParams)
@@ -167,7 +167,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
         {
             const string format = "{0} {1} {2} {3} {4} {5}";
 
-            return string.Format(format, eventCache.DateTime.ToLocalTime().ToString("yyyyMMdd HH:mm:ss.fff"), eventCache.ProcessId.ToString(CultureInfo.InvariantCulture).PadLeft(5), eventCache.ThreadId.PadLeft(4), eventType.ToString().PadRight(11), source.PadRight(20), message);
+            return string.Format(format, eventCache.DateTime.ToLocalTime().ToString(LogConstants.TimeStampPattern), eventCache.ProcessId.ToString(CultureInfo.InvariantCulture).PadLeft(LogConstants.ProcessIdWidth), eventCache.ThreadId.PadLeft(LogConstants.ThreadIdWidth), eventType.ToString().PadRight(LogConstants.EventTypeIdWidth), source.PadRight(LogConstants.SourceWidth), message);
         }
     }
 }
