@@ -137,7 +137,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     // This named system-wide mutex is shared by every logger and every process
                     // using it, so only one of them writes a log file at a time.
-                    _mutex = new Mutex(false, "DRAVEVIO_ErrorLoggingMutex");
+                    _mutex = new Mutex(false, LogConstants.LogfileMutexName);
                 }
             }
             catch (UnauthorizedAccessException) { /* Ignore when the app is running as a user not able to create the mutex! */ }
@@ -372,7 +372,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             {
                 if (_mutex == null)
                 {
-                    _mutex = new Mutex(false, "DRAVEVIO_ErrorLoggingMutex");
+                    _mutex = new Mutex(false, LogConstants.LogfileMutexName);
                 }
             }
             catch (UnauthorizedAccessException) { /* Ignore when the app is running as a user not able to create the mutex! */ }
