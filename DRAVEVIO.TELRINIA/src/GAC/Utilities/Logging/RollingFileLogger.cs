@@ -221,14 +221,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             Process currentProcess = Process.GetCurrentProcess();
             var platform = is64BitSetup ? "x64" : "x86";
             
-            writer.WriteLine(Assembly.GetEntryAssembly().GetName().Name + " " + Assembly.GetEntryAssembly().GetName().Version + " " + platform + " path:" + Assembly.GetEntryAssembly().Location + " id: " + currentProcess.Id + " started at: " + currentProcess.StartTime.ToString("yyyyMMdd HH:mm:ss.fff"));
+            writer.WriteLine(Assembly.GetEntryAssembly().GetName().Name + " " + Assembly.GetEntryAssembly().GetName().Version + " " + platform + " path:" + Assembly.GetEntryAssembly().Location + " id: " + currentProcess.Id + " started at: " + currentProcess.StartTime.ToString(LogConstants.TimeStampPattern));
             // Lists other running processes with the same name. Reading MainModule of a process
             // owned by another user can throw.
             foreach (var process in Process.GetProcessesByName(currentProcess.ProcessName))
             {
                 if (process.Id != currentProcess.Id)
                 {
-                    writer.WriteLine("Other instance: " + process.MainModule.FileVersionInfo.FileVersion + " path: " + process.MainModule.FileVersionInfo.FileName + " id: " + process.Id + " started at: " + process.StartTime.ToString("yyyyMMdd HH:mm:ss.fff"));
+                    writer.WriteLine("Other instance: " + process.MainModule.FileVersionInfo.FileVersion + " path: " + process.MainModule.FileVersionInfo.FileName + " id: " + process.Id + " started at: " + process.StartTime.ToString(LogConstants.TimeStampPattern));
                 }
             }
 
