@@ -85,7 +85,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging {
         /// </summary>
         public static string GetLogDirectory() {
             // To get version specific log
-            string enableVersionSpecificLog = CommonUtility.GetValueFromAppSettings("EnableVersionSpecificLog");
+            string enableVersionSpecificLog = CommonUtility.GetValueFromAppSettings(Constants.EnableVersionSpecificLog);
             string majorMinorVersionString = null;
 
             // Only the text TRUE, in any case, turns version-specific folders on.
