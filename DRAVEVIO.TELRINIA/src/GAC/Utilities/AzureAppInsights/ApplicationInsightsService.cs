@@ -96,16 +96,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.AzureAppInsights
 
             try
             {
-                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Path.Combine("Software", @"DRAVEVIO\Automation Builder Setup", "Personalization"), true))
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Path.Combine(Constants.RegFolderSoftware, Constants.RegDefaultSoftwarePath, Constants.RegFolderPersonalization), true))
                 {
-                    object value = key.GetValue("UserId");
+                    object value = key.GetValue(Constants.AnonymousUserId);
                     if (value != null)
                     {
                         id = value.ToString();
                     }
                     else
                     {
-                        key.SetValue("UserId", id);
+                        key.SetValue(Constants.AnonymousUserId, id);
                     }
                 }
             }
