@@ -282,16 +282,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// </summary>
         public bool AcceptBlock()
         {
-            var developed = false;
+            var accepted = false;
             if (SupportsMerging() && SelectedNode != null)
             {
                 foreach (var node in GetSelectedBlock())
                 {
                     node.Data.Accepted = !node.Data.Accepted;
-                    developed = true;
+                    accepted = true;
                 }
             }
-            return developed;
+            return accepted;
         }
 
         public bool AcceptSingle(bool accept)
@@ -312,16 +312,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         {
             if (SupportsMerging())
             {
-                var developed = false;
+                var accepted = false;
                 foreach (var node in Sequence)
                 {
                     if (node.Data.CanMerge)
                     {
                         node.Data.Accepted = accept;
-                        developed = true;
+                        accepted = true;
                     }
                 }
-                return developed;
+                return accepted;
             }
             return false;
         }
