@@ -65,10 +65,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
 
             if (ConfigurationManager.AppSettings[LogConstants.DefaultLevelKey] != null)
             {
-                string defLvlStr = ConfigurationManager.AppSettings[LogConstants.DefaultLevelKey];
-                if (Enum.IsDefined(typeof(SourceLevels), defLvlStr))
+                string defaultLevelString = ConfigurationManager.AppSettings[LogConstants.DefaultLevelKey];
+                if (Enum.IsDefined(typeof(SourceLevels), defaultLevelString))
                 {
-                    defaultLevel = (SourceLevels)Enum.Parse(typeof(SourceLevels), defLvlStr);
+                    defaultLevel = (SourceLevels)Enum.Parse(typeof(SourceLevels), defaultLevelString);
                 }
             }
             return defaultLevel;
@@ -86,22 +86,22 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             // A missing system.diagnostics section, or a missing sources or switches element,
             // throws below.
-            var sh = (ConfigurationSection) config.GetSection("system.diagnostics");
+            var systemDiagnostics = (ConfigurationSection) config.GetSection("system.diagnostics");
 
             // get the system.diagnostics sources
-            var sources = sh.ElementInformation.Properties["sources"].Value as ConfigurationElementCollection;
+            var sources = systemDiagnostics.ElementInformation.Properties["sources"].Value as ConfigurationElementCollection;
 
             // get the system.diagnostics switches
-            var switches = sh.ElementInformation.Properties["switches"].Value as ConfigurationElementCollection;
+            var switches = systemDiagnostics.ElementInformation.Properties["switches"].Value as ConfigurationElementCollection;
 
             // put the switches into a nice dictionary
             var simpleSwitches=new Dictionary<string, string>();
             // When switch names repeat, the later switch wins.
             foreach (var mySwitch in switches)
             {
-                var s = ((ConfigurationElement) mySwitch).ElementInformation;
-                var switchName = s.Properties["name"].Value as string;
-                var switchValue = s.Properties["value"].Value as string;
+                var switchInfo = ((ConfigurationElement) mySwitch).ElementInformation;
+                var switchName = switchInfo.Properties["name"].Value as string;
+                var switchValue = switchInfo.Properties["value"].Value as string;
                 simpleSwitches[switchName] = switchValue;
             }
 
