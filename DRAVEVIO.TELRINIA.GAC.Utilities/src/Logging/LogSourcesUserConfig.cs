@@ -120,10 +120,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     foreach (var source in serialized)
                     {
-                        SourceLevels sl;
-                        if (Enum.TryParse<SourceLevels>(source.Level, true, out sl))
+                        SourceLevels level;
+                        if (Enum.TryParse<SourceLevels>(source.Level, true, out level))
                         {
-                            Config[source.Name] = sl;
+                            Config[source.Name] = level;
                         }
                     }
                 }
