@@ -41,7 +41,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Packaging
                         // get the package relationship list
                         PackageRelationshipCollection packageRelationshiplist = currentPackage.GetRelationships();
                         //Get the content of the package
-                        PackagePartCollection packancontent = currentPackage.GetParts();
+                        PackagePartCollection packageContent = currentPackage.GetParts();
 
                         //Get the package relative physical content and verify the integrity of the package
                         List<ZipEntry> filesInZip = GetPackageFiles(packagePath);
@@ -49,44 +49,44 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Packaging
                         // The raw zip has one entry, [Content_Types].xml, that the package does
                         // not list as a part. For example, 6 zip entries with 5 parts is
                         // consistent. A mismatch returns before anything is written.
-                        if ((filesInZip.Count() - 1) != packancontent.Count())//Exclude 1 content type file added by the zipping
+                        if ((filesInZip.Count() - 1) != packageContent.Count())//Exclude 1 content type file added by the zipping
                         {
-                            if ((filesInZip.Count() - 1) > packancontent.Count()) // if the no of files is greater
+                            if ((filesInZip.Count() - 1) > packageContent.Count()) // if the no of files is greater
                             {
                                 Console.WriteLine(string.Format("Package {0} is corrupt. Additional files found", packagePath));
                                 return ExtractPackageResult.PackageCorrupt;
                             }
-                            else if ((filesInZip.Count() - 1) < packancontent.Count()) // if the no of files is lesser than expected
+                            else if ((filesInZip.Count() - 1) < packageContent.Count()) // if the no of files is lesser than expected
                             {
                                 Console.WriteLine(string.Format("Package {0} is corrupt. Some files are missing", packagePath));
                                 return ExtractPackageResult.PackageCorruptFilesMissing;
                             }
                         }
                         //verify the parts and relationships
-                        List<PackagePart> partIt = new List<PackagePart>();
+                        List<PackagePart> contentParts = new List<PackagePart>();
                         // Relationship and signature parts are left out, so only content parts are
                         // counted against the relationships.
-                        foreach (PackagePart partInfo in packancontent)
+                        foreach (PackagePart partInfo in packageContent)
                         {
                             //Ignore package system parts: Those files are addded by the pacakge library while creating the package
                             if (partInfo.ContentType != "application/vnd.openxmlformats-package.relationships+xml"
                                 && partInfo.ContentType != "application/vnd.openxmlformats-package.digital-signature-origin"
                                 && partInfo.ContentType != "application/vnd.openxmlformats-package.digital-signature-xmlsignature+xml")
                             {
-                                partIt.Add(partInfo);
+                                contentParts.Add(partInfo);
                             }
                         }
                         //verify if there are additional parts or if some packages are missing
-                        if (partIt.Count() != (packageRelationshiplist.Count() - 1))// Relationship parts counts expected to be more than actual package parts by 1 as the package relations omits the meta and core properties.
+                        if (contentParts.Count() != (packageRelationshiplist.Count() - 1))// Relationship parts counts expected to be more than actual package parts by 1 as the package relations omits the meta and core properties.
                         {
                             // Package-level relationships are expected to number one more than the
                             // content parts. For example, 4 content parts need 5 relationships.
-                            if ((partIt.Count()) > (packageRelationshiplist.Count() - 1)) // if the no of files is greater
+                            if ((contentParts.Count()) > (packageRelationshiplist.Count() - 1)) // if the no of files is greater
                             {
                                 Log.GacUtilities.LogInformation("Package {0} is corrupt. Additional files found", packagePath);
                                 return ExtractPackageResult.PackageCorrupt;
                             }
-                            else if ((partIt.Count()) < (packageRelationshiplist.Count() - 1)) // if the no of files is lesser than expected
+                            else if ((contentParts.Count()) < (packageRelationshiplist.Count() - 1)) // if the no of files is lesser than expected
                             {
                                 Log.GacUtilities.LogInformation("Package {0} is corrupt. Some files are missing", packagePath);
                                 return ExtractPackageResult.PackageCorruptFilesMissing;
@@ -97,9 +97,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Packaging
 
                         // GetPart throws for a target that is not in the package, which ends in
                         // the catch below with PackageCorrupt.
-                        foreach (PackageRelationship package in packageRelationshiplist)
+                        foreach (PackageRelationship relationship in packageRelationshiplist)
                         {
-                            PackagePart packagePart = currentPackage.GetPart(package.TargetUri);
+                            PackagePart packagePart = currentPackage.GetPart(relationship.TargetUri);
 
                             // Only parts whose content type contains "part/" are written. Other
                             // relationship targets are skipped.
@@ -196,9 +196,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Packaging
         /// </summary>
         internal static List<ZipEntry> GetPackageFiles(string packagefile)
         {
-            FileInfo pinfo = new FileInfo(packagefile);
+            FileInfo packageFileInfo = new FileInfo(packagefile);
             List<ZipEntry> filesInZip = new List<ZipEntry>();
-            using (FileStream zipInput = FileSystemUtil.OpenFileForReadWithRetry(pinfo.FullName))
+            using (FileStream zipInput = FileSystemUtil.OpenFileForReadWithRetry(packageFileInfo.FullName))
             {
                 ZipInputStream zipStream = new ZipInputStream(zipInput);
                 ZipEntry entry;
