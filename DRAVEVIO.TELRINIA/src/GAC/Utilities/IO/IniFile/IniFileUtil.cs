@@ -192,7 +192,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                 List<IniFileSection> sections = new List<IniFileSection>();
 
                 // The file is opened read-only, so a read-only INI file can still be read.
-                using (FileStream fs = new FileStream(@iniFilePath, FileMode.Open, FileAccess.Read))
+                using (FileStream fs = new FileStream(iniFilePath, FileMode.Open, FileAccess.Read))
                 using (StreamReader file = new StreamReader(fs))
                 {
                     file.BaseStream.Seek(0, SeekOrigin.Begin);
@@ -306,7 +306,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
         {
             try
             {
-                using (FileStream fs = new FileStream(@iniFilePath, FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fs = new FileStream(iniFilePath, FileMode.Create, FileAccess.ReadWrite))
                 using (StreamWriter file = new StreamWriter(fs))
                 {
                     foreach (var section in iniFileContent)
@@ -335,7 +335,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
         {
             try
             {
-                using (FileStream fs = new FileStream(@iniFilePath, FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fs = new FileStream(iniFilePath, FileMode.Create, FileAccess.ReadWrite))
                 using (StreamWriter file = new StreamWriter(fs))
                 {
                     foreach (var section in iniFileContent)
