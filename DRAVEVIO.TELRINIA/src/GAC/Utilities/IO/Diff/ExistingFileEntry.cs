@@ -90,9 +90,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.Diff
             // equal whatever their Change.
             if (obj is ExistingFileEntry)
             {
-                IExistingFileEntry e = (IExistingFileEntry)obj;
+                IExistingFileEntry entry = (IExistingFileEntry)obj;
 
-                if (this.FileName.ToLowerInvariant() == e.FileName.ToLowerInvariant())
+                if (this.FileName.ToLowerInvariant() == entry.FileName.ToLowerInvariant())
                 {
                     return 0;
                 }
@@ -100,24 +100,24 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.Diff
                 // An entry of one of the three non-equal kinds is greater than an entry of another
                 // kind, but two such entries of different kinds both report greater, so the order
                 // is not consistent when those are mixed.
-                if (this.Change == ChangeType.Changed && e.Change != ChangeType.Changed)
+                if (this.Change == ChangeType.Changed && entry.Change != ChangeType.Changed)
                 {
                     return 1;
                 }
 
-                if (this.Change == ChangeType.OnlyLeft && e.Change != ChangeType.OnlyLeft)
+                if (this.Change == ChangeType.OnlyLeft && entry.Change != ChangeType.OnlyLeft)
                 {
                     return 1;
                 }
 
-                if (this.Change == ChangeType.OnlyRight && e.Change != ChangeType.OnlyRight)
+                if (this.Change == ChangeType.OnlyRight && entry.Change != ChangeType.OnlyRight)
                 {
                     return 1;
                 }
 
                 // Entries of the same kind are ordered by the culture-sensitive, case-sensitive
                 // FileName comparison. A null FileName on either side throws.
-                return this.FileName.CompareTo(e.FileName);
+                return this.FileName.CompareTo(entry.FileName);
             }
 
             // Any object that is not an ExistingFileEntry, null included, sorts before this one.
