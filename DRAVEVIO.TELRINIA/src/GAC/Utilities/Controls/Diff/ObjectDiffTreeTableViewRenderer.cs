@@ -56,8 +56,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                     {
                         // Centres the marker icon in the cell, e.g. a 16x16 icon in a 40x20 cell
                         // starts 12 px right and 2 px down.
-                        var r = new Rectangle(area.Left + (area.Width - diffImage.Width) / 2, area.Top + (area.Height - diffImage.Height) / 2, diffImage.Width, diffImage.Height);
-                        g.DrawImage(diffImage, r);
+                        var rectImage = new Rectangle(area.Left + (area.Width - diffImage.Width) / 2, area.Top + (area.Height - diffImage.Height) / 2, diffImage.Width, diffImage.Height);
+                        g.DrawImage(diffImage, rectImage);
                     }
                 }
                 else
@@ -65,8 +65,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                     var image = GetImage(value);
                     if (image != null)
                     {
-                        var r = new Rectangle(area.Left + GetIndent(node), area.Top + (area.Height - image.Height) / 2, image.Width, image.Height);
-                        g.DrawImage(image, r);
+                        var rectImage = new Rectangle(area.Left + GetIndent(node), area.Top + (area.Height - image.Height) / 2, image.Width, image.Height);
+                        g.DrawImage(image, rectImage);
                     }
                     // Changed rows are drawn bold, so a font is built per draw and disposed
                     // straight after.
