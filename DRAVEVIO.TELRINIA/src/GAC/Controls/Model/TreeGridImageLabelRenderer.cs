@@ -70,12 +70,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
 
                     Rectangle receBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Total);
                     int xPoint = receBounds.Left;
-                    foreach (Image tempImage in foundCell.Images)
+                    foreach (Image image in foundCell.Images)
                     {
-                        if (null != tempImage)
+                        if (null != image)
                         {
-                            Rectangle receImageBounds = new Rectangle(xPoint + 2, receBounds.Top + ((receBounds.Height - tempImage.Height) / 2), tempImage.Width, tempImage.Height);
-                            g.DrawImage(tempImage, receImageBounds);
+                            Rectangle receImageBounds = new Rectangle(xPoint + 2, receBounds.Top + ((receBounds.Height - image.Height) / 2), image.Width, image.Height);
+                            g.DrawImage(image, receImageBounds);
                             // The next image starts right after this one, and each image adds its
                             // own 2 px gap. With two 16 px images starting at Left, xPoint ends at
                             // Left + 36. Null images take up no space.
