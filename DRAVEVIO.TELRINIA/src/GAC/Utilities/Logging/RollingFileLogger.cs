@@ -137,7 +137,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     // This named system-wide mutex is shared by every logger and every process
                     // using it, so only one of them writes a log file at a time.
-                    _mutex = new Mutex(false, "DRAVEVIO_ErrorLoggingMutex");
+                    _mutex = new Mutex(false, LogConstants.LogfileMutexName);
                 }
             }
             catch (UnauthorizedAccessException) { /* Ignore when the app is running as a user not able to create the mutex! */ }
@@ -221,14 +221,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             Process currentProcess = Process.GetCurrentProcess();
             var platform = is64BitSetup ? "x64" : "x86";
             
-            writer.WriteLine(Assembly.GetEntryAssembly().GetName().Name + " " + Assembly.GetEntryAssembly().GetName().Version + " " + platform + " path:" + Assembly.GetEntryAssembly().Location + " id: " + currentProcess.Id + " started at: " + currentProcess.StartTime.ToString("yyyyMMdd HH:mm:ss.fff"));
+            writer.WriteLine(Assembly.GetEntryAssembly().GetName().Name + " " + Assembly.GetEntryAssembly().GetName().Version + " " + platform + " path:" + Assembly.GetEntryAssembly().Location + " id: " + currentProcess.Id + " started at: " + currentProcess.StartTime.ToString(LogConstants.TimeStampPattern));
             // Lists other running processes with the same name. Reading MainModule of a process
             // owned by another user can throw.
             foreach (var process in Process.GetProcessesByName(currentProcess.ProcessName))
             {
                 if (process.Id != currentProcess.Id)
                 {
-                    writer.WriteLine("Other instance: " + process.MainModule.FileVersionInfo.FileVersion + " path: " + process.MainModule.FileVersionInfo.FileName + " id: " + process.Id + " started at: " + process.StartTime.ToString("yyyyMMdd HH:mm:ss.fff"));
+                    writer.WriteLine("Other instance: " + process.MainModule.FileVersionInfo.FileVersion + " path: " + process.MainModule.FileVersionInfo.FileName + " id: " + process.Id + " started at: " + process.StartTime.ToString(LogConstants.TimeStampPattern));
                 }
             }
 
@@ -372,7 +372,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             {
                 if (_mutex == null)
                 {
-                    _mutex = new Mutex(false, "DRAVEVIO_ErrorLoggingMutex");
+                    _mutex = new Mutex(false, LogConstants.LogfileMutexName);
                 }
             }
             catch (UnauthorizedAccessException) { /* Ignore when the app is running as a user not able to create the mutex! */ }
@@ -406,14 +406,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                             WriteHeader(cdWriter);
                         }
 
-                        string str;
+                        string message;
                         // This also writes entries enqueued while draining, so one pass may run
                         // longer than the queue size seen at the start.
                         while (_buffer.Count > 0)
                         {
-                            if (_buffer.TryDequeue(out str))
+                            if (_buffer.TryDequeue(out message))
                             {
-                                cdWriter.WriteLine(str);
+                                cdWriter.WriteLine(message);
                             }
                         }
 
