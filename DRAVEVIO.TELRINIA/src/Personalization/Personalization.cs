@@ -356,11 +356,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
             if (!String.IsNullOrEmpty(name))
             {
                 // A minimum of 0 can never trigger for non-empty input.
-                if (name.Length < LengthName[0])
+                if (name.Length < LengthName[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthName[1])
+                if (name.Length > LengthName[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -378,11 +378,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthCompany[0])
+                if (name.Length < LengthCompany[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthCompany[1])
+                if (name.Length > LengthCompany[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -403,11 +403,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthStreet[0])
+                if (name.Length < LengthStreet[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthStreet[1])
+                if (name.Length > LengthStreet[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -427,11 +427,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthZipCode[0])
+                if (name.Length < LengthZipCode[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthZipCode[1])
+                if (name.Length > LengthZipCode[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -452,11 +452,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthCity[0])
+                if (name.Length < LengthCity[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthCity[1])
+                if (name.Length > LengthCity[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -476,11 +476,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthCountry[0])
+                if (name.Length < LengthCountry[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthCountry[1])
+                if (name.Length > LengthCountry[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
@@ -500,11 +500,11 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             if (!String.IsNullOrEmpty(name))
             {
-                if (name.Length < LengthPhoneNumber[0])
+                if (name.Length < LengthPhoneNumber[LengthMin])
                 {
                     return ValidationResult.InputTooShort;
                 }
-                if (name.Length > LengthPhoneNumber[1])
+                if (name.Length > LengthPhoneNumber[LengthMax])
                 {
                     return ValidationResult.InputTooLong;
                 }
