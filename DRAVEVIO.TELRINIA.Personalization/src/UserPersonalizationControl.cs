@@ -206,7 +206,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
                 SetErrorInField(ControlFields.ControlEMail, UserData.IsValidEmail(txtEmail.Text));
 
                 // OK reflects the validation of the loaded values.
-                EnalbeOKButton();
+                EnableOKButton();
             }
             else
             {
@@ -318,7 +318,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
             }
 
             // Recomputed after every validation, so OK follows the latest state of all fields.
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void ClearErrorInField(ControlFields field)
@@ -331,7 +331,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
         /// <summary>
         /// OK is enabled only while every entry in _areValidFields is true.
         /// </summary>
-        private void EnalbeOKButton()
+        private void EnableOKButton()
         {
             foreach (bool valid in _areValidFields)
             {
@@ -455,37 +455,37 @@ namespace DRAVEVIO.TELRINIA.Personalization
         private void txtFirstName_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlFirstName) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtLastName_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlLastName) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtCompany_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlCompany) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtStreet_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlStreet) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtZipCode_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlZipCode) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtCity_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlCity) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
 
@@ -511,13 +511,13 @@ namespace DRAVEVIO.TELRINIA.Personalization
             }
 
             _areValidFields[((int)ControlFields.ControlCountry) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void cboCountry_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlCountry) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         #endregion
@@ -527,13 +527,13 @@ namespace DRAVEVIO.TELRINIA.Personalization
         private void txtPhone_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlPhone) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         private void txtFax_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlFax) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         #endregion
@@ -543,7 +543,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
         private void txtEmail_TextChanged(object sender, EventArgs e)
         {
             _areValidFields[((int)ControlFields.ControlEMail) - 1] = true;
-            EnalbeOKButton();
+            EnableOKButton();
         }
 
         #endregion
