@@ -103,12 +103,12 @@ namespace DRAVEVIO.TELRINIA.Personalization
         {
             try
             {
-                CultureInfo[] cults = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
+                CultureInfo[] cultures = CultureInfo.GetCultures(CultureTypes.SpecificCultures);
 
                 SortedSet<string> countries = new SortedSet<string>();
 
                 // Iterate through each CultureInfo object.
-                foreach (CultureInfo ci in cults)
+                foreach (CultureInfo ci in cultures)
                 {
 
                     // Many cultures share one region. The sorted set drops the repeated names and
