@@ -351,11 +351,11 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             // else connects directly to the internet
             if (!string.IsNullOrEmpty(DownloadMgrWebProxyAddress) && DownloadMgrWebProxyPortAddress != 0)
             {
-                objRequest.Proxy = (IWebProxy)new WebProxy(DownloadMgrWebProxyAddress, DownloadMgrWebProxyPortAddress);
+                objRequest.Proxy = new WebProxy(DownloadMgrWebProxyAddress, DownloadMgrWebProxyPortAddress);
             }
             else if (!string.IsNullOrEmpty(DownloadMgrWebProxyAddress))
             {
-                objRequest.Proxy = (IWebProxy)new WebProxy(DownloadMgrWebProxyAddress);
+                objRequest.Proxy = new WebProxy(DownloadMgrWebProxyAddress);
             }
 
             // for proxy try and catch so that we are get the credentails.
