@@ -202,7 +202,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 }
                 // A response exists only if GetResponse succeeded, so this is 0 when the failure
                 // happened before any reply.
-                HttpStatusCode httpStatus = (HttpStatusCode)(response != null ? response.StatusCode : 0);
+                HttpStatusCode httpStatus = response != null ? response.StatusCode : 0;
                 FileDownloadStatus = DownloadStatus.DownloadFailed;
                 string statusMessage = string.Format("Timeout Exception occured. Status of download response is {0}. ", exp.Message);
                 string errorMessage = string.Format("Status Code is {0}. ", httpStatus);
@@ -259,7 +259,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
-                HttpStatusCode httpStatus = (HttpStatusCode)(response != null ? response.StatusCode : 0);
+                HttpStatusCode httpStatus = response != null ? response.StatusCode : 0;
                 FileDownloadStatus = DownloadStatus.Unknown;
                 string statusMessage = string.Format("Downloaded file is failed to copy at {0}. ", fileDownLoadPath);
                 string errorMessage = string.Format("IO Exception occured. Status Code is {0}. ", httpStatus);
@@ -273,7 +273,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
-                HttpStatusCode httpStatus = (HttpStatusCode)(response != null ? response.StatusCode : 0);
+                HttpStatusCode httpStatus = response != null ? response.StatusCode : 0;
                 this.setErrorDescription(httpStatus, WebExceptionStatus.UnknownError, ex.Message);
                 FileDownloadStatus = DownloadStatus.DownloadFailed;
                 string statusMessage = string.Format("Exception occured. Status of download response is {0}. ", ex.Message);
