@@ -124,8 +124,6 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                             {
                                 Log.Detailed.LogInformation("download finished");
                             }
-                            int iSizeToDownload = (int)(FileInfoData.FileActualSize - FileInfoData.FileDownloadedSize);
-                            int iTransSize = (iSizeToDownload >= buffer.Length) ? buffer.Length : iSizeToDownload;
 
                             //Wait if downloading is paused
                             if (downloadBgModel != null) { downloadBgModel.WaitOnWorkerThread(); }
@@ -377,7 +375,6 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             HttpWebRequest objRequest = null;
             HttpWebResponse objResponse = null;
             Uri uri = null;
-            string sBackUpFilePath = string.Empty;
 
             try
             {
