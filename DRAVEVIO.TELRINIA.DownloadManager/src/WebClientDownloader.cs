@@ -148,7 +148,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 request.Timeout = 100000;
                 request.Credentials = (new NetworkCredential(UTF8Encoding.UTF8.GetString(byteUsername), UTF8Encoding.UTF8.GetString(bytePwd)));
 
-                WebResponse tmpResponse = request.GetResponse();
+                request.GetResponse();
 
                 return true;
             }

@@ -136,7 +136,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 req.Credentials = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(bytePwd));
                 // Any failure, such as a timeout, a rejected login or an unreachable host, makes
                 // this return false rather than throw.
-                WebResponse webResponse = req.GetResponse();
+                req.GetResponse();
                 return true;
             }
             catch
