@@ -33,7 +33,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                 }
 
                 // If FileDownloadData is null, the exception is logged and Unknown is returned.
-                var length = this.FileDownloadData.FileDownloadedSize;
                 // A recorded size of zero or less counts as not started, even when the local file
                 // exists.
                 if (this.FileDownloadData.FileDownloadedSize > 0)
