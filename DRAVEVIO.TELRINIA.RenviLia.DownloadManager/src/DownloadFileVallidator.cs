@@ -23,7 +23,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             bool fileExists = false;
             FileStream localFileStream = null;
             WebResponse webResponse = null;
-            Stream resposneStream = null;
+            Stream responseStream = null;
             try
             {
                 fileExists = File.Exists(localFilePath);
@@ -40,7 +40,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     // check file size at server
                     HttpWebRequest webReq = (HttpWebRequest)(WebRequest.Create(new Uri(serverFilePath)));
                     webResponse = webReq.GetResponse();
-                    resposneStream = webResponse.GetResponseStream();
+                    responseStream = webResponse.GetResponseStream();
                     var contentLength = webResponse.ContentLength;
                     // Equal sizes give Completed, a smaller local size gives Inprogress, and a
                     // larger one gives Paused. A missing Content-Length reads as -1, so any
@@ -64,9 +64,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                 {
                     webResponse.Close();
                 }
-                if (resposneStream != null)
+                if (responseStream != null)
                 {
-                    resposneStream.Close();
+                    responseStream.Close();
                 }
                 if (localFileStream != null)
                 {
