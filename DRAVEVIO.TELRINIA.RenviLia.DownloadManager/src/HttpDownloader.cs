@@ -13,7 +13,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
         private uint uCurrentSize;
         private int startFrmFailedChances = 0;
-        private uint lengthDiwbloaded = 0;
+        private uint lengthDownloaded = 0;
         private long startRange;
         private long endRange;
         private FileStream fileStream;
