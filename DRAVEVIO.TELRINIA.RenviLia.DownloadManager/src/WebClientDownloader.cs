@@ -119,8 +119,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             else if (e.Cancelled) // Cancelled download request
             {
                 this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
-                string filePathName = (e.UserState != null) ? e.UserState.ToString() : "Cancelled";
-                this.DownloadCompleted(filePathName);
+                string statusMessage = (e.UserState != null) ? e.UserState.ToString() : "Cancelled";
+                this.DownloadCompleted(statusMessage);
                 return;
             }
             // Send the status completed to user with file path detail, for initiation install of the downloaded file
