@@ -150,24 +150,24 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             // address, port, credentials and the progress event.
             if (tempUrl.Scheme == Uri.UriSchemeHttp || tempUrl.Scheme == Uri.UriSchemeHttps)
             {
-                HttpDownloader httpDownLodr = new HttpDownloader(FileDownloadLink, FileDownloadScope);
-                httpDownLodr.DownloadMgrWebProxyAddress = this.DownloadMgrWebProxyAddress;
-                httpDownLodr.DownloadMgrWebProxyPortAddress = this.DownloadMgrWebProxyPortAddress;
-                httpDownLodr.SecuredUserDorwssap = SecuredUserDorwssap;
-                httpDownLodr.SecuredUserString = SecuredUserString;
-                httpDownLodr.UserDomain = UserDomain;
-                httpDownLodr.UserNetworkCredential = UserNetworkCredential;
+                HttpDownloader httpDownloader = new HttpDownloader(FileDownloadLink, FileDownloadScope);
+                httpDownloader.DownloadMgrWebProxyAddress = this.DownloadMgrWebProxyAddress;
+                httpDownloader.DownloadMgrWebProxyPortAddress = this.DownloadMgrWebProxyPortAddress;
+                httpDownloader.SecuredUserDorwssap = SecuredUserDorwssap;
+                httpDownloader.SecuredUserString = SecuredUserString;
+                httpDownloader.UserDomain = UserDomain;
+                httpDownloader.UserNetworkCredential = UserNetworkCredential;
                 // Delegates are immutable, so the downloader gets the handlers subscribed at this
                 // moment, and handlers added later do not reach it.
-                httpDownLodr.OnDownloadCompleted = OnDownloadCompleted;
-                httpDownLodr.OnDownloadProgressChanged = OnDownloadProgressChanged;
+                httpDownloader.OnDownloadCompleted = OnDownloadCompleted;
+                httpDownloader.OnDownloadProgressChanged = OnDownloadProgressChanged;
 
-                httpDownLodr.Download(e, downloadBgWkModel, downloadedFileHashKey);
+                httpDownloader.Download(e, downloadBgWkModel, downloadedFileHashKey);
 
                 // Status and error text are copied only after the downloader's Download returns,
                 // so they reflect this call's result.
-                this.FileDownloadStatus = httpDownLodr.FileDownloadStatus;
-                this.ErrorDescription = httpDownLodr.ErrorDescription;
+                this.FileDownloadStatus = httpDownloader.FileDownloadStatus;
+                this.ErrorDescription = httpDownloader.ErrorDescription;
 
                 return;
             }
@@ -175,31 +175,31 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             {
                 // File links, including UNC paths, use WebClientDownloader with the hash key but
                 // with no proxy, credentials or progress event.
-                WebClientDownloader webClientDownLodr = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
-                webClientDownLodr.OnDownloadCompleted = this.OnDownloadCompleted;
-                webClientDownLodr.Download(downloadBgWkModel, downloadedFileHashKey);
+                WebClientDownloader webClientDownloader = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
+                webClientDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
+                webClientDownloader.Download(downloadBgWkModel, downloadedFileHashKey);
 
-                this.FileDownloadStatus = webClientDownLodr.FileDownloadStatus;
-                this.ErrorDescription = webClientDownLodr.ErrorDescription;
+                this.FileDownloadStatus = webClientDownloader.FileDownloadStatus;
+                this.ErrorDescription = webClientDownloader.ErrorDescription;
                 return;
             }
             else if (tempUrl.Scheme == Uri.UriSchemeFtp)
             {
-                FtpClientDownloader ftpDownLodr = new FtpClientDownloader(FileDownloadLink, FileDownloadScope);
-                ftpDownLodr.OnDownloadCompleted = this.OnDownloadCompleted;
-                ftpDownLodr.Download(downloadBgWkModel, SecuredUserString, SecuredUserDorwssap, downloadedFileHashKey);
+                FtpClientDownloader ftpClientDownloader = new FtpClientDownloader(FileDownloadLink, FileDownloadScope);
+                ftpClientDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
+                ftpClientDownloader.Download(downloadBgWkModel, SecuredUserString, SecuredUserDorwssap, downloadedFileHashKey);
 
-                this.FileDownloadStatus = ftpDownLodr.FileDownloadStatus;
-                this.ErrorDescription = ftpDownLodr.ErrorDescription;
+                this.FileDownloadStatus = ftpClientDownloader.FileDownloadStatus;
+                this.ErrorDescription = ftpClientDownloader.ErrorDescription;
                 return;
             }
 
             // Any other scheme falls back to WebClientDownloader without a hash key.
-            WebClientDownloader clientDwnldr = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
-            clientDwnldr.OnDownloadCompleted = this.OnDownloadCompleted;
-            clientDwnldr.Download(downloadBgWkModel, null);
-            this.FileDownloadStatus = clientDwnldr.FileDownloadStatus;
-            this.ErrorDescription = clientDwnldr.ErrorDescription;
+            WebClientDownloader fallbackDownloader = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
+            fallbackDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
+            fallbackDownloader.Download(downloadBgWkModel, null);
+            this.FileDownloadStatus = fallbackDownloader.FileDownloadStatus;
+            this.ErrorDescription = fallbackDownloader.ErrorDescription;
             return;
         }
 
@@ -224,11 +224,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 
             // Here every parsed link goes through WebClientDownloader with no hash key, whatever
             // its scheme.
-            WebClientDownloader webClientDownLodr = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
-            webClientDownLodr.OnDownloadCompleted = this.OnDownloadCompleted;
-            webClientDownLodr.Download(downloadBgWkModel, null);
+            WebClientDownloader webClientDownloader = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
+            webClientDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
+            webClientDownloader.Download(downloadBgWkModel, null);
 
-            this.FileDownloadStatus = webClientDownLodr.FileDownloadStatus;
+            this.FileDownloadStatus = webClientDownloader.FileDownloadStatus;
         }
 
         /// <summary>
@@ -249,9 +249,9 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             // Only plain http links are checked, and https and every other scheme return false.
             if (tempUrl.Scheme == Uri.UriSchemeHttp)
             {
-                HttpDownloader httpDownLodr = new HttpDownloader(fileServerLink, fileDownloadScope);
+                HttpDownloader httpDownloader = new HttpDownloader(fileServerLink, fileDownloadScope);
 
-                return httpDownLodr.IsDownloadedAlready();
+                return httpDownloader.IsDownloadedAlready();
             }
    
             return false;
