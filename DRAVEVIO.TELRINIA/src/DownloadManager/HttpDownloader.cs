@@ -315,7 +315,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         private long GetFileSizeFromServer(string fileDownloadLink)
         {
             //Get the Download file size first
-            long lRet = 0;
+            long fileSize = 0;
             HttpWebRequest objRequest = null;
             try
             {
@@ -324,7 +324,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 using (HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse())
                 {
                     //Gets the number of bytes in the requested file.
-                    lRet = objResponse.ContentLength;
+                    fileSize = objResponse.ContentLength;
                     objResponse.Close();
                 }
                 objRequest.Abort();
@@ -333,7 +333,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 Log.Detailed.LogError(ex, "Exception in GetFileSizeFromServer");
             }
-            return lRet;
+            return fileSize;
         }
 
         private HttpWebRequest CreateWebRequestWithProxy(string fileDownloadLink)
