@@ -77,8 +77,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             try
             {
                 request = CreateWebRequestWithProxy(FileDownloadLink);
-                var s = request.ServicePoint;
-                Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                var servicePoint = request.ServicePoint;
+                Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                 Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 // The Range header asks only for the missing tail; for example, with 4,000 of
                 // 10,000 bytes on disk it requests bytes 4000 onward.
@@ -91,8 +91,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 response = (HttpWebResponse)request.GetResponse();
                 Log.Detailed.LogInformation(string.Format("response URL: {0}", response.ResponseUri));
                 Log.Detailed.LogInformation(string.Format("Remaining download size {0}", response.ContentLength));
-                s = request.ServicePoint;
-                Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                servicePoint = request.ServicePoint;
+                Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                 Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
 
                 if (!Directory.Exists(FileDownloadScope))
@@ -196,8 +196,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 if (request != null)
                 {
-                    var s = request.ServicePoint;
-                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                    var servicePoint = request.ServicePoint;
+                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
                 // A response exists only if GetResponse succeeded, so this is 0 when the failure
@@ -212,8 +212,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 if (request != null)
                 {
-                    var s = request.ServicePoint;
-                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                    var servicePoint = request.ServicePoint;
+                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
                 var downloadResponse = webexception.Response as HttpWebResponse;
@@ -255,8 +255,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 if (request != null)
                 {
-                    var s = request.ServicePoint;
-                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                    var servicePoint = request.ServicePoint;
+                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
                 HttpStatusCode httpStatus = response != null ? response.StatusCode : 0;
@@ -269,8 +269,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 if (request != null)
                 {
-                    var s = request.ServicePoint;
-                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", s.ConnectionName, s.ConnectionLeaseTimeout, s.ConnectionLimit, s.CurrentConnections, s.MaxIdleTime, s.IdleSince));
+                    var servicePoint = request.ServicePoint;
+                    Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                     Log.Detailed.LogInformation("ConnectionGroupName = " + request.ConnectionGroupName);
                 }
                 HttpStatusCode httpStatus = response != null ? response.StatusCode : 0;
