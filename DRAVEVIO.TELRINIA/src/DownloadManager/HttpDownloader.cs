@@ -124,8 +124,6 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                             {
                                 Log.Detailed.LogInformation("download finished");
                             }
-                            int iSizeToDownload = (int)(FileInfoData.FileActualSize - FileInfoData.FileDownloadedSize);
-                            int iTransSize = (iSizeToDownload >= buffer.Length) ? buffer.Length : iSizeToDownload;
 
                             //Wait if downloading is paused
                             if (downloadBgModel != null) { downloadBgModel.WaitOnWorkerThread(); }
@@ -317,7 +315,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         private long GetFileSizeFromServer(string fileDownloadLink)
         {
             //Get the Download file size first
-            long lRet = 0;
+            long fileSize = 0;
             HttpWebRequest objRequest = null;
             try
             {
@@ -326,7 +324,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 using (HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse())
                 {
                     //Gets the number of bytes in the requested file.
-                    lRet = objResponse.ContentLength;
+                    fileSize = objResponse.ContentLength;
                     objResponse.Close();
                 }
                 objRequest.Abort();
@@ -335,7 +333,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             {
                 Log.Detailed.LogError(ex, "Exception in GetFileSizeFromServer");
             }
-            return lRet;
+            return fileSize;
         }
 
         private HttpWebRequest CreateWebRequestWithProxy(string fileDownloadLink)
@@ -351,11 +349,11 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             // else connects directly to the internet
             if (!string.IsNullOrEmpty(DownloadMgrWebProxyAddress) && DownloadMgrWebProxyPortAddress != 0)
             {
-                objRequest.Proxy = (IWebProxy)new WebProxy(DownloadMgrWebProxyAddress, DownloadMgrWebProxyPortAddress);
+                objRequest.Proxy = new WebProxy(DownloadMgrWebProxyAddress, DownloadMgrWebProxyPortAddress);
             }
             else if (!string.IsNullOrEmpty(DownloadMgrWebProxyAddress))
             {
-                objRequest.Proxy = (IWebProxy)new WebProxy(DownloadMgrWebProxyAddress);
+                objRequest.Proxy = new WebProxy(DownloadMgrWebProxyAddress);
             }
 
             // for proxy try and catch so that we are get the credentails.
@@ -377,7 +375,6 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             HttpWebRequest objRequest = null;
             HttpWebResponse objResponse = null;
             Uri uri = null;
-            string sBackUpFilePath = string.Empty;
 
             try
             {
