@@ -24,10 +24,10 @@ namespace DRAVEVIO.Tests
         [Fact]
         public void TheLoginFormRefusesAnEmptyPasswordThenTakesTheCredentialTheServerAccepts()
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
             var server = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic };
             server.Prefixes.Add(url);
             server.Start();
