@@ -80,14 +80,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
                 string vendorName = "";
                 string profileDir = "";
                 string cultureText = "";
-                ProcessStartInfo simctlProcessInfo = new ProcessStartInfo("PackageManager");
-                simctlProcessInfo.Arguments = "--profile \"" + profileDir + "\" --culture\"" + cultureText + "\" --uninstall \"" + systemName + "," + vendorName + "\"";
-                simctlProcessInfo.CreateNoWindow = true;
-                System.Diagnostics.Process simprocess = System.Diagnostics.Process.Start(simctlProcessInfo);
+                ProcessStartInfo procStartInfo = new ProcessStartInfo("PackageManager");
+                procStartInfo.Arguments = "--profile \"" + profileDir + "\" --culture\"" + cultureText + "\" --uninstall \"" + systemName + "," + vendorName + "\"";
+                procStartInfo.CreateNoWindow = true;
+                System.Diagnostics.Process process = System.Diagnostics.Process.Start(procStartInfo);
                 // Waits at most 10 seconds (10000 ms) for the package manager to exit.
-                simprocess.WaitForExit(10000);
-                exitCode = simprocess.ExitCode;
-                simprocess.Close();
+                process.WaitForExit(10000);
+                exitCode = process.ExitCode;
+                process.Close();
                 if (exitCode == 0)
                 {
                     return InstallStatus.UninstallationSuccess;
@@ -99,15 +99,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
             }
             else if (componentType == ComponentType.Setup)
             {
-                ProcessStartInfo simctlProcessInfo = new ProcessStartInfo("msiexec");
+                ProcessStartInfo procStartInfo = new ProcessStartInfo("msiexec");
                 // /X tells msiexec to uninstall the product identified by installCheckId.
-                simctlProcessInfo.Arguments = "/X " + QuoteArgument(installCheckId);
-                simctlProcessInfo.CreateNoWindow = true;
-                System.Diagnostics.Process simprocess = System.Diagnostics.Process.Start(simctlProcessInfo);
+                procStartInfo.Arguments = "/X " + QuoteArgument(installCheckId);
+                procStartInfo.CreateNoWindow = true;
+                System.Diagnostics.Process process = System.Diagnostics.Process.Start(procStartInfo);
                 // Waits with no time limit, so this call blocks until msiexec exits.
-                simprocess.WaitForExit();
-                int exitCode = simprocess.ExitCode;
-                simprocess.Close();
+                process.WaitForExit();
+                int exitCode = process.ExitCode;
+                process.Close();
                 // Only exit code 0 counts as success. Any other code is reported as a failure.
                 if (exitCode == 0)
                 {

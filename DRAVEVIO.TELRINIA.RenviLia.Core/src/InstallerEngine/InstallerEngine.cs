@@ -86,12 +86,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
                 //PackageManager.exe --Profile "Profile Path" --uninstall "Package, version string" -nogui
                 startInfo.Arguments = "--profile \"" + profilePath + "\" " + "--culture\"" + culture + "\" " + "--uninstall \"" + StripQuotes(installCheckId) + "," + StripQuotes(installCheckVersion) + "\"";
                 startInfo.CreateNoWindow = true;
-                Process p = Process.Start(startInfo);
+                Process process = Process.Start(startInfo);
                 // The wait for the package manager is capped at 10000 ms (10 seconds) before its
                 // exit code is read.
-                p.WaitForExit(10000);
-                returnVal = p.ExitCode;
-                p.Close();
+                process.WaitForExit(10000);
+                returnVal = process.ExitCode;
+                process.Close();
 
                 // Only exit code 0 counts as success.
                 if (returnVal == 0)
@@ -109,11 +109,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
                 ProcessStartInfo startInfo = new ProcessStartInfo("msiexec");
                 startInfo.Arguments = "/X \"" + StripQuotes(installCheckId) + "\"";
                 startInfo.CreateNoWindow = true;
-                Process p = Process.Start(startInfo);
+                Process process = Process.Start(startInfo);
                 // Waits with no time limit until msiexec ends.
-                p.WaitForExit();
-                Int32 returnVal = p.ExitCode;
-                p.Close();
+                process.WaitForExit();
+                Int32 returnVal = process.ExitCode;
+                process.Close();
                 // Only exit code 0 counts as success.
                 if (returnVal == 0)
                 {
