@@ -11,9 +11,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
        /// <summary>
        /// Accepts any value, including null or empty, with no checks.
        /// </summary>
-       public static void SetInstallDir(string xb)
+       public static void SetInstallDir(string installDir)
        {
-           _installdir = xb;
+           _installdir = installDir;
        }
 
        public static string GetInstallDir

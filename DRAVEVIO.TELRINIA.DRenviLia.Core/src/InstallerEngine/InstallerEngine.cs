@@ -130,11 +130,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
             }
         }
 
-        public InstallStatus RollbackComponent(IInstallerComponent NewComponent, IInstallerComponent originalComponent)
+        public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
             // Uninstalls the new component before reinstalling the original. Both statuses are
             // discarded, so the method always returns None.
-            UninstallComponent(NewComponent);
+            UninstallComponent(newComponent);
 
             InstallComponent(originalComponent);
             return InstallStatus.None;

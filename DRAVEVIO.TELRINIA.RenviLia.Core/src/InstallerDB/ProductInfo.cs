@@ -7,9 +7,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
     public static class ProductInfo
     {
         private static string _installdir = @"C:\program files\DRAVEVIO";
-        public static void SetInstallDir (string xb)
+        public static void SetInstallDir (string installDir)
         {
-            _installdir = xb;
+            _installdir = installDir;
         }
 
         public static string GetInstallDir

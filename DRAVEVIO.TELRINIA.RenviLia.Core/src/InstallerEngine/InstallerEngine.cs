@@ -136,13 +136,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
         /// <summary>
         /// Rollback Component
         /// </summary>
-        /// <param name="NewComponent"></param>
+        /// <param name="newComponent"></param>
         /// <param name="originalComponent"></param>
         /// <returns></returns>
-        public InstallStatus RollbackComponent(IInstallerComponent NewComponent, IInstallerComponent originalComponent)
+        public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
             //Uninstall new component
-            UninstallComponent(NewComponent);
+            UninstallComponent(newComponent);
             //Install originally installed component
             InstallComponent(originalComponent);
             // The new component is uninstalled before the original is reinstalled. Neither step's
