@@ -68,23 +68,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <returns>The <see cref="string"/></returns>
         public static string GetLocalizedStringFromPkgDescXml(Text textElement)
         {
-            string str = null;
+            string localizedValue = null;
             if (textElement.Localized != null)
             {
                 // Matches by substring, so a neutral culture such as "de" also matches "de-DE".
                 // When several entries match, the last one wins.
                 foreach (TextLocalized localized in textElement.Localized.Where(localizedText => System.Threading.Thread.CurrentThread.CurrentUICulture.ToString().Contains(localizedText.culture.ToString())))
                 {
-                    str = localized.Value;
+                    localizedValue = localized.Value;
                 }
             }
             // Falls back to the neutral text when no culture matches or no localized list exists;
             // that neutral text may itself be null.
-            if (str == null)
+            if (localizedValue == null)
             {
-                str = textElement.Neutral;
+                localizedValue = textElement.Neutral;
             }
-            return str;
+            return localizedValue;
         }
 
         /// <summary>
