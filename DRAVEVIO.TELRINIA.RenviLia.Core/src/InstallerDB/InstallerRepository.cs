@@ -547,12 +547,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 GetComponentsOfInstalledUpdates(out swUpadtesCodesysPackageComponents, out swUpadtesSetupComponents, out swUpdatesFileListComponents);
             }
 
-            foreach (var component1 in abVersionSpecificComponents)
+            foreach (var abVersionComponent in abVersionSpecificComponents)
             {
                 // search for component in list projects and it's child links
                 if (listComponent.Components.CodesysPackageComponent != null && InstallerDataMgr.Instance.AutomationBuilderSpecificAction == true)
                 {
-                    var codesysPackageComponent = listComponent.Components.CodesysPackageComponent.FirstOrDefault(obj => obj.General.ID == component1.ID && obj.General.Version == component1.Version);
+                    var codesysPackageComponent = listComponent.Components.CodesysPackageComponent.FirstOrDefault(obj => obj.General.ID == abVersionComponent.ID && obj.General.Version == abVersionComponent.Version);
 
                     if (codesysPackageComponent != null)
                     {
@@ -564,7 +564,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                 if (listComponent.Components.FileListComponent != null)
                 {
-                    var fileListComponent = listComponent.Components.FileListComponent.FirstOrDefault(obj => obj.General.ID == component1.ID && obj.General.Version == component1.Version);
+                    var fileListComponent = listComponent.Components.FileListComponent.FirstOrDefault(obj => obj.General.ID == abVersionComponent.ID && obj.General.Version == abVersionComponent.Version);
 
                     if (fileListComponent != null)
                     {
@@ -577,7 +577,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                 if (listComponent.Components.SetupComponent != null)
                 {
-                    var setupComponent = listComponent.Components.SetupComponent.FirstOrDefault(obj => obj.General.ID == component1.ID && obj.General.Version == component1.Version);
+                    var setupComponent = listComponent.Components.SetupComponent.FirstOrDefault(obj => obj.General.ID == abVersionComponent.ID && obj.General.Version == abVersionComponent.Version);
 
                     if (setupComponent != null)
                     {
@@ -592,7 +592,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var codesysPackageComponent in listComponent.Components.CodesysPackageComponent)
                 {
                     component = new CodesysPackageComponentDocument(codesysPackageComponent);
-                    if (swUpadtesCodesysPackageComponents != null && swUpadtesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(component1 => component1.ID == codesysPackageComponent.General.ID && component1.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpadtesCodesysPackageComponents != null && swUpadtesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
                     {
                         var codessysPackagedetails = swUpadtesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
                         if (codessysPackagedetails != null)
@@ -609,7 +609,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var fileListComponent in listComponent.Components.FileListComponent)
                 {
                     component = new FileComponentDocument(fileListComponent);
-                    if (swUpdatesFileListComponents != null && swUpdatesFileListComponents.Any() && abVersionSpecificComponents.Where(component1 => component1.ID == fileListComponent.General.ID && component1.Version == fileListComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpdatesFileListComponents != null && swUpdatesFileListComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == fileListComponent.General.ID && abVersionComponent.Version == fileListComponent.General.Version).FirstOrDefault() != null)
                     {
                         var fileListdetails = swUpdatesFileListComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == fileListComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
                         if (fileListdetails != null)
@@ -626,7 +626,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var setupComponent in listComponent.Components.SetupComponent)
                 {
                     component = new SetupComponentDocument(setupComponent);
-                    if (swUpadtesSetupComponents != null && swUpadtesSetupComponents.Any() && abVersionSpecificComponents.Where(component1 => component1.ID == setupComponent.General.ID && component1.Version == setupComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpadtesSetupComponents != null && swUpadtesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
                     {
                         var setupdetails = swUpadtesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
                         if (setupdetails != null)
