@@ -216,22 +216,22 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
             else
             {
-                OptionDocument actualvalue;
-                bool rblnTest = dictOptionDoc.TryGetValue(pkgKey, out actualvalue);
+                OptionDocument existingOption;
+                bool found = dictOptionDoc.TryGetValue(pkgKey, out existingOption);
 
-                if (rblnTest)
+                if (found)
                 {
                     // new Version throws on a string it cannot parse, such as "1" or "abc", so a
                     // malformed duplicate version throws FormatException or ArgumentException
                     // instead of the duplicate message.
-                    Version objperiodnewVer = new Version(optionDoc.Version);
-                    Version actualvaluevers = new Version(actualvalue.Version);
+                    Version curOptionVer = new Version(optionDoc.Version);
+                    Version existingOptionVer = new Version(existingOption.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingOptionVer.CompareTo(curOptionVer) < 0)
                     {
                         dictOptionDoc[pkgKey] = optionDoc;
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingOptionVer.CompareTo(curOptionVer) > 0)
                     {
                         return;
                     }
@@ -299,19 +299,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
             else
             {
-                OptionDocument actualvalue;
-                bool rblnTest = dictAddOptionDoc.TryGetValue(pkgKey, out actualvalue);
+                OptionDocument existingOption;
+                bool found = dictAddOptionDoc.TryGetValue(pkgKey, out existingOption);
 
-                if (rblnTest)
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(optionDoc.Version);
-                    Version actualvaluevers = new Version(actualvalue.Version);
+                    Version curOptionVer = new Version(optionDoc.Version);
+                    Version existingOptionVer = new Version(existingOption.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingOptionVer.CompareTo(curOptionVer) < 0)
                     {
                         dictAddOptionDoc[pkgKey] = optionDoc;
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingOptionVer.CompareTo(curOptionVer) > 0)
                     {
                         return;
                     }
@@ -376,19 +376,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
             else
             {
-                IInstallerComponent actualvalue;
-                bool rblnTest = dictComponents.TryGetValue(pkgKey, out actualvalue);
-                if (rblnTest)
+                IInstallerComponent existingComponent;
+                bool found = dictComponents.TryGetValue(pkgKey, out existingComponent);
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(component.Version);
-                    Version actualvaluevers = new Version(actualvalue.Version);
+                    Version curCompVer = new Version(component.Version);
+                    Version existingCompVer = new Version(existingComponent.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingCompVer.CompareTo(curCompVer) < 0)
                     {
                         dictComponents[pkgKey] = component;
 
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingCompVer.CompareTo(curCompVer) > 0)
                     {
                         return;
                     }
@@ -588,19 +588,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
             else
             {
-                CodesysPackageComponent actualvalue;
-                bool rblnTest = dictCodesysPackageComponents.TryGetValue(pkgKey, out actualvalue);
-                if (rblnTest)
+                CodesysPackageComponent existingComponent;
+                bool found = dictCodesysPackageComponents.TryGetValue(pkgKey, out existingComponent);
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(component.General.Version);
-                    Version actualvaluevers = new Version(actualvalue.General.Version);
+                    Version curCompVer = new Version(component.General.Version);
+                    Version existingCompVer = new Version(existingComponent.General.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingCompVer.CompareTo(curCompVer) < 0)
                     {
                         dictCodesysPackageComponents[pkgKey] = component;
 
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingCompVer.CompareTo(curCompVer) > 0)
                     {
                         return;
                     }
@@ -632,19 +632,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
             else
             {
-                SetupComponent actualvalue;
-                bool rblnTest = dictSetupComponents.TryGetValue(pkgKey, out actualvalue);
-                if (rblnTest)
+                SetupComponent existingComponent;
+                bool found = dictSetupComponents.TryGetValue(pkgKey, out existingComponent);
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(component.General.Version);
-                    Version actualvaluevers = new Version(actualvalue.General.Version);
+                    Version curCompVer = new Version(component.General.Version);
+                    Version existingCompVer = new Version(existingComponent.General.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingCompVer.CompareTo(curCompVer) < 0)
                     {
                         dictSetupComponents[pkgKey] = component;
 
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingCompVer.CompareTo(curCompVer) > 0)
                     {
                         return;
                     }
@@ -674,19 +674,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
             else
             {
-                FileListComponent actualvalue;
-                bool rblnTest = dictFileListComponents.TryGetValue(pkgKey, out actualvalue);
-                if (rblnTest)
+                FileListComponent existingComponent;
+                bool found = dictFileListComponents.TryGetValue(pkgKey, out existingComponent);
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(component.General.Version);
-                    Version actualvaluevers = new Version(actualvalue.General.Version);
+                    Version curCompVer = new Version(component.General.Version);
+                    Version existingCompVer = new Version(existingComponent.General.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingCompVer.CompareTo(curCompVer) < 0)
                     {
                         dictFileListComponents[pkgKey] = component;
 
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingCompVer.CompareTo(curCompVer) > 0)
                     {
                         return;
                     }
@@ -718,18 +718,18 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             else
             {
                 
-                IInstallerComponent actualvalue;
-                bool rblnTest = dictAllDistributedComps.TryGetValue(pkgKey, out actualvalue);
-                if (rblnTest)
+                IInstallerComponent existingComponent;
+                bool found = dictAllDistributedComps.TryGetValue(pkgKey, out existingComponent);
+                if (found)
                 {
-                    Version objperiodnewVer = new Version(component.Version);
-                    Version actualvaluevers = new Version(actualvalue.Version);
+                    Version curCompVer = new Version(component.Version);
+                    Version existingCompVer = new Version(existingComponent.Version);
 
-                    if (actualvaluevers.CompareTo(objperiodnewVer) < 0)
+                    if (existingCompVer.CompareTo(curCompVer) < 0)
                     {
                         dictAllDistributedComps[pkgKey] = component;
                     }
-                    else if (actualvaluevers.CompareTo(objperiodnewVer) > 0)
+                    else if (existingCompVer.CompareTo(curCompVer) > 0)
                     {
                         return;
                     }
