@@ -674,9 +674,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (codesysPackage != null)
                     {
                         component = new CodesysPackageComponentDocument(codesysPackage);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -684,9 +684,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     else if (setupComp != null)
                     {
                         component = new SetupComponentDocument(setupComp);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -694,9 +694,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     else if (fileList != null)
                     {
                         component = new FileComponentDocument(fileList);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
