@@ -749,11 +749,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id= Guid.Empty; 
+                                            Guid codesysComponentId= Guid.Empty; 
 
-                                            Guid.TryParse(codesysPackage.General.ID, out id);
+                                            Guid.TryParse(codesysPackage.General.ID, out codesysComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id, codesysPackage.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(codesysComponentId, codesysPackage.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddCodesysPackageComponent(codesysPackage);
                                                 doc = new CodesysPackageComponentDocument(codesysPackage);
@@ -772,11 +772,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id_setupComp = Guid.Empty;
+                                            Guid setupComponentId = Guid.Empty;
 
-                                            Guid.TryParse(setupComp.General.ID, out id_setupComp);
+                                            Guid.TryParse(setupComp.General.ID, out setupComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id_setupComp, setupComp.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(setupComponentId, setupComp.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddSetupComponent(setupComp);
                                                 doc = new SetupComponentDocument(setupComp);
@@ -795,11 +795,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id_fileComp = Guid.Empty;
+                                            Guid fileComponentId = Guid.Empty;
 
-                                            Guid.TryParse(fileComp.General.ID, out id_fileComp);
+                                            Guid.TryParse(fileComp.General.ID, out fileComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id_fileComp, fileComp.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(fileComponentId, fileComp.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddFileListComponent(fileComp);
                                                 doc = new FileComponentDocument(fileComp);
