@@ -1210,16 +1210,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 Process proc = Process.Start(psi);
                 proc.WaitForExit();
 
-                string std = proc.StandardOutput.ReadToEnd();
-                if (!string.IsNullOrEmpty(std))
+                string outputString = proc.StandardOutput.ReadToEnd();
+                if (!string.IsNullOrEmpty(outputString))
                 {
-                    Log.Detailed.LogInformation(std);
+                    Log.Detailed.LogInformation(outputString);
                 }
 
-                string err = proc.StandardError.ReadToEnd();
-                if (!string.IsNullOrEmpty(err))
+                string errorString = proc.StandardError.ReadToEnd();
+                if (!string.IsNullOrEmpty(errorString))
                 {
-                    Log.Detailed.LogInformation(err);
+                    Log.Detailed.LogInformation(errorString);
                 }
 
                 int iExitCode = proc.ExitCode;
