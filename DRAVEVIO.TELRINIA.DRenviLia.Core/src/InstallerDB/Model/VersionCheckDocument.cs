@@ -59,11 +59,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         /// </summary>
         private string GetDistributedReleasedABVersion()
         {
-            var dicomponent = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+            var versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
             // When no description file path is set, the released version becomes string.Empty.
             if (!string.IsNullOrEmpty(InstallerDataMgr.Instance.DABVersionDescriptionFilePath))
             {
-                InstallerDataMgr.Instance.InstallerReleasedVersion = dicomponent.GetDriveApplicationBuilderLatestReleasedVersion(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
+                InstallerDataMgr.Instance.InstallerReleasedVersion = versionCheckerInstance.GetDriveApplicationBuilderLatestReleasedVersion(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
             }
             else
             {
