@@ -143,7 +143,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     // The query is lazy, so files are only deserialized until the first match. It
                     // requires the ID, after trimming, and the version, without trimming, to match
                     // exactly.
-                    var optionBb =
+                    var supportedOption =
                         from file in optionDescFiles
                         let optionXml = XmlSerialzeHelper.DeserializeFromXml<Option>(file, null)
                         where optionXml != null && string.Equals(subOption.ID.Trim(), optionXml.General.ID.Trim())
@@ -151,14 +151,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         select new OptionDocument(scopePath, optionXml, file);
 
 
-                    foreach (OptionDocument subOption1 in optionBb)
+                    foreach (OptionDocument subOptionDocument in supportedOption)
                     {
-                        lstOptionDocument.Add(subOption1);
+                        lstOptionDocument.Add(subOptionDocument);
                         //Add to cache
-                        PackageDescriptionXmlCache.AddOption(subOption1);
+                        PackageDescriptionXmlCache.AddOption(subOptionDocument);
                         if (isAdditionalTool)
                         {
-                            GetShareComponents(subOption1);
+                            GetShareComponents(subOptionDocument);
                         }
 
                         // Only the first matching file is used and cached. Any duplicates are
@@ -224,7 +224,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 else
                 {
                     IEnumerable<string> optionDescFiles = PackageDescFilesFindHelper.GetCbpOptionsFiles(scopePath);
-                    var optionBb =
+                    var supportedOption =
                         from file in optionDescFiles
                         let optionXml = XmlSerialzeHelper.DeserializeFromXml<Option>(file, null)
                         where
@@ -232,13 +232,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             && string.Equals(subOption.Version, optionXml.General.Version)
                         select new OptionDocument(scopePath, optionXml, file);
 
-                    foreach (OptionDocument subOption1 in optionBb)
+                    foreach (OptionDocument subOptionDocument in supportedOption)
                     {
-                        lstCbpOptionDocument.Add(subOption1);
+                        lstCbpOptionDocument.Add(subOptionDocument);
                         //Add to cache
-                        PackageDescriptionXmlCache.AddOption(subOption1);
+                        PackageDescriptionXmlCache.AddOption(subOptionDocument);
                         #region Tracing
-                        Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ", subOption1.Name, subOption1.ID, subOption1.Version));
+                        Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ", subOptionDocument.Name, subOptionDocument.ID, subOptionDocument.Version));
                         #endregion
                         break;
                     }
