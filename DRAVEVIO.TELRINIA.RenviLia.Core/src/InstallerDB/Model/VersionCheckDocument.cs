@@ -13,7 +13,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       InstallerDataMgr instance = InstallerDataMgr.Instance;
       // Unlike the other readers, this one passes "1.1" and has no null check, so a failed read
       // throws here.
-      var data = XmlSerialzeHelper.DeserializeFromXml<Product>(instance.VersionCheckXmlFilePath, (Product) null, "1.1");
+      var data = XmlSerialzeHelper.DeserializeFromXml<Product>(instance.VersionCheckXmlFilePath, null, "1.1");
       ReleasedVersion = data.Version;
       // Takes the entry whose version equals the product version; when none matches, reading its
       // label throws.
@@ -24,7 +24,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
     public VersionCheckDocument(string filePath)
     {
-      Product product = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath, (Product) null, (string) null);
+      Product product = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath);
       if (product == null)
         return;
       this.ReleasedVersion = product.Version;
@@ -36,12 +36,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     {
       try
       {
-        var data = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath, (Product)null, (string)null);
+        var data = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath);
         if (data == null)
         {
           // When the given file yields nothing, the installer's own version check XML is used
           // instead.
-          data = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.VersionCheckXmlFilePath, (Product)null, (string)null);
+          data = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
         }
 
         //Always take latest released AB version for installation.
