@@ -17,8 +17,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       ReleasedVersion = data.Version;
       // Takes the entry whose version equals the product version; when none matches, reading its
       // label throws.
-      var strInstallerReleasedVer = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(ReleasedVersion));
-      var strAbReleaseLabel = strInstallerReleasedVer.ReleaseLabel;
+      var releasedAbVersion = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(ReleasedVersion));
+      var strAbReleaseLabel = releasedAbVersion.ReleaseLabel;
       instance.ReleaseLabel = !string.IsNullOrEmpty(strAbReleaseLabel) ? strAbReleaseLabel : string.Empty;
     }
 
@@ -46,11 +46,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
         //Always take latest released AB version for installation.
         GetDistributedReleasedABVersion();
-        var strInstallerReleasedVer = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
+        var releasedAbVersion = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
 
         // An empty label is stored when no entry matches or its label is empty.
-        InstallerDataMgr.Instance.ReleaseLabel = strInstallerReleasedVer != null && !string.IsNullOrEmpty(strInstallerReleasedVer.ReleaseLabel) ?
-                                                  strInstallerReleasedVer.ReleaseLabel : string.Empty;
+        InstallerDataMgr.Instance.ReleaseLabel = releasedAbVersion != null && !string.IsNullOrEmpty(releasedAbVersion.ReleaseLabel) ?
+                                                  releasedAbVersion.ReleaseLabel : string.Empty;
       }
       catch
       {
