@@ -54,7 +54,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             scopePath = scopePackagePath;
             // The constructor dereferences optionXmlObj right after this line, so a null optionXml
             // throws NullReferenceException.
-            optionXmlObj = optionXml as Option;
+            optionXmlObj = optionXml;
             descriptionFilePath = xmlPath;
             lstSubOptions = new List<OptionDocument>();
 

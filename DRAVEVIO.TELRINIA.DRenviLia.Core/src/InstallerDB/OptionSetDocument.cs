@@ -48,7 +48,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         public OptionSetDocument(string scopePackagePath, OptionSet opnSetObj, bool isCbpOptionSet = false, bool isAdditionalOptionSet = false)
         {
             scopePath = scopePackagePath;
-            optionSetXmlObj = opnSetObj as OptionSet;
+            optionSetXmlObj = opnSetObj;
             // This flag has to be set before GetOptions runs, because it decides whether shared
             // components are gathered.
             isAdditionalTool = isAdditionalOptionSet;
