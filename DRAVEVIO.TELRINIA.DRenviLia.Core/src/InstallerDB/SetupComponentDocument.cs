@@ -1700,7 +1700,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
                             args.Append("\"");
-                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)));
                             args.Append("\"");
                         }
                         else
@@ -1708,7 +1708,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             // This fallback resolves the path against the setup folder and adds no
                             // quotes. A path containing spaces will therefore split into several
                             // arguments.
-                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)));
                         }
                         pathResolved = true;
                     }

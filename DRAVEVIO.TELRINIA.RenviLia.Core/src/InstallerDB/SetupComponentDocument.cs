@@ -1936,7 +1936,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         productKey = string.Empty;
                         string pbkeypath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
                         Version prdprodversion = new Version(this._componentXml.General.Version);
-                        string prdproductkey = this._componentXml.Setup_Uninstall.ProductKey.ToString().Trim();
+                        string prdproductkey = this._componentXml.Setup_Uninstall.ProductKey.Trim();
                         // The version subkey uses only major.minor. Example: 3.1.2 gives
                         // "<ProductKey>\3.1".
                         pbkeypath = Path.Combine(pbkeypath, prdproductkey, prdprodversion.Major + "." + prdprodversion.Minor);
@@ -2056,11 +2056,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         resolveArgs.Append("\"");
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
-                            resolveArgs.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), respFileArgument)).ToString());
+                            resolveArgs.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), respFileArgument)));
                         }
                         else
                         {
-                            resolveArgs.Append(Path.GetFullPath(Path.Combine(setUpLocation, respFileArgument)).ToString());
+                            resolveArgs.Append(Path.GetFullPath(Path.Combine(setUpLocation, respFileArgument)));
                         }
                         resolveArgs.Append("\"");
                         responseFileArgumentResolved = true;
