@@ -85,20 +85,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 try
                 {
-                    string descriptionFront = string.Empty;
+                    string filePath = string.Empty;
 
                     if (!string.IsNullOrEmpty(xmlFilePath))
                     {
                        // A rooted description replaces the directory in Path.Combine. Invalid path
                        // characters throw; the empty catch treats that as "not a local file".
-                       descriptionFront = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(xmlFilePath), description));
+                       filePath = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(xmlFilePath), description));
                     }
                     else
                     {
-                        descriptionFront = System.IO.Path.GetFullPath(description);
+                        filePath = System.IO.Path.GetFullPath(description);
                     }
 
-                    if (File.Exists(descriptionFront))
+                    if (File.Exists(filePath))
                     {
                         descriptionStringType = DAB_VersionChecker.InstallerDB.DescriptionStringType.DescriptionLocationUrlLocal;
                         break;
