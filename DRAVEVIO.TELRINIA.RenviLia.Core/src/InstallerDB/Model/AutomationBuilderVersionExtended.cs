@@ -31,12 +31,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
             foreach (var abVer in lstAllAbVersions)
             {
-                Version vObj = null;
+                Version versionObj = null;
                 var abVerExt = new AutomationBuilderVersionExtended();
                 abVerExt.Version = abVer.Version;
-                Version.TryParse(abVer.Version, out vObj);
-                abVerExt.VersionObj = vObj;
-                abVerExt.IsServiceRelease = vObj.Build != 0;
+                Version.TryParse(abVer.Version, out versionObj);
+                abVerExt.VersionObj = versionObj;
+                abVerExt.IsServiceRelease = versionObj.Build != 0;
                 abVerExt.CompatibleComponentVersions = abVer.CompatibleComponentVersions;
                 abVerExt.Copyright = abVer.Copyright;
                 abVerExt.Description = abVer.Description;
