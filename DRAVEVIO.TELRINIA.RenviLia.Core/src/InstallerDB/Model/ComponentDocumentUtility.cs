@@ -12,61 +12,61 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     {
         public static void LogInstall(IInstallerComponent component, string dependentCompName = null)
         {
-            StringBuilder str = new StringBuilder();
-            str.AppendLine();
-            str.AppendLine();
-            str.Append(string.Format("Installing {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
+            StringBuilder logMessage = new StringBuilder();
+            logMessage.AppendLine();
+            logMessage.AppendLine();
+            logMessage.Append(string.Format("Installing {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
             if (dependentCompName != null && dependentCompName != string.Empty)
             {
-                str.Append(", Dependency of '" + dependentCompName + "'");
+                logMessage.Append(", Dependency of '" + dependentCompName + "'");
             }
             if (component is SetupComponentDocument)
             {
                 SetupComponentDocument compDocument = component as SetupComponentDocument;
                 if (compDocument.ComponentXml.Setup_InstallCheck.Tool != null)
                 {
-                    str.Append(Environment.NewLine);
-                    str.Append("...Installing tool '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Name + "', ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "', Version: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Version + "'");
+                    logMessage.Append(Environment.NewLine);
+                    logMessage.Append("...Installing tool '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Name + "', ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "', Version: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Version + "'");
                 }
             }
-            Log.Detailed.LogInformation(str.ToString());
+            Log.Detailed.LogInformation(logMessage.ToString());
         }
 
         public static void LogUninstall(IInstallerComponent component, string dependentCompName = null)
         {
-            StringBuilder str = new StringBuilder();
-            str.AppendLine();
-            str.AppendLine();
-            str.Append(string.Format("Uninstalling {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
+            StringBuilder logMessage = new StringBuilder();
+            logMessage.AppendLine();
+            logMessage.AppendLine();
+            logMessage.Append(string.Format("Uninstalling {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
             if (component is SetupComponentDocument)
             {
                 SetupComponentDocument compDocument = component as SetupComponentDocument;
                 if (compDocument.ComponentXml.Setup_InstallCheck.Tool != null)
                 {
-                    str.Append(Environment.NewLine);
-                    str.Append("...Uninstalling tool '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Name + "', ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "', Version: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Version + "'");
+                    logMessage.Append(Environment.NewLine);
+                    logMessage.Append("...Uninstalling tool '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Name + "', ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "', Version: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.Version + "'");
                 }
             }
-            Log.Detailed.LogInformation(str.ToString());
+            Log.Detailed.LogInformation(logMessage.ToString());
         }
 
         public static void LogAlreadyInstalled(IInstallerComponent component, string dependentCompName = null)
         {
-            StringBuilder str = new StringBuilder();
-            str.Append(string.Format("Already installed {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
+            StringBuilder logMessage = new StringBuilder();
+            logMessage.Append(string.Format("Already installed {0} '{1}', Id: {2}, Version: {3}", component.Type, component.Name, component.Id, component.Version));
             if (component is SetupComponentDocument)
             {
                 SetupComponentDocument compDocument = component as SetupComponentDocument;
                 if (compDocument.ComponentXml.Setup_InstallCheck.Tool != null)
                 {
-                    str.Append(", ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "'");
+                    logMessage.Append(", ProductKey: '" + compDocument.ComponentXml.Setup_InstallCheck.Tool.ProductKey + "'");
                 }
             }
             if (dependentCompName != null && dependentCompName != string.Empty)
             {
-                str.Append(", Dependency of '" + dependentCompName + "'");
+                logMessage.Append(", Dependency of '" + dependentCompName + "'");
             }
-            Log.Detailed.LogInformation(str.ToString());
+            Log.Detailed.LogInformation(logMessage.ToString());
         }
     }
 }
