@@ -473,8 +473,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <returns>AB released version from VersionCheckList</returns>
         private string GetABReleasedVersion()
         {
-            string releasedver = InstallerDataMgr.Instance.InstallerVersionCheckerInstance.GetAutomationBuilderLatestReleasedVersion(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
-            return releasedver;
+            return InstallerDataMgr.Instance.InstallerVersionCheckerInstance.GetAutomationBuilderLatestReleasedVersion(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
         }
 
         /// <summary>

@@ -284,8 +284,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             string[] parts = categoryVar1.Split(';');
             string[] otherParts = categoryVar2.Split(';');
 
-            int compareVal = parts[0].CompareTo(otherParts[0]);
-            return compareVal;
+            return parts[0].CompareTo(otherParts[0]);
         }
 
         /// <summary>
