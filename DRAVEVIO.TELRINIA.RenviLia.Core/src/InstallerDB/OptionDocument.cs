@@ -339,11 +339,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 throw new ArgumentNullException("other", "Argument: other cannot be null");
             }
 
-            string categoryVar1 = this.optionXmlObj.General.Category;
-            string categoryVar2 = other.optionXmlObj.General.Category;
+            string category = this.optionXmlObj.General.Category;
+            string otherCategory = other.optionXmlObj.General.Category;
 
-            string[] parts = categoryVar1.Split(';');
-            string[] otherParts = categoryVar2.Split(';');
+            string[] parts = category.Split(';');
+            string[] otherParts = otherCategory.Split(';');
 
             return parts[0].CompareTo(otherParts[0]);
         }
@@ -354,11 +354,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// </summary>
         public static int Compare(OptionDocument option1, OptionDocument option2)
         {
-            string categoryVar1 = option1.optionXmlObj.General.Category;
-            string categoryVar2 = option2.optionXmlObj.General.Category;
+            string category = option1.optionXmlObj.General.Category;
+            string otherCategory = option2.optionXmlObj.General.Category;
 
-            string[] parts = categoryVar1.Split(';');
-            string[] otherParts = categoryVar2.Split(';');
+            string[] parts = category.Split(';');
+            string[] otherParts = otherCategory.Split(';');
 
             return parts[0].CompareTo(otherParts[0]);
         }

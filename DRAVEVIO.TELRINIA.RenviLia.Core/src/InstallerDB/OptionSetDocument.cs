@@ -278,11 +278,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 throw new ArgumentNullException("other", "Argument: other cannot be null");
             }
 
-            string categoryVar1 = this.optionSetXmlObj.General.Category;
-            string categoryVar2 = other.optionSetXmlObj.General.Category;
+            string category = this.optionSetXmlObj.General.Category;
+            string otherCategory = other.optionSetXmlObj.General.Category;
 
-            string[] parts = categoryVar1.Split(';');
-            string[] otherParts = categoryVar2.Split(';');
+            string[] parts = category.Split(';');
+            string[] otherParts = otherCategory.Split(';');
 
             return parts[0].CompareTo(otherParts[0]);
         }
