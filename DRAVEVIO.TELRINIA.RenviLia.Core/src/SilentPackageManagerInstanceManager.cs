@@ -31,8 +31,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
                     {
                         silentPackageManagerInstance.Stop();
                         silentPackageManagerInstance = null;
-                        ISilentPackageManagerInstance temp = null;
-                        if(!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out temp))
+                        ISilentPackageManagerInstance removedInstance = null;
+                        if(!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out removedInstance))
                         {
                             Log.Detailed.LogInformation("Profile : " + profile + " with faulty instance is not removed from silentpackagemanager list");
                         }
@@ -81,8 +81,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
             if (profileToSilentPackageManagerInstanceCollection.TryGetValue(profile, out silentPackageManagerInstance))
             {
                 silentPackageManagerInstance.Stop();
-                ISilentPackageManagerInstance temp;
-                if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out temp))
+                ISilentPackageManagerInstance removedInstance;
+                if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out removedInstance))
                 {
                     Log.Detailed.LogInformation(profile + " is not removed from silentpackagemanager list on DeleteInstance method call");
                 }
