@@ -674,9 +674,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (codesysPackage != null)
                     {
                         component = new CodesysPackageComponentDocument(codesysPackage);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -684,9 +684,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     else if (setupComp != null)
                     {
                         component = new SetupComponentDocument(setupComp);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -694,9 +694,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     else if (fileList != null)
                     {
                         component = new FileComponentDocument(fileList);
-                        IInstallerComponent installerComp_value = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
-                        IInstallerComponent temp_comp_value = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
-                        if (installerComp_value == null && temp_comp_value == null)
+                        IInstallerComponent cachedComponent = PackageDescriptionXmlCache.GetComponentDocument(component.Id, component.Version, true);
+                        IInstallerComponent distributedComponent = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(component.Id, component.Version, true);
+                        if (cachedComponent == null && distributedComponent == null)
                         {
                             PackageDescriptionXmlCache.AddAllDistributedComponentDocument(component);
                         }
@@ -749,11 +749,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id= Guid.Empty; 
+                                            Guid codesysComponentId= Guid.Empty; 
 
-                                            Guid.TryParse(codesysPackage.General.ID, out id);
+                                            Guid.TryParse(codesysPackage.General.ID, out codesysComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id, codesysPackage.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(codesysComponentId, codesysPackage.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddCodesysPackageComponent(codesysPackage);
                                                 doc = new CodesysPackageComponentDocument(codesysPackage);
@@ -772,11 +772,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id_setupComp = Guid.Empty;
+                                            Guid setupComponentId = Guid.Empty;
 
-                                            Guid.TryParse(setupComp.General.ID, out id_setupComp);
+                                            Guid.TryParse(setupComp.General.ID, out setupComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id_setupComp, setupComp.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(setupComponentId, setupComp.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddSetupComponent(setupComp);
                                                 doc = new SetupComponentDocument(setupComp);
@@ -795,11 +795,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 continue;
                                             }
 
-                                            Guid id_fileComp = Guid.Empty;
+                                            Guid fileComponentId = Guid.Empty;
 
-                                            Guid.TryParse(fileComp.General.ID, out id_fileComp);
+                                            Guid.TryParse(fileComp.General.ID, out fileComponentId);
 
-                                            if (PackageDescriptionXmlCache.GetComponentDocument(id_fileComp, fileComp.General.Version, true) == null)
+                                            if (PackageDescriptionXmlCache.GetComponentDocument(fileComponentId, fileComp.General.Version, true) == null)
                                             {
                                                 PackageDescriptionXmlCache.AddFileListComponent(fileComp);
                                                 doc = new FileComponentDocument(fileComp);

@@ -1210,16 +1210,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 Process proc = Process.Start(psi);
                 proc.WaitForExit();
 
-                string std = proc.StandardOutput.ReadToEnd();
-                if (!string.IsNullOrEmpty(std))
+                string outputString = proc.StandardOutput.ReadToEnd();
+                if (!string.IsNullOrEmpty(outputString))
                 {
-                    Log.Detailed.LogInformation(std);
+                    Log.Detailed.LogInformation(outputString);
                 }
 
-                string err = proc.StandardError.ReadToEnd();
-                if (!string.IsNullOrEmpty(err))
+                string errorString = proc.StandardError.ReadToEnd();
+                if (!string.IsNullOrEmpty(errorString))
                 {
-                    Log.Detailed.LogInformation(err);
+                    Log.Detailed.LogInformation(errorString);
                 }
 
                 int iExitCode = proc.ExitCode;
@@ -1700,7 +1700,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         if (!string.IsNullOrEmpty(this._descriptionFilePath))
                         {
                             args.Append("\"");
-                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), fileName)));
                             args.Append("\"");
                         }
                         else
@@ -1708,7 +1708,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             // This fallback resolves the path against the setup folder and adds no
                             // quotes. A path containing spaces will therefore split into several
                             // arguments.
-                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)).ToString());
+                            args.Append(Path.GetFullPath(Path.Combine(setUpLocation, fileName)));
                         }
                         pathResolved = true;
                     }

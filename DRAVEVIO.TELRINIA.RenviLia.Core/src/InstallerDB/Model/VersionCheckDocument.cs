@@ -13,18 +13,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       InstallerDataMgr instance = InstallerDataMgr.Instance;
       // Unlike the other readers, this one passes "1.1" and has no null check, so a failed read
       // throws here.
-      var data = XmlSerialzeHelper.DeserializeFromXml<Product>(instance.VersionCheckXmlFilePath, (Product) null, "1.1");
+      var data = XmlSerialzeHelper.DeserializeFromXml<Product>(instance.VersionCheckXmlFilePath, null, "1.1");
       ReleasedVersion = data.Version;
       // Takes the entry whose version equals the product version; when none matches, reading its
       // label throws.
-      var strInstallerReleasedVer = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(ReleasedVersion));
-      var strAbReleaseLabel = strInstallerReleasedVer.ReleaseLabel;
+      var releasedAbVersion = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(ReleasedVersion));
+      var strAbReleaseLabel = releasedAbVersion.ReleaseLabel;
       instance.ReleaseLabel = !string.IsNullOrEmpty(strAbReleaseLabel) ? strAbReleaseLabel : string.Empty;
     }
 
     public VersionCheckDocument(string filePath)
     {
-      Product product = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath, (Product) null, (string) null);
+      Product product = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath);
       if (product == null)
         return;
       this.ReleasedVersion = product.Version;
@@ -36,21 +36,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     {
       try
       {
-        var data = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath, (Product)null, (string)null);
+        var data = XmlSerialzeHelper.DeserializeFromXml<Product>(filePath);
         if (data == null)
         {
           // When the given file yields nothing, the installer's own version check XML is used
           // instead.
-          data = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.VersionCheckXmlFilePath, (Product)null, (string)null);
+          data = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
         }
 
         //Always take latest released AB version for installation.
         GetDistributedReleasedABVersion();
-        var strInstallerReleasedVer = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
+        var releasedAbVersion = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
 
         // An empty label is stored when no entry matches or its label is empty.
-        InstallerDataMgr.Instance.ReleaseLabel = strInstallerReleasedVer != null && !string.IsNullOrEmpty(strInstallerReleasedVer.ReleaseLabel) ?
-                                                  strInstallerReleasedVer.ReleaseLabel : string.Empty;
+        InstallerDataMgr.Instance.ReleaseLabel = releasedAbVersion != null && !string.IsNullOrEmpty(releasedAbVersion.ReleaseLabel) ?
+                                                  releasedAbVersion.ReleaseLabel : string.Empty;
       }
       catch
       {
