@@ -64,11 +64,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                             // assigned above.
                             foreach (var item in treeView.tree.Items)
                             {
-                                var abc = (item as IXmlTreeModelNode);
+                                var topLevelNode = (item as IXmlTreeModelNode);
 
                                 var SubOptions =
                                     model.Controller.FindAllXmlTreeModelNodes(typeof(OptionXmlTreeModelNode),
-                                        abc.Children.ToList()).ToList();
+                                        topLevelNode.Children.ToList()).ToList();
 
                                 (data_selected as IXmlTreeModelNode).AllOptionsList = SubOptions;
                             }
@@ -117,12 +117,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
             // A description that is not a file path, URI or plain string leaves the browser
             // showing its previous content. Errors are only logged.
             try { string desc                   = (node as IXmlTreeModelNode).Description;
-                DescriptionStringType strtyoe = InstallerDataMgr.Instance.CheckDescriptionStringType(desc);
-                if (strtyoe == DescriptionStringType.FilePath ||
-                    strtyoe == DescriptionStringType.UriPath) {
+                DescriptionStringType descType = InstallerDataMgr.Instance.CheckDescriptionStringType(desc);
+                if (descType == DescriptionStringType.FilePath ||
+                    descType == DescriptionStringType.UriPath) {
                     webBrowserDescription.Navigate(desc);
                 }
-                else if (strtyoe == DescriptionStringType.String) {
+                else if (descType == DescriptionStringType.String) {
                     // Plain text is wrapped in a minimal HTML page, and the text is inserted as
                     // markup, not escaped.
                     string htmlContent = "<HTML> <body><p><font size=\"2\" face=\"Microsoft Sans Serif\">" 
@@ -140,12 +140,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
             // Release notes follow the same rules as descriptions: a path or URI is navigated to,
             // a plain string is wrapped in HTML.
             try { string releaseNotes        = (node as IXmlTreeModelNode).ReleaseNotes;
-                DescriptionStringType strtyoe = InstallerDataMgr.Instance.CheckDescriptionStringType(releaseNotes);
-                if (strtyoe == DescriptionStringType.FilePath ||
-                    strtyoe == DescriptionStringType.UriPath) {
+                DescriptionStringType releaseNotesType = InstallerDataMgr.Instance.CheckDescriptionStringType(releaseNotes);
+                if (releaseNotesType == DescriptionStringType.FilePath ||
+                    releaseNotesType == DescriptionStringType.UriPath) {
                     webBrowserReleaseNotes.Navigate(releaseNotes);
                 }
-                else if (strtyoe == DescriptionStringType.String) {
+                else if (releaseNotesType == DescriptionStringType.String) {
                     string htmlContent = "<HTML> <body><p><font size=\"2\" face=\"Microsoft Sans Serif\">"
                             + releaseNotes + "</p> </body></HTML>";
                     webBrowserReleaseNotes.DocumentText = htmlContent;
@@ -164,7 +164,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                 (node as IXmlTreeModelNode).PackageDetails = new Collection<PackageDetail>();
 				// This comes from InstallerDataMgr.Instance and is used for the version check of
 				// each package below.
-				var abv = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+				var versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
 
                 var child = (node as IXmlTreeModelNode).Children.ToList().FindAll(
                     delegate(IXmlTreeModelNode c)
@@ -181,7 +181,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
 						{
 							 // If the version check throws, the versions are left unset but the
 							 // package is still added to the list.
-							 var versionCheckResult = abv.CheckIfComponentInstalled(c.ID.ToString(), c.Version, InstallerDataMgr.Instance.ABVersionDescriptionFilePath, false);
+							 var versionCheckResult = versionChecker.CheckIfComponentInstalled(c.ID.ToString(), c.Version, InstallerDataMgr.Instance.ABVersionDescriptionFilePath, false);
 								// An empty string is used when the description file gives no setup
 								// version.
 								packageDetail.SetupVersion = (!string.IsNullOrEmpty(versionCheckResult.GetCompInstallData.CompDescVersion)) ? versionCheckResult.GetCompInstallData.CompDescVersion : string.Empty;
