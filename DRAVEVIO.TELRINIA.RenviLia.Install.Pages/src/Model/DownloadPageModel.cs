@@ -130,7 +130,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
 
             try
             {
-                foreach (var compXmlNode1 in this.CompXmlModelNodeList)
+                foreach (var currentCompXmlNode in this.CompXmlModelNodeList)
                 {
                     // Cancel is checked before each component. The loop stops and marks the worker
                     // result as cancelled.
@@ -140,14 +140,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                         break;
                     }
 
-                    compXmlNode = compXmlNode1;
+                    compXmlNode = currentCompXmlNode;
                     // The component's package document is looked up first. If it is missing, the
                     // lookup falls back to the list of all distributed components.
-                    var pkgDownload = PackageDescriptionXmlCache.GetComponentDocument(compXmlNode1.ID, compXmlNode1.Version, compXmlNode1.IsExactMatch);
+                    var pkgDownload = PackageDescriptionXmlCache.GetComponentDocument(currentCompXmlNode.ID, currentCompXmlNode.Version, currentCompXmlNode.IsExactMatch);
 
                     if (null == pkgDownload)
                     {
-                        pkgDownload = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(compXmlNode1.ID, compXmlNode1.Version, compXmlNode1.IsExactMatch);
+                        pkgDownload = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(currentCompXmlNode.ID, currentCompXmlNode.Version, currentCompXmlNode.IsExactMatch);
                     }
 
                     oldComponent = pkgDownload;
@@ -158,7 +158,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
 
                     if (this.OnTreeViewUpdateRequested != null)
                     {
-                        this.OnTreeViewUpdateRequested(compXmlNode1);
+                        this.OnTreeViewUpdateRequested(currentCompXmlNode);
                     }
                     
                     // Both a link and a local path are required. The path comes from the package
@@ -267,7 +267,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                     }
                     else
                     {
-                        ErrorBase.WriteToLog(string.Format(CultureInfo.CurrentUICulture, "Either Component {0} download link or path where component to be downloaded is not provided.", compXmlNode1.Name), TraceEventType.Error);
+                        ErrorBase.WriteToLog(string.Format(CultureInfo.CurrentUICulture, "Either Component {0} download link or path where component to be downloaded is not provided.", currentCompXmlNode.Name), TraceEventType.Error);
                         currentNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
                         pkgDownload.StatusMessage = pkgDownload.Name + " cannot be downloaded due to missing download link or local download path.";
                     }
