@@ -180,10 +180,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                             folderName = docFullPath.Substring(docFullPath.IndexOf(_optionsFolderName));
                         else
                             folderName = docFullPath.Substring(docFullPath.IndexOf(_optionDescriptionFolderName));
-                        string app = Path.Combine(System.Windows.Forms.Application.StartupPath, folderName);
-                        if (File.Exists(app))
+                        string offlinePath = Path.Combine(System.Windows.Forms.Application.StartupPath, folderName);
+                        if (File.Exists(offlinePath))
                         {
-                            this.webBrowserDescription.Navigate(app);
+                            this.webBrowserDescription.Navigate(offlinePath);
                         }
                     }
                 }
@@ -230,10 +230,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                         folderName = docFullPath.Substring(docFullPath.IndexOf(_optionsFolderName));
                     else
                         folderName = docFullPath.Substring(docFullPath.IndexOf(_optionDescriptionFolderName));
-                    string app = Path.Combine(System.Windows.Forms.Application.StartupPath, folderName);
-                    if (File.Exists(app))
+                    string offlinePath = Path.Combine(System.Windows.Forms.Application.StartupPath, folderName);
+                    if (File.Exists(offlinePath))
                     {
-                        this.webBrowserReleaseNotes.Navigate(app);
+                        this.webBrowserReleaseNotes.Navigate(offlinePath);
                     }
                 }
                 // ReleaseNotes are a string
