@@ -101,8 +101,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                             {
                                 if (selOption.Children.Any(x => x.ID == oldVerComp.ID))
                                 {
-                                    var chiidNode = selOption.Children.FirstOrDefault(x => x.ID == oldVerComp.ID);
-                                    selOption.Children.Remove(chiidNode);
+                                    var childNode = selOption.Children.FirstOrDefault(x => x.ID == oldVerComp.ID);
+                                    selOption.Children.Remove(childNode);
                                 }
                             }
 
