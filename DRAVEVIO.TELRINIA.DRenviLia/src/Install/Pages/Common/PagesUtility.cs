@@ -62,9 +62,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
             // mandatory, unchecked nor None are counted.
             foreach (CompXmlTreeModelNode cnode in compXmlNodes)
             {
-                string ds = "- NA -";
-                string insS = "- NA -";
-                string exS = "- NA -";
+                string sDwnldSize = "- NA -";
+                string sInstallSize = "- NA -";
+                string sExtractSize = "- NA -";
                 string isdownloadedAlready = "No";
 
                 // Each component ID is counted once, so a component reached through several
@@ -81,7 +81,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                     if (cnode.ImgNamesList.Contains("UpToDate"))
                         continue;
                 
-                    long ssize = 0;
+                    long lCompInstallLen = 0;
                     switch (wzdWorkflowType)
                     {
                         case WizardWorkflowTypes.Install:
@@ -94,18 +94,18 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             if (cnode.ImgNamesList.Contains("UpdateRequired") || (cnode.ImgNamesList.Contains("NotInstalled") && !cnode.ImgNamesList.Contains("Downloaded")))
                             {
                                 totalDSize += cnode.DownloadSize;                                
-                                ds = Utility.FormatByteSize(cnode.DownloadSize);
+                                sDwnldSize = Utility.FormatByteSize(cnode.DownloadSize);
                             }
                             // When no installation size is set, the download size stands in for
                             // it, so the install total is never zero for a selected component.
-                            ssize = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
-                            totalISize += ssize;
+                            lCompInstallLen = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                            totalISize += lCompInstallLen;
                             // Extraction space is always taken as the download size, even when the
                             // archive is already downloaded and nothing is fetched.
                             totalESize += cnode.DownloadSize;                            
                             
-                            exS = Utility.FormatByteSize(cnode.DownloadSize);
-                            insS = Utility.FormatByteSize(ssize);
+                            sExtractSize = Utility.FormatByteSize(cnode.DownloadSize);
+                            sInstallSize = Utility.FormatByteSize(lCompInstallLen);
                             break;
                         }
                         case WizardWorkflowTypes.Downloads:
@@ -120,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                                 else
                                  {
                                         totalDSize += cnode.DownloadSize;                                        
-                                        ds = Utility.FormatByteSize(cnode.DownloadSize);
+                                        sDwnldSize = Utility.FormatByteSize(cnode.DownloadSize);
                                  }
                                 break;
                             }
@@ -131,18 +131,18 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             // is expected to be present already.
                             if (cnode.ImgNamesList.Contains("NotInstalled"))
                             {
-                                ssize = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
-                                totalISize += ssize;
+                                lCompInstallLen = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                                totalISize += lCompInstallLen;
                                 totalESize += cnode.DownloadSize;
                                 
-                                exS = Utility.FormatByteSize(cnode.DownloadSize);
-                                insS = Utility.FormatByteSize(ssize);
+                                sExtractSize = Utility.FormatByteSize(cnode.DownloadSize);
+                                sInstallSize = Utility.FormatByteSize(lCompInstallLen);
                             }
                             break;
                         }                           
                     }
 
-                    sbDebug.AppendLine(string.Format("| {0,15} | {1,15} | {2,15} | {3,25} | {4}", ds, insS, exS, isdownloadedAlready, cnode.Name));
+                    sbDebug.AppendLine(string.Format("| {0,15} | {1,15} | {2,15} | {3,25} | {4}", sDwnldSize, sInstallSize, sExtractSize, isdownloadedAlready, cnode.Name));
                     sbDebug.AppendLine(dashLine);
                 } //Node's selected
             } //For each node
