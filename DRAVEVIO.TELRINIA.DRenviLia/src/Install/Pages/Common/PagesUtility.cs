@@ -98,7 +98,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             }
                             // When no installation size is set, the download size stands in for
                             // it, so the install total is never zero for a selected component.
-                            lCompInstallLen = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                            lCompInstallLen = cnode.InstallationSize > 0 ? cnode.InstallationSize : cnode.DownloadSize;
                             totalISize += lCompInstallLen;
                             // Extraction space is always taken as the download size, even when the
                             // archive is already downloaded and nothing is fetched.
@@ -131,7 +131,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             // is expected to be present already.
                             if (cnode.ImgNamesList.Contains("NotInstalled"))
                             {
-                                lCompInstallLen = Convert.ToInt64(cnode.InstallationSize) > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                                lCompInstallLen = cnode.InstallationSize > 0 ? cnode.InstallationSize : cnode.DownloadSize;
                                 totalISize += lCompInstallLen;
                                 totalESize += cnode.DownloadSize;
                                 
