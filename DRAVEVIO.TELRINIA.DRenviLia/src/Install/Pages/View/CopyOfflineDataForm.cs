@@ -73,24 +73,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
         Log.Detailed.Require(Directory.Exists(copyOfflineDataPath), Resources.Error_Msg_PkgScope);
 
-        var dipm = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
+        var downloadIntegrityModel = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
 
         var installerFilePath = Application.StartupPath;
 
         var downloadedXMLPath = Path.Combine(installerFilePath, "OfflineInstallationData.xml");
         // Versions are added to the node names before saving, so the saved list records exact
         // versions.
-        dipm.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(dipm.XmlTvModel, true);
+        downloadIntegrityModel.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(downloadIntegrityModel.XmlTvModel, true);
         // The list is written beside the running installer. That folder sits inside the parent
         // that is copied below, so the file is saved first to be included in the copy.
-        dipm.XmlTvModel.SaveAsXml(downloadedXMLPath, InstallationMode.New, true);
+        downloadIntegrityModel.XmlTvModel.SaveAsXml(downloadedXMLPath, InstallationMode.New, true);
 
-        var lstComponents = dipm != null ? dipm.CompXmlModelNodeList : null;
-        var mgr = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+        var lstComponents = downloadIntegrityModel != null ? downloadIntegrityModel.CompXmlModelNodeList : null;
+        var versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
 
         foreach (IXmlTreeModelNode compXML in lstComponents)
         {
-          var componentXmlObj = mgr.GetComponentXmlObject(compXML.ID.ToString(), compXML.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
+          var componentXmlObj = versionChecker.GetComponentXmlObject(compXML.ID.ToString(), compXML.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
 
           // Only these three component types give a download file name.
           if (componentXmlObj[0].CompXmlObject != null && componentXmlObj[0].CompXmlObject is InstallerDB.CodesysPackageComponent)
