@@ -111,8 +111,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
           // Packages are matched by file name alone, so if the same name sits in several
           // subfolders, the first one found is the one that counts.
-          string existingPackay = lstInstallerPackages.FirstOrDefault(file => Path.GetFileName(file) == downloadFile);
-          if (!string.IsNullOrEmpty(existingPackay))
+          string existingPackage = lstInstallerPackages.FirstOrDefault(file => Path.GetFileName(file) == downloadFile);
+          if (!string.IsNullOrEmpty(existingPackage))
           {
             var packageDestination = Path.Combine(copyOfflineDataPath, _abPackagesFolder);
 
