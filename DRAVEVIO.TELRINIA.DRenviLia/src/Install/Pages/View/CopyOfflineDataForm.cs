@@ -330,12 +330,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         // path in which the package has to be copied
         string destFilePath = Path.Combine(selectedDirectory, packageName);
 
-        var osource = File.Exists(sourceFilePath);
-        var dest = File.Exists(destFilePath);
+        var sourceExists = File.Exists(sourceFilePath);
+        var destinationExists = File.Exists(destFilePath);
 
         // An existing destination file is left as it is, so rerunning the copy does not replace
         // packages already there.
-        if (osource && !dest)
+        if (sourceExists && !destinationExists)
         {
           Utility.CopyFileWithRetry(sourceFilePath, destFilePath, true);
         }
@@ -349,11 +349,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         string copyFileName = Path.GetFileName(autoRunFile);
         string destFile = Path.Combine(selectedDirectory, copyFileName);
 
-        var osource = File.Exists(autoRunFile);
-        var dest = File.Exists(destFile);
+        var sourceExists = File.Exists(autoRunFile);
+        var destinationExists = File.Exists(destFile);
 
         // Same rule as for packages: files that already exist at the destination are kept.
-        if (osource && !dest)
+        if (sourceExists && !destinationExists)
         {
           Utility.CopyFileWithRetry(autoRunFile, destFile, true);
         }
