@@ -296,7 +296,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 IInstallerComponent installerComponent = null;
                 // A fresh collection on every call keeps repeated visits from duplicating rows.
                 selectedOptionNode.PackageDetails = new Collection<PackageDetail>();
-                var prdVerChkr = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+                var versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
                 if (selectedOptionNode.Children != null && selectedOptionNode.Children.Any(x => x.GetType() == typeof(CompXmlTreeModelNode)))
                 {
                     var compNodes = selectedOptionNode.Children.ToList().FindAll(x => x.GetType() == typeof(CompXmlTreeModelNode));
@@ -308,7 +308,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                         // row.
                         try
                         {
-                            var compInstallInfo = prdVerChkr.CheckIfComponentInstalled(compNode.ID.ToString(), compNode.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
+                            var compInstallInfo = versionChecker.CheckIfComponentInstalled(compNode.ID.ToString(), compNode.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
                             // In CbpCreation both versions come from the package description
                             // cache. In other workflows they come from the install check.
                             if (_optionPageModel.WzdWorkflowType == WizardWorkflowTypes.CbpCreation)
