@@ -344,9 +344,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             var queryTreeNode = xmlTvDownload.FindTreeViewNode(compXmlNode);
             Log.Detailed.Require(queryTreeNode.Length == 1, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNodeExtracting = queryTreeNode[0];
-            // A node whose selected image index is 5 keeps its icon. The check reads the node on
+            // A node whose selected image index is Aborted (5) keeps its icon. The check reads the node on
             // the calling thread, before the switch to the UI thread.
-            if (!(CurrentTvNodeExtracting.SelectedImageIndex == 5)) {
+            if (!(CurrentTvNodeExtracting.SelectedImageIndex == (int)XmlTreeModelNodeStatusTypes.Aborted)) {
                 xmlTvDownload.Invoke((UpdateTreeViewNodeStatusCallBack)UpdateTreeViewNodeStatus, CurrentTvNodeExtracting, currentTreeNodeStatus);
             }
         }
