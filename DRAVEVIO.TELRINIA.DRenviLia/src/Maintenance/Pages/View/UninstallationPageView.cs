@@ -281,9 +281,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
             _compXmlModelNodeList.ToList().ForEach(compXmlNode => 
             {
-                // Only nodes not yet started, or whose status holds -1, become Aborted. Nodes
+                // Only nodes not yet started, or whose status is None (-1), become Aborted. Nodes
                 // already in progress or finished keep their status.
-                if (compXmlNode.Status == Wizard.Common.XmlModel.XmlTreeModelNodeStatusTypes.NotStarted || (int)compXmlNode.Status == -1)
+                if (compXmlNode.Status == Wizard.Common.XmlModel.XmlTreeModelNodeStatusTypes.NotStarted || compXmlNode.Status == Wizard.Common.XmlModel.XmlTreeModelNodeStatusTypes.None)
                 {
                     TreeNode[] treeNode = xmlTvUnistallation.FindTreeViewNode(compXmlNode);
                     // Exactly one tree node is expected per model node. Zero matches would throw
