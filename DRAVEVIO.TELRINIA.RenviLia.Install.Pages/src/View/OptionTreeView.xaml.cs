@@ -102,10 +102,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 CheckBox cb = sender as CheckBox;
                 if (cb != null)
                 {
-                    TextBlock txttool = (TextBlock)cb.FindName("txtTooltip");
+                    TextBlock txtTooltip = (TextBlock)cb.FindName("txtTooltip");
                     // The tooltip opens on click only when the bound description is non-empty. Any
                     // failure is logged, not thrown.
-                    if (txttool != null && txttool.Text != string.Empty)
+                    if (txtTooltip != null && txtTooltip.Text != string.Empty)
                     {
                         ((ToolTip)cb.ToolTip).IsOpen = true;
                         ((ToolTip)cb.ToolTip).HasDropShadow = true;

@@ -97,8 +97,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 {
                     // The tooltip opens only when its txtTooltip text is non-empty. A ToolTip of
                     // another type makes the cast throw, and that is only logged.
-                    TextBlock temp = (TextBlock)chk.FindName("txtTooltip");
-                    if (null != temp && temp.Text != string.Empty)
+                    TextBlock txtTooltip = (TextBlock)chk.FindName("txtTooltip");
+                    if (null != txtTooltip && txtTooltip.Text != string.Empty)
                     {
                         ((ToolTip)chk.ToolTip).IsOpen = true;
                         ((ToolTip)chk.ToolTip).HasDropShadow = true;
