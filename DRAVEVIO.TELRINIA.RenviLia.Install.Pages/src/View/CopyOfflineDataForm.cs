@@ -38,8 +38,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             try
             {
                 Log.Detailed.Require(Directory.Exists(offlineDestinationFolderPath), Resources.Error_Msg_PkgScope);
-                AbstractPageModel pqModel = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
-                DownloadIntegrityExtractModel downloadPageModel = pqModel as DownloadIntegrityExtractModel;
+                AbstractPageModel downLoadExtPage = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
+                DownloadIntegrityExtractModel downloadPageModel = downLoadExtPage as DownloadIntegrityExtractModel;
 
                 //Create offline data file
                 string startupPath = Application.StartupPath;
