@@ -324,9 +324,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             string strOutputXmlData = isInstallStatus ? model.InstallStatusOutputXml : model.UnInstallStatusOutputXml;
             
             // Save installation status xml data to a file.
-            XMLParameters xp = new XMLParameters();
-            xp.LoadXmlString(strOutputXmlData);
-            xp.SaveXml(Utility.GetCombinedPath(Utility.GetAppLogDirectory(),
+            XMLParameters xmlOutput = new XMLParameters();
+            xmlOutput.LoadXmlString(strOutputXmlData);
+            xmlOutput.SaveXml(Utility.GetCombinedPath(Utility.GetAppLogDirectory(),
                                                 Utility.GetValueFromAppSettings(Constants.ConfigKey_Installer_Status_XMLFILE)));
 
             if (model.IsSetupReqForceRestart)
@@ -342,7 +342,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
                 Detailed.LogCriticalWithoutException(@"Application triggered force windows restart.");
             }
-            else if (xp.QueryExists(@"/Product/OptionSet//*[@status = '" +
+            else if (xmlOutput.QueryExists(@"/Product/OptionSet//*[@status = '" +
             Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.UserAborted) + @"']"))
             {
                 // Prepare aborted  view
@@ -374,7 +374,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
                 Detailed.LogCriticalWithoutException("User cancelled  selected components intermediately.");
             }
-            else if (xp.QueryExists(@"/Product/OptionSet//*[@status != '"
+            else if (xmlOutput.QueryExists(@"/Product/OptionSet//*[@status != '"
             + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.Success) + @"']"))
             {
                 // The save-log controls are made visible only on the failure view.
@@ -562,10 +562,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             bool isAnythingFailed = false;
             try
             {
-                XMLParameters xp = new XMLParameters();
-                xp.LoadXmlString(inputXmlData);
+                XMLParameters xmlOutput = new XMLParameters();
+                xmlOutput.LoadXmlString(inputXmlData);
 
-                if (xp.QueryExists(@"/Product/OptionSet//*[@status='"
+                if (xmlOutput.QueryExists(@"/Product/OptionSet//*[@status='"
                 + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.Fail) + @"']"))
                 {
                     return true;
@@ -594,7 +594,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                     return isComponentExist;
                 }
 
-                XMLParameters xp = new XMLParameters();
+                XMLParameters xmlOutput = new XMLParameters();
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.LoadXml(inputXmlData);
 
