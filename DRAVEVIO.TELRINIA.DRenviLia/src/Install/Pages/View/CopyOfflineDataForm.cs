@@ -73,24 +73,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
         Log.Detailed.Require(Directory.Exists(copyOfflineDataPath), Resources.Error_Msg_PkgScope);
 
-        var dipm = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
+        var downloadIntegrityModel = finishPageAbstractModel.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
 
         var installerFilePath = Application.StartupPath;
 
         var downloadedXMLPath = Path.Combine(installerFilePath, "OfflineInstallationData.xml");
         // Versions are added to the node names before saving, so the saved list records exact
         // versions.
-        dipm.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(dipm.XmlTvModel, true);
+        downloadIntegrityModel.XmlTvModel = XmlTreeModel.AddOrRemoveVersionToName(downloadIntegrityModel.XmlTvModel, true);
         // The list is written beside the running installer. That folder sits inside the parent
         // that is copied below, so the file is saved first to be included in the copy.
-        dipm.XmlTvModel.SaveAsXml(downloadedXMLPath, InstallationMode.New, true);
+        downloadIntegrityModel.XmlTvModel.SaveAsXml(downloadedXMLPath, InstallationMode.New, true);
 
-        var lstComponents = dipm != null ? dipm.CompXmlModelNodeList : null;
-        var mgr = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+        var lstComponents = downloadIntegrityModel != null ? downloadIntegrityModel.CompXmlModelNodeList : null;
+        var versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
 
         foreach (IXmlTreeModelNode compXML in lstComponents)
         {
-          var componentXmlObj = mgr.GetComponentXmlObject(compXML.ID.ToString(), compXML.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
+          var componentXmlObj = versionChecker.GetComponentXmlObject(compXML.ID.ToString(), compXML.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
 
           // Only these three component types give a download file name.
           if (componentXmlObj[0].CompXmlObject != null && componentXmlObj[0].CompXmlObject is InstallerDB.CodesysPackageComponent)
@@ -111,8 +111,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
           // Packages are matched by file name alone, so if the same name sits in several
           // subfolders, the first one found is the one that counts.
-          string existingPackay = lstInstallerPackages.FirstOrDefault(file => Path.GetFileName(file) == downloadFile);
-          if (!string.IsNullOrEmpty(existingPackay))
+          string existingPackage = lstInstallerPackages.FirstOrDefault(file => Path.GetFileName(file) == downloadFile);
+          if (!string.IsNullOrEmpty(existingPackage))
           {
             var packageDestination = Path.Combine(copyOfflineDataPath, _abPackagesFolder);
 
@@ -330,12 +330,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         // path in which the package has to be copied
         string destFilePath = Path.Combine(selectedDirectory, packageName);
 
-        var osource = File.Exists(sourceFilePath);
-        var dest = File.Exists(destFilePath);
+        var sourceExists = File.Exists(sourceFilePath);
+        var destinationExists = File.Exists(destFilePath);
 
         // An existing destination file is left as it is, so rerunning the copy does not replace
         // packages already there.
-        if (osource && !dest)
+        if (sourceExists && !destinationExists)
         {
           Utility.CopyFileWithRetry(sourceFilePath, destFilePath, true);
         }
@@ -349,11 +349,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         string copyFileName = Path.GetFileName(autoRunFile);
         string destFile = Path.Combine(selectedDirectory, copyFileName);
 
-        var osource = File.Exists(autoRunFile);
-        var dest = File.Exists(destFile);
+        var sourceExists = File.Exists(autoRunFile);
+        var destinationExists = File.Exists(destFile);
 
         // Same rule as for packages: files that already exist at the destination are kept.
-        if (osource && !dest)
+        if (sourceExists && !destinationExists)
         {
           Utility.CopyFileWithRetry(autoRunFile, destFile, true);
         }
