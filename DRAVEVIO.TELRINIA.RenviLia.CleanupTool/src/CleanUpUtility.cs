@@ -361,7 +361,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 {
                     // The rewrite runs before variables are expanded, so the substituted variables
                     // are the ones that get expanded.
-                    directoryNameResolved = directoryNameResolved.Replace("%ProgramData%", @"%ALLUSERSPROFILE%\Application Data");
+                    directoryNameResolved = directoryNameResolved.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                 }
                 // Configuration text can carry surrounding whitespace and line breaks from the XML
                 // layout, and these are removed before the path is resolved. A value that resolves
@@ -452,7 +452,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                             if (checkIfWindowsXp())
                             {
                                 // This uses the same path rewrite as DeleteFolder.
-                                fileToDelete = fileToDelete.Replace("%ProgramData%", @"%ALLUSERSPROFILE%\Application Data");
+                                fileToDelete = fileToDelete.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                             }
                             fileToDelete = ResolveEnvironmentVariabesInString(fileToDelete.Trim().Replace(Environment.NewLine, string.Empty));
                             if (!string.IsNullOrEmpty(fileToDelete))
@@ -594,7 +594,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         Log.Detailed.LogInformation("Executing registry file: " + regDestinationFileName);
                         // The /s switch makes regedit import the file without prompts. WaitForExit
                         // keeps the check below from running before the import has finished.
-                        Process p = Process.Start("regedit.exe", " /s \"" + regDestinationFileName + "\"");
+                        Process p = Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regDestinationFileName + "\"");
                         p.WaitForExit();
                         returnVal = true;
                         // Success is judged by checking the registry again, not by regedit's exit
@@ -822,7 +822,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP"));
 
                 string fileContent;
-                using (Stream configStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("DRAVEVIO.TELRINIA.RenviLia.CleanupTool.Resources.CleanUpConfiguration.xml"))
+                using (Stream configStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(Constants.cleanUpConfigurationResourceFile))
                 {
                     using (StreamReader sr = new StreamReader(configStream))
                     {
@@ -865,7 +865,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         {
             string installerFolderPath = Path.Combine(
                         Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-                            "AutomationBuilderInstaller");
+                            Constants.installerDirectoryName);
 
             DirectoryInfo targetDir = new DirectoryInfo(installerFolderPath);
             if (!targetDir.Exists)
