@@ -258,7 +258,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                                 // On Windows XP there is no %ProgramData%; its counterpart is
                                 // "%ALLUSERSPROFILE%\Application Data", so paths are rewritten
                                 // before expansion.
-                                directoryPath = directoryPath.Replace("%ProgramData%", "%ALLUSERSPROFILE%" + "\\Application Data");
+                                directoryPath = directoryPath.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                             }
 
                             // Newlines and surrounding spaces from the XML text are removed first,
@@ -331,7 +331,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                             string filePath = fileName.FirstOrDefault().Value;
                             if (CleanUpUtility.checkIfWindowsXp())
                             {
-                                filePath = filePath.Replace("%ProgramData%", "%ALLUSERSPROFILE%" + "\\Application Data");
+                                filePath = filePath.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                             }
 
                             filePath = CleanUpUtility.ResolveEnvironmentVariabesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
@@ -459,7 +459,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 Log.Detailed.LogInformation("installing registry file : {0}", regFilePath);
                 // "/s" imports without a confirmation dialog; waiting for exit makes sure the
                 // import is done before the keys are checked.
-                Process.Start("regedit.exe", " /s \"" + regFilePath + "\"").WaitForExit();
+                Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regFilePath + "\"").WaitForExit();
 
                 //// checking if all keys have been deleted
                 Log.Detailed.LogInformation("Checking if all keys in reg file is really deleted  from registry:");
@@ -705,7 +705,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP"));
                 string xmlContentf;
                 Assembly calledAssembly = Assembly.GetExecutingAssembly();
-                using (Stream stream = calledAssembly.GetManifestResourceStream("DRAVEVIO.TELRINIA.DRenviLia.CleanupTool.Resources.CleanUpConfiguration.xml"))
+                using (Stream stream = calledAssembly.GetManifestResourceStream(Constants.cleanUpConfigurationResourceFile))
                 {
                     using (StreamReader streamReader = new StreamReader(stream))
                     {
@@ -744,7 +744,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// <returns></returns>
         private bool ResetInstalledPackagesStatus()
         {
-            string installedPackageDirPath = Utility.GetFilePathWithMajorVersion(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"DriveApplicationBuilderInstaller\{0}"));
+            string installedPackageDirPath = Utility.GetFilePathWithMajorVersion(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Constants.installerDirectoryName));
             DirectoryInfo directory = new DirectoryInfo(installedPackageDirPath);
             if (!directory.Exists)
             {
