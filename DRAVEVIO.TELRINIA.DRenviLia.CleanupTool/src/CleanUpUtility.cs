@@ -443,7 +443,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             string regFilePath = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", fileName);
             try
             {
-                string regContenf;
+                string regFileContents;
                 Assembly calledAssembly = Assembly.GetExecutingAssembly();
                 // Resource names are the default namespace plus folder plus file name, so fileName
                 // has to match the embedded resource exactly, including case.
@@ -451,11 +451,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 {
                     using (StreamReader streamReader = new StreamReader(stream))
                     {
-                        regContenf = streamReader.ReadToEnd();
+                        regFileContents = streamReader.ReadToEnd();
                     }
                 }
 
-                CreateFileAndWriteContents(regFilePath, regContenf);
+                CreateFileAndWriteContents(regFilePath, regFileContents);
                 Log.Detailed.LogInformation("installing registry file : {0}", regFilePath);
                 // "/s" imports without a confirmation dialog; waiting for exit makes sure the
                 // import is done before the keys are checked.
@@ -555,11 +555,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 // pieces.
                 string[] sections = streamReader.ReadToEnd().Split(new[] { "[-" }, StringSplitOptions.None);
 
-                foreach (string lines in sections)
+                foreach (string section in sections)
                 {
-                    if (lines.Contains(@"]"))
+                    if (section.Contains(@"]"))
                     {
-                        keys.Add(lines.Substring(0, lines.IndexOf(']')));
+                        keys.Add(section.Substring(0, section.IndexOf(']')));
                     }
                 }
             }
@@ -703,21 +703,21 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             try
             {
                 System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP"));
-                string xmlContentf;
+                string fileContent;
                 Assembly calledAssembly = Assembly.GetExecutingAssembly();
                 using (Stream stream = calledAssembly.GetManifestResourceStream(Constants.cleanUpConfigurationResourceFile))
                 {
                     using (StreamReader streamReader = new StreamReader(stream))
                     {
-                        xmlContentf = string.Format(streamReader.ReadToEnd(), applicationMajorVersion);
+                        fileContent = string.Format(streamReader.ReadToEnd(), applicationMajorVersion);
                     }
                 }
 
-                CleanUpUtility.CreateFileAndWriteContents(fileName, xmlContentf);
-                XmlSerializer doc = new XmlSerializer(typeof(CleanUpConfiguration));
+                CleanUpUtility.CreateFileAndWriteContents(fileName, fileContent);
+                XmlSerializer ser = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, external entities and DTD references in the file
                 // are not resolved.
-                this.CleanUpConfigurationData = (CleanUpConfiguration)doc.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
+                this.CleanUpConfigurationData = (CleanUpConfiguration)ser.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
                 return true;
             }
             catch (Exception exception)
@@ -787,16 +787,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             List<string> listRegKeys = this.GetAllRegistryKeys();
             if (listRegKeys != null)
             {
-                foreach (string regKeys in listRegKeys)
+                foreach (string regKey in listRegKeys)
                 {
                     try
                     {
                         // Only the long HKEY_LOCAL_MACHINE form is matched here. An entry
                         // beginning "LOCALMACHINE" goes on to the later tests and is skipped when
                         // none match.
-                        if (regKeys.StartsWith(CleanUpUtility.HKEY_LOCAL_MACHINE))
+                        if (regKey.StartsWith(CleanUpUtility.HKEY_LOCAL_MACHINE))
                         {
-                            string subKeyRelativePath = regKeys.Replace(CleanUpUtility.LOCALMACHINE, string.Empty).Replace(CleanUpUtility.HKEY_LOCAL_MACHINE, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.LOCALMACHINE, string.Empty).Replace(CleanUpUtility.HKEY_LOCAL_MACHINE, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.LocalMachine.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 // DeleteSubKey throws when the key still has subkeys, so
@@ -805,33 +805,33 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                                 Registry.LocalMachine.DeleteSubKey(subKeyRelativePath);
                             }
                         }
-                        else if (regKeys.StartsWith(CleanUpUtility.CURRENTUSER) || regKeys.StartsWith(CleanUpUtility.HKEY_CURRENT_USER))
+                        else if (regKey.StartsWith(CleanUpUtility.CURRENTUSER) || regKey.StartsWith(CleanUpUtility.HKEY_CURRENT_USER))
                         {
-                            string subKeyRelativePath = regKeys.Replace(CleanUpUtility.CURRENTUSER, string.Empty).Replace(CleanUpUtility.HKEY_CURRENT_USER, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.CURRENTUSER, string.Empty).Replace(CleanUpUtility.HKEY_CURRENT_USER, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.CurrentUser.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 Registry.CurrentUser.DeleteSubKey(subKeyRelativePath);
                             }
                         }
-                        else if (regKeys.StartsWith(CleanUpUtility.CLASSESROOT) || regKeys.StartsWith(CleanUpUtility.HKEY_CLASSES_ROOT))
+                        else if (regKey.StartsWith(CleanUpUtility.CLASSESROOT) || regKey.StartsWith(CleanUpUtility.HKEY_CLASSES_ROOT))
                         {
-                            string subKeyRelativePath = regKeys.Replace(CleanUpUtility.CLASSESROOT, string.Empty).Replace(CleanUpUtility.HKEY_CLASSES_ROOT, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.CLASSESROOT, string.Empty).Replace(CleanUpUtility.HKEY_CLASSES_ROOT, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.ClassesRoot.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 Registry.ClassesRoot.DeleteSubKey(subKeyRelativePath);
                             }
                         }
-                        else if (regKeys.StartsWith(CleanUpUtility.USERS) || regKeys.StartsWith(CleanUpUtility.HKEY_USERS))
+                        else if (regKey.StartsWith(CleanUpUtility.USERS) || regKey.StartsWith(CleanUpUtility.HKEY_USERS))
                         {
-                            string subKeyRelativePath = regKeys.Replace(CleanUpUtility.USERS, string.Empty).Replace(CleanUpUtility.HKEY_USERS, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.USERS, string.Empty).Replace(CleanUpUtility.HKEY_USERS, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.Users.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 Registry.Users.DeleteSubKey(subKeyRelativePath);
                             }
                         }
-                        else if (regKeys.StartsWith(CleanUpUtility.CURRENTCONFIG) || regKeys.StartsWith(CleanUpUtility.HKEY_CURRENT_CONFIG))
+                        else if (regKey.StartsWith(CleanUpUtility.CURRENTCONFIG) || regKey.StartsWith(CleanUpUtility.HKEY_CURRENT_CONFIG))
                         {
-                            string subKeyRelativePath = regKeys.Replace(CleanUpUtility.CURRENTCONFIG, string.Empty).Replace(CleanUpUtility.HKEY_CURRENT_CONFIG, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.CURRENTCONFIG, string.Empty).Replace(CleanUpUtility.HKEY_CURRENT_CONFIG, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.CurrentConfig.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 Registry.CurrentConfig.DeleteSubKey(subKeyRelativePath);
