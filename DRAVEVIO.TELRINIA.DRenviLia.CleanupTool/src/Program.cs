@@ -40,8 +40,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             {
                 // The silent path runs the clean-up on the main thread and returns from Main when
                 // it ends, with no message loop.
-                CleanUpUtility objCleanUpUtility = new CleanUpUtility();
-                objCleanUpUtility.StartCleanUp();
+                CleanUpUtility cleanUp = new CleanUpUtility();
+                cleanUp.StartCleanUp();
             }           
         }
         
@@ -53,42 +53,42 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         public static void StartWritingToLogFile()
         {            
             // Log to file
-            System.Text.StringBuilder buff = new System.Text.StringBuilder();
+            System.Text.StringBuilder message = new System.Text.StringBuilder();
 
-            buff.Append(Environment.NewLine);
-            buff.Append(new string('*', 100));
-            buff.Append(Environment.NewLine);
+            message.Append(Environment.NewLine);
+            message.Append(new string('*', 100));
+            message.Append(Environment.NewLine);
 
-            buff.Append("Product Name: " + Application.ProductName);
-            buff.Append(Environment.NewLine);
+            message.Append("Product Name: " + Application.ProductName);
+            message.Append(Environment.NewLine);
 
-            buff.Append("Product Version: " + Application.ProductVersion);
-            buff.Append(Environment.NewLine);
+            message.Append("Product Version: " + Application.ProductVersion);
+            message.Append(Environment.NewLine);
 
-            buff.Append("Date of Event: " + DateTime.Now.ToString());               
-            buff.Append(Environment.NewLine);
+            message.Append("Date of Event: " + DateTime.Now.ToString());               
+            message.Append(Environment.NewLine);
 
             // If either query throws, both lines are left out, but the closing rule and both log
             // writes still happen.
             try
             {
                 string osType = System.Environment.Is64BitOperatingSystem ? "64-bit Operating System" : "32-bit Operating System";
-                buff.Append("System Type: " + osType);
-                buff.Append(Environment.NewLine);
+                message.Append("System Type: " + osType);
+                message.Append(Environment.NewLine);
 
                 string net_version = Environment.Version.ToString();
-                buff.Append(".NET version: " + net_version);
-                buff.Append(Environment.NewLine);
+                message.Append(".NET version: " + net_version);
+                message.Append(Environment.NewLine);
             }
             catch { }
 
             
-            buff.Append(new string('*', 100));
+            message.Append(new string('*', 100));
 
             // Log to file
-            Log.Summary.LogInformation(buff.ToString());
+            Log.Summary.LogInformation(message.ToString());
             // The same header goes to both logs so each file can be matched to its run.
-            Log.Detailed.LogInformation(buff.ToString());
+            Log.Detailed.LogInformation(message.ToString());
         }                        
     }
 }
