@@ -51,10 +51,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     // numOfBackUpFilesAllowed are skipped; e.g. with 3 allowed and 5 found, the 2
                     // oldest are deleted. The search includes subfolders, so logs there count
                     // toward the limit too.
-                    Enumerable.ToList(Enumerable.Skip(Enumerable.OrderByDescending(
-                                            Enumerable.Select(Enumerable.ToList(directoryLogfile),
-                                             logFilePath => new FileInfo(logFilePath)), logFile => logFile.CreationTime)
-                                        , numOfBackUpFilesAllowed)).ForEach(olderFile => Utility.DeleteFileWithRetry(olderFile, false));
+                    directoryLogfile.ToList()
+                                    .Select(logFilePath => new FileInfo(logFilePath))
+                                    .OrderByDescending(logFile => logFile.CreationTime)
+                                    .Skip(numOfBackUpFilesAllowed).ToList().ForEach(olderFile => Utility.DeleteFileWithRetry(olderFile, false));
                 }
             }
             catch (Exception exe)
