@@ -265,12 +265,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 // non-null credential wins, and the cases after it are never tried. So reordering
                 // this chain changes which credential is kept, and how many requests go to the
                 // server before one succeeds.
-                NetworkCredential nwcreds = GetNetworkCredCase6(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase9(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase7(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase8(byteUsername, byteUserPwd, desturl) ??
+                NetworkCredential networkCredential = GetNetworkCredCase6(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase9(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase7(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase8(byteUsername, byteUserPwd, desturl) ??
                         GetNetworkCredCase5(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase4(byteUsername, byteUserPwd, desturl) ??
                         GetNetworkCredCase3(byteUsername, byteUserPwd, desturl) ?? GetNetworkCredCase1(byteUsername, byteUserPwd, desturl) ??
                         GetNetworkCredCase2(byteUsername, byteUserPwd, desturl) ?? null;
                 ErrorBase.WriteToLog("******************************************************");
-                return nwcreds;
+                return networkCredential;
             }
             catch (Exception ex)
             {
@@ -291,22 +291,22 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case1.</returns>
         private NetworkCredential GetNetworkCredCase1(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
 
                 // The two-argument form carries no domain. This is what separates this case from
                 // case 2.
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  CryptographyAlgorithm.Decrypt(byteUserPwd));
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
-                objWebRequest.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
                 // The same credential is given to both the target server and the proxy, because
                 // either one may issue the challenge.
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 // GetResponse throws a WebException for an unsuccessful HTTP status such as 407.
                 // That sends control to the catch block, so reaching the next line means the
@@ -322,15 +322,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 {
                     // A null response is treated the same as a failure, so the chain moves on to
                     // the next case.
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case1 is null.");
                 }
 
-                return nwcreds;
+                return networkCredential;
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Failed to get Network Credentials using Case1 Only UserName and Password." + ex.Message);
             }
             finally
@@ -343,7 +343,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -355,20 +355,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case2.</returns>
         private NetworkCredential GetNetworkCredCase2(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
                 // Decrypting UserDomain here gives string.Empty when no domain was entered, since
                 // an empty string was encrypted for it.
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  CryptographyAlgorithm.Decrypt(byteUserPwd),
                                                                  CryptographyAlgorithm.Decrypt(UserDomain));
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
-                objWebRequest.Credentials = nwcreds;
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
@@ -379,13 +379,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Network Credential Case2 is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case 2 Use Domian fails." + ex.Message);
             }
             finally
@@ -396,7 +396,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -408,23 +408,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case3 </returns>
         private NetworkCredential GetNetworkCredCase3(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
 
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  CryptographyAlgorithm.Decrypt(byteUserPwd),
                                                                  CryptographyAlgorithm.Decrypt(UserDomain));
 
                 CredentialCache crdsCache = new CredentialCache();
                 // The entry is keyed by this URI and the "Basic" scheme.
-                crdsCache.Add(desturl, "Basic", nwcreds);
+                crdsCache.Add(desturl, "Basic", networkCredential);
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
-                objWebRequest.Credentials = nwcreds;
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
@@ -435,13 +435,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case3 Use Credential Cache is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case3 Use Credential Cache fails." + ex.Message);
             }
             finally
@@ -452,7 +452,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }              
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -464,18 +464,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case4</returns>
         private NetworkCredential GetNetworkCredCase4(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
 
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  CryptographyAlgorithm.Decrypt(byteUserPwd),
                                                                  CryptographyAlgorithm.Decrypt(UserDomain));
                 CredentialCache crdsCache = new CredentialCache();
                 // The cache entry is keyed by the URI prefix and the "NTLM" scheme. A challenge
                 // for any other scheme finds no matching credential.
-                crdsCache.Add(desturl, "NTLM", nwcreds);
+                crdsCache.Add(desturl, "NTLM", networkCredential);
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
@@ -493,13 +493,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case4 adding it to Cache using NTLM authetication is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case4 adding it to Cache using NTLM authetication fails." + ex.Message);
             }
             finally
@@ -510,7 +510,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -522,7 +522,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case5</returns>
         private NetworkCredential GetNetworkCredCase5(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
@@ -545,13 +545,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case 5 Add Authorization Header is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case 5 Add Authorization Header fails." + ex.Message);
             }
             finally
@@ -562,7 +562,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -574,7 +574,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case6</returns>
         private NetworkCredential GetNetworkCredCase6(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
@@ -594,13 +594,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case 6 Using Default Credentials is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case 6 Using Default Credentials fails." + ex.Message);
             }
             finally
@@ -611,7 +611,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -623,7 +623,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case7</returns>
         private NetworkCredential GetNetworkCredCase7(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
@@ -637,13 +637,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     ssp.AppendChar(cPwd);
                 }
 
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  ssp);
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
-                objWebRequest.Credentials = nwcreds;
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
@@ -654,13 +654,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case7 Using Secure string is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case7 Using Secure string fails." + ex.Message);
             }
             finally
@@ -671,7 +671,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
@@ -683,7 +683,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case8</returns>
         private NetworkCredential GetNetworkCredCase8(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
@@ -695,13 +695,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
 
                 // Same as case 7, with the decrypted domain added.
-                nwcreds = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
                                                                  ssp,CryptographyAlgorithm.Decrypt(UserDomain));
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
-                objWebRequest.Credentials = nwcreds;
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
@@ -712,13 +712,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case8 Using Secure string and domain is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case8 Using Secure string and domain fails." + ex.Message);
             }
             finally
@@ -729,7 +729,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
         
         /// <summary>
@@ -741,7 +741,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>NetworkCredentials Case9</returns>
         private NetworkCredential GetNetworkCredCase9(byte[] byteUsername, byte[] byteUserPwd, Uri desturl)
         {
-            NetworkCredential nwcreds = null;
+            NetworkCredential networkCredential = null;
             WebResponse waresp = null;
             try
             {
@@ -750,10 +750,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
                 // These are the logged-on user's credentials. The name, password and domain typed
                 // into the panel play no part in this case.
-                nwcreds = CredentialCache.DefaultNetworkCredentials;
+                networkCredential = CredentialCache.DefaultNetworkCredentials;
 
-                objWebRequest.Credentials = nwcreds;
-                objWebRequest.Proxy.Credentials = nwcreds;
+                objWebRequest.Credentials = networkCredential;
+                objWebRequest.Proxy.Credentials = networkCredential;
 
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
@@ -764,13 +764,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 }
                 else
                 {
-                    nwcreds = null;
+                    networkCredential = null;
                     ErrorBase.WriteToLog("The response recieved using Case 9 Using Default Network Credentials is null.");
                 }
             }
             catch (Exception ex)
             {
-                nwcreds = null;
+                networkCredential = null;
                 ErrorBase.WriteToLog("Network Credentials using Case 9 Using Default Network Credentials fails." + ex.Message);
             }
             finally
@@ -781,7 +781,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                     waresp = null;
                 }
             }
-            return nwcreds;
+            return networkCredential;
         }
 
         /// <summary>
