@@ -73,18 +73,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns></returns>
         public static string Decrypt(byte [] encryptedBytes)
         {
-            using (RijndaelManaged myRijndael1 = new RijndaelManaged())
+            using (RijndaelManaged myRijndael = new RijndaelManaged())
             {
                 //Taking input from ms
                 using (MemoryStream ms = new MemoryStream()) 
                 {                    
                     // Decrypt depends on key and iv having been set by an earlier Encrypt in the
                     // same process; before that both are null.
-                    using (CryptoStream cs1 = new CryptoStream(ms, myRijndael1.CreateDecryptor(key, iv), CryptoStreamMode.Write))
+                    using (CryptoStream cs = new CryptoStream(ms, myRijndael.CreateDecryptor(key, iv), CryptoStreamMode.Write))
                     {
-                        cs1.Write(encryptedBytes, 0, encryptedBytes.Length);
-                        cs1.Flush();
-                        cs1.Close();
+                        cs.Write(encryptedBytes, 0, encryptedBytes.Length);
+                        cs.Flush();
+                        cs.Close();
                     }
                     // The bytes are read as UTF-8 without a BOM, matching the StreamWriter default
                     // used in Encrypt.
@@ -101,14 +101,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns></returns>
         public static string Decrypt1(byte[] encryptedBytes)
         {
-            RijndaelManaged myRijndael1 = new RijndaelManaged();
+            RijndaelManaged myRijndael = new RijndaelManaged();
             MemoryStream ms = new MemoryStream();
             
             // Same as Decrypt, except the algorithm and streams are not disposed.
-            CryptoStream cs1 = new CryptoStream(ms, myRijndael1.CreateDecryptor(key, iv), CryptoStreamMode.Write);
-            cs1.Write(encryptedBytes, 0, encryptedBytes.Length);
-            cs1.Flush();
-            cs1.Close();
+            CryptoStream cs = new CryptoStream(ms, myRijndael.CreateDecryptor(key, iv), CryptoStreamMode.Write);
+            cs.Write(encryptedBytes, 0, encryptedBytes.Length);
+            cs.Flush();
+            cs.Close();
     
             return new UTF8Encoding(false).GetString(ms.ToArray());
         }
