@@ -85,7 +85,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             ? txtbxUsername.Text.Trim()
             : string.Empty;
 
-         string wdp = !String.IsNullOrEmpty(txtbxDwp.Text) && !String.IsNullOrEmpty(txtbxDwp.Text.Trim())
+         string userDwp = !String.IsNullOrEmpty(txtbxDwp.Text) && !String.IsNullOrEmpty(txtbxDwp.Text.Trim())
             ? txtbxDwp.Text.Trim()
             : string.Empty;
 
@@ -95,7 +95,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
 
          // On empty input the form stays open and nothing is stored or tried.
-         if (String.IsNullOrEmpty(userName) || String.IsNullOrEmpty(wdp))
+         if (String.IsNullOrEmpty(userName) || String.IsNullOrEmpty(userDwp))
          {
             Utility.DisplayMessage("Either username or password is empty.", this);
          }
@@ -104,7 +104,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             // Only encrypted bytes are kept on the form, and each case decrypts them again for its
             // own request.
             this.UserName = CryptographyAlgorithm.Encrypt(userName);
-            this.UserDwp = CryptographyAlgorithm.Encrypt(wdp);
+            this.UserDwp = CryptographyAlgorithm.Encrypt(userDwp);
             this.UserDomain = CryptographyAlgorithm.Encrypt(domain);
 
             Uri destinationUri = null;
