@@ -121,11 +121,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         {
             get
             {
-                ICollection keys = this._options.Keys;
-                string[] strArray = new string[keys.Count];
-                keys.CopyTo(strArray, 0);
+                ICollection keyCollection = this._options.Keys;
+                string[] stOptions = new string[keyCollection.Count];
+                keyCollection.CopyTo(stOptions, 0);
                 // Returns a copy, so changing the array does not change the parsed options.
-                return strArray;
+                return stOptions;
             }
         }
 
@@ -137,9 +137,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         {
             get
             {
-                string[] strArray = new string[this._subjects.Count];
-                this._subjects.CopyTo(strArray, 0);
-                return strArray;
+                string[] stSubjects = new string[this._subjects.Count];
+                this._subjects.CopyTo(stSubjects, 0);
+                return stSubjects;
             }
         }
 
@@ -151,9 +151,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         {
             get
             {
-                string[] strArray = new string[this._switches.Count];
-                this._switches.CopyTo(strArray, 0);
-                return strArray;
+                string[] stSwitches = new string[this._switches.Count];
+                this._switches.CopyTo(stSwitches, 0);
+                return stSwitches;
             }
         }
 
@@ -300,11 +300,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                     if (this._cmdLine[nPosition] == stopChar)
                     {
                         ++nPosition;
-                        string st = this._cmdLine.ToString(nStart, nPosition - nStart);
-                        st = st.Trim(stopChar);
+                        string stData = this._cmdLine.ToString(nStart, nPosition - nStart);
+                        stData = stData.Trim(stopChar);
                         // A quoted value drops its surrounding quotes, and empty quotes give null,
                         // so an empty quoted subject is reported as an illegal parameter.
-                        return st.Length > 0 ? st.Trim(stopChar) : null;
+                        return stData.Length > 0 ? stData.Trim(stopChar) : null;
                     }
 
                     ++nPosition;
