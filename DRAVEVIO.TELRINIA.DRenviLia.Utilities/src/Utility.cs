@@ -474,47 +474,47 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// </summary>
         public static void StartWritingToLogFileIM()
         {
-            StringBuilder sBldr = new StringBuilder();
+            StringBuilder sbLogInfo = new StringBuilder();
             try
             {
-                sBldr.Append(Environment.NewLine);
-                sBldr.Append(new string('*', 100));
-                sBldr.Append(Environment.NewLine);
-                sBldr.Append("Product Name: " + Utility.GetAppProductName());
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append(Environment.NewLine);
+                sbLogInfo.Append(new string('*', 100));
+                sbLogInfo.Append(Environment.NewLine);
+                sbLogInfo.Append("Product Name: " + Utility.GetAppProductName());
+                sbLogInfo.Append(Environment.NewLine);
                 string productKey = GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
-                sBldr.Append("Product Version: " + InstallerUtilities.GetInstalledProductVersion(productKey));
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("Product Version: " + InstallerUtilities.GetInstalledProductVersion(productKey));
+                sbLogInfo.Append(Environment.NewLine);
                 // The tool's version is looked up by its fixed product code, not read from
                 // configuration.
-                sBldr.Append(string.Format("{0} Version: ", InstallerProductResources.ToolName) + InstallerUtilities.GetInstalledProductVersion("{39B46923-A213-49EE-AD16-8E546BA78967}"));
-                sBldr.Append(Environment.NewLine);
-                sBldr.Append("Date of Event: " + DateTime.Now.ToString());
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append(string.Format("{0} Version: ", InstallerProductResources.ToolName) + InstallerUtilities.GetInstalledProductVersion("{39B46923-A213-49EE-AD16-8E546BA78967}"));
+                sbLogInfo.Append(Environment.NewLine);
+                sbLogInfo.Append("Date of Event: " + DateTime.Now.ToString());
+                sbLogInfo.Append(Environment.NewLine);
                 string currentOS = OperatingSystemUtility.GetOperatingSystemName();
                 string osEdition = OperatingSystemUtility.Edition;
-                sBldr.Append("Windows Edition : " + currentOS + " " + osEdition);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("Windows Edition : " + currentOS + " " + osEdition);
+                sbLogInfo.Append(Environment.NewLine);
                 string osVersion = Environment.OSVersion.ToString();
-                sBldr.Append("OS version: " + osVersion);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("OS version: " + osVersion);
+                sbLogInfo.Append(Environment.NewLine);
                 string buildNo = Environment.Is64BitOperatingSystem ? "64-bit Operating System" : "32-bit Operating System";
-                sBldr.Append("System Type: " + buildNo);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("System Type: " + buildNo);
+                sbLogInfo.Append(Environment.NewLine);
                 string dotNetVersion = Environment.Version.ToString();
-                sBldr.Append(".NET version: " + dotNetVersion);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append(".NET version: " + dotNetVersion);
+                sbLogInfo.Append(Environment.NewLine);
                 string userRole = OperatingSystemUtility.GetUserCurrentRole();
-                sBldr.Append("User Role: " + userRole.ToString());
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("User Role: " + userRole.ToString());
+                sbLogInfo.Append(Environment.NewLine);
             }
             catch
             {
                 // do nothing
             }
-            sBldr.Append(new string('*', 100));
-            Log.Summary.LogInformation(sBldr.ToString());
-            Log.Detailed.LogInformation(sBldr.ToString());
+            sbLogInfo.Append(new string('*', 100));
+            Log.Summary.LogInformation(sbLogInfo.ToString());
+            Log.Detailed.LogInformation(sbLogInfo.ToString());
         }
 
         /// <summary>
@@ -522,43 +522,43 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// </summary>
         public static void StartWritingToLogFile()
         {
-            StringBuilder sBldr = new StringBuilder();
-            sBldr.Append(Environment.NewLine);
-            sBldr.Append(new string('*', 100));
-            sBldr.Append(Environment.NewLine);
-            sBldr.Append("Product Name: " + Utility.GetAppProductName());
-            sBldr.Append(Environment.NewLine);
-            sBldr.Append("Product Version: " + Utility.GetAppProductVersion());
-            sBldr.Append(Environment.NewLine);
-            sBldr.Append("Previously Installed Version: " + GetABInstalledVersion());
-            sBldr.Append(Environment.NewLine);
-            sBldr.Append("Date of Event: " + DateTime.Now.ToString());
-            sBldr.Append(Environment.NewLine);
+            StringBuilder sbLogInfo = new StringBuilder();
+            sbLogInfo.Append(Environment.NewLine);
+            sbLogInfo.Append(new string('*', 100));
+            sbLogInfo.Append(Environment.NewLine);
+            sbLogInfo.Append("Product Name: " + Utility.GetAppProductName());
+            sbLogInfo.Append(Environment.NewLine);
+            sbLogInfo.Append("Product Version: " + Utility.GetAppProductVersion());
+            sbLogInfo.Append(Environment.NewLine);
+            sbLogInfo.Append("Previously Installed Version: " + GetABInstalledVersion());
+            sbLogInfo.Append(Environment.NewLine);
+            sbLogInfo.Append("Date of Event: " + DateTime.Now.ToString());
+            sbLogInfo.Append(Environment.NewLine);
             // Only the OS and user lines are guarded. A failure in the product or version lines
             // above propagates to the caller.
             try
             {
                 string currentOS = OperatingSystemUtility.GetOperatingSystemName();
                 string osEdition = OperatingSystemUtility.Edition;
-                sBldr.Append("Windows Edition : " + currentOS + " " + osEdition);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("Windows Edition : " + currentOS + " " + osEdition);
+                sbLogInfo.Append(Environment.NewLine);
                 string osVersion = Environment.OSVersion.ToString();
-                sBldr.Append("OS version: " + osVersion);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("OS version: " + osVersion);
+                sbLogInfo.Append(Environment.NewLine);
                 string buildNo = Environment.Is64BitOperatingSystem ? "64-bit Operating System" : "32-bit Operating System";
-                sBldr.Append("System Type: " + buildNo);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("System Type: " + buildNo);
+                sbLogInfo.Append(Environment.NewLine);
                 string dotNetVersion = Environment.Version.ToString();
-                sBldr.Append(".NET version: " + dotNetVersion);
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append(".NET version: " + dotNetVersion);
+                sbLogInfo.Append(Environment.NewLine);
                 string userRole = OperatingSystemUtility.GetUserCurrentRole();
-                sBldr.Append("User Role: " + userRole.ToString());
-                sBldr.Append(Environment.NewLine);
+                sbLogInfo.Append("User Role: " + userRole.ToString());
+                sbLogInfo.Append(Environment.NewLine);
             }
             catch { }
-            sBldr.Append(new string('*', 100));
-            Log.Summary.LogInformation(sBldr.ToString());
-            Log.Detailed.LogInformation(sBldr.ToString());
+            sbLogInfo.Append(new string('*', 100));
+            Log.Summary.LogInformation(sbLogInfo.ToString());
+            Log.Detailed.LogInformation(sbLogInfo.ToString());
         }
 
         /// <summary>
@@ -1024,19 +1024,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                     // Both Show calls use this 2000 ms delay as the display duration.
                     userNameToolTip.AutoPopDelay = 2000;
-                    StringBuilder sb = new StringBuilder();
-                    sb.Append(popupText);
+                    StringBuilder toolTipText = new StringBuilder();
+                    toolTipText.Append(popupText);
 
                     // The tooltip is deactivated and shown once, then activated and shown again.
                     // The second Show, made while Active is true, is the call that displays the
                     // balloon.
                     userNameToolTip.Active = false;
-                    userNameToolTip.Show(sb.ToString(),
+                    userNameToolTip.Show(toolTipText.ToString(),
                                          (IWin32Window)ctrlToShow,
                                          toolTipLocation,
                                          userNameToolTip.AutoPopDelay);
                     userNameToolTip.Active = true;
-                    userNameToolTip.Show(sb.ToString(),
+                    userNameToolTip.Show(toolTipText.ToString(),
                                          (IWin32Window)ctrlToShow,
                                          toolTipLocation,
                                          userNameToolTip.AutoPopDelay);
@@ -1142,20 +1142,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <returns></returns>
         public static string GetEnumDescriptionFrom(Enum value)
         {
-            string descr = null;
+            string description = null;
             // The attribute is looked up on the field named by value.ToString(). A combined flags
             // value or an undefined number has no such field.
             var attribArray = value.GetType().GetField(value.ToString()).GetCustomAttributes(typeof(EnumDescriptionAttribute), false) as EnumDescriptionAttribute[];
             if (attribArray.Length > 0)
             {
-                descr = attribArray[0].Description;
+                description = attribArray[0].Description;
             }
             else
             {
                 Log.Detailed.Require(false, "The given enum value does not have DescriptionAttribute!");
             }
 
-            return descr;
+            return description;
         }
 
         /// <summary>
@@ -2402,7 +2402,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         {
             try
             {
-                string[] suf = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
+                string[] sizes = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
                 int place = 0;
                 // At least one division always happens, so the result is never labelled "bytes".
                 // For example, 1536 gives 1.5 KB, and 5,368,709,120 divides three times to give
@@ -2415,7 +2415,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                 // The loop stops once the value is 1024 or less in the current unit. "{0:0.0}"
                 // keeps one decimal place, rounded by the current culture's formatting.
-                return string.Format("{0:0.0} {1}", bytes, suf[place]);
+                return string.Format("{0:0.0} {1}", bytes, sizes[place]);
             }
             catch (Exception Ex)
             {

@@ -824,16 +824,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     toolTip.SetToolTip(ctrlToShow.Parent, string.Empty);
                     toolTip.ToolTipIcon = ToolTipIcon.Warning;
                     toolTip.AutoPopDelay = 2000;
-                    StringBuilder sb = new StringBuilder();
-                    sb.Append(popupText);
+                    StringBuilder toolTipText = new StringBuilder();
+                    toolTipText.Append(popupText);
                     // Showing the tooltip while inactive and then again while active is the order
                     // used here to get the balloon to appear on the first attempt. The ToolTip is
                     // disposed when the using block ends, which can remove the balloon before
                     // AutoPopDelay runs out.
                     toolTip.Active = false;
-                    toolTip.Show(sb.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
+                    toolTip.Show(toolTipText.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
                     toolTip.Active = true;
-                    toolTip.Show(sb.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
+                    toolTip.Show(toolTipText.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
                 }
             }
         }
@@ -1002,9 +1002,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="outputXmlFileFullPath">Full path of the destination xml file</param>
         public static void WriteXslTransformedXmlFile(String xslFileFullPath, String inputXmlFileFullPath, String outputXmlFileFullPath)
         {
-            XslCompiledTransform xslCompledObj = new XslCompiledTransform();
-            xslCompledObj.Load(xslFileFullPath);
-            xslCompledObj.Transform(inputXmlFileFullPath, outputXmlFileFullPath);
+            XslCompiledTransform xslTransform = new XslCompiledTransform();
+            xslTransform.Load(xslFileFullPath);
+            xslTransform.Transform(inputXmlFileFullPath, outputXmlFileFullPath);
         }
 
 
@@ -1020,11 +1020,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             {
                 xmlDoc = new XPathDocument(stringReader);
             }
-            XslCompiledTransform xslCompledObj = new XslCompiledTransform();
-            xslCompledObj.Load(xslFileFullPath);
+            XslCompiledTransform xslTransform = new XslCompiledTransform();
+            xslTransform.Load(xslFileFullPath);
             using (var strWriter = new StringWriter())
             {
-                xslCompledObj.Transform(xmlDoc, null, strWriter);
+                xslTransform.Transform(xmlDoc, null, strWriter);
                 result = strWriter.ToString();
             }
             return result;
@@ -1117,15 +1117,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="htmlDocPath">htmlDoc</param>
         public static string GetLicenseDescVersion(string htmlDocPath)
         {
-            WebBrowser brws = new WebBrowser();
-            brws.Navigate(htmlDocPath);
+            WebBrowser htmlBrowser = new WebBrowser();
+            htmlBrowser.Navigate(htmlDocPath);
             // Waiting for navigation pumps the message loop, so UI events, including re-entrant
             // clicks, run while this waits. It never returns if the page never loads.
-            while (brws.ReadyState != WebBrowserReadyState.Complete)
+            while (htmlBrowser.ReadyState != WebBrowserReadyState.Complete)
             {
                 Application.DoEvents();
             }
-            HtmlDocument doc = brws.Document;
+            HtmlDocument doc = htmlBrowser.Document;
             HtmlElement metaDiv = null;
 
             if (doc != null)
@@ -1160,21 +1160,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             try
             {
                 XElement rootNodes = XElement.Load(xmlFileName);
-                XNamespace asd = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
+                XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version
-                var node = (from node_atomationBuilber_version in rootNodes.Elements(asd + "AutomationBuilderVersions").Elements(asd + "AutomationBuilderVersion")
-                            where node_atomationBuilber_version.Element(asd + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
+                var node = (from node_atomationBuilber_version in rootNodes.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                            where node_atomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
                             select node_atomationBuilber_version).Last();
 
                 //// Filter out path only for AB Installer
-                var result = (from node_atomationBuilber_version in node.Elements(asd + "InstallerData").Elements(asd + "Component")
-                              where node_atomationBuilber_version.Element(asd + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
+                var result = (from node_atomationBuilber_version in node.Elements(ns + "InstallerData").Elements(ns + "Component")
+                              where node_atomationBuilber_version.Element(ns + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
                               select node_atomationBuilber_version).Last();
 
                 //// Read the version of the installer component
                 if (result != null)
                 {
-                    releasedVersion = result.Element(asd + "Version").Value.ToString().Trim();
+                    releasedVersion = result.Element(ns + "Version").Value.ToString().Trim();
                 }
                 return releasedVersion;
             }
@@ -1195,9 +1195,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             try
             {
                 XElement rootNodes = XElement.Load(xmlFileName);
-                XNamespace asd = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
+                XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version node from the root.
-                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(asd + "Version")
+                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(ns + "Version")
                               select nodeAtomationBuilberVersion).FirstOrDefault();
 
                 if (result != null)
