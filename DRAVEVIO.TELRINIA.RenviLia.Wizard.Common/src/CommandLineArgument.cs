@@ -247,84 +247,84 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
                 // Each key is matched by prefix on the lowercased argument. When several arguments
                 // match, the first one wins, and a key that is a prefix of another key can pick up
                 // the wrong argument.
-                string iCommandTypeValue = keysWithValues.ToList().FirstOrDefault(objKey => objKey.ToLower().StartsWith(enumDesc));
+                string findItem = keysWithValues.ToList().FirstOrDefault(objKey => objKey.ToLower().StartsWith(enumDesc));
                 // If an argument is missing, its value is empty, and every case below still runs
                 // and sets its default.
-                string sType = !string.IsNullOrEmpty(iCommandTypeValue) ? iCommandTypeValue.Substring(enumDesc.Trim().Length) : string.Empty;
+                string cmdVal = !string.IsNullOrEmpty(findItem) ? findItem.Substring(enumDesc.Trim().Length) : string.Empty;
 
                 //split the key and value pair
-                sType = !string.IsNullOrEmpty(sType) ? (sType.Trim().StartsWith(":") ? sType.Trim().Substring(1).ToLower() : sType.Trim().ToLower()) : sType;
+                cmdVal = !string.IsNullOrEmpty(cmdVal) ? (cmdVal.Trim().StartsWith(":") ? cmdVal.Trim().Substring(1).ToLower() : cmdVal.Trim().ToLower()) : cmdVal;
 
                 switch (iCmdItem)
                 {
                     case CommandType.OptionsDescriptionsCommandLinePath:
                         
-                        this.OptionDescriptionsFolderPath = sType;
+                        this.OptionDescriptionsFolderPath = cmdVal;
                         break;
 
                     case CommandType.Install:
-                        this.TypeOfInstall = (sType == InstallType.Install.ToString().ToLower()) ?
-                            InstallType.Install : ((sType == InstallType.Update.ToString().ToLower()) ?
-                            InstallType.Update : ((sType == InstallType.Uninstall.ToString().ToLower()) ?
-                            InstallType.Uninstall : ((sType == InstallType.DownloadOnly.ToString().ToLower()) ?
+                        this.TypeOfInstall = (cmdVal == InstallType.Install.ToString().ToLower()) ?
+                            InstallType.Install : ((cmdVal == InstallType.Update.ToString().ToLower()) ?
+                            InstallType.Update : ((cmdVal == InstallType.Uninstall.ToString().ToLower()) ?
+                            InstallType.Uninstall : ((cmdVal == InstallType.DownloadOnly.ToString().ToLower()) ?
                             InstallType.DownloadOnly : InstallType.None))); //Default value of install type is InstallType.None.
                         break;
 
                     case CommandType.Language:
                         // No language given leaves the value empty. "zh" maps to "zh-CHS", and any
                         // other unlisted code falls back to "en".
-                        this.SelectedLanguage = string.IsNullOrEmpty(sType) ? string.Empty : ((sType.Equals("en") || sType.Equals("fr") || sType.Equals("de") || sType.Equals("es")) ? sType : sType.Equals("zh") ? "zh-CHS" : "en");
+                        this.SelectedLanguage = string.IsNullOrEmpty(cmdVal) ? string.Empty : ((cmdVal.Equals("en") || cmdVal.Equals("fr") || cmdVal.Equals("de") || cmdVal.Equals("es")) ? cmdVal : cmdVal.Equals("zh") ? "zh-CHS" : "en");
                         break;
 
                     case CommandType.License:
                         // Only the exact value "y" counts as yes; anything else, including a
                         // missing argument, is no.
-                        this.IsLicenseAccepted = (sType == "y") ? true : false;
+                        this.IsLicenseAccepted = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.OptionType:
                         // An empty value gives OptionTypeNone, but an unrecognised value gives
                         // Basic.
-                        this.OptionSetSelected = (string.IsNullOrEmpty(sType)) ? OptionSetType.OptionTypeNone :
-                            ((sType.Equals("custom") ? OptionSetType.OptionTypeCustom :
-                            (sType.Equals("basic") ? OptionSetType.OptionTypeBasic :
-                            (sType.Equals("premium") ? OptionSetType.OptionTypePremium :
-                            (sType.Equals("standard") ? OptionSetType.OptionTypeStandart :
+                        this.OptionSetSelected = (string.IsNullOrEmpty(cmdVal)) ? OptionSetType.OptionTypeNone :
+                            ((cmdVal.Equals("custom") ? OptionSetType.OptionTypeCustom :
+                            (cmdVal.Equals("basic") ? OptionSetType.OptionTypeBasic :
+                            (cmdVal.Equals("premium") ? OptionSetType.OptionTypePremium :
+                            (cmdVal.Equals("standard") ? OptionSetType.OptionTypeStandart :
                             OptionSetType.OptionTypeBasic)))));//Default value of optionset selected is Basic.
                         break;
 
                     case CommandType.TriggerType:
-                        this.TypeOfTrigger = (sType == TriggerType.Silent.ToString().ToLower()) ? TriggerType.Silent :
-                            (sType == TriggerType.RunOnce.ToString().ToLower() ? TriggerType.RunOnce :
-                            (sType == TriggerType.PartialUI.ToString().ToLower() ? TriggerType.PartialUI :
-                            (sType == TriggerType.Relaunch.ToString().ToLower() ? TriggerType.Relaunch : TriggerType.Manual)));//Default value of trigger type is Manual.
+                        this.TypeOfTrigger = (cmdVal == TriggerType.Silent.ToString().ToLower()) ? TriggerType.Silent :
+                            (cmdVal == TriggerType.RunOnce.ToString().ToLower() ? TriggerType.RunOnce :
+                            (cmdVal == TriggerType.PartialUI.ToString().ToLower() ? TriggerType.PartialUI :
+                            (cmdVal == TriggerType.Relaunch.ToString().ToLower() ? TriggerType.Relaunch : TriggerType.Manual)));//Default value of trigger type is Manual.
                         break;
 
                     case CommandType.WizardPage:
-                        this.TypeOfWizard = (sType == WizardType.Start.ToString().ToLower()) ? WizardType.Start :
-                            (sType == WizardType.Option.ToString().ToLower() ? WizardType.Option :
-                            (sType == WizardType.License.ToString().ToLower() ? WizardType.License :
-                            (sType == WizardType.Progress.ToString().ToLower() ? WizardType.Progress :
-                            (sType == WizardType.Finish.ToString().ToLower() ? WizardType.Finish : WizardType.InvalidWizard))));//Default value of wizard type is InvalidWizard.
+                        this.TypeOfWizard = (cmdVal == WizardType.Start.ToString().ToLower()) ? WizardType.Start :
+                            (cmdVal == WizardType.Option.ToString().ToLower() ? WizardType.Option :
+                            (cmdVal == WizardType.License.ToString().ToLower() ? WizardType.License :
+                            (cmdVal == WizardType.Progress.ToString().ToLower() ? WizardType.Progress :
+                            (cmdVal == WizardType.Finish.ToString().ToLower() ? WizardType.Finish : WizardType.InvalidWizard))));//Default value of wizard type is InvalidWizard.
                         break;
 
                     case CommandType.DisplayResult:
-                        this.IsDisplayResult = (sType == "y") ? true : false;
+                        this.IsDisplayResult = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.VersionCheckXmlFile:
-                        if (!string.IsNullOrEmpty(sType))
+                        if (!string.IsNullOrEmpty(cmdVal))
                         {
                             // A rooted path is kept only if the file exists, otherwise it is
                             // cleared. A relative path is resolved against the startup folder
                             // without checking that the file exists.
-                            if (Path.IsPathRooted(sType))
+                            if (Path.IsPathRooted(cmdVal))
                             {
-                                this.VersionCheckXmlFilePath = Utility.IsFileExists(sType) ? sType : string.Empty;
+                                this.VersionCheckXmlFilePath = Utility.IsFileExists(cmdVal) ? cmdVal : string.Empty;
                             }
                             else
                             {
-                                this.VersionCheckXmlFilePath = Path.GetFullPath(Path.Combine(Application.StartupPath, sType));
+                                this.VersionCheckXmlFilePath = Path.GetFullPath(Path.Combine(Application.StartupPath, cmdVal));
                             }
 
                             break;
@@ -338,15 +338,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
                         }
 
                     case CommandType.UpdateManifestFile:
-                        if (!string.IsNullOrEmpty(sType))
+                        if (!string.IsNullOrEmpty(cmdVal))
                         {
-                            if (Path.IsPathRooted(sType))
+                            if (Path.IsPathRooted(cmdVal))
                             {
-                                this.UpdateManifestFile = Utility.IsFileExists(sType) ? sType : string.Empty;
+                                this.UpdateManifestFile = Utility.IsFileExists(cmdVal) ? cmdVal : string.Empty;
                             }
                             else
                             {
-                                this.UpdateManifestFile = Path.GetFullPath(Path.Combine(Application.StartupPath, sType));
+                                this.UpdateManifestFile = Path.GetFullPath(Path.Combine(Application.StartupPath, cmdVal));
                             }
 
                             break;
@@ -359,33 +359,33 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
                             break;
                         }
                     case CommandType.CopyForOfflineInstallation:
-                        this.IsPrepareForflineInstallation = (sType == "y") ? true : false;
+                        this.IsPrepareForflineInstallation = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.IsAllPreviousProductChecked:
-                        this.IsAllPreviousProductChecked = (sType == "y") ? true : false;
+                        this.IsAllPreviousProductChecked = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.EnableDiskCalculationLogs:
                         // This sets a static flag on Utility, so it changes behaviour outside this
                         // object.
-                        Utility.EnableInstallSizeCalculation = (sType == "y") ? true : false;
+                        Utility.EnableInstallSizeCalculation = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.PackagesExtractedCommandLinePath:
-                        this.PackagesExtractedFolderPath = sType;
+                        this.PackagesExtractedFolderPath = cmdVal;
                         break;
 
                     case CommandType.IsAbUpdatesInstallation:
-                        this.IsAbSoftwareUpdatesInstallation = (sType == "y") ? true : false;
+                        this.IsAbSoftwareUpdatesInstallation = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.UpdateOptions:
-                        this._updateOptions = sType;
+                        this._updateOptions = cmdVal;
                         break;
 
                     case CommandType.OneClickUpdate:
-                        this.IsOneClickUpdateInstallation = (sType == "y") ? true : false;
+                        this.IsOneClickUpdateInstallation = (cmdVal == "y") ? true : false;
                         break;
                 }
             }
