@@ -141,16 +141,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 SetScope();
                 Utility.MainThreadUICulture = Thread.CurrentThread.CurrentUICulture;	
 
-                SplashForm sForm = null;
+                SplashForm splashForm = null;
                 Thread thread = null;
                 if (!isValidRunOnceInstance && !CommandLineArgument.Instance.IsInstallationSilent)
                 {
                     thread = new Thread(() =>
                     {
                         Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
-                        using (sForm = new SplashForm())
+                        using (splashForm = new SplashForm())
                         {
-                            sForm.ShowDialog();
+                            splashForm.ShowDialog();
                         }
                     });
                     thread.Start();
@@ -187,17 +187,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 {
                     Log.Summary.LogInformation("The application is now going to exit as the newer application is launched");
 
-                    if (sForm != null && thread != null)
+                    if (splashForm != null && thread != null)
                     {
-                        if (sForm.InvokeRequired)
+                        if (splashForm.InvokeRequired)
                         {
-                            sForm.Invoke((MethodInvoker)sForm.Close);
+                            splashForm.Invoke((MethodInvoker)splashForm.Close);
                         }
                         else
                         {
-                            if (!sForm.IsDisposed)
+                            if (!splashForm.IsDisposed)
                             {
-                                sForm.Close();
+                                splashForm.Close();
                             }
                         }
 
@@ -222,7 +222,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
 
                 PrepareInstallerData();
 
-                if (sForm != null && sForm.DialogResult == DialogResult.Cancel)
+                if (splashForm != null && splashForm.DialogResult == DialogResult.Cancel)
                 {
                     Application.Exit();
                     return 1;
@@ -238,17 +238,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                     Log.Summary.LogInformation("Start in UI mode");
                     using (FrmWizardBaseData wizard = new FrmWizardBaseData(isValidRunOnceInstance, wzWorkflowType))
                     {
-                        if (sForm != null && thread != null)
+                        if (splashForm != null && thread != null)
                         {
-                            if (sForm.InvokeRequired)
+                            if (splashForm.InvokeRequired)
                             {
-                                sForm.Invoke((MethodInvoker)sForm.Close);
+                                splashForm.Invoke((MethodInvoker)splashForm.Close);
                             }
                             else
                             {
-                                if (!sForm.IsDisposed)
+                                if (!splashForm.IsDisposed)
                                 {
-                                    sForm.Close();
+                                    splashForm.Close();
                                 }
                             }
 
@@ -515,8 +515,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 }
                 else
                 {
-                    Exception abapException = (Exception)e.ExceptionObject;
-                    var bugReport = new BugReport(abapException);
+                    Exception exception = (Exception)e.ExceptionObject;
+                    var bugReport = new BugReport(exception);
                     var dialog = new CrashDialog();
 
                     // Set the bug report in the dialog. The user can then preview it.
