@@ -876,10 +876,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
 
                             if (typesNotPresent.Any())
                             {
-                                string str = Resources.OptionsMissingInOffline + Environment.NewLine + Environment.NewLine + string.Join(Environment.NewLine, typesNotPresent);
+                                string confirmationMessage = Resources.OptionsMissingInOffline + Environment.NewLine + Environment.NewLine + string.Join(Environment.NewLine, typesNotPresent);
 
                                 bool choice = true;
-                                Utility.ShowUserConfirmationMessage(str, out choice);
+                                Utility.ShowUserConfirmationMessage(confirmationMessage, out choice);
                                 if (!choice)
                                 {
                                     return;
