@@ -795,9 +795,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                     if (listUninstalledOfflineOptions.Count > 0)
                     {
                         string missingOptions = string.Empty;
-                        foreach (string s in listUninstalledOfflineOptions)
+                        foreach (string item in listUninstalledOfflineOptions)
                         {
-                            missingOptions = missingOptions + Environment.NewLine + s;
+                            missingOptions = missingOptions + Environment.NewLine + item;
                         }
                         Log.Summary.LogInformation(Resources.OptionsMissingInOffline + Environment.NewLine + missingOptions);
                         Utility.ShowUserConfirmationMessage(Resources.OptionsMissingInOffline + Environment.NewLine + missingOptions, out isOk);
