@@ -160,14 +160,15 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(id));
             ErrorBase.Require(!string.IsNullOrEmpty(version));
             IList<IComponentXmlObject> listCompXmlObj = new List<IComponentXmlObject>();
-            // A single ComponentXmlObject is created outside the loop. Every added entry therefore
-            // refers to the same instance, and it holds the values of the last match.
+            // A new ComponentXmlObject is assigned for each match, so every added entry holds
+            // the values of its own match.
             ComponentXmlObject compXmlObj = new ComponentXmlObject();
             LstDistributedComponent.ToList().FindAll(compInfoObj => (new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.IsComponentVersionRangeMatched(version, compInfoObj.CompVersion)) || (new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.CheckIfVersionStringsEqual(compInfoObj.CompVersion, version))).ToList().ForEach(disCompInfo =>
                 {
+                    compXmlObj = new ComponentXmlObject();
                     compXmlObj.CompType = disCompInfo.CompType;
                     // The XML node is looked up again by id and by exact version string. If none
-                    // matches, CompXmlObject keeps whatever the previous iteration set.
+                    // matches, CompXmlObject is left unset.
                     if (disCompInfo.CompType.Equals(ComponentType.CodesysPackageComponent))
                     {
                         CodesysPackageComponent codesysXmlObj = this.ProductXmlObj.Components.CodesysPackageComponent.FirstOrDefault(codesysObj => new Guid(codesysObj.General.ID) == new Guid(disCompInfo.CompDescId) && codesysObj.General.Version.Equals(disCompInfo.CompVersion));
@@ -186,10 +187,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     else if (disCompInfo.CompType.Equals(ComponentType.FileListComponent))
                     {
-                        // Unlike the other two branches, this looks up by the requested id and
-                        // version rather than by the matched component's values. For a range
-                        // request, an exact string match may therefore not be found.
-                        FileListComponent fileComponentObj = this.ProductXmlObj.Components.FileListComponent.FirstOrDefault(fileListObj => new Guid(fileListObj.General.ID) == new Guid(id) && fileListObj.General.Version.Equals(version));
+                        // Like the other two branches, this looks up by the matched component's
+                        // id and version.
+                        FileListComponent fileComponentObj = this.ProductXmlObj.Components.FileListComponent.FirstOrDefault(fileListObj => new Guid(fileListObj.General.ID) == new Guid(disCompInfo.CompDescId) && fileListObj.General.Version.Equals(disCompInfo.CompVersion));
                         if (fileComponentObj != null)
                         {
                             compXmlObj.CompXmlObject = fileComponentObj;
