@@ -792,9 +792,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         IList<IComponentInstallData> IVersionChecker1.GetInstalledComponentLst(string abVersionDescFile, string customerPkgScope)
         {
             var installedComp = new List<IComponentInstallData>();
-            // Customer packages are read first because GetCustomerPackages appends them to the
-            // cached distributed-component list. The later AB scan then includes them too, so they
-            // can appear twice in the result.
+            // Customer packages are read first. GetCustomerPackages adds each one to the cached
+            // distributed-component list only while looking it up, so the later AB scan sees the
+            // list as described in the document.
             var customerPkgInComponentDB = GetCustomerPackages(abVersionDescFile, customerPkgScope);
             var installedAbComponents = ((IVersionChecker)this).GetInstalledComponentLst(abVersionDescFile);
             if (customerPkgInComponentDB != null) installedComp.AddRange(customerPkgInComponentDB);
@@ -838,13 +838,23 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                     ? abDescXml.GetComponentInfo(fileComp)
                                     : null;
                     }
-                    if (componentInfo != null)
+                    bool addedToDistList = componentInfo != null && !abDescXml.LstDistributedComponent.Contains(componentInfo);
+                    if (addedToDistList)
                     {
-                        // This changes the shared cached document for the lifetime of the
-                        // singleton. Repeated calls add the same package again.
+                        // The package is added to the shared cached document only for the
+                        // duration of its lookup below.
                         abDescXml.LstDistributedComponent.Add(componentInfo);
                     }
-                    var installData = componentInfo != null ? GetInstallData(componentInfo.CompDescId, componentInfo.CompVersion, abVersionDescFile) : null;
+                    IComponentInstallData installData;
+                    try
+                    {
+                        installData = componentInfo != null ? GetInstallData(componentInfo.CompDescId, componentInfo.CompVersion, abVersionDescFile) : null;
+                    }
+                    finally
+                    {
+                        if (addedToDistList)
+                            abDescXml.LstDistributedComponent.Remove(componentInfo);
+                    }
                     if (installData != null)
                         customerPkgFromComponentDB.Add(installData);
                 }
