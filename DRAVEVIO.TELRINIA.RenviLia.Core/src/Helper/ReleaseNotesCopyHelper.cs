@@ -81,10 +81,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.Helper
                     Directory.CreateDirectory(tempLocation);
                 }
                 var tempReleaseFilePath = Path.Combine(tempLocation, Path.GetFileName(releaseFilePath));
+                if (File.Exists(tempReleaseFilePath))
+                {
+                    Utility.DeleteFileWithRetry(tempReleaseFilePath);
+                }
                 DoWorkEventArgs doWorkEventArgs = new DoWorkEventArgs("");
                 downloadManager.Download(doWorkEventArgs, releaseFilePath, tempLocation);
-                // FileAlreadyExists is treated as success, so a copy left from an earlier run is
-                // parsed as well.
+                // A copy left from an earlier run is removed before the download; FileAlreadyExists
+                // is still treated as success.
                 if (downloadManager.FileDownloadStatus == DownloadStatus.Success || downloadManager.FileDownloadStatus == DownloadStatus.FileAlreadyExists)
                 {
                     return tempReleaseFilePath;
@@ -193,9 +197,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.Helper
                 if (downloadManager.FileDownloadStatus == DownloadStatus.Success)
                 {
                     var result = VerifySign.ExtractFiles(tempPackageName, tempFolder);
-                    // Both Extracted and CorruptFileDownloaded count as failures here; only other
-                    // results reach the extracted path.
-                    if (VerifySignResult.Extracted == result)
+                    // Every result other than Extracted counts as a failure; only Extracted
+                    // reaches the extracted path.
+                    if (VerifySignResult.Extracted != result && VerifySignResult.CorruptFileDownloaded != result)
                     {
                         Log.Detailed.LogInformation("The package downloaded  is corrupt. Some files are missing.");
                         return false;
