@@ -24,8 +24,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         private const string InstallPackagesCommand = "install";
         private const string UninstallPackageCommand = "Uninstall";
         /// <summary>
-        /// Shared by every instance: records which profiles already had their installed-packages
-        /// list written to the xml file in this process, so later checks for the same profile skip
+        /// Shared by every instance: holds the profile whose installed-packages list the xml file
+        /// currently holds, so later checks for the same profile skip
         /// the package manager call. Only a successful listing adds a profile, and each profile
         /// appears at most once.
         /// </summary>
@@ -180,7 +180,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     // descriptionFilePath is only assigned through its property setter, which can
                     // run only after the constructor, so at this point it holds its default value.
-                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.RTFFile)
+                    if (!string.IsNullOrEmpty(descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.RTFFile)
                     {
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                     }
@@ -359,7 +359,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         Log.Detailed.LogInformation("Succesfully Installed component '{0}', Id: {1}, Version : {2}" + Environment.NewLine, name, Id, version);
                         return installStatus = InstallStatus.InstallationSuccess;
                     }
-                    if (CheckIsPackageInstalled(false))
+                    if (CheckIsPackageInstalled(false, true))
                     {
                         StatusMessage = $"Succesfully Installed component '{name}', Id: {Id}, Version : {version} ***";
                         Log.Detailed.LogInformation(Environment.NewLine + "Succesfully Installed component '{0}', Id: {1}, Version : {2}, PackageID: {3} Version: {4}" + Environment.NewLine,
@@ -461,16 +461,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         public InstallStatus Uninstall()
         {
             string package_ProductID = string.Empty;
-            // A null result from the version checker here leads to a NullReferenceException,
-            // because this method has no try/catch.
+            // A null result from the version checker is treated like an Error status.
             IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
+            if (componentres != null && componentres.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "The component is already uninstalled :  '{0}', Id: {1}, Version : {2} ***.", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "The component is already uninstalled :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
                 return InstallStatus.UninstallationSuccess;
             }
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.Error)
+            if (componentres == null || componentres.CompInstallStatus == ComponentInstalledStatus.Error)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
@@ -601,8 +600,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     Log.Detailed.LogInformation("Get installed CODESYS packages for profile {0}", Profile);
                 }
                 retValue = PushCommandToSilentPackageManager(GetInstalledPackagesCommand + " " + QUOTES + Profile + QUOTES + " " + QUOTES + InstalledPackages_xmlfile + QUOTES, Profile);
-                if (retValue == 0 && !_profilesInInstalledPackagesXml.Contains(Profile))
+                if (retValue == 0)
                 {
+                    _profilesInInstalledPackagesXml.Clear();
                     _profilesInInstalledPackagesXml.Add(Profile);
                 }
             }
