@@ -161,8 +161,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     //The string is an url --> webpage
                     Uri uri;
-                    // Only the http scheme counts, so an https link stays INVALID.
-                    if (Uri.TryCreate(description, UriKind.Absolute, out uri) && uri.Scheme == Uri.UriSchemeHttp)
+                    // Only the http and https schemes count.
+                    if (Uri.TryCreate(description, UriKind.Absolute, out uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps))
                     {
                         descriptionStringType = DescriptionStringType.WEBLINK;
                         break;
