@@ -80,6 +80,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             lstOptionSets = null;
             lstCustomerOptionSets = null;
+            lstAdditionalOptionSets = null;
             lstCustomPackageOptionSets = null;
             lstPreviousProductInfo = null;
         }
@@ -350,7 +351,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 Cursor.Current = Cursors.WaitCursor;
                 Log.Detailed.LogInformation("Loading All Additional OptionSet and Option description Xmls...");
-                InstallerDataMgr.Instance.SharedComponents = new Dictionary<String, String>();
 
                 if (string.IsNullOrEmpty(descPathScope) && !Utility.IsDirectoryExists(descPathScope))
                 {
@@ -362,6 +362,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return lstAdditionalOptionSets;
                 }
 
+                InstallerDataMgr.Instance.SharedComponents = new Dictionary<String, String>();
                 lstAdditionalOptionSets = new List<OptionSetDocument>();
 
                 // Load and create the option set description
@@ -504,7 +505,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             abPreviousVersions = abPreviousVersions.FindAll(abPrevVer => abPrevVer.VersionObj != latestVersion);
 
             abPreviousVersions = abPreviousVersions.ToList<AutomationBuilderVersionExtended>().FindAll(prevVersions =>
-              (prevVersions.VersionObj.Major != latestVersion.Major || prevVersions.VersionObj.Minor != latestVersion.Minor));
+              (latestVersion == null || prevVersions.VersionObj.Major != latestVersion.Major || prevVersions.VersionObj.Minor != latestVersion.Minor));
             PreviousProductInfo prevProductObj = new PreviousProductInfo();
             prevProdInfo.AddRange(prevProductObj.GetAllPreviousAbProducts(abPreviousVersions));
 
