@@ -35,9 +35,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
             List<String> OptionsUpgradable = new List<string>();   
             foreach (IComponentInstallData component in abCompInstalled)
             {
-                // An option is decided by its first outdated component, so later components of the
-                // same option are never checked.
-                if (!OptionsNotUpgradable.Contains(component.OptionName.Trim()) && !OptionsUpgradable.Contains(component.OptionName.Trim()))
+                // An option already found not upgradable is skipped; otherwise every outdated
+                // component of the option is checked.
+                if (!OptionsNotUpgradable.Contains(component.OptionName.Trim()))
                 {
                     // Version.Parse throws on an empty or malformed description version, which
                     // aborts the whole check.
