@@ -178,7 +178,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 else
                 {
                     var lstOptionFiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath);
-                    foreach (string file in lstOptionFiles)
+                    foreach (string file in lstOptionFiles ?? Enumerable.Empty<string>())
                     {
                         Option optdescObj = XmlSerialzeHelper.DeserializeFromXml<Option>(file);
                         if (optdescObj != null && optdescObj.General.ID.Trim() == subOption.ID.Trim() && subOption.Version == optdescObj.General.Version)
@@ -252,7 +252,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     // The query is lazy. FirstOrDefault stops after the first match, so later
                     // files are not deserialized and only one OptionDocument is built.
-                    var optionDocs = PackageDescFilesFindHelper.GetCbpOptionsFiles(this.scopePath)
+                    var optionDocs = (PackageDescFilesFindHelper.GetCbpOptionsFiles(this.scopePath) ?? Enumerable.Empty<string>())
                         .Select(file => new { file, optdescObj = XmlSerialzeHelper.DeserializeFromXml<Option>(file) })
                         .Where(x => x.optdescObj != null)
                         .Where(x => string.Equals(subOption.ID.Trim(), x.optdescObj.General.ID.Trim()) && string.Equals(subOption.Version, x.optdescObj.General.Version))
