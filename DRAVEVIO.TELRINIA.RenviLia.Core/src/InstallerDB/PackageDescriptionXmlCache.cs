@@ -52,6 +52,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 dictOptionDoc.Clear();
             }
+
+            if (dictAddOptionDoc != null)
+            {
+                dictAddOptionDoc.Clear();
+            }
         }
 
         /// <summary>
