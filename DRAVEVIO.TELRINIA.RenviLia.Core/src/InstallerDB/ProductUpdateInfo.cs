@@ -144,14 +144,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
                 else
                 {
-                    // A null result fails this component but the loop goes on, so a later success
-                    // can set the flag back to true.
+                    // A null result fails this component and stops the loop after it is logged.
                     this.prerequisiteChkSuccess = false;
                 }
 
                 if (!this.prerequisiteChkSuccess)
                 {
                     Log.Detailed.LogCriticalWithoutException(string.Format(System.Globalization.CultureInfo.CurrentCulture, "Prerequisite component check failed '{0}', Id: {1}, Version : {2}, InstallStatus: {3}", component.Name, component.ID, component.Version, compResult != null ? (object)compResult.CompInstallStatus : null));
+                    break;
                 }
             }
             return prerequisiteChkSuccess;
