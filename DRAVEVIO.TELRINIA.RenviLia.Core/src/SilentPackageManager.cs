@@ -458,7 +458,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
 
                 Log.Detailed.LogInformation("\t SPM output: {0}", new object[] { output });
 
-                if (!this._prPackageManager.HasExited)
+                if (output != null || !this._prPackageManager.HasExited)
                 {
                     switch (output)
                     {
@@ -496,7 +496,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
                 }
                 else
                 {
-                    // Once the helper has exited, the line just read is ignored. Exit code 0
+                    // Once the helper has exited and its output is exhausted, exit code 0
                     // counts as Success and any other code leaves the status Unknown.
                     Log.Detailed.LogInformation(
                         String.Format("'SilentPackageManager' has exited with {0}", this._prPackageManager.ExitCode));
