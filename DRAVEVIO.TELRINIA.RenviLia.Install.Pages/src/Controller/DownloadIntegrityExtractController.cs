@@ -375,7 +375,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 }
 
                 // Tells the extraction loop that no more components will be enqueued. It is set
-                // only on a normal exit from the loop, not when an exception is thrown.
+                // here on a normal exit from the loop, and in the catch block on an exception.
                 lock (_flagsReaderLocker)
                 {
                     _integrityCheckCompleted = true;
@@ -384,6 +384,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
             catch (Exception ex)
             {
                 IsAnyPackageIntegrityFailed = true;
+                lock (_flagsReaderLocker)
+                {
+                    _integrityCheckCompleted = true;
+                }
 
                 Log.Summary.LogError(ex, "Integrity Task: Exception occured while executing the integrity check task");
 
