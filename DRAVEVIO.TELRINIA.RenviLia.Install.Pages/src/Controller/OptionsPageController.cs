@@ -532,9 +532,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
                 foreach (var oldVersionComp in prevABOptionsComps)
                 {
-                    // OptionGuidsList is null for components without option IDs, so iterating it
-                    // throws.
-                    foreach (string optionId in oldVersionComp.OptionGuidsList)
+                    // OptionGuidsList is null for components without option IDs; such components
+                    // are attached to no option.
+                    foreach (string optionId in oldVersionComp.OptionGuidsList ?? Enumerable.Empty<string>())
                     {
                         var installerOption = silentXtm.GetAllOptions().FirstOrDefault(x => x.ID == new Guid(optionId));
 
@@ -711,8 +711,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
             _model.OfflineXmlTreeModel = new XmlTreeModel();
 
             // FirstOrDefault may return null when no default set has the offline set's name, and
-            // that throws here; the new XmlTreeModel above is replaced at once.
-            _model.OfflineXmlTreeModel = optionSetModelData.OptionSetXmlTreeModel;
+            // then the new XmlTreeModel above is kept.
+            if (optionSetModelData != null)
+            {
+                _model.OfflineXmlTreeModel = optionSetModelData.OptionSetXmlTreeModel;
+            }
 
             // From here on the offline option set is the only default set, so later index lookups
             // refer to it.
@@ -1059,6 +1062,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
             {
                 var compDoc = PackageDescriptionXmlCache.GetComponentDocument(componentId, componentVersion);
                 installStatus = PagesUtility.GetInstallStatus(compDoc);
+                imgNamesList.Add(installStatus);
             }
             else if (_model.WzdWorkflowType != WizardWorkflowTypes.DownloadAB && _model.WzdWorkflowType != WizardWorkflowTypes.DeployAB)
             {
@@ -1633,7 +1637,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                     foreach (var oldVerComp in currentAbOption.Children)
                     {
                         //Get newly selected option in perious version
-                        foreach (string optionGuid in oldVerComp.OptionGuidsList)
+                        foreach (string optionGuid in oldVerComp.OptionGuidsList ?? Enumerable.Empty<string>())
                         {
                             // Throws FormatException when a stored option GUID cannot be parsed.
                             var installerOption = allNewOptions.FirstOrDefault(x => x.ID == new Guid(optionGuid));
@@ -1764,7 +1768,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 {
                     foreach (var oldVerComp in prevABOptionsComps)
                     {
-                        foreach (string optionGuid in oldVerComp.OptionGuidsList)
+                        foreach (string optionGuid in oldVerComp.OptionGuidsList ?? Enumerable.Empty<string>())
                         {
                             var installerOption = _model.XmlTvModel.GetAllOptions().ToList().FirstOrDefault(x => x.ID == new Guid(optionGuid)) as OptionXmlTreeModelNode;
 
