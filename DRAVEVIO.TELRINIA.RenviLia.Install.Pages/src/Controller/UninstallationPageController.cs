@@ -447,7 +447,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                         e.Cancel = true;
                         return;
                     }
-                    if (OnTreeViewUpdateRequested != null)
+                    if (OnTreeViewUpateRequestedXmlNode != null)
                     {
                         OnTreeViewUpateRequestedXmlNode(compXmlNode);
                     }
@@ -511,7 +511,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 // unset, neither is called.
                 if (_model.updateTvTooltip != null && _model.UpdateTvNodeStatus != null)
                 {
-                    _model.updateTvTooltip(comp.StatusMessage);
+                    _model.updateTvTooltip(comp != null ? comp.StatusMessage : string.Empty);
                     _model.UpdateTvNodeStatus(componentStatus);
                 }
 
