@@ -354,8 +354,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
         {
             bool isSuccessful = true;
 
-            // As with downloads, the flag is overwritten for each item, so the return value
-            // reflects only the last package.
+            // Every package is extracted even after one fails; any failure keeps the overall
+            // result false.
             foreach (DownloadItemModel item in itemsToExtract)
             {
                 try
@@ -364,7 +364,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                     Log.Detailed.Require(!string.IsNullOrEmpty(item.Name), "package name is empty");
                     Log.Detailed.Require(!string.IsNullOrEmpty(item.Version), "package version is empty");
 
-                    isSuccessful = this._extractPackageModel.ExtractPackage(item.ID, item.Name, item.Version, true, InstallerDataMgr.Instance.PackagesExtractedScopePath) == 0;
+                    isSuccessful = (this._extractPackageModel.ExtractPackage(item.ID, item.Name, item.Version, true, InstallerDataMgr.Instance.PackagesExtractedScopePath) == 0) && isSuccessful;
                 }
                 catch (Exception exception)
                 {
