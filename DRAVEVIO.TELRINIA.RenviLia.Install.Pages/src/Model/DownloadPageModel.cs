@@ -172,6 +172,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                         }
 
                         status = DownloadStatus.InProgress;
+                        bool isProxyRetryReset = false;
                         // At most three attempts, numbered 0 to 2 in the log. Completed, Exist,
                         // Cancelled and proxy cancel end them early.
                         for (int i = 0; i < 3; i++)
@@ -228,15 +229,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                             }
                             else if (status == DownloadStatus.ProxyRequired)
                             {
-                                // Restarting the counter keeps the proxy prompt from using up
+                                // Restarting the counter once per component keeps the first proxy prompt from using up
                                 // retries: the loop's increment makes the next attempt i = 1, so
                                 // after a prompt on attempt 2 the component still gets attempts 1
                                 // and 2 with the new proxy settings.
-                                i = 0;
+                                if (!isProxyRetryReset)
+                                {
+                                    isProxyRetryReset = true;
+                                    i = 0;
+                                }
+
+                                currentNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 this.ConfigureProxyToDownloadPackages(this.compDownloadLink);
                             }
                             else if (status == DownloadStatus.ProxyAuthenticationRequired)
                             {
+                                currentNodeStatus = XmlTreeModelNodeStatusTypes.Failed;
+                                pkgDownload.StatusMessage = pkgDownload.Name + " is failed to download.";
                                 ErrorBase.Require("You  need to authenticate proxy server to download packages.");
                             }
                             else if (status == DownloadStatus.Unknown)
