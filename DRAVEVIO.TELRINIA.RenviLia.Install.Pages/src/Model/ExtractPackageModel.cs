@@ -12,7 +12,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
 {
     /// <summary>
     /// Extracts a downloaded package; returns 0 when it succeeds or the file is missing, and -1
-    /// only when an exception is thrown.
+    /// when the package is corrupt or an exception is thrown.
     /// </summary>
     public class ExtractPackageModel
     {
@@ -55,16 +55,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                     WriteToLogAsExtractionTask(string.Format("Initialize Extracting of the package at {0} to the destination {1}", downloadedFilePath, destinationdir));
                     WriteToLogAsExtractionTask("Started extracting packages " + name);
 
-                    // The missing-file and extra-file results are only logged; neither one changes
-                    // the return value.
+                    // The missing-file and extra-file results are logged and mark the extraction
+                    // as failed.
                     DRAVEVIO.TELRINIA.RenviLia.Utilities.VerifySignResult extractFilesResult = DRAVEVIO.TELRINIA.RenviLia.Utilities.VerifySign.ExtractFiles(downloadedFilePath, destinationdir);
                     if (extractFilesResult == DRAVEVIO.TELRINIA.RenviLia.Utilities.VerifySignResult.ErrorFileMissing)
                     {
                         WriteToLogAsExtractionTask("Package is corrupt. Some files are missing.");
+                        InstallerDataMgr.Instance.InstallationStatus = InstallStatus.ExtractionFailed;
+                        return -1;
                     }
                     else if (extractFilesResult == DRAVEVIO.TELRINIA.RenviLia.Utilities.VerifySignResult.ErrorOverfileExists)
                     {
                         WriteToLogAsExtractionTask("Package is corrupt. Some additional files have been found.");
+                        InstallerDataMgr.Instance.InstallationStatus = InstallStatus.ExtractionFailed;
+                        return -1;
                     }
                 }
             }
@@ -73,7 +77,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                 Log.Detailed.LogError(exception, "Extraction of the package at {0} to the destination {1} is failed. " + exception.Message, downloadedFilePath, destinationdir);
                 Log.Detailed.HandleException(string.Format(CultureInfo.CurrentUICulture, Install.Pages.Properties.Resources.Error_ExtractPackages, Path.GetFileNameWithoutExtension(extractingComponent)), exception, true);
 
-                // Only an exception marks the installation as failed at extraction.
+                // An exception marks the installation as failed at extraction.
                 InstallerDataMgr.Instance.InstallationStatus = InstallStatus.ExtractionFailed;
 
                 //Package extraction is failed.
