@@ -457,7 +457,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             TaskScheduler uiSynchronizationContextTaskScheduler = TaskScheduler.FromCurrentSynchronizationContext();
             // Start the offline data copy
             Task.Factory.StartNew(() => _copyOfflineDataForm.CreateOfflineInstallation(_model))
-               .ContinueWith((_) => StopReportingProgress(), uiSynchronizationContextTaskScheduler);
+               .ContinueWith((t) =>
+               {
+                   if (t.IsFaulted)
+                   {
+                       Log.Detailed.HandleException("Failed to create offline installation data!", t.Exception);
+                       _copyOfflineDataForm.Close();
+                       Utility.ShowErrorDialog(t.Exception.GetBaseException().Message, this);
+                   }
+                   else
+                   {
+                       StopReportingProgress();
+                   }
+               }, uiSynchronizationContextTaskScheduler);
 
             // Show the dialog form at the center of the screen 
             _copyOfflineDataForm.ShowDialog();
