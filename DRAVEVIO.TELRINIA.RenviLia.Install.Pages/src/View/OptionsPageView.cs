@@ -167,7 +167,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     webBrowserDescription.Navigate(docFullPath);
                 }
                 // Option Description is rooted to a local file
-                else if (!File.Exists(docFullPath))
+                else if (File.Exists(docFullPath))
+                {
+                    webBrowserDescription.Navigate(docFullPath);
+                }
+                // A missing local file is looked for under the application folder
+                else if (descType != DescriptionStringType.DescriptionDataString)
                 {
                     string docName = Path.GetFileName(docFullPath);
                     string docPath = Path.GetDirectoryName(docFullPath);
@@ -218,7 +223,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     this.webBrowserReleaseNotes.Navigate(docFullPath);
                 }
                 // ReleaseNotes are rooted to a local file
-                else if (!File.Exists(docFullPath))
+                else if (File.Exists(docFullPath))
+                {
+                    this.webBrowserReleaseNotes.Navigate(docFullPath);
+                }
+                // A missing local file is looked for under the application folder
+                else if (releaseNotessType != DescriptionStringType.DescriptionDataString)
                 {
                     string docName = Path.GetFileName(docFullPath);
                     string docPath = Path.GetDirectoryName(docFullPath);
