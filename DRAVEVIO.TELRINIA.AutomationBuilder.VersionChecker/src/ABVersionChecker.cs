@@ -220,7 +220,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     if (distCompInfo == null)
                     {
                         distCompInfo = lstOfOtherDistComps.FirstOrDefault(anyComp => anyComp.CompVersChecker.CheckIfComponentInstalled() == ComponentInstalledStatus.NotInstalled);
-                        componentState = (distCompInfo == null) ? ComponentInstalledStatus.NotInstalled : ComponentInstalledStatus.OlderVersionInstalled;
+                        componentState = ComponentInstalledStatus.NotInstalled;
                     }
 
                     if (componentState != ComponentInstalledStatus.NotInstalled)
@@ -762,7 +762,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // A baseline is a listed version with the installed major and minor and build 0.
                 // For example, installed 3.2.4 selects 3.2.0.x entries, and the highest of them is
                 // returned.
-                if ((currABVersion.Major == installedABVersion.Major) && (currABVersion.Minor == installedABVersion.Minor) && (currABVersion.Build == 0))
+                if ((currABVersion != null) && (currABVersion.Major == installedABVersion.Major) && (currABVersion.Minor == installedABVersion.Minor) && (currABVersion.Build == 0))
                 {
                     lstBaselineVersions.Add(currABVersion);
                 }
@@ -801,7 +801,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 Version.TryParse(abCompInfo.Version, out currABVersion);
                 // Only listed versions sharing the installed major, minor and build count here.
                 // Max picks the highest revision, or null when none match.
-                if (currABVersion.Major == installedABVersion.Major && currABVersion.Minor == installedABVersion.Minor
+                if (currABVersion != null && currABVersion.Major == installedABVersion.Major && currABVersion.Minor == installedABVersion.Minor
                     && currABVersion.Build == installedABVersion.Build)
                 {
                     lstVersions.Add(currABVersion);
@@ -949,7 +949,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
                     // componentInfo keeps its value from an earlier file when this file yields
                     // nothing.
-                    if (componentInfo != null)
+                    if (componentInfo != null && !this.abDescXml.LstDistributedComponent.Any(distObj => distObj.CompDescId == componentInfo.CompDescId && distObj.CompVersion == componentInfo.CompVersion))
                     {
                         // Added to the shared distributed list before the lookup below, because
                         // the install check looks the component up by id in that list.
