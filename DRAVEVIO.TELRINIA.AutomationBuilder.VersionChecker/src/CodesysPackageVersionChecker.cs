@@ -177,9 +177,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 if (param.QueryExists(packageNode))
                 {
                     version = param.QueryString(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
-                    // When the package appears more than once, the highest version string wins;
-                    // the comparison is ordinal, so "9.0" beats "10.0".
-                    version = param.QueryStringValues(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").Max();
+                    // When the package appears more than once, the highest version wins;
+                    // versions are compared numerically, so "10.0" beats "9.0".
+                    version = param.QueryStringValues(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version")
+                        .OrderBy(v => { Version parsed; return Version.TryParse(v, out parsed) ? parsed : null; })
+                        .ThenBy(v => v, StringComparer.Ordinal)
+                        .LastOrDefault();
                     var dateQueryNode = @"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
                     if (param.QueryExists(dateQueryNode))
                     {
