@@ -232,11 +232,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         break;
                 }
 
-                // This condition is true for every status, because no value can equal all three at
-                // once. Whenever a product key was found, the method returns here and the key-file
-                // check is never reached.
-                if ((result != ComponentInstalledStatus.Installed) ||
-                    (result != ComponentInstalledStatus.OlderVersionInstalled) ||
+                // Unless the product check found some installed version, the method returns here;
+                // otherwise the key-file check follows.
+                if ((result != ComponentInstalledStatus.Installed) &&
+                    (result != ComponentInstalledStatus.OlderVersionInstalled) &&
                     (result != ComponentInstalledStatus.NewerVersionInstalled))
                 {
                     logMessages.AppendLine(string.Format(" [Using product key MIS or NONMSI] Installation status: {0}", result));
@@ -256,8 +255,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             if ((this.keyFileIdPathColl != null) && (this.keyFileIdPathColl.Count > 0))
             {
                 result = this.CheckIfFilesAreInstalled(ref logMessages);
-                // For the same reason, this condition is true for every status, so the key-file
-                // result is always returned from this branch.
+                // This condition is true for every status, because no value can equal all three at
+                // once, so the key-file result is always returned from this branch.
                 if ((result != ComponentInstalledStatus.Installed) ||
                     (result != ComponentInstalledStatus.OlderVersionInstalled) ||
                     (result != ComponentInstalledStatus.NewerVersionInstalled))
@@ -324,9 +323,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr, ref System.Text.StringBuilder logMessages)
         {
-            // This throws if productVersion is null or not a parseable version. The exception is
-            // raised outside the try block, so it reaches the caller.
-            Version PbVersion = new System.Version(this.productVersion);
+            // If productVersion is null or not a parseable version, no product key is returned.
+            Version PbVersion;
+            if (!Version.TryParse(this.productVersion, out PbVersion))
+            {
+                logMessages.AppendLine("Unable to parse product version: " + this.productVersion);
+                return string.Empty;
+            }
             string Pbguid = string.Empty;
             string prodBasePath;
             RegistryView regView;
