@@ -159,7 +159,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         {
             // An unclosed quote returns null, which the callers report as an illegal parameter or
             // a missing option value.
-            if ((_cmdLine[nPosition] == '\'') || (_cmdLine[nPosition] == '\"'))
+            if ((nPosition < _cmdLine.Length) && ((_cmdLine[nPosition] == '\'') || (_cmdLine[nPosition] == '\"')))
             {
                 char chQuote = _cmdLine[nPosition];
                 int nStart = nPosition;
