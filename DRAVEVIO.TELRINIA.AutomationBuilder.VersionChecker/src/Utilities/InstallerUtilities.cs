@@ -229,7 +229,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <returns>The common folder path.</returns>
         public static string GetABCommonFolder()
         {
-            return Path.Combine(GetInstallationFolderPath(ABProductKey), "Common");
+            return Path.Combine(GetInstallationFolderPath(ABProductKey) ?? string.Empty, "Common");
         }
 
         /// <summary>
@@ -426,7 +426,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
 
-                using (XmlReader reader = XmlReader.Create(xmlFilePath))
+                using (XmlReader reader = XmlReader.Create(xmlFilePath, xmlReaderSettings))
                 {
                     try
                     {
