@@ -26,11 +26,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                     if (profile.Contains("Automation Builder"))
                     {
                         // The version is taken as the last space-separated word of the name and
-                        // compared ordinally as text, so "10" ranks below "9".
+                        // compared numerically part by part, so "10" ranks above "9".
                         string profileVersionToCheck = profile.Split(' ').Last();
                         profileVersion = newestProfile.Split(' ').Last();
 
-                        if (profileVersion == string.Empty || profileVersionToCheck.CompareTo(profileVersion) > 0)
+                        if (profileVersion == string.Empty || CompareVersions(profileVersionToCheck, profileVersion) > 0)
                         {
                             newestProfile = profile;
                         }
@@ -53,6 +53,28 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                     profileCombobox.SelectedItem = profileCombobox.Items[0];
                 }
             }
+        }
+
+        /// <summary>
+        /// Compares two dot-separated versions, numerically where both parts are numbers.
+        /// </summary>
+        private static int CompareVersions(string left, string right)
+        {
+            string[] leftParts = left.Split('.');
+            string[] rightParts = right.Split('.');
+            for (int i = 0; i < Math.Max(leftParts.Length, rightParts.Length); i++)
+            {
+                string l = i < leftParts.Length ? leftParts[i] : "0";
+                string r = i < rightParts.Length ? rightParts[i] : "0";
+                long ln, rn;
+                int result = long.TryParse(l, out ln) && long.TryParse(r, out rn) ? ln.CompareTo(rn) : l.CompareTo(r);
+                if (result != 0)
+                {
+                    return result;
+                }
+            }
+
+            return 0;
         }
     }
 }
