@@ -45,10 +45,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                // Every modifying method closes the shared key in finally, so a later call in the
-                // same process works on a closed key; any exception from that is caught and
-                // logged.
-                regKey.Close();
+                // Every modifying method flushes the shared key in finally and leaves it open, so
+                // a later call in the same process can still use it.
+                regKey.Flush();
             }
         }
 
@@ -75,7 +74,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -98,7 +97,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -119,7 +118,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -130,7 +129,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <returns>return the value of the key.</returns>
         public static string GetValue(string name)
         {
-            // Unlike the methods above, this read neither catches exceptions nor closes the key. A
+            // Unlike the methods above, this read does not catch exceptions. A
             // missing value comes back as an empty string.
             object value = regKey.GetValue(name);
 
