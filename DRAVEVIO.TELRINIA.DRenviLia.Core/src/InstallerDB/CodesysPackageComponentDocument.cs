@@ -33,7 +33,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 			private const string UninstallPackageCommand = "Uninstall";
 			/// <summary>
 			/// This list is static, so it is shared by every component document in the process. It
-			/// names the profiles whose installed-package list has already been written to
+			/// names the profile whose installed-package list is currently held in
 			/// InstalledPackages.xml. A profile is added only after a successful query, so a failed
 			/// query is tried again on the next check.
 			/// </summary>
@@ -342,7 +342,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						return this.installStatus = dependencyInstallationStatus.InstallationStatus;
 					}
 
-					expectedPackageFileName = Path.GetFileNameWithoutExtension(ComponentXml.Download.FileName);
+					expectedPackageFileName = Path.GetFileNameWithoutExtension(ComponentXml.Download != null ? ComponentXml.Download.FileName : this.DownloadComponentName);
 					// Packages are expected to be extracted into a folder named after the download
 					// file without its extension. For example, with Download.FileName "Pkg.zip",
 					// the path becomes <extracted scope>\Pkg\<Package_Install.FileName>.
@@ -383,6 +383,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 					// "C:\x\Pkg\a.package" PkgId 1.2.3.4. The bool prints as True or False, and
 					// NONSILENT in the arguments makes it False.
 					installCodesysPackageReturnValue = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} {5}", InstallPackagesCommand, quote + Profile + quote, isSilentInstallationRequired, quote + packageFilePath + quote, componentXml.Package_InstallCheck.PackageID.Trim(), componentXml.Package_InstallCheck.Version.Trim()), Profile);
+					lstProfilesInstalledPackagesLoaded.Remove(Profile);
 					 if(installCodesysPackageReturnValue == 0)
                      {
 						// In silent mode, exit code 0 is taken as success. In non-silent mode, 0
@@ -512,9 +513,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 			public InstallStatus Uninstall()
 			{
 					string packageVersion = string.Empty;
-					// The result is used without a null check, unlike the other
-					// CheckIfComponentInstalled calls in this class.
+					// A null result is reported as an uninstall failure.
 					var result = this.versionChecker.CheckIfComponentInstalled(this.componentXml.General.ID, this.componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, AddCheckInfoToRegistry: false);
+
+					if (result == null)
+					{
+						this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Failed to uninstall the component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version);
+						Log.Detailed.LogInformation(Environment.NewLine + "Failed to uninstall the component '{0}', Id: {1}, Version : {2}." + Environment.NewLine, this.name, this.Id, this.version);
+						return InstallStatus.UninstallationFail;
+					}
 
 					if (result.CompInstallStatus == ComponentInstalledStatus.AlreadyUninstalled)
 					{
@@ -655,8 +662,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 					}
 				}
 
-				// Once a profile has been loaded, later checks for any component in that profile
-				// skip the package manager and reuse the existing file.
+				// While the file still holds a profile's list, later checks for any component in
+				// that profile skip the package manager and reuse the existing file.
 				if (!lstProfilesInstalledPackagesLoaded.Contains(Profile))
 				{
 					Log.Detailed.LogInformation("Get Installed Codesys Packages for profile {0}", Profile);
@@ -664,7 +671,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 					returnValue = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, quote + Profile + quote, quote + xmlFileName + quote), Profile);
 					if (returnValue == 0)
 					{
+						lstProfilesInstalledPackagesLoaded.Clear();
 						lstProfilesInstalledPackagesLoaded.Add(Profile);
+					}
+					else
+					{
+						lstProfilesInstalledPackagesLoaded.Clear();
 					}
 				}
 				else
@@ -691,6 +703,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 					
 					Log.Detailed.LogInformation("Getting installed CODESYS packages for profile {0}", profileName);
 					var xmlFileName = GetXMLFilePath();
+					if (lstProfilesInstalledPackagesLoaded != null)
+					{
+						lstProfilesInstalledPackagesLoaded.Clear();
+					}
+
 					returnValue = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, quote + profileName + quote, quote + xmlFileName + quote), profileName, true);
 					Log.Detailed.LogInformation("Get installed CODESYS packages for profile: {0}, returned  code {1}", profileName, returnValue);
 				}
