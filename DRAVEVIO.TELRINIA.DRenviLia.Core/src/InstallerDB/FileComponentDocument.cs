@@ -310,7 +310,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // Package files are looked up under the extracted packages folder, in a subfolder
                 // named after the download file without its extension. For example, "Pkg.zip"
                 // gives PackagesExtractedScopePath\Pkg.
-                strPackageName = System.IO.Path.GetFileNameWithoutExtension(this.componentXml.Download.FileName);
+                strPackageName = System.IO.Path.GetFileNameWithoutExtension(this.DownloadComponentName);
                 strDirScope = System.IO.Path.Combine(DRenviLia.Core.InstallerDataMgr.Instance.PackagesExtractedScopePath, strPackageName);
 
                 // Installed state is checked again at install time rather than trusting the status
@@ -517,7 +517,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         }
                                         catch (Exception ex)
                                         {
-                                            isInstall = true;
                                             // Outside an install location the exception is logged
                                             // and the file is given up after one attempt. Inside
                                             // one, it is logged only after the third attempt.
@@ -527,11 +526,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 Thread.Sleep(2000);
                                                 if (retries == 3)
                                                 {
+                                                    isInstall = true;
                                                     Log.Detailed.HandleException(ex, true);
                                                 }
                                             }
                                             else
                                             {
+                                                isInstall = true;
                                                 Log.Detailed.HandleException(ex, true);
                                                 break;
                                             }
@@ -881,7 +882,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             DirectoryInfo BackupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
             BackupDir.Create();
             DriveApplicationBuilder.VersionChecker.IComponentResult installedInfo = this.versionChecker.CheckIfComponentInstalled(this.componentXml.General.ID, componentXml.General.Version, DRenviLia.Core.InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
-            if (installedInfo.CompInstallStatus == DriveApplicationBuilder.VersionChecker.ComponentInstalledStatus.NotInstalled)
+            if (installedInfo != null && installedInfo.CompInstallStatus == DriveApplicationBuilder.VersionChecker.ComponentInstalledStatus.NotInstalled)
             {
                 this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2} ***.", this.name, this.Id, this.version);
                  Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, this.name, this.Id, this.version));
@@ -1150,17 +1151,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         }
                         catch (Exception ex)
                         {
-                            isInstall = true;
                             retries++;
                             Thread.Sleep(2000);
                             if (retries == 3)
                             {
+                                isInstall = true;
                                 Log.Detailed.HandleException(ex, true);
                             }
                             else
                             {
                                 Log.Detailed.HandleException(ex, true);
-                                break;
                             }
                         }
                     }
