@@ -33,6 +33,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 return false;
 
             //Open the registry key
+            if (rootKeyArray.Length < 2)
+                return false;
             RegistryKey requestedKey = rootKey.OpenSubKey(rootKeyArray[1]);
             // A key that is absent, or a RegistryEntry holding only a root name with no subkey
             // path, means the prerequisite is not found. The opened key is not disposed.
