@@ -115,6 +115,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
             this.lstOptionSets = null;
             this.lstCustomerOptionSets = null;
+            this.lstAdditionalOptionSets = null;
             this.lstCustomPackageOptionSets = null;
             this.lstPreviousProductInfo = null;
         }
@@ -405,7 +406,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         {
             Log.Detailed.LogInformation("Loading All Additional OptionSet and Option description Xmls...");
             var components = InstallerDataMgr.Instance.InstallerVersionChkrInstance.GetInstalledComponentLst(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
-            InstallerDataMgr.Instance.SharedComponents = new Dictionary<string, string>();
 
             if (string.IsNullOrEmpty(this.descPathScope) && !Utility.IsDirectoryExists(this.descPathScope))
             {
@@ -417,6 +417,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 return this.lstAdditionalOptionSets;
             }
 
+            InstallerDataMgr.Instance.SharedComponents = new Dictionary<string, string>();
             this.lstAdditionalOptionSets = new List<OptionSetDocument>();
             bool isLocal = VerifySign.VerifyApplicationCertificate() == VerifySignCertificate.local;
             foreach (string optionSetDescFilePath in PackageDescFilesFindHelper.GetOptionSetDescFilesForAdditionalOptionDesc(this.descPathScope))
@@ -888,6 +889,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         version.Trim(),
                                         exact);
 
+                                    if (packageComp != null)
+                                    {
+                                        var describedPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(compDescFilePath);
+                                        if (describedPackage == null || !string.Equals(describedPackage.General.ID.Trim(), packageComp.General.ID.Trim()) || !string.Equals(describedPackage.General.Version.Trim(), packageComp.General.Version.Trim()))
+                                        {
+                                            end = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (packageComp == null)
                                     {
                                         bool verified = false;
@@ -959,6 +970,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                                     if (setupComp == null)
                                     {
+                                        if (!IsDescriptionVerified(compDescFilePath, isLocal))
+                                        {
+                                            end = true;
+                                            continue;
+                                        }
+
                                         setupComp = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFilePath);
                                         if (setupComp == null)
                                         {
@@ -1005,6 +1022,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                                     if (fileComp == null)
                                     {
+                                        if (!IsDescriptionVerified(compDescFilePath, isLocal))
+                                        {
+                                            end = true;
+                                            continue;
+                                        }
+
                                         fileComp = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFilePath);
                                         if (fileComp == null)
                                         {
@@ -1048,6 +1071,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             }
 
             return doc;
+        }
+
+        /// <summary>
+        /// Verifies the signature of a description file.
+        /// </summary>
+        /// <param name="filePath">The description file path.</param>
+        /// <param name="isLocal">if set to <c>true</c> the local certificate is used.</param>
+        /// <returns><c>true</c> if the signature is valid; otherwise, <c>false</c>.</returns>
+        private static bool IsDescriptionVerified(string filePath, bool isLocal)
+        {
+            try
+            {
+                if (VerifySign.VerifySignature(filePath, isLocal) == VerifySignResult.valid)
+                {
+                    return true;
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Detailed.LogInformation(ex.Message);
+            }
+
+            Log.Detailed.LogInformation("{0} could not be verified successfully.", filePath);
+            return false;
         }
         #endregion
     }
