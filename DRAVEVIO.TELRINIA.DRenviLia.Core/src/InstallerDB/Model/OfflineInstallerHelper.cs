@@ -38,9 +38,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
 
                 foreach (var component in installedComponent)
                 {
-                    // Each option is decided once; later components of an already classified
-                    // option are skipped.
-                    if (unableToUpdateInstalledOption.Contains(component.OptionName.Trim()) || updatableOption.Contains(component.OptionName.Trim()))
+                    // Options already found not upgradable are skipped; other options keep being
+                    // checked component by component.
+                    if (unableToUpdateInstalledOption.Contains(component.OptionName.Trim()))
                         continue;
 
                     Version compVersion = null;
