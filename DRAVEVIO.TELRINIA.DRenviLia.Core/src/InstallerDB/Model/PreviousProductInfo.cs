@@ -131,14 +131,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         /// <returns>list</returns>
         private IList<IInstallerCbpComponent> GetBaseVersionComponents(AutomationBuilderVersionExtended abBaselineVersion, IList<IInstallerCbpComponent> lstHighestAbVersComp)
         {
-            // For a service release, swaps in the first entry in the list with the same
-            // Major.Minor. That entry may itself be a service release if no baseline is listed
-            // before it.
+            // For a service release, swaps in the first baseline (Build 0) in the list with the
+            // same Major.Minor. If no such baseline is listed, the service release itself is kept.
             if (abBaselineVersion.IsServiceRelease)
             {
                 // in case the result of matching products has no baseline of matching service release, we need to pick the latest baseline to update,
                 // it can happen when the same baseline has more than one service release in the product version collection
-                abBaselineVersion = LstABPrevProdVersion.FirstOrDefault(baselineVer => (baselineVer.VersionObj.Major == abBaselineVersion.VersionObj.Major && baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor));
+                abBaselineVersion = LstABPrevProdVersion.FirstOrDefault(baselineVer => (baselineVer.VersionObj.Major == abBaselineVersion.VersionObj.Major && baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor && baselineVer.VersionObj.Build == 0)) ?? abBaselineVersion;
             }
 
             IList<Component> comps = abBaselineVersion.InstallerData.ToList().FindAll(comp => (comp.InstallForCompatibilitySpecified && comp.InstallForCompatibility));
