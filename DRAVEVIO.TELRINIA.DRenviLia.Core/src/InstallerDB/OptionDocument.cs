@@ -179,10 +179,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                             if (option1 != null)
                             {
-                                // Only the ID is compared here, not the version, and the loop does
-                                // not break. If several files share the ID, each one is added and
-                                // cached.
-                                if (String.Equals(optionInfo.ID.Trim(), option1.General.ID.Trim()))
+                                // Both the ID and the version are compared, and the first matching
+                                // file is added and cached.
+                                if (String.Equals(optionInfo.ID.Trim(), option1.General.ID.Trim()) &&
+                                    String.Equals(optionInfo.Version.Trim(), option1.General.Version.Trim()))
                                 {
                                     // This recursion builds nested sub-options with the default
                                     // isAdditionalOptionSet of false, so the nested ones use the
@@ -193,6 +193,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                                     //Add to cache
                                     PackageDescriptionXmlCache.AddOption(subOption);
+                                    break;
                                 }
                             }
                             else
@@ -244,8 +245,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         string.Format(CultureInfo.CurrentCulture,
                                             "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ",
                                             subOption.Name, subOption.ID, subOption.Version));
-                                    // Unlike the regular branch, the first signed file with a
-                                    // matching ID wins and the rest are not examined.
+                                    // The first signed file with a matching ID wins and the rest
+                                    // are not examined.
                                     break;
                                 }
                             }
