@@ -117,8 +117,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             // This list is always created, even when isAdditionalTool is false. In that case it
             // stays empty.
             sharedComponents = new List<string>();
-            // SubOption is not null-checked here, unlike in OptionDocument. A set with no
-            // sub-options throws.
+            // A set with no sub-options yields an empty list.
+            if (optionSetXmlObj.SubOption == null)
+                return;
             foreach (var subOption in optionSetXmlObj.SubOption)
             {
                 // The cache is consulted before any file is read. A hit skips the file search
@@ -211,6 +212,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private void GetCbpOptions()
         {
+            if (optionSetXmlObj.SubOption == null)
+                return;
             foreach (var subOption in optionSetXmlObj.SubOption)
             {
 
