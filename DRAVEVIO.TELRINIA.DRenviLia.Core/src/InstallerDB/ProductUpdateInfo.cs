@@ -227,9 +227,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 }
                 else
                 {
-                    // A null result fails the check but does not break, so later components are
-                    // still checked and may set the flag back to true. The returned value
-                    // therefore reflects the last component checked.
+                    // A null result fails the check; it is logged below and later components are
+                    // not examined.
                     prerequisiteChkSuccess = false;
                 }
 
@@ -239,6 +238,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     // the text "unknown".
                     Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentCulture, "Prerequisite component check failed '{0}', Id: {1}, Version : {2}, InstallStatus: {3}",
                                                             preReqComponent.Name, preReqComponent.ID, preReqComponent.Version, result != null ? (object)result.CompInstallStatus : "unknown"));
+                    break;
                 }
             }
 
