@@ -82,7 +82,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     XElement abNodeFromVersionDesc = (from nodeAtomationBuilber_version in adVersionDescNsElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
                                                       where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
-                                                      select nodeAtomationBuilber_version).Last();
+                                                      select nodeAtomationBuilber_version).LastOrDefault();
 
                     if (null == abNodeFromVersionDesc)
                     {
