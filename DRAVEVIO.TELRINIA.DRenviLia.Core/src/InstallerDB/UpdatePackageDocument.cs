@@ -90,6 +90,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     Text textElObj = packageXmlObj.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentCulture).Equals(packageXmlObj.Description.Trim().Trim(new char[] { '$' })));
                     description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(textElObj);
+                    descriptionFilePath = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, packageXmlObj.FileName);
 
                     if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.AlternateFilePath)
                     {
