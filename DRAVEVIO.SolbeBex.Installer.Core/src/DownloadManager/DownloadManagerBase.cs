@@ -139,11 +139,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             FileDownloadLink = fileServerLink;
             FileDownloadScope = fileDownloadScope;
 
-            // A link that does not parse leaves tempUrl null, and the method returns without
+            // A link that does not parse, or has no scheme, makes the method return without
             // touching FileDownloadStatus or ErrorDescription.
             Uri.TryCreate(FileDownloadLink, UriKind.RelativeOrAbsolute, out tempUrl);
 
-            if (tempUrl == null)
+            if (tempUrl == null || !tempUrl.IsAbsoluteUri)
                 return;
 
             // HTTP and HTTPS go through HttpDownloader, the only path that receives the proxy
@@ -243,7 +243,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 
             Uri.TryCreate(fileServerLink, UriKind.RelativeOrAbsolute, out tempUrl);
 
-            if (tempUrl == null)
+            if (tempUrl == null || !tempUrl.IsAbsoluteUri)
                 return false;
 
             // Only plain http links are checked, and https and every other scheme return false.
