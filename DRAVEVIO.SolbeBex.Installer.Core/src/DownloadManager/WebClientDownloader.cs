@@ -53,6 +53,8 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     {
                         webClient.CancelAsync();
                         FileDownloadStatus = DownloadStatus.DownloadCanceled;
+                        DownloadCompleted("Cancelled");
+                        return;
                     }
 
                     Uri uri = new Uri(FileDownloadLink);
