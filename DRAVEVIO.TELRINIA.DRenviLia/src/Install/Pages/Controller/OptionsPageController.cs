@@ -1306,16 +1306,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             _view.XmlTvOption.LoadTreeView(_model.XmlTvModel, XmlTreeViewFilterTypes.All);
             // Set all options list for xml model
             SetAllOptionsList();
-            // UpdateInstallationStatus below enumerates allOptionsList, so a null list throws
+            // UpdateInstallationStatus below enumerates allOptionsList, and a null list is skipped
             // there.
-            if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation ||
-                _model.WzdWorkflowType == WizardWorkflowTypes.OfflineProfileInstallation)
+            if (allOptionsList != null && (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation ||
+                _model.WzdWorkflowType == WizardWorkflowTypes.OfflineProfileInstallation))
             {
                 SetPackageDetailsForOfflineInstallation(allOptionsList);
             }
 
             // if workflow is modify profile, and after uninstalling all the installed components, the allow node needs to be selected
-            if (!_model.IsInstallationAfterUninstallAll)
+            if (!_model.IsInstallationAfterUninstallAll && allOptionsList != null)
             {
                 UpdateInstallationStatus(allOptionsList);
             }
@@ -1564,13 +1564,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 string checkedOptset = _model.CurrentOptionSetXmlInfo[selectedOptionSetIndex].Tag.ToString();
                 string xslPath = Utility.GetCombinedPath(Utility.GetDocPath(), "StyleSheets\\CheckedOptionSet.xsl");
                 _model.OutputXmlData = Utility.GetXslTransformedOutputData(checkedOptset, xslPath);
-                // A second transform removes options without components. Any failure leaves
-                // OutputXmlData unchanged or partially set, without an error being raised.
+                // A second transform removes options without components. Any failure is logged
+                // and leaves OutputXmlData unchanged or partially set.
                 _model.OutputXmlData = Utility.GetXslTransformedOutputData(_model.OutputXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
             }
-            catch
+            catch (Exception ex)
             {
-                // do nothing
+                Log.Detailed.LogError(ex);
             }
         }
 
