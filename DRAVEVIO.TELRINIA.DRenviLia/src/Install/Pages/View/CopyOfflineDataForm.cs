@@ -122,9 +122,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
               Directory.CreateDirectory(packageDestination);
             }
 
-            // CopyPackages joins the name with the top of PackageScopePath, not with the subfolder
-            // where the match was found.
-            CopyPackages(downloadFile, packageDestination);
+            // CopyPackages is given the full path of the match, so the subfolder
+            // where the match was found is used as the source.
+            CopyPackages(existingPackage, packageDestination);
             copyPackages = true;
 
             Log.Detailed.LogInformation("Packages are copied succesfully to the destination. {0}", packageDestination);
