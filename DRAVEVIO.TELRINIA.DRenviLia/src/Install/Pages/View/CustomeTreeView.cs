@@ -152,7 +152,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             }
             // Nodes are compared by Name, so clicking the node that is already selected raises
             // nothing here. Two nodes sharing a Name also count as the same node.
-            if (((OptionXmlTreeModelNode)this.tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
+            if (this.tree.SelectedItem != null && ((OptionXmlTreeModelNode)this.tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
             {
                 return;
             }
