@@ -147,6 +147,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             IList<IXmlTreeModelNode> prodUpdates = privousModel == null ? new List<IXmlTreeModelNode>() : privousModel.CompXmlModelNodeList;
 
             var modifiedList = prodUpdates != null ? prodUpdates.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.SetupPerformed) : null;
+            this.isDownloadAborted = modifiedList != null && modifiedList.Count > 0;
 
             // Always parsed in Install mode, also when the XML comes from the uninstall page.
             this.model.XmlTvModel.LoadFromXmlData(outputXmlData, InstallationMode.Install, null);
