@@ -147,7 +147,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                         // Items are compared by Name, so two items with the same Name count as
                         // already selected. The clicked item is selected before CheckedChanged is
                         // raised, so handlers read it as SelectedItem.
-                        if (!((OptionXmlTreeModelNode)this.tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)xmlData).Name))
+                        if (this.tree.SelectedItem == null || !((OptionXmlTreeModelNode)this.tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)xmlData).Name))
                         {
                             // The layout is updated first so the item's container exists before it
                             // is looked up.
