@@ -211,7 +211,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 {
                     webBrowserDescription.Navigate(descriptionPath);
                 }
-                else if (!File.Exists(descriptionPath))
+                else if (descriptionPath.Contains(_optionsFolderName) || descriptionPath.Contains(_optionDescriptionFolderName))
                 {
                     string sDescFile = Path.GetFileName(descriptionPath);
                     string descDirPath = Path.GetDirectoryName(descriptionPath);
@@ -258,7 +258,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 {
                     webBrowserReleaseNotes.Navigate(relnotesPath);
                 }
-                else if (!File.Exists(relnotesPath))
+                else if (relnotesPath.Contains(_optionsFolderName) || relnotesPath.Contains(_optionDescriptionFolderName))
                 {
                     string sRelNotesFile = Path.GetFileName(relnotesPath);
                     string relNotesDirPath = Path.GetDirectoryName(relnotesPath);
