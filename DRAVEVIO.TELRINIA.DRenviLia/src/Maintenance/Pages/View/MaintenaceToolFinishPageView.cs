@@ -174,9 +174,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
                         break;
 
-                    // The uninstall tree is filled first. The second search then continues from
-                    // the uninstallation model, so it finds only an installation page that
-                    // precedes it in the chain.
+                    // The uninstall tree is filled first. The second search then starts again
+                    // from this page's model, so it finds the nearest installation page in the
+                    // chain.
                     case WizardPageType.InstallationPage:
 
                         while (wModel.GetType() != typeof(UninstallationPageModel))
@@ -186,6 +186,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
                         PrepareUninstallTreeView(ref wModel);
 
+                        wModel = model;
                         while (wModel.GetType() != typeof(InstallationPageModel))
                         {
                             wModel = wModel.PreviousModel;
@@ -484,7 +485,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 {
                     //Modify mode Install & Uninstall
                     bool isAnySubTreeFailed = IsAnythingFailed(model.InstallStatusOutputXml)
-                                              && IsAnythingFailed(model.UnInstallStatusOutputXml);
+                                              || IsAnythingFailed(model.UnInstallStatusOutputXml);
 
                     if (isAnySubTreeFailed)
                     {
