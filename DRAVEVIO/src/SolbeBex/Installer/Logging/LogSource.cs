@@ -356,7 +356,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Logging
                         // A bad format string does not lose the entry. The raw text and the
                         // parameter values are logged instead.
                         sb.Append(" message has invalid format items, provided parameters are: ");
-                        sb.Append(String.Join("; ", messageParams.Select(o => o.ToString())));
+                        sb.Append(String.Join("; ", messageParams.Select(o => Convert.ToString(o))));
                     }
                 }
                 else
