@@ -99,9 +99,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Logging
                 string switchValue = elementInformation.Properties["switchValue"].Value as string;
                 string switchName = elementInformation.Properties["switchName"].Value as string;
 
-                // A source with neither switchValue nor switchName makes the whole load fail.
+                // A source with neither switchValue nor switchName is skipped and uses the default level.
                 if (switchName == null && switchValue == null)
-                    throw new Exception("invalid configuration settings");
+                    continue;
 
                 // if the switchValue is not set, use the switchName
                 if (switchValue == null)
