@@ -1008,9 +1008,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
             if (showBalloon)
             {
-                // The tooltip is disposed when the using block ends, so the balloon may be removed
-                // as soon as this method returns.
-                using (ToolTip userNameToolTip = new ToolTip())
+                // The tooltip is disposed together with the control it is shown on.
+                ToolTip userNameToolTip = new ToolTip();
+                ctrlToShow.Disposed += (sender, e) => userNameToolTip.Dispose();
                 {
                     Log.Detailed.Require(userNameToolTip != null);
 
@@ -1615,9 +1615,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 return -1;
             }
             // The unboxing cast requires a REG_DWORD value. SaveWorkflowTypeInRegistry writes it
-            // that way. -1 from the branch above means the key is missing, not that the workflow
-            // is unset.
-            int ret = (int)workflowRegKey.GetValue(valueName);
+            // that way. -1 means the key or the workflow value is missing.
+            int ret = (int)workflowRegKey.GetValue(valueName, -1);
 
             workflowRegKey.Close();
 
@@ -1632,17 +1631,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         {
             string valueName = "Workflow";
             RegistryKey workflowRegKey;
-            // This reads a different setting key than Save/Get, which use
-            // ConfigKey_CustomRegistryEntries_Installer. The value is removed only from the key
-            // this setting names.
-            workflowRegKey = Registry.CurrentUser.OpenSubKey(Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries)), true);
+            // This reads the same setting key as Save/Get,
+            // ConfigKey_CustomRegistryEntries_Installer.
+            workflowRegKey = Registry.CurrentUser.OpenSubKey(Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
             if (workflowRegKey == null)
             {
                 return;
             }
 
-            // DeleteValue throws ArgumentException when "Workflow" is absent under that key.
-            workflowRegKey.DeleteValue(valueName);
+            // A missing "Workflow" value under that key is ignored.
+            workflowRegKey.DeleteValue(valueName, false);
            
 
         }
@@ -1875,7 +1873,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                     Utility.DeleteDirectoryAndFilesWithRetry(newDirectory, throwExceptionOnFailure);
                 }
 
-                // The search is recursive, so files already handled by the nested calls are listed
+                // The search is recursive, so files left behind by the nested calls are listed
                 // again. The Exists check below skips those that are gone.
                 var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
                 if (files.Count() > 0)
@@ -1887,6 +1885,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                             DeleteFileWithRetry(file, throwExceptionOnFailure);
                         }
                     }
+                    RetryHelper.DoWithRetry(() => Directory.Delete(), throwExceptionOnFailure);
                 }
                 else
                 {
