@@ -50,7 +50,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
 
                 zipFileNameWithoutExt =
                                string.IsNullOrEmpty(zipFileNameWithoutExt) ?
-                               Utility.IsDirectoryExists(srcPath) ? Utility.GetDirectoryPath(srcPath) :
+                               Utility.IsDirectoryExists(srcPath) ? new DirectoryInfo(srcPath).Name :
                                (Utility.IsFileExists(srcPath) ? Utility.GetFileNameWithoutExtension(srcPath) : zipFileNameWithoutExt) : zipFileNameWithoutExt;
 
                 var dstZipFilePath = Utility.GetCombinedPath(dstZipFolderPath,
@@ -66,9 +66,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
 
                     // The trailing separator makes stripping yield relative entry names. For
                     // example, "C:\src\sub\a.txt" minus "C:\src\" gives "sub\a.txt".
-                    var srcDir = srcPath + Path.DirectorySeparatorChar;
+                    var isSrcFile = Utility.IsFileExists(srcPath);
+                    var srcDir = (isSrcFile ? Utility.GetDirectoryPath(srcPath) : srcPath) + Path.DirectorySeparatorChar;
 
-                    foreach (var fileName in Directory.GetFiles(srcPath, searchPattern, searchOption))
+                    foreach (var fileName in isSrcFile ? new[] { srcPath } : Directory.GetFiles(srcPath, searchPattern, searchOption))
                     {
                         using (var fileStream = Utility.OpenFileForReadWithRetry(fileName))
                         {
