@@ -150,7 +150,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                 if (fileStream != null)
                 {
-                    fileStream.Flush();
+                    fileStream.Dispose();
                     fileStream = null;
                 }
             }
