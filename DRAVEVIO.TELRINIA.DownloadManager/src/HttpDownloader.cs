@@ -50,6 +50,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             // This costs a separate request; if it fails the size is 0, and a zero size turns off
             // the short-download retry further down.
             this.FileInfoData.FileActualSize = (ulong)GetFileSizeFromServer(this.FileDownloadLink);
+            this.FileInfoData.FileDownloadedSize = 0;
 
             if (File.Exists(fileDownLoadPath))
             {
@@ -243,6 +244,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 else if (httpStatus != HttpStatusCode.ProxyAuthenticationRequired && httpStatus != HttpStatusCode.Unauthorized && ((status == WebExceptionStatus.ProtocolError) && (((HttpWebResponse)webexception.Response).StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable)))
                 {
                     FileSystemUtil.DeleteFile(fileDownLoadPath);
+                    this.FileInfoData.FileDownloadedSize = 0;
                     Download(e, downloadBgModel, downloadedFileHashKey);
                     return;
                 }
