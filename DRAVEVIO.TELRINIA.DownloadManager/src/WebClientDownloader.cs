@@ -54,6 +54,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     {
                         myWebClient.CancelAsync();
                         this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
+                        this.DownloadCompleted("Cancelled");
+                        return;
                     }
 
                     // Start downloading the file using the webclient
@@ -61,10 +63,14 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     myWebClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
                     myWebClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
                     // DownloadFile is synchronous, so the completed and progress handlers attached
-                    // above are not raised by this call.
+                    // above are not raised by this call; the sizes and the completion are set below.
                     myWebClient.DownloadFile(uri, fileDownLoadPath);
                     while (myWebClient.IsBusy)
                     { }
+
+                    var downloadedFileInfo = new FileInfo(fileDownLoadPath);
+                    this.FileInfoData.FileDownloadedSize = Convert.ToUInt64(downloadedFileInfo.Length);
+                    this.FileInfoData.FileActualSize = Convert.ToUInt64(downloadedFileInfo.Length);
 
                     // The hash check runs only when a hash was supplied; otherwise any received
                     // file is accepted.
@@ -80,6 +86,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 }
 
                 this.FileDownloadStatus = DownloadStatus.DownloadCompleted;
+                this.DownloadCompleted(@"Completed");
             }
             catch (Exception e)
             {
