@@ -36,7 +36,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
         /// <returns></returns>
         public static string GetFileExtensionName(string fileName)
         {
-            return ((fileName.Split('.'))[1]).ToLowerInvariant();
+            return (fileName.LastIndexOf('.') < 0 ? string.Empty : fileName.Substring(fileName.LastIndexOf('.') + 1)).ToLowerInvariant();
         }
         public static int GetPortNo()
         {
@@ -73,7 +73,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
             {
                 if (!string.IsNullOrEmpty(profileName))
                 {
-                    Version.TryParse(profileName.Substring(profileName.LastIndexOf(" ") + 1), out version);
+                    if (Version.TryParse(profileName.Substring(profileName.LastIndexOfAny(new[] { ' ', '_' }) + 1), out Version parsedVersion))
+                    {
+                        version = parsedVersion;
+                    }
                 }
             }
             catch (Exception ex)
