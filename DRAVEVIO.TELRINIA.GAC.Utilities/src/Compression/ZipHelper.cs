@@ -60,8 +60,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
           zipOutStream.SetLevel(5);
           // Entry names are the file paths with this prefix removed: "C:\p\sub\a.txt" under "C:\p"
           // becomes "sub\a.txt".
-          string srcPathInfo = $"{srcPath}{Path.DirectorySeparatorChar}";
-          string[] filenames = Directory.GetFiles(srcPath, searchPattern, searchOption);
+          bool isSrcFile = File.Exists(srcPath);
+          string srcPathInfo = $"{(isSrcFile ? Path.GetDirectoryName(srcPath) : srcPath)}{Path.DirectorySeparatorChar}";
+          string[] filenames = isSrcFile ? new[] { srcPath } : Directory.GetFiles(srcPath, searchPattern, searchOption);
 
           foreach (string file in filenames)
           {
