@@ -36,6 +36,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// </summary>
         private static StringFormat _stringFormat;
 
+        /// <summary>
+        /// Shared bitmaps of the accepted icons
+        /// </summary>
+        private static Bitmap _acceptedContents, _acceptedAddition, _acceptedDeletion;
+
         public ObjectDiffTreeTableViewRenderer(TreeTableViewColumn column)
         {
             this._column = column;
@@ -255,7 +260,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// <returns>regular if node is equal; otherwise, bold</returns>
         private FontStyle GetFontStyle(DiffNodeData data)
         {
-            if (data.Diff == IO.Diff.ChangeType.Equal)
+            if (data == null || data.Diff == IO.Diff.ChangeType.Equal)
             {
                 return FontStyle.Regular;
             }
@@ -328,11 +333,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 switch (data.Diff)
                 {
                     case IO.Diff.ChangeType.Changed:
-                        return Properties.Resources.AcceptedContents.ToBitmap();
+                        return _acceptedContents ?? (_acceptedContents = Properties.Resources.AcceptedContents.ToBitmap());
                     case IO.Diff.ChangeType.Added:
-                        return Properties.Resources.AcceptedAddition.ToBitmap();
+                        return _acceptedAddition ?? (_acceptedAddition = Properties.Resources.AcceptedAddition.ToBitmap());
                     case IO.Diff.ChangeType.Deleted:
-                        return Properties.Resources.AcceptedDeletion.ToBitmap();
+                        return _acceptedDeletion ?? (_acceptedDeletion = Properties.Resources.AcceptedDeletion.ToBitmap());
                 }
             }
 
@@ -354,6 +359,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// <returns>generated string</returns>
         private string GetText(DiffNodeData data)
         {
+            if (data == null)
+            {
+                return string.Empty;
+            }
+
             // Once the node or its parent is accepted, both text columns show the right text. The
             // left side then previews the merged result.
             if (!data.Accepted && !data.ParentAccepted)
