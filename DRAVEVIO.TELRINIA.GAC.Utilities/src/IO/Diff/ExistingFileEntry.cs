@@ -78,13 +78,25 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.Diff
                 {
                     return 1;
                 }
+                else if (entry.Change == ChangeType.Modified && this.Change != ChangeType.Modified)
+                {
+                    return -1;
+                }
                 else if (this.Change == ChangeType.Removed && entry.Change != ChangeType.Removed)
                 {
                     return 1;
                 }
+                else if (entry.Change == ChangeType.Removed && this.Change != ChangeType.Removed)
+                {
+                    return -1;
+                }
                 else if (this.Change == ChangeType.Added && entry.Change != ChangeType.Added)
                 {
                     return 1;
+                }
+                else if (entry.Change == ChangeType.Added && this.Change != ChangeType.Added)
+                {
+                    return -1;
                 }
                 else
                 {
