@@ -223,9 +223,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
             {
                 if (File.Exists(path))
                 {
-                    // FileMode.Open with no FileShare argument opens the file for exclusive read
-                    // and write access, so other readers make this throw and trigger a retry.
-                    using (FileStream fs = File.Open(path, FileMode.Open))
+                    // The file is opened for reading only and shared with other readers and
+                    // writers, so read-only or already open files can still be read.
+                    using (FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         var content = new byte[fs.Length];
                         // A single Read call with a length cast to int assumes files below 2 GB.
@@ -278,7 +278,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
             {
                 if (File.Exists(path))
                 {
-                    using (FileStream fs = File.Open(path, FileMode.Open))
+                    using (FileStream fs = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         var content = new byte[fs.Length];
                         fs.Read(content, 0, (int)fs.Length);
@@ -298,13 +298,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
         /// <param name="mode">accepts FileMode.Open to supersede file content</param>
         public static void Write(string path, string contentString, FileMode mode)
         {
-            // The mode is passed straight to File.Open; FileMode.Open overwrites from the start
-            // without truncating, so a shorter new text leaves the old tail in place.
+            // FileMode.Open is opened as FileMode.Truncate so the old content is fully superseded;
+            // other modes are passed straight to File.Open.
             RetryHelper.DoWithRetry(() =>
             {
                 byte[] content = Encoding.UTF8.GetBytes(contentString);
 
-                using (FileStream fs = File.Open(path, mode))
+                using (FileStream fs = File.Open(path, mode == FileMode.Open ? FileMode.Truncate : mode))
                 {
                     fs.Write(content, 0, content.Length);
                     fs.Close();
