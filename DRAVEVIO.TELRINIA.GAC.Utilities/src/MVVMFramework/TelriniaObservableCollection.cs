@@ -52,8 +52,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework
         /// </summary>
         public void ClearAndAddRange(IEnumerable<T> list)
         {
+            bool hadItems = Items.Count > 0;
             Items.Clear();
             AddRange(list);
+            if (hadItems && Items.Count == 0)
+            {
+                OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Count"));
+                OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("Item[]"));
+            }
         }
     }
 }
