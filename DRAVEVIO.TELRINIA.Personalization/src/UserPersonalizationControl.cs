@@ -113,7 +113,7 @@ namespace DRAVEVIO.TELRINIA.Personalization
 
                     // Many cultures share one region. The sorted set drops the repeated names and
                     // keeps them in order.
-                    RegionInfo ri = new RegionInfo(ci.LCID);
+                    RegionInfo ri = new RegionInfo(ci.Name);
 
                     // Add each "EnglishName" to "countries" (sorted set).
                     countries.Add(ri.EnglishName);
