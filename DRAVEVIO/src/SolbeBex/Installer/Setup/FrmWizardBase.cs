@@ -508,9 +508,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             }
             finally
             {
-                // This runs on every close attempt, including attempts where e.Cancel was set and
-                // the form stays open.
-                SilentPackageManagerInstanceManager.ShutDownAllInstances(true);
+                // This runs only when the close goes ahead; attempts where e.Cancel was set leave
+                // the form open and the instances running.
+                if (!e.Cancel)
+                    SilentPackageManagerInstanceManager.ShutDownAllInstances(true);
             }
         }
 
