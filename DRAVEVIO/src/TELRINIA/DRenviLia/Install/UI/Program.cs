@@ -156,12 +156,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                     thread.Start();
                 }
 
-                if (isDefaultOfflineWorkflow && !VerifyIfOfflineSetupComplete())
-                {
-                    Application.Exit();
-                    return 1;
-                }
-
                 bool updateAvailable = false;
 
                 bool specificActionInit;
@@ -175,6 +169,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 }
 
                 InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = specificActionInit;
+
+                if (isDefaultOfflineWorkflow && !VerifyIfOfflineSetupComplete())
+                {
+                    Application.Exit();
+                    return 1;
+                }
+
                 if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && Utility.IsFileExists(abVersionDescriptionFilePath)
                 &&
                     !Utility.IsFileExists(xmlOfflineInstallPath))
@@ -396,6 +397,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             {
                 Log.Summary.LogInformation("NoIssuanceChainPolicy");
             }
+            const X509ChainStatusFlags rejectedFlags = X509ChainStatusFlags.UntrustedRoot | X509ChainStatusFlags.Revoked
+                                                       | X509ChainStatusFlags.NotSignatureValid | X509ChainStatusFlags.PartialChain;
+            if ((chainStatusFlag & rejectedFlags) != 0)
+            {
+                return false;
+            }
             if(!(certificate.SubjectName.Name.Equals("CN=Example Vendor Ltd, OU=Unit01/Sampletown/FI, O=Example Vendor Ltd, L=Sampleville, C=CH", StringComparison.InvariantCultureIgnoreCase)
                  || certificate.SubjectName.Name.Equals("CN=DABCertDRAVEVIO", StringComparison.InvariantCultureIgnoreCase)
                  || certificate.SubjectName.Name.Equals("CN=Example Vendor Ltd, OU=Unit01, O=Example Vendor Ltd, L=Sampleville, C=CH", StringComparison.InvariantCultureIgnoreCase)))
@@ -497,7 +504,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e, true));
+            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, true));
         }
 
         private static void CurrentDomain_UnhandledException(object sender,
@@ -874,7 +881,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 catch (Exception)
                 {
                     MessageBox.Show("There is an exception caugh while preparing updates. Please relaunch the set up.");
-                    Application.Exit();
+                    Environment.Exit(1);
                 }
             }
         }
