@@ -413,7 +413,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
             Utility.StopWritingToLogFile("Thread Exception Event");
-            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e, true));
+            CurrentDomain_UnhandledException(sender, new UnhandledExceptionEventArgs(e.Exception, true));
         }
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
@@ -706,6 +706,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                 {
                     Utility.ShowErrorDialog(Resources.ErrorWhilePreparingUpdate);
                     Application.Exit();
+                    Environment.Exit(1);
                 }
             }
         }
