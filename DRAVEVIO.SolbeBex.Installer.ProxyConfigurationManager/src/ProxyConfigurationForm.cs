@@ -106,8 +106,8 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 if (proxyAddr != null)
                 {
                     // WinHTTP can return several proxies separated by semicolons, e.g.
-                    // "a:8080;b:8080", which gives two requests in turn. The first one that throws
-                    // ends the loop through the catch, so later entries are not tried.
+                    // "a:8080;b:8080". The loop stops at the first one that answers. The first one
+                    // that throws ends the loop through the catch, so later entries are not tried.
                     string[] proxyAddresses = proxyAddr.Split(';');
                     foreach (string proxy in proxyAddresses)
                     {
@@ -130,6 +130,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                             sbMsg.AppendLine();
                             sbMsg.Append("");
                             sbMsg.AppendLine();
+                            break;
                         }
                     }
 				}
