@@ -96,7 +96,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
                 this.httpWebResponse = (HttpWebResponse)this.httpWebRequest.GetResponse();
 
-                if (this.httpWebResponse.ContentLength != 0 && (this.startRange == 0))
+                if (this.httpWebResponse.ContentLength > 0 && (this.startRange == 0))
                 {
                     this.FileInfoData.FileActualSize = Convert.ToUInt32(this.httpWebResponse.ContentLength);
                     this.endRange = this.httpWebResponse.ContentLength;
@@ -175,7 +175,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     if (this.startFrmFailedChances <= 3)
                     {
                         this.startFrmFailedChances++;
-                        this.Download(e, downloadBgModel, byteUsername, byteUserPwd);
+                        this.Download(e, downloadBgModel, byteUsername, byteUserPwd, downloadedFileHashKey);
                         return;
                     }
 
