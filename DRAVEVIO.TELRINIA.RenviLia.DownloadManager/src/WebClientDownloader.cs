@@ -61,6 +61,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     {
                         webclient.CancelAsync();
                         this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
+                        return;
                     }
 
                     Uri serverUri = new Uri(this.FileDownloadLink);
