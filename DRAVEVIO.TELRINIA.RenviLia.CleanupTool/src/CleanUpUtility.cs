@@ -667,7 +667,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    string newKeyPath = keyPath.Replace(USERS, string.Empty).Replace(HKEY_USERS, string.Empty).TrimStart('\\');
+                    string newKeyPath = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
                     return Registry.Users.OpenSubKey(newKeyPath);
                 }
                 else if (keyPath.StartsWith(CURRENTCONFIG) || keyPath.StartsWith(HKEY_CURRENT_CONFIG))
@@ -970,7 +970,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    keyPathtoDelelete = keyPath.Replace(USERS, string.Empty).Replace(HKEY_USERS, string.Empty).TrimStart('\\');
+                    keyPathtoDelelete = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
                     if (Registry.Users.OpenSubKey(keyPathtoDelelete) != null)
                     {
                         Registry.Users.DeleteSubKeyTree(keyPathtoDelelete);
