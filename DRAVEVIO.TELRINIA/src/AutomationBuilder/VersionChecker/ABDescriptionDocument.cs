@@ -89,7 +89,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             IList<IComponentInfo> lstCompInfo = new List<IComponentInfo>();
             foreach (var automationBuilderProduct in ProductXmlObj.AutomationBuilderVersions)
             {
-                if (automationBuilderProduct.Equals(version))
+                if (automationBuilderProduct.Version.Equals(version))
                 {
                     if (automationBuilderProduct.CompatibleComponentVersions != null)
                     {
@@ -123,6 +123,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 .FindAll(compInfoObj => new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.IsComponentVersionRangeMatched(version, compInfoObj.CompVersion) ||
                                          new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.CheckIfVersionStringsEqual(compInfoObj.CompVersion, version)))
             {
+                compXmlObj = new ComponentXmlObject();
                 compXmlObj.CompType = disCompInfo.CompType;
                 if (disCompInfo.CompType.Equals(ComponentType.CodesysPackageComponent))
                 {
@@ -150,8 +151,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     var filelistCompXmlObj = ProductXmlObj.Components.FileListComponent
                                                .FirstOrDefault(fileListObj =>
-                                               new Guid(fileListObj.General.ID) == new Guid(id) &&
-                                               fileListObj.General.Version.Equals(version));
+                                               new Guid(fileListObj.General.ID) == new Guid(disCompInfo.CompDescId) &&
+                                               fileListObj.General.Version.Equals(disCompInfo.CompVersion));
 
                     if (filelistCompXmlObj != null)
                     {
