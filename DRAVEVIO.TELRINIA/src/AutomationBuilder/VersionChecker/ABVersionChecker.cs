@@ -714,8 +714,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             {
                 Version.TryParse(abProductVer.Version, out compareVer);
                 // Only versions with build 0 and the installed major and minor are baseline
-                // candidates. Every product version must parse, or compareVer is null here.
-                if (compareVer.Major == verInstalled.Major && compareVer.Minor == verInstalled.Minor && compareVer.Build == 0)
+                // candidates. Product versions that fail to parse are skipped.
+                if (compareVer != null && compareVer.Major == verInstalled.Major && compareVer.Minor == verInstalled.Minor && compareVer.Build == 0)
                 {
                     verCollLst.Add(compareVer);
                 }
@@ -751,7 +751,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 Version.TryParse(abProductVer.Version, out compareVer);
                 // This matches major, minor and build, so only the revision can differ from the
                 // installed version.
-                if (compareVer.Major == verInstalled.Major && compareVer.Minor == verInstalled.Minor && compareVer.Build == verInstalled.Build)
+                if (compareVer != null && compareVer.Major == verInstalled.Major && compareVer.Minor == verInstalled.Minor && compareVer.Build == verInstalled.Build)
                 {
                     verCollLst.Add(compareVer);
                 }
@@ -893,7 +893,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         }
                     }
 
-                    if (compInfo != null)
+                    if (compInfo != null && !abDescXml.LstDistributedComponent.Any(existing => existing.CompDescId == compInfo.CompDescId && existing.CompVersion == compInfo.CompVersion))
                     {
                         // The component is added to the shared cached document and stays there for
                         // every later query.
