@@ -312,10 +312,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         public string OptionDescriptionsFolderPath
         {
-            // If VersionCheckXmlVersion is null, ToString throws NullReferenceException here,
-            // outside the try block of GetOptionDescriptionsFolderPath, so the property throws
-            // instead of returning an empty path.
-            get { return GetOptionDescriptionsFolderPath(VersionCheckXmlVersion.ToString()); }
+            // If VersionCheckXmlVersion is null, a null version string is passed on, and the
+            // default option descriptions folder path is used.
+            get { return GetOptionDescriptionsFolderPath(VersionCheckXmlVersion?.ToString()); }
         }
 
         /// <summary>
