@@ -100,8 +100,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
                 _settings.ValidationFlags |= XmlSchemaValidationFlags.ProcessInlineSchema;
                 _settings.ValidationFlags |= XmlSchemaValidationFlags.ProcessSchemaLocation;
                 _settings.ValidationFlags |= XmlSchemaValidationFlags.ReportValidationWarnings;
-                // The handler is added on every call to shared settings, so each later
-                // deserialization also raises all handlers added before it.
+                // The handler is added to the shared settings for this call only and is
+                // removed again once the deserialization has finished.
                 _settings.ValidationEventHandler += eventHandler;
 
                 var serializer = new XmlSerializer(typeof(T));
@@ -123,6 +123,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
             catch (Exception exc)
             {
                 Log.Detailed.LogError(exc);
+            }
+            finally
+            {
+                _settings.ValidationEventHandler -= eventHandler;
             }
 
             // On any failure the caller's result argument comes back unchanged, null by default,
