@@ -334,9 +334,14 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <returns></returns>
         private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr, ref StringBuilder logMessages)
         {
-            // productVersion must parse as a Version, or this throws before the try block and the
-            // exception reaches the caller.
-            var parsedVersion = new Version(productVersion);
+            // productVersion must parse as a Version, or an empty key is returned.
+            if (!Version.TryParse(productVersion, out var parsedVersion))
+            {
+                logMessages.AppendLine("Unable to parse product version: " + productVersion);
+                IsPrintFullLog = true;
+
+                return string.Empty;
+            }
             string foundProductKey = string.Empty;
             string panelBuilderCommonFolderpath = string.Empty;
             string uninstallationPath = string.Empty;
@@ -489,6 +494,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             {
                 Log.Detailed.LogError(ex, "Exception during install check of " + compName);
                 IsPrintFullLog = true;
+                retVal = ComponentInstalledStatus.NotInstalled;
             }
 
             return retVal;
