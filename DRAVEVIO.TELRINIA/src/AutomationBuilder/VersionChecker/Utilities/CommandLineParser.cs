@@ -147,7 +147,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// </summary>
         private string ParseStringOrValue( ref int nPosition )
         {
-            if( _cmdLine[nPosition] == '\'' || _cmdLine[nPosition] == '"' )
+            if( nPosition < _cmdLine.Length && (_cmdLine[nPosition] == '\'' || _cmdLine[nPosition] == '"') )
             {
                 int nStart = nPosition;
                 char chQuote = _cmdLine[nPosition];
