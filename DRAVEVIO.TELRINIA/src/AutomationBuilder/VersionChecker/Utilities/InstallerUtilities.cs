@@ -164,9 +164,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             string exePath = Path.Combine(InstallerUtilities.GetABCommonFolder(), "AutomationBuilder.exe");
             if (!string.IsNullOrEmpty(profileName))
             {
-                // When a profile is given, the exe path is replaced by the argument text alone; it
-                // is not appended to the path.
-                exePath = string.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
+                // When a profile is given, the argument text is appended to the exe path.
+                exePath += string.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
             }
             return exePath;
         }
