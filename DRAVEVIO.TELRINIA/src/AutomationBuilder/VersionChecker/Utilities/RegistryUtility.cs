@@ -47,9 +47,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                // This closes the shared handle. Any later call in the same process then works on
-                // a closed key and fails into the catch block.
-                regKey.Close();
+                // This flushes the shared handle. It stays open for later calls in the same process.
+                regKey.Flush();
             }
             
         }
@@ -75,7 +74,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -98,7 +97,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -119,7 +118,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             finally
             {
-                regKey.Close();
+                regKey.Flush();
             }
         }
 
@@ -130,8 +129,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <returns></returns>
         public static string GetValue(string name)
         {
-            // This has no try block, so it throws if the shared key has already been closed by one
-            // of the methods above.
+            // This has no try block, so it throws if the shared key cannot be read.
             object value = regKey.GetValue(name);
             if (value != null)
             {
