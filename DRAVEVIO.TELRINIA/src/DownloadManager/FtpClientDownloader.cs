@@ -111,7 +111,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 }
                 if (writeStream != null)
                 {
-                    writeStream.Flush();
+                    writeStream.Dispose();
                     writeStream = null;
                 }
             }
