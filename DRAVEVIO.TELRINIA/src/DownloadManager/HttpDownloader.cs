@@ -44,7 +44,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             FileInfoData.FileHashKey = downloadedFileHashKey; // this info required for BU and for complete package file download hash key :AU
             FileInfoData.FilePathName = strDownloadPathFile;
             // A separate request reads the size first. It is 0 when that request failed.
-            FileInfoData.FileActualSize = (ulong)GetFileSizeFromServer(FileDownloadLink);
+            FileInfoData.FileActualSize = (ulong)Math.Max(0L, GetFileSizeFromServer(FileDownloadLink));
             FileInfoData.FileDownloadedSize = 0;
 
             // An existing file with a matching hash completes as AlreadyDownloaded without
@@ -87,6 +87,12 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     Log.Detailed.LogInformation(string.Format("Resuming download at {0}", FileInfoData.FileDownloadedSize));
                 }
                 webResponse = (HttpWebResponse)webRequest.GetResponse();
+                if (FileInfoData.FileDownloadedSize > 0 && webResponse.StatusCode != HttpStatusCode.PartialContent)
+                {
+                    // The server sent the whole file, so the partial file is replaced.
+                    FileSystemUtil.DeleteFile(strDownloadPathFile);
+                    FileInfoData.FileDownloadedSize = 0;
+                }
 
                 Log.Detailed.LogInformation(string.Format("response URL: {0}", webResponse.ResponseUri));
                 Log.Detailed.LogInformation(string.Format ("Remaining download size {0}", webResponse.ContentLength));
@@ -221,13 +227,15 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     HttpWebResponse response = ((WebException)ex).Response as HttpWebResponse;
                     if (response != null)
                     {
-                        if (response.StatusCode == HttpStatusCode.NotFound)
+                        HttpStatusCode responseStatusCode = response.StatusCode;
+                        response.Close();
+                        if (responseStatusCode == HttpStatusCode.NotFound)
                         {
                             httpStatusCode = HttpStatusCode.NotFound;
                             msg = string.Format("Download failed with {0} '{1}'. Not found on server '{2}'. Status code = '{3}'", 
                                 ex.GetType().Name, ex.Message, Path.GetFileName(FileInfoData.FilePathName), httpStatusCode);
                         }
-                        else if (response.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable
+                        else if (responseStatusCode == HttpStatusCode.RequestedRangeNotSatisfiable
                             && httpStatusCode != HttpStatusCode.ProxyAuthenticationRequired
                             && httpStatusCode != HttpStatusCode.Unauthorized
                             && ((WebException)ex).Status == WebExceptionStatus.ProtocolError)
