@@ -53,6 +53,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     {
                         fileDownloader.CancelAsync();
                         FileDownloadStatus = DownloadStatus.DownloadCanceled;
+                        DownloadCompleted("Cancelled");
+                        return;
                     }
                     Uri fileAddress = new Uri(FileDownloadLink);
                     fileDownloader.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
@@ -62,9 +64,12 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     {
                     }
                     DownloadedFile = fileCompleteDownloadPath;
+                    FileInfoData.FileDownloadedSize = Convert.ToUInt32(new FileInfo(fileCompleteDownloadPath).Length);
+                    FileInfoData.FileActualSize = FileInfoData.FileDownloadedSize;
                 }
                 // Reached only if DownloadFile returned without throwing.
                 FileDownloadStatus = DownloadStatus.DownloadCompleted;
+                DownloadCompleted("Completed");
             }
             catch (Exception e)
             {
