@@ -298,10 +298,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
                 }
                 else if( (!DisplayedColumnNames.Contains(colHeaderInfo.Name)) && (colHeaderInfo.IsVisible))
                 {
-                    // The header position is used as the display index. This gives the intended
-                    // order only if every earlier visible header is already shown at the indexes
-                    // before it, so the headers are handled in collection order.
-                    int insertIndex = ColumnHeaderInfo.IndexOf(colHeaderInfo);
+                    // The number of earlier visible headers is used as the display index. This gives
+                    // the intended order only if every earlier visible header is already shown at the
+                    // indexes before it, so the headers are handled in collection order.
+                    int insertIndex = ColumnHeaderInfo.Take(ColumnHeaderInfo.IndexOf(colHeaderInfo)).Count(h => h.IsVisible);
                     InsertColumn(insertIndex, colHeaderInfo.Name, colHeaderInfo.Alignment, 
                                     GetColumnRenderer(colHeaderInfo.Renderer), 
                                             GetColumnEditor(colHeaderInfo.Editor), 
