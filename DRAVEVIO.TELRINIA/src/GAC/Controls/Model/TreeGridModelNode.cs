@@ -45,9 +45,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
                 string name = string.Empty;
                 // The node name is taken from the first displayed column.
                 string columnName = this.Model.GetColumnName(0);
-                if (Cells.ContainsKey(columnName))
+                if (Cells.ContainsKey(columnName) && null != Cells[columnName].Value)
                 {
-                    // A null Value in that cell throws here, because GetType is called on null.
+                    // A null Value in that cell leaves the name empty.
                     if (typeof(TreeGridImagesLabelCellData) == Cells[columnName].Value.GetType())
                     {
                         name = ((TreeGridImagesLabelCellData)Cells[columnName].Value).Label;
