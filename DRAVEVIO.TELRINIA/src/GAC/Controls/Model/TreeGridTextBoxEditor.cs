@@ -140,14 +140,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
         {
             TextBox editBox = null;
             // A null return means no editor opens, both for read-only columns and for cells that
-            // are empty.
+            // are empty in clear-all-only mode.
             if (node.View.IsColumnEditable(nColumnIndex))
             {
                 editBox = new TextBox();
                 editBox.Bounds = node.GetBounds(nColumnIndex, CellBoundsPortion.NodeBoundsAndLabel);
                 editBox.Text = GetCellValueAsString(node, nColumnIndex);
-                // Empty cells get no editor, so there is nothing to clear in clear-all-only mode.
-                if (string.IsNullOrEmpty(editBox.Text))
+                // In clear-all-only mode empty cells get no editor, as there is nothing to clear.
+                if (this.IsAcceptOnlyClearAll && string.IsNullOrEmpty(editBox.Text))
                 {
                     editBox = null;
                 }
