@@ -291,6 +291,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.View
                 {
                     isLocked = true;
                 }
+                catch (UnauthorizedAccessException)
+                {
+                    // Missing write or rename rights do not mean another process holds the file.
+                    isLocked = false;
+                }
             }
             return isLocked;
         }
