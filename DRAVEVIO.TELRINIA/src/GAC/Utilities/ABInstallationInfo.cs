@@ -31,7 +31,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
         /// <summary>
         /// Registry property:AB Product name.
         /// </summary>
-        private const string DISPLAY_NAME = "DisplayName";
+        private const string DISPLAY_NAME = "ProductName";
 
         #endregion
 
