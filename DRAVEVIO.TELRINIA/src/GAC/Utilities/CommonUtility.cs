@@ -86,13 +86,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
                 {
                     // Extracts the first dotted version number contained in the profile name.
                     // A valid version can have up to four digits also.
-                    string pattern = @"\d+\.\d+\.?\d?\.?\d?";
+                    string pattern = @"\d+\.\d+(\.\d+){0,2}";
                     Match match = Regex.Match(profileName, pattern);
                     if (match.Success)
                     {
-                        // A failed parse sets profileVersion to null, which is then returned; the
-                        // default 0.0 does not survive this.
-                        Version.TryParse(match.Value, out profileVersion);
+                        // A failed parse sets profileVersion to null, so the default 0.0 is
+                        // restored in that case.
+                        if (!Version.TryParse(match.Value, out profileVersion))
+                        {
+                            profileVersion = new Version();
+                        }
                     }
                 }
             }
