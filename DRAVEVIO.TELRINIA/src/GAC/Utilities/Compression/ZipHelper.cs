@@ -50,8 +50,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
             {
                 // Level 5 is a middle setting, lower than the 9 that ZipUtil uses.
                 zipStream.SetLevel(/*Compression Level = */ 5);
-                string srcFolderPath = $"{srcPath}{Path.DirectorySeparatorChar.ToString()}";
-                foreach (var filePath in Directory.GetFiles(srcPath, searchPattern, searchOption))
+                bool isSrcFile = File.Exists(srcPath);
+                string srcFolderPath = $"{(isSrcFile ? Path.GetDirectoryName(srcPath) : srcPath)}{Path.DirectorySeparatorChar.ToString()}";
+                foreach (var filePath in isSrcFile ? new[] { srcPath } : Directory.GetFiles(srcPath, searchPattern, searchOption))
                 {
                     using (FileStream fs = File.OpenRead(filePath))
                     {
