@@ -96,15 +96,22 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
             try
             {
                 var file = new ZipFile(zipFileName);
-                foreach (ZipEntry entry in file)
+                try
                 {
-                    if (entryName.ToLowerInvariant() == entry.Name.ToLowerInvariant())
+                    foreach (ZipEntry entry in file)
                     {
-                        using (var br = new BinaryReader(file.GetInputStream(entry)))
+                        if (entryName.ToLowerInvariant() == entry.Name.ToLowerInvariant())
                         {
-                            return br.ReadBytes((int) entry.Size);
+                            using (var br = new BinaryReader(file.GetInputStream(entry)))
+                            {
+                                return br.ReadBytes((int) entry.Size);
+                            }
                         }
                     }
+                }
+                finally
+                {
+                    file.Close();
                 }
             }
             catch (Exception e)
@@ -266,7 +273,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
                             Retry.RetryHelper.DoWithRetry(() =>
                             {
                                 // the "using" will close the stream even if an exception occurs
-                                using (var streamWriter = new FileStream(stFile, FileMode.OpenOrCreate))
+                                using (var streamWriter = new FileStream(stFile, FileMode.Create))
                                 {
                                     try
                                     {
