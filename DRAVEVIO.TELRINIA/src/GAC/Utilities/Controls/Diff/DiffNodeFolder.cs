@@ -57,9 +57,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
 
         public int GetIndex(ITreeTableNode node)
         {
-            // Only string rows are looked up, so a nested folder child reports -1 here even when
-            // it is in the list.
-            var diffNode = node as DiffNodeString;
+            // Any diff row, string or nested folder, is looked up; other nodes report -1.
+            var diffNode = node as IDiffNode;
             return diffNode != null && _nodes.Contains(diffNode) ? _nodes.IndexOf(diffNode) : -1;
         }
 
