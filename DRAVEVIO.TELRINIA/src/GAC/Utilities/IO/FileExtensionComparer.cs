@@ -21,12 +21,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 		}
 
 		/// <summary>
-		/// Hashes the whole name, so names equal by extension can hash differently and hash-based
-		/// collections may not match them.
+		/// Hashes the extension only, so names equal by extension hash alike and hash-based
+		/// collections match them.
 		/// </summary>
 		public int GetHashCode(string fileName)
 		{
-			return fileName.GetHashCode();
+			return (CommonUtility.GetFileExtensionName(fileName) ?? string.Empty).GetHashCode();
 		}
 	}
 }
