@@ -202,9 +202,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
             {
                 if (System.IO.File.Exists(path))
                 {
-                    // FileMode.Open with no access or share arguments opens for read and write, so
-                    // a read-only file or one locked by another process fails here.
-                    using (FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Open))
+                    // The file is opened for read only and shares read access with other processes.
+                    using (FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                     {
                         // The whole file goes into one buffer, and the int cast limits it to files
                         // under 2 GB.
@@ -230,7 +229,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
             {
                 if (System.IO.File.Exists(path))
                 {
-                    using (FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Open))
+                    using (FileStream stream = System.IO.File.Open(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                     {
                         Byte[] data = new byte[stream.Length];
                         stream.Read(data, 0, (int)stream.Length);
