@@ -1,5 +1,7 @@
+using System;
 using System.Drawing.Drawing2D;
 using System.Drawing;
+using System.Runtime.InteropServices;
 
 namespace DRAVEVIO.TELRINIA.GAC.Utilities
 {
@@ -28,8 +30,22 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
                 graphics.DrawImage(srcImage, new Rectangle(Point.Empty, iconSize));
             }
 
-            return Icon.FromHandle(iconBitmap.GetHicon());
+            IntPtr hIcon = iconBitmap.GetHicon();
+            try
+            {
+                using (Icon tempIcon = Icon.FromHandle(hIcon))
+                {
+                    return (Icon)tempIcon.Clone();
+                }
+            }
+            finally
+            {
+                DestroyIcon(hIcon);
+            }
         }
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         #endregion
     }
