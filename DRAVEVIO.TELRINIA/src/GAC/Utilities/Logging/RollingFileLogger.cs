@@ -26,20 +26,22 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
         {
             // Check if an instance for the requested suffix already exists, if not, create it. Important: All instances use the same file mutex so that only one of them writes at a time
             var key = string.IsNullOrEmpty(suffix) ? "DUMMY" : suffix;
-            // Checking first and then adding is not atomic. Two threads can both create a logger,
-            // and each such instance starts its own writer thread.
+            // Checking and adding happen under one lock, so only one logger is created per key,
+            // and only that instance starts a writer thread.
+            lock (_allInstances)
+            {
             if (!_allInstances.ContainsKey(key))
             {
                 RollingFileLogger log = new RollingFileLogger(suffix);
-                // When TryAdd fails because another thread added the key first, this loop keeps
-                // retrying and never finishes, since the key remains present. The returned logger
-                // would also differ from the stored one.
+                // No other thread can add the key while the lock is held, so TryAdd succeeds at
+                // the first attempt and the returned logger is the stored one.
                 while (!_allInstances.TryAdd(key, log))
                 {
                     // Waits half a second between TryAdd attempts.
                     Thread.Sleep(500);
                 }
                 return log;
+            }
             }
 
             return _allInstances[key];
@@ -329,10 +331,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             // When the queue is empty, this returns at once without waiting.
             if (_buffer.Count > 0)
             {
+                _bufferFlushedEvent.Reset();
                 _wakeUpEvent.Set();
-                // The flushed event may already be set from an earlier drain, so this wait can
-                // return before the current entries are written. It waits at most timeout_ms in
-                // any case.
+                // The flushed event is reset first, so a signal left from an earlier drain does
+                // not end this wait early. It waits at most timeout_ms in any case.
                 _bufferFlushedEvent.WaitOne(timeout_ms);  // Wait for flush
             }
         }
@@ -347,7 +349,15 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     if (_buffer.Count > 0)
                     {
-                        WriteBufferToFile();
+                        try
+                        {
+                            WriteBufferToFile();
+                        }
+                        catch (Exception writeEx)
+                        {
+                            // Keep the thread alive; the remaining entries are retried at the next poll.
+                            Trace.WriteLine($"Unable to write log buffer '{writeEx.Message}'");
+                        }
                         _bufferFlushedEvent.Set();  // Tell 'FlushBuffer' that the buffer is now empty
                     }
                     _wakeUpEvent.WaitOne(POLLING_TIME);
@@ -355,16 +365,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             }
             catch (Exception ex)
             {
-                // Any error ends the writer thread for good, and queued entries stay unwritten
-                // after that. The error is logged through a LogSource, which may itself enqueue to
-                // this same logger.
+                // An error outside a write ends the writer thread for good, and queued entries stay
+                // unwritten after that. The error is logged through a LogSource, which may itself
+                // enqueue to this same logger.
                 Log.GacUtilities.LogError(ex);
             }
         }
 
         /// <summary>
         /// Unlike the immediate path, this always writes to the fixed path and has no catch block.
-        /// An IO error therefore reaches DoWork and stops the thread.
+        /// An IO error therefore reaches DoWork, which reports it and retries at the next poll.
         /// </summary>
         private void WriteBufferToFile()
         {
