@@ -57,8 +57,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework {
         public void ClearAndAddRange(IEnumerable<T> list) {
             // Clearing through Items raises no event of its own; the Reset from AddRange covers
             // both steps.
+            bool hadItems = this.Items.Count > 0;
             this.Items.Clear();
             AddRange(list);
+            if (hadItems && this.Items.Count == 0) {
+                OnPropertyChanged(new PropertyChangedEventArgs("Count"));
+                OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            }
         }
     }
 }
