@@ -23,7 +23,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework {
         public event ShowMessageBoxEventHandler ShowMessageBoxEvent;
 
         /// <summary>
-        /// Becomes true on any PropertyChanged raised by this object. AcceptChanges is the only
+        /// Becomes true on any PropertyChanged raised by this object except for IsChanged itself. AcceptChanges is the only
         /// place that sets it to false.
         /// </summary>
         private bool _isChanged;
@@ -42,8 +42,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework {
         public bool IsChanged {
             get { return _isChanged; }
             private set {
-                // The equality check ends the loop when the IsChanged notification comes back
-                // through OnNotifiedOfPropertyChanged.
+                // OnNotifiedOfPropertyChanged ignores the IsChanged notification, so setting
+                // this property does not mark the object changed again.
                 if (_isChanged != value) {
                     _isChanged = value;
                     RaisePropertyChanged("IsChanged");
@@ -56,7 +56,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework {
         #region Constructor
 
         /// <summary>
-        /// The object subscribes to its own event, so every RaisePropertyChanged marks it changed.
+        /// The object subscribes to its own event, so every RaisePropertyChanged other than for IsChanged marks it changed.
         /// This also keeps PropertyChanged non-null from construction on.
         /// </summary>
         protected ViewModelBase() {
@@ -68,7 +68,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.MVVMFramework {
         #region IChangeTracking
 
         private void OnNotifiedOfPropertyChanged(object sender, PropertyChangedEventArgs e) {
-            IsChanged = true;
+            if (e.PropertyName != "IsChanged")
+                IsChanged = true;
         }
 
         #endregion
