@@ -404,6 +404,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 string username = CryptographyAlgorithm.Decrypt(byteUsername);
                 string password = CryptographyAlgorithm.Decrypt(byteUserPwd);
 
+                netCredentials = new NetworkCredential(username, password);
                 byte[] bytes = new UTF8Encoding().GetBytes(username + ":" + password);
                 // The header is built by hand, so the request sends it without waiting for a
                 // challenge. For "user" and "pw" the value is "Basic dXNlOnB3", the Base64 of the
