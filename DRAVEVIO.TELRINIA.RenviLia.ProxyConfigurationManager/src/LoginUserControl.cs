@@ -539,6 +539,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 waresp = objWebRequest.GetResponse();
                 if (waresp != null)
                 {
+                    networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
+                                                                 CryptographyAlgorithm.Decrypt(byteUserPwd));
                     ErrorBase.WriteToLog("The response using case 5 is " + waresp.ContentLength);
                     // The response we recieve here itself is not a downloadable file it has a path information .
                     ErrorBase.WriteToLog("Network Credentials using Case 5 Add Authorization Header Passes.");
