@@ -133,6 +133,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
       // attempt.
       proxyConfigFrm = new ProxyConfigurationDialog(componentDownloadLink, isCredentialsNeeded);
       ShowManualProxyConfigRecursiveWhenFailed(proxyConfigFrm);
+      return;
      }
     }
     else if (proxyConfigFrm.FormDialogResult == DialogResult.Cancel)
@@ -143,8 +144,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
      ErrorBase.WriteToLog("Proxy configuration thruogh manual settings is cancelled by the user.");
     }
    }
-   // This runs at every level of the recursion, and the outermost call writes last, taking the
-   // value from the dialog it started with.
+   // This runs only at the level that does not retry, taking the value from the last dialog.
    hasUserConfiguredCreds = proxyConfigFrm.HasUserConfiguredCredentials;
    
   }
