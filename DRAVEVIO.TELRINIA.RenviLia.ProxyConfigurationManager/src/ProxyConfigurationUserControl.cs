@@ -117,8 +117,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
     {
      // The lookup result may hold several proxies separated by semicolons; each is tried in turn
      // against the destination.
+     bool anyProxyPassed = false;
      foreach (string address in proxyAddressString.Split(';'))
      {
+      try
+      {
       webRequest = WebRequest.Create(DestinationUrl);
 
       //Set the proxy settings
@@ -131,6 +134,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
        //checking the response to is there any connection with the given address!
        httpWebRespone = (HttpWebResponse)webRequest.GetResponse();
         ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
+        anyProxyPassed = true;
         // Only the first proxy that answered is kept; later successes update the status and label
         // but not the stored address.
         GetProxyAddressConfigured = (string.IsNullOrEmpty( GetProxyAddressConfigured))?address:GetProxyAddressConfigured;
@@ -143,6 +147,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
       }
 
+      }
+      catch (WebException ex)
+      {
+       if (!anyProxyPassed)
+       {
+        lblConfigStatusResult.Text = string.Format("Error: {0}", ex.Message);
+       }
+       sbMsg.Append(string.Format("Error: {0}", ex.Message));
+       sbMsg.AppendLine();
+      }
+     }
+     if (!anyProxyPassed)
+     {
+      ProxyConfigurationStatus = ProxyConfiguredStatus.Failed;
      }
 
     }
