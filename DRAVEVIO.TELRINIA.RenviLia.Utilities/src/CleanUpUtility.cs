@@ -95,10 +95,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 {
                     fileContents = sr.ReadToEnd();
                 }
-                // Splits on Environment.NewLine only, so a list saved with bare LF endings comes
-                // back as one entry holding every name. A trailing newline yields an empty last
-                // entry.
-                filePathList = fileContents.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).ToList();
+                // Splits on CRLF or bare LF and drops empty entries, so a trailing newline adds
+                // no entry.
+                filePathList = fileContents.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
             }
             catch (Exception e)
             {
@@ -275,7 +274,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             // root, so the installer then sees nothing as installed.
             var installerXmlStreamWriter = new FileStream(Path.Combine(applicationConfigurationsDir, "InstalledPackages.xml"), FileMode.Create, FileAccess.ReadWrite);
             StreamWriter installedPackagesXML = new StreamWriter(installerXmlStreamWriter);
-            installedPackagesXML.WriteLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            installedPackagesXML.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             installedPackagesXML.WriteLine("<InstalledPackages></InstalledPackages>");
             installedPackagesXML.Close();
             // Returns false even after a successful write; ResetInstallationStatus ignores this
