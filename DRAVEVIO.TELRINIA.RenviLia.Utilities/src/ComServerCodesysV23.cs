@@ -74,15 +74,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
       process.StartInfo.RedirectStandardOutput = true;
       process.StartInfo.RedirectStandardError = true;
       process.Start();
+      var standardOutput = process.StandardOutput.ReadToEndAsync();
+      var standardError = process.StandardError.ReadToEndAsync();
       process.WaitForExit();
       int exitCode = process.ExitCode;
       if (exitCode != 0)
       {
         Log.Detailed.LogInformation($"Registration of COM server '{codesysExe}' failed with {exitCode}");
-        // Output is read only after WaitForExit, so a registration tool that fills the redirected
-        // pipe could leave the wait hanging.
-        Log.Detailed.LogInformation("StandardOutput = " + process.StandardOutput.ReadToEnd().Trim());
-        Log.Detailed.LogInformation("StandardError = " + process.StandardError.ReadToEnd().Trim());
+        // Output is drained while waiting, so a registration tool that fills the redirected
+        // pipe cannot block the wait.
+        Log.Detailed.LogInformation("StandardOutput = " + standardOutput.Result.Trim());
+        Log.Detailed.LogInformation("StandardError = " + standardError.Result.Trim());
       }
     }
 
