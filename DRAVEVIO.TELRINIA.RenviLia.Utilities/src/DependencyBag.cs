@@ -20,9 +20,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     {
       if (_allowExternalDependencyInjection) // Ignore Properties when not in testing mode (optional Information)
       {
-        PropertyInfo pi = GetType().GetProperty(name);
-        // Looks up a public property by name; ABInstallationsRegistryEntryProvider is internal, so
-        // this lookup does not find it and the call does nothing.
+        PropertyInfo pi = GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        // Looks up a public or non-public instance property by name, so internal properties such as
+        // ABInstallationsRegistryEntryProvider are found as well.
         if (pi != null && pi.CanWrite) // Will fail silently when: Unit Test with wrong 'name'.
         {
           pi.SetValue(this, newImplementation);
