@@ -50,7 +50,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities.Models
         {
             get
             {
-                return string.Format(NAME_FORMAT, this.GatewayServiceVersion.ToString());
+                return string.Format(NAME_FORMAT, this.GatewayServiceVersion?.ToString());
             }
         }
 
