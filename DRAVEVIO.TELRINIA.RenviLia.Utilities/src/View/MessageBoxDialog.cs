@@ -16,6 +16,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities.View
     private const string ABORT = "Abort";
 
     private MessageBoxDialogResult _MessageBoxDialogResult;
+    private bool _ButtonClicked;
 
     private IContainer components;
     private PictureBox pbIcon;
@@ -47,6 +48,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities.View
     /// </summary>
     public MessageBoxDialogResult ShowMessage(string message, string caption, MessageBoxDialogButtons messageBoxDialogButtons, MessageBoxDialogIcon messageBoxDialogIcon)
     {
+      _ButtonClicked = false;
       lblMessage.MaximumSize = new Size(450, 2000);
       SetMessageBoxDialogIcon(messageBoxDialogIcon);
       SetCustomMessageBoxButtons(messageBoxDialogButtons);
@@ -119,16 +121,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities.View
       // the enum's default value.
       Enum.TryParse((sender as Control).Text, out MessageBoxDialogResult messageBoxDialogResult);
       _MessageBoxDialogResult = messageBoxDialogResult;
+      _ButtonClicked = true;
       Close();
     }
 
     /// <summary>
-    /// FormClosing also runs after Close() in Button_Click, so it overwrites the button's result
-    /// with Cancel.
+    /// FormClosing also runs after Close() in Button_Click, so it sets Cancel only when no button
+    /// was clicked.
     /// </summary>
     private void MessageBoxDialog_FormClosing(object sender, FormClosingEventArgs e)
     {
-      _MessageBoxDialogResult = MessageBoxDialogResult.Cancel;
+      if (!_ButtonClicked)
+        _MessageBoxDialogResult = MessageBoxDialogResult.Cancel;
     }
 
     protected override void Dispose(bool disposing)
