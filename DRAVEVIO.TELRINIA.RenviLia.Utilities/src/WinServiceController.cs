@@ -35,11 +35,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
       StringBuilder arguments = new StringBuilder();
       // Quotes are stripped from the values so that each one stays inside its own quoted argument.
       // Before binpath, start and displayname, sc.exe expects "name=" with a space after it, so
-      // their values are joined to the option.
-      arguments.Append("create \"" + StripQuotes(service.Name) + "\" binpath=\"" + StripQuotes(service.Path) + "\" start=auto");
+      // a space separates each value from its option.
+      arguments.Append("create \"" + StripQuotes(service.Name) + "\" binpath= \"" + StripQuotes(service.Path) + "\" start= auto");
       if (!string.IsNullOrEmpty(service.DisplayName))
       {
-        arguments.Append(" displayname=\"" + StripQuotes(service.DisplayName) + "\"");
+        arguments.Append(" displayname= \"" + StripQuotes(service.DisplayName) + "\"");
       }
 
       return RunScExe(arguments.ToString());
@@ -133,7 +133,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     {
       // sc.exe config
       // may be used to edit (change) displayname, reassign path, change start type, etc.. 
-      string arguments = "config \"" + StripQuotes(servicename) + "\" displayname=\"" + StripQuotes(displayname) + "\"";
+      string arguments = "config \"" + StripQuotes(servicename) + "\" displayname= \"" + StripQuotes(displayname) + "\"";
       return RunScExe(arguments);
     }
 
@@ -142,7 +142,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
     {
       // sc.exe config
       // may be used to edit (change) displayname, reassign path, change start type, etc.. 
-      string arguments = "config \"" + StripQuotes(servicename) + "\" binpath=\"" + StripQuotes(path) + "\"";
+      string arguments = "config \"" + StripQuotes(servicename) + "\" binpath= \"" + StripQuotes(path) + "\"";
       return RunScExe(arguments);
     }
 
