@@ -61,6 +61,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// </summary>
         private const string _optioinDesc = "OptionDescriptions";
         private const string _options = "Options";
+        private readonly Object _statusLock = new Object();
         /// <summary>
         /// Xml Input data of user's ait xml
         /// </summary>
@@ -142,7 +143,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// <param name="xmlTreeNodeStatus"></param>
         public void UpdateXmlTreeNodeStatus(IXmlTreeModelNode xmlModelNode, XmlTreeModelNodeStatusTypes xmlTreeNodeStatus, XmlTreeViewFilterTypes filterType)
         {
-            lock (new Object())
+            lock (_statusLock)
             {
                 Log.Detailed.Require(xmlModelNode != null);
 
