@@ -164,12 +164,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                                         Utility.GetAppProductVersion(true))
                             select nodeAutomationBuilderVersion).FirstOrDefault();
                 }
-                // No matching entry leaves the Releases.xml file in place and the fields at their
+                // No matching entry deletes the Releases.xml file and leaves the fields at their
                 // previous values.
                 if (majorVersionElement == null)
                 {
                     Log.Detailed.LogInformation(
                         "AutomationBuilder_Version element could not be found in current release info file");
+                    if (File.Exists(filePath))
+                        Utility.DeleteFileWithRetry(filePath, true);
                     return;
                 }
                 // Delete the Releases.xml file after parsing
