@@ -356,6 +356,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     }
                     else
                     {
+                        lstProfilesInstalledPackagesLoaded.Remove(this.Profile);
                         if (CheckIsPackageInstalled(false))
                         {
                             StatusMessage = String.Format(CultureInfo.CurrentUICulture, "Succesfully Installed component '{0}', Id: {1}, Version : {2} ***", name, this.Id, version);
@@ -463,8 +464,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             string displayVersion = String.Empty;
 
             IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version, InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
-            // componentResult is used without a null check. A null from the version checker throws
-            // here.
+            // A null from the version checker is reported as a failed uninstall.
+            if (componentResult == null)
+            {
+                StatusMessage = String.Format(CultureInfo.CurrentUICulture, "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2} ***", name, this.Id, version);
+                Log.Detailed.LogInformation("{3}Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2}.{3}", name, this.Id, version, Environment.NewLine);
+                return InstallStatus.UninstallationFail;
+            }
             if (componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                 StatusMessage = String.Format(CultureInfo.CurrentUICulture, "The component is already uninstalled :  '{0}', Id: {1}, Version : {2} ***.", name, this.Id, version);
