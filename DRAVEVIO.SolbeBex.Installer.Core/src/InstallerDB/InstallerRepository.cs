@@ -105,6 +105,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             lstOptionSets = null;
             lstCustomerOptionSets = null;
+            lstAdditionalOptionSets = null;
             lstCustomPackageOptionSets = null;
             lstPreviousProductInfo = null;
         }
@@ -563,7 +564,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             // Exclude the versions sharing the major and minor version of the released DRAVEVIO Drive Application Builder
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(prevVersions =>
-                !(prevVersions.VersionObj.Major == CbReleasedVer.Major && prevVersions.VersionObj.Minor == CbReleasedVer.Minor));
+                !(CbReleasedVer != null && prevVersions.VersionObj.Major == CbReleasedVer.Major && prevVersions.VersionObj.Minor == CbReleasedVer.Minor));
 
             PreviousProductInfo prevProductInfo = new PreviousProductInfo();
             lstPrevProductInfo.AddRange(prevProductInfo.GetAllPreviousAbProducts(lstAbPrevVer));
