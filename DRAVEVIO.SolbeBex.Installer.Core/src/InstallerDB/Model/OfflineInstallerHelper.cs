@@ -38,8 +38,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 				{
 					// Option names are compared after trimming, so names that differ only by
 					// surrounding spaces count as the same option.
-					if (invalidOptionLst.Contains(component.OptionName.Trim()) ||
-						validOptionLst.Contains(component.OptionName.Trim()))
+					if (invalidOptionLst.Contains(component.OptionName.Trim()))
 					{
 						continue;
 					}
@@ -59,7 +58,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 							Log.Detailed.LogInformation("component {0} is missing in prapared offline installer", component.CompDescId);
 							invalidOptionLst.Add(component.OptionName.Trim());
 						}
-						else
+						else if (!validOptionLst.Contains(component.OptionName.Trim()))
 						{
 							validOptionLst.Add(component.OptionName.Trim());
 						}
