@@ -245,6 +245,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                         componentToInstall.Version,
                                         result != null ? (object)result.CompInstallStatus : "null")
                                         );
+                    break;
                 }
             }
             return prerequisiteChkSuccess;
