@@ -316,14 +316,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
 
                 Process proc = Process.Start(procStartInfo);
-                proc.WaitForExit();
+                StringBuilder errorBuilder = new StringBuilder();
+                proc.ErrorDataReceived += (sender, e) => { if (e.Data != null) errorBuilder.AppendLine(e.Data); };
+                proc.BeginErrorReadLine();
                 string outputString = proc.StandardOutput.ReadToEnd();
+                proc.WaitForExit();
                 if (!string.IsNullOrEmpty(outputString))
                 {
                     Log.Detailed.LogInformation(outputString);
                 }
 
-                string errorString = proc.StandardError.ReadToEnd();
+                string errorString = errorBuilder.ToString();
                 if (!string.IsNullOrEmpty(errorString))
                 {
                     Log.Detailed.LogInformation(errorString);
@@ -900,7 +903,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                 // The setup path is the extracted packages root, then the download file name
                 // without its extension, then SetupLocation, then FileName.
-                string installerFile = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName), _componentXml.Setup_Install.SetupLocation, _componentXml.Setup_Install.FileName);
+                string installerFile = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName), _componentXml.Setup_Install.SetupLocation, _componentXml.Setup_Install.FileName);
                 if (!File.Exists(installerFile))
                 {
                     WriteStatusMessage(StatusMessageResult.Fail);
@@ -928,13 +931,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 procInfo.EnvironmentVariables.Add(Constants.ProductName, Utility.GetValueFromAppSettings(Constants.ProductName));
 
                 // When a different version is installed and an update argument set exists, the
-                // update arguments replace the normal ones. Otherwise the normal arguments are
-                // appended to the empty start value.
+                // update arguments are used instead of the normal ones. Either set is appended to
+                // the start value.
                 if (chkInstallStatus != null &&
                     chkInstallStatus.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled &&
                     !string.IsNullOrEmpty(_componentXml.Setup_Install.Arguments_Update))
                 {
-                    procInfo.Arguments = ResolveSetupArguments(Path.GetDirectoryName(installerFile), _componentXml.Setup_Install.Arguments_Update);
+                    procInfo.Arguments += ResolveSetupArguments(Path.GetDirectoryName(installerFile), _componentXml.Setup_Install.Arguments_Update);
                 }
                 else if (!string.IsNullOrEmpty(_componentXml.Setup_Install.Arguments))
                 {
@@ -1127,14 +1130,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                     }
 
-                    if (_componentXml.Setup_Uninstall.Arguments != null && _componentXml.Setup_Uninstall != null && _componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim() != string.Empty)
+                    if (_componentXml.Setup_Uninstall != null && _componentXml.Setup_Uninstall.Arguments != null && _componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim() != string.Empty)
                     {
                         //Check if the given argument is a response file
                         if (_componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty && File.Exists(Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
                         {
                             // This response-file argument is built from InstalledPath, which
                             // GetRepairString set.
-                            uninstallCommandArgument = "f1\"" + Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim());
+                            uninstallCommandArgument = "/f1\"" + Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
                         }
                         else
                         {
@@ -1427,8 +1430,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, string.Empty, string.Empty, installLocAndFileversion, _componentXml.General.Name, _componentXml.General.Description, Installer.VersionChecker.ComponentType.AdditionalSetup);
                 }
 
-                var componentInfoObj = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Setup_InstallCheck.Tool.ProductKey,
-                        _componentXml.Setup_InstallCheck.Tool.Version, null, _componentXml.General.Name, _componentXml.General.Description,
+                var componentInfoObj = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.ProductKey : string.Empty,
+                        _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.Version : string.Empty, null, _componentXml.General.Name, _componentXml.General.Description,
                         Installer.VersionChecker.ComponentType.AdditionalSetup);
                 var componentInstalledStatus = _versionChecker.CheckIfComponentInstalled(componentInfoObj);
 
