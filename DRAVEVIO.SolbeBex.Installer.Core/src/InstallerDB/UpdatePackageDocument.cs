@@ -141,6 +141,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     .Equals(packageXmlObj.Description.Trim().Trim('$')));
                     description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(text);
 
+                    descriptionFilePath = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, packageXmlObj.FileName);
                     if (InstallerModelHelper.CheckDescriptionStringType(
                              description, descriptionFilePath) == DescriptionStringType.File)
                     {
@@ -161,7 +162,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {
             lstComponents = new List<UpdateComponentDetails>();
 
-            if (string.IsNullOrEmpty(InstallerDataMgr.Instance.DABVersionDescriptionFilePath) &&
+            if (string.IsNullOrEmpty(InstallerDataMgr.Instance.DABVersionDescriptionFilePath) ||
                 !Utility.IsFileExists(InstallerDataMgr.Instance.DABVersionDescriptionFilePath))
             {
                 throw new ArgumentException("Drive Application Builder version description file does not exist!");
