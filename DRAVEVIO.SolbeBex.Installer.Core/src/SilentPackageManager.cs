@@ -200,7 +200,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                 {
                     Log.Detailed.LogInformation("Error while starting silent package manager for profile : {0}", Profile);
                     Log.Detailed.LogInformation("Error  : {0}", ex.Message);
-                    if (!_prPackageManager.HasExited)
+                    if (_prPackageManager != null && !_prPackageManager.HasExited)
                     {
                         _prPackageManager.Close();
                     }
