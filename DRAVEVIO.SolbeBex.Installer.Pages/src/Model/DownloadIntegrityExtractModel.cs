@@ -144,6 +144,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           ExtractionIntegrityCancelSource = new CancellationTokenSource();
           ExtractionIntegrityCancelToken = ExtractionIntegrityCancelSource.Token;
           DownloadPackagesCompleted = false;
+          IntegrityCheckCompleteed = false;
           // Detaching these handlers lets PrepareModelDataInSilentMode attach them again on retry
           // without two subscriptions to each event.
           downloadManagerBase.OnDownloadOnWorkerThreadStarted -=
