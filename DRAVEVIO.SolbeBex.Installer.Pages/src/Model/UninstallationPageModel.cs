@@ -604,7 +604,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         {
                             // Runs even after an exception. comp is null when neither cache lookup
                             // found the component.
-                            updateTvTooltip(comp.StatusMessage);
+                            updateTvTooltip(comp != null ? comp.StatusMessage : string.Empty);
                             UpdateTvNodeStatus(uninstallStatus);
                         }
                     }
@@ -623,7 +623,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // The external cleanup tool is resolved relative to the current working
                     // directory, and it runs only if the file exists there. WaitForExit blocks the
                     // uninstall thread until the tool ends.
-                    if (!success && !unInstallBgWorker.CancellationPending && File.Exists(CleanUpToolExecutableName))
+                    if (!success && (null == unInstallBgWorker || !unInstallBgWorker.CancellationPending) && File.Exists(CleanUpToolExecutableName))
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
@@ -641,7 +641,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
                 else
                 {
-                    if (!unInstallBgWorker.CancellationPending && File.Exists(CleanUpToolExecutableName))
+                    if ((null == unInstallBgWorker || !unInstallBgWorker.CancellationPending) && File.Exists(CleanUpToolExecutableName))
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
@@ -743,7 +743,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 break;
                             }
 
-                            if (null != OnTreeViewUpdateRequested)
+                            if (null != OnTreeViewUpateRequestedXmlNode)
                             {
                                 OnTreeViewUpateRequestedXmlNode(selComp);
                             }
@@ -789,7 +789,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         {
                             if (null != updateTvTooltip && null != UpdateTvNodeStatus)
                             {
-                                updateTvTooltip(comp.StatusMessage);
+                                updateTvTooltip(comp != null ? comp.StatusMessage : string.Empty);
                                 UpdateTvNodeStatus(uninstallStatus);
                             }
                         }
