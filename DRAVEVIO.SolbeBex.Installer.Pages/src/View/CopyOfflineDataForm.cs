@@ -347,9 +347,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 Log.Detailed.LogInformation("Initializing copy of Package {0} to the destination {1}.", downloadFile, selectedDirectory);
 
                 string downloadedFileName = Path.GetFileName(downloadFile);
-				// The source is resolved against the package scope root; downloadFile must be
-				// relative to it, while the destination uses the bare file name.
-				string downloadedFileSource = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, downloadFile);
+				// The source is the package found anywhere under the package scope, falling back to
+				// the scope root; the destination uses the bare file name.
+				string downloadedFileSource = lstInstallerPackages.FirstOrDefault(file => Path.GetFileName(file) == downloadedFileName)
+					?? Path.Combine(InstallerDataMgr.Instance.PackageScopePath, downloadFile);
 				string downloadedFileDest = Path.Combine(selectedDirectory, downloadedFileName);
 
 				bool isAlreadyCopied = File.Exists(downloadedFileSource);
