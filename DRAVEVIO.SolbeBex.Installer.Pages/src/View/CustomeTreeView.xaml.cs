@@ -51,8 +51,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             /// </summary>
             public static object ItemFromContainer(this TreeView treeView, TreeViewItem container)
             {
-                TreeViewItem parentTreeView = (TreeViewItem)treeView.ItemContainerGenerator.ItemFromContainer(container);
-                if (parentTreeView != null)
+                object parentTreeView = treeView.ItemContainerGenerator.ItemFromContainer(container);
+                if (parentTreeView != null && parentTreeView != DependencyProperty.UnsetValue)
                     return parentTreeView;
                 return ItemFromContainer(treeView.ItemContainerGenerator, treeView.Items, container);
 
@@ -70,11 +70,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     if (parentContainer == null)
                         return null;
 
-                    TreeViewItem curContainer = (TreeViewItem)parentContainer.ItemContainerGenerator.ItemFromContainer(container);
-                    if (curContainer != null)
+                    object curContainer = parentContainer.ItemContainerGenerator.ItemFromContainer(container);
+                    if (curContainer != null && curContainer != DependencyProperty.UnsetValue)
                         return curContainer;
 
-                    TreeViewItem subChildContainer = ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container) as TreeViewItem;
+                    object subChildContainer = ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container);
                     if (subChildContainer != null)
                         return subChildContainer;
                 }
@@ -207,7 +207,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     // Nodes are compared by Name rather than by reference, so two nodes with the
                     // same Name count as already selected.
-                    if (!((OptionXmlTreeModelNode) tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode) dataContext).Name))
+                    if (tree.SelectedItem == null || !((OptionXmlTreeModelNode) tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode) dataContext).Name))
                     {
                         // Forces the item containers to be generated before the lookup; otherwise
                         // ContainerFromItem can return null for nodes that were just expanded.
