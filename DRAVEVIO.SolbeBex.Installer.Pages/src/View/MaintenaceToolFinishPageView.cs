@@ -152,9 +152,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                             , this.model.WzdPageSkipped);
                         break;
 
-                    // When installation was skipped both trees are built, uninstall first, and the
-                    // search for the installation model starts from the uninstall model, so the
-                    // installation page must come before the uninstall page in the chain.
+                    // When installation was skipped both trees are built, uninstall first, and
+                    // each search starts from this finish page model and walks back along the
+                    // chain.
                     case WizardPageType.Processing:
                         //Find the Model node of the Uninstallation page.
                         AbstractPageModel pageModelForUnTreeView = this.model;
@@ -168,7 +168,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         PrepareUninstallTreeView(ref pageModelForUnTreeView);
 
                         //Find the Model node of the Installation page.
-                        AbstractPageModel pageModelForInTreeView = pageModelForUnTreeView;
+                        AbstractPageModel pageModelForInTreeView = this.model;
                         do
                         {
                             pageModelForInTreeView = pageModelForInTreeView.PreviousModel;
@@ -427,10 +427,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // nodes, so both are rechecked here.
                 if (AnyComponentsExist(model.InstallStatusOutputXml) && AnyComponentsExist(model.UnInstallStatusOutputXml))
                 {
-                    // Failure is reported only when both the install XML and the uninstall XML
-                    // contain a Failed node; a failure in just one of them still shows the success
-                    // text.
-                    bool isFailed = (IsAnythingFailed(model.InstallStatusOutputXml) && IsAnythingFailed(model.UnInstallStatusOutputXml));
+                    // Failure is reported when either the install XML or the uninstall XML
+                    // contains a Failed node.
+                    bool isFailed = (IsAnythingFailed(model.InstallStatusOutputXml) || IsAnythingFailed(model.UnInstallStatusOutputXml));
                     if (isFailed)
                     {
                         this.pbPictureBox.Image = global::DRAVEVIO.SolbeBex.Installer.Pages.Properties.Resources.Failed;
