@@ -360,10 +360,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         return;
                     }
                     // Create and start a task asynchronously
-                    Task.Factory.StartNew(() => showPackageExtractionMsg.ExtractPackage(browsePackageDlg.FileName, cts)).ContinueWith(extractTask => StopReportingProgress(), windowsFormsSynchronizationContext);
+                    Task extraction = Task.Factory.StartNew(() => showPackageExtractionMsg.ExtractPackage(browsePackageDlg.FileName, cts));
+                    extraction.ContinueWith(extractTask => StopReportingProgress(), windowsFormsSynchronizationContext);
                     // Modal, so nothing below runs until extraction has finished and the dialog
                     // has closed.
                     showPackageExtractionMsg.ShowDialog();
+                    // Rethrows any extraction failure so the workflow does not change.
+                    extraction.Wait();
 
 
                     // Read only after the modal dialog returns, so extraction has already finished
