@@ -261,7 +261,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // The description is a URI. Go there
                     webBrowserDescription.Navigate(description);
                 }
-                else if (!File.Exists(description))
+                else if (description.Contains(_optionsFolderName) || description.Contains(_optionDescriptionFolderName))
                 {
                     string descriptionFile = Path.GetFileName(description);
                     string descriptionPath = Path.GetDirectoryName(description);
@@ -327,7 +327,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // The ReleaseNotes is a URI. Go there
                     webBrowserReleaseNotes.Navigate(releaseNotes);
                 }
-                else if (!File.Exists(releaseNotes))
+                else if (releaseNotes.Contains(_optionsFolderName) || releaseNotes.Contains(_optionDescriptionFolderName))
                 {
                     string descriptionFile = Path.GetFileName(releaseNotes);
                     string descriptionPath = Path.GetDirectoryName(releaseNotes);
