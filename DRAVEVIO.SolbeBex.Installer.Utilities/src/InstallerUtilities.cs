@@ -781,7 +781,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             {
                 Version InstalledImVersion;
                 // An unparsable installed version gives Compatible, not FailedToFind.
-                if (Version.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey), out InstalledImVersion))
+                if (Version.TryParse(GetInstalledProductVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey)), out InstalledImVersion))
                 {
                     // Incompatible only when the installed version is strictly lower than the
                     // required one. Equal or higher is Compatible.
