@@ -1904,10 +1904,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             {
                 return -1;
             }
-            // The cast throws if the key exists but the value is missing or not a DWORD.
-            int value = (int)runKey.GetValue(name);
+            // A missing or non-DWORD value gives -1, the same as a missing key.
+            object value = runKey.GetValue(name);
             runKey.Close();
-            return value;
+            return value is int ? (int)value : -1;
         }
 
         /// <summary>
@@ -1916,8 +1916,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static void DeleteWorkflowTypeFromRegistry()
         {
             string name = "Workflow";
-            // This reads a different app setting key than the save and get methods.
-            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries)), true);
+            // This reads the same app setting key as the save and get methods.
+            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
 
             if (runKey == null)
             {
@@ -2157,8 +2157,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // The GetFiles search is recursive, so nested files are also deleted here.
                 var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
-                // The directory itself is deleted only when it has no files; otherwise it is left
-                // empty and a later call removes it.
+                // The directory itself is deleted once its files have been removed.
                 if (files.Count() > 0)
                 {
                     foreach (var file in files)
@@ -2169,13 +2168,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         }
                     }
                 }
-                else
+
+                RetryHelper.DoWithRetry(() =>
                 {
-                    RetryHelper.DoWithRetry(() =>
-                    {
-                        Directory.Delete();
-                    }, throwExceptionOnFailure);
-                }
+                    Directory.Delete();
+                }, throwExceptionOnFailure);
 
             }
             catch (Exception)
@@ -2485,11 +2482,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             isCancelled = false;
             // ask the user to opt for another action
             DialogResult userConfirmation = MessageBox.Show(msg, GetAppProductName(), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);           
-            // Yes returns true in the flag only until the line at the end, which sets it back to
-            // false.
+            // Yes returns true in the flag; No leaves it false.
             if (userConfirmation == DialogResult.Yes)
             {
                 isYesResult = true;                
+                return;
             }
 
             if (userConfirmation == DialogResult.Cancel)
@@ -2605,15 +2602,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             int build = 0;
 
             Version.TryParse(InstalledVersion, out majorMinor);
-            // A version with only two parts has Build -1, and that makes the Version constructor
-            // throw.
+            // A version with only two parts has Build -1, which is taken as 0 below.
             Int32.TryParse(InstalledBuildNo, out build);
 
             if (majorMinor != null)
             {
                 // Build comes from a separate value; a failed build parse gives 0, so "3.2.1" with
                 // build "45" becomes 3.2.1.45.
-                Version version = new Version(majorMinor.Major, majorMinor.Minor, majorMinor.Build, build);
+                Version version = new Version(majorMinor.Major, majorMinor.Minor, Math.Max(majorMinor.Build, 0), build);
                 return (null != version) ? version.ToString() : String.Empty;
 
             }
