@@ -139,7 +139,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                 {
                     // Only versions that carry a compatibility list are scanned. Each compatible
                     // entry contributes at most its first matching distributed component.
-                    if (abVerObj.Equals(version) && abVerObj.CompatibleComponentVersions != null)
+                    if (Equals(abVerObj.Version, version) && abVerObj.CompatibleComponentVersions != null)
                     {
                         abVerObj.CompatibleComponentVersions.ToList().ForEach(
                             (compatibleObj) =>
@@ -182,6 +182,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                 || new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.CheckIfVersionStringsEqual(compInfoObj.CompVersion, version))
                 .ToList().ForEach(disCompInfo =>
                     {
+                        compXmlObj = new ComponentXmlObject();
                         compXmlObj.CompType = disCompInfo.CompType;
                         // Component XML lookups by type compare the version with exact string
                         // equality, not the range rule used to pick the distributed entries.
@@ -206,7 +207,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         else if (disCompInfo.CompType.Equals(ComponentType.FileListComponent))
                         {
                             var flistXmlObj = this.ProductXmlObj.Components.FileListComponent.FirstOrDefault(
-                                                    fileListObj => new Guid(fileListObj.General.ID) == new Guid(id) && fileListObj.General.Version.Equals(version));
+                                                    fileListObj => new Guid(fileListObj.General.ID) == new Guid(disCompInfo.CompDescId) && fileListObj.General.Version.Equals(disCompInfo.CompVersion));
                             if (flistXmlObj != null)
                             {
                                 compXmlObj.CompXmlObject = flistXmlObj;
@@ -357,7 +358,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                             }
                                         }
 
-                                        fileLocation = Path.Combine(new[] { fileLocation + keyFileObj.Name });
+                                        fileLocation = Path.Combine(fileLocation, keyFileObj.Name);
                                     }
                                     else
                                     {
@@ -743,15 +744,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                             }
                         }
 
-                        fileLocation = Path.Combine(new[] { fileLocation + keyFileObj.Name });
+                        fileLocation = Path.Combine(fileLocation, keyFileObj.Name);
                     }
                     else
                     {
                        char[] milestoneChar = new char[] { '.', '\\' };
                        string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                         fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(new[] { resutil + keyFileObj.DestinationFolder.TrimStart(milestoneChar) + keyFileObj.Name })
-                                       : keyFileObj.DestinationFolder + keyFileObj.Name;
+                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                       : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
                     // Unlike the entries built while loading, this map also records the key file's
@@ -866,8 +867,8 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                        char[] milestoneChar = new char[] { '.', '\\' };
                        string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                         fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(new[] { resutil + keyFileObj.DestinationFolder.TrimStart(milestoneChar) + keyFileObj.Name })
-                                       : keyFileObj.DestinationFolder + keyFileObj.Name;
+                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                       : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
                     collFileHashIdPath.Add(keyFileObj.HashKey, new Tuple<string, string>(fileLocation, null));
