@@ -923,10 +923,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                    fileListPkg != null ? abDescXml.GetComponentInfo(fileListPkg) : null;
                     }
 
-                    if(compInfo != null)
+                    if(compInfo != null && !abDescXml.LstDistributedComponent.Any(distObj => new Guid(distObj.CompDescId) == new Guid(compInfo.CompDescId) && VersionComparer.CheckIfVersionStringsEqual(distObj.CompVersion, compInfo.CompVersion)))
                     {
-                        // Found components are added to the cached document list permanently, so
-                        // repeated calls add the same entry again.
+                        // Found components not yet in the cached document list are added to it
+                        // once.
                         abDescXml.LstDistributedComponent.Add(compInfo);
                     }
                     IComponentInstallData compInstData = compInfo != null ? GetInstallData(compInfo.CompDescId, compInfo.CompVersion, abVersionDescFile) : null;
