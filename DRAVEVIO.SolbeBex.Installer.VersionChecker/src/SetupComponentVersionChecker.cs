@@ -183,7 +183,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     installStatus = CheckNonMSIProductInstalled(productKey, productVersion, isExactVersion);
                 }
 
-                if (installStatus != ComponentInstalledStatus.Installed || installStatus != ComponentInstalledStatus.OlderVersionInstalled ||
+                if (installStatus != ComponentInstalledStatus.Installed && installStatus != ComponentInstalledStatus.OlderVersionInstalled &&
                     installStatus != ComponentInstalledStatus.NewerVersionInstalled)
                 {
                     return installStatus;
