@@ -186,7 +186,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
 
             if (!string.IsNullOrEmpty(profileName))
             {
-                exePath = string.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
+                exePath += string.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
             }
 
             return exePath;
