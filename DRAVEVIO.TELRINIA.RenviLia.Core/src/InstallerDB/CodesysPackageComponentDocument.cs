@@ -611,8 +611,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         }
 
         /// <summary>
-        /// Always lists the packages again, whether or not the profile is cached, and does not add
-        /// the profile to the cache. It allows the fallback path when no package manager instance
+        /// Always lists the packages again, whether or not the profile is cached, and empties the
+        /// cache, as the file then holds this profile's list. It allows the fallback path when no package manager instance
         /// exists. Returns -2 if an exception escapes.
         /// </summary>
         public static int GetInstalledCodesysPackagesForProfile(string profileName)
@@ -622,6 +622,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 Log.Detailed.LogInformation("Getting installed CODESYS packages for profile {0}", profileName);
                 string installedPackages_xmlfile = GetXMLFilePath();
+                if (_profilesInInstalledPackagesXml != null)
+                {
+                    _profilesInInstalledPackagesXml.Clear();
+                }
                 ret = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, QUOTES + profileName + QUOTES, QUOTES + installedPackages_xmlfile + QUOTES), profileName, true, 1);
                 Log.Detailed.LogInformation("Get installed CODESYS packages for profile: {0}, returned  code {1}", profileName, ret);
             }
