@@ -36,7 +36,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
                 abVerExt.Version = abVer.Version;
                 Version.TryParse(abVer.Version, out versionObj);
                 abVerExt.VersionObj = versionObj;
-                abVerExt.IsServiceRelease = versionObj.Build != 0;
+                abVerExt.IsServiceRelease = versionObj != null && versionObj.Build > 0;
                 abVerExt.CompatibleComponentVersions = abVer.CompatibleComponentVersions;
                 abVerExt.Copyright = abVer.Copyright;
                 abVerExt.Description = abVer.Description;
@@ -50,7 +50,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
             foreach (var abVextObj in lstAbVersionExt)
             {
-                abVextObj.IsBaselineHasServiceReleasedVersion = !abVextObj.IsServiceRelease && CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExt, abVextObj);
+                abVextObj.IsBaselineHasServiceReleasedVersion = !abVextObj.IsServiceRelease && abVextObj.VersionObj != null && CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExt, abVextObj);
             }
 
             return lstAbVersionExt;
@@ -58,7 +58,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
         private bool CheckIfBaselineHasServiceReleasedVersion(IList<AutomationBuilderVersionExtended> lstAbVersionExt, AutomationBuilderVersionExtended selAbVerExt)
         {
-            var foundServiceReleaseVersion = lstAbVersionExt.FirstOrDefault(abReleasedVer => abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major &&
+            var foundServiceReleaseVersion = lstAbVersionExt.FirstOrDefault(abReleasedVer => abReleasedVer.VersionObj != null && abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major &&
                     abReleasedVer.VersionObj.Minor == selAbVerExt.VersionObj.Minor && selAbVerExt.VersionObj != abReleasedVer.VersionObj);
 
             return foundServiceReleaseVersion != null;
