@@ -502,7 +502,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             AutomationBuilderVersionExtended abVersionObj = new AutomationBuilderVersionExtended();
             List<AutomationBuilderVersionExtended> abPreviousVersions = abVersionObj.GetAllAutomationBuilderVersion().ToList();
-            abPreviousVersions = abPreviousVersions.FindAll(abPrevVer => abPrevVer.VersionObj != latestVersion);
+            abPreviousVersions = abPreviousVersions.FindAll(abPrevVer => abPrevVer.VersionObj != null && abPrevVer.VersionObj != latestVersion);
 
             abPreviousVersions = abPreviousVersions.ToList<AutomationBuilderVersionExtended>().FindAll(prevVersions =>
               (latestVersion == null || prevVersions.VersionObj.Major != latestVersion.Major || prevVersions.VersionObj.Minor != latestVersion.Minor));
