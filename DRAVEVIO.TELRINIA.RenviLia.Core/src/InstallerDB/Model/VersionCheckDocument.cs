@@ -15,10 +15,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       // throws here.
       var data = XmlSerialzeHelper.DeserializeFromXml<Product>(instance.VersionCheckXmlFilePath, null, "1.1");
       ReleasedVersion = data.Version;
-      // Takes the entry whose version equals the product version; when none matches, reading its
-      // label throws.
+      // Takes the entry whose version equals the product version; when none matches, an empty
+      // label is stored.
       var releasedAbVersion = data.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(ReleasedVersion));
-      var strAbReleaseLabel = releasedAbVersion.ReleaseLabel;
+      var strAbReleaseLabel = releasedAbVersion != null ? releasedAbVersion.ReleaseLabel : null;
       instance.ReleaseLabel = !string.IsNullOrEmpty(strAbReleaseLabel) ? strAbReleaseLabel : string.Empty;
     }
 
