@@ -84,17 +84,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
                 String culture = string.Empty;
                 startInfo = new ProcessStartInfo("PackageManager");
                 //PackageManager.exe --Profile "Profile Path" --uninstall "Package, version string" -nogui
-                startInfo.Arguments = "--profile \"" + profilePath + "\" " + "--culture\"" + culture + "\" " + "--uninstall \"" + StripQuotes(installCheckId) + "," + StripQuotes(installCheckVersion) + "\"";
+                startInfo.Arguments = "--profile \"" + profilePath + "\" " + "--culture \"" + culture + "\" " + "--uninstall \"" + StripQuotes(installCheckId) + "," + StripQuotes(installCheckVersion) + "\"";
                 startInfo.CreateNoWindow = true;
                 Process process = Process.Start(startInfo);
-                // The wait for the package manager is capped at 10000 ms (10 seconds) before its
-                // exit code is read.
-                process.WaitForExit(10000);
-                returnVal = process.ExitCode;
+                // The wait for the package manager is capped at 10000 ms (10 seconds); a process
+                // still running then counts as a failed uninstall.
+                bool exited = process.WaitForExit(10000);
+                if (exited)
+                {
+                    returnVal = process.ExitCode;
+                }
                 process.Close();
 
                 // Only exit code 0 counts as success.
-                if (returnVal == 0)
+                if (exited && returnVal == 0)
                 {
                     return InstallStatus.UninstallationSuccess;
                 }
