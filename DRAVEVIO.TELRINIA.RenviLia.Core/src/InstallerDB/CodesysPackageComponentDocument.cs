@@ -216,7 +216,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // The key file is expected at <extracted scope path>\<download file name without
             // extension>\<Package_Install file name>. For example, a download "Pkg.zip" with
             // install file "Pkg.package" gives ...\Pkg\Pkg.package.
-            string installKeyFileNamePath = Path.Combine(Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName)), _componentXml.Package_Install.FileName);
+            string installKeyFileNamePath = Path.Combine(Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName)), _componentXml.Package_Install.FileName);
             strOfCodeSys.AppendLine("key File Name Path: " + installKeyFileNamePath);
             if (!string.IsNullOrEmpty(installKeyFileNamePath))
             {
@@ -249,7 +249,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             try
             {
                 int retCode = -1;
-                string downloadedComponentExtractPath = Path.GetFileNameWithoutExtension(_componentXml.Download.FileName);
+                string downloadedComponentExtractPath = Path.GetFileNameWithoutExtension(DownloadComponentName);
                 string installKeyFileNamePath = System.IO.Path.Combine(System.IO.Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, downloadedComponentExtractPath), this._componentXml.Package_Install.FileName);
                 // The check runs with beforeInstall = true, so an older installed version does not
                 // count as installed and the install goes ahead.
