@@ -20,7 +20,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             // Splits only on the first backslash, so "HKEY_LOCAL_MACHINE\SOFTWARE\A\B" gives the
             // hive "HKEY_LOCAL_MACHINE" and the path "SOFTWARE\A\B". A string with no backslash
-            // gives one part, and regComp[1] below then throws.
+            // gives one part, which counts as not found below.
             string[] regComp = prerequisite.RegistryEntry.Split(new char[] { '\\' }, 2);
             Microsoft.Win32.RegistryKey regKey;
             // Hive names must be spelled out in full and match case exactly; short forms such as
@@ -52,7 +52,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             // Only the key's presence counts; no value inside it is read. The opened key is not
             // disposed.
-            if (regKey.OpenSubKey(regComp[1]) == null)
+            if (regComp.Length < 2 || regKey.OpenSubKey(regComp[1]) == null)
             {
                 return false;
             }
