@@ -914,6 +914,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             {
                                 case "CodesysPackageComponent":
                                     var codesysComp = PackageDescriptionXmlCache.GetCodesysComponentXml(new Guid(id.Trim()), version.Trim(), exact);
+                                    if (codesysComp != null)
+                                    {
+                                        var describedPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(sFile);
+                                        if (describedPackage == null || !string.Equals(describedPackage.General.ID.Trim(), codesysComp.General.ID.Trim()) || !string.Equals(describedPackage.General.Version.Trim(), codesysComp.General.Version.Trim()))
+                                        {
+                                            readComplete = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (codesysComp == null)
                                     {
                                         try
@@ -970,6 +980,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                 case "SetupComponent":
                                     var setupComponent = PackageDescriptionXmlCache.GetSetupComponentXml(new Guid(id.Trim()), version.Trim(), exact);
 
+                                    if (setupComponent != null)
+                                    {
+                                        var describedSetup = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(sFile);
+                                        if (describedSetup == null || !string.Equals(describedSetup.General.ID.Trim(), setupComponent.General.ID.Trim()) || !string.Equals(describedSetup.General.Version.Trim(), setupComponent.General.Version.Trim()))
+                                        {
+                                            readComplete = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (setupComponent == null)
                                     {
                                         setupComponent = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(sFile);
@@ -1012,6 +1032,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                                 case "FileListComponent":
                                     var fileListComponent = PackageDescriptionXmlCache.GetFileListComponentXml(new Guid(id.Trim()), version.Trim(), exact);
+
+                                    if (fileListComponent != null)
+                                    {
+                                        var describedFileList = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(sFile);
+                                        if (describedFileList == null || !string.Equals(describedFileList.General.ID.Trim(), fileListComponent.General.ID.Trim()) || !string.Equals(describedFileList.General.Version.Trim(), fileListComponent.General.Version.Trim()))
+                                        {
+                                            readComplete = true;
+                                            continue;
+                                        }
+                                    }
 
                                     if (fileListComponent == null)
                                     {
