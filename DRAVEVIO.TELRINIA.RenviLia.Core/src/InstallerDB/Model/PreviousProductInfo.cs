@@ -105,10 +105,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     {
       if (abBaselineVersion.IsServiceRelease)
       {
-          // Swaps in the first listed entry of the same major.minor as the baseline; that entry
-          // must be the baseline itself for the result to be right.
+          // Swaps in the first listed baseline (build 0) of the same major.minor; without one the
+          // service release itself is kept.
           abBaselineVersion = LstABPrevProdVersion.FirstOrDefault(baselineVer => (baselineVer.VersionObj.Major == abBaselineVersion.VersionObj.Major)
-          && (baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor));
+          && (baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor) && (baselineVer.VersionObj.Build == 0)) ?? abBaselineVersion;
       }
 
       IList<Component> lstBaseVerComponentsFromAvd = abBaselineVersion.InstallerData.ToList()
