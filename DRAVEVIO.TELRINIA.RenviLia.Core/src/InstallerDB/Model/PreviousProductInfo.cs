@@ -29,8 +29,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       LstABPrevProdVersion = lstAbPrevProdVersions;
       IList<PreviousProductInfo> previousProducts = new List<PreviousProductInfo>();
 
-      // Keeps, per major.minor, the highest baseline (build 0) and the highest service release
-      // (build not 0), then orders newest first, e.g. 2.3.1 before 2.3.0 before 2.2.0.
+      // Keeps, per major.minor, the highest baseline (build 0 or none) and the highest service
+      // release (build above 0), then orders newest first, e.g. 2.3.1 before 2.3.0 before 2.2.0.
       IList<AutomationBuilderVersionExtended> highestPreviousProductAbVersion = LstABPrevProdVersion.ToList()
         .FindAll(abPrevProdObj => (GetHighestBaselineAbVersion(abPrevProdObj).Max(maxVer => maxVer.VersionObj) == abPrevProdObj.VersionObj) 
         || (GetHighestServiceAbVersion(abPrevProdObj).Max(maxVer => maxVer.VersionObj) == abPrevProdObj.VersionObj)).
@@ -73,21 +73,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     }
 
     /// <summary>
-    /// Every entry sharing major and minor with build 0; the max over it picks the highest baseline
+    /// Every entry sharing major and minor with build 0 or none; the max over it picks the highest baseline
     /// of that line.
     /// </summary>
     private IList<AutomationBuilderVersionExtended> GetHighestBaselineAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
     {
         return LstABPrevProdVersion.ToList().FindAll(baselineAbVerObj => (baselineAbVerObj.VersionObj.Major == abPrevProdObj.VersionObj.Major)
         && (baselineAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor)
-        && (baselineAbVerObj.VersionObj.Build == 0));
+        && (baselineAbVerObj.VersionObj.Build <= 0));
     }
 
     private IList<AutomationBuilderVersionExtended> GetHighestServiceAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
     {
         return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbverOj => (serviceReleaseAbverOj.VersionObj.Major == abPrevProdObj.VersionObj.Major)
         && (serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor)
-        && (serviceReleaseAbverOj.VersionObj.Build != 0));
+        && (serviceReleaseAbverOj.VersionObj.Build > 0));
     }
 
     private IList<IInstallerCbpComponent> GetServiceReleaseComponents(AutomationBuilderVersionExtended abVersionExtended)
@@ -105,10 +105,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     {
       if (abBaselineVersion.IsServiceRelease)
       {
-          // Swaps in the first listed baseline (build 0) of the same major.minor; without one the
+          // Swaps in the first listed baseline (build 0 or none) of the same major.minor; without one the
           // service release itself is kept.
           abBaselineVersion = LstABPrevProdVersion.FirstOrDefault(baselineVer => (baselineVer.VersionObj.Major == abBaselineVersion.VersionObj.Major)
-          && (baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor) && (baselineVer.VersionObj.Build == 0)) ?? abBaselineVersion;
+          && (baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor) && (baselineVer.VersionObj.Build <= 0)) ?? abBaselineVersion;
       }
 
       IList<Component> lstBaseVerComponentsFromAvd = abBaselineVersion.InstallerData.ToList()
