@@ -204,9 +204,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     // Every matching file is added, not just the first, so duplicate IDs in the
                     // package give duplicate sub-options. GetOptionsFiles returns null when the
-                    // folder is missing, which makes the foreach throw.
+                    // folder is missing, which gives no files.
                     var lstOptionFiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath);
-                    foreach (string file in lstOptionFiles)
+                    foreach (string file in lstOptionFiles ?? Enumerable.Empty<string>())
                     {
                         Option optdescObj = XmlSerialzeHelper.DeserializeFromXml<Option>(file);
                         if (optdescObj != null)
@@ -239,7 +239,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     Log.Detailed.LogInformation("Verifying suboption description xmls with the certificate {0}", certificateMessage);
 
                     var lstOptionFiles = PackageDescFilesFindHelper.GetAddOptionsFiles(this.scopePath);
-                    foreach (string file in lstOptionFiles)
+                    foreach (string file in lstOptionFiles ?? Enumerable.Empty<string>())
                     {
                         // Files whose signature fails are skipped and never deserialized, so an
                         // unsigned add-on sub-option is simply left out of the list.
