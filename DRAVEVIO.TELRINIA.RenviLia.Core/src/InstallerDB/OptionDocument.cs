@@ -176,8 +176,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
         /// <summary>
         /// Resolves each listed sub-option: first from the shared cache, then by scanning the
-        /// package folder for a file with the same ID. Unlike the option set lookup, the file scan
-        /// matches on ID only and ignores the version.
+        /// package folder for a file with the same ID. Like the option set lookup, the regular file
+        /// scan also matches the version.
         /// </summary>
         private void GetSubOptions(bool isAdditionalOptionSet = false)
         {
@@ -202,16 +202,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
                 else if (!isAdditionalOptionSet)
                 {
-                    // Every matching file is added, not just the first, so duplicate IDs in the
-                    // package give duplicate sub-options. GetOptionsFiles returns null when the
-                    // folder is missing, which gives no files.
+                    // Both the ID and the version are compared, and the first matching file is
+                    // added and cached. GetOptionsFiles returns null when the folder is missing,
+                    // which gives no files.
                     var lstOptionFiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath);
                     foreach (string file in lstOptionFiles ?? Enumerable.Empty<string>())
                     {
                         Option optdescObj = XmlSerialzeHelper.DeserializeFromXml<Option>(file);
                         if (optdescObj != null)
                         {
-                            if (string.Equals(subOption.ID.Trim(), optdescObj.General.ID.Trim()))
+                            if (string.Equals(subOption.ID.Trim(), optdescObj.General.ID.Trim()) &&
+                                string.Equals(subOption.Version.Trim(), optdescObj.General.Version.Trim()))
                             {
                                 // The new document resolves its own sub-options recursively before
                                 // it is cached. Sub-options that refer back to an uncached parent
@@ -220,6 +221,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                 optdoc.DescriptionFilePath = file;
                                 lstSubOptions.Add(optdoc);
                                 PackageDescriptionXmlCache.AddOption(optdoc);
+                                break;
                             }
                         }
                         else
