@@ -160,8 +160,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // The shared component list is created only on this path. For CBP option sets
             // ShareComponentsList stays null.
             this.sharedComponents = new List<string>();
-            // A missing SubOption element makes this loop throw, unlike OptionDocument, which
-            // checks for null.
+            // A set with no sub-options yields an empty list.
+            if (this.optionSetXmlObj.SubOption == null)
+                return;
             foreach (SubOption subOption in this.optionSetXmlObj.SubOption)
             {
                 // Global option Cache
@@ -239,6 +240,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// </summary>
         private void GetCbpOptions()
         {
+            if (this.optionSetXmlObj.SubOption == null)
+                return;
             foreach (SubOption subOption in this.optionSetXmlObj.SubOption)
             {
                 // Global option Cache
