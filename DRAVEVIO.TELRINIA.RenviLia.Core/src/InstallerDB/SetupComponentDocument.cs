@@ -484,7 +484,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
 
 
-                var compInfo = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Setup_InstallCheck.Tool.ProductKey, _componentXml.Setup_InstallCheck.Tool.Version, null,
+                var compInfo = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.ProductKey : string.Empty, _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.Version : string.Empty, KeyFilePath,
                         _componentXml.General.Name, _componentXml.General.Description, DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.ComponentType.Setup);
                 var result = _versionChecker.CheckIfComponentInstalled(compInfo);
                 if (result != null)
