@@ -507,7 +507,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             bool isFileExist = false;
             StringBuilder sb = new StringBuilder();
             sb.AppendLine("Setup Component: \"" + Name + "\" source files verification.");
-            string keyFileNamePath = Path.Combine(Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName)), _componentXml.Setup_Install.FileName);
+            string keyFileNamePath = Path.Combine(Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName)), _componentXml.Setup_Install.FileName);
             sb.AppendLine("key File Name Path: " + keyFileNamePath);
 
             // Check Key file
@@ -560,7 +560,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             bool isFileExist = false;
 
-            string scopePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName));
+            string scopePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName));
             string sourcePath = string.Empty;
 
             foreach (var fileEntry in _componentXml.Setup_Install.ExecuteRegistryFiles)
@@ -593,7 +593,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             bool isFileExist = false;
 
-            string scopePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName));
+            string scopePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName));
 
             if (_componentXml.Setup_Install.CopyFilesOrDirs != null && _componentXml.Setup_Install.CopyFilesOrDirs.FileCopy != null && _componentXml.Setup_Install.CopyFilesOrDirs.FileCopy.Any())
             {
@@ -730,8 +730,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
 
                 setupFileName = _componentXml.Setup_Install.FileName;
-                setupFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName), string.IsNullOrEmpty(_componentXml.Setup_Install.SetupLocation) ? string.Empty : _componentXml.Setup_Install.SetupLocation, setupFileName);
-                destinationFolder = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(_componentXml.Download.FileName));
+                setupFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName), string.IsNullOrEmpty(_componentXml.Setup_Install.SetupLocation) ? string.Empty : _componentXml.Setup_Install.SetupLocation, setupFileName);
+                destinationFolder = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(DownloadComponentName));
                 
                 // Delete all files and directories that need to be deleted.
                 if (_componentXml.Setup_Install.DeleteFilesOrDirs != null)
