@@ -1198,7 +1198,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         InstalledPath = GetInstallionLocationFromRegistry(productKey);
                     }
 
-                    if (this._componentXml.Setup_Uninstall.Arguments != null && this._componentXml.Setup_Uninstall != null &&
+                    if (this._componentXml.Setup_Uninstall != null && this._componentXml.Setup_Uninstall.Arguments != null &&
                         this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim() != string.Empty)
                     {
                         if (this._componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty &&
