@@ -1204,7 +1204,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         if (this._componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty &&
                             File.Exists(Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
                         {
-                            aditionalParams += "f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim());
+                            aditionalParams += "/f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
                         }
                         else if (this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim().Contains(BatchFileExtension) &&
                             File.Exists(Path.Combine(string.Empty, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
