@@ -1296,7 +1296,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         ExitcodeStatus processExitCode = UninstallUsingExecuteCommand();
 
                     // Custom cleanup runs only after the uninstaller exits with 0.
-                    if (processExitCode == ExitcodeStatus.Success || (int)processExitCode == 0)
+                    if ((processExitCode == ExitcodeStatus.Success || (int)processExitCode == 0) && _componentXml.Setup_Uninstall != null)
                     {
                         ClearCustomRegistriesAndFolders(_componentXml.Setup_Uninstall.DeleteFilesOrDirs, _componentXml.Setup_Uninstall.ExecuteRegistryFiles, _componentXml.Setup_Uninstall.DeleteRegistryEntries);
                     }
@@ -1343,7 +1343,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             bool isCallingExeOrBatchUninstaller = false;
             // A configured uninstaller path is run directly instead of through cmd.exe. If the
             // file does not exist, the command stays empty and nothing is run.
-            if (!string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.UninstallerLocation))
+            if (_componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.UninstallerLocation))
             {
                 isCallingExeOrBatchUninstaller = true;
 
@@ -1915,7 +1915,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             string productKey = string.Empty;
             string unInstallString = string.Empty;
 
-            if (!string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ABRegKey))
+            if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ABRegKey))
             {
                 string OSValue = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
                 // ABRegKey is split at its last backslash into key path and value name. Example:
@@ -1927,7 +1927,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             }
             else
             {
-                if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey) &&
+                if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey) &&
                     (this._componentXml.General.ID == "{08F7349A-165B-4E31-A535-378A1EE2DF89}" || this._componentXml.General.ID == "{C2AD96A1-BB00-4C66-8CA7-C777F2C24C9F}"))
                 {
                     string UnistalRegistryRoot = Environment.Is64BitOperatingSystem ? UNINSTALREGISTRYROOT64 : UNINSTALREGISTRYROOT;
@@ -1960,7 +1960,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         }
                     }
                 }
-                else if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey))
+                else if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey))
                 {
                     productKey = this._componentXml.Setup_Uninstall.ProductKey;
                 }
@@ -1983,7 +1983,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 InstalledPath = GetInstallionLocationFromRegistry(productKey);
 
                 // ArgumentsFilter is removed as plain text from the uninstall command.
-                if (!string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ArgumentsFilter))
+                if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ArgumentsFilter))
                 {
                     Log.Detailed.LogInformation("Uninstall command before modification '" + unInstallString + "'");
                     unInstallString = unInstallString.Replace(this._componentXml.Setup_Uninstall.ArgumentsFilter, string.Empty);
