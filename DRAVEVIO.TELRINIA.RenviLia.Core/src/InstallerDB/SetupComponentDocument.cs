@@ -1561,22 +1561,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 processInfo.RedirectStandardError = true;
                 processInfo.RedirectStandardOutput = true;
 
-                // Both output streams are redirected and read only after the process exits.
+                // Both output streams are redirected. Standard error is read asynchronously and
+                // standard output is read before waiting, so a full pipe buffer cannot block the child.
                 Process proc = Process.Start(processInfo);
+                var errorOutput = new StringBuilder();
+                proc.ErrorDataReceived += (sender, e) => { if (e.Data != null) { errorOutput.AppendLine(e.Data); } };
+                proc.BeginErrorReadLine();
 
                 // try to bring to front
                 BringRunningProcessToFront(proc);
 
-                proc.WaitForExit();
-
                 // *** Read the streams ***
                 string output = proc.StandardOutput.ReadToEnd();
+                proc.WaitForExit();
                 if (!string.IsNullOrEmpty(output))
                 {
                     Log.Detailed.LogInformation(output);
                 }
 
-                string error = proc.StandardError.ReadToEnd();
+                string error = errorOutput.ToString();
                 if (!string.IsNullOrEmpty(error))
                 {
                     Log.Detailed.LogInformation(error);
