@@ -1816,7 +1816,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     // UninstallString.
                     if (unInstallKey.GetValue(QUIETUNINSTALLSTRINGKEY) != null)
                     {
-                        if (true == unInstallKey.GetValue("NoModify").Equals(1))
+                        if (true == object.Equals(unInstallKey.GetValue("NoModify"), 1))
                         {
                             repairString.Clear();
                         }
