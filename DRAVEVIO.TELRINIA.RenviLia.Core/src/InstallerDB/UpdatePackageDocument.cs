@@ -298,7 +298,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     Text descriptionInLanguage = packageXmlObj.Strings.ToList<Text>().Find(str => str.id.ToString(CultureInfo.CurrentCulture).Equals(packageXmlObj.Description.Trim().Trim(new char[] { '$' })));
                     description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionInLanguage);
-                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.LocalizedString)
+                    if (!string.IsNullOrEmpty(descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.LocalizedString)
                     {
                         // If path is relative then convert it to absolute path.
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
