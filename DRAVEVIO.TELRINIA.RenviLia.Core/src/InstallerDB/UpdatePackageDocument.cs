@@ -319,7 +319,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             lstComponents = new List<UpdateComponentDetails>();
 
 
-            if (string.IsNullOrEmpty(InstallerDataMgr.Instance.VersionCheckXmlFilePath) && !Utility.IsFileExists(InstallerDataMgr.Instance.VersionCheckXmlFilePath))
+            if (string.IsNullOrEmpty(InstallerDataMgr.Instance.VersionCheckXmlFilePath) || !Utility.IsFileExists(InstallerDataMgr.Instance.VersionCheckXmlFilePath))
             {
                 throw new ArgumentException("Automation Builder version description file does not exist!");
             }
