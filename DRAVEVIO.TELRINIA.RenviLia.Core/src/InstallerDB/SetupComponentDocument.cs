@@ -99,7 +99,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     _description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(text);
                     // A localized description may be a relative file path, resolved against the
                     // description file's folder.
-                    if (InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.FilePath)
+                    if (!string.IsNullOrEmpty(_descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.FilePath)
                     {
                         _description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(_descriptionFilePath), _description));
                     }
