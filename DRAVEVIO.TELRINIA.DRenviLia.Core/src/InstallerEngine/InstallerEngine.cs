@@ -81,11 +81,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
                 string profileDir = "";
                 string cultureText = "";
                 ProcessStartInfo procStartInfo = new ProcessStartInfo("PackageManager");
-                procStartInfo.Arguments = "--profile \"" + profileDir + "\" --culture\"" + cultureText + "\" --uninstall \"" + systemName + "," + vendorName + "\"";
+                procStartInfo.Arguments = "--profile \"" + profileDir + "\" --culture \"" + cultureText + "\" --uninstall \"" + systemName + "," + vendorName + "\"";
                 procStartInfo.CreateNoWindow = true;
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(procStartInfo);
                 // Waits at most 10 seconds (10000 ms) for the package manager to exit.
-                process.WaitForExit(10000);
+                if (!process.WaitForExit(10000))
+                {
+                    process.Close();
+                    return InstallStatus.UninstallationFail;
+                }
                 exitCode = process.ExitCode;
                 process.Close();
                 if (exitCode == 0)
