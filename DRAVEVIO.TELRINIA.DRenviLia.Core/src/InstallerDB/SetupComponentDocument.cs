@@ -510,9 +510,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     this._componentXml.General.Description, DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker.ComponentType.Setup);
                 }
 
-                // This dereferences Tool without a null check. When Tool is null, this throws and
-                // the catch leaves _compInstalledVersion unchanged.
-                var fileInfo = new ComponentInfo(this._componentXml.General.ID, this._componentXml.General.Version, this._componentXml.Setup_InstallCheck.Tool.ProductKey, this._componentXml.Setup_InstallCheck.Tool.Version, null, this._componentXml.General.Name,
+                // The version check uses the tool data, when present, and the collected key files.
+                var fileInfo = new ComponentInfo(this._componentXml.General.ID, this._componentXml.General.Version, this._componentXml.Setup_InstallCheck.Tool != null ? this._componentXml.Setup_InstallCheck.Tool.ProductKey : string.Empty, this._componentXml.Setup_InstallCheck.Tool != null ? this._componentXml.Setup_InstallCheck.Tool.Version : string.Empty, installedComponentFiles, this._componentXml.General.Name,
                     this._componentXml.General.Description, DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker.ComponentType.Setup);
                 var compRes = this._versionChecker.CheckIfComponentInstalled(fileInfo);
 
@@ -626,7 +625,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 }
 
                 // prepare installation, e.g. change current directory to the downloaded setup files.
-                var setupFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(this._componentXml.Download.FileName), this._componentXml.Setup_Install.SetupLocation, this._componentXml.Setup_Install.FileName);
+                var setupFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, Path.GetFileNameWithoutExtension(this.DownloadComponentName), this._componentXml.Setup_Install.SetupLocation, this._componentXml.Setup_Install.FileName);
                 if (!File.Exists(setupFilePath))
                 {
                     this.WriteStatusMessage(StatusMessageResult.Fail);
@@ -879,16 +878,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         repairString = GetRepairString(productKey);
                     }
 
-                    // Arguments is dereferenced before Setup_Uninstall is null-checked. If
-                    // Setup_Uninstall is null, this throws.
-                    if (_componentXml.Setup_Uninstall.Arguments != null && this._componentXml.Setup_Uninstall != null && _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim() != string.Empty)
+                    // Setup_Uninstall is null-checked before its Arguments are read.
+                    if (this._componentXml.Setup_Uninstall != null && _componentXml.Setup_Uninstall.Arguments != null && _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim() != string.Empty)
                     {
                         if (_componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty && File.Exists(Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim())))
                         {
-                            // This builds an InstallShield response-file switch, f1"<path>, for an
+                            // This builds an InstallShield response-file switch, /f1"<path>", for an
                             // .iss argument that exists under InstalledPath. InstalledPath is set
                             // by GetRepairString.
-                            additionalArgument = "f1\"" + Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim());
+                            additionalArgument = "/f1\"" + Path.Combine(InstalledPath, _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim()) + "\"";
                         }
                         else if (_componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim().Contains(BatchFileExtension) && File.Exists(Path.Combine(string.Empty, _componentXml.Setup_Uninstall.Arguments.Replace("\n", string.Empty).Trim())))
                         {
@@ -1009,7 +1007,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     }
 
                     // Check for uninstaller entry from repository DB.
-                    if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.UninstallerLocation))
+                    if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.UninstallerLocation))
                     {
                         // The flag name aside, it is set only for a configured
                         // UninstallerLocation. It makes ExcecuteUninstallCommand start the file
@@ -1077,7 +1075,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     // and its uninstall registry key are removed by hand.
                     if (uninstallationStatus == ExitcodeStatus.Success && this._componentXml.General.ID.Equals("{8F6F8211-DD74-43AA-819D-C0B38C49C900}") /* Linaro Toolchain */)
                     {
-                        if (!string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.UninstallerLocation))
+                        if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.UninstallerLocation))
                         {
                             string uninstallerLocation = Path.GetDirectoryName(this._componentXml.Setup_Uninstall.UninstallerLocation);
                             if (Directory.Exists(uninstallerLocation))
@@ -1091,10 +1089,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     }
                                 }
 
-                                // Directory.Delete without recursion throws if subfolders remain.
-                                // The catch then reports UninstallationFail even though the
-                                // uninstaller itself succeeded.
-                                Directory.Delete(uninstallerLocation);
+                                // The folder is deleted together with any subfolders that remain.
+                                Directory.Delete(uninstallerLocation, true);
                             }
                         }
 
@@ -1205,18 +1201,21 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 psi.RedirectStandardError = true;
                 psi.RedirectStandardOutput = true;
 
-                // Both streams are redirected but read only after the process exits. A child that
-                // fills a pipe buffer can block, and then WaitForExit never returns.
+                // Both streams are redirected. Standard error is read asynchronously and standard
+                // output is read before waiting, so a full pipe buffer cannot block the child.
                 Process proc = Process.Start(psi);
-                proc.WaitForExit();
+                var errorOutput = new StringBuilder();
+                proc.ErrorDataReceived += (sender, e) => { if (e.Data != null) { errorOutput.AppendLine(e.Data); } };
+                proc.BeginErrorReadLine();
 
                 string outputString = proc.StandardOutput.ReadToEnd();
+                proc.WaitForExit();
                 if (!string.IsNullOrEmpty(outputString))
                 {
                     Log.Detailed.LogInformation(outputString);
                 }
 
-                string errorString = proc.StandardError.ReadToEnd();
+                string errorString = errorOutput.ToString();
                 if (!string.IsNullOrEmpty(errorString))
                 {
                     Log.Detailed.LogInformation(errorString);
@@ -1432,7 +1431,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (_unInstallRegistryRootKey.GetValue(QUIETUNINSTALLSTRINGKEY) != null)
                     {
                         //Checking NoModify flag, If it is present and to Remove Installshield package has to be removed using QuietUninstallstring.
-                        if (_unInstallRegistryRootKey.GetValue("NoModify").Equals(1))
+                        if (object.Equals(_unInstallRegistryRootKey.GetValue("NoModify"), 1))
                         {
                             repairString.Clear();
                         }
@@ -1566,7 +1565,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
             // Get productKey from <Setup_Uninstall> element, if exists.
             // Else from <Setup_InstallCheck> element, if exists.
-            if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey))
+            if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey))
             {
                 productKey = this._componentXml.Setup_Uninstall.ProductKey;
             }
