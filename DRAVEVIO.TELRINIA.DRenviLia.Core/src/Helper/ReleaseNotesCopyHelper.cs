@@ -128,6 +128,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.Helper
                 if (automationBuilderVersionNode == null)
                 {
                     Log.Detailed.LogInformation("AutomationBuilder_Version element could not be found in current release info file");
+                    if (System.IO.File.Exists(filePath))
+                        Utility.DeleteFileWithRetry(filePath);
                     return;
                 }
 
