@@ -54,7 +54,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
 
                 //Added to fill the model of table Automation_Builder_Version with absolute values
                 currentAbVersion.VersionObj = abVersionObjVersion;
-                currentAbVersion.IsServiceRelease = abVersionObjVersion.Build != 0;
+                currentAbVersion.IsServiceRelease = abVersionObjVersion != null && abVersionObjVersion.Build > 0;
 
                 currentAbVersion.CompatibleComponentVersions = abVersionObj.CompatibleComponentVersions;
                 currentAbVersion.Copyright = abVersionObj.Copyright;
@@ -70,7 +70,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
 
             lstAbVersionExtends.ToList().ForEach(abVersion =>
             {
-                abVersion.IsBaselineHasServiceReleasedVersion = (!abVersion.IsServiceRelease) ? CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExtends, abVersion) : false;
+                abVersion.IsBaselineHasServiceReleasedVersion = (!abVersion.IsServiceRelease && abVersion.VersionObj != null) ? CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExtends, abVersion) : false;
             });
 
             return lstAbVersionExtends;
@@ -78,7 +78,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
 
         private  bool CheckIfBaselineHasServiceReleasedVersion(IList<AutomationBuilderVersionExtended> lstAbVersionExt, AutomationBuilderVersionExtended selAbVerExt)
         {
-            return lstAbVersionExt.FirstOrDefault(abReleasedVer => abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major  &&
+            return lstAbVersionExt.FirstOrDefault(abReleasedVer => abReleasedVer.VersionObj != null && abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major  &&
                                                            abReleasedVer.VersionObj.Minor == selAbVerExt.VersionObj.Minor &&
                                                            selAbVerExt.VersionObj != abReleasedVer.VersionObj) != null;
         }
