@@ -573,7 +573,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             AutomationBuilderVersionExtended automationBuilderVersionsList = new AutomationBuilderVersionExtended();
 
             IList<AutomationBuilderVersionExtended> prevAbVersions = automationBuilderVersionsList.GetAllAutomationBuilderVersion().ToList().FindAll(abPrevVer => abPrevVer.VersionObj != latestVersion);
-            prevAbVersions = prevAbVersions.ToList().FindAll(prevVersions => prevVersions.VersionObj.Major != latestVersion.Major || prevVersions.VersionObj.Minor != latestVersion.Minor);
+            prevAbVersions = prevAbVersions.ToList().FindAll(prevVersions => latestVersion == null || prevVersions.VersionObj.Major != latestVersion.Major || prevVersions.VersionObj.Minor != latestVersion.Minor);
             
             PreviousProductInfo productInfo = new PreviousProductInfo();
             previousProdInfoList.AddRange(productInfo.GetAllPreviousAbProducts(prevAbVersions));
