@@ -145,7 +145,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     // requires the ID, after trimming, and the version, without trimming, to match
                     // exactly.
                     var supportedOption =
-                        from file in optionDescFiles
+                        from file in optionDescFiles ?? Enumerable.Empty<string>()
                         let optionXml = XmlSerialzeHelper.DeserializeFromXml<Option>(file, null)
                         where optionXml != null && string.Equals(subOption.ID.Trim(), optionXml.General.ID.Trim())
                               && string.Equals(subOption.Version, optionXml.General.Version)
@@ -228,7 +228,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     IEnumerable<string> optionDescFiles = PackageDescFilesFindHelper.GetCbpOptionsFiles(scopePath);
                     var supportedOption =
-                        from file in optionDescFiles
+                        from file in optionDescFiles ?? Enumerable.Empty<string>()
                         let optionXml = XmlSerialzeHelper.DeserializeFromXml<Option>(file, null)
                         where
                             optionXml != null && string.Equals(subOption.ID.Trim(), optionXml.General.ID.Trim())
