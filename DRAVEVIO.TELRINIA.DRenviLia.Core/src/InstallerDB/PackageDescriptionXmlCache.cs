@@ -111,13 +111,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         #region Clear All
 
         /// <summary>
-        /// Only the main option cache is cleared. dictAddOptionDoc is kept, so even ClearAll leaves
-        /// the additional options in place.
+        /// Clears the main and the additional option caches.
         /// </summary>
         public static void ClearOptions()
         {
             if (dictOptionDoc !=null)
             dictOptionDoc.Clear();
+
+            if (dictAddOptionDoc != null)
+                dictAddOptionDoc.Clear();
         }
 
         /// <summary>
