@@ -660,7 +660,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 if (compRes != null && compRes.CompInstallStatus == ComponentInstalledStatus.UpdateForced &&
                     !string.IsNullOrEmpty(this._componentXml.Setup_Install.Arguments_Update))
                 {
-                    psi.Arguments = this.ResolveSetupArguments(Path.GetDirectoryName(setupFilePath), this._componentXml.Setup_Install.Arguments_Update);
+                    psi.Arguments += this.ResolveSetupArguments(Path.GetDirectoryName(setupFilePath), this._componentXml.Setup_Install.Arguments_Update);
                 }
                 else if (!string.IsNullOrEmpty(this._componentXml.Setup_Install.Arguments))
                 {
