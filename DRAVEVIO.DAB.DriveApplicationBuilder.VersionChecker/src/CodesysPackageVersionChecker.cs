@@ -122,8 +122,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 				{
 					installedVersion = xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
 					// Replaces the value from the line above with the largest of all matching
-					// entries, compared as strings, so "9.0" beats "10.0".
-					installedVersion = xmlParameters.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").Max();
+					// entries, compared as versions, so "10.0" beats "9.0".
+					installedVersion = xmlParameters.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").OrderByDescending((string v) => Version.TryParse(v, out Version parsed) ? parsed : null).FirstOrDefault();
 					string installedDateQuery = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
 					if (xmlParameters.QueryExists(installedDateQuery))
 					{
