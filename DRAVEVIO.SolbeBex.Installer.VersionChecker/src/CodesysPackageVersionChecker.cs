@@ -170,9 +170,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         if (xp.QueryExists(queryStr))
         {
           installedVersion = xp.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
-          // When the same Guid occurs more than once, this keeps the largest version string. The
-          // comparison is ordinal, so "9.0" sorts above "10.0".
-          installedVersion = xp.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").Max();
+          // When the same Guid occurs more than once, this keeps the largest version. The
+          // comparison is by version, so "10.0" sorts above "9.0".
+          installedVersion = xp.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").OrderByDescending((string v) => Version.TryParse(v, out Version parsed) ? parsed : null).FirstOrDefault();
 
           string installedDateString = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
           if (xp.QueryExists(installedDateString))
