@@ -684,9 +684,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         }
 
         /// <summary>
-        /// Every key file must exist and match its hash. For a file whose hash differs, a version
-        /// of the form major.minor[.build[.revision]] in Item2 lets it pass, unless the file's
-        /// FileVersion is higher, in which case OlderVersionInstalled is returned.
+        /// Every key file must exist and match its hash. For a file whose hash differs,
+        /// OlderVersionInstalled is returned when the file's FileVersion is higher than a version
+        /// of the form major.minor[.build[.revision]] in Item2, and NotInstalled otherwise.
         /// </summary>
         private ComponentInstalledStatus CheckIfFilesAreInstalled()
         {
@@ -726,12 +726,13 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                             {
                                 // A file version higher than the stated one returns
                                 // OlderVersionInstalled; an equal or lower version, or one that
-                                // cannot be parsed, lets the file pass despite its hash.
+                                // cannot be parsed, reports NotInstalled.
                                 if (compVers < fileDetectionVers)
                                 {
                                     return ComponentInstalledStatus.OlderVersionInstalled;
                                 }
                             }
+                            return ComponentInstalledStatus.NotInstalled;
                         }
                         else
                         {
