@@ -212,8 +212,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         private string GetProductKeyValueOfPBFromRegistry(string productKey)
         {
             // this.productVersion must parse as a System.Version here; a range pattern or empty
-            // string throws, because this method has no catch.
-            Version productVersion = new Version(this.productVersion);
+            // string gives no product key.
+            if (!Version.TryParse(this.productVersion, out Version productVersion))
+            {
+                return string.Empty;
+            }
             string panelBuilderProductKey = string.Empty;
 
             string pBshortVerRegPath = System.IO.Path.Combine(panelCommonRegPath, productKey);
