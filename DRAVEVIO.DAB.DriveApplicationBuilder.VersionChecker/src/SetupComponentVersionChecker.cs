@@ -191,9 +191,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
         private string GetProductKeyValueOfPBFromRegistry(string localProdutKeyStr)
         {          
-            // productVersion must parse as a Version or this throws; no catch exists in this
-            // method or in its caller.
-            var localPBInstalledVersion = new Version(productVersion);
+            // productVersion must parse as a Version, or no product key is returned.
+            if (!Version.TryParse(productVersion, out var localPBInstalledVersion))
+            {
+                return string.Empty;
+            }
             var localeUninstallRegPathStr = string.Empty;
             var localeProductKey = string.Empty;
             var localCommon32BitRegPathStr = Path.Combine(panelCommonRegPath, localProdutKeyStr);
