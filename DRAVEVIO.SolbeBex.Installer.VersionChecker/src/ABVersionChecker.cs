@@ -858,9 +858,8 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (version != null)
             {
-                // Building from version.Build throws when the registry version has only two parts,
-                // because Build is then -1.
-                System.Version fullVer = new System.Version(version.Major, version.Minor, version.Build, revision);
+                // A registry version with only two parts has Build -1, which is taken as 0 here.
+                System.Version fullVer = new System.Version(version.Major, version.Minor, Math.Max(version.Build, 0), revision);
                 return fullVer == null ? string.Empty : fullVer.ToString();
             }
             
