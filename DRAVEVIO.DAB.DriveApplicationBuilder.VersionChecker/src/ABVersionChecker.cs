@@ -755,9 +755,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             Int32.TryParse(revisionNumberRegValue, out abRevisionNumVer);
             if (abInstalledProductVer != null)
             {
-                // The constructor throws if Build is undefined (-1), which happens when
-                // ProductVersion has only two parts.
-                Version abInstalledProductVerWithRevision = new Version(abInstalledProductVer.Major, abInstalledProductVer.Minor, abInstalledProductVer.Build, abRevisionNumVer);
+                // Build is undefined (-1) when ProductVersion has only two parts, and is then
+                // taken as 0.
+                Version abInstalledProductVerWithRevision = new Version(abInstalledProductVer.Major, abInstalledProductVer.Minor, Math.Max(abInstalledProductVer.Build, 0), abRevisionNumVer);
                 return abInstalledProductVerWithRevision != null ? abInstalledProductVerWithRevision.ToString() : string.Empty;
             }
             // An unparseable registry version is returned unchanged, possibly null.
