@@ -855,7 +855,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             if (abVersion != null)
             {
-                var abVersionWithRevision = new Version(abVersion.Major, abVersion.Minor, abVersion.Build, buildRevisionNumber);
+                var abVersionWithRevision = new Version(abVersion.Major, abVersion.Minor, Math.Max(abVersion.Build, 0), buildRevisionNumber);
                 if (abVersionWithRevision == null)
                 {
                     return string.Empty;
