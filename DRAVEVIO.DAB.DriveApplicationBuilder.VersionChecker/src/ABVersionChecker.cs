@@ -666,7 +666,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
 
-                if (tmpABVersion.Major == abBaseLineVersion.Major && tmpABVersion.Minor == abBaseLineVersion.Minor)
+                if (tmpABVersion != null && tmpABVersion.Major == abBaseLineVersion.Major && tmpABVersion.Minor == abBaseLineVersion.Minor)
                 {
                     if (tmpABVersion.Build == 0)
                     {
@@ -706,8 +706,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
 
-                // An unparseable entry version throws here, as it does in the baseline search.
-                if (tmpABVersion.Major == abInstVersion.Major && tmpABVersion.Minor == abInstVersion.Minor && tmpABVersion.Build == abInstVersion.Build)
+                if (tmpABVersion != null && tmpABVersion.Major == abInstVersion.Major && tmpABVersion.Minor == abInstVersion.Minor && tmpABVersion.Build == abInstVersion.Build)
                 {
                     lstBasedOnAbVersion.Add(tmpABVersion);
                 }
