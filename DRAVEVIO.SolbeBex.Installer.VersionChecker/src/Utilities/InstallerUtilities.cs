@@ -161,7 +161,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// <returns>The Profile Folder</returns>
         public static string GetABProfilesFolder()
         {
-            return Path.Combine(InstallerUtilities.GetInstallationFolderPath(DABProductKey), "Profiles");
+            return Path.Combine(InstallerUtilities.GetInstallationFolderPath(DABProductKey) ?? string.Empty, "Profiles");
         }
 
         /// <summary>
@@ -170,9 +170,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// <returns>Dab common folder</returns>
         public static string GetDABCommonFolder()
         {
-            // If the product is not found, GetInstallationFolderPath returns null and Path.Combine
-            // throws ArgumentNullException. Every path built from this folder then throws as well.
-            return Path.Combine(InstallerUtilities.GetInstallationFolderPath(DABProductKey), "Common");
+            // If the product is not found, GetInstallationFolderPath returns null, which is taken
+            // as an empty folder, so the result is just "Common".
+            return Path.Combine(InstallerUtilities.GetInstallationFolderPath(DABProductKey) ?? string.Empty, "Common");
         }
 
         /// <summary>
