@@ -220,7 +220,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         {
             // If the install folder is not found, GetInstallationFolderPath returns null and
             // Path.Combine gives just "Profiles", a relative path.
-            return Path.Combine(GetInstallationFolderPath(ABProductKey), "Profiles");
+            return Path.Combine(GetInstallationFolderPath(ABProductKey) ?? string.Empty, "Profiles");
         }
 
         /// <summary>
