@@ -128,9 +128,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // returns true adds its compatible components, so duplicates are possible.
             foreach (AutomationBuilderVersion abinstalleItem in this.ProductXmlObj.AutomationBuilderVersions.ToList())
             {
-                // This compares an AutomationBuilderVersion object against a string through
-                // Equals. Whether it ever returns true depends on that type's Equals override.
-                if (abinstalleItem.Equals(version))
+                if (Equals(abinstalleItem.Version, version))
                 {
                     // A version entry without compatible components contributes nothing, so the
                     // result can be an empty list but never null.
@@ -323,11 +321,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                                 }
                                             }
                                         }
-                                        // This is plain concatenation, because Path.Combine
-                                        // receives only one argument. DestinationFolder must
-                                        // therefore end with a backslash, or the file name is
-                                        // glued onto the folder name.
-                                        fileLocation = Path.Combine(fileLocation + keyFileObj.Name);
+                                        fileLocation = Path.Combine(fileLocation, keyFileObj.Name);
                                     }
                                     else
                                     {
@@ -633,18 +627,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                             }
                         }
 
-                        // Like the loader, the folder and the file name are concatenated, not
-                        // joined. The folder needs a trailing backslash.
-                        fileLocation = Path.Combine(new string[] { fileLocation + keyFileObj.Name });
+                        fileLocation = Path.Combine(fileLocation, keyFileObj.Name);
                     }
                     else
                     {
                         char[] charArray = new char[] { '.', '\\' };
                         string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        // Unlike the loader, this path does not trim leading dots and backslashes
-                        // and joins by concatenation. The installation folder and
-                        // DestinationFolder must carry their own separators.
-                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(new string[] { destinationFolderPath + keyFileObj.DestinationFolder.TrimStart(charArray) + keyFileObj.Name }) : keyFileObj.DestinationFolder + keyFileObj.Name;
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
                     // Unlike the loader, this stores each key file's FileVersion as the second
                     // tuple value, so the fallback object can also check file versions.
@@ -739,14 +728,14 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
 
                     // Path.Combine is used here with two arguments and inserts the separator
-                    // itself, unlike the setup-component variant.
+                    // itself, as in the setup-component variant.
                     fileLocation = Path.Combine(destinationFolder, keyFileObj.Name);
                 }
                 else
                 {
                     char[] charArray = new char[] { '.', '\\' };
                     string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(new string[] { destinationFolderPath + keyFileObj.DestinationFolder.TrimStart(charArray) + keyFileObj.Name }) : keyFileObj.DestinationFolder + keyFileObj.Name;
+                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                 }
                 collFileHashIdPath.Add(keyFileObj.HashKey, new Tuple<string, string>(fileLocation, null));
             });
