@@ -72,7 +72,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 				/// <summary>
 				/// Collects the distributed components listed as compatible with the suite versions
-				/// for which Equals(version) holds. Returns an empty list when none match or when a
+				/// whose Version equals the given one. Returns an empty list when none match or when a
 				/// matching version has no compatible list.
 				/// </summary>
 				public IList<IComponentInfo> GetCompatibleCompOfAutomationBuilder(string version)
@@ -80,7 +80,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 						IList<IComponentInfo> listCompInfo = new List<IComponentInfo>();
 						foreach (AutomationBuilderVersion abProductObj in ProductXmlObj.AutomationBuilderVersions)
 						{
-								if (abProductObj.Equals(version) && abProductObj.CompatibleComponentVersions != null)
+								if (Equals(abProductObj.Version, version) && abProductObj.CompatibleComponentVersions != null)
 								{
 										foreach (Component compatObj in abProductObj.CompatibleComponentVersions)
 										{
@@ -136,9 +136,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 								}
 								else if (disCompInfo.CompType.Equals(ComponentType.FileListComponent))
 								{
-										// This branch looks up by the id and version passed in,
-										// not by the matched entry's values.
-										var fileListComp = ProductXmlObj.Components.FileListComponent.FirstOrDefault(fileListObj => new Guid(fileListObj.General.ID) == new Guid(id) && fileListObj.General.Version.Equals(version));
+										// Like the other two branches, this looks up by the
+										// matched entry's id and version.
+										var fileListComp = ProductXmlObj.Components.FileListComponent.FirstOrDefault(fileListObj => new Guid(fileListObj.General.ID) == new Guid(disCompInfo.CompDescId) && fileListObj.General.Version.Equals(disCompInfo.CompVersion));
 										if (fileListComp != null)
 												compXmlObj.CompXmlObject = fileListComp;
 								}
@@ -267,10 +267,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										filePath = filePath.Trim(Path.GetInvalidPathChars());
 									}
 								}
-								// Path.Combine with a single element returns that element. The
-								// name is therefore glued straight onto the folder, which must
-								// already end with a separator.
-								filePath = Path.Combine(new string[] { filePath + key.Name });
+								filePath = Path.Combine(filePath, key.Name);
 							}
 							else
 							{
@@ -634,17 +631,14 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 																}
 														}
 												}
-												filePath = Path.Combine(new string[] { filePath + key.Name });
+												filePath = Path.Combine(filePath, key.Name);
 										}
 										else
 										{
 												char[] charsToTrim = { '.', '\\' };
 												var productKey = InstallerUtilities.GetResolvedProductKey(key.DestinationInstallerProductKey);
 												string instDirOfTool = InstallerUtilities.GetInstallationFolderPath(productKey);
-												// Here the install directory, folder and name are
-												// concatenated directly, so separators must already
-												// be present in the data.
-												filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool + key.DestinationFolder.TrimStart(charsToTrim) + key.Name) : key.DestinationFolder + key.Name;
+												filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool, key.DestinationFolder.TrimStart(charsToTrim), key.Name) : Path.Combine(key.DestinationFolder, key.Name);
 										}
 										// A duplicate HashKey throws here, and this method does
 										// not catch it.
@@ -730,7 +724,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 														tempFilePath = tempFilePath.Trim(Path.GetInvalidPathChars());
 												}
 										}
-										// Unlike the setup case, Path.Combine with two parts
+										// As in the setup case, Path.Combine with two parts
 										// inserts a separator when one is needed.
 										filePath = Path.Combine(tempFilePath, keyFile.Name);
 								}
@@ -739,7 +733,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										char[] charsToTrim = { '.', '\\' };
 										var productKey = InstallerUtilities.GetResolvedProductKey(keyFile.DestinationInstallerProductKey);
 										string instDirOfTool = InstallerUtilities.GetInstallationFolderPath(productKey);
-										filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool + keyFile.DestinationFolder.TrimStart(charsToTrim) + keyFile.Name) : keyFile.DestinationFolder + keyFile.Name;
+										filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool, keyFile.DestinationFolder.TrimStart(charsToTrim), keyFile.Name) : Path.Combine(keyFile.DestinationFolder, keyFile.Name);
 								}
 								collFileHashIdPath.Add(keyFile.HashKey, filePath);
 						}
