@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using DRAVEVIO.SolbeBex.Installer.VersionChecker;
 using Microsoft.Win32;
 using Xunit;
@@ -95,6 +96,26 @@ namespace DRAVEVIO.Tests
 
             Install("changed by the user", null);
             Assert.Equal(ComponentInstalledStatus.NotInstalled, Status(FileListId, "1.0.0.0"));
+        }
+
+        [Fact]
+        public void ASetupComponentsKeyFileIsCheckedAfterItsProductKey()
+        {
+            // The sample with a key file for the setup component, in a folder written without a trailing backslash.
+            XDocument description = XDocument.Load(Description);
+            XNamespace ns = description.Root.Name.Namespace;
+            description.Descendants(ns + "Tool").Single().AddAfterSelf(new XElement(ns + "KeyFiles", new XElement(ns + "KeyFile", new XElement(ns + "Name", "Template.txt"),
+                new XElement(ns + "DestinationFolder", @"%ProgramFiles%\SampleProduct\Templates"), new XElement(ns + "HashKey", "D41D8CD98F00B204E9800998ECF8427E"))));
+            string path = Path.Combine(ProgramFiles, "VersionCheck.xml");
+            Directory.CreateDirectory(ProgramFiles);
+            description.Save(path);
+            ComponentVersionChecker setup = new ABDescriptionDocument(path).LstDistributedComponent.Single(c => c.CompDescId == SetupId).CompVersChecker;
+
+            Install(null, "1.0.0.0");
+            Assert.Equal(ComponentInstalledStatus.NotInstalled, setup.CheckIfComponentInstalled());
+
+            Install(string.Empty, null);
+            Assert.Equal(ComponentInstalledStatus.Installed, setup.CheckIfComponentInstalled());
         }
 
         [Fact]
