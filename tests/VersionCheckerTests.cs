@@ -27,6 +27,8 @@ namespace DRAVEVIO.Tests
         private static readonly string UninstallKey = (Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : "SOFTWARE")
             + @"\Microsoft\Windows\CurrentVersion\Uninstall\{5E6F7A8B-9C0D-4E1F-A2B3-C4D5E6F7A8B9}";
         private static readonly string Description = Path.Combine(Path.GetDirectoryName(typeof(VersionCheckerTests).Assembly.Location), "SampleData", "VersionCheck.xml");
+        private static readonly string InstalledPackages = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "DriveApplicationBuilderInstaller",
+            SolbeBex.Installer.VersionChecker.Utilities.Utility.GetFilePathWithMajorVersion("{0}"), "InstalledPackages.xml");
 
         private readonly IVersionChecker checker = ABVersionChecker.Instance;
         private readonly string[] programFilesVariables = { "ProgramFiles", "ProgramFiles(x86)" };
@@ -47,6 +49,11 @@ namespace DRAVEVIO.Tests
             }
 
             Registry.LocalMachine.DeleteSubKeyTree(UninstallKey, false);
+            if (File.Exists(InstalledPackages))
+            {
+                File.Delete(InstalledPackages);
+            }
+
             if (Directory.Exists(ProgramFiles))
             {
                 Directory.Delete(ProgramFiles, true);
@@ -87,6 +94,18 @@ namespace DRAVEVIO.Tests
             Assert.Equal(new Version(1, 0, 0, 0), installed[SetupId]);
             Assert.Equal(new Version(1, 0, 0, 0), installed[FileListId]);
             Assert.False(installed.ContainsKey(PackageId));
+        }
+
+        [Fact]
+        public void TheHighestOfSeveralInstalledPackageVersionsIsReported()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(InstalledPackages));
+            File.WriteAllText(InstalledPackages, "<InstalledPackages><Package><Guid>7f3e2d1c-0b9a-4877-8665-544332211000</Guid><Version>9.0.0.0</Version></Package>"
+                + "<Package><Guid>7f3e2d1c-0b9a-4877-8665-544332211000</Guid><Version>10.0.0.0</Version></Package></InstalledPackages>");
+
+            IComponentResult result = checker.CheckIfComponentInstalled(PackageId, "1.0.0.0", Description, false);
+
+            Assert.Equal(new Version(10, 0, 0, 0), result.GetCompInstallData.CompInstalledProductVersion);
         }
 
         [Fact]
