@@ -97,6 +97,22 @@ namespace DRAVEVIO.Tests
         }
 
         [Fact]
+        public void ListingWithTheCustomerPackagesTwiceAddsNoComponentTwice()
+        {
+            Install(string.Empty, null);
+            string customerPackages = Path.Combine(ProgramFiles, "CustomerPackages");
+            Directory.CreateDirectory(customerPackages);
+            // A package's component description: the component's elements under a root without namespace.
+            new XElement("FileListComponent", XDocument.Load(Description).Descendants().First(e => e.Name.LocalName == "FileListComponent").Elements())
+                .Save(Path.Combine(customerPackages, "Templates.ComponentDesc"));
+
+            ((IVersionChecker1)checker).GetInstalledComponentLst(Description, customerPackages);
+            ((IVersionChecker1)checker).GetInstalledComponentLst(Description, customerPackages);
+
+            Assert.Single(checker.GetInstalledComponentLst(Description), c => c.CompDescId == FileListId);
+        }
+
+        [Fact]
         public void TheHighestOfSeveralInstalledPackageVersionsIsReported()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(InstalledPackages));
