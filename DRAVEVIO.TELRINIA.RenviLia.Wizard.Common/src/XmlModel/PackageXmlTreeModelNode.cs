@@ -105,11 +105,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
             {
                 // Check the status for the child nodes. 
                 bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
-                // Here a child in Success, not Running, is what marks the parent
+                // Here a child in Running is what marks the parent
                 // IndeterminateRunning, unless all children succeeded. Because this test comes
-                // before the failure tests, a parent with both Success and Failed children becomes
+                // before the failure tests, a parent with both Running and Failed children becomes
                 // IndeterminateRunning.
-                bool isIndeterminateRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status));
+                bool isIndeterminateRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Running == xmlChildNode.Status));
                 bool isChildFailed = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status));
                 bool allChildFailed = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
                 bool allChildrenSuccess = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
@@ -174,6 +174,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
 
                 Description = xmlParams.QueryString(xPath + "//@description", string.Empty);
                 ReleaseNotes = xmlParams.QueryString(xPath + "//@releaseNotes", string.Empty);
+                DownloadLink = xmlParams.QueryString(xPath + "//@downloadlink", string.Empty);
                 Type = xmlParams.QueryString(xPath + "//@type", string.Empty); ;
 
                 // The child list is replaced, not cleared, so any reference to the old list no
