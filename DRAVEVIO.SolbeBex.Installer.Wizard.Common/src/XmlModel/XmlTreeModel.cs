@@ -61,8 +61,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         public void UpdateXmlTreeNodeStatus(IXmlTreeModelNode xmlModelNode,
             XmlTreeModelNodeStatusTypes xmlTreeNodeStatus, XmlTreeViewFilterTypes filterType = XmlTreeViewFilterTypes.All)
         {
-            // The lock takes a fresh object on every call, so it never excludes another caller.
-            lock (new Object())
+            lock (_statusLock)
             {
                 Log.Detailed.Require(xmlModelNode != null);
                 if (xmlModelNode != null)
@@ -421,5 +420,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
         private const string _optioinDesc = "OptionDescriptions";
         private const string _options = "Options";
+        private readonly Object _statusLock = new Object();
     }
 }
