@@ -39,6 +39,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
         public string OutputXmlFileFullPath { get; private set; }
         private const string _optioinDesc = "OptionDescriptions";
         private const string _options = "Options";
+        private readonly Object _statusLock = new Object();
 
         public event EventHandler<XmlTreeModelNodeStateChangedEventArgs> OnXmlTreeModelNodeStateChanged;
         public event EventHandler<XmlTreeModelNodeStatusChangedEventArgs> OnXmlTreeModelNodeStatusChanged;
@@ -69,7 +70,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
         /// </summary>
         public void UpdateXmlTreeNodeStatus(IXmlTreeModelNode xmlModelNode, XmlTreeModelNodeStatusTypes xmlTreeNodeStatus, XmlTreeViewFilterTypes filterType)
         {
-            lock (new Object())
+            lock (_statusLock)
             {
                 Log.Detailed.Require(xmlModelNode != null);
 
