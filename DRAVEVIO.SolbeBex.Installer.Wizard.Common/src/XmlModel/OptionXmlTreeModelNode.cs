@@ -628,13 +628,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
                     bool isAllChildrensUnChecked = xmlChildrenNodes.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeCheckStateTypes.Unchecked == xmlChildNode.NodeCheckState);
 
-                    // Only Checked and Indeterminate children count as partial, so a mix of
-                    // CheckedBothParentChild and Unchecked children gives Unchecked. When every
-                    // child is Checked or Indeterminate but not all are fully checked, the count
-                    // equals the total and the parent is also Unchecked.
-                    IList<IXmlTreeModelNode> xmlCheckedChildrenNodes = xmlChildrenNodes.ToList().Where(xmlchild => xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Checked || xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Indeterminate).ToList();
+                    // Any checked, indeterminate or fully checked child counts as partial; the
+                    // all-checked case is tested first below.
+                    IList<IXmlTreeModelNode> xmlCheckedChildrenNodes = xmlChildrenNodes.ToList().Where(xmlchild => xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Checked || xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.Indeterminate || xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild || xmlchild.NodeCheckState == XmlTreeModelNodeCheckStateTypes.AlwaysChecked).ToList();
 
-                    bool isAnyChildrenChecked = (xmlCheckedChildrenNodes != null && xmlCheckedChildrenNodes.Count > 0) && (xmlCheckedChildrenNodes.Count != xmlChildrenNodes.Count);
+                    bool isAnyChildrenChecked = (xmlCheckedChildrenNodes != null && xmlCheckedChildrenNodes.Count > 0);
 
                     // A non-empty tooltip means checked options depend on this parent, so it stays
                     // Checked even with every child unchecked.
