@@ -284,8 +284,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
         /// </summary>
         private bool DownloadItems(IList<DownloadItemModel> downloadItems)
         {
-            // Every item is attempted even after a failure, and each later result overwrites the
-            // flag.
+            // Every item is attempted even after a failure; any failure keeps the overall result
+            // false.
             bool isSuccessful = true;
             DownloadStatus downloadStatus = DownloadStatus.NotDownloaded;
             foreach (DownloadItemModel downloadItem in downloadItems)
@@ -299,9 +299,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                     this._downloadManagerBase.Download(null, downloadItem.FileURL, InstallerDataMgr.Instance.PackagesDownloadsFolderPath, downloadItem.FileHash);
 
                     downloadStatus = this._downloadManagerBase.FileDownloadStatus;
-                    // Because the flag is overwritten, the result reflects only the last item; an
-                    // earlier failure is lost if the last item succeeds.
-                    isSuccessful = downloadStatus == DownloadStatus.AlreadyDownloaded || downloadStatus == DownloadStatus.DownloadCompleted;
+                    isSuccessful = (downloadStatus == DownloadStatus.AlreadyDownloaded || downloadStatus == DownloadStatus.DownloadCompleted) && isSuccessful;
                 }
                 catch (Exception exception)
                 {
