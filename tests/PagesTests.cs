@@ -283,6 +283,35 @@ namespace DRAVEVIO.Tests
             Assert.Empty(model.ComponentsToInstallInModify);
         }
 
+        /// <summary>
+        /// The options tree's check states as its tree view sets them (XmlTreeModel.UpdateXmlTreeNodeCheckState): an
+        /// option whose sub-option groups are each partly checked, or one group fully checked and the other not, is
+        /// partly checked.
+        /// </summary>
+        [Fact]
+        public void AnOptionWithSomeOfItsSubOptionsCheckedIsPartlyChecked()
+        {
+            var root = new OptionXmlTreeModelNode();
+            var groups = new[] { new OptionXmlTreeModelNode { Parent = root }, new OptionXmlTreeModelNode { Parent = root } };
+            foreach (OptionXmlTreeModelNode group in groups)
+            {
+                root.Children.Add(group);
+                group.Children.Add(new OptionXmlTreeModelNode { Parent = group });
+                group.Children.Add(new OptionXmlTreeModelNode { Parent = group });
+            }
+
+            var tree = new XmlTreeModel();
+            tree.UpdateXmlTreeNodeCheckState(groups[0].Children[0], XmlTreeModelNodeCheckStateTypes.Checked, XmlTreeViewFilterTypes.OptionsOnly);
+            tree.UpdateXmlTreeNodeCheckState(groups[1].Children[0], XmlTreeModelNodeCheckStateTypes.Checked, XmlTreeViewFilterTypes.OptionsOnly);
+            Assert.Equal(XmlTreeModelNodeCheckStateTypes.Indeterminate, groups[1].NodeCheckState);
+            Assert.Equal(XmlTreeModelNodeCheckStateTypes.Indeterminate, root.NodeCheckState);
+
+            tree.UpdateXmlTreeNodeCheckState(groups[1].Children[0], XmlTreeModelNodeCheckStateTypes.Unchecked, XmlTreeViewFilterTypes.OptionsOnly);
+            tree.UpdateXmlTreeNodeCheckState(groups[0].Children[1], XmlTreeModelNodeCheckStateTypes.Checked, XmlTreeViewFilterTypes.OptionsOnly);
+            Assert.Equal(XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild, groups[0].NodeCheckState);
+            Assert.Equal(XmlTreeModelNodeCheckStateTypes.Indeterminate, root.NodeCheckState);
+        }
+
         [Fact]
         public void TheCopyOfflineDataFormExtractsAPackageForTheInstallation()
         {
