@@ -1528,18 +1528,18 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             _view.XmlTvOption.LoadTreeView(_model.XmlTvModel, XmlTreeViewFilterTypes.All);
             SetAllOptionsList();
 
-            if (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
+            if (allOptionsList != null && (_model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation
                 || _model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation  // T647210
-                )
+                ))
             {
                 SetPackageDetailsForOfflineInstallation(allOptionsList);
             }
 
             // set OptionSets as checked based on the install status also.
-            if (!_model.IsInstallationAfterUninstallAll)
+            if (!_model.IsInstallationAfterUninstallAll && allOptionsList != null)
             {
-                // allOptionsList can be null here when the set has no dictionary entry, and
-                // iterating it then throws.
+                // allOptionsList is null when the set has no dictionary entry, and is then
+                // skipped.
                 this.UpdateInstallationStatus(allOptionsList);
             }
 
@@ -1807,11 +1807,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 string xslPath = Utility.GetCombinedPath(Utility.GetDocPath(), "StyleSheets\\CheckedOptionSet.xsl");
                 _model.OutputXmlData = Utility.GetXslTransformedOutputData(optionInfo, xslPath);
                 // This second transform runs on the first transform's output. Any failure is
-                // swallowed and leaves OutputXmlData unchanged or only partly set.
+                // logged and leaves OutputXmlData unchanged or only partly set.
                 _model.OutputXmlData = Utility.GetXslTransformedOutputData(_model.OutputXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
             }
-            catch
+            catch (Exception ex)
             {
+                Log.Detailed.LogError(ex);
             }
         }
 
