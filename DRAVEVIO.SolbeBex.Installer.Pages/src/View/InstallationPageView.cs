@@ -472,7 +472,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
                     if (uielemnt != null)
                     {
-                        if (!((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)uielemnt).Name))
+                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)uielemnt).Name))
                         {
                             tree.UpdateLayout();
                             TreeViewItem tvi = tree.ContainerFromItem(uielemnt);
