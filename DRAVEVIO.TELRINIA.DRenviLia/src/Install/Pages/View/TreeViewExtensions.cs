@@ -50,11 +50,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "It is an extention method")]
         public static Object ItemFromContainer(this TreeView treeView, TreeViewItem container)
         {
-            // A container this generator does not own yields DependencyProperty.UnsetValue, which
-            // the cast turns into null. Only items that are themselves TreeViewItem objects are
-            // ever returned.
-            TreeViewItem parentContainer = treeView.ItemContainerGenerator.ItemFromContainer(container) as TreeViewItem;
-            if (parentContainer != null)
+            // A container this generator does not own yields DependencyProperty.UnsetValue, and
+            // the search then goes on through the nested generators.
+            Object parentContainer = treeView.ItemContainerGenerator.ItemFromContainer(container);
+            if (parentContainer != null && parentContainer != System.Windows.DependencyProperty.UnsetValue)
                 return parentContainer;
             else
                 return ItemFromContainer(treeView.ItemContainerGenerator, treeView.Items, container);
@@ -70,12 +69,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 if (parentContainer == null)
                     return null;
 
-                TreeViewItem item = parentContainer.ItemContainerGenerator.ItemFromContainer(container) as TreeViewItem;
+                Object item = parentContainer.ItemContainerGenerator.ItemFromContainer(container);
 
-                if (item != null)
+                if (item != null && item != System.Windows.DependencyProperty.UnsetValue)
                     return item;
 
-                TreeViewItem subItem = ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container) as TreeViewItem;
+                Object subItem = ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container);
 
                 if (subItem != null)
                     return subItem;
