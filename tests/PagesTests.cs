@@ -473,6 +473,54 @@ namespace DRAVEVIO.Tests
             Assert.Contains("<Option name=\"Sample Product\" status=\"Success\" />", File.ReadAllText(status));
         }
 
+        [Fact]
+        public void TheMaintenanceFinishPageShowsAModifyWithAFailedInstallAsFailed()
+        {
+            // The page names its status file from Setup's settings: it runs in a domain that reads Setup.exe.config.
+            string setupConfig = Path.GetFullPath(Path.Combine(CoreData.TestDirectory, "..", "..", "..", "DRAVEVIO", "src", "SolbeBex", "Installer", "Setup", "bin", "Debug", "Setup.exe.config"));
+            AppDomain domain = AppDomain.CreateDomain("Setup", null, new AppDomainSetup { ApplicationBase = CoreData.TestDirectory, ConfigurationFile = setupConfig });
+            try
+            {
+                domain.DoCallBack(FinishAModifyWithAFailedInstall);
+                Assert.Equal("Modification failed", domain.GetData("status"));
+                Assert.Equal(true, domain.GetData("skippedTreesLoaded"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>
+        /// The maintenance finish page view after a modify run (the uninstall page, then the installation page, whose
+        /// status XML alone has a failed component): its status text, then whether both trees load with the
+        /// installation page skipped.
+        /// </summary>
+        private static void FinishAModifyWithAFailedInstall()
+        {
+            var uninstallation = new UninstallationPageModel(WizardWorkflowTypes.UnInstallation)
+            {
+                OutputXmlData = "<Product name=\"Sample\" version=\"1.0\"><OptionSet name=\"Standard Edition\"><Option name=\"Sample Product\" status=\"Success\"><Component name=\"Sample Product\" status=\"Success\" /></Option></OptionSet></Product>",
+            };
+            var installation = new InstallationPageModel(WizardWorkflowTypes.UnInstallation)
+            {
+                PreviousModel = uninstallation,
+                OutputXmlData = "<Product name=\"Sample\" version=\"1.0\"><OptionSet name=\"Standard Edition\"><Option name=\"Sample Package\" status=\"Failed\"><Component name=\"Sample Package\" status=\"Failed\" /></Option></OptionSet></Product>",
+            };
+            using (var view = new MaintenaceToolFinishPageView(new MaintenanceToolFinishPageModel(WizardWorkflowTypes.UnInstallation) { PreviousModel = installation }))
+            {
+                view.LoadUIData();
+                AppDomain.CurrentDomain.SetData("status", view.Controls.Find("lblStatus", true).Single().Text);
+            }
+
+            var skipped = new MaintenanceToolFinishPageModel(WizardWorkflowTypes.UnInstallation) { PreviousModel = installation, IsInstallationPageSkipped = true, WzdPageSkipped = WizardPageType.Processing };
+            using (var view = new MaintenaceToolFinishPageView(skipped))
+            {
+                view.LoadUIData();
+                AppDomain.CurrentDomain.SetData("skippedTreesLoaded", skipped.XmlTvModel != null && skipped.XmlTvUninstallModel != null);
+            }
+        }
+
         /// <summary>The finish page after the installation page, in silent mode with /r:y, on the installation page's status XML (XmlTreeModel.SaveAsXmlRawData).</summary>
         private static void FinishAfterInstallation()
         {
