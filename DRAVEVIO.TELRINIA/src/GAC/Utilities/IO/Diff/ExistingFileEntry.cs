@@ -97,12 +97,16 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.Diff
                     return 0;
                 }
 
-                // An entry of one of the three non-equal kinds is greater than an entry of another
-                // kind, but two such entries of different kinds both report greater, so the order
-                // is not consistent when those are mixed.
+                // An entry of one of the three non-equal kinds is greater than an entry of a kind
+                // that comes later in the order changed, removed, added, then all other kinds.
                 if (this.Change == ChangeType.Changed && entry.Change != ChangeType.Changed)
                 {
                     return 1;
+                }
+
+                if (entry.Change == ChangeType.Changed && this.Change != ChangeType.Changed)
+                {
+                    return -1;
                 }
 
                 if (this.Change == ChangeType.OnlyLeft && entry.Change != ChangeType.OnlyLeft)
@@ -110,9 +114,19 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.Diff
                     return 1;
                 }
 
+                if (entry.Change == ChangeType.OnlyLeft && this.Change != ChangeType.OnlyLeft)
+                {
+                    return -1;
+                }
+
                 if (this.Change == ChangeType.OnlyRight && entry.Change != ChangeType.OnlyRight)
                 {
                     return 1;
+                }
+
+                if (entry.Change == ChangeType.OnlyRight && this.Change != ChangeType.OnlyRight)
+                {
+                    return -1;
                 }
 
                 // Entries of the same kind are ordered by the culture-sensitive, case-sensitive
