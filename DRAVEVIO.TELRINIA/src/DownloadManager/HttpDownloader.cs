@@ -339,6 +339,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             }
             catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
                 Log.Detailed.LogError(ex, "Exception in GetFileSizeFromServer");
             }
             return fileSize;
@@ -409,8 +410,9 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 if (downloadedSize != 0 && downloadedSize.Equals(fileServerSize))
                     return true;
             }
-            catch
+            catch (Exception ex)
             {
+                (ex as WebException)?.Response?.Close();
                 //In any case we assume the file is not downloded
                 return false;
             }
