@@ -73,10 +73,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     {
                     }
 
+                    FileInfo downloadedFileInfo = new FileInfo(filePathName);
+                    this.FileInfoData.FileDownloadedSize = Convert.ToUInt32(downloadedFileInfo.Length);
+                    this.FileInfoData.FileActualSize = Convert.ToUInt32(downloadedFileInfo.Length);
                     this.DownloadedFile = filePathName;
                 }
 
                 this.FileDownloadStatus = DownloadStatus.DownloadCompleted;
+                this.DownloadCompleted("Completed");
             }
             catch (Exception exception)
             {
