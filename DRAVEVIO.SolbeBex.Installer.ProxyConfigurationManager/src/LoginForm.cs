@@ -496,6 +496,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 wRes = wReq.GetResponse();
                 if (null != wRes)
                 {
+                    networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername), CryptographyAlgorithm.Decrypt(byteUserPwd));
                     Log.Detailed.LogInformation("The response using case 5 is {0}", wRes.ContentLength);
                     Log.Detailed.LogInformation("Network Credentials using Case 5 Add Authorization Header Passes.");
                 }
@@ -519,8 +520,6 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 }
             }
 
-            // Even when the request succeeds this stays null, because no NetworkCredential is
-            // created in this case.
             return networkCredential;
         }
 
