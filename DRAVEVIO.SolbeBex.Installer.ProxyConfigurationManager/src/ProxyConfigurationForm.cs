@@ -106,11 +106,13 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 if (proxyAddr != null)
                 {
                     // WinHTTP can return several proxies separated by semicolons, e.g.
-                    // "a:8080;b:8080". The loop stops at the first one that answers. The first one
-                    // that throws ends the loop through the catch, so later entries are not tried.
+                    // "a:8080;b:8080". They are tried in turn until one answers; only when the
+                    // last one throws too does the catch below report the failure.
                     string[] proxyAddresses = proxyAddr.Split(';');
+                    int untried = proxyAddresses.Length;
                     foreach (string proxy in proxyAddresses)
                     {
+                        untried--;
                         webRequest = WebRequest.Create(DestinationUrl);
                         if (proxy != null)
                         {
@@ -120,7 +122,16 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                             // ServicePointManager is process-wide, so this also applies to every
                             // later connection in the installer.
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                            httpWebRespone = webRequest.GetResponse() as HttpWebResponse;
+                            try
+                            {
+                                httpWebRespone = webRequest.GetResponse() as HttpWebResponse;
+                            }
+                            catch (WebException ex) when (untried > 0)
+                            {
+                                sbMsg.Append(string.Format("Error: {0}", ex.Message));
+                                sbMsg.AppendLine();
+                                continue;
+                            }
                             ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
                             // Keeps the first proxy that answered. Later successes, including
                             // those from later calls on the same form, do not overwrite it.
