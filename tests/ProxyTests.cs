@@ -87,6 +87,47 @@ namespace DRAVEVIO.Tests
         }
 
         [Fact]
+        public void TheLoginFormTakesTheCredentialAServerAcceptsOnlyWithTheFirstRequest()
+        {
+            // This server sends no challenge: only the Basic header sent with the first request (case 5) gets in.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            listener.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext request = server.GetContext();
+                        request.Response.StatusCode = request.Request.Headers["Authorization"] == "Basic dXNlcjpzZWNyZXQ=" ? 200 : 401;
+                        request.Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                    // Stopped.
+                }
+            }) { IsBackground = true }.Start();
+
+            using (var login = new LoginForm(url))
+            {
+                login.Controls.Find("txtbxUsername", true)[0].Text = "user";
+                login.Controls.Find("txtbxDwp", true)[0].Text = "secret";
+                typeof(LoginForm).GetMethod("btnOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(login, new object[] { null, System.EventArgs.Empty });
+                server.Stop();
+
+                Assert.True(login.IsLoginAccepted);
+                Assert.Equal("user", login.NetCreds.UserName);
+                Assert.Equal("secret", login.NetCreds.Password);
+            }
+        }
+
+        [Fact]
         public void TheProxyFormComesBackForAnEmptyAddressThenSendsTheDownloadThroughTheProxyTyped()
         {
             var proxy = new TcpListener(IPAddress.Loopback, 0);
