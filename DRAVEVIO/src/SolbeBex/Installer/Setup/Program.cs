@@ -226,19 +226,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     thrdSplashForm.Start();
                 }
 
-                // checking if the offline installation package has all the installed options.
-                if (isDefaultOfflineWorkflow)
-                {
-                    // This reads DriveApplicationBuilderSpecificAction before it is assigned
-                    // further below, so it sees that property's value as it stood before this
-                    // startup assigned it.
-                    if (!VerifyIfOfflineSetupComplete())
-                    {
-                        Application.Exit();
-                        return 1;
-                    }                    
-                }
-
                 bool updateAvailable = false;
 
                 //Check if the Specific Action (DriveApplicationBuilderSpecificAction) key is configured to true or false.
@@ -257,6 +244,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 }
 
                 InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = websiteOptions;
+
+                // checking if the offline installation package has all the installed options.
+                if (isDefaultOfflineWorkflow)
+                {
+                    if (!VerifyIfOfflineSetupComplete())
+                    {
+                        Application.Exit();
+                        return 1;
+                    }                    
+                }
 
                 //// if the current installation is Entire Interactive/ Interactive with DADT Codesys install only.
                 if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && 
@@ -1033,9 +1030,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         Log.Detailed.LogError(new Exception(), msg);
                     }
 
-                    // Application.Exit does not stop Main, and the caller returns false. Startup
-                    // therefore goes on after a failed copy.
                     Application.Exit();
+                    Environment.Exit(1);
                 }
             }
         }
