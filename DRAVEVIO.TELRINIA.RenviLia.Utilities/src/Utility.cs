@@ -815,7 +815,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             Log.Detailed.Require(true);
             if (showBalloon)
             {
-                using (ToolTip toolTip = new ToolTip())
+                ToolTip toolTip = new ToolTip();
                 {
                     Log.Detailed.Require(toolTip != null);
                     toolTip.RemoveAll();
@@ -828,12 +828,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     toolTipText.Append(popupText);
                     // Showing the tooltip while inactive and then again while active is the order
                     // used here to get the balloon to appear on the first attempt. The ToolTip is
-                    // disposed when the using block ends, which can remove the balloon before
-                    // AutoPopDelay runs out.
+                    // disposed by a timer once AutoPopDelay has run out.
                     toolTip.Active = false;
                     toolTip.Show(toolTipText.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
                     toolTip.Active = true;
                     toolTip.Show(toolTipText.ToString(), ctrlToShow, toolTipLocation, toolTip.AutoPopDelay);
+                    System.Windows.Forms.Timer disposeTimer = new System.Windows.Forms.Timer();
+                    disposeTimer.Interval = toolTip.AutoPopDelay;
+                    disposeTimer.Tick += (s, e) => { disposeTimer.Stop(); disposeTimer.Dispose(); toolTip.Dispose(); };
+                    disposeTimer.Start();
                 }
             }
         }
@@ -1041,7 +1044,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             if (!isValidAdmin)
             {
                 Log.Summary.LogInformation("You need Administrator Privileges on this system to use this application.");
-                ShowErrorDialog(Resources.RequiredAdminPrivilege, null);
+                if (!isCmdLineMode)
+                {
+                    ShowErrorDialog(Resources.RequiredAdminPrivilege, null);
+                }
             }
             return isValidAdmin;
         }
@@ -1360,8 +1366,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 return -1;
 
             // The registry stores this as a DWord, so it comes back as int. If the key exists
-            // without the value, GetValue returns null and the cast throws NullReferenceException.
-            int worklowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey);
+            // without the value, GetValue returns the default -1.
+            int worklowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey, -1);
             adskWizardKey.Close();
             return worklowType;
         }
@@ -2020,11 +2026,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             int _buildNumber = 0;
             Version.TryParse(productVersion, out _productVersion);
             int.TryParse(buildNumber, out _buildNumber);
-            // A Version parsed from only two parts has Build = -1, and the Version constructor
-            // below throws ArgumentOutOfRangeException for a negative build.
+            // A Version parsed from only two parts has Build = -1, which is taken as 0 below.
             if (_productVersion != null)
             {
-                Version installedVersion = new Version(_productVersion.Major, _productVersion.Minor, _productVersion.Build, _buildNumber);
+                Version installedVersion = new Version(_productVersion.Major, _productVersion.Minor, Math.Max(_productVersion.Build, 0), _buildNumber);
                 return (installedVersion != null) ? installedVersion.ToString() : string.Empty;
             }
             // If ProductVersion cannot be parsed, the raw registry string is returned unchanged,
