@@ -112,25 +112,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 if (this.CleanUpConfigurationData != null)
                 {
                     Log.Detailed.LogInformation("Do Stop all running processes activity");
-                    // Each step overwrites status, so only the result of the last step,
-                    // ClearAllRegistryEntries, decides the exit code; earlier failures are only
-                    // logged.
-                    status = this.StopAllProcessAndService();
+                    // Each step is combined into status, so a failure in any step decides the
+                    // exit code.
+                    status &= this.StopAllProcessAndService();
                     Log.Detailed.LogInformation("Do Delete all folders activity");
-                    status = this.DeleteFolders();
+                    status &= this.DeleteFolders();
                     Log.Detailed.LogInformation("Do Delete all files activity");
-                    status = this.DeleteFiles();
+                    status &= this.DeleteFiles();
                     Log.Detailed.LogInformation("Do Clean registry activity activity");
                     // Reg files run before the explicit key list, so keys they already removed are
                     // found missing and skipped by ClearAllRegistryEntries.
-                    status = this.ClearRegistryEntriesByInstallingRegFiles();
-                    status = this.ClearAllRegistryEntries();
+                    status &= this.ClearRegistryEntriesByInstallingRegFiles();
+                    status &= this.ClearAllRegistryEntries();
                 }
                    
                 Log.Summary.LogInformation("Finished CleanUp Activity");
                 if (status == true)
                 {
-                    // Exit code 0 means the last registry step succeeded; 1 means it failed or an
+                    // Exit code 0 means every step succeeded; 1 means a step failed or an
                     // exception escaped.
                     Environment.ExitCode = 0;
                     if (isSilentActivity == false)
@@ -522,7 +521,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             }
             else if (keyPath.StartsWith(CleanUpUtility.USERS) || keyPath.StartsWith(CleanUpUtility.HKEY_USERS))
             {
-                string subKeyRelativePath = keyPath.Replace(CleanUpUtility.USERS, string.Empty).Replace(CleanUpUtility.HKEY_USERS, string.Empty).TrimStart(new[] { '\\' });
+                string subKeyRelativePath = keyPath.Replace(CleanUpUtility.HKEY_USERS, string.Empty).Replace(CleanUpUtility.USERS, string.Empty).TrimStart(new[] { '\\' });
                 return Registry.Users.OpenSubKey(subKeyRelativePath);
             }
             else if (keyPath.StartsWith(CleanUpUtility.CURRENTCONFIG) || keyPath.StartsWith(CleanUpUtility.HKEY_CURRENT_CONFIG))
@@ -823,7 +822,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                         }
                         else if (regKey.StartsWith(CleanUpUtility.USERS) || regKey.StartsWith(CleanUpUtility.HKEY_USERS))
                         {
-                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.USERS, string.Empty).Replace(CleanUpUtility.HKEY_USERS, string.Empty).TrimStart(new[] { '\\' });
+                            string subKeyRelativePath = regKey.Replace(CleanUpUtility.HKEY_USERS, string.Empty).Replace(CleanUpUtility.USERS, string.Empty).TrimStart(new[] { '\\' });
                             if (Registry.Users.OpenSubKey(subKeyRelativePath) != null)
                             {
                                 Registry.Users.DeleteSubKey(subKeyRelativePath);
