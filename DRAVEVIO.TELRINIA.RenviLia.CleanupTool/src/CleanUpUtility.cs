@@ -874,7 +874,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             FileStream installedpackages = new FileStream(Path.Combine(installerFolderPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
             StreamWriter packageswriter = new StreamWriter(installedpackages);
-            packageswriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            packageswriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             packageswriter.WriteLine("<InstalledPackages></InstalledPackages>");
             packageswriter.Close();
             return false;
