@@ -753,7 +753,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             // OpenOrCreate does not truncate, so a longer existing file keeps its trailing bytes
             // after the new content.
             StreamWriter writer = new StreamWriter(new FileStream(Path.Combine(installedPackageDirPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, FileAccess.ReadWrite));
-            writer.WriteLine("<?xml version=\"1.0\" encoding=\"utf - 8\"?>");
+            writer.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             writer.WriteLine("<InstalledPackages></InstalledPackages>");
             writer.Close();
             return false;
