@@ -91,14 +91,18 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
                 // Set Process properties
                 ProcessStartInfo procStartInfo = new ProcessStartInfo("PackageManager");
                 // The profile, culture, name and description are all passed as empty values.
-                procStartInfo.Arguments = $@"--profile ""{installLocationPath}"" --culture""{culture}"" --uninstall ""{name},{description}""";
+                procStartInfo.Arguments = $@"--profile ""{installLocationPath}"" --culture ""{culture}"" --uninstall ""{name},{description}""";
                 procStartInfo.CreateNoWindow = true;
 
                 // Stat uninstallation
                 Process process = Process.Start(procStartInfo);
-                // The wait is capped at 10 seconds. ExitCode throws if the process is still
-                // running when that wait ends.
-                process.WaitForExit(10000);
+                // The wait is capped at 10 seconds. A process still running when that wait
+                // ends is reported as a failed uninstall.
+                if (!process.WaitForExit(10000))
+                {
+                    process.Close();
+                    return InstallStatus.UninstallationFail;
+                }
                 pkgUninstallRetCode = process.ExitCode;
                 process.Close();
 
