@@ -24,7 +24,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             // Splitting at most twice keeps the rest of the path whole, so
             // "HKEY_LOCAL_MACHINE\A\B" gives the root and "A\B". A value with no backslash gives
-            // one token, and streamTokens[1] then throws.
+            // one token, and the prerequisite then counts as not found.
             string[] streamTokens = prerequisite.RegistryEntry.Split(new[] { '\\' }, 2);
 
             RegistryKey regKey;
@@ -56,6 +56,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
 
             // Only the key is checked, not any value under it. The opened key is never closed.
+            if (streamTokens.Length < 2)
+                return retVal;
             RegistryKey registryKey = regKey.OpenSubKey(streamTokens[1]);
 
             if (registryKey != null)
@@ -138,8 +140,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     Uri uriHyperlink;
 
-                    // Only the http scheme counts, so an https link is treated as rich text.
-                    if (Uri.TryCreate(description, UriKind.Absolute, out uriHyperlink) && uriHyperlink.Scheme == Uri.UriSchemeHttp)
+                    // Only the http and https schemes count.
+                    if (Uri.TryCreate(description, UriKind.Absolute, out uriHyperlink) && (uriHyperlink.Scheme == Uri.UriSchemeHttp || uriHyperlink.Scheme == Uri.UriSchemeHttps))
                     {
                         descriptionStringType = DescriptionStringType.Url;
                         break;
