@@ -49,7 +49,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 
                 System.Version.TryParse(abVersionObj.Version, out versionObj);
                 abVersion.VersionObj = versionObj;
-                abVersion.IsServiceRelease = versionObj.Build != 0;
+                abVersion.IsServiceRelease = versionObj != null && versionObj.Build > 0;
                 abVersion.CompatibleComponentVersions = abVersionObj.CompatibleComponentVersions;
                 abVersion.Copyright = abVersionObj.Copyright;
                 abVersion.Description = abVersionObj.Description;
@@ -62,7 +62,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
             });
 
             lstAbVersionExtends.ToList().ForEach(abVersion =>{
-                abVersion.IsBaselineHasServiceReleasedVersion = abVersion.IsServiceRelease ? false : CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExtends, abVersion);
+                abVersion.IsBaselineHasServiceReleasedVersion = abVersion.IsServiceRelease || abVersion.VersionObj == null ? false : CheckIfBaselineHasServiceReleasedVersion(lstAbVersionExtends, abVersion);
             });
 
             return lstAbVersionExtends;
@@ -70,7 +70,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 
         private bool CheckIfBaselineHasServiceReleasedVersion(IList<AutomationBuilderVersionExtended> lstAbVersionExt, AutomationBuilderVersionExtended selAbVerExt)
         {
-            return lstAbVersionExt.FirstOrDefault(abReleasedVer =>( abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major
+            return lstAbVersionExt.FirstOrDefault(abReleasedVer =>( abReleasedVer.VersionObj != null && abReleasedVer.VersionObj.Major == selAbVerExt.VersionObj.Major
                                                             && abReleasedVer.VersionObj.Minor == selAbVerExt.VersionObj.Minor
                                                                && selAbVerExt.VersionObj !=abReleasedVer.VersionObj)) !=null;
         }
