@@ -74,9 +74,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
         /// <returns></returns>
         private IList<AutomationBuilderVersionExtended> GetHighestBaselineAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
         {
-            // A build number of 0 marks a baseline release.
+            // A build number of 0, or none, marks a baseline release.
             return LstABPrevProdVersion.ToList().FindAll(baselineAbVerObj => baselineAbVerObj.VersionObj.Major == abPrevProdObj.VersionObj.Major
-            && baselineAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && baselineAbVerObj.VersionObj.Build == 0);
+            && baselineAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && baselineAbVerObj.VersionObj.Build <= 0);
         }
 
         /// <summary>
@@ -86,9 +86,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
         /// <returns></returns>
         private IList<AutomationBuilderVersionExtended> GetHighestServiceAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
         {
-            // Any build number other than 0 marks a service release of the same major.minor.
+            // A build number above 0 marks a service release of the same major.minor.
             return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbverOj => serviceReleaseAbverOj.VersionObj.Major == abPrevProdObj.VersionObj.Major
-            && serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbverOj.VersionObj.Build != 0);
+            && serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbverOj.VersionObj.Build > 0);
         }
 
 
@@ -118,11 +118,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
         {
             if (abBaselineVersion.IsServiceRelease)
             {
-                // The first entry with the same major.minor is used as the baseline. This assumes
-                // it is the build-0 entry, and nothing here enforces that. A null result makes the
-                // next line throw.
+                // The first baseline (build 0 or none) with the same major.minor is used. If no
+                // such baseline is listed, the service release itself is kept.
                 abBaselineVersion = LstABPrevProdVersion.FirstOrDefault(baselineVer => baselineVer.VersionObj.Major == abBaselineVersion.VersionObj.Major
-                        && baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor);
+                        && baselineVer.VersionObj.Minor == abBaselineVersion.VersionObj.Minor && baselineVer.VersionObj.Build <= 0) ?? abBaselineVersion;
             }
             IList<DRAVEVIO.SolbeBex.Installer.VersionChecker.InstallerDB.Component> lstBaseVersionComponent = abBaselineVersion.InstallerData.ToList().FindAll(comp => comp.InstallForCompatibilitySpecified
                                             && comp.InstallForCompatibility);
