@@ -560,7 +560,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             // Find out all Previous Versions except the released one
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(abPrevVer =>
-            abPrevVer.VersionObj != CbReleasedVer);
+            abPrevVer.VersionObj != null && abPrevVer.VersionObj != CbReleasedVer);
 
             // Exclude the versions sharing the major and minor version of the released DRAVEVIO Drive Application Builder
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(prevVersions =>
