@@ -165,11 +165,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         /// <summary>
         /// Each sub-option is resolved from the cache first, or else from the first on-disk option
-        /// file that matches both ID and exact Version string. SubOption must not be null.
+        /// file that matches both ID and exact Version string. A set with no sub-options yields an
+        /// empty list.
         /// </summary>
         private void GetOptions()
         {         
             this.sharedComponents = new List<string>();
+            if (this.optionSetXmlObj.SubOption == null)
+                return;
             foreach (var subOption in this.optionSetXmlObj.SubOption)
             {
                 var opnDoc = PackageDescriptionXmlCache.GetOption(new Guid(subOption.ID), subOption.Version, true);
@@ -183,7 +186,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
                 else
                 {
-                    var optionfiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath);
+                    var optionfiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath) ?? Enumerable.Empty<string>();
                     // The query is lazy, so files are only deserialized until the first match
                     // because of the break below. Versions are compared untrimmed, while IDs are
                     // trimmed.
@@ -259,6 +262,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         private void GetCbpOptions()
         {          
+            if (this.optionSetXmlObj.SubOption == null)
+                return;
             foreach (var subOption in this.optionSetXmlObj.SubOption)
             {
                 var opnDoc = PackageDescriptionXmlCache.GetOption(new Guid(subOption.ID), subOption.Version, true);
@@ -268,7 +273,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
                 else
                 {
-                    var optionfiles = PackageDescFilesFindHelper.GetCbpOptionsFiles(this.scopePath);
+                    var optionfiles = PackageDescFilesFindHelper.GetCbpOptionsFiles(this.scopePath) ?? Enumerable.Empty<string>();
                     var supportedOption = optionfiles.Select(file => new
                     {
                         file,
