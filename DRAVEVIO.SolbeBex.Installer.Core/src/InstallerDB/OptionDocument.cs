@@ -229,9 +229,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     if (!isAdditionalOptionSet)
                     {
-                        // Every matching file is added here, with no break and no version check.
-                        // Two files with the same ID therefore both end up in the list.
-                        var filteredOptionfiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath);
+                        // Both the ID and the version are compared, and the first matching file is
+                        // added and cached.
+                        var filteredOptionfiles = PackageDescFilesFindHelper.GetOptionsFiles(this.scopePath) ?? Enumerable.Empty<string>();
                         foreach (var file in filteredOptionfiles)
                         {
                             // A file that fails to deserialize is logged and skipped, and the
@@ -239,7 +239,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             var tempOption = XmlSerialzeHelper.DeserializeFromXml<Option>(file, null);
                             if (tempOption != null)
                             {
-                                if (string.Equals(option.ID.Trim(), tempOption.General.ID.Trim()))
+                                if (string.Equals(option.ID.Trim(), tempOption.General.ID.Trim()) &&
+                                    string.Equals(option.Version.Trim(), tempOption.General.Version.Trim()))
                                 {
                                     // The nested constructor gathers its own sub-options. An
                                     // option listing itself would recurse through this scan
@@ -248,6 +249,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                     opn.DescriptionFilePath = file;
                                     this.SubOptionsList.Add(opn);
                                     PackageDescriptionXmlCache.AddOption(opn);
+                                    break;
                                 }
                             }
                             else
@@ -265,7 +267,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         var sCertSignInfo = (nSysCert == VerifySignCertificate.SignedWithLocalCertificate) ? "local certificate" : "end user certificate";
                         Log.Detailed.LogInformation("Verifying suboption description xmls with the certificate {0}", sCertSignInfo);
                       
-                        var filteredaddOptionfiles = PackageDescFilesFindHelper.GetAddOptionsFiles(this.scopePath);
+                        var filteredaddOptionfiles = PackageDescFilesFindHelper.GetAddOptionsFiles(this.scopePath) ?? Enumerable.Empty<string>();
                         foreach (var file in filteredaddOptionfiles)
                         {
                             var nret = VerifySign.VerifySignature(file, nSysCert == VerifySignCertificate.SignedWithLocalCertificate);
@@ -289,8 +291,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 PackageDescriptionXmlCache.AddAddtionOption(opn);
                                 Log.Detailed.LogInformation(
                                     string.Format(CultureInfo.CurrentCulture, "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ", opn.Name, opn.ID, opn.Version));
-                                // Only the first verified file with a matching ID is taken, unlike
-                                // the non-add-on scan above.
+                                // Only the first verified file with a matching ID is taken.
                                 break;
                             }
                         }
