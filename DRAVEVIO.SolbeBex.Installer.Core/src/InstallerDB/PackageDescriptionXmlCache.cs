@@ -86,11 +86,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         public static void ClearOptions()
         {
-            // Only the main option cache is cleared. The additional option cache is not touched
-            // here or in ClearAll.
+            // The main and the additional option caches are both cleared.
             if (dictOptionDoc != null)
             {
                 dictOptionDoc.Clear();
+            }
+
+            if (dictAddOptionDoc != null)
+            {
+                dictAddOptionDoc.Clear();
             }
         }
 
