@@ -379,9 +379,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             IList<IComponentInstallData> installedComponentList = InstallerDataMgr.Instance.InstallerVersionChkrInstance.GetInstalledComponentLst(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
 
-            // Dictionary of Shared Component List
-            InstallerDataMgr.Instance.SharedComponents = new Dictionary<string, string>();
-
             if (string.IsNullOrEmpty(descPathScope) && !Utility.IsDirectoryExists(descPathScope))
             {
                 return null;
@@ -392,6 +389,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 return lstAdditionalOptionSets;
             }
 
+            // Dictionary of Shared Component List
+            InstallerDataMgr.Instance.SharedComponents = new Dictionary<string, string>();
             lstAdditionalOptionSets = new List<OptionSetDocument>();
 
             bool certNeedToVerify = VerifySign.VerifyApplicationCertificate() == VerifySignCertificate.Local;
