@@ -306,9 +306,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                 testMessage = _prPackageManager.StandardOutput.ReadLine();
                 Log.Detailed.LogInformation("\t SPM output: {0}", testMessage);
 
-                // Once the process has exited, the result comes from the exit code rather than
-                // from the line just read.
-                if (!_prPackageManager.HasExited)
+                // Once the process has exited and its output is exhausted, the result comes from
+                // the exit code.
+                if (testMessage != null || !_prPackageManager.HasExited)
                 {
                     switch (testMessage)
                     {
