@@ -19,9 +19,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         private const string InstallPackagesCommand = "install";
         private const string UninstallPackageCommand = "Uninstall";
         /// <summary>
-        /// Holds the profiles whose installed-package list has already been exported to the XML
-        /// file during this run. It is static so every instance sees it, and it is only created in
-        /// the constructor, so any static use before the first instance finds it null.
+        /// Holds the profile whose installed-package list the XML file currently holds. It is
+        /// static so every instance sees it, and it is only created in the constructor, so any
+        /// static use before the first instance finds it null.
         /// </summary>
         private static List<string> lstProfilesInstalledPackagesLoaded;
         private const string quote = "\"";
@@ -194,9 +194,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     Text tempDesc = componentXml.Strings.ToList<Text>().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(componentXml.General.Description.Trim().Trim('$')));
                     description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(tempDesc);
                     // At this point descriptionFilePath has not been set by the constructor, so it
-                    // is still null unless a subclass or an initializer sets it first. The
-                    // relative reference below is resolved against the directory of that file.
-                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
+                    // is still null unless a subclass or an initializer sets it first. Only with a
+                    // set path is the relative reference below resolved against its directory.
+                    if (!string.IsNullOrEmpty(descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
                     {
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                     }
@@ -273,7 +273,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
 
                 // Before verifying the signature, get the directory name
-                string packageName = Path.GetFileNameWithoutExtension(componentXml.Download.FileName);
+                string packageName = Path.GetFileNameWithoutExtension(DownloadComponentName);
                 // The extraction folder is named after the download file without its extension.
                 // For example, "Foo.zip" is unpacked to <PackagesExtractedScopePath>\Foo.
                 string packageDirToExtractedFolder = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, packageName);
@@ -286,7 +286,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // second File.Exists check below decides the outcome.
                 if (!File.Exists(fullPackageNameToInstall))
                 {
-                    string packageFileName = Path.GetFileName(componentXml.Download.FileName);
+                    string packageFileName = Path.GetFileName(DownloadComponentName);
                     string packageFileNameWithPath = Path.Combine(InstallerDataMgr.Instance.PackageScopePath, packageFileName);
                     if (File.Exists(packageFileNameWithPath))
                     {
@@ -606,13 +606,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
             }
 
-            // Runs the package-manager query only once per profile for the whole process, because
-            // the list is static and shared by all instances. A profile is recorded only when the
-            // query returns 0, so a failed query is tried again by the next component that asks
+            // Runs the package-manager query only while the file does not hold this profile's
+            // list; the list is static and shared by all instances. A profile is recorded only when
+            // the query returns 0, so a failed query is tried again by the next component that asks
             // for the same profile.
             if (!lstProfilesInstalledPackagesLoaded.Contains(Profile))
             {
                 Log.Detailed.LogInformation(String.Format("Get Installed Codesys Packages for profile {0}", Profile));
+                lstProfilesInstalledPackagesLoaded.Clear();
                 returnCode = PushCommandToSilentPackageManager(String.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand,
                     "\"" + Profile + "\"","\"" + filePathForInstalledPackages + "\""), Profile);
 
@@ -631,8 +632,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         }
 
         /// <summary>
-        /// This bypasses the per-profile cache and always queries the package manager. It returns 0
-        /// on success, -1 on failure, and -2 if an exception was thrown.
+        /// This bypasses the per-profile cache and always queries the package manager, and empties
+        /// the cache, as the file then holds this profile's list. It returns 0 on success, -1 on
+        /// failure, and -2 if an exception was thrown.
         /// </summary>
         public static int GetInstalledCodesysPackagesForProfile(string profileName)
         {
@@ -642,6 +644,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             {
                 Log.Detailed.LogInformation("Getting installed CODESYS packages for profile {0}", profileName);
                 string filePathForInstalledPackages = GetXMLFilePath();
+                if (lstProfilesInstalledPackagesLoaded != null)
+                {
+                    lstProfilesInstalledPackagesLoaded.Clear();
+                }
                 returnCode = PushCommandToSilentPackageManager(String.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand,
                     "\"" + profileName + "\"", "\"" + filePathForInstalledPackages + "\""), profileName, true /* Wait for command completion for
                     backwards compatible behavior */);
