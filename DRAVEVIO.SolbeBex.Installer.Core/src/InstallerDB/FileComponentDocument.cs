@@ -178,10 +178,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             {
                 Text descriptionText = componentXml.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(componentXml.General.Description.Trim().Trim('$')));
                 description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
-                if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
+                if (!string.IsNullOrEmpty(descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DescriptionStringType.File)
                 {
                     // A localized description that is a file path is made absolute relative to the
-                    // folder of descriptionFilePath.
+                    // folder of descriptionFilePath, once that path is set.
                     description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                 }
             }
@@ -260,7 +260,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Installing component '{0}', id: {1}, version: {2}...", name, Id, version));
                 // The download file name is used without its extension to find the folder the
                 // package was extracted into.
-                string strDownLoadFileName = Path.GetFileNameWithoutExtension(componentXml.Download.FileName);
+                string strDownLoadFileName = Path.GetFileNameWithoutExtension(DownloadComponentName);
                 string strDownloadedFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesExtractedScopePath, strDownLoadFileName);
                 IComponentResult compResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version,
                     InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
@@ -384,9 +384,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                     // A destination under an installed product's folder gets up to
                                     // three attempts, two seconds apart, because a running process
                                     // may hold the file. Any other destination gets one attempt.
-                                    // isCopyFailed is set on every failed attempt and is never
-                                    // cleared, so the component ends as Fail even when a later
-                                    // attempt succeeds.
+                                    // isCopyFailed is set only when the last attempt fails.
                                     while (retryCnt < 3)
                                     {
                                         try
@@ -449,7 +447,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                         }
                                         catch (Exception exception)
                                         {
-                                            isCopyFailed = true;
                                             if (isCopyToInstallLocation)
                                             {
                                                 // retry max 3 if destination is within program files folder because there can be chances when drive process will be in running state
@@ -457,11 +454,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                 System.Threading.Thread.Sleep(2000);
                                                 if (retryCnt == 3)
                                                 {
+                                                    isCopyFailed = true;
                                                     Log.Detailed.HandleException(exception);
                                                 }
                                             }
                                             else
                                             {
+                                                isCopyFailed = true;
                                                 Log.Detailed.HandleException(exception);
                                                 break;
                                             }
@@ -834,7 +833,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
             // A component that is not installed counts as successfully uninstalled, so Repair and
             // batch uninstall do not fail on it.
-            if (compResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
+            if (compResult != null && compResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                   StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2} ***.", name, Id, version);
                   Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Uninstallation of the component cannnot be performed as it is not Installed :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version));
@@ -1129,17 +1128,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         }
                         catch (Exception exception)
                         {
-                            isCopyFailed = true;
                             retryCnt++;
                             System.Threading.Thread.Sleep(2000);
                             if (retryCnt == 3)
                             {
+                                isCopyFailed = true;
                                 Log.Detailed.HandleException(exception);
                             }
                             else
                             {
                                 Log.Detailed.HandleException(exception);
-                                break;
                             }
                         }
                     }
