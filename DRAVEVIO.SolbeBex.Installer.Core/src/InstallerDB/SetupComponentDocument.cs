@@ -171,7 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     Text desc = _componentXml.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(_componentXml.General.Description.Trim().Trim('$')));
                     _description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(desc);
-                    if (InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.File)
+                    if (!string.IsNullOrEmpty(_descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(_description, _descriptionFilePath) == DescriptionStringType.File)
                     {
                         _description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(_descriptionFilePath), _description));
                     }
@@ -660,7 +660,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             string productKey = string.Empty;
             string uninstallCommand = string.Empty;
-            if (!string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.ProductKey))
+            if (_componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.ProductKey))
             {
                 productKey = _componentXml.Setup_Uninstall.ProductKey;
             }
@@ -1245,7 +1245,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         return DoManualUninstallationOfCoDeSys();
                     }
-                    if (!string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.UninstallerLocation))
+                    if (_componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(_componentXml.Setup_Uninstall.UninstallerLocation))
                     {
                         forProductionScenario = true;
 
@@ -1312,7 +1312,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     }
                     else if (processResult == ExitcodeStatus.Success && _componentXml.General.ID.Equals("{8F6F8211-DD74-43AA-819D-C0B38C49C900}"))
                     {
-                        if (!string.IsNullOrEmpty(_componentXml.Setup_Uninstall.UninstallerLocation))
+                        if (_componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(_componentXml.Setup_Uninstall.UninstallerLocation))
                         {
                             string parentFolder = Path.GetDirectoryName(_componentXml.Setup_Uninstall.UninstallerLocation);
                             if (Directory.Exists(parentFolder))
@@ -1322,15 +1322,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 {
                                     foreach (string file in files)
                                     {
-                                        // Only files at the top level are deleted.
-                                        // Directory.Delete without recursion throws if subfolders
-                                        // remain, and the outer catch then returns
-                                        // UninstallationFail.
+                                        // Only files at the top level are deleted here; the
+                                        // folder is then deleted together with any subfolders
+                                        // that remain.
                                         File.Delete(file);
                                     }
                                 }
 
-                                Directory.Delete(parentFolder);
+                                Directory.Delete(parentFolder, true);
                             }
                         }
                         //Remove the registry entries since its not considered in the uninstaller.
@@ -1431,7 +1430,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
 
                 var componentInfoObj = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.ProductKey : string.Empty,
-                        _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.Version : string.Empty, null, _componentXml.General.Name, _componentXml.General.Description,
+                        _componentXml.Setup_InstallCheck.Tool != null ? _componentXml.Setup_InstallCheck.Tool.Version : string.Empty, installLocAndFileversion, _componentXml.General.Name, _componentXml.General.Description,
                         Installer.VersionChecker.ComponentType.AdditionalSetup);
                 var componentInstalledStatus = _versionChecker.CheckIfComponentInstalled(componentInfoObj);
 
