@@ -114,10 +114,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                 // The local path is derived from the last segment of the URL, e.g. a URL ending in
                 // "/Releases.xml" gives "<installer temp>/Releases.xml".
                 string filePath = Path.Combine(installerFolderPath, Path.GetFileName(releaseFilePath));
+                if (File.Exists(filePath))
+                    Utility.DeleteFileWithRetry(filePath, false);
 
                 dwnldmgr.Download(new DoWorkEventArgs(("")), releaseFilePath, installerFolderPath, null);
-                // AlreadyDownloaded is accepted so a Releases.xml already in the folder is parsed
-                // without a fresh download.
+                // A copy left from an earlier run is removed before the download; AlreadyDownloaded
+                // is still accepted.
                 if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted ||
                     dwnldmgr.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
                 {
