@@ -47,9 +47,9 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             FileInfoData.FileServerLink = FileDownloadLink;
             FileInfoData.FileHashKey = downloadedFileHashKey;
             FileInfoData.FilePathName = strFilePath;
-            // A failed size probe yields 0, which later turns off the short-download retry and
-            // lets the range request end at 0.
-            FileInfoData.FileActualSize = (uint) (GetFileSizeFromServer(FileDownloadLink));
+            // A failed size probe, or a server that sends no length, yields 0, which later turns
+            // off the short-download retry and lets the range request end at 0.
+            FileInfoData.FileActualSize = (uint) Math.Max(0L, GetFileSizeFromServer(FileDownloadLink));
 
             //if file already downloaded
             if (File.Exists(strFilePath))
@@ -97,6 +97,12 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 
                 //start the download and get the response
                 webResponse = (HttpWebResponse)webRequest.GetResponse();
+                if (FileInfoData.FileDownloadedSize > 0 && webResponse.StatusCode != HttpStatusCode.PartialContent)
+                {
+                    // The server sent the whole file, so the partial file is replaced.
+                    Utility.DeleteFileWithRetry(strFilePath, false);
+                    FileInfoData.FileDownloadedSize = 0;
+                }
 
                 Log.Detailed.LogInformation(string.Format("response URL: {0}", webResponse.ResponseUri));
                 Log.Detailed.LogInformation(string.Format("Remaining download size {0}", webResponse.ContentLength));
@@ -244,6 +250,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 Log.Detailed.LogInformation("ConnectionGroupName = " + webRequest.ConnectionGroupName);
                 HttpWebResponse exceptionResponse = webException.Response as HttpWebResponse;
                 WebExceptionStatus webExceptionStatus = webException.Status;
+                HttpStatusCode exceptionStatusCode = exceptionResponse != null ? exceptionResponse.StatusCode : 0;
+                if (exceptionResponse != null)
+                {
+                    exceptionResponse.Close();
+                }
                 //  the exceptionResponse object fr msix client comes as null so used webResponse object to get status code in resumed download.
                 HttpStatusCode statusCode = 0;
                 if (webResponse != null)
@@ -252,11 +263,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 }
                 else if (exceptionResponse != null)
                 {
-                    statusCode = exceptionResponse.StatusCode;
+                    statusCode = exceptionStatusCode;
                 }
                 setErrorDescription(statusCode, webExceptionStatus, webException.Message);
 
-                if (exceptionResponse != null && exceptionResponse.StatusCode == HttpStatusCode.NotFound)
+                if (exceptionResponse != null && exceptionStatusCode == HttpStatusCode.NotFound)
                 {
                     string strName = Path.GetFileName(FileInfoData.FilePathName);
                     string strNotFoundMsg = string.Format("The build version or the package name {0} is not found on the server.", strName);
@@ -267,10 +278,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 else if (statusCode != HttpStatusCode.ProxyAuthenticationRequired &&
                          statusCode != HttpStatusCode.Unauthorized &&
                          webExceptionStatus == WebExceptionStatus.ProtocolError &&
-                         ((HttpWebResponse) webException.Response).StatusCode ==
+                         exceptionStatusCode ==
                          HttpStatusCode.RequestedRangeNotSatisfiable)
                 {
                     Utility.DeleteFileWithRetry(strFilePath, false);
+                    FileInfoData.FileDownloadedSize = 0;
                     // This restart does not touch startFrmFailedChances, so it is not limited by
                     // the retry counter.
                     Download(e, downloadBgModel, downloadedFileHashKey);
