@@ -70,6 +70,8 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     } while (webClient.IsBusy);
 
                     DownloadedFile = strFilePath;
+                    FileInfoData.FileDownloadedSize = Convert.ToUInt32(new FileInfo(strFilePath).Length);
+                    FileInfoData.FileActualSize = FileInfoData.FileDownloadedSize;
 
                 }
 
@@ -90,6 +92,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     }
                 }
                 FileDownloadStatus = DownloadStatus.DownloadCompleted;
+                DownloadCompleted("Completed");
             }
            catch(Exception exception)
            {
