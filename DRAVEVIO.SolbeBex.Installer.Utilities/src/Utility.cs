@@ -1289,9 +1289,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             //Show a popup balloon to specify the incorrect field input 
             if (showBalloon)
             {
-                // Disposing the tooltip at the end of the using block can remove the balloon
-                // before its delay ends.
-                using (ToolTip toolTip = new ToolTip())
+                // The tooltip is disposed by a timer once its delay has run out.
+                ToolTip toolTip = new ToolTip();
                 {
                     Log.Detailed.Require(toolTip != null);
 
@@ -1314,6 +1313,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                     toolTip.Active = true;
                     toolTip.Show(toolTipText.ToString(), ctrlToShow, toolTipLocation,
                         toolTip.AutoPopDelay);
+                    System.Windows.Forms.Timer disposeTimer = new System.Windows.Forms.Timer();
+                    disposeTimer.Interval = toolTip.AutoPopDelay;
+                    disposeTimer.Tick += (s, e) => { disposeTimer.Stop(); disposeTimer.Dispose(); toolTip.Dispose(); };
+                    disposeTimer.Start();
                 }
             }
         }
