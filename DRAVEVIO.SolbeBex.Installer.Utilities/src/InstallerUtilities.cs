@@ -427,12 +427,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         }
 
         /// <summary>
-        /// This function gets the path of the application executable, or the
-        /// profile argument when a profile name is given
+        /// This function gets the path of the application executable, followed by
+        /// the profile argument when a profile name is given
         /// </summary>
         /// <param name="profileName">Profile name to open</param>
         /// <returns>
-        /// The executable path or profile argument on success
+        /// The executable path, with any profile argument, on success
         /// </returns>
         public static string GetExecutablePath(string profileName)
         {
@@ -445,9 +445,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             string exeCommand = Path.Combine(cbpCommonFolder, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationExecutable));
             if (!String.IsNullOrEmpty(profileName))
             {
-                // When a profile name is given, the result is replaced by the profile argument
-                // alone, without the executable path.
-                exeCommand = String.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
+                // When a profile name is given, the profile argument is appended to the
+                // executable path.
+                exeCommand += String.Format(CultureInfo.CurrentUICulture, " --Profile=\"{0}\"", profileName);
             }
             return exeCommand;
         }
