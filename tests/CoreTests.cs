@@ -197,6 +197,28 @@ namespace DRAVEVIO.Tests
             downloader.Download(new DoWorkEventArgs(null), link, scope, Sha1(content));
             Assert.Equal(DownloadStatus.AlreadyDownloaded, downloader.FileDownloadStatus);
         }
+
+        [Fact]
+        public void APartlyDownloadedPackageIsCompletedFromAServerThatSendsItWhole()
+        {
+            // python3's http.server ignores the range asked for and answers with the whole file.
+            byte[] content = Encoding.ASCII.GetBytes(new string('p', 5000));
+            string link = server.Serve("Partial.abpkg", content);
+            File.WriteAllBytes(Path.Combine(scope, "Partial.abpkg"), content.Take(2000).ToArray());
+
+            downloader.Download(new DoWorkEventArgs(null), link, scope, Sha1(content));
+
+            Assert.Equal(DownloadStatus.DownloadCompleted, downloader.FileDownloadStatus);
+            Assert.Equal(content, File.ReadAllBytes(Path.Combine(scope, "Partial.abpkg")));
+        }
+
+        [Fact]
+        public void ALinkWithoutSchemeIsNotDownloaded()
+        {
+            downloader.Download(new DoWorkEventArgs(null), "Packages/Relative.abpkg", scope);
+
+            Assert.Equal(DownloadStatus.None, downloader.FileDownloadStatus);
+        }
     }
 
     /// <summary>
