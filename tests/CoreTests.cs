@@ -359,6 +359,24 @@ namespace DRAVEVIO.Tests
             Assert.Equal(InstallStatus.InstallationFail, component.Install());
             Assert.Equal(ComponentInstalledStatus.NotInstalled, Checked());
         }
+
+        [Fact]
+        public void AnUninstallerWritingMuchToItsErrorOutputIsWaitedFor()
+        {
+            Directory.CreateDirectory(Path.Combine(folder, "SampleProduct", "Setup"));
+            File.WriteAllText(Path.Combine(folder, "SampleProduct", "Setup", "SampleProduct.msi"),
+                "ProductCode={5E6F7A8B-9C0D-4E1F-A2B3-C4D5E6F7A8B9}\nProductName=Sample Product\nProductVersion=1.0.0.0\nManufacturer=Sample Maker\n");
+            IInstallerComponent component = PackageDescriptionXmlCache.GetComponentDocument(new Guid(CoreData.SetupId), "1.0.0.0", true);
+            Assert.Equal(InstallStatus.InstallationSuccess, component.Install());
+            // The registered uninstall command (run by the cmd.exe stand-in with sh) writes more than a pipe holds.
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey((Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : "SOFTWARE") + @"\Microsoft\Windows\CurrentVersion\Uninstall\{5E6F7A8B-9C0D-4E1F-A2B3-C4D5E6F7A8B9}", true))
+            {
+                key.SetValue("QuietUninstallString", "head -c 200000 /dev/zero >&2; true");
+            }
+
+            // As ASetupIsInstalledThroughMsiexec notes, the check after the uninstall is not testable in one process: only its end is.
+            Assert.True(System.Threading.Tasks.Task.Run(() => component.Uninstall()).Wait(60000));
+        }
     }
 
     /// <summary>
