@@ -49,7 +49,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             this.FileInfoData.FilePathName = fileDownLoadPath;
             // This costs a separate request; if it fails the size is 0, and a zero size turns off
             // the short-download retry further down.
-            this.FileInfoData.FileActualSize = (ulong)GetFileSizeFromServer(this.FileDownloadLink);
+            this.FileInfoData.FileActualSize = (ulong)Math.Max(0L, GetFileSizeFromServer(this.FileDownloadLink));
             this.FileInfoData.FileDownloadedSize = 0;
 
             if (File.Exists(fileDownLoadPath))
@@ -90,6 +90,12 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 }
 
                 response = (HttpWebResponse)request.GetResponse();
+                if (this.FileInfoData.FileDownloadedSize > 0 && response.StatusCode != HttpStatusCode.PartialContent)
+                {
+                    // The server sent the whole file, so the partial file is replaced.
+                    FileSystemUtil.DeleteFile(fileDownLoadPath);
+                    this.FileInfoData.FileDownloadedSize = 0;
+                }
                 Log.Detailed.LogInformation(string.Format("response URL: {0}", response.ResponseUri));
                 Log.Detailed.LogInformation(string.Format("Remaining download size {0}", response.ContentLength));
                 servicePoint = request.ServicePoint;
@@ -110,9 +116,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                         downloadBgModel.WaitOnWorkerThread();
                     }
 
-                    // Append mode adds the ranged response to the bytes already on disk; if the
-                    // server ignores the range and sends the whole file, the file grows past its
-                    // real size.
+                    // Append mode adds the ranged response to the bytes already on disk; a whole
+                    // file sent instead of the range has replaced them above.
                     using (fileStream = new FileStream(fileDownLoadPath, FileMode.Append, FileAccess.Write, FileShare.None))
                     {
                         var sw= new Stopwatch();
