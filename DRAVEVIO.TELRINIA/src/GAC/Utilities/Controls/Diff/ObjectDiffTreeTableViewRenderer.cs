@@ -29,6 +29,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
         /// </summary>
         static private StringFormat _stringFormat;
 
+        /// <summary>
+        /// Shared bitmaps of the accepted icons, made on first use.
+        /// </summary>
+        static private Bitmap _acceptedContents, _acceptedAddition, _acceptedDeletion;
+
         private readonly TreeTableViewColumn _column;
 
         public ObjectDiffTreeTableViewRenderer(TreeTableViewColumn column)
@@ -185,11 +190,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
                 switch (data.Diff)
                 {
                     case ChangeType.Changed:
-                        return Resources.AcceptedContents.ToBitmap();
+                        return _acceptedContents ?? (_acceptedContents = Resources.AcceptedContents.ToBitmap());
                     case ChangeType.OnlyRight:
-                        return Resources.AcceptedAddition.ToBitmap();
+                        return _acceptedAddition ?? (_acceptedAddition = Resources.AcceptedAddition.ToBitmap());
                     case ChangeType.OnlyLeft:
-                        return Resources.AcceptedDeletion.ToBitmap();
+                        return _acceptedDeletion ?? (_acceptedDeletion = Resources.AcceptedDeletion.ToBitmap());
                 }
             }
             // The compare marker only appears on rows that differ and can be opened for a detailed
