@@ -795,7 +795,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             Int32.TryParse(buildRevision, out revision);
             if (productVersion != null)
             {
-                Version abVersionWithRevision = new Version(productVersion.Major, productVersion.Minor, productVersion.Build, revision);
+                Version abVersionWithRevision = new Version(productVersion.Major, productVersion.Minor, Math.Max(productVersion.Build, 0), revision);
                 if (abVersionWithRevision != null)
                 {
                     return abVersionWithRevision.ToString();
