@@ -272,7 +272,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                                         destinationFolder = destinationFolder.Trim(Path.GetInvalidPathChars());
                                     }
                                 }
-                                destinationFolder = Path.Combine(destinationFolder + IndividualKeyFile.Name);
+                                destinationFolder = Path.Combine(destinationFolder, IndividualKeyFile.Name);
                             }
                             else
                             {
@@ -567,7 +567,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                             }
 
                         }
-                        destinationFolder = Path.Combine(destinationFolder + IndividualKeyFile.Name);
+                        destinationFolder = Path.Combine(destinationFolder, IndividualKeyFile.Name);
                     }
                     else
                     {
@@ -576,7 +576,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
                         string exactDirPath = InstallerUtilities.GetInstallationFolderPath(InstallerUtilities.GetResolvedProductKey(IndividualKeyFile.DestinationInstallerProductKey));
 
-                        destinationFolder = Directory.Exists(exactDirPath) && !string.IsNullOrEmpty(exactDirPath) ? Path.Combine(exactDirPath + IndividualKeyFile.DestinationFolder.TrimStart(trimCharacters) + IndividualKeyFile.Name) : IndividualKeyFile.DestinationFolder + IndividualKeyFile.Name;
+                        destinationFolder = Directory.Exists(exactDirPath) && !string.IsNullOrEmpty(exactDirPath) ? Path.Combine(exactDirPath, IndividualKeyFile.DestinationFolder.TrimStart(trimCharacters), IndividualKeyFile.Name) : Path.Combine(IndividualKeyFile.DestinationFolder, IndividualKeyFile.Name);
 
                     }
 
