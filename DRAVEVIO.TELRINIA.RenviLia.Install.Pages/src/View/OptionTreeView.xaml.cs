@@ -152,9 +152,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     var dataContext = ele.DataContext;
                     if (dataContext != null)
                     {
-                        // A null SelectedItem throws here and is logged. Nodes are compared by
-                        // Name, so another node with the same name counts as already selected.
-                        if (!((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
+                        // Nodes are compared by Name, so another node with the same name counts as
+                        // already selected.
+                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
                         {
                             // UpdateLayout creates the item containers first. A missing container,
                             // such as under a collapsed parent, throws on the next line and is
