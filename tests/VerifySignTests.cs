@@ -37,18 +37,26 @@ namespace DRAVEVIO.Tests
             return Path.Combine(folder, name);
         }
 
-        /// <summary>A self-signed certificate with its private key (makecert writes it as a .pfx).</summary>
+        /// <summary>
+        /// A self-signed certificate with its private key (makecert writes it as a .pfx). As in sign.sh, a new one is
+        /// made when Mono loads the key without its private part (about one key in a hundred).
+        /// </summary>
         private static X509Certificate2 MakeCertificate(string subject)
         {
-            string pfx = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            using (Process makecert = Process.Start(new ProcessStartInfo("makecert", string.Format("-r -n \"{0}\" -p12 \"{1}\" pass", subject, pfx)) { UseShellExecute = false, RedirectStandardOutput = true }))
+            X509Certificate2 certificate;
+            do
             {
-                makecert.StandardOutput.ReadToEnd();
-                makecert.WaitForExit();
-            }
+                string pfx = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+                using (Process makecert = Process.Start(new ProcessStartInfo("makecert", string.Format("-r -n \"{0}\" -p12 \"{1}\" pass", subject, pfx)) { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    makecert.StandardOutput.ReadToEnd();
+                    makecert.WaitForExit();
+                }
 
-            var certificate = new X509Certificate2(pfx, "pass", X509KeyStorageFlags.Exportable);
-            File.Delete(pfx);
+                certificate = new X509Certificate2(pfx, "pass", X509KeyStorageFlags.Exportable);
+                File.Delete(pfx);
+            }
+            while (certificate.PrivateKey == null);
             return certificate;
         }
 
