@@ -162,7 +162,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             bool continueWithOtherCheck = false;
             ComponentInstalledStatus result = ComponentInstalledStatus.Unknown;
 
-            string localProdutKetStr = productId;
+            string productKey = productId;
 
             // A product id containing the common base path is resolved by registry lookups. The
             // result of this branch is only Installed or NotInstalled, depending on whether a
@@ -174,30 +174,30 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // common base path.
                 if (productId.Contains(DynamicRegKey))
                 {
-                    localProdutKetStr = GetProductIdFromRegistry(productId);
-                    if (string.IsNullOrEmpty(localProdutKetStr))
+                    productKey = GetProductIdFromRegistry(productId);
+                    if (string.IsNullOrEmpty(productKey))
                     {
-                        localProdutKetStr = GetProductKeyValueOfPBFromRegistry(PANELBUILDER_PRODUCTKEY_BASE_PATH, ref logMessages);
+                        productKey = GetProductKeyValueOfPBFromRegistry(PANELBUILDER_PRODUCTKEY_BASE_PATH, ref logMessages);
                     }
                 }
                 else
                 {
-                    localProdutKetStr = GetProductKeyValueOfPBFromRegistry(productId, ref logMessages);
+                    productKey = GetProductKeyValueOfPBFromRegistry(productId, ref logMessages);
                 }
-                result = string.IsNullOrEmpty(localProdutKetStr) ? ComponentInstalledStatus.NotInstalled : ComponentInstalledStatus.Installed;
+                result = string.IsNullOrEmpty(productKey) ? ComponentInstalledStatus.NotInstalled : ComponentInstalledStatus.Installed;
             }
             else if (IsProductKeyRegistryPathProvided(productId))
             {
-                localProdutKetStr = GetProductKeyValueFromRegistry(localProdutKetStr);
-                if (string.IsNullOrEmpty(localProdutKetStr))
+                productKey = GetProductKeyValueFromRegistry(productKey);
+                if (string.IsNullOrEmpty(productKey))
                 {
                     continueWithOtherCheck = true;
                 }
             }
 
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
-                logMessages.AppendLine("Product Key from registry: " + localProdutKetStr);
+                logMessages.AppendLine("Product Key from registry: " + productKey);
             }
 
             // Every listed registry entry must exist and match. A single mismatch returns
@@ -217,18 +217,18 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             }
 
             // Check if product is installed.
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
                 // The MSI query comes first. The non-MSI uninstall-key lookup is tried only when
                 // the MSI result is Unknown, NotInstalled or SystemError, so an
                 // InvalidVersionCheckInfo result is returned as it is.
-                result = CheckIfMSIProductInstalled(localProdutKetStr, this.productVersion, this.isExactVersion, ref logMessages);
+                result = CheckIfMSIProductInstalled(productKey, this.productVersion, this.isExactVersion, ref logMessages);
                 switch (result)
                 {
                     case ComponentInstalledStatus.Unknown:
                     case ComponentInstalledStatus.NotInstalled:
                     case ComponentInstalledStatus.SystemError:
-                        result = this.CheckNonMSIProductInstalled(localProdutKetStr, this.productVersion, this.isExactVersion, ref logMessages);
+                        result = this.CheckNonMSIProductInstalled(productKey, this.productVersion, this.isExactVersion, ref logMessages);
                         break;
                 }
 
@@ -243,7 +243,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     return result;
                 }
             }
-            else if (continueWithOtherCheck && string.IsNullOrEmpty(localProdutKetStr))
+            else if (continueWithOtherCheck && string.IsNullOrEmpty(productKey))
             {
                 result = ComponentInstalledStatus.NotInstalled;
                 logMessages.AppendLine(string.Format("Couldn't find product key in registry, Installation status: {0}", result));
@@ -292,7 +292,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// Get ProductId from Registry as per local produckKeyStr which is presented by union path, and last element is value in registry, its path is first element of be splitted array.
         /// eg: #DRAVEVIO\\HMIStudio\\common\\RFID 7.1\\ProductCode
         /// </summary>
-        private string GetProductIdFromRegistry(string localProdutKetStr)
+        private string GetProductIdFromRegistry(string productKey)
         {
             try
             {
@@ -301,27 +301,27 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // "ProductCode" and the key path
                 // "SOFTWARE\Wow6432Node\DRAVEVIO\HMIStudio\common\RFID 7.1".
                 string softwareSyntax = Environment.Is64BitOperatingSystem ? panel32BitOn64BitCommonRegPath : panelCommonRegPath;
-                int lastIndexOfBackSlash = localProdutKetStr.LastIndexOf(@"\");
-                string key = localProdutKetStr.Substring(lastIndexOfBackSlash + 1);
-                string keyPath = Path.Combine(softwareSyntax, localProdutKetStr.Substring(0, lastIndexOfBackSlash));
-                localProdutKetStr = Registry.GetValue(Path.Combine(Registry.LocalMachine.Name, keyPath), key, null)?.ToString().Trim();
+                int lastIndexOfBackSlash = productKey.LastIndexOf(@"\");
+                string key = productKey.Substring(lastIndexOfBackSlash + 1);
+                string keyPath = Path.Combine(softwareSyntax, productKey.Substring(0, lastIndexOfBackSlash));
+                productKey = Registry.GetValue(Path.Combine(Registry.LocalMachine.Name, keyPath), key, null)?.ToString().Trim();
             }
             catch (Exception exc)
             {
                 // On any failure the method returns null, which the caller treats the same as a
                 // missing value and so moves to the fallback lookup.
-                localProdutKetStr = null;
+                productKey = null;
                 Log.Detailed.LogError(exc);
                 IsPrintFullLog = true;
             }
 
-            return localProdutKetStr;
+            return productKey;
         }
 
         /// <summary>
         /// productKeyStrVal is basePath of Panle Builder.eg DRAVEVIO\\HMIStudio\\common
         /// </summary>
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr, ref System.Text.StringBuilder logMessages)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey, ref System.Text.StringBuilder logMessages)
         {
             // If productVersion is null or not a parseable version, no product key is returned.
             Version PbVersion;
@@ -338,13 +338,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             if (Environment.Is64BitOperatingSystem)
             {
                 regView = RegistryView.Registry64;
-                prodBasePath = Path.Combine(panel32BitOn64BitCommonRegPath, localProdutKetStr);
+                prodBasePath = Path.Combine(panel32BitOn64BitCommonRegPath, productKey);
                 pBUnInstallationPath = UnInstallation64BitPath;
             }
             else
             {
                 regView = RegistryView.Registry32;
-                prodBasePath = Path.Combine(panelCommonRegPath, localProdutKetStr);
+                prodBasePath = Path.Combine(panelCommonRegPath, productKey);
                 pBUnInstallationPath = Uninstallation32BitPath;
             }
             prodIdRegPath = prodBasePath;
