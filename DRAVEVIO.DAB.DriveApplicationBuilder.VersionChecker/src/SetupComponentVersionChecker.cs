@@ -189,33 +189,33 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         }
         #endregion
 
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKeyStr)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey)
         {          
             // productVersion must parse as a Version, or no product key is returned.
             if (!Version.TryParse(productVersion, out var localPBInstalledVersion))
             {
                 return string.Empty;
             }
-            var localeUninstallRegPathStr = string.Empty;
-            var localeProductKey = string.Empty;
-            var localCommon32BitRegPathStr = Path.Combine(panelCommonRegPath, localProdutKeyStr);
-            var localCommon64BitRegPathStr = Path.Combine(panel32BitOn64BitCommonRegPath, localProdutKeyStr);
+            var unInstallRegPath = string.Empty;
+            var panelBuilderProductKey = string.Empty;
+            var localCommon32BitRegPathStr = Path.Combine(panelCommonRegPath, productKey);
+            var localCommon64BitRegPathStr = Path.Combine(panel32BitOn64BitCommonRegPath, productKey);
           
                 //Check the Main Version First
-            RegistryView localeRegViewLocal = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
-            var localeRegPathKeystr = string.Empty;
+            RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
+            var panelBuilderRegPath = string.Empty;
             if (Environment.Is64BitOperatingSystem)
             {
-                localeRegPathKeystr = localCommon64BitRegPathStr;
-                localeUninstallRegPathStr = UnInstallation64BitPath;
+                panelBuilderRegPath = localCommon64BitRegPathStr;
+                unInstallRegPath = UnInstallation64BitPath;
             }
             else
             {
-                localeRegPathKeystr = localCommon32BitRegPathStr;
-                localeUninstallRegPathStr = Uninstallation32BitPath;
+                panelBuilderRegPath = localCommon32BitRegPathStr;
+                unInstallRegPath = Uninstallation32BitPath;
             }
-            localeRegPathKeystr = Path.Combine(localeRegPathKeystr, localPBInstalledVersion.Major + "." + localPBInstalledVersion.Minor);
-            using (RegistryKey localProdVerRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, localeRegViewLocal).OpenSubKey(localeRegPathKeystr))
+            panelBuilderRegPath = Path.Combine(panelBuilderRegPath, localPBInstalledVersion.Major + "." + localPBInstalledVersion.Minor);
+            using (RegistryKey localProdVerRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView).OpenSubKey(panelBuilderRegPath))
             {
                 if (localProdVerRegKey != null)
                 {
@@ -229,13 +229,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                         var localSoftwareCodeFormattedStr = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
                         // This opens through Registry.LocalMachine, not the view chosen above, so
                         // the Wow6432Node prefix in the path decides where it looks.
-                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(localeUninstallRegPathStr, localSoftwareCodeFormattedStr)))
+                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, localSoftwareCodeFormattedStr)))
                         {
                             if (localInstalledSoftwareRegKey != null)
                             {
                                 if (localPBInstalledVersion.ToString().Equals(localInstalledSoftwareRegKey.GetValue(DisplayVersion) as string))
                                 {
-                                    localeProductKey = localSoftwareCodeFormattedStr;
+                                    panelBuilderProductKey = localSoftwareCodeFormattedStr;
                                     break;
                                 }
                             }
@@ -243,7 +243,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     // An empty string is returned when no listed code has a matching
                     // DisplayVersion.
-                    return localeProductKey;
+                    return panelBuilderProductKey;
                 }
             }
             return string.Empty;
