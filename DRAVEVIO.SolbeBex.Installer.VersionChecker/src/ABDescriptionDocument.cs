@@ -282,7 +282,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         // This stays empty unless a key file names a product key. If several key
                         // files do, it holds the last one, and that value is what the component
                         // records.
-                        string setupKeyFileLocation = string.Empty;
+                        string destinationInstallerProductKey = string.Empty;
                         try
                         {
                             collFileHashIdPath = new Dictionary<string, Tuple<string, string>>();
@@ -363,16 +363,16 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                     else
                                     {
                                        char[] milestoneChar = new char[] { '.', '\\' };
-                                       setupKeyFileLocation = keyFileObj.DestinationInstallerProductKey;
-                            string resutil = InstallerUtilities.GetInstallationFolderPath(setupKeyFileLocation);
+                                       destinationInstallerProductKey = keyFileObj.DestinationInstallerProductKey;
+                            string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(destinationInstallerProductKey);
                                         // When the product key resolves to an existing folder, the
                                         // key file is placed under it. Leading '.' and '\' are
                                         // trimmed so that ".\bin" becomes "bin"; Path.Combine
                                         // would otherwise treat a rooted "\bin" as absolute and
                                         // discard the installation folder. Otherwise the
                                         // destination folder is used on its own.
-                                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                     }
 
@@ -422,7 +422,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                    compDescription,
                                    ComponentType.SetUpComponent,
                                    regEntryCollection,
-                                   setupKeyFileLocation);
+                                   destinationInstallerProductKey);
                             }
                             else
                             {
@@ -436,7 +436,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                    compDescription,
                                    ComponentType.SetUpComponent,
                                    regEntryCollection,
-                                   setupKeyFileLocation);
+                                   destinationInstallerProductKey);
                             }
 
                             this.LstDistributedComponent.Add(compInfoObj);
@@ -749,9 +749,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     else
                     {
                        char[] milestoneChar = new char[] { '.', '\\' };
-                       string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                       string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
@@ -865,9 +865,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     else
                     {
                        char[] milestoneChar = new char[] { '.', '\\' };
-                       string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                       string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
