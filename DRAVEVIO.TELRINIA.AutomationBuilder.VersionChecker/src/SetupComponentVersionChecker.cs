@@ -369,13 +369,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                             {
                                 if (uninstallKey != null)
                                 {
-                                    string instalationVersion = uninstallKey.GetValue(DisplayVersion) as string;
-                                    if (string.IsNullOrEmpty(instalationVersion))
+                                    string displayVersion = uninstallKey.GetValue(DisplayVersion) as string;
+                                    if (string.IsNullOrEmpty(displayVersion))
                                     {
                                         continue;
                                     }
 
-                                    System.Version ver = new System.Version(instalationVersion);
+                                    System.Version ver = new System.Version(displayVersion);
                                     // The last entry whose DisplayVersion is equal to or older
                                     // than the wanted version is kept. A newer entry clears the
                                     // guid, and an exact match stops the loop. For example, with
