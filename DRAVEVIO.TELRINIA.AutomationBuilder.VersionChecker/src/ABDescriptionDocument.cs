@@ -835,11 +835,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 						if (compDescription.Contains('$'))
 						{
-								var productDescriptioText = productDescriptionAsTexts.ToList()
+								var productDescriptionText = productDescriptionAsTexts.ToList()
 																				.Find(optionStr =>
 																						 optionStr.id.ToString(CultureInfo.CurrentUICulture)
 																						 .Equals(compDescription.Trim().Trim(new char[] { '$' })));
-								compDescription = InstallMgrModelHelper.GetLocalizedStringFromPkgDescXml(productDescriptioText);
+								compDescription = InstallMgrModelHelper.GetLocalizedStringFromPkgDescXml(productDescriptionText);
 
 								if (InstallMgrModelHelper.CheckDescriptionStringType(compDescription, abDescXml) == DescriptionStringType.File)
 								{
