@@ -93,25 +93,25 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// </summary>
         public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
         {
-            string resultentString = inputUnresolvedString;
-            if (resultentString.Contains("%"))
+            string resolvedString = inputUnresolvedString;
+            if (resolvedString.Contains("%"))
             {
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    int lastPercentIndex = resultentString.LastIndexOf("%");
-                    string subStringBeforeLastPercent = resultentString.Substring(0, lastPercentIndex + 1).Trim(Path.GetInvalidPathChars());
+                    int lastPercentIndex = resolvedString.LastIndexOf("%");
+                    string subStringBeforeLastPercent = resolvedString.Substring(0, lastPercentIndex + 1).Trim(Path.GetInvalidPathChars());
                     if (string.Equals(subStringBeforeLastPercent, "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
                         || string.Equals(subStringBeforeLastPercent, "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
                         || string.Equals(subStringBeforeLastPercent, "%System%", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        resultentString = resultentString.Substring(0, lastPercentIndex) + "(x86)%" + resultentString.Substring(lastPercentIndex + 1);
+                        resolvedString = resolvedString.Substring(0, lastPercentIndex) + "(x86)%" + resolvedString.Substring(lastPercentIndex + 1);
                     }
                 }
 
-                resultentString = Environment.ExpandEnvironmentVariables(resultentString).Trim(Path.GetInvalidPathChars());
+                resolvedString = Environment.ExpandEnvironmentVariables(resolvedString).Trim(Path.GetInvalidPathChars());
             }
 
-            return resultentString;
+            return resolvedString;
         }
     }
 }
