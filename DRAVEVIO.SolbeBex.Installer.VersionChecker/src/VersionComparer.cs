@@ -134,14 +134,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// <returns></returns>
         public static int CompareVersionRangeResult(string versionToBeChkd, string compInstldVersion)
         {
-            Version verToBeInstlld = null;
+            Version installedVersion = null;
             
             try
             {
                 
-                Version.TryParse(compInstldVersion, out verToBeInstlld);
+                Version.TryParse(compInstldVersion, out installedVersion);
 
-                return  verToBeInstlld != null ? VersionRangeChecker.Instance.CompareVersionRangeResult(versionToBeChkd, verToBeInstlld) : -2;
+                return  installedVersion != null ? VersionRangeChecker.Instance.CompareVersionRangeResult(versionToBeChkd, installedVersion) : -2;
             }
             catch
             {
