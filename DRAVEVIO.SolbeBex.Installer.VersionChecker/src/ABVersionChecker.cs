@@ -451,10 +451,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             }
 
             //Get all the components which are falling under the baseline version
-            IList<IComponentInfo> lstComponentsInAB30 = this.GetComponentsUnderABVersion(baseLineVersion.ToString(), abVersionDescFile);
-            ErrorBase.Require(lstComponentsInAB30 != null, "Error in retrieving the installed components under baseline version from AB description file.");
+            IList<IComponentInfo> lstCompUnderBaseLineVer = this.GetComponentsUnderABVersion(baseLineVersion.ToString(), abVersionDescFile);
+            ErrorBase.Require(lstCompUnderBaseLineVer != null, "Error in retrieving the installed components under baseline version from AB description file.");
 
-            foreach (IComponentInfo compInfo in lstComponentsInAB30)
+            foreach (IComponentInfo compInfo in lstCompUnderBaseLineVer)
             {
                 IComponentResult compResObj = (this as IVersionChecker).CheckIfComponentInstalled(compInfo);
                 if (compResObj != null)
