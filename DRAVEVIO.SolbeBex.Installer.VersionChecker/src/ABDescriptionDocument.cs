@@ -779,9 +779,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // here.
             if (compInfo == null)
             {
-                IComponentInfo serupCompInfo = setUpComp.Setup_InstallCheck.Tool != null ? new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent) : new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
-
-                return serupCompInfo;
+                return setUpComp.Setup_InstallCheck.Tool != null ? new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent) : new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
             }
 
             return compInfo;
