@@ -748,9 +748,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										&& Version.TryParse(compObj.CompVersion, out distributedCompVersion) && distributedCompVersion == setupVersion);
 						}
 
-						var retVal = sourceCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, compName,
+						return sourceCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, compName,
 																		 compDescription, ComponentType.FileListComponent);
-						return retVal;
 				}
 				#endregion
 
