@@ -653,16 +653,16 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // those are only collected in LoadDistributedComponents.
             if (matchedCompInfo == null)
             {
-                IComponentInfo tempRetnCompInfo = null;
+                IComponentInfo setupCompInfo = null;
                 if (setUpComp.Setup_InstallCheck.Tool != null)
                 {
-                    tempRetnCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
+                    setupCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
                 }
                 else
                 {
-                    tempRetnCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
+                    setupCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
                 }
-                return tempRetnCompInfo;
+                return setupCompInfo;
             }
             else
             {
