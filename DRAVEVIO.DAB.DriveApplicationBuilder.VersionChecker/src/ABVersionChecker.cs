@@ -405,7 +405,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
                 abDescXml = localCompInfoXml;
             }
-            List<Version> lstBasedOnComMicrosoftInstaller = new List<Version>();
+            List<Version> lstVersions = new List<Version>();
             Version tmpABVersion = null;
             foreach (AutomationBuilderProduct abProductObj in abDescXml.LstDABVersionCompInfo)
             {
@@ -414,10 +414,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
                 if (tmpABVersion != null)
                 {
-                    lstBasedOnComMicrosoftInstaller.Add(tmpABVersion);
+                    lstVersions.Add(tmpABVersion);
                 }
             }
-            return lstBasedOnComMicrosoftInstaller.Max().ToString();
+            return lstVersions.Max().ToString();
         }
 
         /// <summary>
