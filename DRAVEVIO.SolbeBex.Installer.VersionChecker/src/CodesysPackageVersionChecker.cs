@@ -162,24 +162,24 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
       try
       {
-        XmlParameters xp = new XmlParameters();
-        xp.LoadXml(installedPackagesXmlFile);
+        XmlParameters xmlParameters = new XmlParameters();
+        xmlParameters.LoadXml(installedPackagesXmlFile);
         // The Guid is lower-cased before the lookup, so the file is expected to store Guids in
         // lower case.
         string queryStr = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']";
-        if (xp.QueryExists(queryStr))
+        if (xmlParameters.QueryExists(queryStr))
         {
-          installedVersion = xp.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
+          installedVersion = xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
           // When the same Guid occurs more than once, this keeps the largest version. The
           // comparison is by version, so "10.0" sorts above "9.0".
-          installedVersion = xp.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").OrderByDescending((string v) => Version.TryParse(v, out Version parsed) ? parsed : null).FirstOrDefault();
+          installedVersion = xmlParameters.QueryStringValues("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version").OrderByDescending((string v) => Version.TryParse(v, out Version parsed) ? parsed : null).FirstOrDefault();
 
-          string installedDateString = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
-          if (xp.QueryExists(installedDateString))
+          string installedDateQuery = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
+          if (xmlParameters.QueryExists(installedDateQuery))
           {
             // The date stays at DateTime.MinValue when no installation date is present; a date
             // that cannot be parsed lands in the catch and clears the version.
-            _date = DateTime.Parse(xp.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate"));
+            _date = DateTime.Parse(xmlParameters.QueryString("/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate"));
           }
         }
       }
