@@ -171,8 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // given a different file path.
             if (this.abDescXml == null)
             {
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }            
 
             ErrorBase.Require(this.abDescXml != null);
@@ -247,8 +246,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             foreach (IComponentInfo distCompInfoObj in this.abDescXml.LstDistributedComponent)
@@ -281,8 +279,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             //Get the Drive Application Builder Version Info
@@ -337,8 +334,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get Newest Components Version Installed.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }            
 
             ErrorBase.Require(this.abDescXml != null);
@@ -479,8 +475,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             //"M.m.b.r"
             if (this.abDescXml == null)
             {
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             IList<System.Version> lstVersions = new List<System.Version>();
@@ -511,8 +506,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Automation Builder Version description file to get component description Object.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;                
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);                
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -548,8 +542,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component description.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             // The first entry with this id is returned whatever its version; a malformed id throws
@@ -574,8 +567,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if (this.abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component Name.");
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             IComponentInfo matchedComp = this.abDescXml.LstDistributedComponent.FirstOrDefault(distObj => new Guid(distObj.CompDescId) ==  new Guid(compDescId));
@@ -601,8 +593,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             if(this.abDescXml == null)
             {
                 //AB Description Document creation
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);                
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -647,8 +638,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (this.abDescXml == null)
             {               
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);              
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -760,8 +750,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (this.abDescXml == null)
             {                
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -795,8 +784,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (this.abDescXml == null)
             {
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -827,8 +815,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (this.abDescXml == null)
             {
-                ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                this.abDescXml = abDescObj;
+                this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             ErrorBase.Require(this.abDescXml != null);
@@ -911,8 +898,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     InstallerDB.FileListComponent fileListPkg = InstallerDB.XmlSerialzeHelper.DeserializeFromXml<InstallerDB.FileListComponent>(comFile, null, null);
                     if (abDescXml == null)
                     {
-                        ABDescriptionDocument abDescObj = new ABDescriptionDocument(abVersionDescFile);
-                        this.abDescXml = abDescObj;
+                        this.abDescXml = new ABDescriptionDocument(abVersionDescFile);
                     }
 
                     if (abDescXml != null)
