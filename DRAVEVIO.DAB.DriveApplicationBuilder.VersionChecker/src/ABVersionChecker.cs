@@ -206,8 +206,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 // The path is required only when nothing is cached yet. A call made after the
                 // first load may pass null or an empty path.
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");                
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;                
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);                
             }
 
             foreach (IComponentInfo distCompInfoObj in abDescXml.LstDistributedComponent)
@@ -240,8 +239,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             IList<AutomationBuilderProduct> lstProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -298,8 +296,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get Newest Components Version Installed.");                
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<IComponentInfo> lstDistcomp = abDescXml.LstDistributedComponent;
@@ -402,8 +399,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         {
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             List<Version> lstVersions = new List<Version>();
             Version tmpABVersion = null;
@@ -433,8 +429,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Automation Builder Version description file to get component description Object.");                
 
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             return abDescXml.GetComponentXmlObject(id, version);
@@ -471,8 +466,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component description.");
 
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             var selectedDistCompInfo = abDescXml.LstDistributedComponent.FirstOrDefault(distObj =>
                 new Guid(distObj.CompDescId) == new Guid(compDescId));
@@ -493,8 +487,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component Name.");
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
 
             }
             var selectedDistCompInfo = abDescXml.LstDistributedComponent.FirstOrDefault(distObj =>
@@ -517,8 +510,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             IList<IComponentInstallData> lstCompInstallData = null;
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.LstDABVersionCompInfo;
@@ -561,8 +553,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Drive Application Builder Version description file is not found.");
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstCompatibleABProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -656,8 +647,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             Version tmpABVersion = null;
@@ -696,8 +686,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             Version tmpABVersion = null;
@@ -728,8 +717,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Drive Application Builder Version description file is not found.");
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -824,8 +812,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                     if (abDescXml == null)
                     {
-                        var localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                        abDescXml = localCompInfoXml;
+                        abDescXml = new ABDescriptionDocument(abVersionDescFile);
                     }
                     if (abDescXml != null)
                     {
