@@ -701,11 +701,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             {
                 // The dictionary key is the expected MD5 hash; Item1 holds the file path and Item2
                 // an optional version.
-                foreach (string keyFilePath in keyFileIdPathColl.Keys)
+                foreach (string keyFileId in keyFileIdPathColl.Keys)
                 {
                     // A null path from a failed rebuild makes File.Exists return false, so the
                     // component is reported as NotInstalled.
-                    filePathToFind = RebuildPathForKeyFiles(keyFileIdPathColl[keyFilePath].Item1);
+                    filePathToFind = RebuildPathForKeyFiles(keyFileIdPathColl[keyFileId].Item1);
                     
                     // do a simple File.Exists with the path to identify whether its present
                     if (!File.Exists(filePathToFind))
@@ -715,16 +715,16 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     }
                     
                     // File does exist so compare the hash value
-                    if (!HashCheckUtility.CheckIfHashedFilesEqual(filePathToFind, HashAlgorithmType.MD5, keyFilePath))
+                    if (!HashCheckUtility.CheckIfHashedFilesEqual(filePathToFind, HashAlgorithmType.MD5, keyFileId))
                     {
                         ErrorBase.WriteToLog(string.Format("File hash of {0} does not matches.", Path.GetFileNameWithoutExtension(filePathToFind)));
-                        if (!string.IsNullOrEmpty(keyFileIdPathColl[keyFilePath].Item2))
+                        if (!string.IsNullOrEmpty(keyFileIdPathColl[keyFileId].Item2))
                         {
                             // this indicates that we need to consider version of the component also
                             FileVersionInfo fileVers = FileVersionInfo.GetVersionInfo(filePathToFind);
                             Version compVers;
                             Version fileDetectionVers;
-                            if (Version.TryParse(keyFileIdPathColl[keyFilePath].Item2, out compVers) 
+                            if (Version.TryParse(keyFileIdPathColl[keyFileId].Item2, out compVers) 
                                 && !string.IsNullOrEmpty(fileVers.FileVersion) && Version.TryParse(fileVers.FileVersion,out fileDetectionVers))
                             {
                                 // A file version higher than the stated one returns
