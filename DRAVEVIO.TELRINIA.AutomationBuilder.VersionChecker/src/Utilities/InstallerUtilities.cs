@@ -78,7 +78,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <summary>
         /// The temp direcotory string.
         /// </summary>
-        private const string TempDirecotory = "TEMP";
+        private const string TempDirectory = "TEMP";
 
         /// <summary>
         /// The AB x64 Platform ProductKey
@@ -175,8 +175,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 }
 
                 // Determine all subkeys, which correspond to DRAVEVIO Automation Builder installations
-                RegistryKey unistallSubKey = Registry.LocalMachine.OpenSubKey(strRegUninstallRoot);
-                string[] arrAutomationBuilderProducts = unistallSubKey.GetSubKeyNames();
+                RegistryKey uninstallSubKey = Registry.LocalMachine.OpenSubKey(strRegUninstallRoot);
+                string[] arrAutomationBuilderProducts = uninstallSubKey.GetSubKeyNames();
 
                 RegistryKey regAutomationBuilderProducts = null;
 
@@ -289,7 +289,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             // Only the user-level TEMP variable is read, not the process value. The path is built
             // even if the AutomationBuilderInstaller folder or the file does not exist; null comes
             // back only when TEMP is unset or missing.
-            var tempDir = Environment.GetEnvironmentVariable(TempDirecotory, EnvironmentVariableTarget.User);
+            var tempDir = Environment.GetEnvironmentVariable(TempDirectory, EnvironmentVariableTarget.User);
             if (!string.IsNullOrEmpty(tempDir) && Directory.Exists(tempDir))
             {
                 result = Path.Combine(tempDir, AutomationBuilderInstallerFolderName, SoftwareUpdateXmlFileName);
