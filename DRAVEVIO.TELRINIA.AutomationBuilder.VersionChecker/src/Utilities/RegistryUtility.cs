@@ -149,39 +149,39 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// </summary>
         public static string GetValueFromLocalMachine(string name)
         {
-            string CURRENTUSERSUBKEYNAME = @"SOFTWARE\DRAVEVIO\Automation Builder\";
-            string SUBKEYNAME = @"SOFTWARE\Wow6432Node\DRAVEVIO\Automation Builder\";
-            string keyvalue = string.Empty;
+            string configurationKey32Bit = @"SOFTWARE\DRAVEVIO\Automation Builder\";
+            string configurationKey64Bit = @"SOFTWARE\Wow6432Node\DRAVEVIO\Automation Builder\";
+            string regKeyValue = string.Empty;
 
             RegistryHive hive = RegistryHive.LocalMachine;
             // The view follows the operating system bitness rather than the process bitness, so a
             // 32-bit process on 64-bit Windows still reads the native 64-bit key.
             RegistryView view = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
 
-            using(RegistryKey localMachineKey = RegistryKey.OpenBaseKey(hive, view).OpenSubKey(CURRENTUSERSUBKEYNAME))
+            using(RegistryKey localMachineKey = RegistryKey.OpenBaseKey(hive, view).OpenSubKey(configurationKey32Bit))
             {
                 if (localMachineKey != null)
                 {
                     object keyValue = localMachineKey.GetValue(name);
-                   keyvalue = keyValue == null ? string.Empty : keyValue.ToString();
+                   regKeyValue = keyValue == null ? string.Empty : keyValue.ToString();
                 }
             }
             
 
             if (Environment.Is64BitOperatingSystem)
             {
-                using (RegistryKey userMachineKeyx64 = RegistryKey.OpenBaseKey(hive, view).OpenSubKey(SUBKEYNAME))
+                using (RegistryKey localMachineKeyx64 = RegistryKey.OpenBaseKey(hive, view).OpenSubKey(configurationKey64Bit))
 
                 {
-                    if (userMachineKeyx64 != null)
+                    if (localMachineKeyx64 != null)
                     {
-                        object keyValue = userMachineKeyx64.GetValue(name);
-                        keyvalue = keyValue == null ? string.Empty : keyValue.ToString();
+                        object keyValue = localMachineKeyx64.GetValue(name);
+                        regKeyValue = keyValue == null ? string.Empty : keyValue.ToString();
                     }
                 }
             }
 
-            return keyvalue;
+            return regKeyValue;
         }
 
         public static object GetRegistrykeyValuLocalMachineByPath(string Path)
