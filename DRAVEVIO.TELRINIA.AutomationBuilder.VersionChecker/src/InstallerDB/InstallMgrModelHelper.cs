@@ -113,8 +113,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
         /// <returns>The description string type</returns>
         public static DescriptionStringType CheckDescriptionStringType(string description, string xmlFilePath)
         {
-            DescriptionStringType existingMethodStatReturnVal;
-            existingMethodStatReturnVal = DescriptionStringType.Text;
+            DescriptionStringType descriptionStringType;
+            descriptionStringType = DescriptionStringType.Text;
             bool fileErrorPresent = false;
             // The loop runs once, because fileErrorPresent is never set; it exists so that break
             // can end the checks at the first match.
@@ -137,7 +137,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
 
                     if (File.Exists(fullCheckPath))
                     {
-                        existingMethodStatReturnVal = DescriptionStringType.File;
+                        descriptionStringType = DescriptionStringType.File;
                         break;
                     }
 
@@ -152,7 +152,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
                     // first, so an existing file wins over a URL.
                     if (Uri.TryCreate(description, UriKind.Absolute, out httpUri) && httpUri.Scheme == Uri.UriSchemeHttp)
                     {
-                        existingMethodStatReturnVal = DescriptionStringType.Url;
+                        descriptionStringType = DescriptionStringType.Url;
                         break;
                     }
                 }
@@ -160,7 +160,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
 
             } while (fileErrorPresent);
 
-            return existingMethodStatReturnVal;
+            return descriptionStringType;
         }
     }
 }
