@@ -80,12 +80,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 
                 //SinceReading the file fron folder or URL.
-                using(XmlReader xr = XmlReader.Create(xmlFilePath, settings)){
+                using(XmlReader reader = XmlReader.Create(xmlFilePath, settings)){
                     try {
                         // Validation errors only go to the log through the handler; they do not
                         // stop deserialization. Serializer failures are logged, and the passed-in
                         // result is returned unchanged.
-                        result = (T) xmlSerializer.Deserialize(xr);
+                        result = (T) xmlSerializer.Deserialize(reader);
                     } catch (InvalidOperationException ioe) {
                         Log.Detailed.LogError(ioe);
                     }
@@ -122,9 +122,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
 
                 // Existing files are overwritten. Failures are only logged, so callers cannot tell
                 // that the write did not happen.
-                using (XmlWriter xw = XmlWriter.Create(xmlFilePath, xmlWriterSettings))
+                using (XmlWriter writer = XmlWriter.Create(xmlFilePath, xmlWriterSettings))
                 {
-                    xmlSerializer.Serialize(xw, obj);
+                    xmlSerializer.Serialize(writer, obj);
                 }
             }
             catch(Exception exp)
