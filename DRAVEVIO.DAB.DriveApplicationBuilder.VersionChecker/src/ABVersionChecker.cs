@@ -799,9 +799,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 if (!Utility.IsDirectoryExists(customerPkgScope))
                     return null;
 
-                var component = Directory.GetFiles(customerPkgScope, "*.ComponentDesc", SearchOption.AllDirectories).ToList();
+                var compFiles = Directory.GetFiles(customerPkgScope, "*.ComponentDesc", SearchOption.AllDirectories).ToList();
                 customerPkgFromComponentDB = new List<IComponentInstallData>();
-                foreach (var item in component)
+                foreach (var item in compFiles)
                 {
                     // The same file is read as all three shapes. The first non-null result, in the
                     // order CodeSys package, then setup, then file list, decides how it is
