@@ -359,7 +359,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     // string longer than the buffer is not retried.
                     int bufsize = 32;
                     StringBuilder strbufProductVersion = new StringBuilder(bufsize);
-                    int iRet;
+                    int result;
                     try
                     {
                         NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", strbufProductVersion, ref bufsize);
@@ -390,7 +390,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                     // A range pattern is matched against the parsed version; otherwise both
                     // strings are compared after padding to four parts.
-                    iRet = isPredefinedPatternMatched
+                    result = isPredefinedPatternMatched
                                         ? CompareVersionRangeResult(version, compInstalledVersion)
                                         : VersionComparer.ComapreVersionStrings(strbufProductVersion.ToString(), version);
 
@@ -398,20 +398,20 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     // reported as NotInstalled.
                     if (exact)
                     {
-                        if (0 == iRet)
+                        if (0 == result)
                             return ComponentInstalledStatus.Installed;
                         else
                             return ComponentInstalledStatus.NotInstalled;
                     }
                     else
                     {
-                        if (0 == iRet)
+                        if (0 == result)
                             return ComponentInstalledStatus.Installed;
-                        else if (iRet == -2)
+                        else if (result == -2)
                             return ComponentInstalledStatus.NotInstalled;
-                        else if (iRet > 0)
+                        else if (result > 0)
                             return ComponentInstalledStatus.NewerVersionInstalled;
-                        else if (iRet < 0)
+                        else if (result < 0)
                             return ComponentInstalledStatus.OlderVersionInstalled;
                     }
                 }
@@ -487,7 +487,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     return ComponentInstalledStatus.SystemError;
                 }
 
-                var iRet = isPredefinedPatternMatched
+                var result = isPredefinedPatternMatched
                                     ? CompareVersionRangeResult(version, compInstalledVersion)
                                     : VersionComparer.ComapreVersionStrings(installedVersion, version);
 
@@ -495,21 +495,21 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                 if (bExact)
                 {
-                    if (0 == iRet)
+                    if (0 == result)
                         return ComponentInstalledStatus.Installed;
                     else
                         return ComponentInstalledStatus.NotInstalled;
                 }
                 else
                 {
-                    if (0 == iRet)
+                    if (0 == result)
                         return ComponentInstalledStatus.Installed;
-                    else if (iRet == -2)
+                    else if (result == -2)
                         return ComponentInstalledStatus.NotInstalled;
-                    else if (iRet > 0)
+                    else if (result > 0)
                         return ComponentInstalledStatus.NewerVersionInstalled;
 
-                    else if (iRet < 0)
+                    else if (result < 0)
                         return ComponentInstalledStatus.OlderVersionInstalled;
                 }
             }
@@ -569,26 +569,26 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                             return ComponentInstalledStatus.SystemError;
                         }
 
-                        var iRet = isPredefinedPatternMatched
+                        var result = isPredefinedPatternMatched
                                             ? CompareVersionRangeResult(version, compInstalledVersion)
                                             : compInstalledVersion.CompareTo(verNeeded);
 
                         if (bExact)
                         {
-                            if (0 == iRet)
+                            if (0 == result)
                                 return ComponentInstalledStatus.Installed;
                             else
                                 return ComponentInstalledStatus.NotInstalled;
                         }
                         else
                         {
-                            if (0 == iRet)
+                            if (0 == result)
                                 return ComponentInstalledStatus.Installed;
-                            else if (iRet == -2)
+                            else if (result == -2)
                                 return ComponentInstalledStatus.NotInstalled;
-                            else if (iRet > 0)
+                            else if (result > 0)
                                 return ComponentInstalledStatus.NewerVersionInstalled;
-                            else if (iRet < 0)
+                            else if (result < 0)
                                 return ComponentInstalledStatus.OlderVersionInstalled;
 
                         }
