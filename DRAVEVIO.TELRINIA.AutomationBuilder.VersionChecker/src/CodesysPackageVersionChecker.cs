@@ -110,7 +110,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             {
                 // The installed version must parse as a Version; otherwise the component is
                 // reported as a system error, not as missing.
-                compInstalledVersion = new Version(installedPackageVers.ToString());
+                compInstalledVersion = new Version(installedPackageVers);
             }
             catch
             {
