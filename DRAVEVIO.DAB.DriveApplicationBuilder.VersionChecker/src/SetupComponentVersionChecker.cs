@@ -739,17 +739,17 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 // "PREREQUISITE".
                 regPathKey = !string.IsNullOrEmpty(regPathKey) ? regPathKey.Substring(regPathKey.LastIndexOf(panelBuilderRegPathParser) + 1) : string.Empty;
                 // Without a ';' the value name is empty, which reads the key's default value.
-                var regKeyValue = setupProductKeySubNode != null && setupProductKeySubNode.Count() > 1 ? setupProductKeySubNode[1] : string.Empty;
-                regKeyValue = regKeyValue.Substring(regKeyValue.LastIndexOf(panelBuilderRegPathParser) + 1);
+                var regValName = setupProductKeySubNode != null && setupProductKeySubNode.Count() > 1 ? setupProductKeySubNode[1] : string.Empty;
+                regValName = regValName.Substring(regValName.LastIndexOf(panelBuilderRegPathParser) + 1);
                 var regPathLocal = Path.Combine(panelCommonRegPath, regPathKey);
                 var regPathOn64BitLocal = Path.Combine(panel32BitOn64BitCommonRegPath, regPathKey);
-                RegistryView localRegViewLocal = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
+                RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
                 var regKeyComplete = Environment.Is64BitOperatingSystem ? regPathOn64BitLocal : regPathLocal;
-                using (RegistryKey localRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, localRegViewLocal).OpenSubKey(regKeyComplete))
+                using (RegistryKey localRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView).OpenSubKey(regKeyComplete))
                 {
                     if (localRegKey != null)
                     {
-                        var setupProductKey = localRegKey.GetValue(regKeyValue);
+                        var setupProductKey = localRegKey.GetValue(regValName);
                         return null == setupProductKey ? string.Empty : setupProductKey.ToString();
                     }
                 }
