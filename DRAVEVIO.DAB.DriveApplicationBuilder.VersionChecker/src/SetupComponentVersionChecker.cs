@@ -428,7 +428,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         // check for non msi products
         private ComponentInstalledStatus CheckNonMSIProductInstalled(String id, String version, bool bExact)
         {
-            RegistryKey rk = Registry.LocalMachine; // HKLM_GetRegistryKey
+            RegistryKey keyToFind = Registry.LocalMachine; // HKLM_GetRegistryKey
 
             string installedVersion = null;
             try
@@ -443,12 +443,12 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 {
                     // The id is appended straight to the uninstall path, so it must be the exact
                     // subkey name with its braces.
-                    string uniInstallPath = (Environment.Is64BitOperatingSystem) ? UnInstallation64BitPath : Uninstallation32BitPath;
-                    string appPath = string.Concat(uniInstallPath, id);
-                    RegistryKey uninstallKey = rk.OpenSubKey(appPath);
+                    string keyPath = (Environment.Is64BitOperatingSystem) ? UnInstallation64BitPath : Uninstallation32BitPath;
+                    string appPath = string.Concat(keyPath, id);
+                    RegistryKey uninstallKey = keyToFind.OpenSubKey(appPath);
                     if (uninstallKey == null)
                     {
-                        rk.Close();
+                        keyToFind.Close();
                         return ComponentInstalledStatus.NotInstalled;
                     }
 
@@ -467,7 +467,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                                               "yyyyMMdd", null);
                     }
                     uninstallKey.Close();
-                    rk.Close();
+                    keyToFind.Close();
                 }
                 catch
                 {
