@@ -65,7 +65,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 			}
 			try
 			{
-				compInstalledVersion = new Version(installedVersion.ToString());
+				compInstalledVersion = new Version(installedVersion);
 			}
 			catch
 			{
