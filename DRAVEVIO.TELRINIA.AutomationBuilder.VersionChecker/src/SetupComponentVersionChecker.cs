@@ -680,7 +680,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         logMessages.Append(", Installation date: " + installationDate);
                         // ParseExact throws on any format other than yyyyMMdd. That exception is
                         // caught below and reported as SystemError.
-                        this._date = DateTime.ParseExact(installationDate.ToString(), "yyyyMMdd", null);
+                        this._date = DateTime.ParseExact(installationDate, "yyyyMMdd", null);
                     }
 
                     regKey.Close();
@@ -779,7 +779,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         string installationDate = (string)regKey.GetValue("InstallDate");
                         if (installationDate != null)
                         {
-                            this._date = DateTime.ParseExact(installationDate.ToString(), "yyyyMMdd", null);
+                            this._date = DateTime.ParseExact(installationDate, "yyyyMMdd", null);
                             logMessages.Append(string.Format(", InstallDate {0}", this._date));
                         }
                         else
