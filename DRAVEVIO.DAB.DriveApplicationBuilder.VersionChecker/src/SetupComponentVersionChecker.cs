@@ -463,7 +463,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     else
                     {
-                        _date = DateTime.ParseExact(installDate.ToString(),
+                        _date = DateTime.ParseExact(installDate,
                                                               "yyyyMMdd", null);
                     }
                     uninstallKey.Close();
@@ -540,7 +540,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                         var installDate = (String)rkSoftware.GetValue("InstallDate");
                         if (installDate != null)
                         {
-                            _date = DateTime.ParseExact(installDate.ToString(),
+                            _date = DateTime.ParseExact(installDate,
                                                                   "yyyyMMdd", null);
                         }
                         Version verNeeded = null;
