@@ -150,11 +150,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                     if (m_cmdLine[nPosition] == chQuote)
                     {
                         nPosition++;
-                        string stT = m_cmdLine.ToString(nStartPos, nPosition - nStartPos);
-                        stT = stT.Trim(new char[] { chQuote });
+                        string stEntry = m_cmdLine.ToString(nStartPos, nPosition - nStartPos);
+                        stEntry = stEntry.Trim(new char[] { chQuote });
                         // The surrounding quotes are trimmed, so "'abc'" gives "abc". An empty
                         // pair such as "''" gives null, which callers report as an error.
-                        return (stT.Length == 0) ? (null) : (stT.Trim(new char[] { chQuote }));
+                        return (stEntry.Length == 0) ? (null) : (stEntry.Trim(new char[] { chQuote }));
                     }
                     nPosition++;
                 }
