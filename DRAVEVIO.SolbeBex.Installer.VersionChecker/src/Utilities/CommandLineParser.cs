@@ -170,19 +170,19 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
 
         bool ParseSubject(ref int nPosition)
         {
-            string st = ParseStringOrValue(ref nPosition);
-            if (st == null)
+            string stEntry = ParseStringOrValue(ref nPosition);
+            if (stEntry == null)
             {
                 m_stError = "Illegal Parameter Entered";
                 return false;
             }
-            if (st.Length == 0)
+            if (stEntry.Length == 0)
             {
                 m_stError = "Parameter is blank";
                 return false;
             }
 
-            m_subjects.Add(st);
+            m_subjects.Add(stEntry);
             return true;
         }
         bool ParseSwitchOrOption(ref int nPosition)
@@ -212,15 +212,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                 //Skip ':' or '='
                 nPosition++;
 
-                string st = ParseStringOrValue(ref nPosition);
-                if (st == null)
+                string stValue = ParseStringOrValue(ref nPosition);
+                if (stValue == null)
                 {
                     m_stError = "Option Value Missing";
                     return false;
                 }
                 // A repeated option overwrites the earlier value. StringDictionary stores keys in
                 // lowercase, so Options returns lowercased names.
-                m_options[stName] = st;
+                m_options[stName] = stValue;
             }
             else
             {
