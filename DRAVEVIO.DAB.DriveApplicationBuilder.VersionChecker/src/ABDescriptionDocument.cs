@@ -83,7 +83,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// <returns>list of matched Automation Builder objects in installer.xml and product.xml</returns>
         public IList<AutomationBuilderProduct> GetInstallerDataMatchedInDistComp()
         {
-            IList<AutomationBuilderProduct> lstABVesrionComp = new List<AutomationBuilderProduct>();
+            IList<AutomationBuilderProduct> lstABVersionComp = new List<AutomationBuilderProduct>();
             IList<IComponentInfo> matchedInstallerDataCompLst = null;
             // The same IComponentInfo instance may appear under several product versions. The
             // lists share references rather than copies.
@@ -109,10 +109,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                             }
                         });
 
-                    lstABVesrionComp.Add(new AutomationBuilderProduct(abVersionObj.ProductName, abVersionObj.Version, abVersionObj.Description, matchedInstallerDataCompLst));
+                    lstABVersionComp.Add(new AutomationBuilderProduct(abVersionObj.ProductName, abVersionObj.Version, abVersionObj.Description, matchedInstallerDataCompLst));
                 });
 
-            return lstABVesrionComp;
+            return lstABVersionComp;
         }
 
         /// <summary>

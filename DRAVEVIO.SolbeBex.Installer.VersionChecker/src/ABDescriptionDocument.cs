@@ -79,7 +79,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// </returns>
         public IList<AutomationBuilderProduct> GetInstallerDataMatchedInDistComp()
         {
-            IList<AutomationBuilderProduct> lstABVesrionComp = new List<AutomationBuilderProduct>();
+            IList<AutomationBuilderProduct> lstABVersionComp = new List<AutomationBuilderProduct>();
             IList<IComponentInfo> matchedInstallerDataCompLst = null;
 
             this.ProductXmlObj.AutomationBuilderVersions.ToList().ForEach(
@@ -112,13 +112,13 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                 }
                             });
 
-                        lstABVesrionComp.Add(new AutomationBuilderProduct(
+                        lstABVersionComp.Add(new AutomationBuilderProduct(
                                  abVersionObj.ProductName,
                                  abVersionObj.Version,
                                  abVersionObj.Description,
                                  matchedInstallerDataCompLst));
                     });
-            return lstABVesrionComp;
+            return lstABVersionComp;
         }
 
         /// <summary>
