@@ -658,15 +658,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 						if (sourceCompInfo == null)
 						{
-								IComponentInfo retuntedsourceCompInfoWithTool = null;
 								if (setUpComp.Setup_InstallCheck.Tool != null)
 								{
 										// Entries built here carry no registry checks or resolved
 										// product key, unlike those built in
 										// ProcessSetupComponent.
-										retuntedsourceCompInfoWithTool = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey,
+										return new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey,
 																			  setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
-										return retuntedsourceCompInfoWithTool;
 								}
 								else
 								{
