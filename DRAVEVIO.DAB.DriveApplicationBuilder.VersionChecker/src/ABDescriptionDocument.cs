@@ -126,15 +126,15 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             // This loop does not stop at the first match. Every version entry for which Equals
             // returns true adds its compatible components, so duplicates are possible.
-            foreach (AutomationBuilderVersion abinstalleItem in this.ProductXmlObj.AutomationBuilderVersions.ToList())
+            foreach (AutomationBuilderVersion abVerObj in this.ProductXmlObj.AutomationBuilderVersions.ToList())
             {
-                if (Equals(abinstalleItem.Version, version))
+                if (Equals(abVerObj.Version, version))
                 {
                     // A version entry without compatible components contributes nothing, so the
                     // result can be an empty list but never null.
-                    if (abinstalleItem.CompatibleComponentVersions != null)
+                    if (abVerObj.CompatibleComponentVersions != null)
                     {
-                        abinstalleItem.CompatibleComponentVersions.ToList().ForEach(compatObj =>
+                        abVerObj.CompatibleComponentVersions.ToList().ForEach(compatObj =>
                             {
                                 IComponentInfo compatibleDistributedComp = this.LstDistributedComponent.ToList().FirstOrDefault(distCompObj => (new Guid(distCompObj.CompDescId) == new Guid(compatObj.ID) && VersionComparer.IsComponentVersionRangeMatched(compatObj.Version, distCompObj.CompVersion)) || (new Guid(distCompObj.CompDescId) == new Guid(compatObj.ID) && VersionComparer.CheckIfVersionStringsEqual(distCompObj.CompVersion,compatObj.Version)));
                                 if (compatibleDistributedComp != null)
