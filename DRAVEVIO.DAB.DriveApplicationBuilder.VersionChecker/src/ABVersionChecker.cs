@@ -156,26 +156,26 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     lstCompMatchedIdAnyVersion = lstCompMatchedIdAnyVersion.OrderBy(anyComp => anyComp.CompVersion).ToList();
                     foreach (IComponentInfo compInfo in lstCompMatchedIdAnyVersion)
                     {
-                        ComponentInstalledStatus isInstalledCompVersioinMatch = compInfo.CompVersChecker.CheckIfComponentInstalled();
-                        if (isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.Installed) || isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.NewerVersionInstalled)
-                            || isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.OlderVersionInstalled))
+                        ComponentInstalledStatus installStatus = compInfo.CompVersChecker.CheckIfComponentInstalled();
+                        if (installStatus.Equals(ComponentInstalledStatus.Installed) || installStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled)
+                            || installStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
                         {
                             compMatchedInfo = compInfo;
                             break;
                         }
                     }
-                    ComponentInstalledStatus comInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : CheckIfRequiredCompInstalled(compDescVersion, compMatchedInfo.CompVersion, isVersionRangeProvided:false, exact : false);
+                    ComponentInstalledStatus compInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : CheckIfRequiredCompInstalled(compDescVersion, compMatchedInfo.CompVersion, isVersionRangeProvided:false, exact : false);
                                                           
                     if (compMatchedInfo == null)
                     {
                         //If no version of the component is installed, the first not installed version is taken as the one to be updated.
                         compMatchedInfo = lstCompMatchedIdAnyVersion.FirstOrDefault(anyComp => anyComp.CompVersChecker.CheckIfComponentInstalled().Equals(ComponentInstalledStatus.NotInstalled));
-                        comInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Updated;
+                        compInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Updated;
                     }
 
-                    if(!comInstallStatus.Equals(ComponentInstalledStatus.Unknown))
+                    if(!compInstallStatus.Equals(ComponentInstalledStatus.Unknown))
                     {
-                        compResult = new ComponentResultData(compMatchedInfo, comInstallStatus);
+                        compResult = new ComponentResultData(compMatchedInfo, compInstallStatus);
                     }
 
                     return compResult;
