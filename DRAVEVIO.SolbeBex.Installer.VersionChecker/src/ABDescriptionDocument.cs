@@ -391,12 +391,12 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                             // duplicate key file.
                             if ((setupComp.Setup_InstallCheck.RegistryEntry != null) && setupComp.Setup_InstallCheck.RegistryEntry.Count() > 0)
                             {
-                                foreach(var onekeyvalue in setupComp.Setup_InstallCheck.RegistryEntry)
+                                foreach(var registryItem in setupComp.Setup_InstallCheck.RegistryEntry)
                               {
                                 try
                                 {
                                      regEntryCollection.Add(
-                                       onekeyvalue.Key, Tuple.Create(onekeyvalue.Value, onekeyvalue.Type));
+                                       registryItem.Key, Tuple.Create(registryItem.Value, registryItem.Type));
                           
                                      }
                                 catch (Exception ex)
