@@ -83,7 +83,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// <returns>list of matched Automation Builder objects in installer.xml and product.xml</returns>
         public IList<AutomationBuilderProduct> GetInstallerDataMatchedInDistComp()
         {
-            IList<AutomationBuilderProduct> lstABVesrionComp = new List<AutomationBuilderProduct>();
+            IList<AutomationBuilderProduct> lstABVersionComp = new List<AutomationBuilderProduct>();
             IList<IComponentInfo> matchedInstallerDataCompLst = null;
             // The same IComponentInfo instance may appear under several product versions. The
             // lists share references rather than copies.
@@ -109,10 +109,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                             }
                         });
 
-                    lstABVesrionComp.Add(new AutomationBuilderProduct(abVersionObj.ProductName, abVersionObj.Version, abVersionObj.Description, matchedInstallerDataCompLst));
+                    lstABVersionComp.Add(new AutomationBuilderProduct(abVersionObj.ProductName, abVersionObj.Version, abVersionObj.Description, matchedInstallerDataCompLst));
                 });
 
-            return lstABVesrionComp;
+            return lstABVersionComp;
         }
 
         /// <summary>
@@ -126,15 +126,15 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             // This loop does not stop at the first match. Every version entry for which Equals
             // returns true adds its compatible components, so duplicates are possible.
-            foreach (AutomationBuilderVersion abinstalleItem in this.ProductXmlObj.AutomationBuilderVersions.ToList())
+            foreach (AutomationBuilderVersion abVerObj in this.ProductXmlObj.AutomationBuilderVersions.ToList())
             {
-                if (Equals(abinstalleItem.Version, version))
+                if (Equals(abVerObj.Version, version))
                 {
                     // A version entry without compatible components contributes nothing, so the
                     // result can be an empty list but never null.
-                    if (abinstalleItem.CompatibleComponentVersions != null)
+                    if (abVerObj.CompatibleComponentVersions != null)
                     {
-                        abinstalleItem.CompatibleComponentVersions.ToList().ForEach(compatObj =>
+                        abVerObj.CompatibleComponentVersions.ToList().ForEach(compatObj =>
                             {
                                 IComponentInfo compatibleDistributedComp = this.LstDistributedComponent.ToList().FirstOrDefault(distCompObj => (new Guid(distCompObj.CompDescId) == new Guid(compatObj.ID) && VersionComparer.IsComponentVersionRangeMatched(compatObj.Version, distCompObj.CompVersion)) || (new Guid(distCompObj.CompDescId) == new Guid(compatObj.ID) && VersionComparer.CheckIfVersionStringsEqual(distCompObj.CompVersion,compatObj.Version)));
                                 if (compatibleDistributedComp != null)
@@ -653,16 +653,16 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // those are only collected in LoadDistributedComponents.
             if (matchedCompInfo == null)
             {
-                IComponentInfo tempRetnCompInfo = null;
+                IComponentInfo setupCompInfo = null;
                 if (setUpComp.Setup_InstallCheck.Tool != null)
                 {
-                    tempRetnCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
+                    setupCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
                 }
                 else
                 {
-                    tempRetnCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
+                    setupCompInfo = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collCheckFileHashIdPath, name, description, ComponentType.SetUpComponent);
                 }
-                return tempRetnCompInfo;
+                return setupCompInfo;
             }
             else
             {

@@ -156,26 +156,26 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     lstCompMatchedIdAnyVersion = lstCompMatchedIdAnyVersion.OrderBy(anyComp => anyComp.CompVersion).ToList();
                     foreach (IComponentInfo compInfo in lstCompMatchedIdAnyVersion)
                     {
-                        ComponentInstalledStatus isInstalledCompVersioinMatch = compInfo.CompVersChecker.CheckIfComponentInstalled();
-                        if (isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.Installed) || isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.NewerVersionInstalled)
-                            || isInstalledCompVersioinMatch.Equals(ComponentInstalledStatus.OlderVersionInstalled))
+                        ComponentInstalledStatus installStatus = compInfo.CompVersChecker.CheckIfComponentInstalled();
+                        if (installStatus.Equals(ComponentInstalledStatus.Installed) || installStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled)
+                            || installStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
                         {
                             compMatchedInfo = compInfo;
                             break;
                         }
                     }
-                    ComponentInstalledStatus comInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : CheckIfRequiredCompInstalled(compDescVersion, compMatchedInfo.CompVersion, isVersionRangeProvided:false, exact : false);
+                    ComponentInstalledStatus compInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : CheckIfRequiredCompInstalled(compDescVersion, compMatchedInfo.CompVersion, isVersionRangeProvided:false, exact : false);
                                                           
                     if (compMatchedInfo == null)
                     {
                         //If no version of the component is installed, the first not installed version is taken as the one to be updated.
                         compMatchedInfo = lstCompMatchedIdAnyVersion.FirstOrDefault(anyComp => anyComp.CompVersChecker.CheckIfComponentInstalled().Equals(ComponentInstalledStatus.NotInstalled));
-                        comInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Updated;
+                        compInstallStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : ComponentInstalledStatus.Updated;
                     }
 
-                    if(!comInstallStatus.Equals(ComponentInstalledStatus.Unknown))
+                    if(!compInstallStatus.Equals(ComponentInstalledStatus.Unknown))
                     {
-                        compResult = new ComponentResultData(compMatchedInfo, comInstallStatus);
+                        compResult = new ComponentResultData(compMatchedInfo, compInstallStatus);
                     }
 
                     return compResult;
@@ -206,8 +206,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 // The path is required only when nothing is cached yet. A call made after the
                 // first load may pass null or an empty path.
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");                
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;                
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);                
             }
 
             foreach (IComponentInfo distCompInfoObj in abDescXml.LstDistributedComponent)
@@ -240,8 +239,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get inconsistent components.");
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
 
             IList<AutomationBuilderProduct> lstProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -298,8 +296,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get Newest Components Version Installed.");                
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<IComponentInfo> lstDistcomp = abDescXml.LstDistributedComponent;
@@ -402,10 +399,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         {
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
-            List<Version> lstBasedOnComMicrosoftInstaller = new List<Version>();
+            List<Version> lstVersions = new List<Version>();
             Version tmpABVersion = null;
             foreach (AutomationBuilderProduct abProductObj in abDescXml.LstDABVersionCompInfo)
             {
@@ -414,10 +410,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
                 if (tmpABVersion != null)
                 {
-                    lstBasedOnComMicrosoftInstaller.Add(tmpABVersion);
+                    lstVersions.Add(tmpABVersion);
                 }
             }
-            return lstBasedOnComMicrosoftInstaller.Max().ToString();
+            return lstVersions.Max().ToString();
         }
 
         /// <summary>
@@ -433,8 +429,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Automation Builder Version description file to get component description Object.");                
 
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             return abDescXml.GetComponentXmlObject(id, version);
@@ -471,8 +466,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component description.");
 
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             var selectedDistCompInfo = abDescXml.LstDistributedComponent.FirstOrDefault(distObj =>
                 new Guid(distObj.CompDescId) == new Guid(compDescId));
@@ -493,8 +487,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             if (abDescXml == null)
             {
                 ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Requires Drive Application Builder Version description file to get component Name.");
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
 
             }
             var selectedDistCompInfo = abDescXml.LstDistributedComponent.FirstOrDefault(distObj =>
@@ -517,8 +510,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             IList<IComponentInstallData> lstCompInstallData = null;
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.LstDABVersionCompInfo;
@@ -561,8 +553,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Drive Application Builder Version description file is not found.");
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstCompatibleABProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -656,8 +647,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             Version tmpABVersion = null;
@@ -696,8 +686,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             Version tmpABVersion = null;
@@ -728,8 +717,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             ErrorBase.Require(!string.IsNullOrEmpty(abVersionDescFile), "Drive Application Builder Version description file is not found.");
             if (abDescXml == null)
             {
-                ABDescriptionDocument localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                abDescXml = localCompInfoXml;
+                abDescXml = new ABDescriptionDocument(abVersionDescFile);
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
@@ -811,9 +799,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 if (!Utility.IsDirectoryExists(customerPkgScope))
                     return null;
 
-                var component = Directory.GetFiles(customerPkgScope, "*.ComponentDesc", SearchOption.AllDirectories).ToList();
+                var compFiles = Directory.GetFiles(customerPkgScope, "*.ComponentDesc", SearchOption.AllDirectories).ToList();
                 customerPkgFromComponentDB = new List<IComponentInstallData>();
-                foreach (var item in component)
+                foreach (var item in compFiles)
                 {
                     // The same file is read as all three shapes. The first non-null result, in the
                     // order CodeSys package, then setup, then file list, decides how it is
@@ -824,8 +812,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                     if (abDescXml == null)
                     {
-                        var localCompInfoXml = new ABDescriptionDocument(abVersionDescFile);
-                        abDescXml = localCompInfoXml;
+                        abDescXml = new ABDescriptionDocument(abVersionDescFile);
                     }
                     if (abDescXml != null)
                     {

@@ -189,33 +189,33 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         }
         #endregion
 
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKeyStr)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey)
         {          
             // productVersion must parse as a Version, or no product key is returned.
             if (!Version.TryParse(productVersion, out var localPBInstalledVersion))
             {
                 return string.Empty;
             }
-            var localeUninstallRegPathStr = string.Empty;
-            var localeProductKey = string.Empty;
-            var localCommon32BitRegPathStr = Path.Combine(panelCommonRegPath, localProdutKeyStr);
-            var localCommon64BitRegPathStr = Path.Combine(panel32BitOn64BitCommonRegPath, localProdutKeyStr);
+            var unInstallRegPath = string.Empty;
+            var panelBuilderProductKey = string.Empty;
+            var localCommon32BitRegPathStr = Path.Combine(panelCommonRegPath, productKey);
+            var localCommon64BitRegPathStr = Path.Combine(panel32BitOn64BitCommonRegPath, productKey);
           
                 //Check the Main Version First
-            RegistryView localeRegViewLocal = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
-            var localeRegPathKeystr = string.Empty;
+            RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
+            var panelBuilderRegPath = string.Empty;
             if (Environment.Is64BitOperatingSystem)
             {
-                localeRegPathKeystr = localCommon64BitRegPathStr;
-                localeUninstallRegPathStr = UnInstallation64BitPath;
+                panelBuilderRegPath = localCommon64BitRegPathStr;
+                unInstallRegPath = UnInstallation64BitPath;
             }
             else
             {
-                localeRegPathKeystr = localCommon32BitRegPathStr;
-                localeUninstallRegPathStr = Uninstallation32BitPath;
+                panelBuilderRegPath = localCommon32BitRegPathStr;
+                unInstallRegPath = Uninstallation32BitPath;
             }
-            localeRegPathKeystr = Path.Combine(localeRegPathKeystr, localPBInstalledVersion.Major + "." + localPBInstalledVersion.Minor);
-            using (RegistryKey localProdVerRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, localeRegViewLocal).OpenSubKey(localeRegPathKeystr))
+            panelBuilderRegPath = Path.Combine(panelBuilderRegPath, localPBInstalledVersion.Major + "." + localPBInstalledVersion.Minor);
+            using (RegistryKey localProdVerRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView).OpenSubKey(panelBuilderRegPath))
             {
                 if (localProdVerRegKey != null)
                 {
@@ -229,13 +229,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                         var localSoftwareCodeFormattedStr = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
                         // This opens through Registry.LocalMachine, not the view chosen above, so
                         // the Wow6432Node prefix in the path decides where it looks.
-                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(localeUninstallRegPathStr, localSoftwareCodeFormattedStr)))
+                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, localSoftwareCodeFormattedStr)))
                         {
                             if (localInstalledSoftwareRegKey != null)
                             {
                                 if (localPBInstalledVersion.ToString().Equals(localInstalledSoftwareRegKey.GetValue(DisplayVersion) as string))
                                 {
-                                    localeProductKey = localSoftwareCodeFormattedStr;
+                                    panelBuilderProductKey = localSoftwareCodeFormattedStr;
                                     break;
                                 }
                             }
@@ -243,7 +243,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     // An empty string is returned when no listed code has a matching
                     // DisplayVersion.
-                    return localeProductKey;
+                    return panelBuilderProductKey;
                 }
             }
             return string.Empty;
@@ -359,7 +359,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     // string longer than the buffer is not retried.
                     int bufsize = 32;
                     StringBuilder strbufProductVersion = new StringBuilder(bufsize);
-                    int iRet;
+                    int result;
                     try
                     {
                         NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", strbufProductVersion, ref bufsize);
@@ -390,7 +390,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                     // A range pattern is matched against the parsed version; otherwise both
                     // strings are compared after padding to four parts.
-                    iRet = isPredefinedPatternMatched
+                    result = isPredefinedPatternMatched
                                         ? CompareVersionRangeResult(version, compInstalledVersion)
                                         : VersionComparer.ComapreVersionStrings(strbufProductVersion.ToString(), version);
 
@@ -398,20 +398,20 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     // reported as NotInstalled.
                     if (exact)
                     {
-                        if (0 == iRet)
+                        if (0 == result)
                             return ComponentInstalledStatus.Installed;
                         else
                             return ComponentInstalledStatus.NotInstalled;
                     }
                     else
                     {
-                        if (0 == iRet)
+                        if (0 == result)
                             return ComponentInstalledStatus.Installed;
-                        else if (iRet == -2)
+                        else if (result == -2)
                             return ComponentInstalledStatus.NotInstalled;
-                        else if (iRet > 0)
+                        else if (result > 0)
                             return ComponentInstalledStatus.NewerVersionInstalled;
-                        else if (iRet < 0)
+                        else if (result < 0)
                             return ComponentInstalledStatus.OlderVersionInstalled;
                     }
                 }
@@ -428,7 +428,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         // check for non msi products
         private ComponentInstalledStatus CheckNonMSIProductInstalled(String id, String version, bool bExact)
         {
-            RegistryKey rk = Registry.LocalMachine; // HKLM_GetRegistryKey
+            RegistryKey keyToFind = Registry.LocalMachine; // HKLM_GetRegistryKey
 
             string installedVersion = null;
             try
@@ -443,12 +443,12 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 {
                     // The id is appended straight to the uninstall path, so it must be the exact
                     // subkey name with its braces.
-                    string uniInstallPath = (Environment.Is64BitOperatingSystem) ? UnInstallation64BitPath : Uninstallation32BitPath;
-                    string appPath = string.Concat(uniInstallPath, id);
-                    RegistryKey uninstallKey = rk.OpenSubKey(appPath);
+                    string keyPath = (Environment.Is64BitOperatingSystem) ? UnInstallation64BitPath : Uninstallation32BitPath;
+                    string appPath = string.Concat(keyPath, id);
+                    RegistryKey uninstallKey = keyToFind.OpenSubKey(appPath);
                     if (uninstallKey == null)
                     {
-                        rk.Close();
+                        keyToFind.Close();
                         return ComponentInstalledStatus.NotInstalled;
                     }
 
@@ -463,11 +463,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     else
                     {
-                        _date = DateTime.ParseExact(installDate.ToString(),
+                        _date = DateTime.ParseExact(installDate,
                                                               "yyyyMMdd", null);
                     }
                     uninstallKey.Close();
-                    rk.Close();
+                    keyToFind.Close();
                 }
                 catch
                 {
@@ -487,7 +487,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     return ComponentInstalledStatus.SystemError;
                 }
 
-                var iRet = isPredefinedPatternMatched
+                var result = isPredefinedPatternMatched
                                     ? CompareVersionRangeResult(version, compInstalledVersion)
                                     : VersionComparer.ComapreVersionStrings(installedVersion, version);
 
@@ -495,21 +495,21 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                 if (bExact)
                 {
-                    if (0 == iRet)
+                    if (0 == result)
                         return ComponentInstalledStatus.Installed;
                     else
                         return ComponentInstalledStatus.NotInstalled;
                 }
                 else
                 {
-                    if (0 == iRet)
+                    if (0 == result)
                         return ComponentInstalledStatus.Installed;
-                    else if (iRet == -2)
+                    else if (result == -2)
                         return ComponentInstalledStatus.NotInstalled;
-                    else if (iRet > 0)
+                    else if (result > 0)
                         return ComponentInstalledStatus.NewerVersionInstalled;
 
-                    else if (iRet < 0)
+                    else if (result < 0)
                         return ComponentInstalledStatus.OlderVersionInstalled;
                 }
             }
@@ -540,7 +540,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                         var installDate = (String)rkSoftware.GetValue("InstallDate");
                         if (installDate != null)
                         {
-                            _date = DateTime.ParseExact(installDate.ToString(),
+                            _date = DateTime.ParseExact(installDate,
                                                                   "yyyyMMdd", null);
                         }
                         Version verNeeded = null;
@@ -569,26 +569,26 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                             return ComponentInstalledStatus.SystemError;
                         }
 
-                        var iRet = isPredefinedPatternMatched
+                        var result = isPredefinedPatternMatched
                                             ? CompareVersionRangeResult(version, compInstalledVersion)
                                             : compInstalledVersion.CompareTo(verNeeded);
 
                         if (bExact)
                         {
-                            if (0 == iRet)
+                            if (0 == result)
                                 return ComponentInstalledStatus.Installed;
                             else
                                 return ComponentInstalledStatus.NotInstalled;
                         }
                         else
                         {
-                            if (0 == iRet)
+                            if (0 == result)
                                 return ComponentInstalledStatus.Installed;
-                            else if (iRet == -2)
+                            else if (result == -2)
                                 return ComponentInstalledStatus.NotInstalled;
-                            else if (iRet > 0)
+                            else if (result > 0)
                                 return ComponentInstalledStatus.NewerVersionInstalled;
-                            else if (iRet < 0)
+                            else if (result < 0)
                                 return ComponentInstalledStatus.OlderVersionInstalled;
 
                         }
@@ -739,17 +739,17 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 // "PREREQUISITE".
                 regPathKey = !string.IsNullOrEmpty(regPathKey) ? regPathKey.Substring(regPathKey.LastIndexOf(panelBuilderRegPathParser) + 1) : string.Empty;
                 // Without a ';' the value name is empty, which reads the key's default value.
-                var regKeyValue = setupProductKeySubNode != null && setupProductKeySubNode.Count() > 1 ? setupProductKeySubNode[1] : string.Empty;
-                regKeyValue = regKeyValue.Substring(regKeyValue.LastIndexOf(panelBuilderRegPathParser) + 1);
+                var regValName = setupProductKeySubNode != null && setupProductKeySubNode.Count() > 1 ? setupProductKeySubNode[1] : string.Empty;
+                regValName = regValName.Substring(regValName.LastIndexOf(panelBuilderRegPathParser) + 1);
                 var regPathLocal = Path.Combine(panelCommonRegPath, regPathKey);
                 var regPathOn64BitLocal = Path.Combine(panel32BitOn64BitCommonRegPath, regPathKey);
-                RegistryView localRegViewLocal = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
+                RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
                 var regKeyComplete = Environment.Is64BitOperatingSystem ? regPathOn64BitLocal : regPathLocal;
-                using (RegistryKey localRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, localRegViewLocal).OpenSubKey(regKeyComplete))
+                using (RegistryKey localRegKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, registryView).OpenSubKey(regKeyComplete))
                 {
                     if (localRegKey != null)
                     {
-                        var setupProductKey = localRegKey.GetValue(regKeyValue);
+                        var setupProductKey = localRegKey.GetValue(regValName);
                         return null == setupProductKey ? string.Empty : setupProductKey.ToString();
                     }
                 }

@@ -79,7 +79,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// </returns>
         public IList<AutomationBuilderProduct> GetInstallerDataMatchedInDistComp()
         {
-            IList<AutomationBuilderProduct> lstABVesrionComp = new List<AutomationBuilderProduct>();
+            IList<AutomationBuilderProduct> lstABVersionComp = new List<AutomationBuilderProduct>();
             IList<IComponentInfo> matchedInstallerDataCompLst = null;
 
             this.ProductXmlObj.AutomationBuilderVersions.ToList().ForEach(
@@ -112,13 +112,13 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                 }
                             });
 
-                        lstABVesrionComp.Add(new AutomationBuilderProduct(
+                        lstABVersionComp.Add(new AutomationBuilderProduct(
                                  abVersionObj.ProductName,
                                  abVersionObj.Version,
                                  abVersionObj.Description,
                                  matchedInstallerDataCompLst));
                     });
-            return lstABVesrionComp;
+            return lstABVersionComp;
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                         // This stays empty unless a key file names a product key. If several key
                         // files do, it holds the last one, and that value is what the component
                         // records.
-                        string setupKeyFileLocation = string.Empty;
+                        string destinationInstallerProductKey = string.Empty;
                         try
                         {
                             collFileHashIdPath = new Dictionary<string, Tuple<string, string>>();
@@ -363,16 +363,16 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                     else
                                     {
                                        char[] milestoneChar = new char[] { '.', '\\' };
-                                       setupKeyFileLocation = keyFileObj.DestinationInstallerProductKey;
-                            string resutil = InstallerUtilities.GetInstallationFolderPath(setupKeyFileLocation);
+                                       destinationInstallerProductKey = keyFileObj.DestinationInstallerProductKey;
+                            string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(destinationInstallerProductKey);
                                         // When the product key resolves to an existing folder, the
                                         // key file is placed under it. Leading '.' and '\' are
                                         // trimmed so that ".\bin" becomes "bin"; Path.Combine
                                         // would otherwise treat a rooted "\bin" as absolute and
                                         // discard the installation folder. Otherwise the
                                         // destination folder is used on its own.
-                                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                     }
 
@@ -391,12 +391,12 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                             // duplicate key file.
                             if ((setupComp.Setup_InstallCheck.RegistryEntry != null) && setupComp.Setup_InstallCheck.RegistryEntry.Count() > 0)
                             {
-                                foreach(var onekeyvalue in setupComp.Setup_InstallCheck.RegistryEntry)
+                                foreach(var registryItem in setupComp.Setup_InstallCheck.RegistryEntry)
                               {
                                 try
                                 {
                                      regEntryCollection.Add(
-                                       onekeyvalue.Key, Tuple.Create(onekeyvalue.Value, onekeyvalue.Type));
+                                       registryItem.Key, Tuple.Create(registryItem.Value, registryItem.Type));
                           
                                      }
                                 catch (Exception ex)
@@ -422,7 +422,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                    compDescription,
                                    ComponentType.SetUpComponent,
                                    regEntryCollection,
-                                   setupKeyFileLocation);
+                                   destinationInstallerProductKey);
                             }
                             else
                             {
@@ -436,7 +436,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                    compDescription,
                                    ComponentType.SetUpComponent,
                                    regEntryCollection,
-                                   setupKeyFileLocation);
+                                   destinationInstallerProductKey);
                             }
 
                             this.LstDistributedComponent.Add(compInfoObj);
@@ -749,9 +749,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     else
                     {
                        char[] milestoneChar = new char[] { '.', '\\' };
-                       string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                       string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
@@ -779,9 +779,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // here.
             if (compInfo == null)
             {
-                IComponentInfo serupCompInfo = setUpComp.Setup_InstallCheck.Tool != null ? new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent) : new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
-
-                return serupCompInfo;
+                return setUpComp.Setup_InstallCheck.Tool != null ? new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey, setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent) : new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, string.Empty, string.Empty, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
             }
 
             return compInfo;
@@ -865,9 +863,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     else
                     {
                        char[] milestoneChar = new char[] { '.', '\\' };
-                       string resutil = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(resutil) && !string.IsNullOrEmpty(resutil)
-                                       ? Path.Combine(resutil, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                       string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 

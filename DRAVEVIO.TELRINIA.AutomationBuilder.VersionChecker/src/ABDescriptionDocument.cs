@@ -658,15 +658,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 						if (sourceCompInfo == null)
 						{
-								IComponentInfo retuntedsourceCompInfoWithTool = null;
 								if (setUpComp.Setup_InstallCheck.Tool != null)
 								{
 										// Entries built here carry no registry checks or resolved
 										// product key, unlike those built in
 										// ProcessSetupComponent.
-										retuntedsourceCompInfoWithTool = new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey,
+										return new ComponentInfo(setUpComp.General.ID, setUpComp.General.Version, setUpComp.Setup_InstallCheck.Tool.ProductKey,
 																			  setUpComp.Setup_InstallCheck.Tool.Version, collFileHashIdPath, compName, compDescription, ComponentType.SetUpComponent);
-										return retuntedsourceCompInfoWithTool;
 								}
 								else
 								{
@@ -748,9 +746,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										&& Version.TryParse(compObj.CompVersion, out distributedCompVersion) && distributedCompVersion == setupVersion);
 						}
 
-						var retVal = sourceCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, compName,
+						return sourceCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, compName,
 																		 compDescription, ComponentType.FileListComponent);
-						return retVal;
 				}
 				#endregion
 
@@ -835,11 +832,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 						if (compDescription.Contains('$'))
 						{
-								var productDescriptioText = productDescriptionAsTexts.ToList()
+								var productDescriptionText = productDescriptionAsTexts.ToList()
 																				.Find(optionStr =>
 																						 optionStr.id.ToString(CultureInfo.CurrentUICulture)
 																						 .Equals(compDescription.Trim().Trim(new char[] { '$' })));
-								compDescription = InstallMgrModelHelper.GetLocalizedStringFromPkgDescXml(productDescriptioText);
+								compDescription = InstallMgrModelHelper.GetLocalizedStringFromPkgDescXml(productDescriptionText);
 
 								if (InstallMgrModelHelper.CheckDescriptionStringType(compDescription, abDescXml) == DescriptionStringType.File)
 								{

@@ -150,11 +150,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                     if (m_cmdLine[nPosition] == chQuote)
                     {
                         nPosition++;
-                        string stT = m_cmdLine.ToString(nStartPos, nPosition - nStartPos);
-                        stT = stT.Trim(new char[] { chQuote });
+                        string stEntry = m_cmdLine.ToString(nStartPos, nPosition - nStartPos);
+                        stEntry = stEntry.Trim(new char[] { chQuote });
                         // The surrounding quotes are trimmed, so "'abc'" gives "abc". An empty
                         // pair such as "''" gives null, which callers report as an error.
-                        return (stT.Length == 0) ? (null) : (stT.Trim(new char[] { chQuote }));
+                        return (stEntry.Length == 0) ? (null) : (stEntry.Trim(new char[] { chQuote }));
                     }
                     nPosition++;
                 }
@@ -170,19 +170,19 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
 
         bool ParseSubject(ref int nPosition)
         {
-            string st = ParseStringOrValue(ref nPosition);
-            if (st == null)
+            string stEntry = ParseStringOrValue(ref nPosition);
+            if (stEntry == null)
             {
                 m_stError = "Illegal Parameter Entered";
                 return false;
             }
-            if (st.Length == 0)
+            if (stEntry.Length == 0)
             {
                 m_stError = "Parameter is blank";
                 return false;
             }
 
-            m_subjects.Add(st);
+            m_subjects.Add(stEntry);
             return true;
         }
         bool ParseSwitchOrOption(ref int nPosition)
@@ -212,15 +212,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                 //Skip ':' or '='
                 nPosition++;
 
-                string st = ParseStringOrValue(ref nPosition);
-                if (st == null)
+                string stValue = ParseStringOrValue(ref nPosition);
+                if (stValue == null)
                 {
                     m_stError = "Option Value Missing";
                     return false;
                 }
                 // A repeated option overwrites the earlier value. StringDictionary stores keys in
                 // lowercase, so Options returns lowercased names.
-                m_options[stName] = st;
+                m_options[stName] = stValue;
             }
             else
             {
