@@ -2014,38 +2014,38 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static bool CheckIfPackageManagerInstanceRunning()
         {
             List<Process> multiProcess = new List<Process>();
-            bool isPMDbuRunning = false;
-            bool isSilentPMDbuRunning = false;
+            bool isPackageManagerRunning = false;
+            bool isSilentPackageManagerRunning = false;
             try
             {
-                Process[] processPMDbuRunning = Process.GetProcessesByName("PackageManager");
+                Process[] packageManagerProcesses = Process.GetProcessesByName("PackageManager");
                 var packageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
                 // Reading MainModule can throw for other-bitness or protected processes, and the
                 // catch returns false.
-                multiProcess = processPMDbuRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(packageMgrExePath));
+                multiProcess = packageManagerProcesses.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(packageMgrExePath));
                 if (multiProcess.Count() > 0)
                 {
-                    isPMDbuRunning = true;
+                    isPackageManagerRunning = true;
                     foreach (var process in multiProcess)
                     {
                         Log.Detailed.LogInformation("Package Manager is running with PID {0}", process.Id.ToString());
                     }
                 }
 
-                Process[] processSilentPMDbuRunning = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
+                Process[] silentPackageManagerProcesses = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
                 // The same package manager path is compared for the silent process too.
                 var silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
-                multiProcess = processSilentPMDbuRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath));
+                multiProcess = silentPackageManagerProcesses.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath));
                 if (multiProcess.Count() > 0)
                 {
-                    isSilentPMDbuRunning = true;
+                    isSilentPackageManagerRunning = true;
                     foreach (var process in multiProcess)
                     {
                         Log.Detailed.LogInformation("Silent Package Manager is running with PID {0}", process.Id.ToString());
                     }
                 }
 
-                return isPMDbuRunning ||isSilentPMDbuRunning;
+                return isPackageManagerRunning ||isSilentPackageManagerRunning;
             }
             catch  
             {
