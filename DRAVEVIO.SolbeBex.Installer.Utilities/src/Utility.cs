@@ -1749,9 +1749,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // Last throws if no version entry matches the installed ProductVersion; the catch
                 // then returns an empty string.
                 XElement installerComponent = xmlSchemaAsXmlDoc.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
+                .Where(versionNode => versionNode.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
                 .Last()
-                .Elements(ns + "InstallerData").Elements(ns + "Component").Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "ID").Value
+                .Elements(ns + "InstallerData").Elements(ns + "Component").Where(componentNode => componentNode.Element(ns + "ID").Value
                 .Contains(InstallerUtilities.InstallationManagerComponentId))
                  .Last();
 
@@ -1783,7 +1783,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // Only the first direct Version child of the root is read.
                 XElement versionElement = xmlSchemaAsXmlDoc.Elements(ns + "Version")
-               .Select(nodeAtomationBuilber_version => nodeAtomationBuilber_version)
+               .Select(versionNode => versionNode)
                 .FirstOrDefault();
 
                 if (versionElement != null)
@@ -2733,7 +2733,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // The element name is joined to the stylesheet namespace; only the first match is
                 // used.
                 var localReleaseXmlDownloadNode = parsedLocalXmlDoc.Elements(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "ReleaseInfoFile")
-                                                                    .Select(nodeAtomationBuilberVersion => nodeAtomationBuilberVersion)
+                                                                    .Select(releaseInfoNode => releaseInfoNode)
                                                                       .FirstOrDefault();
 
                 return localReleaseXmlDownloadNode != null && !string.IsNullOrEmpty(localReleaseXmlDownloadNode.Value) ? localReleaseXmlDownloadNode.Value.Trim() : string.Empty;
