@@ -1168,14 +1168,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(xmlFileName);
                 XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version
-                var node = (from node_atomationBuilber_version in rootNodes.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                            where node_atomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
-                            select node_atomationBuilber_version).Last();
+                var node = (from versionNode in rootNodes.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                            where versionNode.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
+                            select versionNode).Last();
 
                 //// Filter out path only for AB Installer
-                var result = (from node_atomationBuilber_version in node.Elements(ns + "InstallerData").Elements(ns + "Component")
-                              where node_atomationBuilber_version.Element(ns + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
-                              select node_atomationBuilber_version).Last();
+                var result = (from componentNode in node.Elements(ns + "InstallerData").Elements(ns + "Component")
+                              where componentNode.Element(ns + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
+                              select componentNode).Last();
 
                 //// Read the version of the installer component
                 if (result != null)
@@ -1203,8 +1203,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(xmlFileName);
                 XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version node from the root.
-                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(ns + "Version")
-                              select nodeAtomationBuilberVersion).FirstOrDefault();
+                var result = (from versionNode in rootNodes.Elements(ns + "Version")
+                              select versionNode).FirstOrDefault();
 
                 if (result != null)
                 {
@@ -2155,8 +2155,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(filePath);
                 XNamespace xmlNameSpace = Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET;
                 //// get the release info file node.
-                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(xmlNameSpace + "ReleaseInfoFile")
-                              select nodeAtomationBuilberVersion).FirstOrDefault();
+                var result = (from releaseInfoNode in rootNodes.Elements(xmlNameSpace + "ReleaseInfoFile")
+                              select releaseInfoNode).FirstOrDefault();
 
                 if ((result != null) && !string.IsNullOrEmpty(result.Value))
                 {
