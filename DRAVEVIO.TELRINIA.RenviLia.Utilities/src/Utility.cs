@@ -433,9 +433,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 detailedInfo.Append("Date of Event: " + DateTime.Now.ToString());
                 detailedInfo.Append(Environment.NewLine);
 
-                String windowsEDition = OperatingSystemUtility.GetOperatingSystemName();
+                String windowsEdition = OperatingSystemUtility.GetOperatingSystemName();
                 String windowsSP = OperatingSystemUtility.Edition;
-                detailedInfo.Append("Windows Edition : " + windowsEDition + " " + windowsSP);
+                detailedInfo.Append("Windows Edition : " + windowsEdition + " " + windowsSP);
                 detailedInfo.Append(Environment.NewLine);
 
                 /// Get the operating system version.
@@ -482,9 +482,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             detailedInfo.Append(Environment.NewLine);
             try
             {
-                String windowsEDition = OperatingSystemUtility.GetOperatingSystemName();
+                String windowsEdition = OperatingSystemUtility.GetOperatingSystemName();
                 String windowsSP = OperatingSystemUtility.Edition;
-                detailedInfo.Append("Windows Edition : " + windowsEDition + " " + windowsSP);
+                detailedInfo.Append("Windows Edition : " + windowsEdition + " " + windowsSP);
                 detailedInfo.Append(Environment.NewLine);
 
                 /// Get the operating system version.
@@ -1367,9 +1367,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
             // The registry stores this as a DWord, so it comes back as int. If the key exists
             // without the value, GetValue returns the default -1.
-            int worklowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey, -1);
+            int workflowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey, -1);
             adskWizardKey.Close();
-            return worklowType;
+            return workflowType;
         }
 
         /// <summary>
