@@ -776,8 +776,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </returns>
         public static MaintanaceToolCompatibility IsMaintananceToolCompatible()
         {
-            Version compatibleVerion;
-            if (Version.TryParse(InstallerUtilities.GetCompatibleversion(), out compatibleVerion))
+            Version compatibleVersion;
+            if (Version.TryParse(InstallerUtilities.GetCompatibleversion(), out compatibleVersion))
             {
                 Version InstalledImVersion;
                 // An unparsable installed version gives Compatible, not FailedToFind.
@@ -785,7 +785,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     // Incompatible only when the installed version is strictly lower than the
                     // required one. Equal or higher is Compatible.
-                    if (compatibleVerion.CompareTo(InstalledImVersion) > 0)
+                    if (compatibleVersion.CompareTo(InstalledImVersion) > 0)
                         return MaintanaceToolCompatibility.Incompatible;
                 }
             }
