@@ -171,28 +171,28 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </summary>
         public static string TabbedOutput(string[] cellTexts, int[] cellLength)
         {
-            StringBuilder tString = new StringBuilder();
+            StringBuilder sbOutput = new StringBuilder();
             int totalLength = 0;
             // cellLength must hold at least as many entries as cellTexts, or the indexing throws
             // IndexOutOfRangeException.
             for (int x = 1; x <= cellTexts.Count(); x = x + 1)
             {
                 totalLength += cellLength[x - 1];
-                tString.Append(cellTexts[x - 1]);
-                tString.Append(' ');
+                sbOutput.Append(cellTexts[x - 1]);
+                sbOutput.Append(' ');
                 // The width is cumulative, so a cell longer than its column pushes the next
                 // columns right and is not truncated.
-                while (tString.Length < totalLength)
+                while (sbOutput.Length < totalLength)
                 {
                     // Stops padding after the final cell, so the row ends with the text and one
                     // space and no trailing dots.
                     if (x < cellTexts.Count())
-                        tString.Append('.');
+                        sbOutput.Append('.');
                     else
                         break;
                 }
             }
-            return tString.ToString();
+            return sbOutput.ToString();
         }
 
         #region Functions to check if a uninstall is required
