@@ -598,23 +598,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 		/// <summary>
 		/// Returns a formatted string.
 		/// </summary>
-		private static string TabbedOutput(string st1, string st2)
+		private static string TabbedOutput(string stLabel, string stValue)
 		{
-			StringBuilder temp = new StringBuilder();
-			temp.Append(st1);
-			temp.Append(' ');
+			StringBuilder sbOutput = new StringBuilder();
+			sbOutput.Append(stLabel);
+			sbOutput.Append(' ');
 
 			// The label is padded with dots to 40 characters so the values line up. For example,
 			// "Startup profile:" plus a space is 17 characters, so 23 dots are added and the value
 			// starts at column 42. Labels of 40 characters or more get no dots.
-			while (temp.Length < 40)
+			while (sbOutput.Length < 40)
 			{
-				temp.Append('.');
+				sbOutput.Append('.');
 			}
 
-			temp.Append(' ');
-			temp.Append(st2);
-			return temp.ToString();
+			sbOutput.Append(' ');
+			sbOutput.Append(stValue);
+			return sbOutput.ToString();
 		}
 
 		/// <summary>
