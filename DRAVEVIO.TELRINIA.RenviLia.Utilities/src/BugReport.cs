@@ -623,9 +623,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 		private static string GetLongPathName(string stShortPath)
 		{
 			// The buffer holds up to 1024 characters.
-			StringBuilder lPath = new StringBuilder(1024);
-			Kernel32.GetLongPathName(stShortPath, lPath, (uint)lPath.Capacity);
-			return lPath.ToString();
+			StringBuilder sbPath = new StringBuilder(1024);
+			Kernel32.GetLongPathName(stShortPath, sbPath, (uint)sbPath.Capacity);
+			return sbPath.ToString();
 		}
 
 		#endregion Private Methods
