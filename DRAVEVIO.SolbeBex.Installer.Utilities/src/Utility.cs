@@ -788,13 +788,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static string GetAvailableRAM()
         {
             double freephysicalmemory = 0;
-            using (ManagementObjectSearcher cosSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
             {
-                foreach (ManagementObject tmpMo in cosSearcher.Get())
+                foreach (ManagementObject managementObject in searcher.Get())
                 {
                     // FreePhysicalMemory is reported in kilobytes; the last operating system row
                     // wins.
-                    freephysicalmemory = Convert.ToDouble(tmpMo["FreePhysicalMemory"]);
+                    freephysicalmemory = Convert.ToDouble(managementObject["FreePhysicalMemory"]);
                 }
             }
             // Kilobytes over 1024 twice give gigabytes rounded to 2 places, so 4194304 KB gives 4.
@@ -809,13 +809,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static string GetCPUInfo()
         {
             string cpuinformation = "";
-            using (ManagementObjectSearcher cosSearcher = new ManagementObjectSearcher("select * from Win32_Processor"))
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Processor"))
             {
-                foreach (ManagementObject tmpMo in cosSearcher.Get())
+                foreach (ManagementObject managementObject in searcher.Get())
                 {
                     // With several processors the name of the last one is kept; a null name
                     // throws.
-                    cpuinformation = tmpMo["Name"].ToString();
+                    cpuinformation = managementObject["Name"].ToString();
                 }
             }
             return cpuinformation;
