@@ -768,9 +768,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             // overflow.
             using (var searcher = new ManagementObjectSearcher("select * from Win32_PhysicalMemory"))
             {
-                var results = searcher.Get();
-
-                foreach (ManagementBaseObject result in results)
+                foreach (ManagementBaseObject result in searcher.Get())
                 {
                     ManagementObject wmi = (ManagementObject)result;
                     bytes += Convert.ToDouble(wmi.GetPropertyValue("Capacity"));
