@@ -394,8 +394,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
             if (getOnlyMajorMinor)
             {
-                Version productNameParts = new Version(productVersion);
-                productVersion = string.Format("{0}.{1}", productNameParts.Major, productNameParts.Minor);
+                Version version = new Version(productVersion);
+                productVersion = string.Format("{0}.{1}", version.Major, version.Minor);
             }
 
             return productVersion;
