@@ -350,13 +350,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static String GetAppProductVersion(bool getOnlyMajorMinor = false)
         {
             //// should not be applied on anything else other than installation manager
-            string Version = Application.ProductVersion;
+            string productVersion = Application.ProductVersion;
             if (getOnlyMajorMinor)
             {
-                Version vlObjVersion = new Version(Version);
-                Version = string.Format("{0}.{1}", vlObjVersion.Major.ToString(), vlObjVersion.Minor.ToString());
+                Version version = new Version(productVersion);
+                productVersion = string.Format("{0}.{1}", version.Major.ToString(), version.Minor.ToString());
             }
-            return Version;
+            return productVersion;
         }
 
         /// <summary>
