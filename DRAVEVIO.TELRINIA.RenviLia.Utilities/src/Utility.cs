@@ -1438,11 +1438,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             try
             {
                 //// Get all process names to check for running instance
-                List<string> namesOfPckgFile = GetConfigSection(Constants.ConfigKey_ApplicationProcessNames);
+                List<string> appProcessNameList = GetConfigSection(Constants.ConfigKey_ApplicationProcessNames);
                
-                if (namesOfPckgFile != null)
+                if (appProcessNameList != null)
                 {
-                    foreach (string processName in namesOfPckgFile)
+                    foreach (string processName in appProcessNameList)
                     {
                         Process[] instanceProcesses = Process.GetProcessesByName(processName);
                         //// if any process present then return true
