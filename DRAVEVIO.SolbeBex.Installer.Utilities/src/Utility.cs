@@ -1887,11 +1887,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static void SaveWorkflowTypeInRegistry(int value)
         {
             string name = "Workflow";
-            RegistryKey runKey = Registry.CurrentUser.CreateSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)));
+            RegistryKey workflowRegKey = Registry.CurrentUser.CreateSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)));
             // The value is stored as a DWORD under the current user's installer key, created if
             // absent.
-            runKey.SetValue(name, value, RegistryValueKind.DWord);
-            runKey.Close();
+            workflowRegKey.SetValue(name, value, RegistryValueKind.DWord);
+            workflowRegKey.Close();
         }
 
         /// <summary>
@@ -1900,14 +1900,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static int GetWorkflowTypeFromRegistry()
         {
             string name = "Workflow";
-            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
-            if (runKey == null)
+            RegistryKey workflowRegKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
+            if (workflowRegKey == null)
             {
                 return -1;
             }
             // A missing or non-DWORD value gives -1, the same as a missing key.
-            object value = runKey.GetValue(name);
-            runKey.Close();
+            object value = workflowRegKey.GetValue(name);
+            workflowRegKey.Close();
             return value is int ? (int)value : -1;
         }
 
@@ -1918,14 +1918,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             string name = "Workflow";
             // This reads the same app setting key as the save and get methods.
-            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
+            RegistryKey workflowRegKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
 
-            if (runKey == null)
+            if (workflowRegKey == null)
             {
                 return;
             }
             // DeleteValue throws if the value does not exist.
-            runKey.DeleteValue(name);
+            workflowRegKey.DeleteValue(name);
         }
 
         /// <summary>
