@@ -1350,9 +1350,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             // CreateSubKey opens the key when it exists and creates it when it does not, so the
             // first save needs no separate create step.
-            Microsoft.Win32.RegistryKey adskWizardKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer));
-            adskWizardKey.SetValue(WorkflowRegistryKey, value, Microsoft.Win32.RegistryValueKind.DWord);
-            adskWizardKey.Close();
+            Microsoft.Win32.RegistryKey workflowRegKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer));
+            workflowRegKey.SetValue(WorkflowRegistryKey, value, Microsoft.Win32.RegistryValueKind.DWord);
+            workflowRegKey.Close();
         }
 
         /// <summary>
@@ -1360,15 +1360,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static int GetWorkflowTypeFromRegistry()
         {
-            Microsoft.Win32.RegistryKey adskWizardKey;
-            adskWizardKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
-            if (adskWizardKey == null)
+            Microsoft.Win32.RegistryKey workflowRegKey;
+            workflowRegKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
+            if (workflowRegKey == null)
                 return -1;
 
             // The registry stores this as a DWord, so it comes back as int. If the key exists
             // without the value, GetValue returns the default -1.
-            int workflowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey, -1);
-            adskWizardKey.Close();
+            int workflowType = (int)workflowRegKey.GetValue(WorkflowRegistryKey, -1);
+            workflowRegKey.Close();
             return workflowType;
         }
 
@@ -1377,11 +1377,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static void DeleteWorkflowTypeFromRegistry()
         {
-            Microsoft.Win32.RegistryKey adskWizardKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
-            if (adskWizardKey == null) return;
+            Microsoft.Win32.RegistryKey workflowRegKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
+            if (workflowRegKey == null) return;
             // Passing false means a value that is already missing does not throw.
-            adskWizardKey.DeleteValue(WorkflowRegistryKey, false);
-            adskWizardKey.Close();
+            workflowRegKey.DeleteValue(WorkflowRegistryKey, false);
+            workflowRegKey.Close();
         }
 
         /// <summary>
