@@ -106,11 +106,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             // Environment variables are expanded only when the path contains '%'. GetFullPath then
             // resolves a relative result against the current working directory.
-            string strBeforeParse = string.IsNullOrEmpty(filePath) ? string.Empty : !filePath.Contains("%") ? filePath : System.Environment.ExpandEnvironmentVariables(filePath);
-            if (string.IsNullOrEmpty(strBeforeParse)) { return string.Empty; }
+            string expandedEnvVarPath = string.IsNullOrEmpty(filePath) ? string.Empty : !filePath.Contains("%") ? filePath : System.Environment.ExpandEnvironmentVariables(filePath);
+            if (string.IsNullOrEmpty(expandedEnvVarPath)) { return string.Empty; }
             //// Remove the ambiguity when String contains the same path twice with Root (:\\)prepended only to one of them.
             //// Full Path is in the form of C:\abcpathtoapp\myapplication.xml
-            string strFullPath = System.IO.Path.GetFullPath(strBeforeParse);
+            string strFullPath = System.IO.Path.GetFullPath(expandedEnvVarPath);
             return strFullPath;
         }
         /// <summary> Check if OS is Windows XP. </summary>
