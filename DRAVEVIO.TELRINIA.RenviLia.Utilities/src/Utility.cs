@@ -110,8 +110,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             if (string.IsNullOrEmpty(expandedEnvVarPath)) { return string.Empty; }
             //// Remove the ambiguity when String contains the same path twice with Root (:\\)prepended only to one of them.
             //// Full Path is in the form of C:\abcpathtoapp\myapplication.xml
-            string strFullPath = System.IO.Path.GetFullPath(expandedEnvVarPath);
-            return strFullPath;
+            return System.IO.Path.GetFullPath(expandedEnvVarPath);
         }
         /// <summary> Check if OS is Windows XP. </summary>
         /// <returns>True if Operation System is Windows XP or else False</returns>
