@@ -17,10 +17,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
             Log.GacUtilities.Require(srcImage != null);
             Log.GacUtilities.Require(iconSize.Height > 0 && iconSize.Width > 0);
             Bitmap finalImage = new Bitmap(iconSize.Width, iconSize.Height);
-            using (Graphics gP = Graphics.FromImage(finalImage))
+            using (Graphics graphics = Graphics.FromImage(finalImage))
             {
-                gP.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                gP.DrawImage(srcImage,
+                graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                graphics.DrawImage(srcImage,
                              new Rectangle(Point.Empty, iconSize));
             }
             return Icon.FromHandle(finalImage.GetHicon());
