@@ -89,12 +89,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     {
                         if (line.StartsWith("["))
                         {
-                            string[] dummy = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (dummy.Length > 0)
+                            string[] sectionSubSection = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (sectionSubSection.Length > 0)
                             {
                                 // Only the text between the first brackets is kept, so "[A] ;note"
                                 // becomes "[A]"; a line of bare "[]" keeps the previous name.
-                                currentSectionName = string.Format("[{0}]", dummy[0]);
+                                currentSectionName = string.Format("[{0}]", sectionSubSection[0]);
                             }
                             if (!string.IsNullOrEmpty(sectionName))
                             {
@@ -127,13 +127,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                                     iniSections.Add(currentIniSection);
                                 }
                                
-                                string[] dummy = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                                string[] entry = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 
                                 // Lines with no "=" or more than one, such as "a=b=c", are
                                 // dropped, as is "key=" because empty parts are removed.
-                                if (dummy.Length == 2)
+                                if (entry.Length == 2)
                                 {
-                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(dummy[0].Trim(), dummy[1].Trim()));
+                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(entry[0].Trim(), entry[1].Trim()));
                                 }
                             }
                         }
@@ -173,10 +173,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                         string line = streamReader.ReadLine();
                         if (line.StartsWith("["))
                         {
-                            string[] dummy = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (dummy.Length > 0)
+                            string[] sectionSubSection = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (sectionSubSection.Length > 0)
                             {
-                                currentSectionName = string.Format("[{0}]", dummy[0]);
+                                currentSectionName = string.Format("[{0}]", sectionSubSection[0]);
                             }
                             if (!string.IsNullOrEmpty(sectionName))
                             {
@@ -205,11 +205,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                                     iniSections.Add(currentIniSection);
                                 }
 
-                                string[] dummy = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                                string[] entry = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 
-                                if (dummy.Length == 2)
+                                if (entry.Length == 2)
                                 {
-                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(dummy[0].Trim(), dummy[1].Trim()));
+                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(entry[0].Trim(), entry[1].Trim()));
                                 }
                             }
                         }
