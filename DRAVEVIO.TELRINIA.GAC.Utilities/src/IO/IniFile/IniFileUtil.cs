@@ -36,10 +36,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
         /// </summary>
         public static List<string> ReadIniFileValuesByPrefix(string iniFilePath, string keyPrefix, string sectionName)
         {
-            List<KeyValuePair<string, string>> iniDic = ReadIniFileFlat(iniFilePath, sectionName);
+            List<KeyValuePair<string, string>> content = ReadIniFileFlat(iniFilePath, sectionName);
             List<string> retVal = new List<string>();
 
-            foreach (var entry in iniDic)
+            foreach (var entry in content)
             {
                 if (string.IsNullOrEmpty(keyPrefix) || entry.Key.StartsWith(keyPrefix))
                 {
@@ -51,9 +51,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
 
         public static string ReadIniFileValue(string iniFilePath, string key, string sectionName)
         {
-            var iniDic = ReadIniFileFlat(iniFilePath, sectionName);
+            var content = ReadIniFileFlat(iniFilePath, sectionName);
 
-            foreach (var entry in iniDic)
+            foreach (var entry in content)
             {
                 // The key is compared without regard to case, and the first match across all
                 // matched sections wins; null means not found.
