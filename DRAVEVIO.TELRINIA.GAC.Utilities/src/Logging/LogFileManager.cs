@@ -77,13 +77,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     _maxLogFileSizeInMegabyte=LogConstants.DefaultMaxLogFileSizeInMegabyte;
 
-                    int defMaxFileSize;
+                    int maxLogFileSizeInMegabyte;
                     if (ConfigurationManager.AppSettings[LogConstants.MaxLogFileSizeInMegabyteKey] != null
                         && int.TryParse(
                             ConfigurationManager.AppSettings[
-                                LogConstants.MaxLogFileSizeInMegabyteKey], out defMaxFileSize))
+                                LogConstants.MaxLogFileSizeInMegabyteKey], out maxLogFileSizeInMegabyte))
                     {
-                        _maxLogFileSizeInMegabyte = defMaxFileSize;
+                        _maxLogFileSizeInMegabyte = maxLogFileSizeInMegabyte;
                     }
                 }
                 return _maxLogFileSizeInMegabyte;
@@ -98,12 +98,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 {
                     _logFilesToKeep = LogConstants.DefaultLogFilesToKeep;
 
-                    int defLogFilesToKeep;
+                    int logFilesToKeep;
                     if (ConfigurationManager.AppSettings[LogConstants.LogFilesToKeepKey] != null
                         && int.TryParse(
-                            ConfigurationManager.AppSettings[LogConstants.LogFilesToKeepKey], out defLogFilesToKeep))
+                            ConfigurationManager.AppSettings[LogConstants.LogFilesToKeepKey], out logFilesToKeep))
                     {
-                        _logFilesToKeep = defLogFilesToKeep;
+                        _logFilesToKeep = logFilesToKeep;
                     }
                 }
                 return _logFilesToKeep;
