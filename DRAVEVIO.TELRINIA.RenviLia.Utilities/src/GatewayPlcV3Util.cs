@@ -33,11 +33,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         if (File.Exists(gateway.GatewayServiceExePath) && File.Exists(gateway.ServiceControlExePath))
         {
           FileVersionInfo gatewayServiceExeFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.GatewayServiceExePath);
-          FileVersionInfo serviceControClFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.ServiceControlExePath);
+          FileVersionInfo serviceControlFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.ServiceControlExePath);
           if (!string.IsNullOrEmpty(gatewayServiceExeFileVersionInfo?.FileVersion) &&
-              !string.IsNullOrEmpty(serviceControClFileVersionInfo?.FileVersion) &&
+              !string.IsNullOrEmpty(serviceControlFileVersionInfo?.FileVersion) &&
               System.Version.TryParse(gatewayServiceExeFileVersionInfo.FileVersion, out System.Version gatewayServiceVersion) &&
-              System.Version.TryParse(serviceControClFileVersionInfo.FileVersion, out System.Version serviceControlVersion))
+              System.Version.TryParse(serviceControlFileVersionInfo.FileVersion, out System.Version serviceControlVersion))
           {
             gateway.GatewayServiceVersion = gatewayServiceVersion;
             gateway.ServiceControlVersion = serviceControlVersion;
@@ -45,7 +45,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
           }
           else
           {
-            Log.Detailed.LogCriticalWithoutException("GetCurrentGateway: Could not parse version '" + gatewayServiceExeFileVersionInfo?.FileVersion + "' or '" + serviceControClFileVersionInfo?.FileVersion + "' (directory='" + gateway.Directory + "')");
+            Log.Detailed.LogCriticalWithoutException("GetCurrentGateway: Could not parse version '" + gatewayServiceExeFileVersionInfo?.FileVersion + "' or '" + serviceControlFileVersionInfo?.FileVersion + "' (directory='" + gateway.Directory + "')");
           }
         }
         else
@@ -78,18 +78,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
           gateway = new GatewayPlcV3(gatewayPathDir);
           FileVersionInfo gatewayServiceExeFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.GatewayServiceExePath);
-          FileVersionInfo serviceControClFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.ServiceControlExePath);
+          FileVersionInfo serviceControlFileVersionInfo = FileVersionInfo.GetVersionInfo(gateway.ServiceControlExePath);
           if (!string.IsNullOrEmpty(gatewayServiceExeFileVersionInfo?.FileVersion) &&
-              !string.IsNullOrEmpty(serviceControClFileVersionInfo?.FileVersion) &&
+              !string.IsNullOrEmpty(serviceControlFileVersionInfo?.FileVersion) &&
               System.Version.TryParse(gatewayServiceExeFileVersionInfo.FileVersion, out System.Version gatewayServiceVersion) &&
-              System.Version.TryParse(serviceControClFileVersionInfo.FileVersion, out System.Version serviceControlVersion))
+              System.Version.TryParse(serviceControlFileVersionInfo.FileVersion, out System.Version serviceControlVersion))
           {
             gateway.GatewayServiceVersion = gatewayServiceVersion;
             gateway.ServiceControlVersion = serviceControlVersion;
           }
           else
           {
-            Log.Detailed.LogCriticalWithoutException("GetCurrentGateway: Could not parse version '" + gatewayServiceExeFileVersionInfo?.FileVersion + "' or '" + serviceControClFileVersionInfo?.FileVersion + "' (directory='" + gateway.Directory + "')");
+            Log.Detailed.LogCriticalWithoutException("GetCurrentGateway: Could not parse version '" + gatewayServiceExeFileVersionInfo?.FileVersion + "' or '" + serviceControlFileVersionInfo?.FileVersion + "' (directory='" + gateway.Directory + "')");
             gateway = null;
           }
         }
