@@ -157,8 +157,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
           WinServiceController.Stop(service.Name);
         }
         // The sc.exe exit codes are not checked here; RunScExe logs failures.
-        int exitcode = WinServiceController.SetPath(service.Name, service.Path);
-        exitcode = WinServiceController.SetDisplayName(service.Name, service.DisplayName);
+        WinServiceController.SetPath(service.Name, service.Path);
+        WinServiceController.SetDisplayName(service.Name, service.DisplayName);
       }
       else
       {
