@@ -79,14 +79,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities.Models
         /// </summary>
         private string GetContentString(GatewayPlcV3 gatewayPlcV3)
         {
-            StringBuilder fileNameList = new StringBuilder();
-            fileNameList.AppendLine(gatewayPlcV3.Directory.Trim().ToLower());
+            StringBuilder content = new StringBuilder();
+            content.AppendLine(gatewayPlcV3.Directory.Trim().ToLower());
             // A null version appends an empty line, so two instances with both versions unset
             // compare equal if their folders match.
-            fileNameList.AppendLine(gatewayPlcV3.GatewayServiceVersion?.ToString());
-            fileNameList.AppendLine(gatewayPlcV3.ServiceControlVersion?.ToString());
+            content.AppendLine(gatewayPlcV3.GatewayServiceVersion?.ToString());
+            content.AppendLine(gatewayPlcV3.ServiceControlVersion?.ToString());
 
-            return fileNameList.ToString();
+            return content.ToString();
         }
 
     }
