@@ -57,9 +57,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                                     .Skip(numOfBackUpFilesAllowed).ToList().ForEach(olderFile => Utility.DeleteFileWithRetry(olderFile, false));
                 }
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
-                ErrorBase.WriteToLog("Error while deleting older back up log files. " + exe.Message);
+                ErrorBase.WriteToLog("Error while deleting older back up log files. " + ex.Message);
             }
         }
 
@@ -93,10 +93,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     }
                 }
             }
-            catch (Exception exe)
+            catch (Exception ex)
             {
                 // Failures are only logged so that log housekeeping never stops the installer.
-                ErrorBase.WriteToLog("Error while moving older back up log files. " + exe.Message);
+                ErrorBase.WriteToLog("Error while moving older back up log files. " + ex.Message);
             }
         }
 
