@@ -1611,9 +1611,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function checks if the current instance of the app is the first instance
         /// during install.
         /// </summary>
-        /// <param name="erromessageToDisplay">message shown when another instance is running</param>
+        /// <param name="errorMessageToDisplay">message shown when another instance is running</param>
         /// <returns></returns>        
-        public static bool IsAppFirstInstance(string erromessageToDisplay)
+        public static bool IsAppFirstInstance(string errorMessageToDisplay)
         {
             Boolean bisAppFirstInstance = false;
 
@@ -1662,9 +1662,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             // the user sees the message.
             if (!bisAppFirstInstance)
             {
-                Log.Detailed.LogInformation(erromessageToDisplay);
+                Log.Detailed.LogInformation(errorMessageToDisplay);
 
-                Utility.ShowErrorDialog(erromessageToDisplay, null);
+                Utility.ShowErrorDialog(errorMessageToDisplay, null);
             }
 
             return bisAppFirstInstance;
@@ -2146,7 +2146,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns></returns>
         public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
         {
-            bool isOperationSuccessfull = true;
+            bool isOperationSuccessful = true;
             try
             {
                 // Subfolders are handled first, recursively.
@@ -2178,10 +2178,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             }
             catch (Exception)
             {
-                isOperationSuccessfull = false;
+                isOperationSuccessful = false;
             }
 
-            return isOperationSuccessfull;
+            return isOperationSuccessful;
         }
 
 
@@ -2236,9 +2236,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             // TryParse sets the out value to 0 on failure, so the 3000 ms default is lost when the
             // setting is missing or invalid.
-            int delayBetweenFailedFileOperationsInMiliSecs = 3000;
-            int.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMiliSecs);
-            return delayBetweenFailedFileOperationsInMiliSecs;
+            int delayBetweenFailedFileOperationsInMilliSecs = 3000;
+            int.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMilliSecs);
+            return delayBetweenFailedFileOperationsInMilliSecs;
         }
 
         /// <summary>
