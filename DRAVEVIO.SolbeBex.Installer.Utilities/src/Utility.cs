@@ -2208,13 +2208,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns></returns>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
+            Package package = null;
 
             RetryHelper.DoWithRetry(() =>
             {
-                ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare);
+                package = Package.Open(packagefilePath, fileMode, fileAccess, fileShare);
             }, true);
-            return ABpackage;
+            return package;
         }
 
         public static FileStream OpenNewFileStreamWithRetry(string localFilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
