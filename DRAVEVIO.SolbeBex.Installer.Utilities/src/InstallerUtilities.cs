@@ -299,21 +299,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </summary>
         public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
         {
-            string resultentString = inputUnresolvedString;
-            if (resultentString.Contains("%"))
+            string resultantString = inputUnresolvedString;
+            if (resultantString.Contains("%"))
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    resultentString = Environment.ExpandEnvironmentVariables(resultentString);
-                    resultentString = resultentString.Trim(System.IO.Path.GetInvalidPathChars());
+                    resultantString = Environment.ExpandEnvironmentVariables(resultantString);
+                    resultantString = resultantString.Trim(System.IO.Path.GetInvalidPathChars());
                 }
                 else
                 {// 64 bit system
                     // Only the text up to and including the last '%' is compared. It must be
                     // exactly one of the three tokens to be rewritten, so "%ProgramFiles%\X"
                     // becomes "%ProgramFiles(x86)%\X".
-                    int lastPercentIndex = resultentString.LastIndexOf("%");
-                    string subStringBeforeLastPercent = resultentString.Substring(0, lastPercentIndex + 1);
+                    int lastPercentIndex = resultantString.LastIndexOf("%");
+                    string subStringBeforeLastPercent = resultantString.Substring(0, lastPercentIndex + 1);
                     string unresolvedStringStep1;
                     if (String.Equals(subStringBeforeLastPercent.Trim(Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
                         || String.Equals(subStringBeforeLastPercent.Trim(Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
@@ -322,22 +322,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                     {
                         // Inserts "(x86)" before the closing '%' and keeps the rest of the path
                         // after it.
-                        unresolvedStringStep1 = resultentString.Substring(0, lastPercentIndex) + "(x86)%" + resultentString.Substring(lastPercentIndex + 1, resultentString.Length - lastPercentIndex - 1);
+                        unresolvedStringStep1 = resultantString.Substring(0, lastPercentIndex) + "(x86)%" + resultantString.Substring(lastPercentIndex + 1, resultantString.Length - lastPercentIndex - 1);
 
                     }
                     else
                     {
-                        unresolvedStringStep1 = resultentString;
+                        unresolvedStringStep1 = resultantString;
                     }
 
-                    resultentString = Environment.ExpandEnvironmentVariables(unresolvedStringStep1);
+                    resultantString = Environment.ExpandEnvironmentVariables(unresolvedStringStep1);
                     // Trims invalid path characters only from the ends, not from the middle of the
                     // string.
-                    resultentString = resultentString.Trim(System.IO.Path.GetInvalidPathChars());
+                    resultantString = resultantString.Trim(System.IO.Path.GetInvalidPathChars());
                 }
             }
 
-            return resultentString;
+            return resultantString;
         }
 
         /// <summary>
