@@ -1685,15 +1685,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>integer value</returns>
         public static int GetDelayBetweenFailedFileOperations()
         {
-            int DelayBedwwenFailureOperations = 3000; // Default Value
+            int delayBetweenFailedFileOperationsInMilliSecs = 3000; // Default Value
             // TryParse sets the out value to 0 on failure, so the default has to be assigned
             // again. A missing or non-numeric setting gives 3000 ms. A parsable negative value is
             // kept as it is.
-            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out DelayBedwwenFailureOperations))
+            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMilliSecs))
             {
-                DelayBedwwenFailureOperations = 3000;
+                delayBetweenFailedFileOperationsInMilliSecs = 3000;
             }
-            return DelayBedwwenFailureOperations;
+            return delayBetweenFailedFileOperationsInMilliSecs;
         }
 
         /// <summary> 
@@ -1702,13 +1702,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>integer value</returns>
         public static int GetAllowedNoOfRetiresForFailedFileOperations()
         {
-            int NoOfAllowedRetryForFileOperations = 3; // Default Value
+            int allowedNoOfRetriesForFailedFileOperations = 3; // Default Value
             // A missing or non-numeric setting gives 3 retries, and a configured 0 is kept as 0.
-            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_NoOfAllowedRetryForFileOperations), out NoOfAllowedRetryForFileOperations))
+            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_NoOfAllowedRetryForFileOperations), out allowedNoOfRetriesForFailedFileOperations))
             {
-                NoOfAllowedRetryForFileOperations = 3;
+                allowedNoOfRetriesForFailedFileOperations = 3;
             }
-            return NoOfAllowedRetryForFileOperations;
+            return allowedNoOfRetriesForFailedFileOperations;
         }
 
         /// <summary>
