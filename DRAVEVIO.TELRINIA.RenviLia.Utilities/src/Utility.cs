@@ -1664,9 +1664,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>opened package</returns>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
-            RetryHelper.DoWithRetry(() => ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare));
-            return ABpackage;
+            Package package = null;
+            RetryHelper.DoWithRetry(() => package = Package.Open(packagefilePath, fileMode, fileAccess, fileShare));
+            return package;
         }
 
         /// <summary>
