@@ -79,13 +79,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             {
                 // The level goes into the switchName attribute in lower case, so Warning becomes
                 // switchName="warning". Load parses it case-insensitively.
-                LogSourceConfig fileContent = new LogSourceConfig()
+                LogSourceConfig source = new LogSourceConfig()
                                                         {
                                                             Name = sourceName,
                                                             Type = "System.Diagnostics.SourceSwitch",
                                                             Level = Config[sourceName].ToString().ToLower()
                                                         };
-                list.Add(fileContent);
+                list.Add(source);
             }
 
             var xml = XmlHelper.SaveToXml(list);
