@@ -202,9 +202,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
                         serializer.Serialize(stringWriter, obj);
                         stringWriter.Flush();
-                        var requestString = stringWriter.ToString();
-
-                        return requestString;
+                        return stringWriter.ToString();
                     }
                 }
                 catch (Exception)
