@@ -179,8 +179,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                     using (System.IO.StringReader stringReader = new System.IO.StringReader(data))
                     {
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-                        var instance = serializer.Deserialize(stringReader) as T;
-                        return instance;
+                        return serializer.Deserialize(stringReader) as T;
                     }
                 }
                 catch (Exception)
