@@ -554,7 +554,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // regional setting
                 Thread.CurrentThread.CurrentCulture.ClearCachedData();
                 CultureInfo regionalInfo = Thread.CurrentThread.CurrentCulture;
-                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName.ToString());
+                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName);
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
@@ -689,7 +689,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // regional setting
                 Thread.CurrentThread.CurrentCulture.ClearCachedData();
                 CultureInfo regionalInfo = Thread.CurrentThread.CurrentCulture;
-                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName.ToString());
+                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName);
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
