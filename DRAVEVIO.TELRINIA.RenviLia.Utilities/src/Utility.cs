@@ -1179,7 +1179,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 //// Read the version of the installer component
                 if (result != null)
                 {
-                    releasedVersion = result.Element(ns + "Version").Value.ToString().Trim();
+                    releasedVersion = result.Element(ns + "Version").Value.Trim();
                 }
                 return releasedVersion;
             }
@@ -1207,7 +1207,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
                 if (result != null)
                 {
-                    return result.Value.ToString().Trim();
+                    return result.Value.Trim();
                 }
 
                 return String.Empty;
@@ -2159,7 +2159,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
                 if ((result != null) && !string.IsNullOrEmpty(result.Value))
                 {
-                    return result.Value.ToString().Trim();
+                    return result.Value.Trim();
                 }
             }
             catch (Exception ex)
