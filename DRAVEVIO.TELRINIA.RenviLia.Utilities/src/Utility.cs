@@ -169,7 +169,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static void OpenMailClientandAttachFiles(string emailId, string fileAttachment)
         {
-            bool bLogonSuccess = false;
+            bool bMapiInitialized = false;
             IntPtr sender = IntPtr.Zero;
             IntPtr recipient = IntPtr.Zero;
             IntPtr fileAttachments = IntPtr.Zero;
@@ -198,7 +198,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 // From this point MAPIUninitialize must run in finally, even when sending fails.
                 // It is skipped only when initialize itself failed.
-                bLogonSuccess = true;
+                bMapiInitialized = true;
 
                 // Set Sender
                 MapiRecipDesc from = new MapiRecipDesc();
@@ -271,7 +271,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     Marshal.FreeHGlobal(pmessage);
                 }
 
-                if (bLogonSuccess == true)
+                if (bMapiInitialized == true)
                 {
                     Mapi32.MAPIUninitialize();
                 }
