@@ -177,7 +177,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
             try
             {
-                uint intResult = 0;
+                uint result = 0;
 
                 // MAPI Initialisation
                 MAPIINIT_0 mapiSession = new MAPIINIT_0();
@@ -188,13 +188,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Marshal.StructureToPtr(mapiSession, pinit, false);
                 // The init struct is copied to unmanaged memory and freed right after
                 // MAPIInitialize, which only reads it during the call.
-                intResult = Mapi32.MAPIInitialize(pinit);
+                result = Mapi32.MAPIInitialize(pinit);
                 Marshal.FreeHGlobal(pinit);
                 pinit = IntPtr.Zero;
 
-                if (intResult != (uint)MapiReturnCode.SUCCESS_SUCCESS)
+                if (result != (uint)MapiReturnCode.SUCCESS_SUCCESS)
                 {
-                    throw new ApplicationException(String.Format("Could not initialize the MAPI subsystem. (Reason: {0})", intResult));
+                    throw new ApplicationException(String.Format("Could not initialize the MAPI subsystem. (Reason: {0})", result));
                 }
                 // From this point MAPIUninitialize must run in finally, even when sending fails.
                 // It is skipped only when initialize itself failed.
@@ -236,12 +236,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Marshal.StructureToPtr(message, pmessage, false);
 
                 // Send Mail
-                intResult = Mapi32.MAPISendMail(UIntPtr.Zero, (uint)0, pmessage, (uint)(
+                result = Mapi32.MAPISendMail(UIntPtr.Zero, (uint)0, pmessage, (uint)(
                 MAPI_FLAGS.MAPI_LOGON_UI | MAPI_FLAGS.MAPI_DIALOG), 0);
-                if ((intResult != (uint)MapiReturnCode.SUCCESS_SUCCESS)
-                    && (intResult != (uint)MapiReturnCode.MAPI_USER_ABORT))
+                if ((result != (uint)MapiReturnCode.SUCCESS_SUCCESS)
+                    && (result != (uint)MapiReturnCode.MAPI_USER_ABORT))
                 {
-                    throw new ApplicationException(String.Format("Could not send the mail using MAPI. (Reason: {0})", intResult));
+                    throw new ApplicationException(String.Format("Could not send the mail using MAPI. (Reason: {0})", result));
                 }
             }
             finally
