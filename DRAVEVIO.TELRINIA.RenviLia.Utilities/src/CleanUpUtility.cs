@@ -162,7 +162,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         private bool StopAllProcessAndService()
         {
             #region stop processes
-            bool errorOccured = true;
+            bool allStopped = true;
             string processesToBeStopped = DRAVEVIO.TELRINIA.RenviLia.Utilities.CleanUpUtility.processesToBeStopped;
             // The names carry ".exe" but GetProcessesByName wants the bare name, so the extension
             // is stripped below.
@@ -183,7 +183,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (InvalidOperationException ex)
                 {
-                    errorOccured = false;
+                    allStopped = false;
                     ErrorBase.WriteToLog("An error occured while stopping Process: " + processName
                         + Environment.NewLine
                         + "it failed with following error :" + Environment.NewLine
@@ -191,21 +191,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (System.ComponentModel.Win32Exception ex)
                 {
-                    errorOccured = false;
+                    allStopped = false;
                     ErrorBase.WriteToLog("An error occured while stopping Process: " + processName
                         + Environment.NewLine
                         + "it failed with following error :" + Environment.NewLine
                         + ex.Message);
                 }
             }
-            return errorOccured;
+            return allStopped;
             #endregion
         }
 
         private bool DeleteFolders()
         {
             ErrorBase.WriteToLog("Started deleting folders");
-            bool isErrorOccured = true;
+            bool allDeleted = true;
             foreach (string folderName in foldersToBeDeleted)
 			{
                 string tmpfolderName = folderName;
@@ -243,7 +243,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (Exception e)
                 {
-                    isErrorOccured = false;
+                    allDeleted = false;
                     ErrorBase.WriteToLog("An error occured while deleting the folder: " + folderName
                         + Environment.NewLine
                         + "it ended with following error :" + Environment.NewLine
@@ -251,7 +251,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     
                 }
             }
-            return isErrorOccured;
+            return allDeleted;
         }
 
         private bool ResetInstallationStatus()
