@@ -163,7 +163,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             #region stop processes
             bool allStopped = true;
-            string processesToBeStopped = DRAVEVIO.TELRINIA.RenviLia.Utilities.CleanUpUtility.processesToBeStopped;
             // The names carry ".exe" but GetProcessesByName wants the bare name, so the extension
             // is stripped below.
             List<string> processList = processesToBeStopped.Split(';').ToList();
