@@ -207,23 +207,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             bool allDeleted = true;
             foreach (string folderName in foldersToBeDeleted)
 			{
-                string tmpfolderName = folderName;
+                string folderPath = folderName;
                 try
                 {
                     // On XP, ProgramData-based entries are rewritten to the all-users Application
                     // Data folder, which has the same role.
                     if (Utility.checkIfWindowsXp())
                     {
-                         tmpfolderName = folderName.Replace(progDataForNewerthanWinXp, progDataForXp);
+                         folderPath = folderName.Replace(progDataForNewerthanWinXp, progDataForXp);
                     }
                     // An entry that resolves to an empty string is skipped rather than turned into
                     // a DirectoryInfo.
-                    tmpfolderName = InstallerUtilities.ResolveEnvironmentVariabesInString(tmpfolderName.Trim().Replace(Environment.NewLine, string.Empty));
-                    if (string.IsNullOrEmpty(tmpfolderName))
+                    folderPath = InstallerUtilities.ResolveEnvironmentVariabesInString(folderPath.Trim().Replace(Environment.NewLine, string.Empty));
+                    if (string.IsNullOrEmpty(folderPath))
                     {
                         continue;
                     }
-                    DirectoryInfo directory = new DirectoryInfo(tmpfolderName);
+                    DirectoryInfo directory = new DirectoryInfo(folderPath);
                     if (!directory.Exists)
                     {
                         continue;
