@@ -271,8 +271,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             }
             // FileMode.Create truncates any existing record, leaving an empty InstalledPackages
             // root, so the installer then sees nothing as installed.
-            var installerXmlStreamWriter = new FileStream(Path.Combine(applicationConfigurationsDir, "InstalledPackages.xml"), FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter installedPackagesXML = new StreamWriter(installerXmlStreamWriter);
+            var installedPackagesFileStream = new FileStream(Path.Combine(applicationConfigurationsDir, "InstalledPackages.xml"), FileMode.Create, FileAccess.ReadWrite);
+            StreamWriter installedPackagesXML = new StreamWriter(installedPackagesFileStream);
             installedPackagesXML.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             installedPackagesXML.WriteLine("<InstalledPackages></InstalledPackages>");
             installedPackagesXML.Close();
