@@ -1605,7 +1605,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>false if an error occurred, true otherwise</returns>
         public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
         {
-            bool DirDeletionStatus = true;
+            bool isOperationSuccessful = true;
             try
             {
                 foreach (DirectoryInfo childDirectory in Directory.GetDirectories())
@@ -1640,9 +1640,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // Failures from child recursion are not collected. Only an exception thrown at
                 // this level makes the result false, and only when throwExceptionOnFailure lets
                 // the retry helper throw.
-                DirDeletionStatus = false;
+                isOperationSuccessful = false;
             }
-            return DirDeletionStatus;
+            return isOperationSuccessful;
         }
 
         /// <summary>
