@@ -171,28 +171,28 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </summary>
         public static string TabbedOutput(string[] cellTexts, int[] cellLength)
         {
-            StringBuilder tString = new StringBuilder();
+            StringBuilder sbOutput = new StringBuilder();
             int totalLength = 0;
             // cellLength must hold at least as many entries as cellTexts, or the indexing throws
             // IndexOutOfRangeException.
             for (int x = 1; x <= cellTexts.Count(); x = x + 1)
             {
                 totalLength += cellLength[x - 1];
-                tString.Append(cellTexts[x - 1]);
-                tString.Append(' ');
+                sbOutput.Append(cellTexts[x - 1]);
+                sbOutput.Append(' ');
                 // The width is cumulative, so a cell longer than its column pushes the next
                 // columns right and is not truncated.
-                while (tString.Length < totalLength)
+                while (sbOutput.Length < totalLength)
                 {
                     // Stops padding after the final cell, so the row ends with the text and one
                     // space and no trailing dots.
                     if (x < cellTexts.Count())
-                        tString.Append('.');
+                        sbOutput.Append('.');
                     else
                         break;
                 }
             }
-            return tString.ToString();
+            return sbOutput.ToString();
         }
 
         #region Functions to check if a uninstall is required
@@ -299,21 +299,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </summary>
         public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
         {
-            string resultentString = inputUnresolvedString;
-            if (resultentString.Contains("%"))
+            string resultantString = inputUnresolvedString;
+            if (resultantString.Contains("%"))
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    resultentString = Environment.ExpandEnvironmentVariables(resultentString);
-                    resultentString = resultentString.Trim(System.IO.Path.GetInvalidPathChars());
+                    resultantString = Environment.ExpandEnvironmentVariables(resultantString);
+                    resultantString = resultantString.Trim(System.IO.Path.GetInvalidPathChars());
                 }
                 else
                 {// 64 bit system
                     // Only the text up to and including the last '%' is compared. It must be
                     // exactly one of the three tokens to be rewritten, so "%ProgramFiles%\X"
                     // becomes "%ProgramFiles(x86)%\X".
-                    int lastPercentIndex = resultentString.LastIndexOf("%");
-                    string subStringBeforeLastPercent = resultentString.Substring(0, lastPercentIndex + 1);
+                    int lastPercentIndex = resultantString.LastIndexOf("%");
+                    string subStringBeforeLastPercent = resultantString.Substring(0, lastPercentIndex + 1);
                     string unresolvedStringStep1;
                     if (String.Equals(subStringBeforeLastPercent.Trim(Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
                         || String.Equals(subStringBeforeLastPercent.Trim(Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase)
@@ -322,22 +322,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                     {
                         // Inserts "(x86)" before the closing '%' and keeps the rest of the path
                         // after it.
-                        unresolvedStringStep1 = resultentString.Substring(0, lastPercentIndex) + "(x86)%" + resultentString.Substring(lastPercentIndex + 1, resultentString.Length - lastPercentIndex - 1);
+                        unresolvedStringStep1 = resultantString.Substring(0, lastPercentIndex) + "(x86)%" + resultantString.Substring(lastPercentIndex + 1, resultantString.Length - lastPercentIndex - 1);
 
                     }
                     else
                     {
-                        unresolvedStringStep1 = resultentString;
+                        unresolvedStringStep1 = resultantString;
                     }
 
-                    resultentString = Environment.ExpandEnvironmentVariables(unresolvedStringStep1);
+                    resultantString = Environment.ExpandEnvironmentVariables(unresolvedStringStep1);
                     // Trims invalid path characters only from the ends, not from the middle of the
                     // string.
-                    resultentString = resultentString.Trim(System.IO.Path.GetInvalidPathChars());
+                    resultantString = resultantString.Trim(System.IO.Path.GetInvalidPathChars());
                 }
             }
 
-            return resultentString;
+            return resultantString;
         }
 
         /// <summary>
@@ -776,8 +776,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </returns>
         public static MaintanaceToolCompatibility IsMaintananceToolCompatible()
         {
-            Version compatibleVerion;
-            if (Version.TryParse(InstallerUtilities.GetCompatibleversion(), out compatibleVerion))
+            Version compatibleVersion;
+            if (Version.TryParse(InstallerUtilities.GetCompatibleversion(), out compatibleVersion))
             {
                 Version InstalledImVersion;
                 // An unparsable installed version gives Compatible, not FailedToFind.
@@ -785,7 +785,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     // Incompatible only when the installed version is strictly lower than the
                     // required one. Equal or higher is Compatible.
-                    if (compatibleVerion.CompareTo(InstalledImVersion) > 0)
+                    if (compatibleVersion.CompareTo(InstalledImVersion) > 0)
                         return MaintanaceToolCompatibility.Incompatible;
                 }
             }

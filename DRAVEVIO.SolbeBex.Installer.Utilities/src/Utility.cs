@@ -394,8 +394,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
             if (getOnlyMajorMinor)
             {
-                Version productNameParts = new Version(productVersion);
-                productVersion = string.Format("{0}.{1}", productNameParts.Major, productNameParts.Minor);
+                Version version = new Version(productVersion);
+                productVersion = string.Format("{0}.{1}", version.Major, version.Minor);
             }
 
             return productVersion;
@@ -554,7 +554,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // regional setting
                 Thread.CurrentThread.CurrentCulture.ClearCachedData();
                 CultureInfo regionalInfo = Thread.CurrentThread.CurrentCulture;
-                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName.ToString());
+                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName);
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
@@ -689,7 +689,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // regional setting
                 Thread.CurrentThread.CurrentCulture.ClearCachedData();
                 CultureInfo regionalInfo = Thread.CurrentThread.CurrentCulture;
-                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName.ToString());
+                sbLogInfo.Append("Regional Settings: " + regionalInfo.DisplayName);
                 sbLogInfo.Append(Environment.NewLine);
 
                 // screen resolution
@@ -768,9 +768,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             // overflow.
             using (var searcher = new ManagementObjectSearcher("select * from Win32_PhysicalMemory"))
             {
-                var results = searcher.Get();
-
-                foreach (ManagementBaseObject result in results)
+                foreach (ManagementBaseObject result in searcher.Get())
                 {
                     ManagementObject wmi = (ManagementObject)result;
                     bytes += Convert.ToDouble(wmi.GetPropertyValue("Capacity"));
@@ -788,13 +786,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static string GetAvailableRAM()
         {
             double freephysicalmemory = 0;
-            using (ManagementObjectSearcher cosSearcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_OperatingSystem"))
             {
-                foreach (ManagementObject tmpMo in cosSearcher.Get())
+                foreach (ManagementObject managementObject in searcher.Get())
                 {
                     // FreePhysicalMemory is reported in kilobytes; the last operating system row
                     // wins.
-                    freephysicalmemory = Convert.ToDouble(tmpMo["FreePhysicalMemory"]);
+                    freephysicalmemory = Convert.ToDouble(managementObject["FreePhysicalMemory"]);
                 }
             }
             // Kilobytes over 1024 twice give gigabytes rounded to 2 places, so 4194304 KB gives 4.
@@ -809,13 +807,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static string GetCPUInfo()
         {
             string cpuinformation = "";
-            using (ManagementObjectSearcher cosSearcher = new ManagementObjectSearcher("select * from Win32_Processor"))
+            using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("select * from Win32_Processor"))
             {
-                foreach (ManagementObject tmpMo in cosSearcher.Get())
+                foreach (ManagementObject managementObject in searcher.Get())
                 {
                     // With several processors the name of the last one is kept; a null name
                     // throws.
-                    cpuinformation = tmpMo["Name"].ToString();
+                    cpuinformation = managementObject["Name"].ToString();
                 }
             }
             return cpuinformation;
@@ -1613,9 +1611,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function checks if the current instance of the app is the first instance
         /// during install.
         /// </summary>
-        /// <param name="erromessageToDisplay">message shown when another instance is running</param>
+        /// <param name="errorMessageToDisplay">message shown when another instance is running</param>
         /// <returns></returns>        
-        public static bool IsAppFirstInstance(string erromessageToDisplay)
+        public static bool IsAppFirstInstance(string errorMessageToDisplay)
         {
             Boolean bisAppFirstInstance = false;
 
@@ -1664,9 +1662,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             // the user sees the message.
             if (!bisAppFirstInstance)
             {
-                Log.Detailed.LogInformation(erromessageToDisplay);
+                Log.Detailed.LogInformation(errorMessageToDisplay);
 
-                Utility.ShowErrorDialog(erromessageToDisplay, null);
+                Utility.ShowErrorDialog(errorMessageToDisplay, null);
             }
 
             return bisAppFirstInstance;
@@ -1749,9 +1747,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // Last throws if no version entry matches the installed ProductVersion; the catch
                 // then returns an empty string.
                 XElement installerComponent = xmlSchemaAsXmlDoc.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
+                .Where(versionNode => versionNode.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion")))
                 .Last()
-                .Elements(ns + "InstallerData").Elements(ns + "Component").Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "ID").Value
+                .Elements(ns + "InstallerData").Elements(ns + "Component").Where(componentNode => componentNode.Element(ns + "ID").Value
                 .Contains(InstallerUtilities.InstallationManagerComponentId))
                  .Last();
 
@@ -1783,7 +1781,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // Only the first direct Version child of the root is read.
                 XElement versionElement = xmlSchemaAsXmlDoc.Elements(ns + "Version")
-               .Select(nodeAtomationBuilber_version => nodeAtomationBuilber_version)
+               .Select(versionNode => versionNode)
                 .FirstOrDefault();
 
                 if (versionElement != null)
@@ -1889,11 +1887,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static void SaveWorkflowTypeInRegistry(int value)
         {
             string name = "Workflow";
-            RegistryKey runKey = Registry.CurrentUser.CreateSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)));
+            RegistryKey workflowRegKey = Registry.CurrentUser.CreateSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)));
             // The value is stored as a DWORD under the current user's installer key, created if
             // absent.
-            runKey.SetValue(name, value, RegistryValueKind.DWord);
-            runKey.Close();
+            workflowRegKey.SetValue(name, value, RegistryValueKind.DWord);
+            workflowRegKey.Close();
         }
 
         /// <summary>
@@ -1902,14 +1900,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static int GetWorkflowTypeFromRegistry()
         {
             string name = "Workflow";
-            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
-            if (runKey == null)
+            RegistryKey workflowRegKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
+            if (workflowRegKey == null)
             {
                 return -1;
             }
             // A missing or non-DWORD value gives -1, the same as a missing key.
-            object value = runKey.GetValue(name);
-            runKey.Close();
+            object value = workflowRegKey.GetValue(name);
+            workflowRegKey.Close();
             return value is int ? (int)value : -1;
         }
 
@@ -1920,14 +1918,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             string name = "Workflow";
             // This reads the same app setting key as the save and get methods.
-            RegistryKey runKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
+            RegistryKey workflowRegKey = Registry.CurrentUser.OpenSubKey(GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer)), true);
 
-            if (runKey == null)
+            if (workflowRegKey == null)
             {
                 return;
             }
             // DeleteValue throws if the value does not exist.
-            runKey.DeleteValue(name);
+            workflowRegKey.DeleteValue(name);
         }
 
         /// <summary>
@@ -2014,38 +2012,38 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         public static bool CheckIfPackageManagerInstanceRunning()
         {
             List<Process> multiProcess = new List<Process>();
-            bool isPMDbuRunning = false;
-            bool isSilentPMDbuRunning = false;
+            bool isPackageManagerRunning = false;
+            bool isSilentPackageManagerRunning = false;
             try
             {
-                Process[] processPMDbuRunning = Process.GetProcessesByName("PackageManager");
+                Process[] packageManagerProcesses = Process.GetProcessesByName("PackageManager");
                 var packageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
                 // Reading MainModule can throw for other-bitness or protected processes, and the
                 // catch returns false.
-                multiProcess = processPMDbuRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(packageMgrExePath));
+                multiProcess = packageManagerProcesses.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(packageMgrExePath));
                 if (multiProcess.Count() > 0)
                 {
-                    isPMDbuRunning = true;
+                    isPackageManagerRunning = true;
                     foreach (var process in multiProcess)
                     {
                         Log.Detailed.LogInformation("Package Manager is running with PID {0}", process.Id.ToString());
                     }
                 }
 
-                Process[] processSilentPMDbuRunning = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
+                Process[] silentPackageManagerProcesses = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
                 // The same package manager path is compared for the silent process too.
                 var silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
-                multiProcess = processSilentPMDbuRunning.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath));
+                multiProcess = silentPackageManagerProcesses.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath));
                 if (multiProcess.Count() > 0)
                 {
-                    isSilentPMDbuRunning = true;
+                    isSilentPackageManagerRunning = true;
                     foreach (var process in multiProcess)
                     {
                         Log.Detailed.LogInformation("Silent Package Manager is running with PID {0}", process.Id.ToString());
                     }
                 }
 
-                return isPMDbuRunning ||isSilentPMDbuRunning;
+                return isPackageManagerRunning ||isSilentPackageManagerRunning;
             }
             catch  
             {
@@ -2148,7 +2146,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns></returns>
         public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
         {
-            bool isOperationSuccessfull = true;
+            bool isOperationSuccessful = true;
             try
             {
                 // Subfolders are handled first, recursively.
@@ -2180,10 +2178,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             }
             catch (Exception)
             {
-                isOperationSuccessfull = false;
+                isOperationSuccessful = false;
             }
 
-            return isOperationSuccessfull;
+            return isOperationSuccessful;
         }
 
 
@@ -2210,13 +2208,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns></returns>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
+            Package package = null;
 
             RetryHelper.DoWithRetry(() =>
             {
-                ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare);
+                package = Package.Open(packagefilePath, fileMode, fileAccess, fileShare);
             }, true);
-            return ABpackage;
+            return package;
         }
 
         public static FileStream OpenNewFileStreamWithRetry(string localFilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
@@ -2238,9 +2236,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             // TryParse sets the out value to 0 on failure, so the 3000 ms default is lost when the
             // setting is missing or invalid.
-            int delayBetweenFailedFileOperationsInMiliSecs = 3000;
-            int.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMiliSecs);
-            return delayBetweenFailedFileOperationsInMiliSecs;
+            int delayBetweenFailedFileOperationsInMilliSecs = 3000;
+            int.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMilliSecs);
+            return delayBetweenFailedFileOperationsInMilliSecs;
         }
 
         /// <summary>
@@ -2733,7 +2731,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // The element name is joined to the stylesheet namespace; only the first match is
                 // used.
                 var localReleaseXmlDownloadNode = parsedLocalXmlDoc.Elements(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "ReleaseInfoFile")
-                                                                    .Select(nodeAtomationBuilberVersion => nodeAtomationBuilberVersion)
+                                                                    .Select(releaseInfoNode => releaseInfoNode)
                                                                       .FirstOrDefault();
 
                 return localReleaseXmlDownloadNode != null && !string.IsNullOrEmpty(localReleaseXmlDownloadNode.Value) ? localReleaseXmlDownloadNode.Value.Trim() : string.Empty;

@@ -162,8 +162,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         private bool StopAllProcessAndService()
         {
             #region stop processes
-            bool errorOccured = true;
-            string processesToBeStopped = DRAVEVIO.TELRINIA.RenviLia.Utilities.CleanUpUtility.processesToBeStopped;
+            bool allStopped = true;
             // The names carry ".exe" but GetProcessesByName wants the bare name, so the extension
             // is stripped below.
             List<string> processList = processesToBeStopped.Split(';').ToList();
@@ -183,7 +182,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (InvalidOperationException ex)
                 {
-                    errorOccured = false;
+                    allStopped = false;
                     ErrorBase.WriteToLog("An error occured while stopping Process: " + processName
                         + Environment.NewLine
                         + "it failed with following error :" + Environment.NewLine
@@ -191,40 +190,40 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (System.ComponentModel.Win32Exception ex)
                 {
-                    errorOccured = false;
+                    allStopped = false;
                     ErrorBase.WriteToLog("An error occured while stopping Process: " + processName
                         + Environment.NewLine
                         + "it failed with following error :" + Environment.NewLine
                         + ex.Message);
                 }
             }
-            return errorOccured;
+            return allStopped;
             #endregion
         }
 
         private bool DeleteFolders()
         {
             ErrorBase.WriteToLog("Started deleting folders");
-            bool isErrorOccured = true;
+            bool allDeleted = true;
             foreach (string folderName in foldersToBeDeleted)
 			{
-                string tmpfolderName = folderName;
+                string folderPath = folderName;
                 try
                 {
                     // On XP, ProgramData-based entries are rewritten to the all-users Application
                     // Data folder, which has the same role.
                     if (Utility.checkIfWindowsXp())
                     {
-                         tmpfolderName = folderName.Replace(progDataForNewerthanWinXp, progDataForXp);
+                         folderPath = folderName.Replace(progDataForNewerthanWinXp, progDataForXp);
                     }
                     // An entry that resolves to an empty string is skipped rather than turned into
                     // a DirectoryInfo.
-                    tmpfolderName = InstallerUtilities.ResolveEnvironmentVariabesInString(tmpfolderName.Trim().Replace(Environment.NewLine, string.Empty));
-                    if (string.IsNullOrEmpty(tmpfolderName))
+                    folderPath = InstallerUtilities.ResolveEnvironmentVariabesInString(folderPath.Trim().Replace(Environment.NewLine, string.Empty));
+                    if (string.IsNullOrEmpty(folderPath))
                     {
                         continue;
                     }
-                    DirectoryInfo directory = new DirectoryInfo(tmpfolderName);
+                    DirectoryInfo directory = new DirectoryInfo(folderPath);
                     if (!directory.Exists)
                     {
                         continue;
@@ -243,7 +242,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
                 catch (Exception e)
                 {
-                    isErrorOccured = false;
+                    allDeleted = false;
                     ErrorBase.WriteToLog("An error occured while deleting the folder: " + folderName
                         + Environment.NewLine
                         + "it ended with following error :" + Environment.NewLine
@@ -251,7 +250,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     
                 }
             }
-            return isErrorOccured;
+            return allDeleted;
         }
 
         private bool ResetInstallationStatus()
@@ -272,8 +271,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             }
             // FileMode.Create truncates any existing record, leaving an empty InstalledPackages
             // root, so the installer then sees nothing as installed.
-            var installerXmlStreamWriter = new FileStream(Path.Combine(applicationConfigurationsDir, "InstalledPackages.xml"), FileMode.Create, FileAccess.ReadWrite);
-            StreamWriter installedPackagesXML = new StreamWriter(installerXmlStreamWriter);
+            var installedPackagesFileStream = new FileStream(Path.Combine(applicationConfigurationsDir, "InstalledPackages.xml"), FileMode.Create, FileAccess.ReadWrite);
+            StreamWriter installedPackagesXML = new StreamWriter(installedPackagesFileStream);
             installedPackagesXML.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             installedPackagesXML.WriteLine("<InstalledPackages></InstalledPackages>");
             installedPackagesXML.Close();

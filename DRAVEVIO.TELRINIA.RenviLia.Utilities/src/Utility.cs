@@ -106,12 +106,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             // Environment variables are expanded only when the path contains '%'. GetFullPath then
             // resolves a relative result against the current working directory.
-            string strBeforeParse = string.IsNullOrEmpty(filePath) ? string.Empty : !filePath.Contains("%") ? filePath : System.Environment.ExpandEnvironmentVariables(filePath);
-            if (string.IsNullOrEmpty(strBeforeParse)) { return string.Empty; }
+            string expandedEnvVarPath = string.IsNullOrEmpty(filePath) ? string.Empty : !filePath.Contains("%") ? filePath : System.Environment.ExpandEnvironmentVariables(filePath);
+            if (string.IsNullOrEmpty(expandedEnvVarPath)) { return string.Empty; }
             //// Remove the ambiguity when String contains the same path twice with Root (:\\)prepended only to one of them.
             //// Full Path is in the form of C:\abcpathtoapp\myapplication.xml
-            string strFullPath = System.IO.Path.GetFullPath(strBeforeParse);
-            return strFullPath;
+            return System.IO.Path.GetFullPath(expandedEnvVarPath);
         }
         /// <summary> Check if OS is Windows XP. </summary>
         /// <returns>True if Operation System is Windows XP or else False</returns>
@@ -170,7 +169,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static void OpenMailClientandAttachFiles(string emailId, string fileAttachment)
         {
-            bool bLogonSuccess = false;
+            bool bMapiInitialized = false;
             IntPtr sender = IntPtr.Zero;
             IntPtr recipient = IntPtr.Zero;
             IntPtr fileAttachments = IntPtr.Zero;
@@ -178,7 +177,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
             try
             {
-                uint intResult = 0;
+                uint result = 0;
 
                 // MAPI Initialisation
                 MAPIINIT_0 mapiSession = new MAPIINIT_0();
@@ -189,17 +188,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Marshal.StructureToPtr(mapiSession, pinit, false);
                 // The init struct is copied to unmanaged memory and freed right after
                 // MAPIInitialize, which only reads it during the call.
-                intResult = Mapi32.MAPIInitialize(pinit);
+                result = Mapi32.MAPIInitialize(pinit);
                 Marshal.FreeHGlobal(pinit);
                 pinit = IntPtr.Zero;
 
-                if (intResult != (uint)MapiReturnCode.SUCCESS_SUCCESS)
+                if (result != (uint)MapiReturnCode.SUCCESS_SUCCESS)
                 {
-                    throw new ApplicationException(String.Format("Could not initialize the MAPI subsystem. (Reason: {0})", intResult));
+                    throw new ApplicationException(String.Format("Could not initialize the MAPI subsystem. (Reason: {0})", result));
                 }
                 // From this point MAPIUninitialize must run in finally, even when sending fails.
                 // It is skipped only when initialize itself failed.
-                bLogonSuccess = true;
+                bMapiInitialized = true;
 
                 // Set Sender
                 MapiRecipDesc from = new MapiRecipDesc();
@@ -237,12 +236,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Marshal.StructureToPtr(message, pmessage, false);
 
                 // Send Mail
-                intResult = Mapi32.MAPISendMail(UIntPtr.Zero, (uint)0, pmessage, (uint)(
+                result = Mapi32.MAPISendMail(UIntPtr.Zero, (uint)0, pmessage, (uint)(
                 MAPI_FLAGS.MAPI_LOGON_UI | MAPI_FLAGS.MAPI_DIALOG), 0);
-                if ((intResult != (uint)MapiReturnCode.SUCCESS_SUCCESS)
-                    && (intResult != (uint)MapiReturnCode.MAPI_USER_ABORT))
+                if ((result != (uint)MapiReturnCode.SUCCESS_SUCCESS)
+                    && (result != (uint)MapiReturnCode.MAPI_USER_ABORT))
                 {
-                    throw new ApplicationException(String.Format("Could not send the mail using MAPI. (Reason: {0})", intResult));
+                    throw new ApplicationException(String.Format("Could not send the mail using MAPI. (Reason: {0})", result));
                 }
             }
             finally
@@ -272,7 +271,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     Marshal.FreeHGlobal(pmessage);
                 }
 
-                if (bLogonSuccess == true)
+                if (bMapiInitialized == true)
                 {
                     Mapi32.MAPIUninitialize();
                 }
@@ -350,13 +349,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static String GetAppProductVersion(bool getOnlyMajorMinor = false)
         {
             //// should not be applied on anything else other than installation manager
-            string Version = Application.ProductVersion;
+            string productVersion = Application.ProductVersion;
             if (getOnlyMajorMinor)
             {
-                Version vlObjVersion = new Version(Version);
-                Version = string.Format("{0}.{1}", vlObjVersion.Major.ToString(), vlObjVersion.Minor.ToString());
+                Version version = new Version(productVersion);
+                productVersion = string.Format("{0}.{1}", version.Major.ToString(), version.Minor.ToString());
             }
-            return Version;
+            return productVersion;
         }
 
         /// <summary>
@@ -433,9 +432,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 detailedInfo.Append("Date of Event: " + DateTime.Now.ToString());
                 detailedInfo.Append(Environment.NewLine);
 
-                String windowsEDition = OperatingSystemUtility.GetOperatingSystemName();
+                String windowsEdition = OperatingSystemUtility.GetOperatingSystemName();
                 String windowsSP = OperatingSystemUtility.Edition;
-                detailedInfo.Append("Windows Edition : " + windowsEDition + " " + windowsSP);
+                detailedInfo.Append("Windows Edition : " + windowsEdition + " " + windowsSP);
                 detailedInfo.Append(Environment.NewLine);
 
                 /// Get the operating system version.
@@ -482,9 +481,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             detailedInfo.Append(Environment.NewLine);
             try
             {
-                String windowsEDition = OperatingSystemUtility.GetOperatingSystemName();
+                String windowsEdition = OperatingSystemUtility.GetOperatingSystemName();
                 String windowsSP = OperatingSystemUtility.Edition;
-                detailedInfo.Append("Windows Edition : " + windowsEDition + " " + windowsSP);
+                detailedInfo.Append("Windows Edition : " + windowsEdition + " " + windowsSP);
                 detailedInfo.Append(Environment.NewLine);
 
                 /// Get the operating system version.
@@ -1168,19 +1167,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(xmlFileName);
                 XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version
-                var node = (from node_atomationBuilber_version in rootNodes.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                            where node_atomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
-                            select node_atomationBuilber_version).Last();
+                var node = (from versionNode in rootNodes.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                            where versionNode.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
+                            select versionNode).Last();
 
                 //// Filter out path only for AB Installer
-                var result = (from node_atomationBuilber_version in node.Elements(ns + "InstallerData").Elements(ns + "Component")
-                              where node_atomationBuilber_version.Element(ns + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
-                              select node_atomationBuilber_version).Last();
+                var result = (from componentNode in node.Elements(ns + "InstallerData").Elements(ns + "Component")
+                              where componentNode.Element(ns + "ID").Value.Contains("8E9286B3-2118-450D-9193-4246109EE192")
+                              select componentNode).Last();
 
                 //// Read the version of the installer component
                 if (result != null)
                 {
-                    releasedVersion = result.Element(ns + "Version").Value.ToString().Trim();
+                    releasedVersion = result.Element(ns + "Version").Value.Trim();
                 }
                 return releasedVersion;
             }
@@ -1203,12 +1202,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(xmlFileName);
                 XNamespace ns = "http://www150.dravevio.com/spaces/TELRINIA-1/ProdDev/Shared%20Documents/40%20TELRINIA%20Installer/Design/XML%20Descriptions/TELRINIAInstaller_Description_StyleSheet";
                 //// get the version node from the root.
-                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(ns + "Version")
-                              select nodeAtomationBuilberVersion).FirstOrDefault();
+                var result = (from versionNode in rootNodes.Elements(ns + "Version")
+                              select versionNode).FirstOrDefault();
 
                 if (result != null)
                 {
-                    return result.Value.ToString().Trim();
+                    return result.Value.Trim();
                 }
 
                 return String.Empty;
@@ -1350,9 +1349,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             // CreateSubKey opens the key when it exists and creates it when it does not, so the
             // first save needs no separate create step.
-            Microsoft.Win32.RegistryKey adskWizardKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer));
-            adskWizardKey.SetValue(WorkflowRegistryKey, value, Microsoft.Win32.RegistryValueKind.DWord);
-            adskWizardKey.Close();
+            Microsoft.Win32.RegistryKey workflowRegKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer));
+            workflowRegKey.SetValue(WorkflowRegistryKey, value, Microsoft.Win32.RegistryValueKind.DWord);
+            workflowRegKey.Close();
         }
 
         /// <summary>
@@ -1360,16 +1359,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static int GetWorkflowTypeFromRegistry()
         {
-            Microsoft.Win32.RegistryKey adskWizardKey;
-            adskWizardKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
-            if (adskWizardKey == null)
+            Microsoft.Win32.RegistryKey workflowRegKey;
+            workflowRegKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
+            if (workflowRegKey == null)
                 return -1;
 
             // The registry stores this as a DWord, so it comes back as int. If the key exists
             // without the value, GetValue returns the default -1.
-            int worklowType = (int)adskWizardKey.GetValue(WorkflowRegistryKey, -1);
-            adskWizardKey.Close();
-            return worklowType;
+            int workflowType = (int)workflowRegKey.GetValue(WorkflowRegistryKey, -1);
+            workflowRegKey.Close();
+            return workflowType;
         }
 
         /// <summary>
@@ -1377,11 +1376,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static void DeleteWorkflowTypeFromRegistry()
         {
-            Microsoft.Win32.RegistryKey adskWizardKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
-            if (adskWizardKey == null) return;
+            Microsoft.Win32.RegistryKey workflowRegKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(GetValueFromAppSettings(Constants.ConfigKey_CustomRegistryEntries_Installer), true);
+            if (workflowRegKey == null) return;
             // Passing false means a value that is already missing does not throw.
-            adskWizardKey.DeleteValue(WorkflowRegistryKey, false);
-            adskWizardKey.Close();
+            workflowRegKey.DeleteValue(WorkflowRegistryKey, false);
+            workflowRegKey.Close();
         }
 
         /// <summary>
@@ -1438,11 +1437,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             try
             {
                 //// Get all process names to check for running instance
-                List<string> namesOfPckgFile = GetConfigSection(Constants.ConfigKey_ApplicationProcessNames);
+                List<string> appProcessNameList = GetConfigSection(Constants.ConfigKey_ApplicationProcessNames);
                
-                if (namesOfPckgFile != null)
+                if (appProcessNameList != null)
                 {
-                    foreach (string processName in namesOfPckgFile)
+                    foreach (string processName in appProcessNameList)
                     {
                         Process[] instanceProcesses = Process.GetProcessesByName(processName);
                         //// if any process present then return true
@@ -1606,7 +1605,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>false if an error occurred, true otherwise</returns>
         public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
         {
-            bool DirDeletionStatus = true;
+            bool isOperationSuccessful = true;
             try
             {
                 foreach (DirectoryInfo childDirectory in Directory.GetDirectories())
@@ -1641,9 +1640,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // Failures from child recursion are not collected. Only an exception thrown at
                 // this level makes the result false, and only when throwExceptionOnFailure lets
                 // the retry helper throw.
-                DirDeletionStatus = false;
+                isOperationSuccessful = false;
             }
-            return DirDeletionStatus;
+            return isOperationSuccessful;
         }
 
         /// <summary>
@@ -1665,9 +1664,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>opened package</returns>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
-            RetryHelper.DoWithRetry(() => ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare));
-            return ABpackage;
+            Package package = null;
+            RetryHelper.DoWithRetry(() => package = Package.Open(packagefilePath, fileMode, fileAccess, fileShare));
+            return package;
         }
 
         /// <summary>
@@ -1686,15 +1685,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>integer value</returns>
         public static int GetDelayBetweenFailedFileOperations()
         {
-            int DelayBedwwenFailureOperations = 3000; // Default Value
+            int delayBetweenFailedFileOperationsInMilliSecs = 3000; // Default Value
             // TryParse sets the out value to 0 on failure, so the default has to be assigned
             // again. A missing or non-numeric setting gives 3000 ms. A parsable negative value is
             // kept as it is.
-            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out DelayBedwwenFailureOperations))
+            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_DelayBetweenFailedFileOperations), out delayBetweenFailedFileOperationsInMilliSecs))
             {
-                DelayBedwwenFailureOperations = 3000;
+                delayBetweenFailedFileOperationsInMilliSecs = 3000;
             }
-            return DelayBedwwenFailureOperations;
+            return delayBetweenFailedFileOperationsInMilliSecs;
         }
 
         /// <summary> 
@@ -1703,13 +1702,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <returns>integer value</returns>
         public static int GetAllowedNoOfRetiresForFailedFileOperations()
         {
-            int NoOfAllowedRetryForFileOperations = 3; // Default Value
+            int allowedNoOfRetriesForFailedFileOperations = 3; // Default Value
             // A missing or non-numeric setting gives 3 retries, and a configured 0 is kept as 0.
-            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_NoOfAllowedRetryForFileOperations), out NoOfAllowedRetryForFileOperations))
+            if (!int.TryParse(GetValueFromAppSettings(Constants.ConfigKey_NoOfAllowedRetryForFileOperations), out allowedNoOfRetriesForFailedFileOperations))
             {
-                NoOfAllowedRetryForFileOperations = 3;
+                allowedNoOfRetriesForFailedFileOperations = 3;
             }
-            return NoOfAllowedRetryForFileOperations;
+            return allowedNoOfRetriesForFailedFileOperations;
         }
 
         /// <summary>
@@ -2155,12 +2154,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 XElement rootNodes = XElement.Load(filePath);
                 XNamespace xmlNameSpace = Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET;
                 //// get the release info file node.
-                var result = (from nodeAtomationBuilberVersion in rootNodes.Elements(xmlNameSpace + "ReleaseInfoFile")
-                              select nodeAtomationBuilberVersion).FirstOrDefault();
+                var result = (from releaseInfoNode in rootNodes.Elements(xmlNameSpace + "ReleaseInfoFile")
+                              select releaseInfoNode).FirstOrDefault();
 
                 if ((result != null) && !string.IsNullOrEmpty(result.Value))
                 {
-                    return result.Value.ToString().Trim();
+                    return result.Value.Trim();
                 }
             }
             catch (Exception ex)

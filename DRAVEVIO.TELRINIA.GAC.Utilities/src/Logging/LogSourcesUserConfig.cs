@@ -79,13 +79,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             {
                 // The level goes into the switchName attribute in lower case, so Warning becomes
                 // switchName="warning". Load parses it case-insensitively.
-                LogSourceConfig fileContent = new LogSourceConfig()
+                LogSourceConfig source = new LogSourceConfig()
                                                         {
                                                             Name = sourceName,
                                                             Type = "System.Diagnostics.SourceSwitch",
                                                             Level = Config[sourceName].ToString().ToLower()
                                                         };
-                list.Add(fileContent);
+                list.Add(source);
             }
 
             var xml = XmlHelper.SaveToXml(list);
@@ -179,8 +179,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                     using (System.IO.StringReader stringReader = new System.IO.StringReader(data))
                     {
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
-                        var instance = serializer.Deserialize(stringReader) as T;
-                        return instance;
+                        return serializer.Deserialize(stringReader) as T;
                     }
                 }
                 catch (Exception)
@@ -202,9 +201,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                         var serializer = new System.Xml.Serialization.XmlSerializer(typeof(T));
                         serializer.Serialize(stringWriter, obj);
                         stringWriter.Flush();
-                        var requestString = stringWriter.ToString();
-
-                        return requestString;
+                        return stringWriter.ToString();
                     }
                 }
                 catch (Exception)

@@ -36,10 +36,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
         /// </summary>
         public static List<string> ReadIniFileValuesByPrefix(string iniFilePath, string keyPrefix, string sectionName)
         {
-            List<KeyValuePair<string, string>> iniDic = ReadIniFileFlat(iniFilePath, sectionName);
+            List<KeyValuePair<string, string>> content = ReadIniFileFlat(iniFilePath, sectionName);
             List<string> retVal = new List<string>();
 
-            foreach (var entry in iniDic)
+            foreach (var entry in content)
             {
                 if (string.IsNullOrEmpty(keyPrefix) || entry.Key.StartsWith(keyPrefix))
                 {
@@ -51,9 +51,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
 
         public static string ReadIniFileValue(string iniFilePath, string key, string sectionName)
         {
-            var iniDic = ReadIniFileFlat(iniFilePath, sectionName);
+            var content = ReadIniFileFlat(iniFilePath, sectionName);
 
-            foreach (var entry in iniDic)
+            foreach (var entry in content)
             {
                 // The key is compared without regard to case, and the first match across all
                 // matched sections wins; null means not found.
@@ -89,12 +89,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     {
                         if (line.StartsWith("["))
                         {
-                            string[] dummy = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (dummy.Length > 0)
+                            string[] sectionSubSection = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (sectionSubSection.Length > 0)
                             {
                                 // Only the text between the first brackets is kept, so "[A] ;note"
                                 // becomes "[A]"; a line of bare "[]" keeps the previous name.
-                                currentSectionName = string.Format("[{0}]", dummy[0]);
+                                currentSectionName = string.Format("[{0}]", sectionSubSection[0]);
                             }
                             if (!string.IsNullOrEmpty(sectionName))
                             {
@@ -127,13 +127,13 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                                     iniSections.Add(currentIniSection);
                                 }
                                
-                                string[] dummy = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                                string[] entry = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 
                                 // Lines with no "=" or more than one, such as "a=b=c", are
                                 // dropped, as is "key=" because empty parts are removed.
-                                if (dummy.Length == 2)
+                                if (entry.Length == 2)
                                 {
-                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(dummy[0].Trim(), dummy[1].Trim()));
+                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(entry[0].Trim(), entry[1].Trim()));
                                 }
                             }
                         }
@@ -173,10 +173,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                         string line = streamReader.ReadLine();
                         if (line.StartsWith("["))
                         {
-                            string[] dummy = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
-                            if (dummy.Length > 0)
+                            string[] sectionSubSection = line.Split(new char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
+                            if (sectionSubSection.Length > 0)
                             {
-                                currentSectionName = string.Format("[{0}]", dummy[0]);
+                                currentSectionName = string.Format("[{0}]", sectionSubSection[0]);
                             }
                             if (!string.IsNullOrEmpty(sectionName))
                             {
@@ -205,11 +205,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                                     iniSections.Add(currentIniSection);
                                 }
 
-                                string[] dummy = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
+                                string[] entry = line.Split(new char[] { '=' }, StringSplitOptions.RemoveEmptyEntries);
 
-                                if (dummy.Length == 2)
+                                if (entry.Length == 2)
                                 {
-                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(dummy[0].Trim(), dummy[1].Trim()));
+                                    currentIniSection.Entries.Add(new KeyValuePair<string, string>(entry[0].Trim(), entry[1].Trim()));
                                 }
                             }
                         }
