@@ -76,8 +76,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 message.Append("System Type: " + osType);
                 message.Append(Environment.NewLine);
 
-                string net_version = Environment.Version.ToString();
-                message.Append(".NET version: " + net_version);
+                string dotNetVersion = Environment.Version.ToString();
+                message.Append(".NET version: " + dotNetVersion);
                 message.Append(Environment.NewLine);
             }
             catch { }
