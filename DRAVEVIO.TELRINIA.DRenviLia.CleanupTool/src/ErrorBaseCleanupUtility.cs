@@ -49,10 +49,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         {
             // The time stamp uses the current culture's default format, so the log layout depends
             // on machine settings.
-            string text = string.Format(CultureInfo.CurrentUICulture, "{0}: [{1}] \t {2}", DateTime.Now.ToString(), TraceEventType.Error.ToString(), exception.Message);
+            string exceptionToBeLogged = string.Format(CultureInfo.CurrentUICulture, "{0}: [{1}] \t {2}", DateTime.Now.ToString(), TraceEventType.Error.ToString(), exception.Message);
 
             StringBuilder builder = new StringBuilder();
-            builder.Append(text);
+            builder.Append(exceptionToBeLogged);
             builder.Append(Environment.NewLine);
             builder.Append("*****Start: StackTrace*****");
             builder.Append(Environment.NewLine);
