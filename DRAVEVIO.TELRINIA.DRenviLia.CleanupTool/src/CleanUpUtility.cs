@@ -371,7 +371,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             bool status = true;
             // Null means no registry section is configured, and the step then reports success.
             List<string> regfilenamelist = this.GetAllRegistryCleanUpFileNames();
-            Assembly calledAssembly = Assembly.GetExecutingAssembly();
             if (regfilenamelist != null)
             {
                 foreach (string registryFileName in regfilenamelist)
