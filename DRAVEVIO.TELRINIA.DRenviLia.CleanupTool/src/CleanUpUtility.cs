@@ -370,10 +370,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             Log.Detailed.LogInformation("Started cleaning registry");
             bool status = true;
             // Null means no registry section is configured, and the step then reports success.
-            List<string> regfilenamelist = this.GetAllRegistryCleanUpFileNames();
-            if (regfilenamelist != null)
+            List<string> registryFileNames = this.GetAllRegistryCleanUpFileNames();
+            if (registryFileNames != null)
             {
-                foreach (string registryFileName in regfilenamelist)
+                foreach (string registryFileName in registryFileNames)
                 {
                     try
                     {
