@@ -417,9 +417,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
                 using (FileStream fileStream = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
-                    using (StreamWriter wrtr = new StreamWriter(fileStream))
+                    using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
-                        wrtr.Write(Contents);
+                        streamWriter.Write(Contents);
                     }
                 }
             }
