@@ -712,10 +712,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 }
 
                 CleanUpUtility.CreateFileAndWriteContents(fileName, fileContent);
-                XmlSerializer ser = new XmlSerializer(typeof(CleanUpConfiguration));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, external entities and DTD references in the file
                 // are not resolved.
-                this.CleanUpConfigurationData = (CleanUpConfiguration)ser.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
+                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
                 return true;
             }
             catch (Exception exception)
