@@ -663,17 +663,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 }
                 else
                 {
-                    int lastpercentChrPos = 0;
+                    int lastPercentIndex = 0;
                     string changedString = string.Empty;
                     // On a 64-bit OS a leading %CommonProgramFiles%, %ProgramFiles% or %System%
                     // becomes its "(x86)" form. For example, "%ProgramFiles%\\A" becomes
                     // "%ProgramFiles(x86)%\\A". Only the text up to the last '%' is compared, so a
                     // path with two variables is never rewritten.
-                    lastpercentChrPos = returnString.LastIndexOf("%");
-                    string truncatedString = returnString.Substring(0, lastpercentChrPos + 1);
+                    lastPercentIndex = returnString.LastIndexOf("%");
+                    string truncatedString = returnString.Substring(0, lastPercentIndex + 1);
                     if (string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase) || string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase) || string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%System%", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        changedString = returnString.Substring(0, lastpercentChrPos) + "(x86)" + "%" + returnString.Substring(lastpercentChrPos + 1, returnString.Length - lastpercentChrPos - 1);
+                        changedString = returnString.Substring(0, lastPercentIndex) + "(x86)" + "%" + returnString.Substring(lastPercentIndex + 1, returnString.Length - lastPercentIndex - 1);
                     }
                     else
                     {
