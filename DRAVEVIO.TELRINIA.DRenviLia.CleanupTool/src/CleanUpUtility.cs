@@ -877,8 +877,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                             // Entries are format strings like the configuration itself. A
                             // malformed entry is logged and left out, and it does not fail the
                             // step.
-                            string regkeyFormated = string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion);
-                            regEntriesList.Add(regkeyFormated);
+                            regEntriesList.Add(string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion));
                         }
                         catch (Exception exception)
                         {
