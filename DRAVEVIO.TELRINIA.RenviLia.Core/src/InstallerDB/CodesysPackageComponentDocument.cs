@@ -405,7 +405,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Returns true only when the installed packages could be listed (return 0) and the
             // version checker reports a matching, or latest-respective, component. Before an
             // install an older version does not count; after an install it does.
-            bool status_returnValue = false;
+            bool returnStatus = false;
             string logString = $"Check Component '{Name}', Id: {Id}, Version: {Version}; Package Id: {ComponentXml.Package_InstallCheck.PackageID}, Version: {ComponentXml.Package_InstallCheck.Version} --> ";
             // For a profile that is already cached, this returns 0 without calling the package
             // manager. The version check then reads the xml file written by an earlier call.
@@ -419,12 +419,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent || componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent)
                     {
-                        status_returnValue = true;
+                        returnStatus = true;
                     }
                     else if (componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherOlderComponent && !beforeInstall)
                     {
                         // package manager was already verified to return 0.
-                        status_returnValue = true;
+                        returnStatus = true;
                     }
                 }
                 else
@@ -437,9 +437,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // The log line shows the exit code, for example -1 when Profile is empty.
                 logString += string.Format($"Failed, 'GetInstalledPackages' exited with {getInstalledPackagesReturnVal}");
             }
-            logString += String.Format(", installed = {0}", status_returnValue);
+            logString += String.Format(", installed = {0}", returnStatus);
             Log.Detailed.LogInformation(logString);
-            return status_returnValue;
+            return returnStatus;
         }
 
         public void GetInstalledVersionForAdditionalPackage()
