@@ -412,16 +412,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             int getInstalledPackagesReturnVal = GetInstalledPackages(forceUpdateInstalledPackageXml);
             if (getInstalledPackagesReturnVal == 0)
             {
-                IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-                if (componentres != null)
+                IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                if (componentResult != null)
                 {
-                    logString += componentres.CompInstallStatus.ToString();
+                    logString += componentResult.CompInstallStatus.ToString();
 
-                    if (componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent || componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent)
+                    if (componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent)
                     {
                         returnStatus = true;
                     }
-                    else if (componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherOlderComponent && !beforeInstall)
+                    else if (componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherOlderComponent && !beforeInstall)
                     {
                         // package manager was already verified to return 0.
                         returnStatus = true;
@@ -445,12 +445,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         public void GetInstalledVersionForAdditionalPackage()
         {
             ComponentInfo componentInfo = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Package_InstallCheck.PackageID, _componentXml.Package_InstallCheck.Version, null, _componentXml.General.Name, _componentXml.General.Description, DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.ComponentType.CodesysPackage);
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(componentInfo);
-            if (componentres != null)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(componentInfo);
+            if (componentResult != null)
             {
                 // Stays an empty string when the result has no install data or no installed
                 // product version.
-                installedVersion = (componentres.GetCompInstallData != null) ? ((componentres.GetCompInstallData.CompInstalledProductVersion != null) ? componentres.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty) : string.Empty;
+                installedVersion = (componentResult.GetCompInstallData != null) ? ((componentResult.GetCompInstallData.CompInstalledProductVersion != null) ? componentResult.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty) : string.Empty;
             }
         }
         /// <summary>
@@ -462,14 +462,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             string package_ProductID = string.Empty;
             // A null result from the version checker is treated like an Error status.
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-            if (componentres != null && componentres.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+            if (componentResult != null && componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "The component is already uninstalled :  '{0}', Id: {1}, Version : {2} ***.", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "The component is already uninstalled :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
                 return InstallStatus.UninstallationSuccess;
             }
-            if (componentres == null || componentres.CompInstallStatus == ComponentInstalledStatus.Error)
+            if (componentResult == null || componentResult.CompInstallStatus == ComponentInstalledStatus.Error)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
@@ -479,10 +479,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             }
             // When a different version is installed, the installed product version is sent to the
             // package manager. In every other case the version from the xml is used.
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
+            if (componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
                 //As per given Product version to uninstall package we need from packageproductID 
-                package_ProductID = componentres.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
+                package_ProductID = componentResult.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
             }
             else
             {
@@ -492,8 +492,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Only these three statuses trigger a real uninstall. Any other status, such as an
             // older installed version, falls through to the success at the end without calling the
             // package manager.
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent
-                || componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
+            if (componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent
+                || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
 
                 Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrenInstallation);
@@ -757,16 +757,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// </summary>
         private void SetComponentInstallStatus()
         {
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-            if (componentres != null)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+            if (componentResult != null)
             {
-                ComponentInstalledResult = componentres;
+                ComponentInstalledResult = componentResult;
                 // A newer installed version also counts as AlreadyInstalled here. When the checker
                 // returns null, the status keeps its default and ComponentInstalledResult stays
                 // null.
-                installStatus = componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent ||
-                    componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent ||
-                    componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent
+                installStatus = componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent ||
+                    componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent ||
+                    componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent
                     ?
                     InstallStatus.AlreadyInstalled : // Proper version of the component is already installed
                     InstallStatus.None;
