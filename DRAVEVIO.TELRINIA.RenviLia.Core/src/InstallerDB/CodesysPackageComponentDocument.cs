@@ -460,7 +460,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// 
         public InstallStatus Uninstall()
         {
-            string package_ProductID = string.Empty;
+            string packageVersion = string.Empty;
             // A null result from the version checker is treated like an Error status.
             IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
             if (componentResult != null && componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
@@ -482,11 +482,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             if (componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
                 //As per given Product version to uninstall package we need from packageproductID 
-                package_ProductID = componentResult.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
+                packageVersion = componentResult.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
             }
             else
             {
-                package_ProductID = _componentXml.Package_InstallCheck.Version.ToString();// as per xml version it is V02.06.01
+                packageVersion = _componentXml.Package_InstallCheck.Version.ToString();// as per xml version it is V02.06.01
             }
 
             // Only these three statuses trigger a real uninstall. Any other status, such as an
@@ -521,7 +521,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // Format: Uninstall "<profile>" True "<package id>" "<version>". Unlike
                         // install, the id and version are quoted here, and the reset flag is
                         // always True.
-                        string uninstallParams = string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} ", UninstallPackageCommand, QUOTES + Profile + QUOTES, resetPCDBBeforeUnInstall, QUOTES + _componentXml.Package_InstallCheck.PackageID.Trim() + QUOTES, QUOTES + package_ProductID.Trim() + QUOTES);
+                        string uninstallParams = string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} ", UninstallPackageCommand, QUOTES + Profile + QUOTES, resetPCDBBeforeUnInstall, QUOTES + _componentXml.Package_InstallCheck.PackageID.Trim() + QUOTES, QUOTES + packageVersion.Trim() + QUOTES);
                         ComponentDocumentUtility.LogUninstall(this);
                         if (PushCommandToSilentPackageManager(uninstallParams, Profile) == 0)
                         {
