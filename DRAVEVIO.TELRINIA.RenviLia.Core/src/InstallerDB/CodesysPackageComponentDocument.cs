@@ -585,8 +585,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Stays 0 when the profile is cached and no refresh is forced, so the xml file from an
             // earlier call is reused.
             int retValue = 0;
-            string InstalledPackages_xmlfile = GetXMLFilePath();
-            Log.Detailed.LogInformation("Get installed CODESYS packages => '" + InstalledPackages_xmlfile + "'");
+            string filePathForInstalledPackages = GetXMLFilePath();
+            Log.Detailed.LogInformation("Get installed CODESYS packages => '" + filePathForInstalledPackages + "'");
             // A forced refresh runs the listing even for a cached profile. A failed refresh keeps
             // the profile in the cache list, so later calls do not retry unless forced again.
             if (!_profilesInInstalledPackagesXml.Contains(Profile) || forceUpdateInstalledPackageXml)
@@ -599,7 +599,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     Log.Detailed.LogInformation("Get installed CODESYS packages for profile {0}", Profile);
                 }
-                retValue = PushCommandToSilentPackageManager(GetInstalledPackagesCommand + " " + QUOTES + Profile + QUOTES + " " + QUOTES + InstalledPackages_xmlfile + QUOTES, Profile);
+                retValue = PushCommandToSilentPackageManager(GetInstalledPackagesCommand + " " + QUOTES + Profile + QUOTES + " " + QUOTES + filePathForInstalledPackages + QUOTES, Profile);
                 if (retValue == 0)
                 {
                     _profilesInInstalledPackagesXml.Clear();
@@ -621,12 +621,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             try
             {
                 Log.Detailed.LogInformation("Getting installed CODESYS packages for profile {0}", profileName);
-                string installedPackages_xmlfile = GetXMLFilePath();
+                string filePathForInstalledPackages = GetXMLFilePath();
                 if (_profilesInInstalledPackagesXml != null)
                 {
                     _profilesInInstalledPackagesXml.Clear();
                 }
-                ret = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, QUOTES + profileName + QUOTES, QUOTES + installedPackages_xmlfile + QUOTES), profileName, true, 1);
+                ret = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, QUOTES + profileName + QUOTES, QUOTES + filePathForInstalledPackages + QUOTES), profileName, true, 1);
                 Log.Detailed.LogInformation("Get installed CODESYS packages for profile: {0}, returned  code {1}", profileName, ret);
             }
             catch (Exception ex)
