@@ -539,12 +539,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
             }
 
-            List<CodesysPackageComponent> swUpadtesCodesysPackageComponents = null;
-            List<SetupComponent> swUpadtesSetupComponents = null;
+            List<CodesysPackageComponent> swUpdatesCodesysPackageComponents = null;
+            List<SetupComponent> swUpdatesSetupComponents = null;
             List<FileListComponent> swUpdatesFileListComponents = null;
             if (InstallerDataMgr.Instance.AutomationBuilderSpecificAction)
             {
-                GetComponentsOfInstalledUpdates(out swUpadtesCodesysPackageComponents, out swUpadtesSetupComponents, out swUpdatesFileListComponents);
+                GetComponentsOfInstalledUpdates(out swUpdatesCodesysPackageComponents, out swUpdatesSetupComponents, out swUpdatesFileListComponents);
             }
 
             foreach (var abVersionComponent in abVersionSpecificComponents)
@@ -592,9 +592,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var codesysPackageComponent in listComponent.Components.CodesysPackageComponent)
                 {
                     component = new CodesysPackageComponentDocument(codesysPackageComponent);
-                    if (swUpadtesCodesysPackageComponents != null && swUpadtesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpdatesCodesysPackageComponents != null && swUpdatesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var codessysPackagedetails = swUpadtesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        var codessysPackagedetails = swUpdatesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
                         if (codessysPackagedetails != null)
                         {
                             component = new CodesysPackageComponentDocument(codessysPackagedetails);
@@ -626,9 +626,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var setupComponent in listComponent.Components.SetupComponent)
                 {
                     component = new SetupComponentDocument(setupComponent);
-                    if (swUpadtesSetupComponents != null && swUpadtesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpdatesSetupComponents != null && swUpdatesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var setupdetails = swUpadtesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        var setupdetails = swUpdatesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
                         if (setupdetails != null)
                         {
                             component = new SetupComponentDocument(setupdetails);
