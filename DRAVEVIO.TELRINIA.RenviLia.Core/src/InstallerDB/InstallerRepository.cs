@@ -594,10 +594,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     component = new CodesysPackageComponentDocument(codesysPackageComponent);
                     if (swUpdatesCodesysPackageComponents != null && swUpdatesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var codessysPackagedetails = swUpdatesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (codessysPackagedetails != null)
+                        var codesysPackageDetails = swUpdatesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (codesysPackageDetails != null)
                         {
-                            component = new CodesysPackageComponentDocument(codessysPackagedetails);
+                            component = new CodesysPackageComponentDocument(codesysPackageDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }
@@ -611,10 +611,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     component = new FileComponentDocument(fileListComponent);
                     if (swUpdatesFileListComponents != null && swUpdatesFileListComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == fileListComponent.General.ID && abVersionComponent.Version == fileListComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var fileListdetails = swUpdatesFileListComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == fileListComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (fileListdetails != null)
+                        var fileListDetails = swUpdatesFileListComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == fileListComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (fileListDetails != null)
                         {
-                            component = new FileComponentDocument(fileListdetails);
+                            component = new FileComponentDocument(fileListDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }
@@ -628,10 +628,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     component = new SetupComponentDocument(setupComponent);
                     if (swUpdatesSetupComponents != null && swUpdatesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var setupdetails = swUpdatesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (setupdetails != null)
+                        var setupDetails = swUpdatesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (setupDetails != null)
                         {
-                            component = new SetupComponentDocument(setupdetails);
+                            component = new SetupComponentDocument(setupDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }
