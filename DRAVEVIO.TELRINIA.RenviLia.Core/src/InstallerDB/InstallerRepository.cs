@@ -262,13 +262,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Load and create the option set description
             foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(descPathScopeLocal))
             {
-                var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                if (oSet != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                if (optionSet != null)
                 {
-                    var opsDoc = new OptionSetDocument(descPathScopeLocal, oSet, false);
-                    if (opsDoc != null)
+                    var optionSetDocument = new OptionSetDocument(descPathScopeLocal, optionSet, false);
+                    if (optionSetDocument != null)
                     {
-                        lstOptionSets.Add(opsDoc);
+                        lstOptionSets.Add(optionSetDocument);
                     }
                     else
                     {
@@ -319,13 +319,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Load and create the option set description
             foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(descPathScopeLocal))
             {
-                var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                if (oSet != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                if (optionSet != null)
                 {
-                    var opsDoc = new OptionSetDocument(descPathScopeLocal, oSet, false);
-                    if (opsDoc != null)
+                    var optionSetDocument = new OptionSetDocument(descPathScopeLocal, optionSet, false);
+                    if (optionSetDocument != null)
                     {
-                        lstCustomerOptionSets.Add(opsDoc);
+                        lstCustomerOptionSets.Add(optionSetDocument);
                     }
                     else
                     {
@@ -368,16 +368,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // Load and create the option set description
                 foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFilesForAdditionalOptionDesc(descPathScope))
                 {
-                    var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                    if (oSet != null)
+                    var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                    if (optionSet != null)
                     {
-                        var opsDoc = new OptionSetDocument(descPathScope, oSet, false, true);
+                        var optionSetDocument = new OptionSetDocument(descPathScope, optionSet, false, true);
 
-                        if (opsDoc != null)
+                        if (optionSetDocument != null)
                         {
-                            if (opsDoc.ShareComponentsList != null && opsDoc.ShareComponentsList.Count > 0)
+                            if (optionSetDocument.ShareComponentsList != null && optionSetDocument.ShareComponentsList.Count > 0)
                             {
-                                foreach (string componentId in opsDoc.ShareComponentsList)
+                                foreach (string componentId in optionSetDocument.ShareComponentsList)
                                 {
                                     IInstallerComponent comp = PackageDescriptionXmlCache.GetComponentDocument(new Guid(componentId), "", false);
                                     if (comp != null)
@@ -392,7 +392,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                     }
                                 }
                             }
-                            lstAdditionalOptionSets.Add(opsDoc);
+                            lstAdditionalOptionSets.Add(optionSetDocument);
                         }
                         else
                         {
@@ -444,13 +444,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 foreach (string filePath in lstOptionSetDesc)
                 {
-                    var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                    if (oSet != null)
+                    var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                    if (optionSet != null)
                     {
-                        var opsDoc = new OptionSetDocument(customPackageScope, oSet, false);
-                        if (opsDoc != null)
+                        var optionSetDocument = new OptionSetDocument(customPackageScope, optionSet, false);
+                        if (optionSetDocument != null)
                         {
-                            lstCustomPackageOptionSets.Add(opsDoc);
+                            lstCustomPackageOptionSets.Add(optionSetDocument);
                         }
                         else
                         {
