@@ -1166,7 +1166,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 string productKey = string.Empty;
                 string repairString = string.Empty;
-                string aditionalParams = string.Empty;
+                string additionalParams = string.Empty;
                 ExitcodeStatus processExitCode = ExitcodeStatus.Unknown;
 
                 IComponentResult channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
@@ -1204,7 +1204,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         if (this._componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty &&
                             File.Exists(Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
                         {
-                            aditionalParams += "/f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
+                            additionalParams += "/f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
                         }
                         else if (this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim().Contains(BatchFileExtension) &&
                             File.Exists(Path.Combine(string.Empty, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
@@ -1217,14 +1217,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             // For MsiExec repair strings, extra arguments are not appended.
                             if (!repairString.StartsWith("MsiExec.exe"))
                             {
-                                aditionalParams += " " + this._componentXml.Setup_Uninstall.Arguments.Replace(Environment.NewLine, string.Empty).Trim();
+                                additionalParams += " " + this._componentXml.Setup_Uninstall.Arguments.Replace(Environment.NewLine, string.Empty).Trim();
                             }
                         }
                     }
 
-                    if (repairString != string.Empty && aditionalParams != string.Empty)
+                    if (repairString != string.Empty && additionalParams != string.Empty)
                     {
-                        processExitCode = ExcecuteCommandUninstallCommand(repairString + " " + aditionalParams, false);
+                        processExitCode = ExcecuteCommandUninstallCommand(repairString + " " + additionalParams, false);
                     }
                     else if (repairString != string.Empty)
                     {
@@ -1363,37 +1363,37 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 repairString = GetUnintallCommandFromProductKey();
             }
 
-            string aditionalParams = string.Empty;
+            string additionalParams = string.Empty;
             if (this._componentXml.Setup_Uninstall != null)
             {
                 if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.Arguments))
                 {
-                    aditionalParams = " " + this._componentXml.Setup_Uninstall.Arguments.Trim();
+                    additionalParams = " " + this._componentXml.Setup_Uninstall.Arguments.Trim();
                    
                     //In cbp xml PrdCode attribute values found as expression which needs to be resolved(eg "switches":"/x %PrdCode% /qn")
 
-                    if (aditionalParams.Contains("%"))
+                    if (additionalParams.Contains("%"))
                     {
                         // Only the text from the first '%' to the last '%' is resolved as one
                         // expression. Example: " /x %PrdCode% /qn" has "%PrdCode%" replaced by its
                         // resolved value.
-                        int lastindex = aditionalParams.LastIndexOf("%");
-                        int firstindex = aditionalParams.IndexOf("%");
-                        string PrdCodekey = aditionalParams.Substring(firstindex, lastindex + 1 - firstindex);
+                        int lastindex = additionalParams.LastIndexOf("%");
+                        int firstindex = additionalParams.IndexOf("%");
+                        string PrdCodekey = additionalParams.Substring(firstindex, lastindex + 1 - firstindex);
                         string PrdCodevalue = InstallerUtilities.ResolveEnvironmentVariabesInString(PrdCodekey);
-                        aditionalParams = aditionalParams.Replace(PrdCodekey, PrdCodevalue);
+                        additionalParams = additionalParams.Replace(PrdCodekey, PrdCodevalue);
                     }
-                    aditionalParams = ResolvePlaceHolderArguments(aditionalParams);
+                    additionalParams = ResolvePlaceHolderArguments(additionalParams);
                 }
             }
 
             if (repairString != string.Empty)
             {
-                Log.Detailed.LogInformation("Start uninstallation command '" + repairString + "' with arguments: '" + aditionalParams + "'");
+                Log.Detailed.LogInformation("Start uninstallation command '" + repairString + "' with arguments: '" + additionalParams + "'");
 
-                if (!string.IsNullOrEmpty(aditionalParams))
+                if (!string.IsNullOrEmpty(additionalParams))
                 {
-                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, aditionalParams);
+                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
                 }
                 else
                 {
@@ -1404,7 +1404,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             }
             else
             {
-                Log.Detailed.LogWarning("There is NO uninstallation command '" + repairString + "' with arguments: '" + aditionalParams + "'");
+                Log.Detailed.LogWarning("There is NO uninstallation command '" + repairString + "' with arguments: '" + additionalParams + "'");
             }
 
             return processExitCode;
