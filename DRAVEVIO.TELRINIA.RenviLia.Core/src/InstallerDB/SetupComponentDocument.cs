@@ -1379,9 +1379,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // resolved value.
                         int lastindex = additionalParams.LastIndexOf("%");
                         int firstindex = additionalParams.IndexOf("%");
-                        string PrdCodekey = additionalParams.Substring(firstindex, lastindex + 1 - firstindex);
-                        string PrdCodevalue = InstallerUtilities.ResolveEnvironmentVariabesInString(PrdCodekey);
-                        additionalParams = additionalParams.Replace(PrdCodekey, PrdCodevalue);
+                        string argumentReplaceString = additionalParams.Substring(firstindex, lastindex + 1 - firstindex);
+                        string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariabesInString(argumentReplaceString);
+                        additionalParams = additionalParams.Replace(argumentReplaceString, argumentReplacedString);
                     }
                     additionalParams = ResolvePlaceHolderArguments(additionalParams);
                 }
