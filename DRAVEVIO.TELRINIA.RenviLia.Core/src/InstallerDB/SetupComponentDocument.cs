@@ -1771,24 +1771,24 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <returns>The corresponding unistallation registry key.</returns>
         private RegistryKey GetUnInstallRegistryKey(string ProductKey)
         {
-            string UnistalRegistryRoot = UNINSTALREGISTRYROOT;
+            string uninstallRegistryRoot = UNINSTALREGISTRYROOT;
             RegistryKey unInstallKey = null;
             try
             {
                 // modified retrieval of key path to handle wow 32 bit OS
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    UnistalRegistryRoot = UNINSTALREGISTRYROOT64;
+                    uninstallRegistryRoot = UNINSTALREGISTRYROOT64;
                 }
 
-                Registry.LocalMachine.OpenSubKey(UnistalRegistryRoot).GetSubKeyNames();
+                Registry.LocalMachine.OpenSubKey(uninstallRegistryRoot).GetSubKeyNames();
                 // The InstallShield-prefixed key is tried first, then the plain product key. On a
                 // 64-bit OS both are looked up in the 32-bit Wow6432Node view.
-                unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(UnistalRegistryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
+                unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstallRegistryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
 
                 if (unInstallKey == null)
                 {
-                    unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(UnistalRegistryRoot,ProductKey));
+                    unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstallRegistryRoot,ProductKey));
                 }
             }
             catch (Exception Excption)
@@ -1933,8 +1933,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey) &&
                     (this._componentXml.General.ID == "{08F7349A-165B-4E31-A535-378A1EE2DF89}" || this._componentXml.General.ID == "{C2AD96A1-BB00-4C66-8CA7-C777F2C24C9F}"))
                 {
-                    string UnistalRegistryRoot = Environment.Is64BitOperatingSystem ? UNINSTALREGISTRYROOT64 : UNINSTALREGISTRYROOT;
-                    using (RegistryKey unInstallRoot = Registry.LocalMachine.OpenSubKey(UnistalRegistryRoot))
+                    string uninstallRegistryRoot = Environment.Is64BitOperatingSystem ? UNINSTALREGISTRYROOT64 : UNINSTALREGISTRYROOT;
+                    using (RegistryKey unInstallRoot = Registry.LocalMachine.OpenSubKey(uninstallRegistryRoot))
                     {
                         productKey = string.Empty;
                         string pbkeypath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
