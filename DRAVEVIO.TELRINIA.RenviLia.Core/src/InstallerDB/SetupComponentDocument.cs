@@ -1791,9 +1791,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstallRegistryRoot,ProductKey));
                 }
             }
-            catch (Exception Excption)
+            catch (Exception ex)
             {
-                Log.Detailed.LogError(Excption, "Error while getting registry key for uninstallation");
+                Log.Detailed.LogError(ex, "Error while getting registry key for uninstallation");
             }
             return unInstallKey;
         }
