@@ -1029,16 +1029,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         private List<string> GetDynamicallyGenaratedIds()
         {
             List<string> dynamicallyGeneratedIds = new List<string>();
-            string OSValue = "SOFTWARE";
+            string softwareRoot = "SOFTWARE";
             if (!Environment.Is64BitOperatingSystem)
             {
-                OSValue = @"SOFTWARE";
+                softwareRoot = @"SOFTWARE";
             }
             else
             {
-                OSValue = @"SOFTWARE\Wow6432Node";
+                softwareRoot = @"SOFTWARE\Wow6432Node";
             }
-            string fullroot = OSValue;
+            string fullroot = softwareRoot;
 
             // Working with the dynamic registry keys.
             // The strategy is to add the dynamically generated keys.
@@ -1920,12 +1920,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ABRegKey))
             {
-                string OSValue = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
+                string softwareRoot = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
                 // ABRegKey is split at its last backslash into key path and value name. Example:
                 // "Vendor\App\Code" reads value Code under SOFTWARE[\Wow6432Node]\Vendor\App.
                 int lastIndex = this._componentXml.Setup_Uninstall.ABRegKey.LastIndexOf('\\');
                 string key = this._componentXml.Setup_Uninstall.ABRegKey.Substring(lastIndex + 1);
-                string path = Path.Combine(OSValue, this._componentXml.Setup_Uninstall.ABRegKey.Substring(0, lastIndex));
+                string path = Path.Combine(softwareRoot, this._componentXml.Setup_Uninstall.ABRegKey.Substring(0, lastIndex));
                 productKey = GetRegValues(path, key);
             }
             else
