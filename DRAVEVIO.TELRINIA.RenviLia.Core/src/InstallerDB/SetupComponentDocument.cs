@@ -1038,14 +1038,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 softwareRoot = @"SOFTWARE\Wow6432Node";
             }
-            string fullroot = softwareRoot;
 
             // Working with the dynamic registry keys.
             // The strategy is to add the dynamically generated keys.
             // Afterwards, the normal logic takes place to set the AB Registry key.
             foreach (var drkv in _componentXml.Setup_Install.DynamicRegKeyValues)
             {
-                var value = Microsoft.Win32.Registry.GetValue(Path.Combine(Microsoft.Win32.Registry.LocalMachine.Name, fullroot, drkv.key), drkv.Value, null);
+                var value = Microsoft.Win32.Registry.GetValue(Path.Combine(Microsoft.Win32.Registry.LocalMachine.Name, softwareRoot, drkv.key), drkv.Value, null);
                 if (value != null)
                 {
                     dynamicallyGeneratedIds.Add(value.ToString());
