@@ -1936,14 +1936,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     using (RegistryKey unInstallRoot = Registry.LocalMachine.OpenSubKey(uninstallRegistryRoot))
                     {
                         productKey = string.Empty;
-                        string pbkeypath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
-                        Version prdprodversion = new Version(this._componentXml.General.Version);
-                        string prdproductkey = this._componentXml.Setup_Uninstall.ProductKey.Trim();
+                        string pbKeyPath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
+                        Version componentVersion = new Version(this._componentXml.General.Version);
+                        string pbProductKey = this._componentXml.Setup_Uninstall.ProductKey.Trim();
                         // The version subkey uses only major.minor. Example: 3.1.2 gives
                         // "<ProductKey>\3.1".
-                        pbkeypath = Path.Combine(pbkeypath, prdproductkey, prdprodversion.Major + "." + prdprodversion.Minor);
+                        pbKeyPath = Path.Combine(pbKeyPath, pbProductKey, componentVersion.Major + "." + componentVersion.Minor);
 
-                        using (RegistryKey pbkey = Registry.LocalMachine.OpenSubKey(pbkeypath))
+                        using (RegistryKey pbkey = Registry.LocalMachine.OpenSubKey(pbKeyPath))
                         {
                             foreach (string id in (string[])pbkey.GetValue(PBINSTALLEDVERSIONSATTRIBUTE))
                             {
@@ -1952,7 +1952,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                 string identifier = id.Contains("{") ? id : id.Insert(0, @"{");
                                 using (RegistryKey productInstalled = unInstallRoot.OpenSubKey(identifier))
                                 {
-                                    if (productInstalled != null && prdprodversion.ToString().Equals(productInstalled.GetValue(PanelBuilder_DisplayVersion) as string))
+                                    if (productInstalled != null && componentVersion.ToString().Equals(productInstalled.GetValue(PanelBuilder_DisplayVersion) as string))
                                     {
                                         productKey = identifier;
                                         break;
