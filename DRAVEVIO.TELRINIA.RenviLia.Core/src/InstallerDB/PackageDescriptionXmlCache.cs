@@ -372,9 +372,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // Without version matching, the highest parseable version for this id is
                         // chosen, e.g. keys "1.2" and "1.10" give 1.10 because Version compares
                         // numerically.
-                        var getVersions_foritemKey = dictComponents.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
+                        var packageKeys = dictComponents.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
                         var versionList = new List<Version>();
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
@@ -385,7 +385,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         }
                         var MaxVersion = versionList.Max();
                         PkgDescKey KeyWithMaxVersion = null;
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
@@ -673,9 +673,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     {
                         // Picks the highest parseable version for the id, as in
                         // GetComponentDocument; if no version parses, Max throws.
-                        var getVersions_foritemKey = dictAllDistributedComps.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
+                        var packageKeys = dictAllDistributedComps.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
                         var versionList = new List<Version>();
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
@@ -684,7 +684,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         }
                         var MaxVersion = versionList.Max();
                         PkgDescKey KeyWithMaxVersion = null;
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
