@@ -383,22 +383,22 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             if (pkgVersion != null)
                                 versionList.Add(pkgVersion);
                         }
-                        var MaxVersion = versionList.Max();
-                        PkgDescKey KeyWithMaxVersion = null;
+                        var maxVersion = versionList.Max();
+                        PkgDescKey keyWithMaxVersion = null;
                         foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
                             // Distinct strings that parse equal, such as "1.0" and "01.0", can
                             // both match; the last one enumerated wins.
-                            if (pkgVersion != null && pkgVersion == MaxVersion)
+                            if (pkgVersion != null && pkgVersion == maxVersion)
                             {
-                                KeyWithMaxVersion = pkg;
+                                keyWithMaxVersion = pkg;
                             }
                         }
-                        if (KeyWithMaxVersion != null && dictComponents.ContainsKey(KeyWithMaxVersion))
+                        if (keyWithMaxVersion != null && dictComponents.ContainsKey(keyWithMaxVersion))
                         {
-                            return dictComponents[KeyWithMaxVersion];
+                            return dictComponents[keyWithMaxVersion];
                         }
                         // Reached only when no key matched the maximum, falling back to the entry
                         // found first.
@@ -682,20 +682,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             if (pkgVersion != null)
                                 versionList.Add(pkgVersion);
                         }
-                        var MaxVersion = versionList.Max();
-                        PkgDescKey KeyWithMaxVersion = null;
+                        var maxVersion = versionList.Max();
+                        PkgDescKey keyWithMaxVersion = null;
                         foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
-                            if (pkgVersion != null && pkgVersion == MaxVersion)
+                            if (pkgVersion != null && pkgVersion == maxVersion)
                             {
-                                KeyWithMaxVersion = pkg;
+                                keyWithMaxVersion = pkg;
                             }
                         }
-                        if (KeyWithMaxVersion != null && dictAllDistributedComps.ContainsKey(KeyWithMaxVersion))
+                        if (keyWithMaxVersion != null && dictAllDistributedComps.ContainsKey(keyWithMaxVersion))
                         {
-                            return dictAllDistributedComps[KeyWithMaxVersion];
+                            return dictAllDistributedComps[keyWithMaxVersion];
                         }
                         return compDesc.Value;
                     }
