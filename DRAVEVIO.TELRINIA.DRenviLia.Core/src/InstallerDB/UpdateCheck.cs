@@ -178,15 +178,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
         public int LaunchdifferentVersion(string webLink)
         {
-            var laucherDownloadManager = new DownloadManagerBase();
+            var launcherDownloadManager = new DownloadManagerBase();
             string tempFolderForSetupExec = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
             if (!Directory.Exists(tempFolderForSetupExec))
             {
                 Directory.CreateDirectory(tempFolderForSetupExec);
             }
 
-            laucherDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec, null);
-            if (laucherDownloadManager.FileDownloadStatus == DownloadStatus.Downloaded || laucherDownloadManager.FileDownloadStatus == DownloadStatus.AlreadyPresent)
+            launcherDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec, null);
+            if (launcherDownloadManager.FileDownloadStatus == DownloadStatus.Downloaded || launcherDownloadManager.FileDownloadStatus == DownloadStatus.AlreadyPresent)
             {
                 try
                 {
