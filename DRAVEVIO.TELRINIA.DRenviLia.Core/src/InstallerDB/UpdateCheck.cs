@@ -38,8 +38,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             Version currentApplicationVersion = null;
             bool isVersionParsingSuccessful = false;
             string filePathReleaseInfo = string.Empty;
-            Version applciationSetupVersion = null;
-            bool isUpdatedAvailable = false;
+            Version applicationSetupVersion = null;
+            bool isUpdateAvailable = false;
 
             var downloadManager = new DownloadManagerBase();
 
@@ -102,32 +102,32 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (Version.TryParse(null != latestReleaseVersionNode ? latestReleaseVersionNode.Value.Trim() : null, out updatedAbVersion) & isVersionParsingSuccessful)
                     {
                         XElement latestSetUpVersionNode = abNodeFromReleaseInfo.Element(ns + "SetUpVersion");
-                        if (Version.TryParse(null != latestSetUpVersionNode ? latestSetUpVersionNode.Value.Trim() : null, out applciationSetupVersion) && currentApplicationVersion < updatedAbVersion && currentApplicationVersion == applciationSetupVersion)
+                        if (Version.TryParse(null != latestSetUpVersionNode ? latestSetUpVersionNode.Value.Trim() : null, out applicationSetupVersion) && currentApplicationVersion < updatedAbVersion && currentApplicationVersion == applicationSetupVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
                             LatestProductVersionAvilable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
                             LatestUpdateLink = abNodeFromReleaseInfo.Element(ns + "UpdatesLink") != null ? abNodeFromReleaseInfo.Element(ns + "UpdatesLink").Value.Trim() : string.Empty;
-                            isUpdatedAvailable = isInstallationMgrTool;
+                            isUpdateAvailable = isInstallationMgrTool;
                         }
                         else if (currentApplicationVersion < updatedAbVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
                             LatestProductVersionAvilable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
-                            isUpdatedAvailable = true;
+                            isUpdateAvailable = true;
                         }
                         else
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: No Updates available for existing set up.");
-                            isUpdatedAvailable = false;
+                            isUpdateAvailable = false;
                         }
                     }
                     else
                     {
                         Log.Detailed.LogInformation("Error while trying to check for updated version , released and setup version info could not be extracted from  Releases.xml ");
-                        isUpdatedAvailable = false;
+                        isUpdateAvailable = false;
                     }
                 }
                 catch (NullReferenceException ex)
@@ -139,9 +139,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             else
             {
                 Log.Detailed.LogInformation("Error while trying to check for updated version , downloading of Releases.xml failed");
-                isUpdatedAvailable = false;
+                isUpdateAvailable = false;
             }
-            return isUpdatedAvailable;
+            return isUpdateAvailable;
         }
 
         public bool CheckForPackageUpdates()
