@@ -861,7 +861,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         }
                     }
 
-                    exitCode = ExcecuteInstallCommand(setupFilePath, arguments);
+                    exitCode = ExecuteInstallCommand(setupFilePath, arguments);
                 }
                 else
                 {
@@ -1223,11 +1223,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (repairString != string.Empty && additionalParams != string.Empty)
                     {
-                        processExitCode = ExcecuteCommandUninstallCommand(repairString + " " + additionalParams, false);
+                        processExitCode = ExecuteCommandUninstallCommand(repairString + " " + additionalParams, false);
                     }
                     else if (repairString != string.Empty)
                     {
-                        processExitCode = ExcecuteCommandUninstallCommand(repairString, false);
+                        processExitCode = ExecuteCommandUninstallCommand(repairString, false);
                     }
                     else if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled)
                     {
@@ -1392,11 +1392,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                 if (!string.IsNullOrEmpty(additionalParams))
                 {
-                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
+                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
                 }
                 else
                 {
-                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
+                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
                 }
 
                 Log.Detailed.LogInformation(string.Format("Exit Code of the Uninstaller is : {0}. Running 'Install_Check' again.", processExitCode));
@@ -1504,7 +1504,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <param name="installCommand"></param>
         /// <param name="arguments"></param>
         /// <returns>Returns the exit code of the executed command. If exit code is not available, return -1.</returns>
-        private int ExcecuteInstallCommand(string installCommand, params string[] arguments)
+        private int ExecuteInstallCommand(string installCommand, params string[] arguments)
         {
             int exitCode = -1;
             try
@@ -1598,7 +1598,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             return exitCode;
         }
 
-        private ExitcodeStatus ExcecuteCommandUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteCommandUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
