@@ -910,11 +910,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     // stored under ABRegKey.
                     if (_componentXml.Setup_Install.DynamicRegKeyValues != null && _componentXml.Setup_Install.DynamicRegKeyValues.Count() > 0)
                     {
-                        IList<string> dynamicallyGenaratedIds = GetDynamicallyGenaratedIds();
+                        IList<string> dynamicallyGeneratedIds = GetDynamicallyGeneratedIds();
                         IList<KeyValue> keyvalueList = new List<KeyValue>(); ;
-                        if (dynamicallyGenaratedIds != null && dynamicallyGenaratedIds.Count > 0)
+                        if (dynamicallyGeneratedIds != null && dynamicallyGeneratedIds.Count > 0)
                         {
-                            foreach (string Id in dynamicallyGenaratedIds)
+                            foreach (string Id in dynamicallyGeneratedIds)
                             {
                                 keyvalueList.Add(new KeyValue() { Key = _componentXml.Setup_Install.ABRegKey, Value = Id });
                             }
@@ -1026,7 +1026,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// Find Dynamically Generated Ids
         /// </summary>
         /// <returns>dynamically generated ids</returns>
-        private List<string> GetDynamicallyGenaratedIds()
+        private List<string> GetDynamicallyGeneratedIds()
         {
             List<string> dynamicallyGeneratedIds = new List<string>();
             string softwareRoot = "SOFTWARE";
