@@ -700,7 +700,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     {
                         Log.Detailed.LogInformation("Old version of Installshield component detected. Trigger uninstallation.");
                         // check if uninstall required.
-                        if (this.IsUnistallRequired())
+                        if (this.IsUninstallRequired())
                         {
                             if (this.Uninstall() == InstallStatus.UninstallationFail)
                             {
@@ -992,7 +992,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// Check if component is unistall is required before install. This has been introduced to exclude codesys v23 respective build uninstall and repair.
         /// </summary>
         /// <returns> yes - if unistall is required.</returns>
-        private bool IsUnistallRequired()
+        private bool IsUninstallRequired()
         {
             try { 
                 // check if component ID match the guids_to_skip_uninstall_during_upgrade config key value
