@@ -87,11 +87,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         {
             List<IComponentInstallData> prevInstalledComp = new List<IComponentInstallData>();
             var versionChk = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
-            var cbpOpnComp = InstallerDataMgr.Instance.GetAllCbpOpnComponents();
+            var installedProducts = InstallerDataMgr.Instance.GetAllCbpOpnComponents();
             IComponentResult chkResult = null;
-            foreach (var op in cbpOpnComp)
+            foreach (var prevProduct in installedProducts)
             {
-                foreach (var comp in op.LstComponents)
+                foreach (var comp in prevProduct.LstComponents)
                 {
                     // Only components with a non-blank install key are checked.
                     if (!String.IsNullOrEmpty(comp.InstallKey) && !String.IsNullOrEmpty(comp.InstallKey.Trim()))
