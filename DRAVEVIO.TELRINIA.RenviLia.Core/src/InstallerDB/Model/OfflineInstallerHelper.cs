@@ -125,16 +125,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
                 }
             }
 
-            List<IComponentInstallData> upComp = new List<IComponentInstallData>();
+            List<IComponentInstallData> previousInstalledComponentsAndNeedsUpdate = new List<IComponentInstallData>();
             foreach (var component in previousInstalledComponent)
             {
-                upComp.Add(component);
+                previousInstalledComponentsAndNeedsUpdate.Add(component);
             }
 
 
-            upComp = upComp.GroupBy(comp => new { comp.CompDescId, comp.CompInstalledProductVersion })
+            previousInstalledComponentsAndNeedsUpdate = previousInstalledComponentsAndNeedsUpdate.GroupBy(comp => new { comp.CompDescId, comp.CompInstalledProductVersion })
                                                        .Select(uniqComp => uniqComp.First()).ToList();
-            return upComp;
+            return previousInstalledComponentsAndNeedsUpdate;
         }
     }
 }
