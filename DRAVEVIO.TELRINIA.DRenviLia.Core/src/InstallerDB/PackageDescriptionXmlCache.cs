@@ -429,24 +429,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         Dictionary<PkgDescKey, IInstallerComponent> dictTemp = dictComponents;
                         
                         //Get the Max Version available for the specifix Package ID
-                        List<PkgDescKey> lst = dictTemp.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
-                        List<Version> lstVersionAvb = new List<Version>();
-                        foreach (var objKey in lst)
+                        List<PkgDescKey> packageKeys = dictTemp.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
+                        List<Version> versionsList = new List<Version>();
+                        foreach (var objKey in packageKeys)
                         {
                             Version objPkgVersionNew = null;
 
                             Version.TryParse(objKey.PackageVersion, out objPkgVersionNew);
 
                             if(objPkgVersionNew != null)
-                                lstVersionAvb.Add(objPkgVersionNew);
+                                versionsList.Add(objPkgVersionNew);
                         }
 
                         // If no version for the id parses, the list is empty and Max throws
                         // InvalidOperationException.
-                        Version objMaxVersion = lstVersionAvb.Max();
+                        Version objMaxVersion = versionsList.Max();
                         PkgDescKey objResultKey = null;
 
-                        foreach (var objKey in lst)
+                        foreach (var objKey in packageKeys)
                         {
                             Version objPkgVersionNew = null;
                             Version.TryParse(objKey.PackageVersion, out objPkgVersionNew);
@@ -767,22 +767,22 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         Dictionary<PkgDescKey, IInstallerComponent> dictTemp = dictAllDistributedComps;
 
                         //Get the Max Version available for the specifix Package ID
-                        List<PkgDescKey> lst = dictTemp.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
-                        List<Version> lstVersionAvb = new List<Version>();
-                        foreach (var objKey in lst)
+                        List<PkgDescKey> packageKeys = dictTemp.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
+                        List<Version> versionsList = new List<Version>();
+                        foreach (var objKey in packageKeys)
                         {
                             Version objPkgVersionNew = null;
 
                             Version.TryParse(objKey.PackageVersion, out objPkgVersionNew);
 
                             if (objPkgVersionNew != null)
-                                lstVersionAvb.Add(objPkgVersionNew);
+                                versionsList.Add(objPkgVersionNew);
                         }
 
-                        Version objMaxVersion = lstVersionAvb.Max();
+                        Version objMaxVersion = versionsList.Max();
                         PkgDescKey objResultKey = null;
 
-                        foreach (var objKey in lst)
+                        foreach (var objKey in packageKeys)
                         {
                             Version objPkgVersionNew = null;
                             Version.TryParse(objKey.PackageVersion, out objPkgVersionNew);
