@@ -1734,14 +1734,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <param name="additionalMsg">It is the summary message, that is denoting the result of the operation.</param>
         private void WriteStatusMessage(StatusMessageResult result, string additionalMsg = "")
         {
-            var stmBuilder = new StringBuilder();
+            var statusMessage = new StringBuilder();
             switch (result)
             {
                 case StatusMessageResult.Fail:
-                    stmBuilder.Append("Failed ");
+                    statusMessage.Append("Failed ");
                     break;
                 case StatusMessageResult.Success:
-                    stmBuilder.Append("Successfully ");
+                    statusMessage.Append("Successfully ");
                     break;
             }
 
@@ -1750,22 +1750,22 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             StackFrame[] frames = new StackTrace().GetFrames();
             if (frames.Length > 0)
             {
-                stmBuilder.Append("'" + frames[0].GetMethod().Name + "' ");
+                statusMessage.Append("'" + frames[0].GetMethod().Name + "' ");
             }
 
-            stmBuilder.Append(string.Format("'{0}', Id: {1}, Version: {2}", this._name, this.Id, this._version));
+            statusMessage.Append(string.Format("'{0}', Id: {1}, Version: {2}", this._name, this.Id, this._version));
             if (this._componentXml.Setup_InstallCheck.Tool != null)
             {
                 // Braces are trimmed from the product key so the text does not break the
                 // string.Format call made on the finished message.
-                stmBuilder.Append(", ProductKey: " + this._componentXml.Setup_InstallCheck.Tool.ProductKey.Trim('{', '}') + ", Version: " + this._componentXml.Setup_InstallCheck.Tool.Version);
+                statusMessage.Append(", ProductKey: " + this._componentXml.Setup_InstallCheck.Tool.ProductKey.Trim('{', '}') + ", Version: " + this._componentXml.Setup_InstallCheck.Tool.Version);
             }
 
-            stmBuilder.Append(". " + additionalMsg);
+            statusMessage.Append(". " + additionalMsg);
 
             // Braces are not escaped here. A brace in the name or in the message, such as a
             // GUID-style Id, makes Format throw FormatException.
-            this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, stmBuilder.ToString());
+            this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, statusMessage.ToString());
         }
 
         private enum StatusMessageResult
