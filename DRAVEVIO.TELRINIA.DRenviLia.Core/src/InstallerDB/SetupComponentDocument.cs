@@ -1524,10 +1524,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                 if (_unInstallRegistryRootKey != null)
                 {
-                    object tmpVal = _unInstallRegistryRootKey.GetValue(INSTALLPATH);
-                    if (tmpVal != null)
+                    object installLocationValue = _unInstallRegistryRootKey.GetValue(INSTALLPATH);
+                    if (installLocationValue != null)
                     {
-                        this.InstalledPath = tmpVal.ToString().Trim();
+                        this.InstalledPath = installLocationValue.ToString().Trim();
                     }
 
                     if (_unInstallRegistryRootKey.GetValue(QUIETUNINSTALLSTRINGKEY) != null)
