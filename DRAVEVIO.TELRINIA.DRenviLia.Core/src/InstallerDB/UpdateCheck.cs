@@ -68,9 +68,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     if (null != docDownloadInfo)
                     {
-                        abNodeFromReleaseInfo = (from nodeAtomationBuilber_version in docDownloadInfo.Elements(ns + "AutomationBuilder_Version")
-                                                 where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
-                                                 select nodeAtomationBuilber_version).FirstOrDefault();
+                        abNodeFromReleaseInfo = (from abVersionNode in docDownloadInfo.Elements(ns + "AutomationBuilder_Version")
+                                                 where abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
+                                                 select abVersionNode).FirstOrDefault();
                     }
                     if (null == abNodeFromReleaseInfo)
                     {
@@ -80,9 +80,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     XElement adVersionDescNsElement = XElement.Load(abVersionDescriptionFilePath);
 
-                    XElement abNodeFromVersionDesc = (from nodeAtomationBuilber_version in adVersionDescNsElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                                                      where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
-                                                      select nodeAtomationBuilber_version).LastOrDefault();
+                    XElement abNodeFromVersionDesc = (from abVersionNode in adVersionDescNsElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                                                      where abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
+                                                      select abVersionNode).LastOrDefault();
 
                     if (null == abNodeFromVersionDesc)
                     {

@@ -58,8 +58,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     if (releaseInfo != null)
                     {
                         abInfonode = releaseInfo.Elements(ns + "AutomationBuilder_Version")
-                                    .Where(nodeAtomationBuilber_version =>
-                                    nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
+                                    .Where(abVersionNode =>
+                                    abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
                                     .FirstOrDefault();
                     }
                     if (abInfonode == null)
@@ -69,8 +69,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     }
 
                     var abVersion = XElement.Load(abVersionDescriptionFilePath).Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                                   .Where(nodeAtomationBuilber_version =>
-                                   nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
+                                   .Where(abVersionNode =>
+                                   abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
                                    .LastOrDefault();
 
                     if (abVersion == null)
