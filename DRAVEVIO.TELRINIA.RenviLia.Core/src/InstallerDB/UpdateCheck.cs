@@ -170,23 +170,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         public int LaunchdifferentVersion(string webLink)
         {
             var objDownloadManager = new DownloadManagerBase();
-            var tempAppsfolder = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
-            if (!Directory.Exists(tempAppsfolder))
+            var tempFolderForSetupExec = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
+            if (!Directory.Exists(tempFolderForSetupExec))
             {
-                Directory.CreateDirectory(tempAppsfolder);
+                Directory.CreateDirectory(tempFolderForSetupExec);
             }
-            objDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempAppsfolder);
+            objDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec);
 
             if (objDownloadManager.FileDownloadStatus == DownloadStatus.Success || objDownloadManager.FileDownloadStatus == DownloadStatus.SuccessAlreadyAvailable)
             {
                 try
                 {
-                    if (File.Exists(Path.Combine(tempAppsfolder, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }))))
+                    if (File.Exists(Path.Combine(tempFolderForSetupExec, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }))))
                     {
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Starting to launch dowloaded version"));
 
                         var startInfo = new ProcessStartInfo();
-                        startInfo.FileName = Path.Combine(tempAppsfolder, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
+                        startInfo.FileName = Path.Combine(tempFolderForSetupExec, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
                         startInfo.UseShellExecute = false;
                         startInfo.Arguments = "/t:relaunch,/l:" + CultureInfo.CurrentUICulture.Name;
                         Process.Start(startInfo);
