@@ -158,8 +158,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return false;
                 }
                 var packageName = Path.GetFileNameWithoutExtension(pkgFullPath);
-                var nameOfextractedfolder = Path.Combine(packageFolderGuidNameInTemp, packageName);
-                UpdatedDescScope = nameOfextractedfolder;
+                UpdatedDescScope = Path.Combine(packageFolderGuidNameInTemp, packageName);
                 return true;
             }
 
