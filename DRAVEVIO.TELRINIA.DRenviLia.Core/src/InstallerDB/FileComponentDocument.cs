@@ -330,10 +330,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // running. ShowMsgIfPackageMgrInstanceRuning reports this through the ref flag.
                 if (DRenviLia.Core.InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
                 {
-                    bool isPackageManagerProcessAvl = false;
+                    bool isUserAbortedCurrentInstallation = false;
 
-                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRuning(Resourcez.PackageManager_Running_Msg, ref isPackageManagerProcessAvl, true);
-                    if (isPackageManagerProcessAvl)
+                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRuning(Resourcez.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, true);
+                    if (isUserAbortedCurrentInstallation)
                     {
                         Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ***", this.name, this.Id, this.version));
                         this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ", this.name, this.Id, this.version);
