@@ -92,8 +92,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
     private IList<IInstallerCbpComponent> GetServiceReleaseComponents(AutomationBuilderVersionExtended abVersionExtended)
     {
-      var lstASR_Comp = new List<IInstallerCbpComponent>();
-
       IList<Component> lstSrComponentsFromAvd = abVersionExtended.InstallerData.ToList()
         .FindAll(comp => comp.InstallForCompatibilitySpecified && comp.InstallForCompatibility);
 
