@@ -108,7 +108,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         {
             // Matches every service release (Build non-zero) with the same Major.Minor as
             // abPrevProdObj.
-            return LstABPrevProdVersion.ToList().FindAll(delegate(AutomationBuilderVersionExtended serviceReleaseAbverOj) { return (serviceReleaseAbverOj.VersionObj.Major == abPrevProdObj.VersionObj.Major && serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbverOj.VersionObj.Build != 0); });
+            return LstABPrevProdVersion.ToList().FindAll(delegate(AutomationBuilderVersionExtended serviceReleaseAbVerObj) { return (serviceReleaseAbVerObj.VersionObj.Major == abPrevProdObj.VersionObj.Major && serviceReleaseAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbVerObj.VersionObj.Build != 0); });
         }
 
         /// <summary>

@@ -85,9 +85,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
 
     private IList<AutomationBuilderVersionExtended> GetHighestServiceAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
     {
-        return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbverOj => (serviceReleaseAbverOj.VersionObj.Major == abPrevProdObj.VersionObj.Major)
-        && (serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor)
-        && (serviceReleaseAbverOj.VersionObj.Build > 0));
+        return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbVerObj => (serviceReleaseAbVerObj.VersionObj.Major == abPrevProdObj.VersionObj.Major)
+        && (serviceReleaseAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor)
+        && (serviceReleaseAbVerObj.VersionObj.Build > 0));
     }
 
     private IList<IInstallerCbpComponent> GetServiceReleaseComponents(AutomationBuilderVersionExtended abVersionExtended)
