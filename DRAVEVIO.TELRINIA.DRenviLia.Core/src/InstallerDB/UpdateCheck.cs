@@ -78,9 +78,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         return false;
                     }
 
-                    XElement adVersionDescNsElement = XElement.Load(abVersionDescriptionFilePath);
+                    XElement abVersionDescElement = XElement.Load(abVersionDescriptionFilePath);
 
-                    XElement abNodeFromVersionDesc = (from abVersionNode in adVersionDescNsElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                    XElement abNodeFromVersionDesc = (from abVersionNode in abVersionDescElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
                                                       where abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
                                                       select abVersionNode).LastOrDefault();
 
