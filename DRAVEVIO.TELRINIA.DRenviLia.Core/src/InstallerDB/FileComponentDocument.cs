@@ -7,7 +7,7 @@ using DRenviLiaUtility = DRAVEVIO.TELRINIA.DRenviLia.Utilities;
 using System.IO;
 using Microsoft.Win32;
 using System.Threading;
-using Resourcez = DRAVEVIO.TELRINIA.DRenviLia.Core.Properties.Resource;
+using Resource = DRAVEVIO.TELRINIA.DRenviLia.Core.Properties.Resource;
 using DRAVEVIO.TELRINIA.DRenviLia.DownloadManager;
 using DRAVEVIO.TELRINIA.DRenviLia.Utilities;
 using System.Globalization;
@@ -332,7 +332,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     bool isUserAbortedCurrentInstallation = false;
 
-                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRuning(Resourcez.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, true);
+                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, true);
                     if (isUserAbortedCurrentInstallation)
                     {
                         Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ***", this.name, this.Id, this.version));
