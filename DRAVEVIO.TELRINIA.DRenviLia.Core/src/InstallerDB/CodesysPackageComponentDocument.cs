@@ -109,8 +109,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 				// Install and Uninstall all depend on it.
 				if (!string.IsNullOrEmpty(this.componentXml.Package_Install.Arguments))
 				{
-					var cmdObj = new CommandLineParser(this.componentXml.Package_Install.Arguments);
-					this.Profile = cmdObj.GetOptionValue("profile");
+					var argParser = new CommandLineParser(this.componentXml.Package_Install.Arguments);
+					this.Profile = argParser.GetOptionValue("profile");
 				}
 			}
 			#endregion
@@ -358,7 +358,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 					isSilentInstallationRequired = true;
 					if (!String.IsNullOrEmpty(ComponentXml.Package_Install.Arguments))
 					{
-						var cmdObj = new CommandLineParser(ComponentXml.Package_Install.Arguments);
+						var argParser = new CommandLineParser(ComponentXml.Package_Install.Arguments);
 						// Profile comes from the constructor's parse of the same arguments. When
 						// the arguments are present but no profile is given, the install stops
 						// before anything is sent to the package manager.
@@ -368,9 +368,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 							Log.Detailed.LogErrorWithoutException("\t Error in the Required argument \" Profile \" entry in package description xml");
 							return this.installStatus = InstallStatus.RequiredCmdLineArgsNotSpecifiedInXML;
 						}
-						if (cmdObj.Switches != null)
+						if (argParser.Switches != null)
 						{
-							if (cmdObj.Switches.Contains("NONSILENT"))
+							if (argParser.Switches.Contains("NONSILENT"))
 							{
 								Log.Detailed.LogInformation("-----NON silent cmd line arg provided ------");
 								isSilentInstallationRequired = false;
@@ -581,7 +581,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						// command is sent.
 						if (!String.IsNullOrEmpty(ComponentXml.Package_Install.Arguments))
 						{
-							var cmdObj = new CommandLineParser(ComponentXml.Package_Install.Arguments);
+							var argParser = new CommandLineParser(ComponentXml.Package_Install.Arguments);
 							if (!String.IsNullOrEmpty(Profile))
 							{
 								int returnvalue = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} ",UninstallPackageCommand, quote + Profile + quote, isSilentInstallationRequired, quote + componentXml.Package_InstallCheck.PackageID.Trim() + quote, quote + packageVersion.Trim() + quote ), Profile);
@@ -654,7 +654,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 				Log.Detailed.LogInformation("XMLFilePath : {0}", xmlFileName);
 				if (!String.IsNullOrEmpty(ComponentXml.Package_Install.Arguments))
 				{
-					var cmdObj = new CommandLineParser(ComponentXml.Package_Install.Arguments);
+					var argParser = new CommandLineParser(ComponentXml.Package_Install.Arguments);
 					if (String.IsNullOrEmpty(Profile))
 					{
 						Log.Detailed.LogInformation("\t Error in the Required argument \" Profile \" entry in package description xml");
