@@ -731,10 +731,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     {
                         using (XmlReader reader = XmlReader.Create(compDescFilePath))
                         {
-                            bool end = false;
+                            bool readComplete = false;
                             doc = null;
 
-                            while (!end && reader.Read())
+                            while (!readComplete && reader.Read())
                             {
                                 if (reader.NodeType == XmlNodeType.Element)
                                 {
@@ -746,7 +746,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                             var codesysPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(compDescFilePath);
                                             if (codesysPackage == null)
                                             {
-                                                end = true;
+                                                readComplete = true;
                                                 continue;
                                             }
 
@@ -763,13 +763,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 PackageDescriptionXmlCache.AddComponentDocument(doc);
                                             }
 
-                                            end = true;
+                                            readComplete = true;
                                             break;
                                         case "SetupComponent":
                                             var setupComp = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFilePath);
                                             if (setupComp == null)
                                             {
-                                                end = true;
+                                                readComplete = true;
                                                 continue;
                                             }
 
@@ -786,13 +786,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 PackageDescriptionXmlCache.AddComponentDocument(doc);
                                             }
 
-                                            end = true;
+                                            readComplete = true;
                                             break;
                                         case "FileListComponent":
                                             var fileComp = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFilePath);
                                             if (fileComp == null)
                                             {
-                                                end = true;
+                                                readComplete = true;
                                                 continue;
                                             }
 
@@ -809,7 +809,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 PackageDescriptionXmlCache.AddComponentDocument(doc);
                                             }
 
-                                            end = true;
+                                            readComplete = true;
                                             break;
                                     }
                                 }
@@ -872,9 +872,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 using (XmlReader reader = XmlReader.Create(compDescFilePath))
                 {
-                    bool end = false;
+                    bool readComplete = false;
                     bool found = false;
-                    while (!end && reader.Read())
+                    while (!readComplete && reader.Read())
                     {
                         if (reader.NodeType == XmlNodeType.Element)
                         {
@@ -894,7 +894,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         var describedPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(compDescFilePath);
                                         if (describedPackage == null || !string.Equals(describedPackage.General.ID.Trim(), packageComp.General.ID.Trim()) || !string.Equals(describedPackage.General.Version.Trim(), packageComp.General.Version.Trim()))
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
                                     }
@@ -918,14 +918,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                                         if (!verified)
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
                                         var codesysPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(compDescFilePath);
                                         if (codesysPackage == null)
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
@@ -959,7 +959,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         return doc;
                                     }
                                    
-                                    end = true;
+                                    readComplete = true;
                                     break;
 
                                 case "SetupComponent":
@@ -972,14 +972,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     {
                                         if (!IsDescriptionVerified(compDescFilePath, isLocal))
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
                                         setupComp = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFilePath);
                                         if (setupComp == null)
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
@@ -1011,7 +1011,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         return doc;
                                     }
                                    
-                                    end = true;
+                                    readComplete = true;
                                     break;
 
                                 case "FileListComponent":
@@ -1024,14 +1024,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     {
                                         if (!IsDescriptionVerified(compDescFilePath, isLocal))
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
                                         fileComp = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFilePath);
                                         if (fileComp == null)
                                         {
-                                            end = true;
+                                            readComplete = true;
                                             continue;
                                         }
 
@@ -1062,7 +1062,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         return doc;
                                     }
 
-                                    end = true;
+                                    readComplete = true;
                                     break;
                             }
                         }
