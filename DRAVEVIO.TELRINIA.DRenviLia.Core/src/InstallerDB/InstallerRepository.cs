@@ -316,10 +316,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             foreach (string optionSetDescFilePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(scopePath))
             {
                 // Load only main optionsets
-                var desc = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
-                if (desc != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
+                if (optionSet != null)
                 {
-                    OptionSetDocument doc = new OptionSetDocument(scopePath, desc);
+                    OptionSetDocument doc = new OptionSetDocument(scopePath, optionSet);
 
                     if (doc != null)
                     {
@@ -370,10 +370,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             foreach (string optionSetDescFilePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(scopePath))
             {
                 // Load only main optionsets
-                var desc = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
-                if (desc != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
+                if (optionSet != null)
                 {
-                    OptionSetDocument doc = new OptionSetDocument(scopePath, desc);
+                    OptionSetDocument doc = new OptionSetDocument(scopePath, optionSet);
 
                     if (doc != null)
                     {
@@ -441,10 +441,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     continue;
                 }
 
-                var desc = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
-                if (desc != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
+                if (optionSet != null)
                 {
-                    OptionSetDocument doc = new OptionSetDocument(this.descPathScope, desc, false, true);
+                    OptionSetDocument doc = new OptionSetDocument(this.descPathScope, optionSet, false, true);
                     if (doc != null)
                     {
                         if (doc.ShareComponentsList != null && doc.ShareComponentsList.Count > 0)
@@ -507,10 +507,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 foreach (string optionSetDescFilePath in files)
                 {
-                    var desc = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
-                    if (desc != null)
+                    var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(optionSetDescFilePath);
+                    if (optionSet != null)
                     {
-                        OptionSetDocument doc = new OptionSetDocument(scopePath, desc);
+                        OptionSetDocument doc = new OptionSetDocument(scopePath, optionSet);
                         if (doc != null)
                         {
                             this.lstCustomPackageOptionSets.Add(doc);
