@@ -914,9 +914,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         IList<KeyValue> keyvalueList = new List<KeyValue>(); ;
                         if (dynamicallyGeneratedIds != null && dynamicallyGeneratedIds.Count > 0)
                         {
-                            foreach (string Id in dynamicallyGeneratedIds)
+                            foreach (string generatedId in dynamicallyGeneratedIds)
                             {
-                                keyvalueList.Add(new KeyValue() { Key = _componentXml.Setup_Install.ABRegKey, Value = Id });
+                                keyvalueList.Add(new KeyValue() { Key = _componentXml.Setup_Install.ABRegKey, Value = generatedId });
                             }
                             if (keyvalueList != null && keyvalueList.Count > 0)
                             {
