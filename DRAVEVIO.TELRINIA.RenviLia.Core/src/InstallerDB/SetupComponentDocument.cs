@@ -1061,9 +1061,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             if (_componentXml.Setup_Install.EnvironmentVariables != null && _componentXml.Setup_Install.EnvironmentVariables.Count() > 0)
             {
-                foreach (var evr in _componentXml.Setup_Install.EnvironmentVariables)
+                foreach (var envVariable in _componentXml.Setup_Install.EnvironmentVariables)
                 {
-                    AddEnvironmentVariable(ref startInfo, evr.key, evr.Value);
+                    AddEnvironmentVariable(ref startInfo, envVariable.key, envVariable.Value);
                 }
             }
 
