@@ -370,11 +370,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             Log.Detailed.LogInformation("Started cleaning registry");
             bool status = true;
             // Null means no registry section is configured, and the step then reports success.
-            List<string> regfilenamelist = this.GetAllRegistryCleanUpFileNames();
-            Assembly calledAssembly = Assembly.GetExecutingAssembly();
-            if (regfilenamelist != null)
+            List<string> registryFileNames = this.GetAllRegistryCleanUpFileNames();
+            if (registryFileNames != null)
             {
-                foreach (string registryFileName in regfilenamelist)
+                foreach (string registryFileName in registryFileNames)
                 {
                     try
                     {
@@ -418,9 +417,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
                 using (FileStream fileStream = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
-                    using (StreamWriter wrtr = new StreamWriter(fileStream))
+                    using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
-                        wrtr.Write(Contents);
+                        streamWriter.Write(Contents);
                     }
                 }
             }
@@ -664,17 +663,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 }
                 else
                 {
-                    int lastpercentChrPos = 0;
+                    int lastPercentIndex = 0;
                     string changedString = string.Empty;
                     // On a 64-bit OS a leading %CommonProgramFiles%, %ProgramFiles% or %System%
                     // becomes its "(x86)" form. For example, "%ProgramFiles%\\A" becomes
                     // "%ProgramFiles(x86)%\\A". Only the text up to the last '%' is compared, so a
                     // path with two variables is never rewritten.
-                    lastpercentChrPos = returnString.LastIndexOf("%");
-                    string truncatedString = returnString.Substring(0, lastpercentChrPos + 1);
+                    lastPercentIndex = returnString.LastIndexOf("%");
+                    string truncatedString = returnString.Substring(0, lastPercentIndex + 1);
                     if (string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase) || string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase) || string.Equals(truncatedString.Trim(System.IO.Path.GetInvalidPathChars()), "%System%", StringComparison.CurrentCultureIgnoreCase))
                     {
-                        changedString = returnString.Substring(0, lastpercentChrPos) + "(x86)" + "%" + returnString.Substring(lastpercentChrPos + 1, returnString.Length - lastpercentChrPos - 1);
+                        changedString = returnString.Substring(0, lastPercentIndex) + "(x86)" + "%" + returnString.Substring(lastPercentIndex + 1, returnString.Length - lastPercentIndex - 1);
                     }
                     else
                     {
@@ -713,10 +712,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 }
 
                 CleanUpUtility.CreateFileAndWriteContents(fileName, fileContent);
-                XmlSerializer ser = new XmlSerializer(typeof(CleanUpConfiguration));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, external entities and DTD references in the file
                 // are not resolved.
-                this.CleanUpConfigurationData = (CleanUpConfiguration)ser.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
+                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
                 return true;
             }
             catch (Exception exception)
@@ -878,8 +877,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                             // Entries are format strings like the configuration itself. A
                             // malformed entry is logged and left out, and it does not fail the
                             // step.
-                            string regkeyFormated = string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion);
-                            regEntriesList.Add(regkeyFormated);
+                            regEntriesList.Add(string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion));
                         }
                         catch (Exception exception)
                         {

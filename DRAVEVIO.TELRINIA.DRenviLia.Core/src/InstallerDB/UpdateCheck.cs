@@ -38,8 +38,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             Version currentApplicationVersion = null;
             bool isVersionParsingSuccessful = false;
             string filePathReleaseInfo = string.Empty;
-            Version applciationSetupVersion = null;
-            bool isUpdatedAvailable = false;
+            Version applicationSetupVersion = null;
+            bool isUpdateAvailable = false;
 
             var downloadManager = new DownloadManagerBase();
 
@@ -68,9 +68,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     if (null != docDownloadInfo)
                     {
-                        abNodeFromReleaseInfo = (from nodeAtomationBuilber_version in docDownloadInfo.Elements(ns + "AutomationBuilder_Version")
-                                                 where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
-                                                 select nodeAtomationBuilber_version).FirstOrDefault();
+                        abNodeFromReleaseInfo = (from abVersionNode in docDownloadInfo.Elements(ns + "AutomationBuilder_Version")
+                                                 where abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
+                                                 select abVersionNode).FirstOrDefault();
                     }
                     if (null == abNodeFromReleaseInfo)
                     {
@@ -78,11 +78,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         return false;
                     }
 
-                    XElement adVersionDescNsElement = XElement.Load(abVersionDescriptionFilePath);
+                    XElement abVersionDescElement = XElement.Load(abVersionDescriptionFilePath);
 
-                    XElement abNodeFromVersionDesc = (from nodeAtomationBuilber_version in adVersionDescNsElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                                                      where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
-                                                      select nodeAtomationBuilber_version).LastOrDefault();
+                    XElement abNodeFromVersionDesc = (from abVersionNode in abVersionDescElement.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                                                      where abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true))
+                                                      select abVersionNode).LastOrDefault();
 
                     if (null == abNodeFromVersionDesc)
                     {
@@ -102,32 +102,32 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (Version.TryParse(null != latestReleaseVersionNode ? latestReleaseVersionNode.Value.Trim() : null, out updatedAbVersion) & isVersionParsingSuccessful)
                     {
                         XElement latestSetUpVersionNode = abNodeFromReleaseInfo.Element(ns + "SetUpVersion");
-                        if (Version.TryParse(null != latestSetUpVersionNode ? latestSetUpVersionNode.Value.Trim() : null, out applciationSetupVersion) && currentApplicationVersion < updatedAbVersion && currentApplicationVersion == applciationSetupVersion)
+                        if (Version.TryParse(null != latestSetUpVersionNode ? latestSetUpVersionNode.Value.Trim() : null, out applicationSetupVersion) && currentApplicationVersion < updatedAbVersion && currentApplicationVersion == applicationSetupVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
                             LatestProductVersionAvilable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
                             LatestUpdateLink = abNodeFromReleaseInfo.Element(ns + "UpdatesLink") != null ? abNodeFromReleaseInfo.Element(ns + "UpdatesLink").Value.Trim() : string.Empty;
-                            isUpdatedAvailable = isInstallationMgrTool;
+                            isUpdateAvailable = isInstallationMgrTool;
                         }
                         else if (currentApplicationVersion < updatedAbVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
                             LatestProductVersionAvilable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
-                            isUpdatedAvailable = true;
+                            isUpdateAvailable = true;
                         }
                         else
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: No Updates available for existing set up.");
-                            isUpdatedAvailable = false;
+                            isUpdateAvailable = false;
                         }
                     }
                     else
                     {
                         Log.Detailed.LogInformation("Error while trying to check for updated version , released and setup version info could not be extracted from  Releases.xml ");
-                        isUpdatedAvailable = false;
+                        isUpdateAvailable = false;
                     }
                 }
                 catch (NullReferenceException ex)
@@ -139,9 +139,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             else
             {
                 Log.Detailed.LogInformation("Error while trying to check for updated version , downloading of Releases.xml failed");
-                isUpdatedAvailable = false;
+                isUpdateAvailable = false;
             }
-            return isUpdatedAvailable;
+            return isUpdateAvailable;
         }
 
         public bool CheckForPackageUpdates()
@@ -178,15 +178,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
         public int LaunchdifferentVersion(string webLink)
         {
-            var laucherDownloadManager = new DownloadManagerBase();
+            var launcherDownloadManager = new DownloadManagerBase();
             string tempFolderForSetupExec = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
             if (!Directory.Exists(tempFolderForSetupExec))
             {
                 Directory.CreateDirectory(tempFolderForSetupExec);
             }
 
-            laucherDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec, null);
-            if (laucherDownloadManager.FileDownloadStatus == DownloadStatus.Downloaded || laucherDownloadManager.FileDownloadStatus == DownloadStatus.AlreadyPresent)
+            launcherDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec, null);
+            if (launcherDownloadManager.FileDownloadStatus == DownloadStatus.Downloaded || launcherDownloadManager.FileDownloadStatus == DownloadStatus.AlreadyPresent)
             {
                 try
                 {

@@ -405,26 +405,26 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Returns true only when the installed packages could be listed (return 0) and the
             // version checker reports a matching, or latest-respective, component. Before an
             // install an older version does not count; after an install it does.
-            bool status_returnValue = false;
+            bool returnStatus = false;
             string logString = $"Check Component '{Name}', Id: {Id}, Version: {Version}; Package Id: {ComponentXml.Package_InstallCheck.PackageID}, Version: {ComponentXml.Package_InstallCheck.Version} --> ";
             // For a profile that is already cached, this returns 0 without calling the package
             // manager. The version check then reads the xml file written by an earlier call.
             int getInstalledPackagesReturnVal = GetInstalledPackages(forceUpdateInstalledPackageXml);
             if (getInstalledPackagesReturnVal == 0)
             {
-                IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-                if (componentres != null)
+                IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                if (componentResult != null)
                 {
-                    logString += componentres.CompInstallStatus.ToString();
+                    logString += componentResult.CompInstallStatus.ToString();
 
-                    if (componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent || componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent)
+                    if (componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent)
                     {
-                        status_returnValue = true;
+                        returnStatus = true;
                     }
-                    else if (componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherOlderComponent && !beforeInstall)
+                    else if (componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherOlderComponent && !beforeInstall)
                     {
                         // package manager was already verified to return 0.
-                        status_returnValue = true;
+                        returnStatus = true;
                     }
                 }
                 else
@@ -437,20 +437,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // The log line shows the exit code, for example -1 when Profile is empty.
                 logString += string.Format($"Failed, 'GetInstalledPackages' exited with {getInstalledPackagesReturnVal}");
             }
-            logString += String.Format(", installed = {0}", status_returnValue);
+            logString += String.Format(", installed = {0}", returnStatus);
             Log.Detailed.LogInformation(logString);
-            return status_returnValue;
+            return returnStatus;
         }
 
         public void GetInstalledVersionForAdditionalPackage()
         {
             ComponentInfo componentInfo = new ComponentInfo(_componentXml.General.ID, _componentXml.General.Version, _componentXml.Package_InstallCheck.PackageID, _componentXml.Package_InstallCheck.Version, null, _componentXml.General.Name, _componentXml.General.Description, DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.ComponentType.CodesysPackage);
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(componentInfo);
-            if (componentres != null)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(componentInfo);
+            if (componentResult != null)
             {
                 // Stays an empty string when the result has no install data or no installed
                 // product version.
-                installedVersion = (componentres.GetCompInstallData != null) ? ((componentres.GetCompInstallData.CompInstalledProductVersion != null) ? componentres.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty) : string.Empty;
+                installedVersion = (componentResult.GetCompInstallData != null) ? ((componentResult.GetCompInstallData.CompInstalledProductVersion != null) ? componentResult.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty) : string.Empty;
             }
         }
         /// <summary>
@@ -460,16 +460,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// 
         public InstallStatus Uninstall()
         {
-            string package_ProductID = string.Empty;
+            string packageVersion = string.Empty;
             // A null result from the version checker is treated like an Error status.
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-            if (componentres != null && componentres.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+            if (componentResult != null && componentResult.CompInstallStatus == ComponentInstalledStatus.NotInstalled)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "The component is already uninstalled :  '{0}', Id: {1}, Version : {2} ***.", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "The component is already uninstalled :  '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
                 return InstallStatus.UninstallationSuccess;
             }
-            if (componentres == null || componentres.CompInstallStatus == ComponentInstalledStatus.Error)
+            if (componentResult == null || componentResult.CompInstallStatus == ComponentInstalledStatus.Error)
             {
                 StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                 Log.Detailed.LogInformation(Environment.NewLine + "Failed to determine the uninstall status of the component '{0}', Id: {1}, Version : {2}." + Environment.NewLine, name, Id, version);
@@ -479,21 +479,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             }
             // When a different version is installed, the installed product version is sent to the
             // package manager. In every other case the version from the xml is used.
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
+            if (componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
                 //As per given Product version to uninstall package we need from packageproductID 
-                package_ProductID = componentres.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
+                packageVersion = componentResult.GetCompInstallData.CompInstalledProductVersion.ToString().Trim(); // component Version i.e FB_Fullbox_Compat_V02.06.00
             }
             else
             {
-                package_ProductID = _componentXml.Package_InstallCheck.Version.ToString();// as per xml version it is V02.06.01
+                packageVersion = _componentXml.Package_InstallCheck.Version.ToString();// as per xml version it is V02.06.01
             }
 
             // Only these three statuses trigger a real uninstall. Any other status, such as an
             // older installed version, falls through to the success at the end without calling the
             // package manager.
-            if (componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent
-                || componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
+            if (componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent || componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent
+                || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
 
                 Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrenInstallation);
@@ -521,7 +521,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // Format: Uninstall "<profile>" True "<package id>" "<version>". Unlike
                         // install, the id and version are quoted here, and the reset flag is
                         // always True.
-                        string uninstallParams = string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} ", UninstallPackageCommand, QUOTES + Profile + QUOTES, resetPCDBBeforeUnInstall, QUOTES + _componentXml.Package_InstallCheck.PackageID.Trim() + QUOTES, QUOTES + package_ProductID.Trim() + QUOTES);
+                        string uninstallParams = string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2} {3} {4} ", UninstallPackageCommand, QUOTES + Profile + QUOTES, resetPCDBBeforeUnInstall, QUOTES + _componentXml.Package_InstallCheck.PackageID.Trim() + QUOTES, QUOTES + packageVersion.Trim() + QUOTES);
                         ComponentDocumentUtility.LogUninstall(this);
                         if (PushCommandToSilentPackageManager(uninstallParams, Profile) == 0)
                         {
@@ -585,8 +585,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Stays 0 when the profile is cached and no refresh is forced, so the xml file from an
             // earlier call is reused.
             int retValue = 0;
-            string InstalledPackages_xmlfile = GetXMLFilePath();
-            Log.Detailed.LogInformation("Get installed CODESYS packages => '" + InstalledPackages_xmlfile + "'");
+            string filePathForInstalledPackages = GetXMLFilePath();
+            Log.Detailed.LogInformation("Get installed CODESYS packages => '" + filePathForInstalledPackages + "'");
             // A forced refresh runs the listing even for a cached profile. A failed refresh keeps
             // the profile in the cache list, so later calls do not retry unless forced again.
             if (!_profilesInInstalledPackagesXml.Contains(Profile) || forceUpdateInstalledPackageXml)
@@ -599,7 +599,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 {
                     Log.Detailed.LogInformation("Get installed CODESYS packages for profile {0}", Profile);
                 }
-                retValue = PushCommandToSilentPackageManager(GetInstalledPackagesCommand + " " + QUOTES + Profile + QUOTES + " " + QUOTES + InstalledPackages_xmlfile + QUOTES, Profile);
+                retValue = PushCommandToSilentPackageManager(GetInstalledPackagesCommand + " " + QUOTES + Profile + QUOTES + " " + QUOTES + filePathForInstalledPackages + QUOTES, Profile);
                 if (retValue == 0)
                 {
                     _profilesInInstalledPackagesXml.Clear();
@@ -621,12 +621,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             try
             {
                 Log.Detailed.LogInformation("Getting installed CODESYS packages for profile {0}", profileName);
-                string installedPackages_xmlfile = GetXMLFilePath();
+                string filePathForInstalledPackages = GetXMLFilePath();
                 if (_profilesInInstalledPackagesXml != null)
                 {
                     _profilesInInstalledPackagesXml.Clear();
                 }
-                ret = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, QUOTES + profileName + QUOTES, QUOTES + installedPackages_xmlfile + QUOTES), profileName, true, 1);
+                ret = PushCommandToSilentPackageManager(string.Format(CultureInfo.CurrentUICulture, "{0} {1} {2}", GetInstalledPackagesCommand, QUOTES + profileName + QUOTES, QUOTES + filePathForInstalledPackages + QUOTES), profileName, true, 1);
                 Log.Detailed.LogInformation("Get installed CODESYS packages for profile: {0}, returned  code {1}", profileName, ret);
             }
             catch (Exception ex)
@@ -757,16 +757,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// </summary>
         private void SetComponentInstallStatus()
         {
-            IComponentResult componentres = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-            if (componentres != null)
+            IComponentResult componentResult = versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+            if (componentResult != null)
             {
-                ComponentInstalledResult = componentres;
+                ComponentInstalledResult = componentResult;
                 // A newer installed version also counts as AlreadyInstalled here. When the checker
                 // returns null, the status keeps its default and ComponentInstalledResult stays
                 // null.
-                installStatus = componentres.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent ||
-                    componentres.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent ||
-                    componentres.CompInstallStatus == ComponentInstalledStatus.ExactComponent
+                installStatus = componentResult.CompInstallStatus == ComponentInstalledStatus.LatestResopectiveComponent ||
+                    componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent ||
+                    componentResult.CompInstallStatus == ComponentInstalledStatus.ExactComponent
                     ?
                     InstallStatus.AlreadyInstalled : // Proper version of the component is already installed
                     InstallStatus.None;

@@ -262,13 +262,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Load and create the option set description
             foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(descPathScopeLocal))
             {
-                var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                if (oSet != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                if (optionSet != null)
                 {
-                    var opsDoc = new OptionSetDocument(descPathScopeLocal, oSet, false);
-                    if (opsDoc != null)
+                    var optionSetDocument = new OptionSetDocument(descPathScopeLocal, optionSet, false);
+                    if (optionSetDocument != null)
                     {
-                        lstOptionSets.Add(opsDoc);
+                        lstOptionSets.Add(optionSetDocument);
                     }
                     else
                     {
@@ -319,13 +319,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Load and create the option set description
             foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFiles(descPathScopeLocal))
             {
-                var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                if (oSet != null)
+                var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                if (optionSet != null)
                 {
-                    var opsDoc = new OptionSetDocument(descPathScopeLocal, oSet, false);
-                    if (opsDoc != null)
+                    var optionSetDocument = new OptionSetDocument(descPathScopeLocal, optionSet, false);
+                    if (optionSetDocument != null)
                     {
-                        lstCustomerOptionSets.Add(opsDoc);
+                        lstCustomerOptionSets.Add(optionSetDocument);
                     }
                     else
                     {
@@ -368,16 +368,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // Load and create the option set description
                 foreach (string filePath in PackageDescFilesFindHelper.GetOptionSetDescFilesForAdditionalOptionDesc(descPathScope))
                 {
-                    var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                    if (oSet != null)
+                    var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                    if (optionSet != null)
                     {
-                        var opsDoc = new OptionSetDocument(descPathScope, oSet, false, true);
+                        var optionSetDocument = new OptionSetDocument(descPathScope, optionSet, false, true);
 
-                        if (opsDoc != null)
+                        if (optionSetDocument != null)
                         {
-                            if (opsDoc.ShareComponentsList != null && opsDoc.ShareComponentsList.Count > 0)
+                            if (optionSetDocument.ShareComponentsList != null && optionSetDocument.ShareComponentsList.Count > 0)
                             {
-                                foreach (string componentId in opsDoc.ShareComponentsList)
+                                foreach (string componentId in optionSetDocument.ShareComponentsList)
                                 {
                                     IInstallerComponent comp = PackageDescriptionXmlCache.GetComponentDocument(new Guid(componentId), "", false);
                                     if (comp != null)
@@ -392,7 +392,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                     }
                                 }
                             }
-                            lstAdditionalOptionSets.Add(opsDoc);
+                            lstAdditionalOptionSets.Add(optionSetDocument);
                         }
                         else
                         {
@@ -444,13 +444,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 foreach (string filePath in lstOptionSetDesc)
                 {
-                    var oSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
-                    if (oSet != null)
+                    var optionSet = XmlSerialzeHelper.DeserializeFromXml<OptionSet>(filePath);
+                    if (optionSet != null)
                     {
-                        var opsDoc = new OptionSetDocument(customPackageScope, oSet, false);
-                        if (opsDoc != null)
+                        var optionSetDocument = new OptionSetDocument(customPackageScope, optionSet, false);
+                        if (optionSetDocument != null)
                         {
-                            lstCustomPackageOptionSets.Add(opsDoc);
+                            lstCustomPackageOptionSets.Add(optionSetDocument);
                         }
                         else
                         {
@@ -539,12 +539,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
             }
 
-            List<CodesysPackageComponent> swUpadtesCodesysPackageComponents = null;
-            List<SetupComponent> swUpadtesSetupComponents = null;
+            List<CodesysPackageComponent> swUpdatesCodesysPackageComponents = null;
+            List<SetupComponent> swUpdatesSetupComponents = null;
             List<FileListComponent> swUpdatesFileListComponents = null;
             if (InstallerDataMgr.Instance.AutomationBuilderSpecificAction)
             {
-                GetComponentsOfInstalledUpdates(out swUpadtesCodesysPackageComponents, out swUpadtesSetupComponents, out swUpdatesFileListComponents);
+                GetComponentsOfInstalledUpdates(out swUpdatesCodesysPackageComponents, out swUpdatesSetupComponents, out swUpdatesFileListComponents);
             }
 
             foreach (var abVersionComponent in abVersionSpecificComponents)
@@ -592,12 +592,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var codesysPackageComponent in listComponent.Components.CodesysPackageComponent)
                 {
                     component = new CodesysPackageComponentDocument(codesysPackageComponent);
-                    if (swUpadtesCodesysPackageComponents != null && swUpadtesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpdatesCodesysPackageComponents != null && swUpdatesCodesysPackageComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == codesysPackageComponent.General.ID && abVersionComponent.Version == codesysPackageComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var codessysPackagedetails = swUpadtesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (codessysPackagedetails != null)
+                        var codesysPackageDetails = swUpdatesCodesysPackageComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == codesysPackageComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (codesysPackageDetails != null)
                         {
-                            component = new CodesysPackageComponentDocument(codessysPackagedetails);
+                            component = new CodesysPackageComponentDocument(codesysPackageDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }
@@ -611,10 +611,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     component = new FileComponentDocument(fileListComponent);
                     if (swUpdatesFileListComponents != null && swUpdatesFileListComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == fileListComponent.General.ID && abVersionComponent.Version == fileListComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var fileListdetails = swUpdatesFileListComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == fileListComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (fileListdetails != null)
+                        var fileListDetails = swUpdatesFileListComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == fileListComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (fileListDetails != null)
                         {
-                            component = new FileComponentDocument(fileListdetails);
+                            component = new FileComponentDocument(fileListDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }
@@ -626,12 +626,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 foreach (var setupComponent in listComponent.Components.SetupComponent)
                 {
                     component = new SetupComponentDocument(setupComponent);
-                    if (swUpadtesSetupComponents != null && swUpadtesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
+                    if (swUpdatesSetupComponents != null && swUpdatesSetupComponents.Any() && abVersionSpecificComponents.Where(abVersionComponent => abVersionComponent.ID == setupComponent.General.ID && abVersionComponent.Version == setupComponent.General.Version).FirstOrDefault() != null)
                     {
-                        var setupdetails = swUpadtesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
-                        if (setupdetails != null)
+                        var setupDetails = swUpdatesSetupComponents.Where(installedComp => installedComp.General.ID.ToUpper().Trim() == setupComponent.General.ID.ToUpper().Trim()).FirstOrDefault();
+                        if (setupDetails != null)
                         {
-                            component = new SetupComponentDocument(setupdetails);
+                            component = new SetupComponentDocument(setupDetails);
                             component.ComponentInstalledResult.CompInstallStatus = ComponentInstalledStatus.SameVersionIsInstalled;
                         }
                     }

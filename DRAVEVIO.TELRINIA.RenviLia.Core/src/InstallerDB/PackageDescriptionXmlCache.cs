@@ -372,9 +372,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // Without version matching, the highest parseable version for this id is
                         // chosen, e.g. keys "1.2" and "1.10" give 1.10 because Version compares
                         // numerically.
-                        var getVersions_foritemKey = dictComponents.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
+                        var packageKeys = dictComponents.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
                         var versionList = new List<Version>();
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
@@ -383,22 +383,22 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             if (pkgVersion != null)
                                 versionList.Add(pkgVersion);
                         }
-                        var MaxVersion = versionList.Max();
-                        PkgDescKey KeyWithMaxVersion = null;
-                        foreach (var pkg in getVersions_foritemKey)
+                        var maxVersion = versionList.Max();
+                        PkgDescKey keyWithMaxVersion = null;
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
                             // Distinct strings that parse equal, such as "1.0" and "01.0", can
                             // both match; the last one enumerated wins.
-                            if (pkgVersion != null && pkgVersion == MaxVersion)
+                            if (pkgVersion != null && pkgVersion == maxVersion)
                             {
-                                KeyWithMaxVersion = pkg;
+                                keyWithMaxVersion = pkg;
                             }
                         }
-                        if (KeyWithMaxVersion != null && dictComponents.ContainsKey(KeyWithMaxVersion))
+                        if (keyWithMaxVersion != null && dictComponents.ContainsKey(keyWithMaxVersion))
                         {
-                            return dictComponents[KeyWithMaxVersion];
+                            return dictComponents[keyWithMaxVersion];
                         }
                         // Reached only when no key matched the maximum, falling back to the entry
                         // found first.
@@ -673,29 +673,29 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     {
                         // Picks the highest parseable version for the id, as in
                         // GetComponentDocument; if no version parses, Max throws.
-                        var getVersions_foritemKey = dictAllDistributedComps.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
+                        var packageKeys = dictAllDistributedComps.Keys.ToList().FindAll(obj => obj.PackageId == itemKey.PackageId);
                         var versionList = new List<Version>();
-                        foreach (var pkg in getVersions_foritemKey)
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
                             if (pkgVersion != null)
                                 versionList.Add(pkgVersion);
                         }
-                        var MaxVersion = versionList.Max();
-                        PkgDescKey KeyWithMaxVersion = null;
-                        foreach (var pkg in getVersions_foritemKey)
+                        var maxVersion = versionList.Max();
+                        PkgDescKey keyWithMaxVersion = null;
+                        foreach (var pkg in packageKeys)
                         {
                             Version pkgVersion = null;
                             var isParsed = Version.TryParse(pkg.PackageVersion, out pkgVersion);
-                            if (pkgVersion != null && pkgVersion == MaxVersion)
+                            if (pkgVersion != null && pkgVersion == maxVersion)
                             {
-                                KeyWithMaxVersion = pkg;
+                                keyWithMaxVersion = pkg;
                             }
                         }
-                        if (KeyWithMaxVersion != null && dictAllDistributedComps.ContainsKey(KeyWithMaxVersion))
+                        if (keyWithMaxVersion != null && dictAllDistributedComps.ContainsKey(keyWithMaxVersion))
                         {
-                            return dictAllDistributedComps[KeyWithMaxVersion];
+                            return dictAllDistributedComps[keyWithMaxVersion];
                         }
                         return compDesc.Value;
                     }

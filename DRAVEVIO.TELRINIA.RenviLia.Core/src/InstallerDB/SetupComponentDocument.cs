@@ -700,7 +700,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     {
                         Log.Detailed.LogInformation("Old version of Installshield component detected. Trigger uninstallation.");
                         // check if uninstall required.
-                        if (this.IsUnistallRequired())
+                        if (this.IsUninstallRequired())
                         {
                             if (this.Uninstall() == InstallStatus.UninstallationFail)
                             {
@@ -861,7 +861,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         }
                     }
 
-                    exitCode = ExcecuteInstallCommand(setupFilePath, arguments);
+                    exitCode = ExecuteInstallCommand(setupFilePath, arguments);
                 }
                 else
                 {
@@ -910,13 +910,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     // stored under ABRegKey.
                     if (_componentXml.Setup_Install.DynamicRegKeyValues != null && _componentXml.Setup_Install.DynamicRegKeyValues.Count() > 0)
                     {
-                        IList<string> dynamicallyGenaratedIds = GetDynamicallyGenaratedIds();
+                        IList<string> dynamicallyGeneratedIds = GetDynamicallyGeneratedIds();
                         IList<KeyValue> keyvalueList = new List<KeyValue>(); ;
-                        if (dynamicallyGenaratedIds != null && dynamicallyGenaratedIds.Count > 0)
+                        if (dynamicallyGeneratedIds != null && dynamicallyGeneratedIds.Count > 0)
                         {
-                            foreach (string Id in dynamicallyGenaratedIds)
+                            foreach (string generatedId in dynamicallyGeneratedIds)
                             {
-                                keyvalueList.Add(new KeyValue() { Key = _componentXml.Setup_Install.ABRegKey, Value = Id });
+                                keyvalueList.Add(new KeyValue() { Key = _componentXml.Setup_Install.ABRegKey, Value = generatedId });
                             }
                             if (keyvalueList != null && keyvalueList.Count > 0)
                             {
@@ -992,7 +992,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// Check if component is unistall is required before install. This has been introduced to exclude codesys v23 respective build uninstall and repair.
         /// </summary>
         /// <returns> yes - if unistall is required.</returns>
-        private bool IsUnistallRequired()
+        private bool IsUninstallRequired()
         {
             try { 
                 // check if component ID match the guids_to_skip_uninstall_during_upgrade config key value
@@ -1026,26 +1026,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// Find Dynamically Generated Ids
         /// </summary>
         /// <returns>dynamically generated ids</returns>
-        private List<string> GetDynamicallyGenaratedIds()
+        private List<string> GetDynamicallyGeneratedIds()
         {
             List<string> dynamicallyGeneratedIds = new List<string>();
-            string OSValue = "SOFTWARE";
+            string softwareRoot = "SOFTWARE";
             if (!Environment.Is64BitOperatingSystem)
             {
-                OSValue = @"SOFTWARE";
+                softwareRoot = @"SOFTWARE";
             }
             else
             {
-                OSValue = @"SOFTWARE\Wow6432Node";
+                softwareRoot = @"SOFTWARE\Wow6432Node";
             }
-            string fullroot = OSValue;
 
             // Working with the dynamic registry keys.
             // The strategy is to add the dynamically generated keys.
             // Afterwards, the normal logic takes place to set the AB Registry key.
             foreach (var drkv in _componentXml.Setup_Install.DynamicRegKeyValues)
             {
-                var value = Microsoft.Win32.Registry.GetValue(Path.Combine(Microsoft.Win32.Registry.LocalMachine.Name, fullroot, drkv.key), drkv.Value, null);
+                var value = Microsoft.Win32.Registry.GetValue(Path.Combine(Microsoft.Win32.Registry.LocalMachine.Name, softwareRoot, drkv.key), drkv.Value, null);
                 if (value != null)
                 {
                     dynamicallyGeneratedIds.Add(value.ToString());
@@ -1062,9 +1061,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         {
             if (_componentXml.Setup_Install.EnvironmentVariables != null && _componentXml.Setup_Install.EnvironmentVariables.Count() > 0)
             {
-                foreach (var evr in _componentXml.Setup_Install.EnvironmentVariables)
+                foreach (var envVariable in _componentXml.Setup_Install.EnvironmentVariables)
                 {
-                    AddEnvironmentVariable(ref startInfo, evr.key, evr.Value);
+                    AddEnvironmentVariable(ref startInfo, envVariable.key, envVariable.Value);
                 }
             }
 
@@ -1166,7 +1165,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             {
                 string productKey = string.Empty;
                 string repairString = string.Empty;
-                string aditionalParams = string.Empty;
+                string additionalParams = string.Empty;
                 ExitcodeStatus processExitCode = ExitcodeStatus.Unknown;
 
                 IComponentResult channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
@@ -1204,7 +1203,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         if (this._componentXml.Setup_Uninstall.Arguments.Trim().Contains(ResponseFileExtension) && InstalledPath != string.Empty &&
                             File.Exists(Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
                         {
-                            aditionalParams += "/f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
+                            additionalParams += "/f1" + "\"" + Path.Combine(InstalledPath, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim()) + "\"";
                         }
                         else if (this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim().Contains(BatchFileExtension) &&
                             File.Exists(Path.Combine(string.Empty, this._componentXml.Setup_Uninstall.Arguments.Replace("\n", "").Trim())))
@@ -1217,18 +1216,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             // For MsiExec repair strings, extra arguments are not appended.
                             if (!repairString.StartsWith("MsiExec.exe"))
                             {
-                                aditionalParams += " " + this._componentXml.Setup_Uninstall.Arguments.Replace(Environment.NewLine, string.Empty).Trim();
+                                additionalParams += " " + this._componentXml.Setup_Uninstall.Arguments.Replace(Environment.NewLine, string.Empty).Trim();
                             }
                         }
                     }
 
-                    if (repairString != string.Empty && aditionalParams != string.Empty)
+                    if (repairString != string.Empty && additionalParams != string.Empty)
                     {
-                        processExitCode = ExcecuteCommandUninstallCommand(repairString + " " + aditionalParams, false);
+                        processExitCode = ExecuteCommandUninstallCommand(repairString + " " + additionalParams, false);
                     }
                     else if (repairString != string.Empty)
                     {
-                        processExitCode = ExcecuteCommandUninstallCommand(repairString, false);
+                        processExitCode = ExecuteCommandUninstallCommand(repairString, false);
                     }
                     else if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled)
                     {
@@ -1363,48 +1362,48 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 repairString = GetUnintallCommandFromProductKey();
             }
 
-            string aditionalParams = string.Empty;
+            string additionalParams = string.Empty;
             if (this._componentXml.Setup_Uninstall != null)
             {
                 if (!string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.Arguments))
                 {
-                    aditionalParams = " " + this._componentXml.Setup_Uninstall.Arguments.Trim();
+                    additionalParams = " " + this._componentXml.Setup_Uninstall.Arguments.Trim();
                    
                     //In cbp xml PrdCode attribute values found as expression which needs to be resolved(eg "switches":"/x %PrdCode% /qn")
 
-                    if (aditionalParams.Contains("%"))
+                    if (additionalParams.Contains("%"))
                     {
                         // Only the text from the first '%' to the last '%' is resolved as one
                         // expression. Example: " /x %PrdCode% /qn" has "%PrdCode%" replaced by its
                         // resolved value.
-                        int lastindex = aditionalParams.LastIndexOf("%");
-                        int firstindex = aditionalParams.IndexOf("%");
-                        string PrdCodekey = aditionalParams.Substring(firstindex, lastindex + 1 - firstindex);
-                        string PrdCodevalue = InstallerUtilities.ResolveEnvironmentVariabesInString(PrdCodekey);
-                        aditionalParams = aditionalParams.Replace(PrdCodekey, PrdCodevalue);
+                        int lastindex = additionalParams.LastIndexOf("%");
+                        int firstindex = additionalParams.IndexOf("%");
+                        string argumentReplaceString = additionalParams.Substring(firstindex, lastindex + 1 - firstindex);
+                        string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariabesInString(argumentReplaceString);
+                        additionalParams = additionalParams.Replace(argumentReplaceString, argumentReplacedString);
                     }
-                    aditionalParams = ResolvePlaceHolderArguments(aditionalParams);
+                    additionalParams = ResolvePlaceHolderArguments(additionalParams);
                 }
             }
 
             if (repairString != string.Empty)
             {
-                Log.Detailed.LogInformation("Start uninstallation command '" + repairString + "' with arguments: '" + aditionalParams + "'");
+                Log.Detailed.LogInformation("Start uninstallation command '" + repairString + "' with arguments: '" + additionalParams + "'");
 
-                if (!string.IsNullOrEmpty(aditionalParams))
+                if (!string.IsNullOrEmpty(additionalParams))
                 {
-                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, aditionalParams);
+                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
                 }
                 else
                 {
-                    processExitCode = ExcecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
+                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
                 }
 
                 Log.Detailed.LogInformation(string.Format("Exit Code of the Uninstaller is : {0}. Running 'Install_Check' again.", processExitCode));
             }
             else
             {
-                Log.Detailed.LogWarning("There is NO uninstallation command '" + repairString + "' with arguments: '" + aditionalParams + "'");
+                Log.Detailed.LogWarning("There is NO uninstallation command '" + repairString + "' with arguments: '" + additionalParams + "'");
             }
 
             return processExitCode;
@@ -1505,7 +1504,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <param name="installCommand"></param>
         /// <param name="arguments"></param>
         /// <returns>Returns the exit code of the executed command. If exit code is not available, return -1.</returns>
-        private int ExcecuteInstallCommand(string installCommand, params string[] arguments)
+        private int ExecuteInstallCommand(string installCommand, params string[] arguments)
         {
             int exitCode = -1;
             try
@@ -1599,7 +1598,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             return exitCode;
         }
 
-        private ExitcodeStatus ExcecuteCommandUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteCommandUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
@@ -1771,29 +1770,29 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <returns>The corresponding unistallation registry key.</returns>
         private RegistryKey GetUnInstallRegistryKey(string ProductKey)
         {
-            string UnistalRegistryRoot = UNINSTALREGISTRYROOT;
+            string uninstallRegistryRoot = UNINSTALREGISTRYROOT;
             RegistryKey unInstallKey = null;
             try
             {
                 // modified retrieval of key path to handle wow 32 bit OS
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    UnistalRegistryRoot = UNINSTALREGISTRYROOT64;
+                    uninstallRegistryRoot = UNINSTALREGISTRYROOT64;
                 }
 
-                Registry.LocalMachine.OpenSubKey(UnistalRegistryRoot).GetSubKeyNames();
+                Registry.LocalMachine.OpenSubKey(uninstallRegistryRoot).GetSubKeyNames();
                 // The InstallShield-prefixed key is tried first, then the plain product key. On a
                 // 64-bit OS both are looked up in the 32-bit Wow6432Node view.
-                unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(UnistalRegistryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
+                unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstallRegistryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
 
                 if (unInstallKey == null)
                 {
-                    unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(UnistalRegistryRoot,ProductKey));
+                    unInstallKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstallRegistryRoot,ProductKey));
                 }
             }
-            catch (Exception Excption)
+            catch (Exception ex)
             {
-                Log.Detailed.LogError(Excption, "Error while getting registry key for uninstallation");
+                Log.Detailed.LogError(ex, "Error while getting registry key for uninstallation");
             }
             return unInstallKey;
         }
@@ -1920,12 +1919,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ABRegKey))
             {
-                string OSValue = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
+                string softwareRoot = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
                 // ABRegKey is split at its last backslash into key path and value name. Example:
                 // "Vendor\App\Code" reads value Code under SOFTWARE[\Wow6432Node]\Vendor\App.
                 int lastIndex = this._componentXml.Setup_Uninstall.ABRegKey.LastIndexOf('\\');
                 string key = this._componentXml.Setup_Uninstall.ABRegKey.Substring(lastIndex + 1);
-                string path = Path.Combine(OSValue, this._componentXml.Setup_Uninstall.ABRegKey.Substring(0, lastIndex));
+                string path = Path.Combine(softwareRoot, this._componentXml.Setup_Uninstall.ABRegKey.Substring(0, lastIndex));
                 productKey = GetRegValues(path, key);
             }
             else
@@ -1933,18 +1932,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.ProductKey) &&
                     (this._componentXml.General.ID == "{08F7349A-165B-4E31-A535-378A1EE2DF89}" || this._componentXml.General.ID == "{C2AD96A1-BB00-4C66-8CA7-C777F2C24C9F}"))
                 {
-                    string UnistalRegistryRoot = Environment.Is64BitOperatingSystem ? UNINSTALREGISTRYROOT64 : UNINSTALREGISTRYROOT;
-                    using (RegistryKey unInstallRoot = Registry.LocalMachine.OpenSubKey(UnistalRegistryRoot))
+                    string uninstallRegistryRoot = Environment.Is64BitOperatingSystem ? UNINSTALREGISTRYROOT64 : UNINSTALREGISTRYROOT;
+                    using (RegistryKey unInstallRoot = Registry.LocalMachine.OpenSubKey(uninstallRegistryRoot))
                     {
                         productKey = string.Empty;
-                        string pbkeypath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
-                        Version prdprodversion = new Version(this._componentXml.General.Version);
-                        string prdproductkey = this._componentXml.Setup_Uninstall.ProductKey.Trim();
+                        string pbKeyPath = Environment.Is64BitOperatingSystem ? @"SOFTWARE\Wow6432Node" : @"SOFTWARE";
+                        Version componentVersion = new Version(this._componentXml.General.Version);
+                        string pbProductKey = this._componentXml.Setup_Uninstall.ProductKey.Trim();
                         // The version subkey uses only major.minor. Example: 3.1.2 gives
                         // "<ProductKey>\3.1".
-                        pbkeypath = Path.Combine(pbkeypath, prdproductkey, prdprodversion.Major + "." + prdprodversion.Minor);
+                        pbKeyPath = Path.Combine(pbKeyPath, pbProductKey, componentVersion.Major + "." + componentVersion.Minor);
 
-                        using (RegistryKey pbkey = Registry.LocalMachine.OpenSubKey(pbkeypath))
+                        using (RegistryKey pbkey = Registry.LocalMachine.OpenSubKey(pbKeyPath))
                         {
                             foreach (string id in (string[])pbkey.GetValue(PBINSTALLEDVERSIONSATTRIBUTE))
                             {
@@ -1953,7 +1952,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                 string identifier = id.Contains("{") ? id : id.Insert(0, @"{");
                                 using (RegistryKey productInstalled = unInstallRoot.OpenSubKey(identifier))
                                 {
-                                    if (productInstalled != null && prdprodversion.ToString().Equals(productInstalled.GetValue(PanelBuilder_DisplayVersion) as string))
+                                    if (productInstalled != null && componentVersion.ToString().Equals(productInstalled.GetValue(PanelBuilder_DisplayVersion) as string))
                                     {
                                         productKey = identifier;
                                         break;

@@ -58,8 +58,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     if (releaseInfo != null)
                     {
                         abInfonode = releaseInfo.Elements(ns + "AutomationBuilder_Version")
-                                    .Where(nodeAtomationBuilber_version =>
-                                    nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
+                                    .Where(abVersionNode =>
+                                    abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
                                     .FirstOrDefault();
                     }
                     if (abInfonode == null)
@@ -69,8 +69,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     }
 
                     var abVersion = XElement.Load(abVersionDescriptionFilePath).Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                                   .Where(nodeAtomationBuilber_version =>
-                                   nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
+                                   .Where(abVersionNode =>
+                                   abVersionNode.Element(ns + "Version").Value.Contains(Utility.GetAppProductVersion(true)))
                                    .LastOrDefault();
 
                     if (abVersion == null)
@@ -158,8 +158,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return false;
                 }
                 var packageName = Path.GetFileNameWithoutExtension(pkgFullPath);
-                var nameOfextractedfolder = Path.Combine(packageFolderGuidNameInTemp, packageName);
-                UpdatedDescScope = nameOfextractedfolder;
+                UpdatedDescScope = Path.Combine(packageFolderGuidNameInTemp, packageName);
                 return true;
             }
 
@@ -170,23 +169,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         public int LaunchdifferentVersion(string webLink)
         {
             var objDownloadManager = new DownloadManagerBase();
-            var tempAppsfolder = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
-            if (!Directory.Exists(tempAppsfolder))
+            var tempFolderForSetupExec = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
+            if (!Directory.Exists(tempFolderForSetupExec))
             {
-                Directory.CreateDirectory(tempAppsfolder);
+                Directory.CreateDirectory(tempFolderForSetupExec);
             }
-            objDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempAppsfolder);
+            objDownloadManager.Download(new DoWorkEventArgs(""), webLink, tempFolderForSetupExec);
 
             if (objDownloadManager.FileDownloadStatus == DownloadStatus.Success || objDownloadManager.FileDownloadStatus == DownloadStatus.SuccessAlreadyAvailable)
             {
                 try
                 {
-                    if (File.Exists(Path.Combine(tempAppsfolder, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }))))
+                    if (File.Exists(Path.Combine(tempFolderForSetupExec, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }))))
                     {
                         Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Starting to launch dowloaded version"));
 
                         var startInfo = new ProcessStartInfo();
-                        startInfo.FileName = Path.Combine(tempAppsfolder, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
+                        startInfo.FileName = Path.Combine(tempFolderForSetupExec, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
                         startInfo.UseShellExecute = false;
                         startInfo.Arguments = "/t:relaunch,/l:" + CultureInfo.CurrentUICulture.Name;
                         Process.Start(startInfo);
