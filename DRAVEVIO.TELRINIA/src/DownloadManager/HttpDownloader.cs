@@ -75,9 +75,9 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             try
             {
                 webRequest = CreateWebRequestWithProxy(FileDownloadLink);
-                ServicePoint sp = webRequest.ServicePoint;
+                ServicePoint servicePoint = webRequest.ServicePoint;
                 Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}", 
-                    sp.ConnectionName, sp.ConnectionLeaseTimeout, sp.ConnectionLimit, sp.CurrentConnections, sp.MaxIdleTime, sp.IdleSince));
+                    servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                 Log.Detailed.LogInformation("ConnectionGroupName = " + webRequest.ConnectionGroupName);
                 if (FileInfoData.FileDownloadedSize > 0)
                 {
@@ -96,9 +96,9 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                 Log.Detailed.LogInformation(string.Format("response URL: {0}", webResponse.ResponseUri));
                 Log.Detailed.LogInformation(string.Format ("Remaining download size {0}", webResponse.ContentLength));
-                sp = webRequest.ServicePoint;
+                servicePoint = webRequest.ServicePoint;
                 Log.Detailed.LogInformation(string.Format("ServicePoint details: name:{0} LeaseTimeOut:{1} ConnectionLimit:{2} CurrentConnections:{3} MaxIdleTime:{4} IdleSince:{5}",
-    sp.ConnectionName, sp.ConnectionLeaseTimeout, sp.ConnectionLimit, sp.CurrentConnections, sp.MaxIdleTime, sp.IdleSince));
+    servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                 Log.Detailed.LogInformation("ConnectionGroupName = " + webRequest.ConnectionGroupName);
 
                 // The folder is created only after the server has answered.
@@ -284,9 +284,9 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         {
             if (httpWebRequest != null)
             {
-                ServicePoint sp = httpWebRequest.ServicePoint;
+                ServicePoint servicePoint = httpWebRequest.ServicePoint;
                 Log.Detailed.LogInformation(string.Format("ServicePoint details: ConnectionName={0} LeaseTimeOut={1} ConnectionLimit={2} CurrentConnections={3} MaxIdleTime={4} IdleSince={5}",
-                                                    sp.ConnectionName, sp.ConnectionLeaseTimeout, sp.ConnectionLimit, sp.CurrentConnections, sp.MaxIdleTime, sp.IdleSince));
+                                                    servicePoint.ConnectionName, servicePoint.ConnectionLeaseTimeout, servicePoint.ConnectionLimit, servicePoint.CurrentConnections, servicePoint.MaxIdleTime, servicePoint.IdleSince));
                 Log.Detailed.LogInformation("ConnectionGroupName=" + httpWebRequest.ConnectionGroupName);
             }
         }
