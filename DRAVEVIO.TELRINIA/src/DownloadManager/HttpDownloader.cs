@@ -54,8 +54,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             // file is deleted.
             if (File.Exists(strDownloadPathFile))
             {
-                FileInfo finfo = new FileInfo(strDownloadPathFile);
-                FileInfoData.FileDownloadedSize = (finfo != null) ? Convert.ToUInt64(finfo.Length) : 0;
+                FileInfo fileInfo = new FileInfo(strDownloadPathFile);
+                FileInfoData.FileDownloadedSize = (fileInfo != null) ? Convert.ToUInt64(fileInfo.Length) : 0;
 
                 var validator = new DownloadFileValidator(FileInfoData);
 
@@ -403,8 +403,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 objResponse = (HttpWebResponse)objRequest.GetResponse();
 
                 //Check the local file is not available..
-                FileInfo finfo = new FileInfo(Path.Combine(FileDownloadScope, strFileName));
-                long downloadedSize = finfo.Length;
+                FileInfo fileInfo = new FileInfo(Path.Combine(FileDownloadScope, strFileName));
+                long downloadedSize = fileInfo.Length;
                 long fileServerSize = objResponse.ContentLength;
 
                 if (downloadedSize != 0 && downloadedSize.Equals(fileServerSize))
