@@ -40,8 +40,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 // for proxy try and catch so that we are get the credentails.
                 if (UserNetworkCredential != null)
                 {
-                    NetworkCredential networkCredentail = UserNetworkCredential;
-                    request.Credentials = networkCredentail;
+                    NetworkCredential networkCredential = UserNetworkCredential;
+                    request.Credentials = networkCredential;
                 }
                 
 

@@ -396,8 +396,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 // for proxy try and catch so that we are get the credentails.
                 if (UserNetworkCredential != null)
                 {
-                    NetworkCredential networkCredentail = UserNetworkCredential;
-                    objRequest.Credentials = networkCredentail;
+                    NetworkCredential networkCredential = UserNetworkCredential;
+                    objRequest.Credentials = networkCredential;
                 }
 
                 objResponse = (HttpWebResponse)objRequest.GetResponse();
