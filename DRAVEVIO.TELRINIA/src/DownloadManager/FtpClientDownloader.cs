@@ -71,7 +71,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 // The status code is 0 when the failure happened before a response arrived. Every
                 // failure is reported through the completion event as DownloadFailed and is never
                 // thrown.
-                FtpStatusCode statusCode = (FtpStatusCode)(response != null ? response.StatusCode : 0);
+                FtpStatusCode statusCode = response != null ? response.StatusCode : 0;
                 this.FileDownloadStatus = DownloadStatus.DownloadFailed;
                 string sServerResponse = string.Format("Status of download response is {0}. ", TMex.Message);
                 string sStatusCode = string.Format("Status Code is {0}. ", statusCode);
@@ -80,7 +80,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             catch (WebException webex)
             {
 
-                FtpStatusCode statusCode = (FtpStatusCode)(response != null ? response.StatusCode : 0);
+                FtpStatusCode statusCode = response != null ? response.StatusCode : 0;
                 this.FileDownloadStatus = DownloadStatus.DownloadFailed;
                 string sServerResponse = string.Format("Status of download response is {0}. ", webex.Status);
                 string sStatusCode = string.Format("Status Code is {0}. ", statusCode);
@@ -88,7 +88,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             }
             catch (Exception ex)
             {
-                FtpStatusCode statusCode = (FtpStatusCode)(response != null ? response.StatusCode : 0);
+                FtpStatusCode statusCode = response != null ? response.StatusCode : 0;
                 this.FileDownloadStatus = DownloadStatus.DownloadFailed;
                 string sServerResponse = string.Format("Status of download response is {0}. ", ex.Message);
                 string sStatusCode = string.Format("Status Code is {0}. ", statusCode);
