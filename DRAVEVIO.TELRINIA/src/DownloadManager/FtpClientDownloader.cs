@@ -30,7 +30,6 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             try
             {
                 string strFileName = Path.GetFileName(FileDownloadLink);
-                string sBackUpFilePath = string.Empty;
                 FileInfoData.FileServerLink = FileDownloadLink;
                 FileInfoData.FileHashKey = downloadedFileHashKey;
                 
