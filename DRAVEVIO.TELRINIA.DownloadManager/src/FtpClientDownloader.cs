@@ -99,13 +99,13 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                 FileDownloadStatus = DownloadStatus.DownloadFailed;
 
-                var mes = $"Status of download response is {tex.Message}. ";
+                var exceptionDesc = $"Status of download response is {tex.Message}. ";
 
-                var ftpMes = $"Status Code is {statusCode}. ";
+                var exceptionCode = $"Status Code is {statusCode}. ";
 
                 // Every failure path reports through DownloadCompleted with DownloadFailed, so
                 // callers never see an exception from this method.
-                DownloadCompleted(mes + ftpMes + tex.Message);
+                DownloadCompleted(exceptionDesc + exceptionCode + tex.Message);
             }
             catch (WebException wex)
             {
@@ -113,11 +113,11 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                 FileDownloadStatus = DownloadStatus.DownloadFailed;
 
-                var mes = $"Status of download response is {wex.Status}. ";
+                var exceptionDesc = $"Status of download response is {wex.Status}. ";
 
-                var ftpMes = $"Status Code is {statusCode}. ";
+                var exceptionCode = $"Status Code is {statusCode}. ";
 
-                DownloadCompleted(mes + ftpMes + wex.Message);
+                DownloadCompleted(exceptionDesc + exceptionCode + wex.Message);
             }
             catch (Exception ex)
             {
@@ -125,11 +125,11 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                 FileDownloadStatus = DownloadStatus.DownloadFailed;
 
-                var mes = $"Status of download response is {ex.Message}. ";
+                var exceptionDesc = $"Status of download response is {ex.Message}. ";
 
-                var ftpMes = $"Status Code is {statusCode}. ";
+                var exceptionCode = $"Status Code is {statusCode}. ";
 
-                DownloadCompleted(mes + ftpMes + ex.Message);
+                DownloadCompleted(exceptionDesc + exceptionCode + ex.Message);
             }
             finally
             {
