@@ -190,7 +190,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <returns>installed package version</returns>
         private string GetInstalledPackageVersion(string installedPackagesXmlFile, string packageId)
         {
-            string installedVerison = string.Empty;
+            string installedVersion = string.Empty;
 
             try
             {
@@ -225,16 +225,16 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         _date = installationDate;
                     }
 
-                    installedVerison = packageNode.Key.ToString();
+                    installedVersion = packageNode.Key.ToString();
                 }
             }
             catch (Exception exc)
             {
                 Log.Detailed.LogError(exc);
-                installedVerison = null;
+                installedVersion = null;
             }
 
-            return installedVerison;
+            return installedVersion;
         }
 
         /// <summary>
