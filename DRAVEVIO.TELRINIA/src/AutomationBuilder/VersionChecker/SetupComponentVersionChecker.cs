@@ -441,7 +441,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 //// Action: Do versioncompare from registry.
                 //// None of the entries are of type versioncompare
                 //// Action: version taken from installchecks will be returned.
-                bool valuePoulatedFromRegistry = keyAndValueType.Where(x => x.Value.Item2.Equals("versioncompare", StringComparison.OrdinalIgnoreCase)).Count() == 1;
+                bool valuePopulatedFromRegistry = keyAndValueType.Where(x => x.Value.Item2.Equals("versioncompare", StringComparison.OrdinalIgnoreCase)).Count() == 1;
 
                 foreach (KeyValuePair<string, Tuple<string, string>> keyValuePair in keyAndValueType)
                 {
@@ -473,7 +473,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // checked.
                         return retVal;
                     }
-                    else if (valuePoulatedFromRegistry &&
+                    else if (valuePopulatedFromRegistry &&
                              regType == REGTYPE_VERSIONCOMPARE &&
                              Version.TryParse(regValue.ToString(), out Version result))
                     {
