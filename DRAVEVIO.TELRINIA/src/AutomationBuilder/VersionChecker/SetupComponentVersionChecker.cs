@@ -639,20 +639,20 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // The buffer is 32 chars for VersionString. The return code is not checked, so
                     // a longer value or a failed query leaves text that the TryParse below
                     // rejects.
-                    int productBuf = 32;
-                    StringBuilder productVersion = new StringBuilder(productBuf);
-                    int dateBuf;
+                    int productVersionSize = 32;
+                    StringBuilder productVersion = new StringBuilder(productVersionSize);
+                    int installDateSize;
                     StringBuilder installedDate;
 
                     try
                     {
                         // Get version
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", productVersion, ref productBuf);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", productVersion, ref productVersionSize);
 
                         // Get install date
-                        dateBuf = 512;
-                        installedDate = new StringBuilder(dateBuf);
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installedDate, ref dateBuf);
+                        installDateSize = 512;
+                        installedDate = new StringBuilder(installDateSize);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installedDate, ref installDateSize);
 
                         // MSI InstallDate is yyyyMMdd. Failing to parse it is treated as a system
                         // error, even when the version is valid.
