@@ -1082,7 +1082,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <returns></returns>
         private string RebuildPathForKeyFiles(string filePath)
         {
-            string ret = filePath;
+            string resultFilePath = filePath;
 
             try
             {
@@ -1091,9 +1091,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // "<folder>\bin\a.dll".
                 if (filePath.StartsWith(".") && !string.IsNullOrEmpty(this.destinationProductKeyForKeyFiles))
                 {
-                    ret = InstallerUtilities.GetInstallationFolderPath(destinationProductKeyForKeyFiles);
+                    resultFilePath = InstallerUtilities.GetInstallationFolderPath(destinationProductKeyForKeyFiles);
 
-                    ret = ret + filePath.Substring(filePath.IndexOf("\\"));
+                    resultFilePath = resultFilePath + filePath.Substring(filePath.IndexOf("\\"));
                 }
             }
             catch (Exception ex)
@@ -1103,7 +1103,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 return null;
             }
 
-            return ret;
+            return resultFilePath;
         }
 
         /// <summary>
