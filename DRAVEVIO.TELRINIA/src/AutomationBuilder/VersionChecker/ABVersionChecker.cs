@@ -652,11 +652,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // The two comparisons take their arguments in opposite order. With a plain compare, a
             // positive result means the matched version is above the checked one, which is
             // reported as NewerVersionInstalled.
-            int res = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
             // Exact mode accepts only equality. Anything else is NotInstalled.
             if (exact)
             {// Sould be equal and no patch to be installed in either case.
-                if (res == 0)
+                if (compareResult == 0)
                 {
                     return ComponentInstalledStatus.Installed;
                 }
@@ -667,19 +667,19 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             }
             else
             {
-                if (res == 0)
+                if (compareResult == 0)
                 {
                     return ComponentInstalledStatus.Installed;
                 }
-                else if(res == -2)
+                else if(compareResult == -2)
                 {//Can happen in patch case
                     return ComponentInstalledStatus.NotInstalled;
                 }
-                else if (res > 0)
+                else if (compareResult > 0)
                 {
                     return ComponentInstalledStatus.NewerVersionInstalled;
                 }
-                else if (res < 0)
+                else if (compareResult < 0)
                 {
                     return ComponentInstalledStatus.OlderVersionInstalled;
                 }
