@@ -819,13 +819,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             List<IComponentInstallData> installedComponentLst = new List<IComponentInstallData>();
             // Customer packages are read first because reading them adds their components to the
             // cached document, so the next call sees them too.
-            IList<IComponentInstallData> customePkgInstalledList = GetCustomerPackages(abVersionDescFile, customerPkgScope);
+            IList<IComponentInstallData> customerPkgInstalledList = GetCustomerPackages(abVersionDescFile, customerPkgScope);
             IList<IComponentInstallData> abVersionInstalledList = ((IVersionChecker)this).GetInstalledComponentLst(abVersionDescFile);
             // A null list means the scope folder does not exist or reading failed before any
             // package was processed.
-            if (customePkgInstalledList != null)
+            if (customerPkgInstalledList != null)
             {
-                installedComponentLst.AddRange(customePkgInstalledList);
+                installedComponentLst.AddRange(customerPkgInstalledList);
             }
 
             if (abVersionInstalledList != null)
