@@ -155,9 +155,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             string keyValue = string.Empty;
             RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
 
-            using (RegistryKey hkml = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView))
+            using (RegistryKey localMachine = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView))
             {
-                using (RegistryKey regKey = hkml.OpenSubKey(regPath32))
+                using (RegistryKey regKey = localMachine.OpenSubKey(regPath32))
                 {
                     if (regKey != null)
                     {
@@ -169,7 +169,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 // for 64bit system
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    using (RegistryKey regKey64 = hkml.OpenSubKey(regPath64))
+                    using (RegistryKey regKey64 = localMachine.OpenSubKey(regPath64))
                     {
                         if (regKey64 != null)
                         {
