@@ -119,40 +119,40 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             IList<IComponentXmlObject> lstDescXmlObj = new List<IComponentXmlObject>();
             IComponentXmlObject compXmlObj = new ComponentXmlObject();
-            foreach (var disCompInfo in LstDistributedComponent.ToList()
+            foreach (var distributedCompInfo in LstDistributedComponent.ToList()
                 .FindAll(compInfoObj => new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.IsComponentVersionRangeMatched(version, compInfoObj.CompVersion) ||
                                          new Guid(compInfoObj.CompDescId) == new Guid(id) && VersionComparer.CheckIfVersionStringsEqual(compInfoObj.CompVersion, version)))
             {
                 compXmlObj = new ComponentXmlObject();
-                compXmlObj.CompType = disCompInfo.CompType;
-                if (disCompInfo.CompType.Equals(ComponentType.CodesysPackageComponent))
+                compXmlObj.CompType = distributedCompInfo.CompType;
+                if (distributedCompInfo.CompType.Equals(ComponentType.CodesysPackageComponent))
                 {
                     var codesysPackageXmlobj = ProductXmlObj.Components.CodesysPackageComponent
                                                .FirstOrDefault(codesysObj =>
-                                               new Guid(codesysObj.General.ID) == new Guid(disCompInfo.CompDescId) &&
-                                               codesysObj.General.Version.Equals(disCompInfo.CompVersion));
+                                               new Guid(codesysObj.General.ID) == new Guid(distributedCompInfo.CompDescId) &&
+                                               codesysObj.General.Version.Equals(distributedCompInfo.CompVersion));
                     if (codesysPackageXmlobj != null)
                     {
                         compXmlObj.CompXmlObject = codesysPackageXmlobj;
                     }
                 }
-                else if (disCompInfo.CompType.Equals(ComponentType.SetUpComponent))
+                else if (distributedCompInfo.CompType.Equals(ComponentType.SetUpComponent))
                 {
                     var setupCompXmlObj = ProductXmlObj.Components.SetupComponent
                                                .FirstOrDefault(setUpObj =>
-                                               new Guid(setUpObj.General.ID) == new Guid(disCompInfo.CompDescId) &&
-                                               setUpObj.General.Version.Equals(disCompInfo.CompVersion));
+                                               new Guid(setUpObj.General.ID) == new Guid(distributedCompInfo.CompDescId) &&
+                                               setUpObj.General.Version.Equals(distributedCompInfo.CompVersion));
                     if (setupCompXmlObj != null)
                     {
                         compXmlObj.CompXmlObject = setupCompXmlObj;
                     }
                 }
-                else if (disCompInfo.CompType.Equals(ComponentType.FileListComponent))
+                else if (distributedCompInfo.CompType.Equals(ComponentType.FileListComponent))
                 {
                     var filelistCompXmlObj = ProductXmlObj.Components.FileListComponent
                                                .FirstOrDefault(fileListObj =>
-                                               new Guid(fileListObj.General.ID) == new Guid(disCompInfo.CompDescId) &&
-                                               fileListObj.General.Version.Equals(disCompInfo.CompVersion));
+                                               new Guid(fileListObj.General.ID) == new Guid(distributedCompInfo.CompDescId) &&
+                                               fileListObj.General.Version.Equals(distributedCompInfo.CompVersion));
 
                     if (filelistCompXmlObj != null)
                     {
