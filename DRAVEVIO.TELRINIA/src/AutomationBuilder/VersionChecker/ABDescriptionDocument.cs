@@ -425,10 +425,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 
                 string softwareUpdateFilePath = null;
-                string temPath = instManagerController.TempSoftwareUpdateXmlFilePath;
-                if (!string.IsNullOrEmpty(temPath) && File.Exists(temPath))
+                string tempSoftwareUpdateFilePath = instManagerController.TempSoftwareUpdateXmlFilePath;
+                if (!string.IsNullOrEmpty(tempSoftwareUpdateFilePath) && File.Exists(tempSoftwareUpdateFilePath))
                 {
-                    softwareUpdateFilePath = temPath;
+                    softwareUpdateFilePath = tempSoftwareUpdateFilePath;
                 }
                 else
                 {
