@@ -628,10 +628,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 Version.TryParse(fileListComp.General.Version, out componentDescVersion);
                 filelistCompInfo = LstDistributedComponent.FirstOrDefault(x =>
                 {
-                    Guid this_component;
-                    Version this_version;
-                    return Guid.TryParse(x.CompDescId, out this_component) && this_component == componentDescGuid
-                        && Version.TryParse(x.CompVersion, out this_version) && this_version == componentDescVersion;
+                    Guid distributedCompGuid;
+                    Version distributedCompVersion;
+                    return Guid.TryParse(x.CompDescId, out distributedCompGuid) && distributedCompGuid == componentDescGuid
+                        && Version.TryParse(x.CompVersion, out distributedCompVersion) && distributedCompVersion == componentDescVersion;
                 });
             }
             if (filelistCompInfo == null)
