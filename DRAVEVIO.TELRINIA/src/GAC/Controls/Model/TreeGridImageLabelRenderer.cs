@@ -51,11 +51,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
                     IconLabelTreeTableViewCellData foundCell = (IconLabelTreeTableViewCellData)node.CellValues[nColumnIndex];
                     if (null != foundCell.Image)
                     {
-                        Rectangle receBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Total);
+                        Rectangle cellBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Total);
                         // The icon is inset 2 px and centred vertically. For example, a 20 px row
                         // with a 16 px image gives Top + 2.
-                        Rectangle receImageBounds = new Rectangle(receBounds.Left + 2, receBounds.Top + ((receBounds.Height - foundCell.Image.Height) / 2), foundCell.Image.Width, foundCell.Image.Height);
-                        g.DrawImage(foundCell.Image, receImageBounds);
+                        Rectangle imageBounds = new Rectangle(cellBounds.Left + 2, cellBounds.Top + ((cellBounds.Height - foundCell.Image.Height) / 2), foundCell.Image.Width, foundCell.Image.Height);
+                        g.DrawImage(foundCell.Image, imageBounds);
                     }
 
                     // The background is filled after the icon, but only over the label area, so
@@ -68,18 +68,18 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
                 {
                     TreeGridImagesLabelCellData foundCell = (TreeGridImagesLabelCellData)node.CellValues[nColumnIndex];
 
-                    Rectangle receBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Total);
-                    int xPoint = receBounds.Left;
+                    Rectangle cellBounds = node.GetBounds(nColumnIndex, CellBoundsPortion.Total);
+                    int xPoint = cellBounds.Left;
                     foreach (Image image in foundCell.Images)
                     {
                         if (null != image)
                         {
-                            Rectangle receImageBounds = new Rectangle(xPoint + 2, receBounds.Top + ((receBounds.Height - image.Height) / 2), image.Width, image.Height);
-                            g.DrawImage(image, receImageBounds);
+                            Rectangle imageBounds = new Rectangle(xPoint + 2, cellBounds.Top + ((cellBounds.Height - image.Height) / 2), image.Width, image.Height);
+                            g.DrawImage(image, imageBounds);
                             // The next image starts right after this one, and each image adds its
                             // own 2 px gap. With two 16 px images starting at Left, xPoint ends at
                             // Left + 36. Null images take up no space.
-                            xPoint = receImageBounds.Left + receImageBounds.Width;
+                            xPoint = imageBounds.Left + imageBounds.Width;
                         }
                     }
 
@@ -87,7 +87,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.Model
 
                     // The label starts 2 px after the last icon but keeps the full cell width, so
                     // long text can run past the right edge of the cell.
-                    DrawTreeGridViewCellFontColor(g, foundCell.Label, node.View.Font, fontColor, new Rectangle(xPoint + 2, receBounds.Top, receBounds.Width, receBounds.Height), format);
+                    DrawTreeGridViewCellFontColor(g, foundCell.Label, node.View.Font, fontColor, new Rectangle(xPoint + 2, cellBounds.Top, cellBounds.Width, cellBounds.Height), format);
                 }
                 else
                 {
