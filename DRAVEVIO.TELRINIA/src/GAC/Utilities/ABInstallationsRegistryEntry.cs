@@ -68,9 +68,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
 
                             // Each level is created from the root, so the parent must exist first;
                             // a null key stops the chain.
-                            using (RegistryKey abInstellationsRegistryKey = localMachineRegistryKey.CreateSubKey(strABInstallationsInfoRegistryKey, RegistryKeyPermissionCheck.ReadWriteSubTree))
+                            using (RegistryKey abInstallationsRegistryKey = localMachineRegistryKey.CreateSubKey(strABInstallationsInfoRegistryKey, RegistryKeyPermissionCheck.ReadWriteSubTree))
                             {
-                                if (abInstellationsRegistryKey != null)
+                                if (abInstallationsRegistryKey != null)
                                 {
                                     Log.GacUtilities.LogInformation("Automation Builder Installations is created.");
                                     strABInstallationsInfoRegistryKey = Path.Combine(strABInstallationsInfoRegistryKey, productKey);
