@@ -376,9 +376,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
         private static string FindCommonPath(string separator, List<string> paths)
         {
             string commonPath = string.Empty;
-            var seperatedPaths = paths.First(x => x.Length == paths.Max(y => y.Length)).Split(new string[] { separator }, StringSplitOptions.RemoveEmptyEntries).ToList().AsEnumerable();
+            var separatedPaths = paths.First(x => x.Length == paths.Max(y => y.Length)).Split(new string[] { separator }, StringSplitOptions.RemoveEmptyEntries).ToList().AsEnumerable();
 
-            foreach (string pathSegment in seperatedPaths)
+            foreach (string pathSegment in separatedPaths)
             {
                 if (commonPath.Length == 0 && paths.All(x => x.StartsWith(pathSegment)))
                 {
