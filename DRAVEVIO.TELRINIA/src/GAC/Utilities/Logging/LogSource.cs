@@ -414,7 +414,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
             {
                 // An AccessViolationException anywhere in the inner-exception chain adds the "save
                 // your work and restart" note to the message.
-                bool isCatchedAccessViolation = exception is AccessViolationException;
+                bool isCaughtAccessViolation = exception is AccessViolationException;
                 if (Debugger.IsAttached)
                 {
                     // This pauses the debugger before anything is logged or shown, but only while
@@ -430,7 +430,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 while (exception.InnerException != null)
                 {
                     exception = exception.InnerException;
-                    isCatchedAccessViolation |= exception is AccessViolationException;
+                    isCaughtAccessViolation |= exception is AccessViolationException;
                 }
 
                 // The application name used in message titles and texts is the executable name
@@ -476,7 +476,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                 }
 
 
-                if (isCatchedAccessViolation)
+                if (isCaughtAccessViolation)
                 {
                     exceptionMessages.Append($"{Environment.NewLine}{appName} has recovered from a serious error.{Environment.NewLine}Please save all your work and restart the application.");
                 }
