@@ -566,19 +566,19 @@ namespace DRAVEVIO.TELRINIA.Personalization
         public static string GetDomain(string mail)
         {
             string punyCodeDomain;
-            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(mail, @"(@)(.+)$", 
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(mail, @"(@)(.+)$", 
                                                             System.Text.RegularExpressions.RegexOptions.None);            
             
             // Groups.Count is always 3 for this pattern, matched or not; an unmatched input gives
             // an empty group 2, which GetAscii rejects, so the result is still empty.
-            if (m.Groups.Count == 3) // If not match any group, returns string.empty...
+            if (match.Groups.Count == 3) // If not match any group, returns string.empty...
             {
                 System.Globalization.IdnMapping idnMapping = new System.Globalization.IdnMapping();
                 try
                 {
                     // GetAscii throws ArgumentException for invalid labels, and that is turned
                     // into an empty string.
-                    punyCodeDomain = idnMapping.GetAscii(m.Groups[2].Value); //... If catch exception return string.empty
+                    punyCodeDomain = idnMapping.GetAscii(match.Groups[2].Value); //... If catch exception return string.empty
                 }
                 catch (ArgumentException)
                 {
