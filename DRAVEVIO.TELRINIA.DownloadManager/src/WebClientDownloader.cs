@@ -132,7 +132,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         }
 
 
-        private bool VallidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
+        private bool ValidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
         {
             return IsWellFormedUri() && IsResponseReceivedFromUri(byteUsername, bytePwd);
         }

@@ -53,7 +53,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     this.FileInfoData.FileDownloadedSize = Convert.ToUInt32(downloadedFileDetails.Length);
                 }
 
-                this.VallidateUriBeforeDownload(byteUsername, byteUserPwd);
+                this.ValidateUriBeforeDownload(byteUsername, byteUserPwd);
 
                 using (WebClient webclient = new WebClient())
                 {
@@ -142,7 +142,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
         /// <param name="byteUsername">The byte username.</param>
         /// <param name="bytePwd">The byte PWD.</param>
         /// <returns>true/false.</returns>
-        private bool VallidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
+        private bool ValidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
         {
             return this.IsWellFormedUri() && this.IsResponseReceivedFromUri(byteUsername, bytePwd);
         }

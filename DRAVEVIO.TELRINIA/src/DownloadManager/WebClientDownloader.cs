@@ -120,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             DownloadCompleted("Completed");
         }
 
-        private bool VallidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
+        private bool ValidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
         {
             // Short-circuits, so no request is sent for a malformed link.
             return IsWellFormedUri() && IsResponseReceivedFromUri(byteUsername, bytePwd);
