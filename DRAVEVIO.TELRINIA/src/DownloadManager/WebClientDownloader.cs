@@ -135,13 +135,13 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         {
             try
             {
-                WebRequest req = WebRequest.Create(FileDownloadLink);
+                WebRequest request = WebRequest.Create(FileDownloadLink);
                 // The timeout is in milliseconds: 100000 ms is 100 s.
-                req.Timeout = 100000; //100 secs
-                req.Credentials = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(bytePwd));
+                request.Timeout = 100000; //100 secs
+                request.Credentials = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(bytePwd));
                 // Any failure, such as a timeout, a rejected login or an unreachable host, makes
                 // this return false rather than throw.
-                req.GetResponse();
+                request.GetResponse();
                 return true;
             }
             catch
