@@ -47,12 +47,12 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     this.FileInfoData.FileDownloadedSize = Convert.ToUInt32(localFileInfo.Length);
                 }
 
-                using (WebClient myWebClient = new WebClient())
+                using (WebClient webClient = new WebClient())
                 {
                     // Cancel WebClient asynchronous call if previously requested to cancel.
                     if (this.IsCancelAsyncRequested)
                     {
-                        myWebClient.CancelAsync();
+                        webClient.CancelAsync();
                         this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
                         this.DownloadCompleted("Cancelled");
                         return;
@@ -60,12 +60,12 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
 
                     // Start downloading the file using the webclient
                     var uri = new Uri(FileDownloadLink);
-                    myWebClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
-                    myWebClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
+                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
                     // DownloadFile is synchronous, so the completed and progress handlers attached
                     // above are not raised by this call; the sizes and the completion are set below.
-                    myWebClient.DownloadFile(uri, fileDownLoadPath);
-                    while (myWebClient.IsBusy)
+                    webClient.DownloadFile(uri, fileDownLoadPath);
+                    while (webClient.IsBusy)
                     { }
 
                     var downloadedFileInfo = new FileInfo(fileDownLoadPath);
