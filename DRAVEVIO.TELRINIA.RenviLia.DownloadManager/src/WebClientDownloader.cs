@@ -55,21 +55,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
                 this.ValidateUriBeforeDownload(byteUsername, byteUserPwd);
 
-                using (WebClient webclient = new WebClient())
+                using (WebClient webClient = new WebClient())
                 {
                     if (this.IsCancelAsyncRequested)
                     {
-                        webclient.CancelAsync();
+                        webClient.CancelAsync();
                         this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
                         return;
                     }
 
                     Uri serverUri = new Uri(this.FileDownloadLink);
-                    webclient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.fileDownloader_DownloadFileCompleted);
-                    webclient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.webClient_DownloadProgressChanged);
-                    webclient.DownloadFile(serverUri, filePathName);
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.fileDownloader_DownloadFileCompleted);
+                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.webClient_DownloadProgressChanged);
+                    webClient.DownloadFile(serverUri, filePathName);
 
-                    while (webclient.IsBusy) // Wait for file to download completely before gauging filestream
+                    while (webClient.IsBusy) // Wait for file to download completely before gauging filestream
                     {
                     }
 
