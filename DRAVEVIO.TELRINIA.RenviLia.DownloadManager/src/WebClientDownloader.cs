@@ -137,7 +137,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
         }
 
         /// <summary>
-        /// Vallidate the uri.
+        /// Validate the uri.
         /// </summary>
         /// <param name="byteUsername">The byte username.</param>
         /// <param name="bytePwd">The byte PWD.</param>
