@@ -315,25 +315,25 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         /// </summary>
         private long GetFileSizeFromServer(string fileDownloadLink)
         {
-            long filesize = 0;
+            long fileSize = 0;
 
             try
             {
-                HttpWebRequest downloadrequest = CreateWebRequestWithProxy(fileDownloadLink);
+                HttpWebRequest downloadRequest = CreateWebRequestWithProxy(fileDownloadLink);
 
-                using (HttpWebResponse downloadresponse = (HttpWebResponse)downloadrequest.GetResponse())
+                using (HttpWebResponse downloadResponse = (HttpWebResponse)downloadRequest.GetResponse())
                 {
-                    filesize = downloadresponse.ContentLength;
-                    downloadresponse.Close();
+                    fileSize = downloadResponse.ContentLength;
+                    downloadResponse.Close();
                 }
                 // Abort releases the connection so the main request is not kept waiting for it.
-                downloadrequest.Abort();
+                downloadRequest.Abort();
             }
             catch (Exception)
             {
             }
 
-            return filesize;
+            return fileSize;
         }
 
         /// <summary>
