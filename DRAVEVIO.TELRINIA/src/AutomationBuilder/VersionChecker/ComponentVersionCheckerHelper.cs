@@ -10,7 +10,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <summary>
         /// config flag to print the full logs of version checker or not
         /// </summary>
-        private const string CONFIG_PRINT_FULL_VERIONCHECKER_LOG = "DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.PrintFullLog";
+        private const string CONFIG_PRINT_FULL_VERSIONCHECKER_LOG = "DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.PrintFullLog";
 
         /// <summary>
         /// Caches the config lookup; null means the app setting has not been read yet, so it is
@@ -30,8 +30,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // value false instead of re-reading it on every call.
                     _isPrintFullLog = false; // default print log in less mode
                     bool isFullLog;
-                    if (ConfigurationManager.AppSettings[CONFIG_PRINT_FULL_VERIONCHECKER_LOG] != null
-                        && bool.TryParse(ConfigurationManager.AppSettings[CONFIG_PRINT_FULL_VERIONCHECKER_LOG], out isFullLog))
+                    if (ConfigurationManager.AppSettings[CONFIG_PRINT_FULL_VERSIONCHECKER_LOG] != null
+                        && bool.TryParse(ConfigurationManager.AppSettings[CONFIG_PRINT_FULL_VERSIONCHECKER_LOG], out isFullLog))
                     { // override the default
                         _isPrintFullLog = isFullLog;
                     }
