@@ -182,12 +182,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
             {
                 // The buffer size is passed in characters and updated by the call.
                 int iLength = 1024;
-                System.Text.StringBuilder sbProperValue = new System.Text.StringBuilder(iLength);
+                System.Text.StringBuilder sbPropertyValue = new System.Text.StringBuilder(iLength);
 
                 // A return value of 0 means success; any other code leaves propVal empty.
-                if (NativeMethods.MsiGetProductInfo(ProductKey, registryProperty, sbProperValue, ref iLength) == 0)
+                if (NativeMethods.MsiGetProductInfo(ProductKey, registryProperty, sbPropertyValue, ref iLength) == 0)
                 {
-                    propVal = sbProperValue.ToString();
+                    propVal = sbPropertyValue.ToString();
                 }
             }
             catch (Exception ex)
