@@ -148,8 +148,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
                     zipStream.PutNextEntry(newEntry);
                     
                     var buffer = File.ReadAllBytes(fullName);
-                    var sourceBytes = buffer.Length;
-                    zipStream.Write(buffer, 0, sourceBytes);
+                    zipStream.Write(buffer, 0, buffer.Length);
                 }
                 catch (Exception e)
                 {
@@ -188,8 +187,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
                     zipStream.PutNextEntry(newEntry);
 
                     var buffer = File.ReadAllBytes(fullName);
-                    var sourceBytes = buffer.Length;
-                    zipStream.Write(buffer, 0, sourceBytes);
+                    zipStream.Write(buffer, 0, buffer.Length);
                 }
                 catch (Exception e)
                 {
