@@ -256,17 +256,17 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <returns>returns negative, zero, or positive correspond to less than, equals, or greater than compare result</returns>
         public static int CompareVersionRangeResult(string versionToBeChkd, string compInstldVersion)
         {
-            Version versionToBeChecked = null;
+            Version installedVersion = null;
             int compareResult;
 
             try
             {
                 // Execute some actual logic
-                System.Version.TryParse(compInstldVersion, out versionToBeChecked);
+                System.Version.TryParse(compInstldVersion, out installedVersion);
                 // No null or empty guard here unlike the other methods; an unparsable installed
                 // version gives -2, which callers must not read as "less than".
-                compareResult = versionToBeChecked != null
-                    ? VersionRangeChecker.Instance.CompareVersionRangeResult(versionToBeChkd, versionToBeChecked)
+                compareResult = installedVersion != null
+                    ? VersionRangeChecker.Instance.CompareVersionRangeResult(versionToBeChkd, installedVersion)
                     : -2;
             }
             catch
