@@ -26,16 +26,16 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 Log.Detailed.Require(key != string.Empty);
                 Log.Detailed.Require(value != string.Empty);
                 
-                object desSubKeyName = regKey.GetValue(key);
+                object regValue = regKey.GetValue(key);
                 // The value is written only if it is missing or different, which avoids needless
                 // writes.
-                if (desSubKeyName == null)
+                if (regValue == null)
                 {
                     regKey.SetValue(key, value);
                 }
                 else
                 {
-                    if (!desSubKeyName.ToString().Equals(value))
+                    if (!regValue.ToString().Equals(value))
                     {
                         regKey.SetValue(key, value);
                     }
