@@ -343,21 +343,21 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // earlier to the cached document.
             foreach (IComponentInfo compInfo in distributedComponents)
             {
-                IComponentResult compInstalldata = ((IVersionChecker)this).CheckIfComponentInstalled(compInfo);
-                Log.Detailed.Require(compInstalldata != null,
+                IComponentResult compInstallState = ((IVersionChecker)this).CheckIfComponentInstalled(compInfo);
+                Log.Detailed.Require(compInstallState != null,
                     string.Format("Failed to check if the distributed component {0} is installed.", compInfo.CompName));
-                if (compInstalldata.GetCompInstallData == null)
+                if (compInstallState.GetCompInstallData == null)
                 {
                     string.Format("Failed to get the installation information about distributed  component {0}", compInfo.CompName);
                     continue;
                 }
-                if (!compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.Installed) &&
-                    !compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled) &&
-                    !compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
+                if (!compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.Installed) &&
+                    !compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled) &&
+                    !compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
                 {
                     continue;
                 }
-                newestInstalledComps.Add(compInstalldata.GetCompInstallData);
+                newestInstalledComps.Add(compInstallState.GetCompInstallData);
             }
             Log.Detailed.Require(newestInstalledComps != null);
 
