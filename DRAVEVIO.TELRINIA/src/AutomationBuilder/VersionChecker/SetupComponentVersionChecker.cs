@@ -546,7 +546,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     case REGTYPE_VERSIONCOMPARE:
                         // If either version fails to parse, the result stays NotInstalled instead
                         // of throwing.
-                        if (!(Version.TryParse(expectedValue, out Version v1) && Version.TryParse(regValue.ToString(), out Version v2)))
+                        if (!(Version.TryParse(expectedValue, out Version expectedVersion) && Version.TryParse(regValue.ToString(), out Version registryVersion)))
                         {
                             break;
                         }
@@ -554,7 +554,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // The registry value is compared against the expected one, so a positive
                         // result means the installed version is newer. For example, 2.1 against
                         // 2.0 gives NewerVersionInstalled.
-                        result = v2.CompareTo(v1);
+                        result = registryVersion.CompareTo(expectedVersion);
                         if (result > 0)
                         {
                             retVal = ComponentInstalledStatus.NewerVersionInstalled;
