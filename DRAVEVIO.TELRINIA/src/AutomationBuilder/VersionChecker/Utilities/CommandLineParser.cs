@@ -261,25 +261,25 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 {
                     // If the line starts with a quote, the exe name ends at the matching quote.
                     // Otherwise it ends at the first space.
-                    int cpos = -1;
+                    int nPosition = -1;
                     switch( cmdLine[0] )
                     {
                         case '"':
-                            cpos = cmdLine.IndexOf( '"', 1 );
+                            nPosition = cmdLine.IndexOf( '"', 1 );
                             break;
                         case '\'':
-                            cpos = cmdLine.IndexOf( '\'', 1 );
+                            nPosition = cmdLine.IndexOf( '\'', 1 );
                             break;
                         default:
-                            cpos = cmdLine.IndexOf( ' ', 1 );
+                            nPosition = cmdLine.IndexOf( ' ', 1 );
                             break;
                     }
                     // When there is no closing quote or no space, the line is the exe name alone
                     // and an empty string is returned. After a closing quote, the leading space
                     // stays in the result, and ParsePart skips it.
-                    if( cpos >= 0 && cpos < cmdLine.Length )
+                    if( nPosition >= 0 && nPosition < cmdLine.Length )
                     {
-                        return cmdLine.Substring( cpos + 1 );
+                        return cmdLine.Substring( nPosition + 1 );
                     }
                 }
 
