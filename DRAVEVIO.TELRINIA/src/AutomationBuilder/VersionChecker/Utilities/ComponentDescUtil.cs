@@ -50,7 +50,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         {
             // Starts as Installed, so a collection with no key files and no version is reported as
             // Installed.
-            var updatedISReturnValue = ComponentInstalledStatus.Installed;
+            var installedStatus = ComponentInstalledStatus.Installed;
 
             var hasKeyFile = keyFileCollection.KeyFiles?.Count > 0;
             var hasVersion = keyFileCollection.Version != null && !string.IsNullOrEmpty(keyFileCollection.RegPathVersion);
@@ -93,7 +93,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                             logMessages?.AppendLine("not exist = NotInstalled");
 
                             keyFilesAreInstalled = false;
-                            updatedISReturnValue = ComponentInstalledStatus.NotInstalled;
+                            installedStatus = ComponentInstalledStatus.NotInstalled;
                             // A missing key file ends the check at once and also skips the version
                             // check below.
                             break;
@@ -106,7 +106,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                             // A hash mismatch does not stop the loop or clear
                             // keyFilesAreInstalled, so the version check below can still override
                             // it.
-                            updatedISReturnValue = ComponentInstalledStatus.NotInstalled;
+                            installedStatus = ComponentInstalledStatus.NotInstalled;
                         }
                         else
                         {
@@ -116,7 +116,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                     else
                     {
                         keyFilesAreInstalled = false;
-                        updatedISReturnValue = ComponentInstalledStatus.NotInstalled;
+                        installedStatus = ComponentInstalledStatus.NotInstalled;
                         break;
                     }
                 }
@@ -127,7 +127,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             {
                 // The registry version is consulted only when there are no key files or a hash
                 // differed; matching hashes give Installed on their own.
-                if (!hasKeyFile || updatedISReturnValue == ComponentInstalledStatus.NotInstalled)
+                if (!hasKeyFile || installedStatus == ComponentInstalledStatus.NotInstalled)
                 {
                     // Get this software's version from the registry
                     var index = keyFileCollection.RegPathVersion.LastIndexOf('\\');
@@ -147,24 +147,24 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                         // already installed; equal versions leave the status as it was.
                         if (compareResult < 0)
                         {
-                            updatedISReturnValue = ComponentInstalledStatus.NewerVersionInstalled;
+                            installedStatus = ComponentInstalledStatus.NewerVersionInstalled;
                         }
                         else if (compareResult > 0)
                         {
-                            updatedISReturnValue = ComponentInstalledStatus.OlderVersionInstalled;
+                            installedStatus = ComponentInstalledStatus.OlderVersionInstalled;
                         }
 
-                        logMessages?.AppendLine(string.Format("= {0}", updatedISReturnValue));
+                        logMessages?.AppendLine(string.Format("= {0}", installedStatus));
                     }
                     else
                     {
                         // A missing or unparsable registry version counts as not installed.
-                        updatedISReturnValue = ComponentInstalledStatus.NotInstalled;
+                        installedStatus = ComponentInstalledStatus.NotInstalled;
                     }
                 }
             }
 
-            return updatedISReturnValue;
+            return installedStatus;
         }
     }
 }
