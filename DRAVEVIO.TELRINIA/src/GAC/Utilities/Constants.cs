@@ -21,8 +21,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
         internal const string ScriptFolderName = "NodeServer";
         internal const string TemporaryFilesFolder = "Temporary Files";
 
-        internal const string ExecutingAssemply_Setup = "DRAVEVIO_Setup.exe";
-        internal const string ExecutingAssemply_InstallationMngr = "Installation Manager.exe";
+        internal const string ExecutingAssembly_Setup = "DRAVEVIO_Setup.exe";
+        internal const string ExecutingAssembly_InstallationMngr = "Installation Manager.exe";
 
         /// <summary>
         /// Flag to enable version specific log.
