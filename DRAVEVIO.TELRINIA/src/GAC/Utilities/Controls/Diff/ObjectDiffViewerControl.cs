@@ -41,7 +41,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             _treeTableView.ExpandAll();
         }
 
-        private void PlcDiffViewerControl_SizeChanged(object sender, EventArgs e)
+        private void ObjectDiffViewerControl_SizeChanged(object sender, EventArgs e)
         {
             if (_treeTableView.Columns!=null && _treeTableView.Columns.Count>=3)
             {
@@ -199,7 +199,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Controls.Diff
             Controls.Add(_treeTableView);
             Name = "ObjectDiffViewerControl";
             Size = new Size(653, 371);
-            SizeChanged += PlcDiffViewerControl_SizeChanged;
+            SizeChanged += ObjectDiffViewerControl_SizeChanged;
             ResumeLayout(false);
         }
     }
