@@ -361,11 +361,11 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 				fileHashes.Clear();
 			fileTimestamps.Clear();
 
-			string tempdir = ProjectDirectory;
-			string[] files = Directory.GetFiles(tempdir, "*.*", SearchOption.AllDirectories);
+			string projectDirectory = ProjectDirectory;
+			string[] files = Directory.GetFiles(projectDirectory, "*.*", SearchOption.AllDirectories);
 			foreach (string path in files)
 			{
-				DateTime fileTimestamp = System.IO.File.GetLastWriteTimeUtc(System.IO.Path.Combine(tempdir, path));
+				DateTime fileTimestamp = System.IO.File.GetLastWriteTimeUtc(System.IO.Path.Combine(projectDirectory, path));
 				fileTimestamps.Add(path.ToLower(), fileTimestamp);
 				if (fileHashes != null)
 				{
