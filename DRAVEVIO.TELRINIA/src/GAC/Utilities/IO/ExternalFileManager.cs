@@ -741,8 +741,8 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 				this._isInZip = true;
 				if (ProjectDirectoryExistsAndContainsFiles())
 				{
-					int numberOfTrys = 0;
-					int maxNumberOfTrys = 10;
+					int numberOfTries = 0;
+					int maxNumberOfTries = 10;
 
 
 					// Starts dirty so the loop runs at least once.
@@ -752,7 +752,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 
 					do
 					{
-						numberOfTrys++;
+						numberOfTries++;
 
 						Dictionary<string, string> fileHashesTemp = new Dictionary<string, string>();
 						Dictionary<string, DateTime> fileTimestampsTemp = new Dictionary<string, DateTime>();
@@ -777,7 +777,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 						{ //Workaround for ID 99732, CoDeSys fails to open project
 							// A FileException on an earlier try is logged and retried; on the last
 							// try it is rethrown with the failing file names.
-							if (numberOfTrys < maxNumberOfTrys)
+							if (numberOfTries < maxNumberOfTries)
 							{
 
 								isDirty = true;
@@ -809,7 +809,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO
 							_platformAdapter.LogMessage("Zipped: " + _platformAdapter.GetName(ProjectHandle, ObjectGuid));
 						}
 
-					} while (numberOfTrys < maxNumberOfTrys & isDirty);
+					} while (numberOfTries < maxNumberOfTries & isDirty);
 				}
 				else
 				{
