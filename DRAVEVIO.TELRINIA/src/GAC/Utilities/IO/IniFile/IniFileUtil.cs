@@ -173,9 +173,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                 }
                 return sections;
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
-                throw new IniFileException(Resources.ERROR_ReadIniFile, exp);
+                throw new IniFileException(Resources.ERROR_ReadIniFile, ex);
             }
         }
 
@@ -247,10 +247,10 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                 }
                 return sections;
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
                 // A missing file also ends up here, wrapped as an IniFileException.
-                throw new IniFileException(string.Format(Resources.ERROR_ReadIniFile, iniFilePath), exp);
+                throw new IniFileException(string.Format(Resources.ERROR_ReadIniFile, iniFilePath), ex);
             }
         }
 
@@ -296,9 +296,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     file.Close();
                 }
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
-                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), exp);
+                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), ex);
             }
         }
 
@@ -321,9 +321,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     file.Close();
                 }
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
-                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), exp);
+                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), ex);
             }
         }
 
@@ -353,9 +353,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     file.Close();
                 }
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
-                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), exp);
+                throw new IniFileException(string.Format(Resources.ERROR_WriteIniFile, iniFilePath), ex);
             }
         }
 
@@ -378,9 +378,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.IO.IniFile
                     sb.AppendLine();
                 }
             }
-            catch (Exception exp)
+            catch (Exception ex)
             {
-                throw new IniFileException(Resources.ERROR_IniFileToStringFailed, exp);
+                throw new IniFileException(Resources.ERROR_IniFileToStringFailed, ex);
             }
 
             return sb.ToString();
