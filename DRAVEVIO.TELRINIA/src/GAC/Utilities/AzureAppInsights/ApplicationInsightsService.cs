@@ -91,8 +91,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.AzureAppInsights
         /// </summary>
         private string GetUserId()
         {
-            Guid guid = Guid.NewGuid();
-            string id = guid.ToString();
+            string id = Guid.NewGuid().ToString();
 
             try
             {
