@@ -53,23 +53,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     this.FileInfoData.FileDownloadedSize = Convert.ToUInt32(downloadedFileDetails.Length);
                 }
 
-                this.VallidateUriBeforeDownload(byteUsername, byteUserPwd);
+                this.ValidateUriBeforeDownload(byteUsername, byteUserPwd);
 
-                using (WebClient webclient = new WebClient())
+                using (WebClient webClient = new WebClient())
                 {
                     if (this.IsCancelAsyncRequested)
                     {
-                        webclient.CancelAsync();
+                        webClient.CancelAsync();
                         this.FileDownloadStatus = DownloadStatus.DownloadCanceled;
                         return;
                     }
 
                     Uri serverUri = new Uri(this.FileDownloadLink);
-                    webclient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.fileDownloader_DownloadFileCompleted);
-                    webclient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.webClient_DownloadProgressChanged);
-                    webclient.DownloadFile(serverUri, filePathName);
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.fileDownloader_DownloadFileCompleted);
+                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.webClient_DownloadProgressChanged);
+                    webClient.DownloadFile(serverUri, filePathName);
 
-                    while (webclient.IsBusy) // Wait for file to download completely before gauging filestream
+                    while (webClient.IsBusy) // Wait for file to download completely before gauging filestream
                     {
                     }
 
@@ -137,12 +137,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
         }
 
         /// <summary>
-        /// Vallidate the uri.
+        /// Validate the uri.
         /// </summary>
         /// <param name="byteUsername">The byte username.</param>
         /// <param name="bytePwd">The byte PWD.</param>
         /// <returns>true/false.</returns>
-        private bool VallidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
+        private bool ValidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
         {
             return this.IsWellFormedUri() && this.IsResponseReceivedFromUri(byteUsername, bytePwd);
         }

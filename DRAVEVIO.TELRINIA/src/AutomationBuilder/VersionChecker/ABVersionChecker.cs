@@ -343,21 +343,21 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // earlier to the cached document.
             foreach (IComponentInfo compInfo in distributedComponents)
             {
-                IComponentResult compInstalldata = ((IVersionChecker)this).CheckIfComponentInstalled(compInfo);
-                Log.Detailed.Require(compInstalldata != null,
+                IComponentResult compInstallState = ((IVersionChecker)this).CheckIfComponentInstalled(compInfo);
+                Log.Detailed.Require(compInstallState != null,
                     string.Format("Failed to check if the distributed component {0} is installed.", compInfo.CompName));
-                if (compInstalldata.GetCompInstallData == null)
+                if (compInstallState.GetCompInstallData == null)
                 {
                     string.Format("Failed to get the installation information about distributed  component {0}", compInfo.CompName);
                     continue;
                 }
-                if (!compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.Installed) &&
-                    !compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled) &&
-                    !compInstalldata.CompInstallStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
+                if (!compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.Installed) &&
+                    !compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.NewerVersionInstalled) &&
+                    !compInstallState.CompInstallStatus.Equals(ComponentInstalledStatus.OlderVersionInstalled))
                 {
                     continue;
                 }
-                newestInstalledComps.Add(compInstalldata.GetCompInstallData);
+                newestInstalledComps.Add(compInstallState.GetCompInstallData);
             }
             Log.Detailed.Require(newestInstalledComps != null);
 
@@ -652,11 +652,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // The two comparisons take their arguments in opposite order. With a plain compare, a
             // positive result means the matched version is above the checked one, which is
             // reported as NewerVersionInstalled.
-            int res = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
             // Exact mode accepts only equality. Anything else is NotInstalled.
             if (exact)
             {// Sould be equal and no patch to be installed in either case.
-                if (res == 0)
+                if (compareResult == 0)
                 {
                     return ComponentInstalledStatus.Installed;
                 }
@@ -667,19 +667,19 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             }
             else
             {
-                if (res == 0)
+                if (compareResult == 0)
                 {
                     return ComponentInstalledStatus.Installed;
                 }
-                else if(res == -2)
+                else if(compareResult == -2)
                 {//Can happen in patch case
                     return ComponentInstalledStatus.NotInstalled;
                 }
-                else if (res > 0)
+                else if (compareResult > 0)
                 {
                     return ComponentInstalledStatus.NewerVersionInstalled;
                 }
-                else if (res < 0)
+                else if (compareResult < 0)
                 {
                     return ComponentInstalledStatus.OlderVersionInstalled;
                 }
@@ -819,13 +819,13 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             List<IComponentInstallData> installedComponentLst = new List<IComponentInstallData>();
             // Customer packages are read first because reading them adds their components to the
             // cached document, so the next call sees them too.
-            IList<IComponentInstallData> customePkgInstalledList = GetCustomerPackages(abVersionDescFile, customerPkgScope);
+            IList<IComponentInstallData> customerPkgInstalledList = GetCustomerPackages(abVersionDescFile, customerPkgScope);
             IList<IComponentInstallData> abVersionInstalledList = ((IVersionChecker)this).GetInstalledComponentLst(abVersionDescFile);
             // A null list means the scope folder does not exist or reading failed before any
             // package was processed.
-            if (customePkgInstalledList != null)
+            if (customerPkgInstalledList != null)
             {
-                installedComponentLst.AddRange(customePkgInstalledList);
+                installedComponentLst.AddRange(customerPkgInstalledList);
             }
 
             if (abVersionInstalledList != null)

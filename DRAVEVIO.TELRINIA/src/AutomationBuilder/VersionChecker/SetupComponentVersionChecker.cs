@@ -441,7 +441,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 //// Action: Do versioncompare from registry.
                 //// None of the entries are of type versioncompare
                 //// Action: version taken from installchecks will be returned.
-                bool valuePoulatedFromRegistry = keyAndValueType.Where(x => x.Value.Item2.Equals("versioncompare", StringComparison.OrdinalIgnoreCase)).Count() == 1;
+                bool valuePopulatedFromRegistry = keyAndValueType.Where(x => x.Value.Item2.Equals("versioncompare", StringComparison.OrdinalIgnoreCase)).Count() == 1;
 
                 foreach (KeyValuePair<string, Tuple<string, string>> keyValuePair in keyAndValueType)
                 {
@@ -473,7 +473,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // checked.
                         return retVal;
                     }
-                    else if (valuePoulatedFromRegistry &&
+                    else if (valuePopulatedFromRegistry &&
                              regType == REGTYPE_VERSIONCOMPARE &&
                              Version.TryParse(regValue.ToString(), out Version result))
                     {
@@ -546,7 +546,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     case REGTYPE_VERSIONCOMPARE:
                         // If either version fails to parse, the result stays NotInstalled instead
                         // of throwing.
-                        if (!(Version.TryParse(expectedValue, out Version v1) && Version.TryParse(regValue.ToString(), out Version v2)))
+                        if (!(Version.TryParse(expectedValue, out Version expectedVersion) && Version.TryParse(regValue.ToString(), out Version registryVersion)))
                         {
                             break;
                         }
@@ -554,7 +554,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // The registry value is compared against the expected one, so a positive
                         // result means the installed version is newer. For example, 2.1 against
                         // 2.0 gives NewerVersionInstalled.
-                        result = v2.CompareTo(v1);
+                        result = registryVersion.CompareTo(expectedVersion);
                         if (result > 0)
                         {
                             retVal = ComponentInstalledStatus.NewerVersionInstalled;
@@ -639,20 +639,20 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // The buffer is 32 chars for VersionString. The return code is not checked, so
                     // a longer value or a failed query leaves text that the TryParse below
                     // rejects.
-                    int productBuf = 32;
-                    StringBuilder productVersion = new StringBuilder(productBuf);
-                    int dateBuf;
+                    int productVersionSize = 32;
+                    StringBuilder productVersion = new StringBuilder(productVersionSize);
+                    int installDateSize;
                     StringBuilder installedDate;
 
                     try
                     {
                         // Get version
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", productVersion, ref productBuf);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "VersionString", productVersion, ref productVersionSize);
 
                         // Get install date
-                        dateBuf = 512;
-                        installedDate = new StringBuilder(dateBuf);
-                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installedDate, ref dateBuf);
+                        installDateSize = 512;
+                        installedDate = new StringBuilder(installDateSize);
+                        NativeMethods.MsiGetProductInfo(productCodeToFind, "InstallDate", installedDate, ref installDateSize);
 
                         // MSI InstallDate is yyyyMMdd. Failing to parse it is treated as a system
                         // error, even when the version is valid.
@@ -1082,7 +1082,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <returns></returns>
         private string RebuildPathForKeyFiles(string filePath)
         {
-            string ret = filePath;
+            string resultFilePath = filePath;
 
             try
             {
@@ -1091,9 +1091,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // "<folder>\bin\a.dll".
                 if (filePath.StartsWith(".") && !string.IsNullOrEmpty(this.destinationProductKeyForKeyFiles))
                 {
-                    ret = InstallerUtilities.GetInstallationFolderPath(destinationProductKeyForKeyFiles);
+                    resultFilePath = InstallerUtilities.GetInstallationFolderPath(destinationProductKeyForKeyFiles);
 
-                    ret = ret + filePath.Substring(filePath.IndexOf("\\"));
+                    resultFilePath = resultFilePath + filePath.Substring(filePath.IndexOf("\\"));
                 }
             }
             catch (Exception ex)
@@ -1103,7 +1103,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 return null;
             }
 
-            return ret;
+            return resultFilePath;
         }
 
         /// <summary>

@@ -26,16 +26,16 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 Log.Detailed.Require(key != string.Empty);
                 Log.Detailed.Require(value != string.Empty);
                 
-                object desSubKeyName = regKey.GetValue(key);
+                object regValue = regKey.GetValue(key);
                 // The value is written only if it is missing or different, which avoids needless
                 // writes.
-                if (desSubKeyName == null)
+                if (regValue == null)
                 {
                     regKey.SetValue(key, value);
                 }
                 else
                 {
-                    if (!desSubKeyName.ToString().Equals(value))
+                    if (!regValue.ToString().Equals(value))
                     {
                         regKey.SetValue(key, value);
                     }
@@ -155,9 +155,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             string keyValue = string.Empty;
             RegistryView registryView = Environment.Is64BitOperatingSystem ? RegistryView.Registry64 : RegistryView.Registry32;
 
-            using (RegistryKey hkml = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView))
+            using (RegistryKey localMachine = RegistryKey.OpenBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, registryView))
             {
-                using (RegistryKey regKey = hkml.OpenSubKey(regPath32))
+                using (RegistryKey regKey = localMachine.OpenSubKey(regPath32))
                 {
                     if (regKey != null)
                     {
@@ -169,7 +169,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 // for 64bit system
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    using (RegistryKey regKey64 = hkml.OpenSubKey(regPath64))
+                    using (RegistryKey regKey64 = localMachine.OpenSubKey(regPath64))
                     {
                         if (regKey64 != null)
                         {

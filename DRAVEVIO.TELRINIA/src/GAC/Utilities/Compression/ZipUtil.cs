@@ -148,8 +148,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
                     zipStream.PutNextEntry(newEntry);
                     
                     var buffer = File.ReadAllBytes(fullName);
-                    var sourceBytes = buffer.Length;
-                    zipStream.Write(buffer, 0, sourceBytes);
+                    zipStream.Write(buffer, 0, buffer.Length);
                 }
                 catch (Exception e)
                 {
@@ -188,8 +187,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
                     zipStream.PutNextEntry(newEntry);
 
                     var buffer = File.ReadAllBytes(fullName);
-                    var sourceBytes = buffer.Length;
-                    zipStream.Write(buffer, 0, sourceBytes);
+                    zipStream.Write(buffer, 0, buffer.Length);
                 }
                 catch (Exception e)
                 {
@@ -376,9 +374,9 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Compression
         private static string FindCommonPath(string separator, List<string> paths)
         {
             string commonPath = string.Empty;
-            var seperatedPaths = paths.First(x => x.Length == paths.Max(y => y.Length)).Split(new string[] { separator }, StringSplitOptions.RemoveEmptyEntries).ToList().AsEnumerable();
+            var separatedPaths = paths.First(x => x.Length == paths.Max(y => y.Length)).Split(new string[] { separator }, StringSplitOptions.RemoveEmptyEntries).ToList().AsEnumerable();
 
-            foreach (string pathSegment in seperatedPaths)
+            foreach (string pathSegment in separatedPaths)
             {
                 if (commonPath.Length == 0 && paths.All(x => x.StartsWith(pathSegment)))
                 {
