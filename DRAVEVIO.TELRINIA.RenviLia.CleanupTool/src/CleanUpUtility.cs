@@ -23,10 +23,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
     public class CleanUpUtility
     {
         #region Private Members
-        private bool _loadConigurationSucceded = true;
-        private bool _cleanAutomationBuilderSucceded = true;
-        private bool _cleanPanelBuilderSucceded = true;
-        private bool _cleanDriveComposerSucceded = true;
+        private bool _loadConfigurationSucceeded = true;
+        private bool _cleanAutomationBuilderSucceeded = true;
+        private bool _cleanPanelBuilderSucceeded = true;
+        private bool _cleanDriveComposerSucceeded = true;
         private bool _uneventfulCleanUp = true;
         private CleanUpConfiguration CleanUpConfigurationData;
         private const string HKEY_LOCAL_MACHINE = "HKEY_LOCAL_MACHINE";
@@ -52,21 +52,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConigurationSucceded = LoadCleanUpConiguration();
-                if (_loadConigurationSucceded)
+                _loadConfigurationSucceeded = LoadCleanUpConiguration();
+                if (_loadConfigurationSucceeded)
                 {
-                    _cleanAutomationBuilderSucceded = ClearAutomationBuilder();
+                    _cleanAutomationBuilderSucceeded = ClearAutomationBuilder();
 
                     // In silent mode the Automation Builder cleanup always runs. The other two run
                     // only when their section is present in the configuration.
                     if (CleanUpConfigurationData.PanelBuilderCleanUp != null)
                     {
-                        _cleanPanelBuilderSucceded = ClearPanelBuilder();
+                        _cleanPanelBuilderSucceeded = ClearPanelBuilder();
                     }
 
                     if (CleanUpConfigurationData.DriveComposerProCleanup != null)
                     {
-                        _cleanDriveComposerSucceded = ClearDriveComposerPro();
+                        _cleanDriveComposerSucceeded = ClearDriveComposerPro();
                     }
                 }
                 Log.Detailed.LogInformation("Finished CleanUp Activity");
@@ -76,7 +76,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 _uneventfulCleanUp = false;
                 Log.Detailed.LogInformation("Full Clean up might not have succeded, the clean up ended with following Exception : {0} occured in {1}{2} at {3}", exp.Message, Environment.NewLine, exp.StackTrace, exp.Source);
             }
-            SetExitCode(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
+            SetExitCode(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConigurationSucceded = LoadCleanUpConiguration();
-                if (_loadConigurationSucceded)
+                _loadConfigurationSucceeded = LoadCleanUpConiguration();
+                if (_loadConfigurationSucceeded)
                 {
                     // Items are matched by their exact display text. Any other text is ignored,
                     // and its flag stays true.
@@ -98,15 +98,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     {
                         if (item.ToString() == "Automation Builder")
                         {
-                            _cleanAutomationBuilderSucceded = ClearAutomationBuilder();
+                            _cleanAutomationBuilderSucceeded = ClearAutomationBuilder();
                         }
                         else if (item.ToString() == "Panel Builder")
                         {
-                            _cleanPanelBuilderSucceded = ClearPanelBuilder();
+                            _cleanPanelBuilderSucceeded = ClearPanelBuilder();
                         }
                         else if (item.ToString() == "Drive Composer")
                         {
-                            _cleanDriveComposerSucceded = ClearDriveComposerPro();
+                            _cleanDriveComposerSucceeded = ClearDriveComposerPro();
                         }
                     }
                 }
@@ -120,23 +120,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             // The message box is shown only in UI mode. Silent mode reports through the exit code
             // and the log alone.
-            InformUserAboutCleanUpResult(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
-            SetExitCode(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
+            InformUserAboutCleanUpResult(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
+            SetExitCode(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
         }
 
         /// <summary>
         /// Method to set exit code
         /// </summary>
-        /// <param name="loadConigurationSucceded"></param>
-        /// <param name="cleanAutomationBuilderSucceded"></param>
-        /// <param name="cleanPanelBuilderSucceded"></param>
-        /// <param name="cleanDriveComposerSucceded"></param>
+        /// <param name="loadConfigurationSucceeded"></param>
+        /// <param name="cleanAutomationBuilderSucceeded"></param>
+        /// <param name="cleanPanelBuilderSucceeded"></param>
+        /// <param name="cleanDriveComposerSucceeded"></param>
         /// <param name="uneventfulCleanUp"></param>
-        private static void SetExitCode(bool loadConigurationSucceded, bool cleanAutomationBuilderSucceded, bool cleanPanelBuilderSucceded, bool cleanDriveComposerSucceded, bool uneventfulCleanUp)
+        private static void SetExitCode(bool loadConfigurationSucceeded, bool cleanAutomationBuilderSucceeded, bool cleanPanelBuilderSucceeded, bool cleanDriveComposerSucceeded, bool uneventfulCleanUp)
         {
             // Exit code 0 needs every flag to be true. The product flags start as true, so a
             // product that was skipped or not selected counts as succeeded.
-            if (loadConigurationSucceded && cleanAutomationBuilderSucceded && cleanPanelBuilderSucceded && cleanDriveComposerSucceded && uneventfulCleanUp)
+            if (loadConfigurationSucceeded && cleanAutomationBuilderSucceeded && cleanPanelBuilderSucceeded && cleanDriveComposerSucceeded && uneventfulCleanUp)
                 Environment.ExitCode = 0;
             else
                 Environment.ExitCode = 1;
@@ -145,35 +145,35 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to inform user about clean up result
         /// </summary>
-        /// <param name="loadConigurationSucceded"></param>
-        /// <param name="cleanAutomationBuilderSucceded"></param>
-        /// <param name="cleanPanelBuilderSucceded"></param>
-        /// <param name="cleanDriveComposerSucceded"></param>
+        /// <param name="loadConfigurationSucceeded"></param>
+        /// <param name="cleanAutomationBuilderSucceeded"></param>
+        /// <param name="cleanPanelBuilderSucceeded"></param>
+        /// <param name="cleanDriveComposerSucceeded"></param>
         /// <param name="uneventfulCleanUp"></param>
-        private static void InformUserAboutCleanUpResult(bool loadConigurationSucceded, bool cleanAutomationBuilderSucceded, 
-            bool cleanPanelBuilderSucceded, bool cleanDriveComposerSucceded, bool uneventfulCleanUp)
+        private static void InformUserAboutCleanUpResult(bool loadConfigurationSucceeded, bool cleanAutomationBuilderSucceeded, 
+            bool cleanPanelBuilderSucceeded, bool cleanDriveComposerSucceeded, bool uneventfulCleanUp)
         {
             // Only the failed parts are listed. An exception caught at the top level changes the
             // message but adds no line to the list.
             StringBuilder result = new StringBuilder();
-            if (!loadConigurationSucceded)
+            if (!loadConfigurationSucceeded)
             {
                 result.Append("- Load Cleanup Configuration \n");
             }
-            if (!cleanAutomationBuilderSucceded)
+            if (!cleanAutomationBuilderSucceeded)
             {
                 result.Append("- Automation Builder \n");
             }
-            if (!cleanPanelBuilderSucceded)
+            if (!cleanPanelBuilderSucceeded)
             {
                 result.Append("- Panel Builder \n");
             }
-            if (!cleanDriveComposerSucceded)
+            if (!cleanDriveComposerSucceeded)
             {
                 result.Append("- Drive Composer \n");
             }
 
-            if (loadConigurationSucceded && cleanAutomationBuilderSucceded && cleanPanelBuilderSucceded && cleanDriveComposerSucceded && uneventfulCleanUp)
+            if (loadConfigurationSucceeded && cleanAutomationBuilderSucceeded && cleanPanelBuilderSucceeded && cleanDriveComposerSucceeded && uneventfulCleanUp)
             {
                 MessageBox.Show(Resources.CleanUpSuccessfull, "Automation Builder CleanUp Tool", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
