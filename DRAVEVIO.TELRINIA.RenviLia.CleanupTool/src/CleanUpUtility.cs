@@ -52,7 +52,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConfigurationSucceeded = LoadCleanUpConiguration();
+                _loadConfigurationSucceeded = LoadCleanUpConfiguration();
                 if (_loadConfigurationSucceeded)
                 {
                     _cleanAutomationBuilderSucceeded = ClearAutomationBuilder();
@@ -89,7 +89,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConfigurationSucceeded = LoadCleanUpConiguration();
+                _loadConfigurationSucceeded = LoadCleanUpConfiguration();
                 if (_loadConfigurationSucceeded)
                 {
                     // Items are matched by their exact display text. Any other text is ignored,
@@ -811,7 +811,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// Method to load cleanup configuration
         /// </summary>
         /// <returns>true when successfully loaded the configuration false otherwise</returns>
-        public bool LoadCleanUpConiguration()
+        public bool LoadCleanUpConfiguration()
         {
             bool isLoadSuccesful = true;
             // The embedded configuration is written to the temp folder and then deserialised from
