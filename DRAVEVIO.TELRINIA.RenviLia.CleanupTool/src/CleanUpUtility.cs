@@ -316,25 +316,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Deletes folders specified in the folderToDelete array
         /// </summary>
-        /// <param name="folderstodelete">array of folders to delete</param>
+        /// <param name="foldersToDelete">array of folders to delete</param>
         /// <returns>true when folder is deleted False otherwise</returns>
-        private bool DeleteFolders(object[] folderstodelete)
+        private bool DeleteFolders(object[] foldersToDelete)
         {
-            bool processSuccessfull = true;
+            bool processSuccessful = true;
 
             // Recursively delete all the files and folders
-            if (CleanUpConfigurationData != null && folderstodelete != null && folderstodelete.Any())
+            if (CleanUpConfigurationData != null && foldersToDelete != null && foldersToDelete.Any())
             {
-                foreach (object folderToDeleteObject in folderstodelete)
+                foreach (object folderToDeleteObject in foldersToDelete)
                 {
-                    XmlNode[] fodlerToDeleteArray = folderToDeleteObject as XmlNode[];
-                    if (fodlerToDeleteArray != null && fodlerToDeleteArray.Any())
+                    XmlNode[] folderToDeleteArray = folderToDeleteObject as XmlNode[];
+                    if (folderToDeleteArray != null && folderToDeleteArray.Any())
                     {
-                        string folderToDelete = fodlerToDeleteArray.FirstOrDefault().Value;
+                        string folderToDelete = folderToDeleteArray.FirstOrDefault().Value;
                         try
                         {
                             if (!DeleteFolder(folderToDelete))
-                                processSuccessfull = false;
+                                processSuccessful = false;
                         }
                         catch (Exception exp)
                         {
@@ -343,7 +343,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     }
                 }
             }
-            return processSuccessfull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of folders is successfull false otherwise</returns>
         private bool DeleteFolder(string directoryName)
         {
-            bool processSuccessfull = true;
+            bool processSuccessful = true;
             try
             {
                 string directoryNameResolved = directoryName;
@@ -423,10 +423,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             catch (Exception exp)
             {
-                processSuccessfull = false;
+                processSuccessful = false;
                 Log.Detailed.LogError(exp, "Failed to delete the folder: " + directoryName);
             }
-            return processSuccessfull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of files is successfull false otherwise</returns>
         private bool DeleteFiles()
         {
-            bool processSuccessFull = true;
+            bool processSuccessful = true;
 
             // A missing or empty file list returns true.
             if (CleanUpConfigurationData != null && CleanUpConfigurationData.FilesToDelete != null && CleanUpConfigurationData.FilesToDelete.Any())
@@ -469,7 +469,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                                     {
                                         // Only a failed delete of an existing file marks failure.
                                         // A missing file is logged and counts as success.
-                                        processSuccessFull = false;
+                                        processSuccessful = false;
                                         Log.Detailed.LogError(exp, "Failed to delete: " + fileToDelete);
                                     }
                                 }
@@ -486,7 +486,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     }
                 }
             }
-            return processSuccessFull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -725,25 +725,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to retrieve all registry cleanup file names
         /// </summary>
-        /// <param name="cleanupconfigurationresistrycleanup"></param>
+        /// <param name="registrycleanup"></param>
         /// <returns>List of registry cleanup file names</returns>
-        private List<string> GetAllRegistryCleanUpFileNames(CleanUpConfigurationRegistryCleanUp cleanupconfigurationresistrycleanup)
+        private List<string> GetAllRegistryCleanUpFileNames(CleanUpConfigurationRegistryCleanUp registrycleanup)
         {
             object[] registryFilesRegEntries = null;
             List<string> registryFiles = new List<string>();
 
-            if (CleanUpConfigurationData == null || cleanupconfigurationresistrycleanup == null)
+            if (CleanUpConfigurationData == null || registrycleanup == null)
                 return null;
 
             // Only the list for the current OS bitness is used. If that list is missing or empty,
             // no files are returned, even when the other list has entries.
-            if (Environment.Is64BitOperatingSystem && (cleanupconfigurationresistrycleanup.RegistryFiles64 != null && cleanupconfigurationresistrycleanup.RegistryFiles64.Any()))
+            if (Environment.Is64BitOperatingSystem && (registrycleanup.RegistryFiles64 != null && registrycleanup.RegistryFiles64.Any()))
             {
-                registryFilesRegEntries = cleanupconfigurationresistrycleanup.RegistryFiles64;
+                registryFilesRegEntries = registrycleanup.RegistryFiles64;
             }
-            else if (!Environment.Is64BitOperatingSystem && (cleanupconfigurationresistrycleanup.RegistryFiles32 != null && cleanupconfigurationresistrycleanup.RegistryFiles32.Any()))
+            else if (!Environment.Is64BitOperatingSystem && (registrycleanup.RegistryFiles32 != null && registrycleanup.RegistryFiles32.Any()))
             {
-                registryFilesRegEntries = cleanupconfigurationresistrycleanup.RegistryFiles32;
+                registryFilesRegEntries = registrycleanup.RegistryFiles32;
             }
 
             if (registryFilesRegEntries != null && registryFilesRegEntries.Any())
@@ -813,7 +813,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when successfully loaded the configuration false otherwise</returns>
         public bool LoadCleanUpConfiguration()
         {
-            bool isLoadSuccesful = true;
+            bool isLoadSuccessful = true;
             // The embedded configuration is written to the temp folder and then deserialised from
             // that copy.
             string filePath = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
@@ -839,12 +839,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             catch (Exception exp)
             {
-                isLoadSuccesful = false;
+                isLoadSuccessful = false;
                 // On failure the configuration is cleared, so the callers skip every product step.
                 CleanUpConfigurationData = null;
                 Log.Detailed.LogInformation("An error occured while reading cleanup configuration file, it ended with exception :{0}{1}", Environment.NewLine, exp.Message);
             }
-            return isLoadSuccesful;
+            return isLoadSuccessful;
         }
 
         /// <summary>
@@ -933,7 +933,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of registry keys is successfull false otherwise</returns>
         private bool DeleteRegistryKey(string keyPath)
         {
-            string keyPathtoDelelete = keyPath;
+            string keyPathToDelete = keyPath;
             bool returnValue = true;
             bool entriesDeleted = false;
 
@@ -943,46 +943,46 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 // success, while an unknown root counts as failure.
                 if (keyPath.StartsWith(LOCALMACHINE) || keyPath.StartsWith(HKEY_LOCAL_MACHINE))
                 {
-                    keyPathtoDelelete = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
-                    if (Registry.LocalMachine.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
+                    if (Registry.LocalMachine.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.LocalMachine.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.LocalMachine.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CURRENTUSER) || keyPath.StartsWith(HKEY_CURRENT_USER))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
-                    if (Registry.CurrentUser.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
+                    if (Registry.CurrentUser.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.CurrentUser.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.CurrentUser.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CLASSESROOT) || keyPath.StartsWith(HKEY_CLASSES_ROOT))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
-                    if (Registry.ClassesRoot.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
+                    if (Registry.ClassesRoot.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.ClassesRoot.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.ClassesRoot.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    keyPathtoDelelete = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
-                    if (Registry.Users.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
+                    if (Registry.Users.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.Users.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.Users.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CURRENTCONFIG) || keyPath.StartsWith(HKEY_CURRENT_CONFIG))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
-                    if (Registry.CurrentConfig.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
+                    if (Registry.CurrentConfig.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.CurrentConfig.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.CurrentConfig.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
