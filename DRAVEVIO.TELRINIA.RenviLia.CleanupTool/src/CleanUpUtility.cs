@@ -376,7 +376,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         // All files are listed first, including those in subfolders, so each one
                         // can be unlocked and deleted on its own.
                         FileInfo[] fileList = delDirInfo.GetFiles("*.*", SearchOption.AllDirectories);
-                        bool removesubDirFailed = false;
+                        bool cleanupToolFileKept = false;
                         foreach (FileInfo fileToDelete in fileList)
                         {
                             try
@@ -387,7 +387,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                                 // removed.
                                 if (fileToDelete.Name.Contains(CleanupToolFileName))
                                 {
-                                    removesubDirFailed = true;
+                                    cleanupToolFileKept = true;
                                     continue;
                                 }
                                 // Setting Normal clears the read-only attribute, which would
@@ -404,7 +404,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         }
                         // This only happens when no CleanupTool file was found anywhere under the
                         // folder. Otherwise the folder and those files stay on disk.
-                        if (!removesubDirFailed)
+                        if (!cleanupToolFileKept)
                         {
                             delDirInfo.Attributes = FileAttributes.Normal;
                             delDirInfo.Delete(true);
@@ -502,16 +502,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             List<string> fileNames = GetAllRegistryCleanUpFileNames(registrycleanup);
             if (fileNames != null)
             {
-                foreach (string id in fileNames)
+                foreach (string fileName in fileNames)
                 {
                     try
                     {
-                        processSuccessful &= InstallRegFile(id);
+                        processSuccessful &= InstallRegFile(fileName);
                     }
                     catch (Exception exp)
                     {
                         processSuccessful = false;
-                        Log.Detailed.LogError(exp, "Failed to remove registry: " + id);
+                        Log.Detailed.LogError(exp, "Failed to remove registry: " + fileName);
                     }
                 }
             }
@@ -913,10 +913,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
 
             if (registries != null)
             {
-                foreach (string id in registries)
+                foreach (string keyPath in registries)
                 {
                     // Should continue the deleting other keys, irrespective true or false return
-                    if (!DeleteRegistryKey(id))
+                    if (!DeleteRegistryKey(keyPath))
                     {
                         regDeleteSuccess = false;
                     }
@@ -1125,9 +1125,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     {
                         //retrieve versions to remove
                         List<string> versionsToRemove = new List<string>();
-                        foreach (var versionsTemp in key.GetSubKeyNames())
+                        foreach (var subKeyName in key.GetSubKeyNames())
                         {
-                            var versions = key.OpenSubKey(versionsTemp).GetValue(subKeyNameVersions) as string[];
+                            var versions = key.OpenSubKey(subKeyName).GetValue(subKeyNameVersions) as string[];
                             if (versions != null)
                             {
                                 versionsToRemove.AddRange(versions);
