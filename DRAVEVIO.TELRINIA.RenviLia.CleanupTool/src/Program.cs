@@ -75,8 +75,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
 
                 // This is the runtime CLR version, not the framework release, so 4.8 shows as a
                 // 4.0.30319-style number.
-                string DotnetVersion = Environment.Version.ToString();
-                message.Append(".NET version: " + DotnetVersion);
+                message.Append(".NET version: " + Environment.Version.ToString());
                 message.Append(Environment.NewLine);
             }
             catch { }
