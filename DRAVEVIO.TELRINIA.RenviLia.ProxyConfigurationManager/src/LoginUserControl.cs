@@ -15,7 +15,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// must be set before the credentials are checked.
         /// </summary>
         private string componentDownloadLink = string.Empty;
-        private bool isCredentialsMadatory = false;
+        private bool isCredentialsMandatory = false;
         private bool hasUserConfiguredCredentials = false;
         /// <summary>
         /// Default contructor for LoginUserControl.
@@ -39,10 +39,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// </summary>
         public bool IsCredentialsMandatory
         {
-            get { return this.isCredentialsMadatory; }
+            get { return this.isCredentialsMandatory; }
             set 
             {
-                this.isCredentialsMadatory = value;
+                this.isCredentialsMandatory = value;
                 // Setting Checked fires CheckedChanged, which already updates the flag and the
                 // panel. The lines below set the same values explicitly, so the result does not
                 // depend on whether the event fired.
@@ -91,7 +91,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         {
             // Blank fields are flagged only when credentials are mandatory. Otherwise any shown
             // error is simply cleared.
-            if(this.isCredentialsMadatory)
+            if(this.isCredentialsMandatory)
             {
                 if (String.IsNullOrEmpty(this.txtbxUsername.Text))
                 {
@@ -112,7 +112,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <param name="e"></param>
         private void txtbxDwp_Leave(object sender, EventArgs e)
         {
-            if(this.isCredentialsMadatory)
+            if(this.isCredentialsMandatory)
             {
                 if (String.IsNullOrEmpty(this.txtbxDwp.Text))
                 {
@@ -130,7 +130,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         /// <returns>Returns true if error provider has error.</returns>
         internal bool HasErrors()
         {
-            if (this.isCredentialsMadatory)
+            if (this.isCredentialsMandatory)
             {
                 // The result is false only when credentials are mandatory and both fields hold
                 // text. In every other state, including non-mandatory, the result is true.
