@@ -47,13 +47,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
   /// This method will auto detect the proxy setting first and if fails will go for manual proxy settings from the User.
   /// This is also the common method or the entry point for the proxy configuration!
   /// </summary>
-  public void GetProxySettingsToDownloadComponent(string componentName, bool isSkipAutoDetctingProxy = false)
+  public void GetProxySettingsToDownloadComponent(string componentName, bool isSkipAutoDetectingProxy = false)
   {
    ErrorBase.WriteToLog(string.Format("Initializing Proxy configuration settings to download component {0}.", componentName));
    ProxyConfigurationDialog proxyConfigFrm = new ProxyConfigurationDialog(componentDownloadLink, isCredentialsNeeded);
    // When credentials are needed, auto detection is always skipped so the user sees the dialog and
    // can log in.
-   if (isSkipAutoDetctingProxy|| isCredentialsNeeded)
+   if (isSkipAutoDetectingProxy|| isCredentialsNeeded)
    {
     ErrorBase.WriteToLog(string.Format("Skipping automatically detecting proxy to download the component  {0}.", componentName));
     ErrorBase.WriteToLog(string.Format("Manually launching the proxy configuration to download the component {0}.", componentName));
