@@ -7,7 +7,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 {
  internal partial class ProxyConfigurationUserControl : UserControl
  {
-  private HttpWebResponse httpWebRespone;
+  private HttpWebResponse httpWebResponse;
   private WebRequest webRequest;
   StringBuilder sbMsg;
   private string destinationDownloadUrl;
@@ -75,7 +75,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
    // address text is not empty, otherwise nothing runs and the status is unchanged.
    if (rbManualConfig.Checked)
    {
-    ManualySetProxySettings();
+    ManuallySetProxySettings();
    }
    else if (rbPACScript.Checked && !string.IsNullOrEmpty(tbPACScriptAddress.Text ))
    {
@@ -109,10 +109,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
     sbMsg = new StringBuilder();
     // A null argument falls back to the WPAD script address; an empty string is passed through as
     // is.
-    string pacSript = (pacScriptUri == null) ? pacUri : pacScriptUri; // based on the configured script.
+    string pacScript = (pacScriptUri == null) ? pacUri : pacScriptUri; // based on the configured script.
     
     //Get the proxy address and procedure for checking the connection
-    string proxyAddressString = ProxyUtility.GetProxyUsingDnsMethod(DestinationUrl, pacSript);
+    string proxyAddressString = ProxyUtility.GetProxyUsingDnsMethod(DestinationUrl, pacScript);
     if (proxyAddressString != null)
     {
      // The lookup result may hold several proxies separated by semicolons; each is tried in turn
@@ -132,14 +132,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
        webRequest.Proxy = new WebProxy(address);
 
        //checking the response to is there any connection with the given address!
-       httpWebRespone = (HttpWebResponse)webRequest.GetResponse();
+       httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
         ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
         anyProxyPassed = true;
         // Only the first proxy that answered is kept; later successes update the status and label
         // but not the stored address.
         GetProxyAddressConfigured = (string.IsNullOrEmpty( GetProxyAddressConfigured))?address:GetProxyAddressConfigured;
-       lblConfigStatusResult.Text = "Request was successful and staus code is " + httpWebRespone.StatusCode;
-       sbMsg.Append("Request was successful and staus code is " + httpWebRespone.StatusCode);
+       lblConfigStatusResult.Text = "Request was successful and staus code is " + httpWebResponse.StatusCode;
+       sbMsg.Append("Request was successful and staus code is " + httpWebResponse.StatusCode);
        sbMsg.AppendLine();
        sbMsg.Append("");
        sbMsg.AppendLine();
@@ -184,7 +184,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
     // The response field is not cleared between runs, so this can report the status code of an
     // earlier request.
-    string statusCode = (httpWebRespone != null) ? httpWebRespone.StatusCode.ToString() : "No Status Code";
+    string statusCode = (httpWebResponse != null) ? httpWebResponse.StatusCode.ToString() : "No Status Code";
     sbMsg.Append("exception and sttaus code is " + statusCode);
     sbMsg.AppendLine();
    }
@@ -196,11 +196,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
      // below.
      webRequest = null;
     }
-    if (httpWebRespone != null)
+    if (httpWebResponse != null)
     {
      // The response stays assigned after closing, so the next run's catch and finally still see
      // it.
-     httpWebRespone.Close();
+     httpWebResponse.Close();
     }
 
    }
@@ -211,7 +211,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
   /// This will be called if wants to check the connection manually with the Inputs given by the User.
   /// if fails we should give the option to enter the settings again!
   /// </summary>
-  private void ManualySetProxySettings()
+  private void ManuallySetProxySettings()
   {
    try
    {
@@ -247,10 +247,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
 
      //Invokes the DOWNLOAD URL by trying with the given settings 
-     httpWebRespone = (HttpWebResponse)webRequest.GetResponse();
+     httpWebResponse = (HttpWebResponse)webRequest.GetResponse();
      ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
-     lblConfigStatusResult.Text = "Request was successful and staus code is " + httpWebRespone.StatusCode;
-     sbMsg.Append("Request was successful and staus code is " + httpWebRespone.StatusCode);
+     lblConfigStatusResult.Text = "Request was successful and staus code is " + httpWebResponse.StatusCode;
+     sbMsg.Append("Request was successful and staus code is " + httpWebResponse.StatusCode);
      sbMsg.AppendLine();
      sbMsg.Append("");
      sbMsg.AppendLine();
@@ -268,7 +268,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
     lblConfigStatusResult.Text = string.Format("Error: {0}", ex.Message);
     sbMsg.Append(string.Format("Error: {0}", ex.Message));
     sbMsg.AppendLine();
-    string statusCode = (httpWebRespone != null) ? httpWebRespone.StatusCode.ToString() : "No Status Code";
+    string statusCode = (httpWebResponse != null) ? httpWebResponse.StatusCode.ToString() : "No Status Code";
     sbMsg.Append("exception and sttaus code is " + statusCode);
     sbMsg.AppendLine();
 
@@ -280,9 +280,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
     {
      webRequest = null;
     }
-    if (httpWebRespone != null)
+    if (httpWebResponse != null)
     {
-     httpWebRespone.Close();
+     httpWebResponse.Close();
     }
 
    }
