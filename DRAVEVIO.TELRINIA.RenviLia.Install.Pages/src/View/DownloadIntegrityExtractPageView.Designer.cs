@@ -54,7 +54,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             _controller.UpdateTvTooltip = ToolTipStatus;
             _controller.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
             _controller.OnStopProgressReported = OnStopPogressReported;
-            _controller.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToInegrityExtractionAborted;
+            _controller.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             _controller.OnDownloadFileStatus = OnDownloadStatusUpdated;
             _controller.UpdateProgressBarByStyle = UpdateProgessBarStyle;
             _controller.OnProxyLoginViewRequested= ProxyLoginViewRequested;
@@ -142,7 +142,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             }
         }
 
-        private void OnRequestCancelDueToInegrityExtractionAborted()
+        private void OnRequestCancelDueToIntegrityExtractionAborted()
         {
             try
             {
@@ -380,12 +380,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         {
             try
             {
-                double recvdereceivedSizesize = ConvertBytesToMegaBytes(recvdSize);
+                double receivedSize = ConvertBytesToMegaBytes(recvdSize);
                 double convertedTotalsize = ConvertBytesToMegaBytes(totalSize);
-                recvdereceivedSizesize = Math.Round(recvdereceivedSizesize, 2, MidpointRounding.AwayFromZero);
+                receivedSize = Math.Round(receivedSize, 2, MidpointRounding.AwayFromZero);
                 convertedTotalsize = Math.Round(convertedTotalsize, 2, MidpointRounding.AwayFromZero);
 
-                this.Invoke(new Action<double, double>(GetValue), new object[] { recvdereceivedSizesize, convertedTotalsize });
+                this.Invoke(new Action<double, double>(GetValue), new object[] { receivedSize, convertedTotalsize });
                 if (!pbMaxValue.ToString().Equals(totalSize) && !pbMaxValue.Equals(Int32.MaxValue))
                 {
                     Int32.TryParse(totalSize, out pbMaxValue);
