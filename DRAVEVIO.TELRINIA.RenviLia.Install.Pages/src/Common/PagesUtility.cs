@@ -74,7 +74,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             foreach (CompXmlTreeModelNode xmlTreeNode in compXmlNodes)
             {
                 string downloadsize = " 0 ";
-                string instalationsize = "0";
+                string installationsize = "0";
                 string extractsize = "0";
                 string downloadLoggingMessage = string.Empty;
 
@@ -104,7 +104,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                 // be counted.
                 if (!isInstallationAfterUninstallAll && (xmlTreeNode.ImgNamesList.Contains("UpToDate") || xmlTreeNode.ImgNamesList.Contains("NewVersion")))
                 {
-                    message.AppendLine(String.Format("| {0,20} | {1,20} | {2,20} | {3,50} | {4,50} | {5,15} | {6}", downloadsize, instalationsize, extractsize, downloadLoggingMessage, xmlTreeNode.Name, xmlTreeNode.Version, xmlTreeNode.ID));
+                    message.AppendLine(String.Format("| {0,20} | {1,20} | {2,20} | {3,50} | {4,50} | {5,15} | {6}", downloadsize, installationsize, extractsize, downloadLoggingMessage, xmlTreeNode.Name, xmlTreeNode.Version, xmlTreeNode.ID));
                     continue;
                 }
 
@@ -132,7 +132,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                         instSize = xmlTreeNode.InstallationSize > 0 ? xmlTreeNode.InstallationSize : xmlTreeNode.DownloadSize;
                         reqInstallSize += instSize;
                         reqExtractSize += xmlTreeNode.DownloadSize;
-                        instalationsize = instSize.ToString();
+                        installationsize = instSize.ToString();
                         extractsize = xmlTreeNode.DownloadSize.ToString();
                         break;
                     // These workflows reserve download space only. Nothing is counted for
@@ -157,12 +157,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                         instSize = xmlTreeNode.InstallationSize > 0 ? xmlTreeNode.InstallationSize : xmlTreeNode.DownloadSize;
                         reqInstallSize += instSize;
                         reqExtractSize += xmlTreeNode.DownloadSize;
-                        instalationsize = instSize.ToString();
+                        installationsize = instSize.ToString();
                         extractsize = xmlTreeNode.DownloadSize.ToString();
                         break;
                 }
 
-                message.AppendLine(String.Format("| {0,20} | {1,20} | {2,20} | {3,50} | {4,50} | {5,15} | {6}", downloadsize, instalationsize, extractsize, downloadLoggingMessage, xmlTreeNode.Name, xmlTreeNode.Version, xmlTreeNode.ID));
+                message.AppendLine(String.Format("| {0,20} | {1,20} | {2,20} | {3,50} | {4,50} | {5,15} | {6}", downloadsize, installationsize, extractsize, downloadLoggingMessage, xmlTreeNode.Name, xmlTreeNode.Version, xmlTreeNode.ID));
             }
 
             message.AppendLine();
@@ -327,7 +327,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                     if ((option.GetType() == typeof(OptionXmlTreeModelNode)))
                     {
                         // Only components directly under a top-level option are dropped here.
-                        // Nested options are handled by RemoveAllreadyInstalledChild.
+                        // Nested options are handled by RemoveAlreadyInstalledChild.
                         List<IXmlTreeModelNode> installedOptionComp = option.Children.ToList().FindAll(x =>
                             x.GetType() == typeof(CompXmlTreeModelNode) && (x as CompXmlTreeModelNode).IsInstalled());
                         if (installedOptionComp.Any())
@@ -346,7 +346,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                     {
                         if (childNode is OptionXmlTreeModelNode)
                         {
-                            RemoveAllreadyInstalledChild(childNode);
+                            RemoveAlreadyInstalledChild(childNode);
                         }
                     }
 
@@ -379,7 +379,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
         /// Recursive method to remove the installed options from the new installation.
         /// </summary>
         /// <param name="option">All options of any model will map here as root</param>
-        private static void RemoveAllreadyInstalledChild(IXmlTreeModelNode option)
+        private static void RemoveAlreadyInstalledChild(IXmlTreeModelNode option)
         {
             if (option != null && option.Children != null)
             {
@@ -415,7 +415,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                 {
                     if (childNode is OptionXmlTreeModelNode)
                     {
-                        RemoveAllreadyInstalledChild(childNode);
+                        RemoveAlreadyInstalledChild(childNode);
                     }
                 }
 
@@ -503,7 +503,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             uninstallModel = RemoveNotInstalledOptions(uninstallModel);
             uninstallModel = RemoveNodesWithoutChildren(uninstallModel);
 
-            uninstallModel = RemoveSharedComponentsFromUninistalling(uninstallModel, filteredXmlTreeModel); //Removes all shared component/option from uninstallation.
+            uninstallModel = RemoveSharedComponentsFromUninstalling(uninstallModel, filteredXmlTreeModel); //Removes all shared component/option from uninstallation.
             uninstallModel = RemoveNodesWithoutChildren(uninstallModel);
 
             return uninstallModel;
@@ -747,7 +747,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
         /// <param name="filteredUninstallModel">Filtered Uninstall model</param>
         /// <param name="completeModel">Complete model</param>
         /// <returns>Uninstall model that has all shared components removed from it.</returns>
-        private static XmlTreeModel RemoveSharedComponentsFromUninistalling(XmlTreeModel filteredUninstallModel, XmlTreeModel completeModel)
+        private static XmlTreeModel RemoveSharedComponentsFromUninstalling(XmlTreeModel filteredUninstallModel, XmlTreeModel completeModel)
         {
             XmlTreeModel newFilteredModel = new XmlTreeModel();
             newFilteredModel.LoadFromXmlData(filteredUninstallModel.XmlData, InstallationMode.Uninstall, null);
@@ -971,14 +971,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             return string.Format(CultureInfo.CurrentUICulture, errormessage, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName));
         }
 
-        public static void CollectInstallationBasicInformation(AzureAppInsightsData installerBasicInfomation)
+        public static void CollectInstallationBasicInformation(AzureAppInsightsData installerBasicInformation)
         {
-            installerBasicInfomation.Properties.Add("AB_Previous_Installed_Version", InstallerDataMgr.Instance.ABPreviousInstalledVersion);
+            installerBasicInformation.Properties.Add("AB_Previous_Installed_Version", InstallerDataMgr.Instance.ABPreviousInstalledVersion);
 
-            var machineCharacterstics = new MachineData();
-            installerBasicInfomation.Properties.Add("Is_VirtualMachine", machineCharacterstics.IsVirtualMachine == true ? "Yes" : "No");
-            installerBasicInfomation.Properties.Add("Available_RAM", Utility.GetAvailableRAM());
-            installerBasicInfomation.Properties.Add("InstType", GetInstallType());
+            var machineCharacteristics = new MachineData();
+            installerBasicInformation.Properties.Add("Is_VirtualMachine", machineCharacteristics.IsVirtualMachine == true ? "Yes" : "No");
+            installerBasicInformation.Properties.Add("Available_RAM", Utility.GetAvailableRAM());
+            installerBasicInformation.Properties.Add("InstType", GetInstallType());
         }
 
         public static string GetInstallType()
@@ -1126,7 +1126,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             {
                 newModel.LoadFromXmlData(xmlTreeModel.XmlData, InstallationMode.Add, null);
 
-                bool componentMathced = false;
+                bool componentMatched = false;
                 IList<IXmlTreeModelNode> allOptionNodes = newModel.GetAllOptions();
                 foreach (IXmlTreeModelNode optionNode in allOptionNodes)
                 {
@@ -1135,7 +1135,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                     {
                         if (childNode is CompXmlTreeModelNode)
                         {
-                            componentMathced = false;
+                            componentMatched = false;
                             foreach (KeyValuePair<Guid, Version> componentToPreserve in componentsToPreserve)
                             {
                                 // A component is kept only when both its ID and its exact version
@@ -1144,11 +1144,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                                 // unfiltered.
                                 if (childNode.ID == componentToPreserve.Key && new Version(childNode.Version) == componentToPreserve.Value)
                                 {
-                                    componentMathced = true;
+                                    componentMatched = true;
                                     break;
                                 }
                             }
-                            if (!componentMathced)
+                            if (!componentMatched)
                             {
                                 removableCompNodes.Add(childNode as CompXmlTreeModelNode);
                             }
