@@ -1260,13 +1260,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 custPkgOpnNode.Name = "Custom Package";
                 custPkgOpnNode.ID = Guid.NewGuid();
 
-                foreach (var cusotmerOptionSet in customerOptionSets)
+                foreach (var customerOptionSet in customerOptionSets)
                 {
-                    if (cusotmerOptionSet.OptionSetXML.SubOption != null)
+                    if (customerOptionSet.OptionSetXML.SubOption != null)
                     {
-                        foreach (var subOption in cusotmerOptionSet.OptionSetXML.SubOption)
+                        foreach (var subOption in customerOptionSet.OptionSetXML.SubOption)
                         {
-                            OptionDocument optionInfo = cusotmerOptionSet.OptionDocumentList.ToList().Find(opnDoc => new Guid(subOption.ID.Trim()) == opnDoc.ID && Version.Parse(subOption.Version.Trim()) == Version.Parse(opnDoc.Version.Trim()));
+                            OptionDocument optionInfo = customerOptionSet.OptionDocumentList.ToList().Find(opnDoc => new Guid(subOption.ID.Trim()) == opnDoc.ID && Version.Parse(subOption.Version.Trim()) == Version.Parse(opnDoc.Version.Trim()));
 
                             IXmlTreeModelNode optionNode = new OptionXmlTreeModelNode();
 
