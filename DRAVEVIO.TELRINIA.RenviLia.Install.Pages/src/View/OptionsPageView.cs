@@ -213,12 +213,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 {
                     docFullPath = Path.GetFullPath(Path.Combine(InstallerDataMgr.Instance.OptionDescriptionsFolderPath, docFullPath));
                 }
-                DescriptionStringType releaseNotessType = InstallerDataMgr.Instance.CheckDescriptionStringType(docFullPath);
+                DescriptionStringType releaseNotesType = InstallerDataMgr.Instance.CheckDescriptionStringType(docFullPath);
                 // Clears the old notes first, so a node whose notes cannot be found shows a blank
                 // page instead of the previous node's text.
                 this.webBrowserReleaseNotes.DocumentText = string.Empty;
                 // ReleaseNotes are URLs
-                if (releaseNotessType == DescriptionStringType.WebQuery || releaseNotessType == DescriptionStringType.FullURLName)
+                if (releaseNotesType == DescriptionStringType.WebQuery || releaseNotesType == DescriptionStringType.FullURLName)
                 {
                     this.webBrowserReleaseNotes.Navigate(docFullPath);
                 }
@@ -228,7 +228,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     this.webBrowserReleaseNotes.Navigate(docFullPath);
                 }
                 // A missing local file is looked for under the application folder
-                else if (releaseNotessType != DescriptionStringType.DescriptionDataString)
+                else if (releaseNotesType != DescriptionStringType.DescriptionDataString)
                 {
                     string docName = Path.GetFileName(docFullPath);
                     string docPath = Path.GetDirectoryName(docFullPath);
@@ -247,7 +247,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     }
                 }
                 // ReleaseNotes are a string
-                else if (releaseNotessType == DescriptionStringType.DescriptionDataString)
+                else if (releaseNotesType == DescriptionStringType.DescriptionDataString)
                 {
                     string html = @"<HTML> <body><p><font size=""2"" face=""Microsoft Sans Serif"">" + docFullPath + @"</p> </body></HTML>";
                     webBrowserReleaseNotes.DocumentText = html;
