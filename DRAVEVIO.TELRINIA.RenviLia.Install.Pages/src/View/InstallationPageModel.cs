@@ -222,11 +222,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             {
                 string inputXmlDataToInstall = String.Empty;
 
-                AbstractPageModel modelToBeReffered = FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
+                AbstractPageModel modelToBeReferred = FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
 
-                if (modelToBeReffered != null)
+                if (modelToBeReferred != null)
                 {
-                    DownloadIntegrityExtractModel downloadModel = modelToBeReffered as DownloadIntegrityExtractModel;
+                    DownloadIntegrityExtractModel downloadModel = modelToBeReferred as DownloadIntegrityExtractModel;
                     inputXmlDataToInstall = downloadModel.OutputXmlData;
                 }
                 else if (typeof(OptionsPageModel) == PreviousModel.GetType())
