@@ -695,9 +695,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
             // this method.
             Cursor.Current = Cursors.WaitCursor;
 
-            IVersionChecker1 iVersionCheker = InstallerDataMgr.Instance.InstallerVersionCheckerInstance;
+            IVersionChecker1 versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionCheckerInstance;
 
-            IList<IComponentInstallData> installedComps = iVersionCheker.GetInstalledComponentLst(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
+            IList<IComponentInstallData> installedComps = versionCheckerInstance.GetInstalledComponentLst(InstallerDataMgr.Instance.VersionCheckXmlFilePath);
 
             // The anonymous-type key compares by value, so entries with equal CompDescId and
             // CompInstalledProductVersion collapse to the first one in list order. Components from
@@ -820,7 +820,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         public List<IComponentInstallData> GetPreviousInstalledComponents()
         {
             List<IComponentInstallData> previousComponents = new List<IComponentInstallData>();
-            IVersionChecker1 iVersionCheker = InstallerDataMgr.Instance.InstallerVersionCheckerInstance;
+            IVersionChecker1 versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionCheckerInstance;
             IList<PreviousProductInfo> previousProducts = InstallerDataMgr.Instance.GetAllCbpOpnComponents();
 
             IComponentResult previousInstalledComponent = null;
@@ -832,7 +832,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                     // version checker reports as Installed are returned.
                     if (!string.IsNullOrEmpty(component.InstallKey) && !string.IsNullOrEmpty(component.InstallKey.Trim()))
                     {
-                        previousInstalledComponent = iVersionCheker.CheckIfComponentInstalled(component.Id.ToString(), component.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath);
+                        previousInstalledComponent = versionCheckerInstance.CheckIfComponentInstalled(component.Id.ToString(), component.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath);
                         if (previousInstalledComponent != null && previousInstalledComponent.CompInstallStatus == ComponentInstalledStatus.Installed)
                             previousComponents.Add(previousInstalledComponent.GetCompInstallData);
                     }
