@@ -1082,7 +1082,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
             }
         }
 
-        public void LogNodesToUinstall()
+        public void LogNodesToUninstall()
         {
             try
             {
