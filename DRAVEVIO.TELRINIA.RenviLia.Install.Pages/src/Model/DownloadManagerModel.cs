@@ -266,7 +266,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
             }
             catch { }
 
-            DownloadItemModel downloasItemModel = new DownloadItemModel()
+            DownloadItemModel downloadItemModel = new DownloadItemModel()
             {
                 ID = new Guid(general.ID),
                 Version = general.Version,
@@ -276,7 +276,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
                 FileSize = download.FileSize
             };
 
-            return downloasItemModel;
+            return downloadItemModel;
         }
 
         /// <summary>
