@@ -83,7 +83,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                     // The disk space figure is computed from the same node list that is
                     // downloaded, before the download starts.
                     PagesUtility.GetRequiredDiskSpace(nodeList, WizardWorkflowTypes.SoftwareUpdates, false);
-                    isDownloaded = this._downloadManager.DownloadSoftwareUpdatesInBackaground();
+                    isDownloaded = this._downloadManager.DownloadSoftwareUpdatesInBackground();
                     if (isDownloaded)
                     {
                         // The version is adjusted on the names only after a successful download;

@@ -97,16 +97,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
             // Throws when the list is null, because Count is read before any check.
             Log.Detailed.Require(componentXmlTreeModelNodes.Count > 0, "No components found to download.");
             
-            return this.DownloadPackagesInBackaground(GetUpdatesToDownload(componentXmlTreeModelNodes));
+            return this.DownloadPackagesInBackground(GetUpdatesToDownload(componentXmlTreeModelNodes));
         }
 
         /// <summary>
         /// Download Software Updates in background thread
         /// </summary>
         /// <returns>returns true or false</returns>
-        public bool DownloadSoftwareUpdatesInBackaground()
+        public bool DownloadSoftwareUpdatesInBackground()
         {
-            return this.DownloadPackagesInBackaground(GetUpdatesToDownload());
+            return this.DownloadPackagesInBackground(GetUpdatesToDownload());
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
         /// </summary>
         /// <param name="downloadItems">downloaditem list.</param>
         /// <returns>returns true or false</returns>
-        public bool DownloadPackagesInBackaground(IList<DownloadItemModel> downloadItems)
+        public bool DownloadPackagesInBackground(IList<DownloadItemModel> downloadItems)
         {
             bool isSuccessful = false;
 
