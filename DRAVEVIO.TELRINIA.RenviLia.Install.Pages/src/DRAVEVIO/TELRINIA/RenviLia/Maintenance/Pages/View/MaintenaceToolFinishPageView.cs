@@ -140,7 +140,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
 
         private string _installLblInstallFinishText = string.Empty;
 
-        private XmlTreeModelNodeStatusTypes _instllationStatus = XmlTreeModelNodeStatusTypes.NONE;
+        private XmlTreeModelNodeStatusTypes _installationStatus = XmlTreeModelNodeStatusTypes.NONE;
 
         /// <summary>
         /// Required designer variable.
@@ -410,7 +410,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
             string inputXmlData = isInstallStatus ? _model.XmlTvModel.XmlData : _model.XmlTvUninstallModel.XmlData;
             string labelStatusText = string.Empty;
             string lblInstallFinishText = string.Empty;
-            XmlTreeModelNodeStatusTypes TobeOverridenStatus = XmlTreeModelNodeStatusTypes.NONE;
+            XmlTreeModelNodeStatusTypes toBeOverriddenStatus = XmlTreeModelNodeStatusTypes.NONE;
 
             XMLParameters xmldoc = new XMLParameters();
             xmldoc.LoadXmlString(inputXmlData);
@@ -419,7 +419,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
             // uninstall call runs second, so its data is what stays on disk.
             xmldoc.SaveXml(InstallerDataMgr.Instance.InstallationStatusXmlFile);
 
-            // A forced restart outranks every node status. TobeOverridenStatus stays NONE and
+            // A forced restart outranks every node status. toBeOverriddenStatus stays NONE and
             // labelStatusText stays empty, so the block further down is skipped and the labels set
             // here remain.
             if (_model.IsSetupReqForceRestart)
@@ -438,7 +438,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
             }
             else if (xmldoc.QueryExists("/Product/OptionSet//*[@status = '" + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.RUNINSTALLERFAILED) + "']"))
             {
-                TobeOverridenStatus = XmlTreeModelNodeStatusTypes.RUNINSTALLERFAILED;
+                toBeOverriddenStatus = XmlTreeModelNodeStatusTypes.RUNINSTALLERFAILED;
 
                 pbPictureBox.Image = Resources.Aborted;
                 labelStatusText = string.Format(
@@ -451,7 +451,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
             }
             else if (xmldoc.QueryExists("/Product/OptionSet//*[@status != '" + Utility.GetEnumDescriptionFrom(XmlTreeModelNodeStatusTypes.INSTALLED) + "']"))
             {
-                TobeOverridenStatus = XmlTreeModelNodeStatusTypes.FAILED;
+                toBeOverriddenStatus = XmlTreeModelNodeStatusTypes.FAILED;
                 // The save and send log controls become visible only in this failure branch.
                 checkBoxsenLogs.Visible = true;
                 btnSaveLog.Visible = true;
@@ -461,7 +461,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
             }
             else
             {
-                TobeOverridenStatus = XmlTreeModelNodeStatusTypes.INSTALLED;
+                toBeOverriddenStatus = XmlTreeModelNodeStatusTypes.INSTALLED;
                 chkLaunchApp.Visible = false;
                 UpdateSuccessStatus(out labelStatusText, out lblInstallFinishText);
             }
@@ -479,7 +479,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
                 {
                     _installationLabelStatusText = labelStatusText;
                     _installLblInstallFinishText = lblInstallFinishText;
-                    _instllationStatus = TobeOverridenStatus;
+                    _installationStatus = toBeOverriddenStatus;
                 }
                 // check if last status
                 else if (_isInstallInfoAvailable)
@@ -488,7 +488,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
                     // the two outcomes differ, both are reported through ModifyStatus. For
                     // example, an uninstall status of FAILED after an install status of INSTALLED
                     // replaces the single-outcome texts.
-                    if (_instllationStatus != TobeOverridenStatus)
+                    if (_installationStatus != toBeOverriddenStatus)
                     {
                         pbPictureBox.Image = Resources.information;
                         lblStatus.Text = string.Format(
@@ -496,7 +496,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
                             Resources.ModifyCompleted);
                         lblInstallFinish.Text = string.Format(
                             System.Globalization.CultureInfo.CurrentUICulture,
-                            String.Format(Resources.ModifyStatus, TobeOverridenStatus, _instllationStatus));
+                            String.Format(Resources.ModifyStatus, toBeOverriddenStatus, _installationStatus));
                     }
                 }                
             }
