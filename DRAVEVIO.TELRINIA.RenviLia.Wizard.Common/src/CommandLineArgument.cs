@@ -233,10 +233,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
         {
             this.CommandLineArgs = cmdLineArg;
             //Split the commnadline args with , delimiter and pass to the splitstring method 
-            char[] dilimiter = new char[] { ',' };
+            char[] delimiter = new char[] { ',' };
             // Arguments are separated by commas, so a value that contains a comma, such as a path,
             // gets cut off at the comma.
-            string[] keysWithValues = this.CommandLineArgs.Split(dilimiter);
+            string[] keysWithValues = this.CommandLineArgs.Split(delimiter);
 
             //Iterate through all the values in the command line arguments. Since not all of them will
             //be present programatically check if the values are present before accessing.
