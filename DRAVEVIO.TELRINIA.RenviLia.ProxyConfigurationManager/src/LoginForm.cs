@@ -481,9 +481,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 // credential carries the SecureString rather than a plain string.
                 SecureString secureStringPassWd = new SecureString();
                 var allchars = CryptographyAlgorithm.Decrypt(byteUserPwd).ToCharArray();
-                foreach (char chtranfer in allchars)
+                foreach (char passwordChar in allchars)
                 {
-                    secureStringPassWd.AppendChar(chtranfer);
+                    secureStringPassWd.AppendChar(passwordChar);
                 }
 
                 string username = CryptographyAlgorithm.Decrypt(byteUsername);
@@ -525,9 +525,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             {
                 SecureString secureStringPassWd = new SecureString();
                 var allchars = CryptographyAlgorithm.Decrypt(byteUserPwd).ToCharArray();
-                foreach (char chtranfer in allchars)
+                foreach (char passwordChar in allchars)
                 {
-                    secureStringPassWd.AppendChar(chtranfer);
+                    secureStringPassWd.AppendChar(passwordChar);
                 }
 
                 string username = CryptographyAlgorithm.Decrypt(byteUsername);
