@@ -400,29 +400,29 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
                 XmlModelHelper.SetFullPath(rootOptionNode);
 
-                foreach (var cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (var cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     IXmlTreeModelNode componentNode = new CompXmlTreeModelNode
                     {
-                        ID = cbpInstalllerComp.Id,
-                        Name = cbpInstalllerComp.Name,
-                        EnglishName = cbpInstalllerComp.EnglishName,
-                        Version = cbpInstalllerComp.Version,
+                        ID = cbpInstallerComp.Id,
+                        Name = cbpInstallerComp.Name,
+                        EnglishName = cbpInstallerComp.EnglishName,
+                        Version = cbpInstallerComp.Version,
                         ImgNamesList = imgNamesList,
-                        Description = cbpInstalllerComp.Description,
-                        DownloadLink = cbpInstalllerComp.DownloadComponentLink,
-                        DownloadFileName = cbpInstalllerComp.DownloadComponentName,
-                        DownloadSize = cbpInstalllerComp.DownloadComponentSize,
-                        InstallationSize = cbpInstalllerComp.InstallationSize,
-                        Type = cbpInstalllerComp.GetType().ToString(),
+                        Description = cbpInstallerComp.Description,
+                        DownloadLink = cbpInstallerComp.DownloadComponentLink,
+                        DownloadFileName = cbpInstallerComp.DownloadComponentName,
+                        DownloadSize = cbpInstallerComp.DownloadComponentSize,
+                        InstallationSize = cbpInstallerComp.InstallationSize,
+                        Type = cbpInstallerComp.GetType().ToString(),
                         Parent = rootOptionNode,
-                        IsOfflineOnly = cbpInstalllerComp.IsOfflineOnly,
-                        OptionGuidsList = cbpInstalllerComp.OptionIds != null && cbpInstalllerComp.OptionIds.Count() > 0 ? cbpInstalllerComp.OptionIds.ToList() : null
+                        IsOfflineOnly = cbpInstallerComp.IsOfflineOnly,
+                        OptionGuidsList = cbpInstallerComp.OptionIds != null && cbpInstallerComp.OptionIds.Count() > 0 ? cbpInstallerComp.OptionIds.ToList() : null
                     };
 
                     if (this.Model.WorkflowType != WizardWorkflowTypes.DownloadAB && this.Model.WorkflowType != WizardWorkflowTypes.DeployAB)
                     {
-                        componentNode.ImgNamesList = GetComponentImageStatus(cbpInstalllerComp.DownloadComponentName, cbpInstalllerComp.Id, cbpInstalllerComp.Version, cbpInstalllerComp.DownloadComponentHashKey);
+                        componentNode.ImgNamesList = GetComponentImageStatus(cbpInstallerComp.DownloadComponentName, cbpInstallerComp.Id, cbpInstallerComp.Version, cbpInstallerComp.DownloadComponentHashKey);
                     }
 
 
@@ -580,11 +580,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 oldProfileOption.Version = previousReleaseOption.Version.ToString();
                 oldProfileOption.Visibility = false;
 
-                foreach (var cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (var cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     // A previous component appears only when the offline data has the same ID and
                     // version marked as previous.
-                    IXmlTreeModelNode matchedCompXmlNode = offlineComponents.Find(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                    IXmlTreeModelNode matchedCompXmlNode = offlineComponents.Find(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
 
                     if (matchedCompXmlNode != null)
                     {
