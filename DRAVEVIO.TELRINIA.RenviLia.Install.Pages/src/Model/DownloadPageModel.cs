@@ -93,11 +93,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
         {
             if (null != this.OnSetupProgressCompleted)
             {
-                var componentsToDownlaod = this.CompXmlModelNodeList;
+                var componentsToDownload = this.CompXmlModelNodeList;
                 // Any node not in Completed counts as failed, including None. A null list gives an
                 // empty list, so only the abort flag decides whether the installation page is
                 // skipped.
-                var failedComponentsList = componentsToDownlaod != null ? componentsToDownlaod.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.Completed) : new List<IXmlTreeModelNode>();
+                var failedComponentsList = componentsToDownload != null ? componentsToDownload.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.Completed) : new List<IXmlTreeModelNode>();
                 this.IsInstallationPageSkipped = this.IsSetupProcessAborted || (failedComponentsList != null && failedComponentsList.Count > 0);
                 this.OnSetupProgressCompleted(this, EventArgs.Empty);
             }
