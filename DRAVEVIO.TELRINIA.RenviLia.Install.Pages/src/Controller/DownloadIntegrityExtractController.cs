@@ -1278,7 +1278,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         {
             if (OnSetupProgressCompleted != null)
             {
-                IList<IXmlTreeModelNode> failedComponents = GetFailedComponetsList();
+                IList<IXmlTreeModelNode> failedComponents = GetFailedComponentsList();
                 // When components failed and the user did not cancel, the page resets for a retry
                 // instead of completing. New tasks are built only when
                 // PrepareModelDataInSilentMode runs again.
@@ -1314,7 +1314,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// Get the failed package list
         /// </summary>
         /// <returns>failed package list</returns>
-        public IList<IXmlTreeModelNode> GetFailedComponetsList()
+        public IList<IXmlTreeModelNode> GetFailedComponentsList()
         {
             IList<IXmlTreeModelNode> allComponents = _model.CompXmlModelNodeList;
             IList<IXmlTreeModelNode> failedComponents =
