@@ -205,11 +205,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                     (node as IXmlTreeModelNode).PackageDetails.Add(packageDetail);
 
                 }
-                var lv = packageDetails1.lineItemListView as System.Windows.Controls.ListView;
                  
                      // The node's PackageDetails collection is rebuilt on every call and then
                      // bound to the list view.
-                     lv.ItemsSource = (node as IXmlTreeModelNode).PackageDetails;
+                     packageDetails1.lineItemListView.ItemsSource = (node as IXmlTreeModelNode).PackageDetails;
                
                 
             }
