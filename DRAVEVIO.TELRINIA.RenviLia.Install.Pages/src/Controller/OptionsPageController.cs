@@ -845,16 +845,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
         private bool IsAdditionalTools(SubOption subOption, OptionDocument optionDoc)
         {
-            bool isAdditionaTools = false;
+            bool isAdditionalTools = false;
 
             if (this.Model.WorkflowType == WizardWorkflowTypes.ModifyAB || this.Model.WorkflowType == WizardWorkflowTypes.Software_Updates)
             {
                 // Only this one option is treated as additional tools, and only in ModifyAB and
                 // Software_Updates.
-                isAdditionaTools = optionDoc.ID == new Guid("{96c5986f-4198-40df-a040-e48ae9a599c2}");
+                isAdditionalTools = optionDoc.ID == new Guid("{96c5986f-4198-40df-a040-e48ae9a599c2}");
             }
 
-            return isAdditionaTools;
+            return isAdditionalTools;
         }
 
         public void SetPreSelection()
