@@ -53,10 +53,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             _controller.UpdateTreeViewNodeStatusByNode = UpdateTreeViewNodeStatus;
             _controller.UpdateTvTooltip = ToolTipStatus;
             _controller.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
-            _controller.OnStopProgressReported = OnStopPogressReported;
+            _controller.OnStopProgressReported = OnStopProgressReported;
             _controller.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             _controller.OnDownloadFileStatus = OnDownloadStatusUpdated;
-            _controller.UpdateProgressBarByStyle = UpdateProgessBarStyle;
+            _controller.UpdateProgressBarByStyle = UpdateProgressBarStyle;
             _controller.OnProxyLoginViewRequested= ProxyLoginViewRequested;
 
             InitializeComponent();
@@ -226,7 +226,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         /// Updates the progress status.
         /// </summary>
         /// <param name="progStatus">The prog status.</param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblDownloadingSizeInMb.Visible = false;
             lblTotalSizeInMb.Visible = false;
@@ -235,7 +235,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             lblDownloadStatus.Text = progStatus;
         }
 
-        private void UpdateProgessBarStyle(string progStatus, bool isAllDownloadCompleted = false)
+        private void UpdateProgressBarStyle(string progStatus, bool isAllDownloadCompleted = false)
         {
             if (isAllDownloadCompleted)
             {
@@ -269,7 +269,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
                 string progressMessage = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Downloading, compXmlNode.Name);
                 this.progressMessage = progressMessage;
-                this.Invoke(new Action<String>(UpdateProgessStatus), new object[] { progressMessage });
+                this.Invoke(new Action<String>(UpdateProgressStatus), new object[] { progressMessage });
                 UpdateTreeViewNodeStatus( xmlTreeNodeStatus);
             }
         }
@@ -334,7 +334,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             }
         }
 
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
