@@ -61,7 +61,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             model.UpdateTvNodeStatus = new DownloadPageModel.UpdateTreeViewNodeStatus(UpdateTreeViewNodeStatus);
             model.updateTvTooltip = new DownloadPageModel.UpdateTreeViewToolTip(ToolTipStatus);
             model.OnTreeViewUpdateRequested = new DownloadPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            model.OnStopProgressReported = new DownloadPageModel.StopReportingProgress(OnStopPogressReported);
+            model.OnStopProgressReported = new DownloadPageModel.StopReportingProgress(OnStopProgressReported);
             model.OnDownloadFileStatus = new DownloadPageModel.UpdateDownloadFileStatus(OnDownloadStatusUpdated);
             InitializeComponent();
         }
@@ -212,7 +212,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             xmlTvDownload.UpdateTreeViewNodeStatus(tvNode, xmlTreeNodeStatus);
         }
 
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             // Hides and clears the size labels until the next size report shows them again.
             lblDownloadingSizeInMb.Visible = false;
@@ -235,7 +235,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
             string strMessage = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Downloading, compXmlNode.Name);
             progressMessage = strMessage;
-            this.Invoke(new Action<string>(UpdateProgessStatus), new object[] { strMessage });
+            this.Invoke(new Action<string>(UpdateProgressStatus), new object[] { strMessage });
             UpdateTreeViewNodeStatus(tvNodeStatus);
         }
 
@@ -254,7 +254,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             }
         }
 
-        private void OnStopPogressReported(String errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(String errorMsg, bool isCancelled, string result)
         {
             try
             {
