@@ -56,9 +56,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             //delegate for tree view updation
             this._controller.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
             this._controller.UpdateProgressStatusText = UpdateProgressStatusAction;
-            // OnStopPogressReported shows dialogs and touches picInstall directly, so it too must
+            // OnStopProgressReported shows dialogs and touches picInstall directly, so it too must
             // run on the UI thread.
-            this._controller.OnStopPogressReported = OnStopPogressReported;
+            this._controller.OnStopPogressReported = OnStopProgressReported;
 
             // This also wires the Load handler, so the tree is built when the control loads, not
             // in the constructor.
@@ -312,7 +312,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     if (!(_controller.IsWorkerThreadBusy()))
                     {
                         _controller.BackGroundWorkerThread.RunWorkerAsync();
-                        // The spinner hidden on a paused cancel in OnStopPogressReported is shown
+                        // The spinner hidden on a paused cancel in OnStopProgressReported is shown
                         // again here.
                         picInstall.Visible = true;
                     }
@@ -408,7 +408,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         /// <param name="errorMsg">Error message to be shown by UI</param>
         /// <param name="isCancelled">Install process that was cancelled</param>
         /// <param name="result">Record the result from the worker</param>
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
