@@ -110,23 +110,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
         /// A node whose full path is already listed is not added again, but its sub-options are
         /// still visited. Only direct children of exact type OptionXmlTreeModelNode are followed.
         /// </summary>
-        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodelList)
+        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodeList)
         {
             if (optionNode == null)
             {
                 return;
             }
 
-            if (!nodelList.Any(x => x.FullPath == optionNode.FullPath))  //In case of multiple sub option acces to same base option (e.g. IndPanel needs ExcelBuilder Base, ProEng also needs ExcelBuilder Base, now IndPanel and ProEng are sub option of configuration which have the same base as ExcelBuilder)
+            if (!nodeList.Any(x => x.FullPath == optionNode.FullPath))  //In case of multiple sub option acces to same base option (e.g. IndPanel needs ExcelBuilder Base, ProEng also needs ExcelBuilder Base, now IndPanel and ProEng are sub option of configuration which have the same base as ExcelBuilder)
             {
-                nodelList.Add(optionNode);
+                nodeList.Add(optionNode);
             }
 
             if (optionNode.Children != null)
             {
                 if (optionNode.Children.ToList().Any(x => x.GetType() == typeof(OptionXmlTreeModelNode)))
                 {
-                    optionNode.Children.ToList().FindAll(x => x.GetType() == typeof(OptionXmlTreeModelNode)).ForEach(subOption => AddOption(subOption, nodelList));
+                    optionNode.Children.ToList().FindAll(x => x.GetType() == typeof(OptionXmlTreeModelNode)).ForEach(subOption => AddOption(subOption, nodeList));
                 }
             }
         }
