@@ -1028,13 +1028,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// <summary>
         /// Returns component installation status
         /// </summary>
-        /// <param name="ComponetId"></param>
-        /// <param name="ComponentVersion"></param>
+        /// <param name="componentId"></param>
+        /// <param name="componentVersion"></param>
         /// <returns></returns>
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult versionResult = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(),
-                ComponentVersion.Trim(),
+            IComponentResult versionResult = _versionChecker.CheckIfComponentInstalled(componentId.Trim(),
+                componentVersion.Trim(),
                 InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
 
             if (null != versionResult) return versionResult.CompInstallStatus;
