@@ -37,7 +37,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
         public IList<IXmlTreeModelNode> XmlModelNodes { get; private set; }
         public string InputXmlFileFullPath { get; private set; }
         public string OutputXmlFileFullPath { get; private set; }
-        private const string _optioinDesc = "OptionDescriptions";
+        private const string _optionDesc = "OptionDescriptions";
         private const string _options = "Options";
         private readonly Object _statusLock = new Object();
 
