@@ -1154,8 +1154,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                             }
                         }
                     }
-                    var removeableNodes = removableCompNodes.ToArray();
-                    foreach (CompXmlTreeModelNode removableNode in removeableNodes)
+                    var removableNodes = removableCompNodes.ToArray();
+                    foreach (CompXmlTreeModelNode removableNode in removableNodes)
                     {
                         if (removableNode != null)
                             optionNode.Children.Remove(removableNode);
