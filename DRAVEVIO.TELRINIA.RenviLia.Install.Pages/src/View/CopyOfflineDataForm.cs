@@ -270,8 +270,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             {
                 foreach (DirectoryInfo subdir in dir.GetDirectories())
                 {
-                    string diName = subdir.Name;
-                    string destinationPath = Path.Combine(destDirName, diName);
+                    string destinationPath = Path.Combine(destDirName, subdir.Name);
                     // The flag is passed down unchanged, so recursion goes as deep as the source
                     // tree.
                     CopyDirectories(subdir.FullName, destinationPath, copySubDirs);
