@@ -594,8 +594,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         Log.Detailed.LogInformation("Executing registry file: " + regDestinationFileName);
                         // The /s switch makes regedit import the file without prompts. WaitForExit
                         // keeps the check below from running before the import has finished.
-                        Process p = Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regDestinationFileName + "\"");
-                        p.WaitForExit();
+                        Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regDestinationFileName + "\"").WaitForExit();
                         returnVal = true;
                         // Success is judged by checking the registry again, not by regedit's exit
                         // code. Any listed key that still opens marks the file as failed.
@@ -652,28 +651,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 // opens read-only, and null means it was not found or could not be read.
                 if (keyPath.StartsWith(LOCALMACHINE) || keyPath.StartsWith(HKEY_LOCAL_MACHINE))
                 {
-                    string newKeyPath = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
-                    return Registry.LocalMachine.OpenSubKey(newKeyPath);
+                    return Registry.LocalMachine.OpenSubKey(keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CURRENTUSER) || keyPath.StartsWith(HKEY_CURRENT_USER))
                 {
-                    string newKeyPath = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
-                    return Registry.CurrentUser.OpenSubKey(newKeyPath);
+                    return Registry.CurrentUser.OpenSubKey(keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CLASSESROOT) || keyPath.StartsWith(HKEY_CLASSES_ROOT))
                 {
-                    string newKeyPath = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
-                    return Registry.ClassesRoot.OpenSubKey(newKeyPath);
+                    return Registry.ClassesRoot.OpenSubKey(keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    string newKeyPath = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
-                    return Registry.Users.OpenSubKey(newKeyPath);
+                    return Registry.Users.OpenSubKey(keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CURRENTCONFIG) || keyPath.StartsWith(HKEY_CURRENT_CONFIG))
                 {
-                    string newKeyPath = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
-                    return Registry.CurrentConfig.OpenSubKey(newKeyPath);
+                    return Registry.CurrentConfig.OpenSubKey(keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\'));
                 }
                 else
                 {
