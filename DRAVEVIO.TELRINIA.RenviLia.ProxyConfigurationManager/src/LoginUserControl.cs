@@ -631,16 +631,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             {
                 // The password is copied into the SecureString one character at a time. An empty
                 // password yields an empty SecureString, not an error.
-                System.Security.SecureString ssp = new System.Security.SecureString();
+                System.Security.SecureString securePassword = new System.Security.SecureString();
 
                 char[] decPwdArray = CryptographyAlgorithm.Decrypt(byteUserPwd).ToCharArray();
                 foreach (char cPwd in decPwdArray)
                 {
-                    ssp.AppendChar(cPwd);
+                    securePassword.AppendChar(cPwd);
                 }
 
                 networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
-                                                                 ssp);
+                                                                 securePassword);
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
@@ -689,16 +689,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             WebResponse waresp = null;
             try
             {
-                System.Security.SecureString ssp = new System.Security.SecureString();
+                System.Security.SecureString securePassword = new System.Security.SecureString();
                 char[] decPwdArray = CryptographyAlgorithm.Decrypt(byteUserPwd).ToCharArray();
                 foreach (char cPwd in decPwdArray)
                 {
-                    ssp.AppendChar(cPwd);
+                    securePassword.AppendChar(cPwd);
                 }
 
                 // Same as case 7, with the decrypted domain added.
                 networkCredential = new NetworkCredential(CryptographyAlgorithm.Decrypt(byteUsername),
-                                                                 ssp,CryptographyAlgorithm.Decrypt(UserDomain));
+                                                                 securePassword,CryptographyAlgorithm.Decrypt(UserDomain));
 
                 WebRequest objWebRequest = WebRequest.Create(desturl);
 
