@@ -377,15 +377,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
                 return;
             }
 
-            UninstallationPageModel insModel = wAbortedPageModel as UninstallationPageModel;
+            UninstallationPageModel uninstallModel = wAbortedPageModel as UninstallationPageModel;
             // The uninstall tree is built only when the uninstall page has at least one option
             // component.
-            if (insModel != null && insModel.XmlTvModel != null &&
-                insModel.XmlTvModel.XmlModelNodes != null &&
-                insModel.XmlTvModel.GetAllOptionsComponents(false).Any())
+            if (uninstallModel != null && uninstallModel.XmlTvModel != null &&
+                uninstallModel.XmlTvModel.XmlModelNodes != null &&
+                uninstallModel.XmlTvModel.GetAllOptionsComponents(false).Any())
             {
                 _model.XmlTvUninstallModel = new XmlTreeModel();
-                _model.XmlTvUninstallModel.LoadFromXmlData(insModel.XmlTvModel.XmlData, InstallationMode.Flat);
+                _model.XmlTvUninstallModel.LoadFromXmlData(uninstallModel.XmlTvModel.XmlData, InstallationMode.Flat);
 
                 // Checked again on the copy, since the flat reload could leave it without
                 // components.
