@@ -21,7 +21,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// This is the Default Folder path of the Configuration File
         /// </summary>
-        public const string DefaultcleanupConfigrationFilePath = @"%ProgramData%\AutomationBuilderInstaller\Uninstallation";
+        public const string DefaultCleanupConfigurationFilePath = @"%ProgramData%\AutomationBuilderInstaller\Uninstallation";
 
         /// <summary>
         /// Silent Argument Matching String.
