@@ -23,10 +23,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
     public class CleanUpUtility
     {
         #region Private Members
-        private bool _loadConigurationSucceded = true;
-        private bool _cleanAutomationBuilderSucceded = true;
-        private bool _cleanPanelBuilderSucceded = true;
-        private bool _cleanDriveComposerSucceded = true;
+        private bool _loadConfigurationSucceeded = true;
+        private bool _cleanAutomationBuilderSucceeded = true;
+        private bool _cleanPanelBuilderSucceeded = true;
+        private bool _cleanDriveComposerSucceeded = true;
         private bool _uneventfulCleanUp = true;
         private CleanUpConfiguration CleanUpConfigurationData;
         private const string HKEY_LOCAL_MACHINE = "HKEY_LOCAL_MACHINE";
@@ -52,21 +52,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConigurationSucceded = LoadCleanUpConiguration();
-                if (_loadConigurationSucceded)
+                _loadConfigurationSucceeded = LoadCleanUpConfiguration();
+                if (_loadConfigurationSucceeded)
                 {
-                    _cleanAutomationBuilderSucceded = ClearAutomationBuilder();
+                    _cleanAutomationBuilderSucceeded = ClearAutomationBuilder();
 
                     // In silent mode the Automation Builder cleanup always runs. The other two run
                     // only when their section is present in the configuration.
                     if (CleanUpConfigurationData.PanelBuilderCleanUp != null)
                     {
-                        _cleanPanelBuilderSucceded = ClearPanelBuilder();
+                        _cleanPanelBuilderSucceeded = ClearPanelBuilder();
                     }
 
                     if (CleanUpConfigurationData.DriveComposerProCleanup != null)
                     {
-                        _cleanDriveComposerSucceded = ClearDriveComposerPro();
+                        _cleanDriveComposerSucceeded = ClearDriveComposerPro();
                     }
                 }
                 Log.Detailed.LogInformation("Finished CleanUp Activity");
@@ -76,7 +76,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 _uneventfulCleanUp = false;
                 Log.Detailed.LogInformation("Full Clean up might not have succeded, the clean up ended with following Exception : {0} occured in {1}{2} at {3}", exp.Message, Environment.NewLine, exp.StackTrace, exp.Source);
             }
-            SetExitCode(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
+            SetExitCode(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             try
             {
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                _loadConigurationSucceded = LoadCleanUpConiguration();
-                if (_loadConigurationSucceded)
+                _loadConfigurationSucceeded = LoadCleanUpConfiguration();
+                if (_loadConfigurationSucceeded)
                 {
                     // Items are matched by their exact display text. Any other text is ignored,
                     // and its flag stays true.
@@ -98,15 +98,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     {
                         if (item.ToString() == "Automation Builder")
                         {
-                            _cleanAutomationBuilderSucceded = ClearAutomationBuilder();
+                            _cleanAutomationBuilderSucceeded = ClearAutomationBuilder();
                         }
                         else if (item.ToString() == "Panel Builder")
                         {
-                            _cleanPanelBuilderSucceded = ClearPanelBuilder();
+                            _cleanPanelBuilderSucceeded = ClearPanelBuilder();
                         }
                         else if (item.ToString() == "Drive Composer")
                         {
-                            _cleanDriveComposerSucceded = ClearDriveComposerPro();
+                            _cleanDriveComposerSucceeded = ClearDriveComposerPro();
                         }
                     }
                 }
@@ -120,23 +120,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             // The message box is shown only in UI mode. Silent mode reports through the exit code
             // and the log alone.
-            InformUserAboutCleanUpResult(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
-            SetExitCode(_loadConigurationSucceded, _cleanAutomationBuilderSucceded, _cleanPanelBuilderSucceded, _cleanDriveComposerSucceded, _uneventfulCleanUp);
+            InformUserAboutCleanUpResult(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
+            SetExitCode(_loadConfigurationSucceeded, _cleanAutomationBuilderSucceeded, _cleanPanelBuilderSucceeded, _cleanDriveComposerSucceeded, _uneventfulCleanUp);
         }
 
         /// <summary>
         /// Method to set exit code
         /// </summary>
-        /// <param name="loadConigurationSucceded"></param>
-        /// <param name="cleanAutomationBuilderSucceded"></param>
-        /// <param name="cleanPanelBuilderSucceded"></param>
-        /// <param name="cleanDriveComposerSucceded"></param>
+        /// <param name="loadConfigurationSucceeded"></param>
+        /// <param name="cleanAutomationBuilderSucceeded"></param>
+        /// <param name="cleanPanelBuilderSucceeded"></param>
+        /// <param name="cleanDriveComposerSucceeded"></param>
         /// <param name="uneventfulCleanUp"></param>
-        private static void SetExitCode(bool loadConigurationSucceded, bool cleanAutomationBuilderSucceded, bool cleanPanelBuilderSucceded, bool cleanDriveComposerSucceded, bool uneventfulCleanUp)
+        private static void SetExitCode(bool loadConfigurationSucceeded, bool cleanAutomationBuilderSucceeded, bool cleanPanelBuilderSucceeded, bool cleanDriveComposerSucceeded, bool uneventfulCleanUp)
         {
             // Exit code 0 needs every flag to be true. The product flags start as true, so a
             // product that was skipped or not selected counts as succeeded.
-            if (loadConigurationSucceded && cleanAutomationBuilderSucceded && cleanPanelBuilderSucceded && cleanDriveComposerSucceded && uneventfulCleanUp)
+            if (loadConfigurationSucceeded && cleanAutomationBuilderSucceeded && cleanPanelBuilderSucceeded && cleanDriveComposerSucceeded && uneventfulCleanUp)
                 Environment.ExitCode = 0;
             else
                 Environment.ExitCode = 1;
@@ -145,35 +145,35 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to inform user about clean up result
         /// </summary>
-        /// <param name="loadConigurationSucceded"></param>
-        /// <param name="cleanAutomationBuilderSucceded"></param>
-        /// <param name="cleanPanelBuilderSucceded"></param>
-        /// <param name="cleanDriveComposerSucceded"></param>
+        /// <param name="loadConfigurationSucceeded"></param>
+        /// <param name="cleanAutomationBuilderSucceeded"></param>
+        /// <param name="cleanPanelBuilderSucceeded"></param>
+        /// <param name="cleanDriveComposerSucceeded"></param>
         /// <param name="uneventfulCleanUp"></param>
-        private static void InformUserAboutCleanUpResult(bool loadConigurationSucceded, bool cleanAutomationBuilderSucceded, 
-            bool cleanPanelBuilderSucceded, bool cleanDriveComposerSucceded, bool uneventfulCleanUp)
+        private static void InformUserAboutCleanUpResult(bool loadConfigurationSucceeded, bool cleanAutomationBuilderSucceeded, 
+            bool cleanPanelBuilderSucceeded, bool cleanDriveComposerSucceeded, bool uneventfulCleanUp)
         {
             // Only the failed parts are listed. An exception caught at the top level changes the
             // message but adds no line to the list.
             StringBuilder result = new StringBuilder();
-            if (!loadConigurationSucceded)
+            if (!loadConfigurationSucceeded)
             {
                 result.Append("- Load Cleanup Configuration \n");
             }
-            if (!cleanAutomationBuilderSucceded)
+            if (!cleanAutomationBuilderSucceeded)
             {
                 result.Append("- Automation Builder \n");
             }
-            if (!cleanPanelBuilderSucceded)
+            if (!cleanPanelBuilderSucceeded)
             {
                 result.Append("- Panel Builder \n");
             }
-            if (!cleanDriveComposerSucceded)
+            if (!cleanDriveComposerSucceeded)
             {
                 result.Append("- Drive Composer \n");
             }
 
-            if (loadConigurationSucceded && cleanAutomationBuilderSucceded && cleanPanelBuilderSucceded && cleanDriveComposerSucceded && uneventfulCleanUp)
+            if (loadConfigurationSucceeded && cleanAutomationBuilderSucceeded && cleanPanelBuilderSucceeded && cleanDriveComposerSucceeded && uneventfulCleanUp)
             {
                 MessageBox.Show(Resources.CleanUpSuccessfull, "Automation Builder CleanUp Tool", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
@@ -316,25 +316,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Deletes folders specified in the folderToDelete array
         /// </summary>
-        /// <param name="folderstodelete">array of folders to delete</param>
+        /// <param name="foldersToDelete">array of folders to delete</param>
         /// <returns>true when folder is deleted False otherwise</returns>
-        private bool DeleteFolders(object[] folderstodelete)
+        private bool DeleteFolders(object[] foldersToDelete)
         {
-            bool processSuccessfull = true;
+            bool processSuccessful = true;
 
             // Recursively delete all the files and folders
-            if (CleanUpConfigurationData != null && folderstodelete != null && folderstodelete.Any())
+            if (CleanUpConfigurationData != null && foldersToDelete != null && foldersToDelete.Any())
             {
-                foreach (object folderToDeleteObject in folderstodelete)
+                foreach (object folderToDeleteObject in foldersToDelete)
                 {
-                    XmlNode[] fodlerToDeleteArray = folderToDeleteObject as XmlNode[];
-                    if (fodlerToDeleteArray != null && fodlerToDeleteArray.Any())
+                    XmlNode[] folderToDeleteArray = folderToDeleteObject as XmlNode[];
+                    if (folderToDeleteArray != null && folderToDeleteArray.Any())
                     {
-                        string folderToDelete = fodlerToDeleteArray.FirstOrDefault().Value;
+                        string folderToDelete = folderToDeleteArray.FirstOrDefault().Value;
                         try
                         {
                             if (!DeleteFolder(folderToDelete))
-                                processSuccessfull = false;
+                                processSuccessful = false;
                         }
                         catch (Exception exp)
                         {
@@ -343,7 +343,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     }
                 }
             }
-            return processSuccessfull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -353,7 +353,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of folders is successfull false otherwise</returns>
         private bool DeleteFolder(string directoryName)
         {
-            bool processSuccessfull = true;
+            bool processSuccessful = true;
             try
             {
                 string directoryNameResolved = directoryName;
@@ -376,7 +376,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         // All files are listed first, including those in subfolders, so each one
                         // can be unlocked and deleted on its own.
                         FileInfo[] fileList = delDirInfo.GetFiles("*.*", SearchOption.AllDirectories);
-                        bool removesubDirFailed = false;
+                        bool cleanupToolFileKept = false;
                         foreach (FileInfo fileToDelete in fileList)
                         {
                             try
@@ -387,7 +387,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                                 // removed.
                                 if (fileToDelete.Name.Contains(CleanupToolFileName))
                                 {
-                                    removesubDirFailed = true;
+                                    cleanupToolFileKept = true;
                                     continue;
                                 }
                                 // Setting Normal clears the read-only attribute, which would
@@ -404,7 +404,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         }
                         // This only happens when no CleanupTool file was found anywhere under the
                         // folder. Otherwise the folder and those files stay on disk.
-                        if (!removesubDirFailed)
+                        if (!cleanupToolFileKept)
                         {
                             delDirInfo.Attributes = FileAttributes.Normal;
                             delDirInfo.Delete(true);
@@ -423,10 +423,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             catch (Exception exp)
             {
-                processSuccessfull = false;
+                processSuccessful = false;
                 Log.Detailed.LogError(exp, "Failed to delete the folder: " + directoryName);
             }
-            return processSuccessfull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of files is successfull false otherwise</returns>
         private bool DeleteFiles()
         {
-            bool processSuccessFull = true;
+            bool processSuccessful = true;
 
             // A missing or empty file list returns true.
             if (CleanUpConfigurationData != null && CleanUpConfigurationData.FilesToDelete != null && CleanUpConfigurationData.FilesToDelete.Any())
@@ -469,7 +469,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                                     {
                                         // Only a failed delete of an existing file marks failure.
                                         // A missing file is logged and counts as success.
-                                        processSuccessFull = false;
+                                        processSuccessful = false;
                                         Log.Detailed.LogError(exp, "Failed to delete: " + fileToDelete);
                                     }
                                 }
@@ -486,7 +486,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     }
                 }
             }
-            return processSuccessFull;
+            return processSuccessful;
         }
 
         /// <summary>
@@ -502,16 +502,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             List<string> fileNames = GetAllRegistryCleanUpFileNames(registrycleanup);
             if (fileNames != null)
             {
-                foreach (string id in fileNames)
+                foreach (string fileName in fileNames)
                 {
                     try
                     {
-                        processSuccessful &= InstallRegFile(id);
+                        processSuccessful &= InstallRegFile(fileName);
                     }
                     catch (Exception exp)
                     {
                         processSuccessful = false;
-                        Log.Detailed.LogError(exp, "Failed to remove registry: " + id);
+                        Log.Detailed.LogError(exp, "Failed to remove registry: " + fileName);
                     }
                 }
             }
@@ -594,8 +594,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                         Log.Detailed.LogInformation("Executing registry file: " + regDestinationFileName);
                         // The /s switch makes regedit import the file without prompts. WaitForExit
                         // keeps the check below from running before the import has finished.
-                        Process p = Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regDestinationFileName + "\"");
-                        p.WaitForExit();
+                        Process.Start(Constants.RegistryEditorProcessName, " /s \"" + regDestinationFileName + "\"").WaitForExit();
                         returnVal = true;
                         // Success is judged by checking the registry again, not by regedit's exit
                         // code. Any listed key that still opens marks the file as failed.
@@ -652,28 +651,23 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 // opens read-only, and null means it was not found or could not be read.
                 if (keyPath.StartsWith(LOCALMACHINE) || keyPath.StartsWith(HKEY_LOCAL_MACHINE))
                 {
-                    string newKeyPath = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
-                    return Registry.LocalMachine.OpenSubKey(newKeyPath);
+                    return Registry.LocalMachine.OpenSubKey(keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CURRENTUSER) || keyPath.StartsWith(HKEY_CURRENT_USER))
                 {
-                    string newKeyPath = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
-                    return Registry.CurrentUser.OpenSubKey(newKeyPath);
+                    return Registry.CurrentUser.OpenSubKey(keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CLASSESROOT) || keyPath.StartsWith(HKEY_CLASSES_ROOT))
                 {
-                    string newKeyPath = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
-                    return Registry.ClassesRoot.OpenSubKey(newKeyPath);
+                    return Registry.ClassesRoot.OpenSubKey(keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    string newKeyPath = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
-                    return Registry.Users.OpenSubKey(newKeyPath);
+                    return Registry.Users.OpenSubKey(keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\'));
                 }
                 else if (keyPath.StartsWith(CURRENTCONFIG) || keyPath.StartsWith(HKEY_CURRENT_CONFIG))
                 {
-                    string newKeyPath = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
-                    return Registry.CurrentConfig.OpenSubKey(newKeyPath);
+                    return Registry.CurrentConfig.OpenSubKey(keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\'));
                 }
                 else
                 {
@@ -725,25 +719,25 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to retrieve all registry cleanup file names
         /// </summary>
-        /// <param name="cleanupconfigurationresistrycleanup"></param>
+        /// <param name="registrycleanup"></param>
         /// <returns>List of registry cleanup file names</returns>
-        private List<string> GetAllRegistryCleanUpFileNames(CleanUpConfigurationRegistryCleanUp cleanupconfigurationresistrycleanup)
+        private List<string> GetAllRegistryCleanUpFileNames(CleanUpConfigurationRegistryCleanUp registrycleanup)
         {
             object[] registryFilesRegEntries = null;
             List<string> registryFiles = new List<string>();
 
-            if (CleanUpConfigurationData == null || cleanupconfigurationresistrycleanup == null)
+            if (CleanUpConfigurationData == null || registrycleanup == null)
                 return null;
 
             // Only the list for the current OS bitness is used. If that list is missing or empty,
             // no files are returned, even when the other list has entries.
-            if (Environment.Is64BitOperatingSystem && (cleanupconfigurationresistrycleanup.RegistryFiles64 != null && cleanupconfigurationresistrycleanup.RegistryFiles64.Any()))
+            if (Environment.Is64BitOperatingSystem && (registrycleanup.RegistryFiles64 != null && registrycleanup.RegistryFiles64.Any()))
             {
-                registryFilesRegEntries = cleanupconfigurationresistrycleanup.RegistryFiles64;
+                registryFilesRegEntries = registrycleanup.RegistryFiles64;
             }
-            else if (!Environment.Is64BitOperatingSystem && (cleanupconfigurationresistrycleanup.RegistryFiles32 != null && cleanupconfigurationresistrycleanup.RegistryFiles32.Any()))
+            else if (!Environment.Is64BitOperatingSystem && (registrycleanup.RegistryFiles32 != null && registrycleanup.RegistryFiles32.Any()))
             {
-                registryFilesRegEntries = cleanupconfigurationresistrycleanup.RegistryFiles32;
+                registryFilesRegEntries = registrycleanup.RegistryFiles32;
             }
 
             if (registryFilesRegEntries != null && registryFilesRegEntries.Any())
@@ -811,9 +805,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// Method to load cleanup configuration
         /// </summary>
         /// <returns>true when successfully loaded the configuration false otherwise</returns>
-        public bool LoadCleanUpConiguration()
+        public bool LoadCleanUpConfiguration()
         {
-            bool isLoadSuccesful = true;
+            bool isLoadSuccessful = true;
             // The embedded configuration is written to the temp folder and then deserialised from
             // that copy.
             string filePath = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
@@ -839,12 +833,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             }
             catch (Exception exp)
             {
-                isLoadSuccesful = false;
+                isLoadSuccessful = false;
                 // On failure the configuration is cleared, so the callers skip every product step.
                 CleanUpConfigurationData = null;
                 Log.Detailed.LogInformation("An error occured while reading cleanup configuration file, it ended with exception :{0}{1}", Environment.NewLine, exp.Message);
             }
-            return isLoadSuccesful;
+            return isLoadSuccessful;
         }
 
         /// <summary>
@@ -913,10 +907,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
 
             if (registries != null)
             {
-                foreach (string id in registries)
+                foreach (string keyPath in registries)
                 {
                     // Should continue the deleting other keys, irrespective true or false return
-                    if (!DeleteRegistryKey(id))
+                    if (!DeleteRegistryKey(keyPath))
                     {
                         regDeleteSuccess = false;
                     }
@@ -933,7 +927,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns>true when deletion of registry keys is successfull false otherwise</returns>
         private bool DeleteRegistryKey(string keyPath)
         {
-            string keyPathtoDelelete = keyPath;
+            string keyPathToDelete = keyPath;
             bool returnValue = true;
             bool entriesDeleted = false;
 
@@ -943,46 +937,46 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 // success, while an unknown root counts as failure.
                 if (keyPath.StartsWith(LOCALMACHINE) || keyPath.StartsWith(HKEY_LOCAL_MACHINE))
                 {
-                    keyPathtoDelelete = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
-                    if (Registry.LocalMachine.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(LOCALMACHINE, string.Empty).Replace(HKEY_LOCAL_MACHINE, string.Empty).TrimStart('\\');
+                    if (Registry.LocalMachine.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.LocalMachine.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.LocalMachine.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CURRENTUSER) || keyPath.StartsWith(HKEY_CURRENT_USER))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
-                    if (Registry.CurrentUser.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CURRENTUSER, string.Empty).Replace(HKEY_CURRENT_USER, string.Empty).TrimStart('\\');
+                    if (Registry.CurrentUser.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.CurrentUser.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.CurrentUser.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CLASSESROOT) || keyPath.StartsWith(HKEY_CLASSES_ROOT))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
-                    if (Registry.ClassesRoot.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CLASSESROOT, string.Empty).Replace(HKEY_CLASSES_ROOT, string.Empty).TrimStart('\\');
+                    if (Registry.ClassesRoot.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.ClassesRoot.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.ClassesRoot.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(USERS) || keyPath.StartsWith(HKEY_USERS))
                 {
-                    keyPathtoDelelete = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
-                    if (Registry.Users.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(HKEY_USERS, string.Empty).Replace(USERS, string.Empty).TrimStart('\\');
+                    if (Registry.Users.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.Users.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.Users.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
                 else if (keyPath.StartsWith(CURRENTCONFIG) || keyPath.StartsWith(HKEY_CURRENT_CONFIG))
                 {
-                    keyPathtoDelelete = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
-                    if (Registry.CurrentConfig.OpenSubKey(keyPathtoDelelete) != null)
+                    keyPathToDelete = keyPath.Replace(CURRENTCONFIG, string.Empty).Replace(HKEY_CURRENT_CONFIG, string.Empty).TrimStart('\\');
+                    if (Registry.CurrentConfig.OpenSubKey(keyPathToDelete) != null)
                     {
-                        Registry.CurrentConfig.DeleteSubKeyTree(keyPathtoDelelete);
+                        Registry.CurrentConfig.DeleteSubKeyTree(keyPathToDelete);
                         entriesDeleted = true;
                     }
                 }
@@ -1125,9 +1119,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                     {
                         //retrieve versions to remove
                         List<string> versionsToRemove = new List<string>();
-                        foreach (var versionsTemp in key.GetSubKeyNames())
+                        foreach (var subKeyName in key.GetSubKeyNames())
                         {
-                            var versions = key.OpenSubKey(versionsTemp).GetValue(subKeyNameVersions) as string[];
+                            var versions = key.OpenSubKey(subKeyName).GetValue(subKeyNameVersions) as string[];
                             if (versions != null)
                             {
                                 versionsToRemove.AddRange(versions);

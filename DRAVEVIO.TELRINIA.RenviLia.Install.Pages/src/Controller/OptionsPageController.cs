@@ -400,29 +400,29 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
                 XmlModelHelper.SetFullPath(rootOptionNode);
 
-                foreach (var cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (var cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     IXmlTreeModelNode componentNode = new CompXmlTreeModelNode
                     {
-                        ID = cbpInstalllerComp.Id,
-                        Name = cbpInstalllerComp.Name,
-                        EnglishName = cbpInstalllerComp.EnglishName,
-                        Version = cbpInstalllerComp.Version,
+                        ID = cbpInstallerComp.Id,
+                        Name = cbpInstallerComp.Name,
+                        EnglishName = cbpInstallerComp.EnglishName,
+                        Version = cbpInstallerComp.Version,
                         ImgNamesList = imgNamesList,
-                        Description = cbpInstalllerComp.Description,
-                        DownloadLink = cbpInstalllerComp.DownloadComponentLink,
-                        DownloadFileName = cbpInstalllerComp.DownloadComponentName,
-                        DownloadSize = cbpInstalllerComp.DownloadComponentSize,
-                        InstallationSize = cbpInstalllerComp.InstallationSize,
-                        Type = cbpInstalllerComp.GetType().ToString(),
+                        Description = cbpInstallerComp.Description,
+                        DownloadLink = cbpInstallerComp.DownloadComponentLink,
+                        DownloadFileName = cbpInstallerComp.DownloadComponentName,
+                        DownloadSize = cbpInstallerComp.DownloadComponentSize,
+                        InstallationSize = cbpInstallerComp.InstallationSize,
+                        Type = cbpInstallerComp.GetType().ToString(),
                         Parent = rootOptionNode,
-                        IsOfflineOnly = cbpInstalllerComp.IsOfflineOnly,
-                        OptionGuidsList = cbpInstalllerComp.OptionIds != null && cbpInstalllerComp.OptionIds.Count() > 0 ? cbpInstalllerComp.OptionIds.ToList() : null
+                        IsOfflineOnly = cbpInstallerComp.IsOfflineOnly,
+                        OptionGuidsList = cbpInstallerComp.OptionIds != null && cbpInstallerComp.OptionIds.Count() > 0 ? cbpInstallerComp.OptionIds.ToList() : null
                     };
 
                     if (this.Model.WorkflowType != WizardWorkflowTypes.DownloadAB && this.Model.WorkflowType != WizardWorkflowTypes.DeployAB)
                     {
-                        componentNode.ImgNamesList = GetComponentImageStatus(cbpInstalllerComp.DownloadComponentName, cbpInstalllerComp.Id, cbpInstalllerComp.Version, cbpInstalllerComp.DownloadComponentHashKey);
+                        componentNode.ImgNamesList = GetComponentImageStatus(cbpInstallerComp.DownloadComponentName, cbpInstallerComp.Id, cbpInstallerComp.Version, cbpInstallerComp.DownloadComponentHashKey);
                     }
 
 
@@ -580,11 +580,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 oldProfileOption.Version = previousReleaseOption.Version.ToString();
                 oldProfileOption.Visibility = false;
 
-                foreach (var cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (var cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     // A previous component appears only when the offline data has the same ID and
                     // version marked as previous.
-                    IXmlTreeModelNode matchedCompXmlNode = offlineComponents.Find(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                    IXmlTreeModelNode matchedCompXmlNode = offlineComponents.Find(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
 
                     if (matchedCompXmlNode != null)
                     {
@@ -845,16 +845,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
         private bool IsAdditionalTools(SubOption subOption, OptionDocument optionDoc)
         {
-            bool isAdditionaTools = false;
+            bool isAdditionalTools = false;
 
             if (this.Model.WorkflowType == WizardWorkflowTypes.ModifyAB || this.Model.WorkflowType == WizardWorkflowTypes.Software_Updates)
             {
                 // Only this one option is treated as additional tools, and only in ModifyAB and
                 // Software_Updates.
-                isAdditionaTools = optionDoc.ID == new Guid("{96c5986f-4198-40df-a040-e48ae9a599c2}");
+                isAdditionalTools = optionDoc.ID == new Guid("{96c5986f-4198-40df-a040-e48ae9a599c2}");
             }
 
-            return isAdditionaTools;
+            return isAdditionalTools;
         }
 
         public void SetPreSelection()
@@ -1028,13 +1028,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// <summary>
         /// Returns component installation status
         /// </summary>
-        /// <param name="ComponetId"></param>
-        /// <param name="ComponentVersion"></param>
+        /// <param name="componentId"></param>
+        /// <param name="componentVersion"></param>
         /// <returns></returns>
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult versionResult = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(),
-                ComponentVersion.Trim(),
+            IComponentResult versionResult = _versionChecker.CheckIfComponentInstalled(componentId.Trim(),
+                componentVersion.Trim(),
                 InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
 
             if (null != versionResult) return versionResult.CompInstallStatus;
@@ -1260,13 +1260,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                 custPkgOpnNode.Name = "Custom Package";
                 custPkgOpnNode.ID = Guid.NewGuid();
 
-                foreach (var cusotmerOptionSet in customerOptionSets)
+                foreach (var customerOptionSet in customerOptionSets)
                 {
-                    if (cusotmerOptionSet.OptionSetXML.SubOption != null)
+                    if (customerOptionSet.OptionSetXML.SubOption != null)
                     {
-                        foreach (var subOption in cusotmerOptionSet.OptionSetXML.SubOption)
+                        foreach (var subOption in customerOptionSet.OptionSetXML.SubOption)
                         {
-                            OptionDocument optionInfo = cusotmerOptionSet.OptionDocumentList.ToList().Find(opnDoc => new Guid(subOption.ID.Trim()) == opnDoc.ID && Version.Parse(subOption.Version.Trim()) == Version.Parse(opnDoc.Version.Trim()));
+                            OptionDocument optionInfo = customerOptionSet.OptionDocumentList.ToList().Find(opnDoc => new Guid(subOption.ID.Trim()) == opnDoc.ID && Version.Parse(subOption.Version.Trim()) == Version.Parse(opnDoc.Version.Trim()));
 
                             IXmlTreeModelNode optionNode = new OptionXmlTreeModelNode();
 

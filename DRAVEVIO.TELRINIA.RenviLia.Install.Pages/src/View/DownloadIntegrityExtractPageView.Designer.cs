@@ -53,10 +53,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             _controller.UpdateTreeViewNodeStatusByNode = UpdateTreeViewNodeStatus;
             _controller.UpdateTvTooltip = ToolTipStatus;
             _controller.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
-            _controller.OnStopProgressReported = OnStopPogressReported;
-            _controller.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToInegrityExtractionAborted;
+            _controller.OnStopProgressReported = OnStopProgressReported;
+            _controller.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             _controller.OnDownloadFileStatus = OnDownloadStatusUpdated;
-            _controller.UpdateProgressBarByStyle = UpdateProgessBarStyle;
+            _controller.UpdateProgressBarByStyle = UpdateProgressBarStyle;
             _controller.OnProxyLoginViewRequested= ProxyLoginViewRequested;
 
             InitializeComponent();
@@ -142,7 +142,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             }
         }
 
-        private void OnRequestCancelDueToInegrityExtractionAborted()
+        private void OnRequestCancelDueToIntegrityExtractionAborted()
         {
             try
             {
@@ -226,7 +226,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         /// Updates the progress status.
         /// </summary>
         /// <param name="progStatus">The prog status.</param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblDownloadingSizeInMb.Visible = false;
             lblTotalSizeInMb.Visible = false;
@@ -235,7 +235,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             lblDownloadStatus.Text = progStatus;
         }
 
-        private void UpdateProgessBarStyle(string progStatus, bool isAllDownloadCompleted = false)
+        private void UpdateProgressBarStyle(string progStatus, bool isAllDownloadCompleted = false)
         {
             if (isAllDownloadCompleted)
             {
@@ -269,7 +269,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
                 string progressMessage = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Downloading, compXmlNode.Name);
                 this.progressMessage = progressMessage;
-                this.Invoke(new Action<String>(UpdateProgessStatus), new object[] { progressMessage });
+                this.Invoke(new Action<String>(UpdateProgressStatus), new object[] { progressMessage });
                 UpdateTreeViewNodeStatus( xmlTreeNodeStatus);
             }
         }
@@ -334,7 +334,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             }
         }
 
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
@@ -380,12 +380,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         {
             try
             {
-                double recvdereceivedSizesize = ConvertBytesToMegaBytes(recvdSize);
+                double receivedSize = ConvertBytesToMegaBytes(recvdSize);
                 double convertedTotalsize = ConvertBytesToMegaBytes(totalSize);
-                recvdereceivedSizesize = Math.Round(recvdereceivedSizesize, 2, MidpointRounding.AwayFromZero);
+                receivedSize = Math.Round(receivedSize, 2, MidpointRounding.AwayFromZero);
                 convertedTotalsize = Math.Round(convertedTotalsize, 2, MidpointRounding.AwayFromZero);
 
-                this.Invoke(new Action<double, double>(GetValue), new object[] { recvdereceivedSizesize, convertedTotalsize });
+                this.Invoke(new Action<double, double>(GetValue), new object[] { receivedSize, convertedTotalsize });
                 if (!pbMaxValue.ToString().Equals(totalSize) && !pbMaxValue.Equals(Int32.MaxValue))
                 {
                     Int32.TryParse(totalSize, out pbMaxValue);
