@@ -25,7 +25,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			List<string> validOptionLst = new List<string>();
 			try
 			{
-				XElement offlieDataXml = XElement.Load(offlineDataXmlFilePath);
+				XElement offlineDataXml = XElement.Load(offlineDataXmlFilePath);
 
 				IList<IComponentInstallData> allInstCompts = GetLatestABVersionComponentsInstalled();
 				foreach (IComponentInstallData previousComp in GetPreviousInstalledComponentsAndNeedsUpdate())
@@ -42,16 +42,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 					{
 						continue;
 					}
-					Version latestAvialbleVersion = null;
+					Version latestAvailableVersion = null;
 					// If parsing fails, the latest version stays null. Version comparison with
 					// null on the right is false, so such a component is treated as up to date.
-					Version.TryParse(component.CompDescVersion, out latestAvialbleVersion);
-					if (component.CompInstalledProductVersion < latestAvialbleVersion)
+					Version.TryParse(component.CompDescVersion, out latestAvailableVersion);
+					if (component.CompInstalledProductVersion < latestAvailableVersion)
 					{
 						// Ids are compared as parsed Guids, so case and format differences do not
 						// matter. A component without an id attribute, or with an unparsable one,
 						// throws and ends the whole check.
-						XElement compXelmt = offlieDataXml.Descendants("Component").
+						XElement compXelmt = offlineDataXml.Descendants("Component").
 							Where(el => Guid.Parse(((string)el.Attribute("id")).ToLower()) == Guid.Parse(component.CompDescId.ToLower())).Select(el => el.Parent).FirstOrDefault();
 						if (compXelmt == null)
 						{
