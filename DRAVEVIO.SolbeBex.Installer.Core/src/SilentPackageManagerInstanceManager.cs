@@ -34,8 +34,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                     {
                         packageExec.Stop();
                         packageExec = null;
-                        ISilentPackageManagerInstance prevSilentPacakgeManagerInstance;
-                        if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out prevSilentPacakgeManagerInstance))
+                        ISilentPackageManagerInstance removedInstance;
+                        if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out removedInstance))
                         {
                             Log.Detailed.LogInformation("Profile : " + profile + " with faulty instance is not removed from silentpackagemanager list");
                         }
@@ -83,8 +83,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
             if (profileToSilentPackageManagerInstanceCollection.TryGetValue(profile, out packageExec))
             {
                 packageExec.Stop();
-                ISilentPackageManagerInstance prevSilentPacakgeManagerInstance;
-                if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out prevSilentPacakgeManagerInstance))
+                ISilentPackageManagerInstance removedInstance;
+                if (!profileToSilentPackageManagerInstanceCollection.TryRemove(profile, out removedInstance))
                 {
                     Log.Detailed.LogInformation(profile + " is not removed from silentpackagemanager list on DeleteInstance method call");
                 }
@@ -105,8 +105,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
             if (_multiInstancesUsedParallel && finish)
             {
                 _multiInstancesUsedParallel = false;
-                SilentPackageManager initilaizeComponentMgr = new SilentPackageManager(null);
-                initilaizeComponentMgr.Start(false);
+                SilentPackageManager silentPackageManager = new SilentPackageManager(null);
+                silentPackageManager.Start(false);
             }
         }
 
