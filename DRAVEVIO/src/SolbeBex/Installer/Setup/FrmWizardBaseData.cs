@@ -707,18 +707,18 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             // A RunOnce instance builds the installation model from the saved status file so it
             // can continue where the restart interrupted it. The model must read the file in its
             // constructor, because the file is deleted on the next line.
-            InstallationPageModel wizardInstllProgressModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
+            InstallationPageModel installationModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
             // The status file is deleted whether or not it was read, so a later run does not
             // resume from stale state. It is written again only by SaveSetupResumedStatus.
             Utility.DeleteExistingFile(installationStatusXmlPath);
-            wizardInstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardInstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            installationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            installationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
 
             // The uninstallation page sits between the options and the download pages, so existing
             // components are removed before new ones are downloaded and installed.
-            UninstallationPageModel wizardUninstllProgressModel = new UninstallationPageModel (workflowType);
-            wizardUninstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardUninstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            UninstallationPageModel uninstallationModel = new UninstallationPageModel (workflowType);
+            uninstallationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            uninstallationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
             
             FinishPageModel finishPageModel = new FinishPageModel(workflowType);
             finishPageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -734,9 +734,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             wizardPageList.Add(optionsPageController.Model);
             // The order here is the navigation order: uninstall, download, install, finish. Each
             // progress page reports completion through OnSetupCompleted.
-            wizardPageList.Add(wizardUninstllProgressModel);
+            wizardPageList.Add(uninstallationModel);
             wizardPageList.Add(wizardDownloadProgressModel);
-            wizardPageList.Add(wizardInstllProgressModel);
+            wizardPageList.Add(installationModel);
             wizardPageList.Add(finishPageModel);
 
             return wizardPageList;
@@ -795,9 +795,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             LicensePageModel licensePageModel = new LicensePageModel(workflowType);
             licensePageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
 
-            UninstallationPageModel wizardUninstllProgressModel = new UninstallationPageModel (workflowType);
-            wizardUninstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardUninstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            UninstallationPageModel uninstallationModel = new UninstallationPageModel (workflowType);
+            uninstallationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            uninstallationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
 
             OptionsPageController optionsPageController = new OptionsPageController(this.OptionSetList,workflowType);
             optionsPageController.Model.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -809,11 +809,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             // This follows the same rule as the online workflow: read the resume file if
             // restarted, then delete it.
             string installationStatusXmlPath = Utility.GetCombinedPath(Utility.GetAppLogDirectory(), Utility.GetValueFromAppSettings(Constants.ConfigKey_Installer_Resume_Status_XMLFILE));
-            InstallationPageModel wizardInstllProgressModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
+            InstallationPageModel installationModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
             Utility.DeleteExistingFile(installationStatusXmlPath);
 
-            wizardInstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardInstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            installationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            installationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
 
             FinishPageModel finishPageModel = new FinishPageModel(workflowType);
             finishPageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -825,9 +825,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 wizardPageList.Add(licensePageModel);
             }
             wizardPageList.Add(optionsPageController.Model);
-            wizardPageList.Add(wizardUninstllProgressModel);
+            wizardPageList.Add(uninstallationModel);
             wizardPageList.Add(wizardDownloadProgressModel);
-            wizardPageList.Add(wizardInstllProgressModel);
+            wizardPageList.Add(installationModel);
             wizardPageList.Add(finishPageModel);
 
             return wizardPageList;
@@ -857,11 +857,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             wizardDownloadProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
 
             string installationStatusXmlPath = Utility.GetCombinedPath(Utility.GetAppLogDirectory(), Utility.GetValueFromAppSettings(Constants.ConfigKey_Installer_Resume_Status_XMLFILE));
-            InstallationPageModel wizardInstllProgressModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
+            InstallationPageModel installationModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
             Utility.DeleteExistingFile(installationStatusXmlPath);
 
-            wizardInstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardInstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            installationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            installationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
             
             FinishPageModel finishPageModel = new FinishPageModel(workflowType);
             finishPageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -874,7 +874,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             }
             wizardPageList.Add(optionsPageController.Model);
             wizardPageList.Add(wizardDownloadProgressModel);
-            wizardPageList.Add(wizardInstllProgressModel);
+            wizardPageList.Add(installationModel);
             wizardPageList.Add(finishPageModel);
             return wizardPageList;
         }
@@ -903,11 +903,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             wizardDownloadProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
 
             string installationStatusXmlPath = Utility.GetCombinedPath(Utility.GetAppLogDirectory(), Utility.GetValueFromAppSettings(Constants.ConfigKey_Installer_Resume_Status_XMLFILE));
-            InstallationPageModel wizardInstllProgressModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
+            InstallationPageModel installationModel = IsRunOnceInstance ? new InstallationPageModel(installationStatusXmlPath, workflowType) : new InstallationPageModel(workflowType);
             Utility.DeleteExistingFile(installationStatusXmlPath);
 
-            wizardInstllProgressModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
-            wizardInstllProgressModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
+            installationModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
+            installationModel.OnSetupProgressCompleted += new EventHandler(this.progressModel_OnSetupProgressCompleted);
                         
             FinishPageModel finishPageModel = new FinishPageModel(workflowType);
             finishPageModel.OnPageFooterStateChanged += new EventHandler<PageFooterStateChangedEventArgs>(this.Model_OnPageFooterStateChanged);
@@ -920,7 +920,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             }
             wizardPageList.Add(optionsPageController.Model);
             wizardPageList.Add(wizardDownloadProgressModel);
-            wizardPageList.Add(wizardInstllProgressModel);
+            wizardPageList.Add(installationModel);
             wizardPageList.Add(finishPageModel);
             return wizardPageList;
         }
