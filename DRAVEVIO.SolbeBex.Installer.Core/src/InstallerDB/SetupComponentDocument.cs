@@ -359,10 +359,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// <summary>
         /// The English value is the default for any ID not listed.
         /// </summary>
-        private string GetCodesysV23MatchedLanguage(string insallerLangId)
+        private string GetCodesysV23MatchedLanguage(string installerLangId)
         {
             string CODESYSV23_SUPPORT_LANGUAGE = "/L0x009";
-            switch (insallerLangId)
+            switch (installerLangId)
             {
                 case "/L1033":
                     CODESYSV23_SUPPORT_LANGUAGE = "/L0x009";
@@ -499,25 +499,25 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {
 
             StringBuilder repairString = new StringBuilder();
-            string uninstalpath = UNINSTALREGISTRYROOT;
+            string registryRoot = UNINSTALREGISTRYROOT;
             try
             {
 
 
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    uninstalpath = UNINSTALREGISTRYROOT64;
+                    registryRoot = UNINSTALREGISTRYROOT64;
                 }
 
 
-                var _unInstallSubKeyNames = Registry.LocalMachine.OpenSubKey(uninstalpath).GetSubKeyNames();
+                var _unInstallSubKeyNames = Registry.LocalMachine.OpenSubKey(registryRoot).GetSubKeyNames();
                 _unInstallRegistryRootKey = null;
                 // The InstallShield-prefixed subkey is tried first and the bare product key
                 // second. The key is kept in a static field, so it is shared by every instance.
-                _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstalpath, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
+                _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(registryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
                 if (_unInstallRegistryRootKey == null)
                 {
-                    _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstalpath, ProductKey));
+                    _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(registryRoot, ProductKey));
                 }
                 if (_unInstallRegistryRootKey != null)
                 {
@@ -606,18 +606,18 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {
 
             string uninstallString = string.Empty;
-            string uninstalpath = UNINSTALREGISTRYROOT;
+            string registryRoot = UNINSTALREGISTRYROOT;
             try
             {
 
                 if (Environment.Is64BitOperatingSystem)
                 {
-                    uninstalpath = UNINSTALREGISTRYROOT64;
+                    registryRoot = UNINSTALREGISTRYROOT64;
                 }
-                _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstalpath, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
+                _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(registryRoot, INSTLSHILDPRDCTKEYPREFIX + ProductKey));
                 if (_unInstallRegistryRootKey == null)
                 {
-                    _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(uninstalpath, ProductKey));
+                    _unInstallRegistryRootKey = Registry.LocalMachine.OpenSubKey(Path.Combine(registryRoot, ProductKey));
                 }
 
                 if (_unInstallRegistryRootKey != null)
@@ -950,10 +950,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 string installerLangId = GetLanguageID(Thread.CurrentThread.CurrentUICulture.ToString());
                 if (_componentXml.General.ID.Contains("{F8A33E2A-5B6A-474B-8ED2-293B4982D4E6}"))
                 {
-                    string v23Lang = GetCodesysV23MatchedLanguage(installerLangId);
+                    string codesysV23Language = GetCodesysV23MatchedLanguage(installerLangId);
                     // On the UI-mode retry the silent arguments are dropped and only the language
                     // switch is passed, so the setup shows its dialogs.
-                    procInfo.Arguments = (string.IsNullOrEmpty(procInfo.Arguments) || _isReLaunchedinUiMode) ? v23Lang : procInfo.Arguments + " " + v23Lang;
+                    procInfo.Arguments = (string.IsNullOrEmpty(procInfo.Arguments) || _isReLaunchedinUiMode) ? codesysV23Language : procInfo.Arguments + " " + codesysV23Language;
                 }
                 else if (_componentXml.General.ID.Contains("{465C3DD9-2EF6-44CB-B0FC-C6F0A5861341}"))
                 {
