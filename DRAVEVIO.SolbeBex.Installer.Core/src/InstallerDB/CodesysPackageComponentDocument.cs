@@ -155,7 +155,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         private InstallStatus installStatus;
 
-        private bool isUserAbortedCurrenInstallation;
+        private bool isUserAbortedCurrentInstallation;
 
         #endregion
 
@@ -245,16 +245,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // The user is asked to close the running application and then the running package
                 // manager before anything is pushed. Aborting either prompt ends the install
                 // without touching the package.
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrenInstallation);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
                     StatusMessage = String.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", name, this.Id, version);
                     return InstallStatus.InstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
                     StatusMessage = String.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", name, this.Id, version);
@@ -507,16 +507,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 componentResult.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled)
             {
 
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrenInstallation);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
                     StatusMessage = String.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", name, this.Id, version);
                     return InstallStatus.UninstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
                     StatusMessage = String.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", name, this.Id, version);
