@@ -26,8 +26,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         public bool CheckForUpdates(string pathReleaseInfoFile, string abVersionDescriptionFilePath, XNamespace ns, bool isInstallationMgrTool = false)
         {
             Version latestReleaseVer = null;
-            Version currefSetupProductVer = null;
-            bool isCurrSetupProductVer = false;
+            Version currentApplicationVersion = null;
+            bool isVersionParsingSuccessful = false;
             string releaseInfoLocalCopyFile = string.Empty;
             Version latestSetupVersion = null;
             bool isUpdateAvailable = false;
@@ -59,7 +59,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     if (updatedReleaseInfo != null)
                     {
                         nodeAutoBuilderVersion =  updatedReleaseInfo.Elements(ns + "AutomationBuilder_Version")
-                            .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value
+                            .Where(abVersionNode => abVersionNode.Element(ns + "Version").Value
                             .Contains(Utility.GetAppProductVersion(true))).FirstOrDefault();
                     }
 
@@ -71,7 +71,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                     var abReleasedVersion = XElement.Load(abVersionDescriptionFilePath).Elements(ns + "AutomationBuilderVersions")
                         .Elements(ns + "AutomationBuilderVersion")
-                        .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value
+                        .Where(abVersionNode => abVersionNode.Element(ns + "Version").Value
                             .Contains(Utility .GetAppProductVersion(true))).LastOrDefault();
 
                     if (abReleasedVersion == null)
@@ -85,15 +85,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         Utility.DeleteFileWithRetry(releaseInfoLocalCopyFile, true);
                     }
 
-                    isCurrSetupProductVer = Version.TryParse(abReleasedVersion.Element(ns + "Version")?.Value.Trim(), out currefSetupProductVer);
+                    isVersionParsingSuccessful = Version.TryParse(abReleasedVersion.Element(ns + "Version")?.Value.Trim(), out currentApplicationVersion);
 
                     if (Version.TryParse(nodeAutoBuilderVersion.Element(ns + "LatestReleaseVersion")?.Value.Trim(), out latestReleaseVer)
-                       & isCurrSetupProductVer)
+                       & isVersionParsingSuccessful)
                     {
                         if (Version.TryParse(nodeAutoBuilderVersion.Element(ns + "SetUpVersion")?.Value.Trim(),
                             out latestSetupVersion)
-                            && currefSetupProductVer < latestReleaseVer
-                            && currefSetupProductVer == latestSetupVersion)
+                            && currentApplicationVersion < latestReleaseVer
+                            && currentApplicationVersion == latestSetupVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
@@ -106,7 +106,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                     : string.Empty;
                             isUpdateAvailable = isInstallationMgrTool;
                         }
-                        else if (currefSetupProductVer < latestReleaseVer)
+                        else if (currentApplicationVersion < latestReleaseVer)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
                             LatestProductVersionAvilable = latestReleaseVer;
