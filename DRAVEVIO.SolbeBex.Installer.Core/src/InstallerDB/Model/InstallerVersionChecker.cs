@@ -52,9 +52,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			return versionChkr.CheckIfComponentInstalled(compInfo);
 		}
 
-		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDes, VersionChecker.ComponentType typeOfComp)
+		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
 		{
-			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDes, typeOfComp);
+			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDesc, typeOfComp);
 		}
 
 		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
