@@ -103,7 +103,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
             {
                 return string.Empty;
             }
-            using (var dwnldmgr = new DownloadManagerBase())
+            using (var downloadManager = new DownloadManagerBase())
             {
                 //Create temporary installer folder to download the Releases.xml file
                 string installerFolderPath = Utility.GetFilePathWithMajorVersion(Path.Combine((Path.GetTempPath()),
@@ -117,11 +117,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                 if (File.Exists(filePath))
                     Utility.DeleteFileWithRetry(filePath, false);
 
-                dwnldmgr.Download(new DoWorkEventArgs(("")), releaseFilePath, installerFolderPath, null);
+                downloadManager.Download(new DoWorkEventArgs(("")), releaseFilePath, installerFolderPath, null);
                 // A copy left from an earlier run is removed before the download; AlreadyDownloaded
                 // is still accepted.
-                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted ||
-                    dwnldmgr.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
+                if (downloadManager.FileDownloadStatus == DownloadStatus.DownloadCompleted ||
+                    downloadManager.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
                 {
                     return filePath;
                 }
