@@ -183,7 +183,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
       {
         // True when no uninstall is needed. In that case the uninstallation page is skipped, and
         // every page is told it is not installing after an uninstall-all.
-        var isUninstallitionDone = InstallerUtilities.CheckIfUninstallActionNeeded()
+        var isUninstallationDone = InstallerUtilities.CheckIfUninstallActionNeeded()
             == IsUninstallActionNeeded.NotNeeded ? true : false;
         // A silent new install with no workflow chosen switches to online installation. The setter
         // then replaces wzdPageList, so the loop below walks the online pages.
@@ -197,12 +197,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
         // uninstall, then download, then install, then finish.
         foreach (var pgModel in this.wzdPageList)
         {
-          if (pgModel is UninstallationPageModel && isUninstallitionDone)
+          if (pgModel is UninstallationPageModel && isUninstallationDone)
           {
             continue;
           }
 
-          pgModel.IsInstallationAfterUninstallAll = !isUninstallitionDone;
+          pgModel.IsInstallationAfterUninstallAll = !isUninstallationDone;
           pgModel.PrepareModelDataInSilentMode();
 
           if (pgModel is DownloadIntegrityExtractModel
