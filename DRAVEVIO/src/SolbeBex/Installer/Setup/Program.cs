@@ -870,7 +870,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <summary>Method to identify if the setup is triggered in Offline Workflow</summary>
         private static void IdentifytheDefaultWorkflowRunning()
         {
-            if (CheckIfOflineWorkflow())
+            if (CheckIfOfflineWorkflow())
             {
                 CommandLineArgument.Instance.IsOfflineInstallation = true;
                 XmlDocument xmlOfflineInstallationData = new XmlDocument();
@@ -915,7 +915,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
         /// <summary>Method to check if the Installer is triggered to install additional tools for an Offline installation.</summary>
         /// <returns>true if the offline installation data file exists next to the application</returns>
-        private static bool CheckIfOflineWorkflow()
+        private static bool CheckIfOfflineWorkflow()
         {
             xmlOfflineInstallPath = Path.Combine(Application.StartupPath, "OfflineInstallationData.xml");
             // The path is never empty after Combine, so only the file's existence decides the
@@ -995,7 +995,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     string newAbVersionDescFilePath = Path.Combine(update.UpdatedDescScope, Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile));
                     string newOptionDescScope = Path.Combine(update.UpdatedDescScope, "OptionDescriptions");
-                    CopyUpdatedToAppliationPath(newAbVersionDescFilePath, newOptionDescScope);
+                    CopyUpdatedToApplicationPath(newAbVersionDescFilePath, newOptionDescScope);
                     return false;
                 }
             }
@@ -1007,7 +1007,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <summary>the method is to copy the the updated to application path</summary>
         /// <param name="newAbVersionDescFilePath">the Updated File path string to the installer directory</param>
         /// <param name="newOptionDescScope">the updated Option Directory Path to the installer Director</param>
-        private static void CopyUpdatedToAppliationPath(string newAbVersionDescFilePath, string newOptionDescScope)
+        private static void CopyUpdatedToApplicationPath(string newAbVersionDescFilePath, string newOptionDescScope)
         {
             if (File.Exists(newAbVersionDescFilePath) && Directory.Exists(newOptionDescScope))
             {

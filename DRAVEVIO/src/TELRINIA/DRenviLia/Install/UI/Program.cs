@@ -741,7 +741,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
 
         private static void IdentifytheDefaultWorkflowRunning()
         {
-            if (CheckIfOflineWorkflow())
+            if (CheckIfOfflineWorkflow())
             {
                 CommandLineArgument.Instance.IsOfflineInstallation = true;
                 XmlDocument doc = new XmlDocument();
@@ -781,7 +781,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             return isValidRunOnceInstance;
         }
 
-        private static bool CheckIfOflineWorkflow()
+        private static bool CheckIfOfflineWorkflow()
         {
             xmlOfflineInstallPath = Path.Combine(Application.StartupPath, "OfflineInstallationData.xml");
             isDefaultOfflineWorkflow = !string.IsNullOrEmpty(xmlOfflineInstallPath) && File.Exists(xmlOfflineInstallPath);
@@ -860,7 +860,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                                                                                                                       .
                                                                                                                       ConfigKey_VersionCheckXMLFile));
                         var newOptionDescScope = Path.Combine(updateCheck.UpdatedDescScope, "OptionDescriptions");
-                        CopyUpdatedToAppliationPath(newAbVersionDescriptionFilePath, newOptionDescScope);
+                        CopyUpdatedToApplicationPath(newAbVersionDescriptionFilePath, newOptionDescScope);
                         return false;
                     }
                 }
@@ -869,7 +869,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             return false;
         }
 
-        private static void CopyUpdatedToAppliationPath(string newAbVersionDescFilePath, string newOptionDescScope)
+        private static void CopyUpdatedToApplicationPath(string newAbVersionDescFilePath, string newOptionDescScope)
         {
             if (File.Exists(newAbVersionDescFilePath) && Directory.Exists(newOptionDescScope))
             {

@@ -119,7 +119,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                 ExtractAndValidateCertificates();
                 #region "Initialize Application"
 
-                InitilizeApplication();
+                InitializeApplication();
 
                 #endregion //Initialize
 
@@ -385,7 +385,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
 #endif
         }
 
-        private static void InitilizeApplication()
+        private static void InitializeApplication()
         {
             // Check to see if process has Application_Exit 
             // so we can properly close and write to log file if it exists.
@@ -685,7 +685,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                 {
                     var newAbVersionDescFilePath = Path.Combine(updateCheck.UpdatedDescScope, Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile));
                     var newOptionDescScope = Path.Combine(updateCheck.UpdatedDescScope, "OptionDescriptions");
-                    CopyUpdatedToAppliationPath(newAbVersionDescFilePath, newOptionDescScope);
+                    CopyUpdatedToApplicationPath(newAbVersionDescFilePath, newOptionDescScope);
                     return false;
                 }
             }
@@ -693,7 +693,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
             return false;
         }
 
-        private static void CopyUpdatedToAppliationPath(string newAbVersionDescFilePath, string newOptionDescScope)
+        private static void CopyUpdatedToApplicationPath(string newAbVersionDescFilePath, string newOptionDescScope)
         {
             if (File.Exists(newAbVersionDescFilePath) && Directory.Exists(newOptionDescScope))
             {
