@@ -655,7 +655,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         /// <returns>Uninstall command if the input productkey specified in the description or else default either
         /// <Setup_InstallCheck> or <Setup_Uninstall> Elements</returns>
-        string GetUnintallCommandFromProductKey()
+        string GetUninstallCommandFromProductKey()
         {
 
             string productKey = string.Empty;
@@ -1267,7 +1267,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     }
                     else //Required by Installation Managers and Tools.
                     {
-                        uninstallCommand = GetUnintallCommandFromProductKey();
+                        uninstallCommand = GetUninstallCommandFromProductKey();
                     }
                     //For uninstall string with string replacement information from the description field.
                     string uninstallArgument = string.Empty;
