@@ -136,7 +136,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             }
         }
           
-        private bool VallidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
+        private bool ValidateUriBeforeDownload(byte[] byteUsername, byte[] bytePwd)
         {
             return IsWellFormedUri() && IsResponseReceivedFromUri(byteUsername, bytePwd);
         }
