@@ -522,7 +522,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// <param name="latestReleasedVersion"></param>
         /// <param name="highestBaselineVersion"></param>
         /// <returns></returns>
-        private bool IsHighestBaselineVersinFromLatestRelease(System.Version latestReleasedVersion, System.Version highestBaselineVersion)
+        private bool IsHighestBaselineVersionFromLatestRelease(System.Version latestReleasedVersion, System.Version highestBaselineVersion)
         {
             bool isHighestBaseline = false;
             if (highestBaselineVersion != null && latestReleasedVersion != null)
