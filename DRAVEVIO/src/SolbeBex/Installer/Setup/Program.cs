@@ -229,10 +229,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 bool updateAvailable = false;
 
                 //Check if the Specific Action (DriveApplicationBuilderSpecificAction) key is configured to true or false.
-                bool websiteOptions = false;
+                bool driveApplicationBuilderSpecificAction = false;
                 // A missing or non-boolean value for the key stops startup with -1. This is the
                 // only exit code below zero.
-                if (bool.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_SpecificAction), out websiteOptions) == false)
+                if (bool.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_SpecificAction), out driveApplicationBuilderSpecificAction) == false)
                 {
                     Log.Summary.LogInformation("Wrong input value in Config file for the key - {0}", Constants.ConfigKey_SpecificAction);
                     if (!CommandLineArgument.Instance.IsInstallationSilent)
@@ -243,7 +243,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     return -1;
                 }
 
-                InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = websiteOptions;
+                InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = driveApplicationBuilderSpecificAction;
 
                 // checking if the offline installation package has all the installed options.
                 if (isDefaultOfflineWorkflow)
