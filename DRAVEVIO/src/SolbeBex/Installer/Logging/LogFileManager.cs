@@ -102,11 +102,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Logging
         public static string GetLogDirectory()
         {
             // Set the Log path to reside in the Personal/MyDocuments folder. If this is not available, it is the Temp directory.
-            string commonAppData = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+            string logRootDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             // If the Documents folder does not exist, the temporary folder is used as the root.
-            if (!Directory.Exists(commonAppData))
+            if (!Directory.Exists(logRootDirectory))
             {
-                commonAppData = Path.GetTempPath();
+                logRootDirectory = Path.GetTempPath();
             }
 
             // The path base is computed only once per process and then reused.
@@ -128,7 +128,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Logging
 
             // Starting building the path for the logs. First the personnel folder of the user
             // Create the log folder for each major version of the application
-            var logDirectory = Path.Combine(commonAppData, _logPathBase);
+            var logDirectory = Path.Combine(logRootDirectory, _logPathBase);
             // Creates the folder, including any missing parent folders, so callers can always
             // write into the returned path.
             if (!Directory.Exists(logDirectory))
