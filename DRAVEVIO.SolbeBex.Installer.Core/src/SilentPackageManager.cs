@@ -228,9 +228,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                 Log.Detailed.LogInformation("Initialize component manager");
                 do
                 {
-                    string testMessage = _prPackageManager.StandardOutput.ReadLine();
-                    Log.Detailed.LogInformation("\t SPM output: {0}", testMessage);
-                    switch (testMessage)
+                    string output = _prPackageManager.StandardOutput.ReadLine();
+                    Log.Detailed.LogInformation("\t SPM output: {0}", output);
+                    switch (output)
                     {
                         case "ComponentInitialized":
                             _initializingComponentManager = false;
@@ -300,17 +300,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
         {
             isExecutingCommand = true;
             var retVal = SilentPackageManagerCommandExecutionStatus.Unknown;
-            string testMessage = string.Empty;
+            string output = string.Empty;
             do
             {
-                testMessage = _prPackageManager.StandardOutput.ReadLine();
-                Log.Detailed.LogInformation("\t SPM output: {0}", testMessage);
+                output = _prPackageManager.StandardOutput.ReadLine();
+                Log.Detailed.LogInformation("\t SPM output: {0}", output);
 
                 // Once the process has exited and its output is exhausted, the result comes from
                 // the exit code.
-                if (testMessage != null || !_prPackageManager.HasExited)
+                if (output != null || !_prPackageManager.HasExited)
                 {
-                    switch (testMessage)
+                    switch (output)
                     {
                         case "CommandExecutionSuccess":
                             isExecutingCommand = false;
