@@ -258,7 +258,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// <returns>Returns the collection of UpdatePackage </returns>
         private IList<UpdatePackageDocument> GetUpdatePackages()
         {
-            UpdatePackageDocument uPkg = null;
+            UpdatePackageDocument updatePackage = null;
             try
             {
                 // With no Packages element an empty list is returned without being stored, and the
@@ -284,14 +284,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 // Packages keep the order in which they appear in the manifest.
                 foreach (VC.InstallerDB.Package eachPackage in productUpdateXmlObj.Packages)
                 {
-                    uPkg = new UpdatePackageDocument(eachPackage);
-                    lstPackages.Add(uPkg);
+                    updatePackage = new UpdatePackageDocument(eachPackage);
+                    lstPackages.Add(updatePackage);
                     Log.Detailed.LogInformation(
-                        string.Format(CultureInfo.CurrentCulture, "Update Package & its components install information obtained '{0}'", uPkg.Name));
+                        string.Format(CultureInfo.CurrentCulture, "Update Package & its components install information obtained '{0}'", updatePackage.Name));
                     //
                     // Checking if packages contain components to update
                     //
-                    if (uPkg.ContainsComponentToUpdate)
+                    if (updatePackage.ContainsComponentToUpdate)
                     {
                         this.bPackagesContainComponentsForUpdate = true;
                     }
