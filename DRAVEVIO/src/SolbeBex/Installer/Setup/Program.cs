@@ -978,8 +978,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     // A positive return value from the launch is reported as a download error.
                     if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe, null) == DialogResult.Yes && !string.IsNullOrEmpty(update.LatestProductLink))
                     {
-                        int linkstate = update.LaunchdifferentVersion(update.LatestProductLink);
-                        if (linkstate > 0)
+                        int launchResult = update.LaunchdifferentVersion(update.LatestProductLink);
+                        if (launchResult > 0)
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                         }

@@ -834,8 +834,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                     if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe)
                         == DialogResult.Yes && !string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
-                        var dabVersion = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
-                        if (dabVersion > 0)
+                        var launchResult = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
+                        if (launchResult > 0)
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                         }

@@ -669,8 +669,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                     var response = Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe);
                     if (response == DialogResult.Yes && !string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
-                        var downLoadingSuccess = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
-                        if (downLoadingSuccess > 0)
+                        var launchResult = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
+                        if (launchResult > 0)
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                         }
