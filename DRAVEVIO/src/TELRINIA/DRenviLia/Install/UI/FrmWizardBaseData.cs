@@ -893,26 +893,26 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             this.CurrentPageView = null;
             if (null != this.CurrentPageModel)
             {
-                var checkType = this.CurrentPageModel.GetType();
+                var modelType = this.CurrentPageModel.GetType();
                 // The attribute is looked up on the exact model class only, not inherited. A
                 // subclass model needs its own attribute.
-                var attribs =
-                    checkType.GetCustomAttributes(typeof(WizardPageViewAttribute), false) as
+                var attributes =
+                    modelType.GetCustomAttributes(typeof(WizardPageViewAttribute), false) as
                     WizardPageViewAttribute[];
 
-                System.Console.WriteLine("Class:\t{0}", checkType.Name);
+                System.Console.WriteLine("Class:\t{0}", modelType.Name);
 
-                if (0 == attribs.Length)
+                if (0 == attributes.Length)
                 {
                     Log.Summary.Require(false, "The given page model is not having WizardPageViewAttribute!");
                 }
                 else
                 {
-                    var checkAttribute = attribs[0];
+                    var wzdPageViewAttr = attributes[0];
                     // ViewObjType needs a public constructor that takes the model, or Activator
                     // throws. The result is null if the type does not implement IWizardPageView.
                     this.CurrentPageView =
-                        Activator.CreateInstance(checkAttribute.ViewObjType, new object[] { this.CurrentPageModel })
+                        Activator.CreateInstance(wzdPageViewAttr.ViewObjType, new object[] { this.CurrentPageModel })
                         as IWizardPageView;
                 }
             }
