@@ -337,9 +337,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
         {
             // Exact class comparison. PreviousModel is read only when the current page is the
             // options page, and it must be non-null then.
-            bool isStart = typeof(OptionsPageModel) == this.CurrentPageModel.GetType()
+            return typeof(OptionsPageModel) == this.CurrentPageModel.GetType()
                     && typeof(StartPageNewModel) == this.CurrentPageModel.PreviousModel.GetType() ? true : false;
-            return isStart;
         }
 
         /// <summary>
@@ -349,8 +348,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
         public bool IsPreviousPageFinish()
         {
             // PreviousModel is read on every call, so it must not be null when this is called.
-            bool isStart = typeof(FinishPageModel) == this.CurrentPageModel.PreviousModel.GetType() ? true : false;
-            return isStart;
+            return typeof(FinishPageModel) == this.CurrentPageModel.PreviousModel.GetType() ? true : false;
         }
 
         /// <summary>

@@ -336,8 +336,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
     /// </summary>
     public bool IsPreviousPageStart()
     {
-      bool retVal = ((this.CurrentPageModel.GetType() == typeof(OptionsPageModel)) && (this.CurrentPageModel.PreviousModel.GetType() == typeof(StartPageNewModel))) ? true : false;
-      return retVal;
+      return ((this.CurrentPageModel.GetType() == typeof(OptionsPageModel)) && (this.CurrentPageModel.PreviousModel.GetType() == typeof(StartPageNewModel))) ? true : false;
     }
 
     /// <summary>
@@ -345,8 +344,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
     /// </summary>
     public bool IsPreviousPageFinish()
     {
-      bool retVal = (this.CurrentPageModel.PreviousModel.GetType() == typeof(FinishPageModel)) ? true : false;
-      return retVal;
+      return (this.CurrentPageModel.PreviousModel.GetType() == typeof(FinishPageModel)) ? true : false;
     }
 
     public void LaunchProcessesOnFinish()
