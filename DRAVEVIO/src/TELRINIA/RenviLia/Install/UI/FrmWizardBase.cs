@@ -1123,10 +1123,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
             if (data.CurrentWzdWorkflowType == WizardWorkflowTypes.OnlinePreDownload || data.CurrentWzdWorkflowType == WizardWorkflowTypes.OfflinePreDownload)
             {
                 // Get free space in downloads folder drive
-                string driLetterProgramFiles = Utility.GetDriveInfo(InstallerDataMgr.Instance.PackagesDownloadsFolderPath);
+                string downloadsDriveLetter = Utility.GetDriveInfo(InstallerDataMgr.Instance.PackagesDownloadsFolderPath);
                 // For pre-download workflows, space is measured on the drive of the downloads
                 // folder rather than the program files drive.
-                freeDiskSpace = Utility.AvailableDriveSpaceToUser(driLetterProgramFiles);
+                freeDiskSpace = Utility.AvailableDriveSpaceToUser(downloadsDriveLetter);
             }
             else
             {
