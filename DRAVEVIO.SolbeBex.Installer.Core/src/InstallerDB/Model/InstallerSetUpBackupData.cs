@@ -131,17 +131,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			FileInfo[] files = dir.GetFiles();
 			foreach (FileInfo file in files)
 			{
-				string temppath = Path.Combine(destDirName, file.Name);
+				string destFileName = Path.Combine(destDirName, file.Name);
 				// Existing files are not overwritten.
-				Utility.CopyFileWithRetry(file.FullName, temppath, false);
+				Utility.CopyFileWithRetry(file.FullName, destFileName, false);
 			}
 			if (copySubDirs)
 			{
 				// If copying subdirectories, copy them and their contents to new location. 
 				foreach (DirectoryInfo subdir in dirs)
 				{
-					string temppath = Path.Combine(destDirName, subdir.Name);
-					CopySetUpData(subdir.FullName, temppath, copySubDirs);
+					string subDirDestPath = Path.Combine(destDirName, subdir.Name);
+					CopySetUpData(subdir.FullName, subDirDestPath, copySubDirs);
 				}
 			}
 		}
