@@ -135,20 +135,20 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         /// <param name="downloadedFileHashKey">Downloaded file hashkey</param>
         public void Download(DoWorkEventArgs e, string fileServerLink, string fileDownloadScope, string downloadedFileHashKey = null)
         {
-            Uri tempUrl = null;
+            Uri uri = null;
             FileDownloadLink = fileServerLink;
             FileDownloadScope = fileDownloadScope;
 
             // A link that does not parse, or has no scheme, makes the method return without
             // touching FileDownloadStatus or ErrorDescription.
-            Uri.TryCreate(FileDownloadLink, UriKind.RelativeOrAbsolute, out tempUrl);
+            Uri.TryCreate(FileDownloadLink, UriKind.RelativeOrAbsolute, out uri);
 
-            if (tempUrl == null || !tempUrl.IsAbsoluteUri)
+            if (uri == null || !uri.IsAbsoluteUri)
                 return;
 
             // HTTP and HTTPS go through HttpDownloader, the only path that receives the proxy
             // address, port, credentials and the progress event.
-            if (tempUrl.Scheme == Uri.UriSchemeHttp || tempUrl.Scheme == Uri.UriSchemeHttps)
+            if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
             {
                 HttpDownloader httpDownloader = new HttpDownloader(FileDownloadLink, FileDownloadScope);
                 httpDownloader.DownloadMgrWebProxyAddress = this.DownloadMgrWebProxyAddress;
@@ -171,7 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 
                 return;
             }
-            else if (tempUrl.Scheme == Uri.UriSchemeFile)
+            else if (uri.Scheme == Uri.UriSchemeFile)
             {
                 // File links, including UNC paths, use WebClientDownloader with the hash key but
                 // with no proxy, credentials or progress event.
@@ -183,7 +183,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 this.ErrorDescription = webClientDownloader.ErrorDescription;
                 return;
             }
-            else if (tempUrl.Scheme == Uri.UriSchemeFtp)
+            else if (uri.Scheme == Uri.UriSchemeFtp)
             {
                 FtpClientDownloader ftpClientDownloader = new FtpClientDownloader(FileDownloadLink, FileDownloadScope);
                 ftpClientDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
@@ -212,14 +212,14 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         /// <param name="byteUserPwd">Password for authentification</param>
         public void Download(string fileServerLink, string fileDownloadScope, byte[] byteUsername, byte[] byteUserPwd)
         {
-            Uri tempUrl = null;
+            Uri uri = null;
             // The link and scope are stored even when parsing then fails.
             FileDownloadLink = fileServerLink;
             FileDownloadScope = fileDownloadScope;
 
-            Uri.TryCreate(FileDownloadLink, UriKind.RelativeOrAbsolute, out tempUrl);
+            Uri.TryCreate(FileDownloadLink, UriKind.RelativeOrAbsolute, out uri);
 
-            if (tempUrl == null)
+            if (uri == null)
                 return;
 
             // Here every parsed link goes through WebClientDownloader with no hash key, whatever
@@ -239,15 +239,15 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         /// <returns>True, if the file is in-progress to download from the given link else false</returns>
         public bool IsDownloadedAlready(string fileServerLink, string fileDownloadScope)
         {
-            Uri tempUrl = null;
+            Uri uri = null;
 
-            Uri.TryCreate(fileServerLink, UriKind.RelativeOrAbsolute, out tempUrl);
+            Uri.TryCreate(fileServerLink, UriKind.RelativeOrAbsolute, out uri);
 
-            if (tempUrl == null || !tempUrl.IsAbsoluteUri)
+            if (uri == null || !uri.IsAbsoluteUri)
                 return false;
 
             // Only plain http links are checked, and https and every other scheme return false.
-            if (tempUrl.Scheme == Uri.UriSchemeHttp)
+            if (uri.Scheme == Uri.UriSchemeHttp)
             {
                 HttpDownloader httpDownloader = new HttpDownloader(fileServerLink, fileDownloadScope);
 
