@@ -398,13 +398,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         // With matchVersion false, the result is the entry with the highest
                         // version among all keys for this ID. It is not simply the first match
                         // found.
-                        var keyByMaxVersion = dictToQueryFromSaveStates.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
+                        var keysForId = dictToQueryFromSaveStates.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
                         List<Version> versionsList = new List<Version>();
-                        foreach (var obj in keyByMaxVersion)
+                        foreach (var candidate in keysForId)
                         {
                             Version parsedVersion = null;
                             // Version strings that cannot be parsed are left out of the maximum.
-                            Version.TryParse(obj.PackageVersion, out parsedVersion);
+                            Version.TryParse(candidate.PackageVersion, out parsedVersion);
                             if (parsedVersion != null)
                                 versionsList.Add(parsedVersion);
                         }
@@ -416,13 +416,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         PkgDescKey keyWithHighestVersion = null;
                         // If two keys parse to the same highest version, for example "1.0" and
                         // "1.0.0" as written, the later key in the list is kept.
-                        foreach (var obj in keyByMaxVersion)
+                        foreach (var candidate in keysForId)
                         {
                             Version parsedVersion = null;
-                            Version.TryParse(obj.PackageVersion, out parsedVersion);
+                            Version.TryParse(candidate.PackageVersion, out parsedVersion);
 
                             if (parsedVersion != null && parsedVersion == maxVersion)
-                                keyWithHighestVersion = obj;
+                                keyWithHighestVersion = candidate;
                         }
 
                         // Falls back to the entry that matched the ID if the chosen key is not in
@@ -705,12 +705,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         // Same highest-version selection as GetComponentDocument, over the
                         // all-distributed cache. For example, "2.0" is chosen over "1.9".
-                        var keyByMaxVersion = dictToQueryFromSaveStates.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
+                        var keysForId = dictToQueryFromSaveStates.Keys.ToList().FindAll(obj => obj.PackageId == key.PackageId);
                         List<Version> versionsList = new List<Version>();
-                        foreach (var obj in keyByMaxVersion)
+                        foreach (var candidate in keysForId)
                         {
                             Version parsedVersion = null;
-                            Version.TryParse(obj.PackageVersion, out parsedVersion);
+                            Version.TryParse(candidate.PackageVersion, out parsedVersion);
                             // Version strings that cannot be parsed are left out of the maximum.
                             if (parsedVersion != null)
                                 versionsList.Add(parsedVersion);
@@ -719,13 +719,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         Version maxVersion = versionsList.Max();
 
                         PkgDescKey keyWithHighestVersion = null;
-                        foreach (var obj in keyByMaxVersion)
+                        foreach (var candidate in keysForId)
                         {
                             Version parsedVersion = null;
-                            Version.TryParse(obj.PackageVersion, out parsedVersion);
+                            Version.TryParse(candidate.PackageVersion, out parsedVersion);
 
                             if (parsedVersion != null && parsedVersion == maxVersion)
-                                keyWithHighestVersion = obj;
+                                keyWithHighestVersion = candidate;
                         }
 
                         // Falls back to the entry that matched the ID if the chosen key is not in
