@@ -389,7 +389,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         private void GetComponentDownloadInstallData()
         {
-            SetupComponent _compDownInstallDataFromXML = null;
+            SetupComponent setupComponent = null;
             // Without a download element, the download and size data are taken from the first
             // matching entry in the version description. Any missing part gives an empty string or
             // 0.
@@ -401,28 +401,28 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                                                                          .DABVersionDescriptionFilePath);
                 if (aComponentResult != null && aComponentResult.Count > 0)
                 {
-                    _compDownInstallDataFromXML = aComponentResult[0].CompXmlObject as SetupComponent;
+                    setupComponent = aComponentResult[0].CompXmlObject as SetupComponent;
                 }
 
-                DownloadComponentLink = (_compDownInstallDataFromXML != null
-                                         && _compDownInstallDataFromXML.Download != null)
-                                            ? _compDownInstallDataFromXML.Download.FileURL
+                DownloadComponentLink = (setupComponent != null
+                                         && setupComponent.Download != null)
+                                            ? setupComponent.Download.FileURL
                                             : string.Empty;
-                DownloadComponentName = (_compDownInstallDataFromXML != null
-                                         && _compDownInstallDataFromXML.Download != null)
-                                            ? _compDownInstallDataFromXML.Download.FileName
+                DownloadComponentName = (setupComponent != null
+                                         && setupComponent.Download != null)
+                                            ? setupComponent.Download.FileName
                                             : string.Empty;
-                DownloadComponentHashKey = (_compDownInstallDataFromXML != null
-                                            && _compDownInstallDataFromXML.Download != null)
-                                               ? _compDownInstallDataFromXML.Download.FileHash
+                DownloadComponentHashKey = (setupComponent != null
+                                            && setupComponent.Download != null)
+                                               ? setupComponent.Download.FileHash
                                                : string.Empty;
-                DownloadComponentSize = (_compDownInstallDataFromXML != null
-                                         && _compDownInstallDataFromXML.Download != null)
-                                            ? _compDownInstallDataFromXML.Download.FileSize
+                DownloadComponentSize = (setupComponent != null
+                                         && setupComponent.Download != null)
+                                            ? setupComponent.Download.FileSize
                                             : 0;
-                InstallationSize = (_compDownInstallDataFromXML != null
-                                    && _compDownInstallDataFromXML.Setup_Install != null)
-                                       ? _compDownInstallDataFromXML.Setup_Install.FileSize
+                InstallationSize = (setupComponent != null
+                                    && setupComponent.Setup_Install != null)
+                                       ? setupComponent.Setup_Install.FileSize
                                        : 0;
                 return;
             }
