@@ -510,7 +510,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
 
 
-                var _unInstallSubKeyNames = Registry.LocalMachine.OpenSubKey(registryRoot).GetSubKeyNames();
+                Registry.LocalMachine.OpenSubKey(registryRoot).GetSubKeyNames();
                 _unInstallRegistryRootKey = null;
                 // The InstallShield-prefixed subkey is tried first and the bare product key
                 // second. The key is kept in a static field, so it is shared by every instance.
