@@ -917,7 +917,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                         string freeDiskSpaceSizeStr = Utility.FormatByteSize(freeDiskSpace);
                         string freeDiskSpaceInfoStr = String.Format(Resources.Error_Msg_LowDiskSpace, reqDiskSpaceSizeStr, freeDiskSpaceSizeStr);
 
-                        DialogResult userChoice = Utility.ShowErrorDialog(freeDiskSpaceInfoStr, null);
+                        Utility.ShowErrorDialog(freeDiskSpaceInfoStr, null);
                         return;
                     }
 
