@@ -1042,7 +1042,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// </summary>
         private static FrmWizardBase CreateWizard(FrmWizardBaseData frmWizardBaseData)
         {
-            return new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Dpi, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0))) };
+            return new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Dpi, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0) };
         }
 
         /// <summary>Method to Prepare Installer related data</summary>
