@@ -288,7 +288,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 var opn = new OptionDocument(scopePath, tempOption, file, true);
                                 opn.DescriptionFilePath = file;
                                 this.SubOptionsList.Add(opn);                                
-                                PackageDescriptionXmlCache.AddAddtionOption(opn);
+                                PackageDescriptionXmlCache.AddAdditionOption(opn);
                                 Log.Detailed.LogInformation(
                                     string.Format(CultureInfo.CurrentCulture, "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ", opn.Name, opn.ID, opn.Version));
                                 // Only the first verified file with a matching ID is taken.

@@ -267,7 +267,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// To Add Additional option in Cache.
         /// </summary>
         /// <param name="optionDoc">Additional OptionDocument</param>
-        public static void AddAddtionOption(OptionDocument optionDoc)
+        public static void AddAdditionOption(OptionDocument optionDoc)
         {
             // Same rules as AddOption, applied to the additional option cache.
             PkgDescKey key = new PkgDescKey(optionDoc.ID, optionDoc.Version);
