@@ -17,8 +17,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         private const string tempExecFolderIfdiffVersionLaunched = "RenviLia_Updtd";
 
         public string LatestProductLink { get; set; }
-        public bool IsLauchError { get; set; }
-        public Version LatestProductVersionAvilable { get; set; }
+        public bool IsLaunchError { get; set; }
+        public Version LatestProductVersionAvailable { get; set; }
         public string LatestUpdateLink { get; set; }
         public bool IsPackagesUpdateAvailable { get; private set; }
         public string UpdatedDescScope { get; private set; }
@@ -97,7 +97,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
-                            LatestProductVersionAvilable = latestReleaseVer;
+                            LatestProductVersionAvailable = latestReleaseVer;
                             LatestProductLink = nodeAutoBuilderVersion.Element(ns + "Link") != null
                                     ? nodeAutoBuilderVersion.Element(ns + "Link").Value.Trim()
                                     : string.Empty;
@@ -109,7 +109,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         else if (currentApplicationVersion < latestReleaseVer)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
-                            LatestProductVersionAvilable = latestReleaseVer;
+                            LatestProductVersionAvailable = latestReleaseVer;
                             LatestProductLink = nodeAutoBuilderVersion.Element(ns + "Link") != null
                                     ? nodeAutoBuilderVersion.Element(ns + "Link").Value.Trim()
                                     : string.Empty;
@@ -207,7 +207,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
                 catch (Exception ex)
                 {
-                    IsLauchError = true;
+                    IsLaunchError = true;
                     Log.Detailed.LogInformation("launch error : {0}", ex.Message);
                 }
             }
