@@ -264,7 +264,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
             return InstallerReleasedVersion;
         }
 
-        public void UpdateCodesyInstalledPackagesToXml()
+        public void UpdateCodesysInstalledPackagesToXml()
         {
             try
             {

@@ -1051,7 +1051,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             Log.Summary.LogInformation("Prepare installer data");
             if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
             {
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
             }
 
             InstallerDataMgr.Instance.CreateRepository(InstallMode.Install, false);
