@@ -17,8 +17,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         private const string tempExecFolderIfdiffVersionLaunched = "RenviLia_Updtd";
 
         public string LatestProductLink { get; set; }
-        public bool IsLauchError { get; set; }
-        public Version LatestProductVersionAvilable { get; set; }
+        public bool IsLaunchError { get; set; }
+        public Version LatestProductVersionAvailable { get; set; }
         public string LatestUpdateLink { get; set; }
         public bool IsPackagesUpdateAvailable { get; private set; }
         public string UpdatedDescScope { get; private set; }
@@ -26,8 +26,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         public bool CheckForUpdates(string pathReleaseInfoFile, string abVersionDescriptionFilePath, XNamespace ns, bool isInstallationMgrTool = false)
         {
             Version latestReleaseVer = null;
-            Version currefSetupProductVer = null;
-            bool isCurrSetupProductVer = false;
+            Version currentApplicationVersion = null;
+            bool isVersionParsingSuccessful = false;
             string releaseInfoLocalCopyFile = string.Empty;
             Version latestSetupVersion = null;
             bool isUpdateAvailable = false;
@@ -59,7 +59,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     if (updatedReleaseInfo != null)
                     {
                         nodeAutoBuilderVersion =  updatedReleaseInfo.Elements(ns + "AutomationBuilder_Version")
-                            .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value
+                            .Where(abVersionNode => abVersionNode.Element(ns + "Version").Value
                             .Contains(Utility.GetAppProductVersion(true))).FirstOrDefault();
                     }
 
@@ -71,7 +71,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
                     var abReleasedVersion = XElement.Load(abVersionDescriptionFilePath).Elements(ns + "AutomationBuilderVersions")
                         .Elements(ns + "AutomationBuilderVersion")
-                        .Where(nodeAtomationBuilber_version => nodeAtomationBuilber_version.Element(ns + "Version").Value
+                        .Where(abVersionNode => abVersionNode.Element(ns + "Version").Value
                             .Contains(Utility .GetAppProductVersion(true))).LastOrDefault();
 
                     if (abReleasedVersion == null)
@@ -85,19 +85,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         Utility.DeleteFileWithRetry(releaseInfoLocalCopyFile, true);
                     }
 
-                    isCurrSetupProductVer = Version.TryParse(abReleasedVersion.Element(ns + "Version")?.Value.Trim(), out currefSetupProductVer);
+                    isVersionParsingSuccessful = Version.TryParse(abReleasedVersion.Element(ns + "Version")?.Value.Trim(), out currentApplicationVersion);
 
                     if (Version.TryParse(nodeAutoBuilderVersion.Element(ns + "LatestReleaseVersion")?.Value.Trim(), out latestReleaseVer)
-                       & isCurrSetupProductVer)
+                       & isVersionParsingSuccessful)
                     {
                         if (Version.TryParse(nodeAutoBuilderVersion.Element(ns + "SetUpVersion")?.Value.Trim(),
                             out latestSetupVersion)
-                            && currefSetupProductVer < latestReleaseVer
-                            && currefSetupProductVer == latestSetupVersion)
+                            && currentApplicationVersion < latestReleaseVer
+                            && currentApplicationVersion == latestSetupVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
-                            LatestProductVersionAvilable = latestReleaseVer;
+                            LatestProductVersionAvailable = latestReleaseVer;
                             LatestProductLink = nodeAutoBuilderVersion.Element(ns + "Link") != null
                                     ? nodeAutoBuilderVersion.Element(ns + "Link").Value.Trim()
                                     : string.Empty;
@@ -106,10 +106,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                     : string.Empty;
                             isUpdateAvailable = isInstallationMgrTool;
                         }
-                        else if (currefSetupProductVer < latestReleaseVer)
+                        else if (currentApplicationVersion < latestReleaseVer)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
-                            LatestProductVersionAvilable = latestReleaseVer;
+                            LatestProductVersionAvailable = latestReleaseVer;
                             LatestProductLink = nodeAutoBuilderVersion.Element(ns + "Link") != null
                                     ? nodeAutoBuilderVersion.Element(ns + "Link").Value.Trim()
                                     : string.Empty;
@@ -207,7 +207,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 }
                 catch (Exception ex)
                 {
-                    IsLauchError = true;
+                    IsLaunchError = true;
                     Log.Detailed.LogInformation("launch error : {0}", ex.Message);
                 }
             }

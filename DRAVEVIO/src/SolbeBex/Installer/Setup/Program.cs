@@ -229,10 +229,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 bool updateAvailable = false;
 
                 //Check if the Specific Action (DriveApplicationBuilderSpecificAction) key is configured to true or false.
-                bool websiteOptions = false;
+                bool driveApplicationBuilderSpecificAction = false;
                 // A missing or non-boolean value for the key stops startup with -1. This is the
                 // only exit code below zero.
-                if (bool.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_SpecificAction), out websiteOptions) == false)
+                if (bool.TryParse(Utility.GetValueFromAppSettings(Constants.ConfigKey_SpecificAction), out driveApplicationBuilderSpecificAction) == false)
                 {
                     Log.Summary.LogInformation("Wrong input value in Config file for the key - {0}", Constants.ConfigKey_SpecificAction);
                     if (!CommandLineArgument.Instance.IsInstallationSilent)
@@ -243,7 +243,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     return -1;
                 }
 
-                InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = websiteOptions;
+                InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction = driveApplicationBuilderSpecificAction;
 
                 // checking if the offline installation package has all the installed options.
                 if (isDefaultOfflineWorkflow)
@@ -870,7 +870,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <summary>Method to identify if the setup is triggered in Offline Workflow</summary>
         private static void IdentifytheDefaultWorkflowRunning()
         {
-            if (CheckIfOflineWorkflow())
+            if (CheckIfOfflineWorkflow())
             {
                 CommandLineArgument.Instance.IsOfflineInstallation = true;
                 XmlDocument xmlOfflineInstallationData = new XmlDocument();
@@ -915,7 +915,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
 
         /// <summary>Method to check if the Installer is triggered to install additional tools for an Offline installation.</summary>
         /// <returns>true if the offline installation data file exists next to the application</returns>
-        private static bool CheckIfOflineWorkflow()
+        private static bool CheckIfOfflineWorkflow()
         {
             xmlOfflineInstallPath = Path.Combine(Application.StartupPath, "OfflineInstallationData.xml");
             // The path is never empty after Combine, so only the file's existence decides the
@@ -978,8 +978,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     // A positive return value from the launch is reported as a download error.
                     if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe, null) == DialogResult.Yes && !string.IsNullOrEmpty(update.LatestProductLink))
                     {
-                        int linkstate = update.LaunchdifferentVersion(update.LatestProductLink);
-                        if (linkstate > 0)
+                        int launchResult = update.LaunchdifferentVersion(update.LatestProductLink);
+                        if (launchResult > 0)
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                         }
@@ -995,7 +995,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 {
                     string newAbVersionDescFilePath = Path.Combine(update.UpdatedDescScope, Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile));
                     string newOptionDescScope = Path.Combine(update.UpdatedDescScope, "OptionDescriptions");
-                    CopyUpdatedToAppliationPath(newAbVersionDescFilePath, newOptionDescScope);
+                    CopyUpdatedToApplicationPath(newAbVersionDescFilePath, newOptionDescScope);
                     return false;
                 }
             }
@@ -1007,7 +1007,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <summary>the method is to copy the the updated to application path</summary>
         /// <param name="newAbVersionDescFilePath">the Updated File path string to the installer directory</param>
         /// <param name="newOptionDescScope">the updated Option Directory Path to the installer Director</param>
-        private static void CopyUpdatedToAppliationPath(string newAbVersionDescFilePath, string newOptionDescScope)
+        private static void CopyUpdatedToApplicationPath(string newAbVersionDescFilePath, string newOptionDescScope)
         {
             if (File.Exists(newAbVersionDescFilePath) && Directory.Exists(newOptionDescScope))
             {
@@ -1042,7 +1042,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// </summary>
         private static FrmWizardBase CreateWizard(FrmWizardBaseData frmWizardBaseData)
         {
-            return new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Dpi, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((byte)(0))) };
+            return new FrmWizardBase(frmWizardBaseData) { AutoScaleMode = AutoScaleMode.Dpi, AutoScaleDimensions = new System.Drawing.SizeF(96f, 96f), Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, 0) };
         }
 
         /// <summary>Method to Prepare Installer related data</summary>
@@ -1051,7 +1051,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             Log.Summary.LogInformation("Prepare installer data");
             if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
             {
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
             }
 
             InstallerDataMgr.Instance.CreateRepository(InstallMode.Install, false);
