@@ -6,7 +6,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
 
 	partial class ProxyConfigurationForm : Form
 	{
-	    private System.Net.HttpWebResponse httpWebRespone;
+	    private System.Net.HttpWebResponse httpWebResponse;
         private System.Net.WebRequest webRequest;
         private System.Text.StringBuilder sbMsg;
         private string destinationDownloadUrl;

@@ -124,7 +124,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                             try
                             {
-                                httpWebRespone = webRequest.GetResponse() as HttpWebResponse;
+                                httpWebResponse = webRequest.GetResponse() as HttpWebResponse;
                             }
                             catch (WebException ex) when (untried > 0)
                             {
@@ -136,8 +136,8 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                             // Keeps the first proxy that answered. Later successes, including
                             // those from later calls on the same form, do not overwrite it.
                             GetProxyAddressConfigured = string.IsNullOrEmpty(GetProxyAddressConfigured) ? proxy : GetProxyAddressConfigured;
-                            lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebRespone.StatusCode.ToString();
-                            sbMsg.Append("Request was successful and status code is " + httpWebRespone.StatusCode.ToString());
+                            lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebResponse.StatusCode.ToString();
+                            sbMsg.Append("Request was successful and status code is " + httpWebResponse.StatusCode.ToString());
                             sbMsg.AppendLine();
                             sbMsg.Append("");
                             sbMsg.AppendLine();
@@ -159,9 +159,9 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 lblConfigStatusResult.Text = string.Format("Error: {0}", ex.Message);
                 sbMsg.Append(string.Format("Error: {0}", ex.Message));
                 sbMsg.AppendLine();
-                // httpWebRespone is a field, so it can still hold the response of an earlier entry
+                // httpWebResponse is a field, so it can still hold the response of an earlier entry
                 // or an earlier call.
-                string statusCodeMsg = httpWebRespone != null ? httpWebRespone.StatusCode.ToString() : "No Status Code";
+                string statusCodeMsg = httpWebResponse != null ? httpWebResponse.StatusCode.ToString() : "No Status Code";
                 sbMsg.Append("exception and status code is " + statusCodeMsg);
                 sbMsg.AppendLine();
             }
@@ -172,9 +172,9 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                     // WebRequest is not disposable, so only the reference is dropped.
                     webRequest = null;
                 }
-                if (httpWebRespone != null)
+                if (httpWebResponse != null)
                 {
-                    httpWebRespone.Close();
+                    httpWebResponse.Close();
                 }
             }
         }
@@ -218,10 +218,10 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                         webRequest.Proxy = new WebProxy(proxyAddrs);
                     }
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
-                    httpWebRespone = webRequest.GetResponse() as HttpWebResponse;
+                    httpWebResponse = webRequest.GetResponse() as HttpWebResponse;
                     ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
-                    lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebRespone.StatusCode.ToString();
-                    sbMsg.Append("Request was successful and status code is " + httpWebRespone.StatusCode.ToString());
+                    lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebResponse.StatusCode.ToString();
+                    sbMsg.Append("Request was successful and status code is " + httpWebResponse.StatusCode.ToString());
                     sbMsg.AppendLine();
                     sbMsg.Append("");
                     sbMsg.AppendLine();
@@ -240,14 +240,14 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 sbMsg.Append(string.Format("Error: {0}", ex.Message));
                 sbMsg.AppendLine();
                 string statusDesc = "No status code";
-                if (httpWebRespone != null)
+                if (httpWebResponse != null)
                 {
-                    statusDesc = httpWebRespone.StatusCode.ToString();
+                    statusDesc = httpWebResponse.StatusCode.ToString();
                 }
                 else
                 {
 
-                    // For an HTTP error such as 407, GetResponse throws before httpWebRespone is
+                    // For an HTTP error such as 407, GetResponse throws before httpWebResponse is
                     // assigned, so the status code comes from the exception's response.
                     if (ex is WebException) 
                     {
@@ -265,9 +265,9 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                 {
                     webRequest = null;
                 }
-                if (httpWebRespone != null)
+                if (httpWebResponse != null)
                 {
-                    httpWebRespone.Close();
+                    httpWebResponse.Close();
                 }
             }
         }
