@@ -16,7 +16,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
         /// <summary>
         /// Limits how many times the form is shown again after a rejected login.
         /// </summary>
-        public const int NoOfAttempstToBeTried = 3;
+        public const int NoOfAttemptsToBeTried = 3;
 
         /// <summary>
         /// field to store LoginForm cancelled
@@ -64,7 +64,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
         {
             // With noOfAttempts starting at 0, the form is shown at most three times. After the
             // third rejection nothing is set, and IsLoginFormCancelled stays false.
-            if (null != loginFormInstance && noOfAttempts < NoOfAttempstToBeTried)
+            if (null != loginFormInstance && noOfAttempts < NoOfAttemptsToBeTried)
             {
                 // Logs the attempt number counting from 0.
                 Log.Detailed.LogInformation("Attempt {0} : Launching login form for the user to enter login details manually.", noOfAttempts);

@@ -21,7 +21,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
 		/// <summary>
 		/// No of attempts to be tried for the configuration of proxy 
 		/// </summary>
-		public const int NoOfAttempstToBeTried = 3;
+		public const int NoOfAttemptsToBeTried = 3;
 
 		/// <summary>
 		/// Gets or sets the address of the proxy software configured.
@@ -127,7 +127,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
 		{
 			// The counter starts at 0, so the log shows attempts 0, 1 and 2, and at most three
 			// dialogs appear.
-			if (proxyConfigFrm != null && noOfAttempts < NoOfAttempstToBeTried)
+			if (proxyConfigFrm != null && noOfAttempts < NoOfAttemptsToBeTried)
 			{
 				Log.Detailed.LogInformation("Attempt {0} : Launching Proxy configuration form for the user to enter proxy settings manually.", noOfAttempts);
 				proxyConfigFrm.ShowDialog();
@@ -145,7 +145,7 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                              proxyConfigFrm.ProxyConfigurationStatus == ProxyConfiguredStatus.NoProxyFound)
                     {
                         Log.Detailed.LogInformation("Proxy configuration through manual settings is failed.");
-                        // Recursion depth is bounded by NoOfAttempstToBeTried.
+                        // Recursion depth is bounded by NoOfAttemptsToBeTried.
                         noOfAttempts++;
                         ShowManualProxyConfigRecursiveWhenFailed(proxyConfigFrm);
                     }
