@@ -60,7 +60,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         /// Variable to hold the decscription string
         /// </summary>
-        private string _decscription = string.Empty;
+        private string _description = string.Empty;
 
         /// <summary>
         /// variable to hold the visibility of tree node 
@@ -410,8 +410,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// </summary>
         public string Description 
         {
-            get { return _decscription; }
-            set { _decscription = value; }
+            get { return _description; }
+            set { _description = value; }
         }
         /// <summary>
         /// variable to hold the type of an option 
