@@ -317,7 +317,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     {
                         // For offline downloads every "OptionDescriptions" in the output text
                         // becomes "Options".
-                        OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optioinDesc, _options);
+                        OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optionDesc, _options);
                     }
                     else
                     {
@@ -418,7 +418,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             return compName;
         }
 
-        private const string _optioinDesc = "OptionDescriptions";
+        private const string _optionDesc = "OptionDescriptions";
         private const string _options = "Options";
         private readonly Object _statusLock = new Object();
     }
