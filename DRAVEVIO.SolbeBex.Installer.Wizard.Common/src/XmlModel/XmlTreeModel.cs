@@ -83,21 +83,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// </summary>
         public IList<IXmlTreeModelNode> GetAllOptions()
         {
-            var nodelList = new List<IXmlTreeModelNode>();
+            var nodeList = new List<IXmlTreeModelNode>();
             XmlModelNodes.ToList().ForEach((xmlModelNode) =>
             {
                 // Only top-level nodes whose exact type is OptionXmlTreeModelNode start a walk;
                 // update packages are ignored.
                 if (xmlModelNode.GetType() == typeof (OptionXmlTreeModelNode))
                 {
-                    AddOption(xmlModelNode, nodelList);
+                    AddOption(xmlModelNode, nodeList);
                 }
             });
 
-            return nodelList;
+            return nodeList;
         }
 
-        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodelList)
+        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodeList)
         {
             if (optionNode == null)
             {
@@ -105,9 +105,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             }
 
             //Contain all the nodes including sub-options
-            if (!nodelList.Any(x => x.ID == optionNode.ID))
+            if (!nodeList.Any(x => x.ID == optionNode.ID))
             {
-                nodelList.Add(optionNode);
+                nodeList.Add(optionNode);
             }
 
             if (optionNode.Children != null)
@@ -117,7 +117,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     // Recurses depth-first into sub-options only; component children are left for
                     // GetComponents.
                     optionNode.Children.ToList().FindAll(x => x.GetType() == typeof (OptionXmlTreeModelNode))
-                        .ForEach((subOption) => { AddOption(subOption, nodelList); });
+                        .ForEach((subOption) => { AddOption(subOption, nodeList); });
                 }
             }
         }
