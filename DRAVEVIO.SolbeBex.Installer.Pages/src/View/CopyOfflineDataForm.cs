@@ -30,7 +30,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 	{
 		private const string _abFolderName = "DriveApplicationBuilderSetup";
 		private const string _abSetupFolderName = "Setup";
-		private const string _optioinDesc = "OptionDescriptions";
+		private const string _optionDesc = "OptionDescriptions";
 		private const string _options = "Options";
         private const string _abPackagesFolder = "Packages";
 		/// <summary>
@@ -424,7 +424,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 				foreach (DirectoryInfo subDirectory in dirs)
 				{
 					//Option Description folder is copied as the Options folder
-					var folderName = subDirectory.Name == _optioinDesc ? _options : subDirectory.Name;
+					var folderName = subDirectory.Name == _optionDesc ? _options : subDirectory.Name;
 					var path = Path.Combine(destDirName, folderName);
 					CopyDirectories(subDirectory.FullName, path, copySubDirs);
 				}
