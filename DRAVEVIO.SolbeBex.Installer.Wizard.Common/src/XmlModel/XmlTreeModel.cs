@@ -290,7 +290,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         ///     Save xml raw data from xml model
         /// </summary>
-        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)
@@ -313,7 +313,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                         optionNode.SerializeToXml(xmlParams, xpath);
                         nodeIndex++;
                     });
-                    if (isWorkFlowDownloadOffleData)
+                    if (isWorkFlowDownloadOfflineData)
                     {
                         // For offline downloads every "OptionDescriptions" in the output text
                         // becomes "Options".
@@ -353,14 +353,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         ///     Set the Xml model back to xml file
         /// </summary>
-        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             Log.Detailed.Require(!String.IsNullOrEmpty(xmlFileFullPath));
             OutputXmlFileFullPath = xmlFileFullPath;
 
             // The raw data is rebuilt first, and the file is written from the tag or update text
             // it produces.
-            SaveAsXmlRawData(installMode,isWorkFlowDownloadOffleData);
+            SaveAsXmlRawData(installMode,isWorkFlowDownloadOfflineData);
 
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)
