@@ -144,7 +144,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           ExtractionIntegrityCancelSource = new CancellationTokenSource();
           ExtractionIntegrityCancelToken = ExtractionIntegrityCancelSource.Token;
           DownloadPackagesCompleted = false;
-          IntegrityCheckCompleteed = false;
+          IntegrityCheckCompleted = false;
           // Detaching these handlers lets PrepareModelDataInSilentMode attach them again on retry
           // without two subscriptions to each event.
           downloadManagerBase.OnDownloadOnWorkerThreadStarted -=
@@ -864,7 +864,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           // This flag is the extraction loop's signal that no more items will arrive; it is set
           // only on a normal loop exit, not after an exception.
-          IntegrityCheckCompleteed = true;
+          IntegrityCheckCompleted = true;
         }
       }
       catch (Exception exp)
@@ -972,7 +972,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           
           lock (flagsReaderLocker)
           {
-            getQCompleteStat = IntegrityCheckCompleteed;
+            getQCompleteStat = IntegrityCheckCompleted;
           }
           lock (extractionQueueLocker)
           {
@@ -1064,7 +1064,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     private bool extractionTaskStarted = false;
 
     private bool DownloadPackagesCompleted = false;
-    private bool IntegrityCheckCompleteed = false;
+    private bool IntegrityCheckCompleted = false;
     /// <summary>
     /// This token is captured from the static source when the field is initialized; after the
     /// source is replaced, this field must be reassigned or it keeps pointing at the old, cancelled
