@@ -427,7 +427,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         private List<IComponentInstallData> GetPreviousInstalledComponents()
         {
-            List<IComponentInstallData> listComponets = new List<IComponentInstallData>();
+            List<IComponentInstallData> listComponents = new List<IComponentInstallData>();
             
             IVersionChecker versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
             IList<PreviousProductInfo> listProducts= InstallerDataMgr.Instance.GetAllCbpOpnComponents();
@@ -447,13 +447,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         if (result != null && (result.CompInstallStatus == ComponentInstalledStatus.Installed ||
                             result.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled))
                         {
-                            listComponets.Add(result.GetCompInstallData);
+                            listComponents.Add(result.GetCompInstallData);
                         }
                     }
                 }
             }
 
-            return listComponets;
+            return listComponents;
         }
     
         private bool IsComponetinstalledInOtherProduct(string CompDescId)
@@ -627,12 +627,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
-                        System.Diagnostics.Process cleanUpProccess = new System.Diagnostics.Process();
-                        cleanUpProccess.StartInfo.FileName = CleanUpToolExecutableName;
-                        cleanUpProccess.StartInfo.Arguments = "/s";
-                        cleanUpProccess.Start();
-                        cleanUpProccess.WaitForExit();
-                        exitCode = cleanUpProccess.ExitCode;
+                        System.Diagnostics.Process cleanUpProcess = new System.Diagnostics.Process();
+                        cleanUpProcess.StartInfo.FileName = CleanUpToolExecutableName;
+                        cleanUpProcess.StartInfo.Arguments = "/s";
+                        cleanUpProcess.Start();
+                        cleanUpProcess.WaitForExit();
+                        exitCode = cleanUpProcess.ExitCode;
                         if (exitCode != 0)
                         {
                             Log.Detailed.LogInformation("Error while Cleaning up previous installation please refer log for more details ");
@@ -645,15 +645,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
-                        System.Diagnostics.Process cleanUpProccess = new System.Diagnostics.Process();
-                        cleanUpProccess.StartInfo.FileName = CleanUpToolExecutableName;
+                        System.Diagnostics.Process cleanUpProcess = new System.Diagnostics.Process();
+                        cleanUpProcess.StartInfo.FileName = CleanUpToolExecutableName;
                         // After a partial failure the tool also gets the log directory, wrapped in
                         // quotes so a path containing spaces stays one argument. For example: /s
                         // /l"C:\Logs".
-                        cleanUpProccess.StartInfo.Arguments = "/s" + " /l\"" + Utility.GetAppLogDirectory()+"\"";
-                        cleanUpProccess.Start();
-                        cleanUpProccess.WaitForExit();
-                        exitCode = cleanUpProccess.ExitCode;
+                        cleanUpProcess.StartInfo.Arguments = "/s" + " /l\"" + Utility.GetAppLogDirectory()+"\"";
+                        cleanUpProcess.Start();
+                        cleanUpProcess.WaitForExit();
+                        exitCode = cleanUpProcess.ExitCode;
                         if (exitCode != 0)
                         {
                             Log.Detailed.LogInformation("Error while Cleaning up previous installation please refer log for more details ");
