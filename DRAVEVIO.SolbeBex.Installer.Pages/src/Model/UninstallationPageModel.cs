@@ -432,9 +432,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             IVersionChecker versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
             IList<PreviousProductInfo> listProducts= InstallerDataMgr.Instance.GetAllCbpOpnComponents();
             IComponentResult result =null;
-            foreach (PreviousProductInfo ProductInfo in listProducts)
+            foreach (PreviousProductInfo productInfo in listProducts)
             {
-                foreach (IInstallerCbpComponent comp in ProductInfo.LstComponents)
+                foreach (IInstallerCbpComponent comp in productInfo.LstComponents)
                 {
                     // Components with an empty or whitespace-only install key are never queried,
                     // so they cannot appear in the list.
