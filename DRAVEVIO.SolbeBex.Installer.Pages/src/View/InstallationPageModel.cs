@@ -1049,12 +1049,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             var count = 0;
             _productOutputXml.OptionSet.CheckDependancyCount ( id, ref count );
-            var dependancyAvailable = count > 1;
-            if ( dependancyAvailable )
+            var dependencyAvailable = count > 1;
+            if ( dependencyAvailable )
             {
                 Log.Summary.LogInformation ( "Skipping deletion of the component  " + componentName + ". Since it is required by other options also." );
             }
-            return dependancyAvailable;
+            return dependencyAvailable;
         }
 
         private void LoadUpdatePackageXmlInfo()
