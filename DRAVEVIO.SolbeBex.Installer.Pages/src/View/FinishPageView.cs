@@ -338,7 +338,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             // These two workflow types receive the "update tools" hint. The two run package types
             // below receive the "update application" hint instead.
-            bool isSerivePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation;
+            bool isServicePackOrOfflineFlow = model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation;
             string optDescScope = InstallerDataMgr.Instance.OptionDescriptionScope;
             // The option set description files are looked up for the current option description
             // scope.
@@ -351,7 +351,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // Both hints also require service updates to be present.
                 bool isServicePackPresent = model.CheckIfServiceUpdates();
-                if (isSerivePackOrOfflineFlow && isServicePackPresent && optionSetCountStatus == System.Windows.Visibility.Visible)
+                if (isServicePackOrOfflineFlow && isServicePackPresent && optionSetCountStatus == System.Windows.Visibility.Visible)
                 {
                     this.pbUpdateToolsInfo.Image = Properties.Resources.information;
                     this.lblUpdateToolsInfo.Text = Properties.Resources.Info_Update_Tools;
