@@ -1042,13 +1042,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         }
 
         /// <summary>
-        /// CheckDependancyCount counts the options referencing the component. A count of 1 means
+        /// CheckDependencyCount counts the options referencing the component. A count of 1 means
         /// only the current option uses it. _productOutputXml must already be loaded.
         /// </summary>
         private bool IsComponentToBeRetainedForOtherOptionInstallation ( string id, string componentName )
         {
             var count = 0;
-            _productOutputXml.OptionSet.CheckDependancyCount ( id, ref count );
+            _productOutputXml.OptionSet.CheckDependencyCount ( id, ref count );
             var dependencyAvailable = count > 1;
             if ( dependencyAvailable )
             {

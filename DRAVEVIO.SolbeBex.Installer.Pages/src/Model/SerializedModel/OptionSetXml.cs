@@ -125,7 +125,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model.SerializedModel
         /// pending option. The count is accumulated onto the caller's value, so it should start at
         /// 0.
         /// </summary>
-        internal void CheckDependancyCount(string id, ref int count)
+        internal void CheckDependencyCount(string id, ref int count)
         {
             try
             {
@@ -154,7 +154,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model.SerializedModel
                     if (option.Options == null) continue;
                     foreach (var subOptions in option.Options)
                     {
-                        CheckDependancyCountInSupOptions(id, subOptions, ref count);
+                        CheckDependencyCountInSubOptions(id, subOptions, ref count);
                     }
                 }
             }
@@ -164,7 +164,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model.SerializedModel
             }
         }
 
-        private void CheckDependancyCountInSupOptions(string id, OptionXml option, ref int count)
+        private void CheckDependencyCountInSubOptions(string id, OptionXml option, ref int count)
         {
             try
             {
@@ -187,7 +187,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model.SerializedModel
                 if (option.Options == null) return;
                 foreach (var subOptions in option.Options)
                 {
-                    CheckDependancyCountInSupOptions(id, subOptions, ref count);
+                    CheckDependencyCountInSubOptions(id, subOptions, ref count);
                 }
             }
             catch (Exception ex)
