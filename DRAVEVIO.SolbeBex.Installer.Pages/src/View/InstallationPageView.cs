@@ -468,14 +468,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     var elem = e.OriginalSource as FrameworkElement;                    
 
-                    var uielemnt = elem.DataContext;
+                    var dataContext = elem.DataContext;
 
-                    if (uielemnt != null)
+                    if (dataContext != null)
                     {
-                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)uielemnt).Name))
+                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
                         {
                             tree.UpdateLayout();
-                            TreeViewItem tvi = tree.ContainerFromItem(uielemnt);
+                            TreeViewItem tvi = tree.ContainerFromItem(dataContext);
 
                             tvi.IsSelected = true;
 
@@ -511,15 +511,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 var elem = e.OriginalSource as FrameworkElement;
 
-                var uielemnt = elem.DataContext;
+                var dataContext = elem.DataContext;
 
-                if (uielemnt != null)
+                if (dataContext != null)
                 { 
                     if (lstCbpComponents != null)
                     {
-                        if (lstCbpComponents.SelectedItem != uielemnt)
+                        if (lstCbpComponents.SelectedItem != dataContext)
                         {
-                            lstCbpComponents.SelectedItem = uielemnt;
+                            lstCbpComponents.SelectedItem = dataContext;
                         }
                     }
 
