@@ -159,14 +159,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                var checkb = sender as CheckBox;
-                var txtTooltip = (TextBlock)checkb.FindName("txtTooltip");
+                var chbOption = sender as CheckBox;
+                var txtTooltip = (TextBlock)chbOption.FindName("txtTooltip");
                 // The tooltip is opened on click only when its text block has content, so empty
                 // tooltips never pop up.
                 if (txtTooltip.Text != string.Empty)
                 {
-                    ((ToolTip) checkb.ToolTip).IsOpen = true;
-                    ((ToolTip) checkb.ToolTip).HasDropShadow = true;
+                    ((ToolTip) chbOption.ToolTip).IsOpen = true;
+                    ((ToolTip) chbOption.ToolTip).HasDropShadow = true;
                 }
             }
             catch (Exception ex)
@@ -184,9 +184,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                var checkb = sender as CheckBox;
-                if (((ToolTip)checkb.ToolTip).Content != null)
-                    ((ToolTip)checkb.ToolTip).IsOpen = false;
+                var chbOption = sender as CheckBox;
+                if (((ToolTip)chbOption.ToolTip).Content != null)
+                    ((ToolTip)chbOption.ToolTip).IsOpen = false;
             }
             catch (Exception ex)
             {
@@ -199,7 +199,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         private void Chbdata_OnGotMouseCapture(object sender, MouseEventArgs e)
         {
-            var checkb = sender as CheckBox;
+            var chbOption = sender as CheckBox;
             if (e.OriginalSource is FrameworkElement)
             {
                 var dataContext = (e.OriginalSource as FrameworkElement).DataContext;
