@@ -199,7 +199,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         private void Chbdata_OnGotMouseCapture(object sender, MouseEventArgs e)
         {
-            var chbOption = sender as CheckBox;
             if (e.OriginalSource is FrameworkElement)
             {
                 var dataContext = (e.OriginalSource as FrameworkElement).DataContext;
@@ -246,7 +245,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         private void PreviousProdcutVesrionCheckBox_Click(object sender, RoutedEventArgs e)
         {
-            var checkbox = sender as CheckBox;
             if (e.OriginalSource is FrameworkElement)
             {
                 var dataContext = (e.OriginalSource as FrameworkElement).DataContext;
