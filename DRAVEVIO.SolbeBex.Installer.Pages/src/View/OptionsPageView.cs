@@ -296,14 +296,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 else if (descriptionStringType == DescriptionStringType.Text)
                 {
                     // The wrapper applies the dialog font to inline HTML text.
-                    string htmlEXtra = "<HTML> " +
+                    string htmlText = "<HTML> " +
                      "<body>" +
                      "<p><font size=\"2\" face=\"Microsoft Sans Serif\">" +
                      description +
                      "</p>" +
                      " </body></HTML>";
 
-                    webBrowserDescription.DocumentText = htmlEXtra;
+                    webBrowserDescription.DocumentText = htmlText;
                 }
             }
             catch (Exception ex)
@@ -356,14 +356,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 }
                 else if (releaseNotesStringType == DescriptionStringType.Text)
                 {
-                    string htmlEXtra = "<HTML> " +
+                    string htmlText = "<HTML> " +
                        "<body>" +
                        "<p><font size=\"2\" face=\"Microsoft Sans Serif\">" +
                        releaseNotes +
                        "</p>" +
                        " </body></HTML>";
 
-                    webBrowserReleaseNotes.DocumentText = htmlEXtra;
+                    webBrowserReleaseNotes.DocumentText = htmlText;
                 }
             }
             catch (Exception ex)
