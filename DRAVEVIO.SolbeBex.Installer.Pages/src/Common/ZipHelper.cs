@@ -20,7 +20,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
         /// Set only while ExtractCustomExntPackage runs and reset in its finally block. While it is
         /// false, ExtractZipFile accepts only ".zip" archives.
         /// </summary>
-        private static bool custmExtnsnFlag;
+        private static bool customExtensionFlag;
         /// <summary>
         /// API to compress a Directory along with its sub-directories
         /// </summary>
@@ -116,7 +116,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             var extension = string.Empty;
             // The required extension is ".zip" by default. While the custom-package flag is set,
             // it is the archive's own extension, so any extension passes this check.
-            if (custmExtnsnFlag)
+            if (customExtensionFlag)
             {
                 extension = Path.GetExtension(srcZipFilePath);
             }
@@ -337,7 +337,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             Log.Detailed.Require(!string.IsNullOrEmpty(extension));
             // The flag is static, so it affects any ExtractZipFile call made while this method
             // runs.
-            custmExtnsnFlag = true;
+            customExtensionFlag = true;
             try
             {
                 ExtractZipFile(srcZipFilePath, searchPattern, SearchOption.AllDirectories, isCreateZipFolder, isOverWrite, dstFolderPath);
@@ -349,7 +349,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             }
             finally
             {
-                custmExtnsnFlag = false;
+                customExtensionFlag = false;
             }
         }
     }
