@@ -182,17 +182,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 oldProfileOption.Version = oldProfile.Version.ToString();
 
                 {
-                    foreach (IInstallerCbpComponent cbpInstalllerComp in oldProfile.LstComponents)
+                    foreach (IInstallerCbpComponent cbpInstallerComp in oldProfile.LstComponents)
                     {
                         CompXmlTreeModelNode cbpComponentXmlNode = new CompXmlTreeModelNode()
                         {
-                            ID = cbpInstalllerComp.Id,
-                            Name = cbpInstalllerComp.Name,
-                            Version = cbpInstalllerComp.Version,
-                            Description = cbpInstalllerComp.Description,
-                            Type = cbpInstalllerComp.GetType().ToString(),
-                            OptionGuidsList = null != cbpInstalllerComp.OptionIds && cbpInstalllerComp.OptionIds.Count() > 0 ? cbpInstalllerComp.OptionIds.ToList() : null,
-                            ImgNamesList = GetComponentImageStatus(cbpInstalllerComp)
+                            ID = cbpInstallerComp.Id,
+                            Name = cbpInstallerComp.Name,
+                            Version = cbpInstallerComp.Version,
+                            Description = cbpInstallerComp.Description,
+                            Type = cbpInstallerComp.GetType().ToString(),
+                            OptionGuidsList = null != cbpInstallerComp.OptionIds && cbpInstallerComp.OptionIds.Count() > 0 ? cbpInstallerComp.OptionIds.ToList() : null,
+                            ImgNamesList = GetComponentImageStatus(cbpInstallerComp)
                         };
 
                         oldProfileOption.Children.Add(cbpComponentXmlNode);
@@ -392,10 +392,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 oldProfileOption.Visibility = false;
 
                 {
-                    foreach (IInstallerCbpComponent cbpInstalllerComp in oldProfile.LstComponents)
+                    foreach (IInstallerCbpComponent cbpInstallerComp in oldProfile.LstComponents)
                     {
                         //find matching the component nodes in currentABVersionsComponents
-                        IXmlTreeModelNode matchedCompXmlNode = currentABVersionsComponents.FirstOrDefault(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                        IXmlTreeModelNode matchedCompXmlNode = currentABVersionsComponents.FirstOrDefault(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
 
                         ////Add matching components to collection
                         if (matchedCompXmlNode != null)
@@ -1323,7 +1323,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 }
 
                 string downloadCompPackageName = string.Empty;
-                string downlaodCompPackageLink = string.Empty;
+                string downloadCompPackageLink = string.Empty;
 
                 //// Get all components from option set 
                 optionInfo.GetComponents().ToList().ForEach(
@@ -1331,7 +1331,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     delegate(IInstallerComponent component)
                     {
                         downloadCompPackageName = string.IsNullOrEmpty(component.DownloadComponentName) ? string.Empty : component.DownloadComponentName;
-                        downlaodCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
+                        downloadCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
 
                         IXmlTreeModelNode componentXmlNode = new CompXmlTreeModelNode()
                         {
