@@ -249,7 +249,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 TreeNodeCheckedState = _nodeCheckState.ToString();
                 // Rebuilt on every state change so dependency tooltips on other options reflect
                 // which dependants are now checked.
-                GenerateDependancyTooltip();
+                GenerateDependencyTooltip();
             }
         }
 
@@ -257,7 +257,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// Method to generate the optionDependency list which are not
         /// present in the ISD due to existing installations programs
         /// </summary>
-        private void GenerateDependancyTooltip()
+        private void GenerateDependencyTooltip()
         {
             // For each GUID this option depends on, rewrites the Tooltip of the option with that
             // ID to list the names of checked options that depend on it. Example: A and B both
