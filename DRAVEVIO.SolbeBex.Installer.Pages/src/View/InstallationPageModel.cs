@@ -81,7 +81,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         public delegate void UpdateTreeViewToolTip ( string tvUpdateMsg );
 
-        public StopReportingProgres OnStopPogressReported;
+        public StopReportingProgres OnStopProgressReported;
 
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
 
@@ -690,7 +690,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         private void installBgWorker_OnWorkerThreadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (OnStopPogressReported != null)
+            if (OnStopProgressReported != null)
             {
 
                 // Same order as the silent path: copy customer descriptions first, then delete the
@@ -729,7 +729,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // cancelled. Otherwise it is empty.
                 var result = (string.IsNullOrEmpty(errMsg) && !isCanceled) ? e.Result != null ? e.Result.ToString() : "" : "";
 
-                OnStopPogressReported(errMsg, isCanceled, result); 
+                OnStopProgressReported(errMsg, isCanceled, result); 
             }
         }
 

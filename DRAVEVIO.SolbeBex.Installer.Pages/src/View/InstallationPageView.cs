@@ -40,7 +40,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             model.UpdateTvNodeStatus = new InstallationPageModel.UpdateTreeViewNodeStatus(this.UpdateTreeViewNodeStatus);
             model.UpdateTvTooltip = new InstallationPageModel.UpdateTreeViewToolTip(this.ToolTipStatus);
             model.OnTreeViewUpdateRequested = new InstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            model.OnStopPogressReported = new InstallationPageModel.StopReportingProgres(this.OnStopPogressReported);
+            model.OnStopProgressReported = new InstallationPageModel.StopReportingProgres(this.OnStopProgressReported);
             
             InitializeComponent();
         }
@@ -236,7 +236,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
