@@ -66,7 +66,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             this.model.UpdateTreeViewNodeStatusByNode = new DownloadIntegrityExtractModel.UpdateTreeNodeStatus(UpdateTreeViewNodeStatus);
             this.model.updateTvTooltip = new DownloadIntegrityExtractModel.UpdateStatus(ToolTipStatus);
             this.model.OnTreeViewUpdateRequested = new DownloadIntegrityExtractModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            this.model.OnStopProgressReported = new DownloadIntegrityExtractModel.StopReportingProgress(OnStopPogressReported);
+            this.model.OnStopProgressReported = new DownloadIntegrityExtractModel.StopReportingProgress(OnStopProgressReported);
             this.model.RequestCancelDueToIntegrityExtractionAborted = new DownloadIntegrityExtractModel.RequestCancel(OnRequestCancelDueToInegrityExtractionAborted);
             this.model.OnDownloadFileStatus = new DownloadIntegrityExtractModel.UpdateDownloadFileStatus(OnDownloadStatusUpdated);
             model.UpdateProgressBarByStyle = new DownloadIntegrityExtractModel.UpdateProgressBar(UpdateProgessBarStyle);
@@ -408,7 +408,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// encounters an exception
         /// </summary>
         /// <param name="isCancelled"></param>
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
