@@ -42,8 +42,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpateRequestedXmlNode;
         public delegate void UpdateTreeViewToolTip(string tvUpdateMsg);
         public UpdateTreeViewToolTip updateTvTooltip;
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string result);
-        public StopReportingProgres OnStopProgressReported;
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string result);
+        public StopReportingProgress OnStopProgressReported;
         public delegate void ShowProxyLoginViewRequestHandler(string compName ,string errorDescription);
         public ShowProxyLoginViewRequestHandler OnProxyLoginViewRequested;
 

@@ -73,7 +73,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private const string SORT_KEY_UNKNOWN_PROFILE = "Unknown Profile";   // This has to the same as in SilentPackageManager.cs
         private const string SORT_KEY_COMMON = "Common";                     // This has to the same as in SilentPackageManager.cs
 
-        public delegate void StopReportingProgres( string errorMsg, bool isCanceled, string result );
+        public delegate void StopReportingProgress( string errorMsg, bool isCanceled, string result );
 
         public delegate void TreeViewUpdateRequestEventHandler ( IXmlTreeModelNode compXmlNode );
 
@@ -81,7 +81,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         public delegate void UpdateTreeViewToolTip ( string tvUpdateMsg );
 
-        public StopReportingProgres OnStopProgressReported;
+        public StopReportingProgress OnStopProgressReported;
 
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
 

@@ -40,7 +40,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             model.UpdateTvNodeStatus = new InstallationPageModel.UpdateTreeViewNodeStatus(this.UpdateTreeViewNodeStatus);
             model.UpdateTvTooltip = new InstallationPageModel.UpdateTreeViewToolTip(this.ToolTipStatus);
             model.OnTreeViewUpdateRequested = new InstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            model.OnStopProgressReported = new InstallationPageModel.StopReportingProgres(this.OnStopProgressReported);
+            model.OnStopProgressReported = new InstallationPageModel.StopReportingProgress(this.OnStopProgressReported);
             
             InitializeComponent();
         }

@@ -53,7 +53,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // The model has two tree-update hooks, one for tree model nodes and one for component
             // install data. Both are bound to the overloads of OnTreeViewUpdateRequested.
             model.OnTreeViewUpateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
-            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgres(OnStopProgressReported);
+            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgress(OnStopProgressReported);
             model.OnProxyLoginViewRequested = new UninstallationPageModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
             #endregion
 
