@@ -12,7 +12,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
         /// <summary>
         /// Indicates if the proxy configuration exception occurred 
         /// </summary>
-        public bool IsProxyConfigExceptionOccured { get; set; }
+        public bool IsProxyConfigExceptionOccurred { get; set; }
         /// <summary>
         /// Indicates if the cancel button of proxy configuration dialog is pressed
         /// </summary>
@@ -159,7 +159,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             {
                     Log.Detailed.LogInformation("The current component {0} is downloaded succesfully. So preventing proxy configuration form to show again.", compName);                    
             }
-            else if(IsProxyConfigExceptionOccured || useProxyConfigurations)
+            else if(IsProxyConfigExceptionOccurred || useProxyConfigurations)
             {
                 // The form is opened only after an earlier proxy exception or when the configured
                 // test type is Manual, Auto or Login.

@@ -319,7 +319,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 {
                   OnProxyLoginViewRequested(componentDocument.Name, downloadManagerBase.ErrorDescription);
                 }
-                IsProxyConfigExceptionOccured = false;
+                IsProxyConfigExceptionOccurred = false;
                 IsProxyConfigLoginExcepOccurred = false;
                 downloadManagerBase.Download(e, ComponentDownloadLink, compDownloadPath, compDownloadHashKey);
               }
@@ -395,7 +395,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy configuration required to download component {1}.",
                   attemptsTriedToDownloadComp, componentDocument.Name);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = "Proxy configuration required for  the component " + componentDocument.Name;
               }
@@ -403,7 +403,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy authentication required to download component {1}.",
                  attemptsTriedToDownloadComp, componentDocument.Name);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 IsProxyConfigLoginExcepOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = "Proxy authentication required for the component " + componentDocument.Name;
@@ -428,7 +428,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                   componentDocument.Name, status.ToString()));
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is failed to download.", i,
                   componentDocument.Name), TraceEventType.Error);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = string.Format(Resources.Msg_DownloadFailed, componentDocument.Name);
               }

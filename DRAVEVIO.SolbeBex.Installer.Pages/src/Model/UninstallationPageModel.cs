@@ -906,7 +906,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // The proxy flags are cleared before each download so they describe
                             // only this attempt. The status branches below set them again on proxy
                             // or credential failures.
-                            IsProxyConfigExceptionOccured = false;
+                            IsProxyConfigExceptionOccurred = false;
                             IsProxyConfigLoginExcepOccurred = false;
 
                             // Blocks until the download manager reports a status.
@@ -939,7 +939,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy configuration required to download component {1}.", currentAttempt, selCompDoc.Name));
                                 // No break here, unlike in the success and cancel branches. The
                                 // loop moves to the next attempt with the proxy flags set.
-                                IsProxyConfigExceptionOccured = true;
+                                IsProxyConfigExceptionOccurred = true;
                                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy configuration required for  the component " + selCompDoc.Name;
                             }
@@ -948,7 +948,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy authentication required to download component {1}.", currentAttempt, selCompDoc.Name));
                                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy authentication required for the component " + selCompDoc.Name;
-                                IsProxyConfigExceptionOccured = true;
+                                IsProxyConfigExceptionOccurred = true;
                                 IsProxyConfigLoginExcepOccurred = true;
                             }
                             else if (downloadStatus == DownloadStatus.Unknown)
