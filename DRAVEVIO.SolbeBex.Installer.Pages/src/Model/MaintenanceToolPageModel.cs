@@ -521,14 +521,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             try
             {
-                var _product = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
-                if (_product == null)
+                var product = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
+                if (product == null)
                     return string.Empty;
                 // The release label is taken from the entry whose version string exactly matches
                 // the released version. If there is no match or the label is empty, the shared
                 // label becomes empty.
-                AutomationBuilderVersion arVersion = _product.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
-                InstallerDataMgr.Instance.ReleaseLabel = arVersion != null && !string.IsNullOrEmpty(arVersion.ReleaseLabel) ? arVersion.ReleaseLabel : string.Empty;
+                AutomationBuilderVersion releasedAbVersion = product.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
+                InstallerDataMgr.Instance.ReleaseLabel = releasedAbVersion != null && !string.IsNullOrEmpty(releasedAbVersion.ReleaseLabel) ? releasedAbVersion.ReleaseLabel : string.Empty;
             }
             catch
             {
