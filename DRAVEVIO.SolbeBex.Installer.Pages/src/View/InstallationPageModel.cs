@@ -878,7 +878,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Log.Detailed.LogInformation(installListLog.ToString());
 
             var optionsPageModel = FindPreviousPageModel ( typeof ( OptionsPageModel ) ) as OptionsPageModel;
-            var _isFreeTasksInstalled = false;
+            var isFreeTasksInstalled = false;
             foreach ( var treeNode in treeNodeQueue )
             {
                 while ( treeNode.Value.Count > 0 )
@@ -988,20 +988,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             DeleteParentOptionExtractedFolder ( id, optionsPageModel.OutputXmlData );
 
                             // Will not update DAB Version XML for If Compoenet installation is fail
-                            if ( !_isFreeTasksInstalled && installResultNodeStatus == XmlTreeModelNodeStatusTypes.Success )
+                            if ( !isFreeTasksInstalled && installResultNodeStatus == XmlTreeModelNodeStatusTypes.Success )
                             {
                                 if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && component.Type == ComponentType.Licensed
                                     && Utility.CheckIfComponentIsCBP( component.Id, component.InstallKey ) )
                                 {
                                     UpdateVersionInRegistry( optionsPageModel.SelectedOptionset );
                                     DownloadLatestABVersionToAppData();
-                                    _isFreeTasksInstalled = true;
+                                    isFreeTasksInstalled = true;
 
                                 }
                                 else if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction == false )
                                 {
                                     DownloadLatestABVersionToAppData();
-                                    _isFreeTasksInstalled = true;
+                                    isFreeTasksInstalled = true;
                                 }
                             }
 
