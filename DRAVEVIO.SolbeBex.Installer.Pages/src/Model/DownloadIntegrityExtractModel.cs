@@ -1151,8 +1151,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       {
         //if the arguments are in Uninstall Only. For Uninstall/modify - from maintanence screen, with xml file 
         //and without -i argument, then also we should get from uninstallpage
-        AbstractPageModel wzdAbsModel = this.PreviousModel;
-        UninstallationPageModel unInstallationModel = (UninstallationPageModel)wzdAbsModel;
+        UninstallationPageModel unInstallationModel = (UninstallationPageModel)this.PreviousModel;
         if (XmlTvModel == null)
         {
           XmlTvModel = new XmlTreeModel();
@@ -1164,8 +1163,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       }
       else if (this.PreviousModel != null && CompXmlModelNodeList == null)
       {
-        AbstractPageModel wzdAbsModel = this.FindPreviousPageModel(typeof(OptionsPageModel));
-        OptionsPageModel optionsPageModel = (OptionsPageModel)wzdAbsModel;
+        OptionsPageModel optionsPageModel = (OptionsPageModel)this.FindPreviousPageModel(typeof(OptionsPageModel));
         if (XmlTvModel == null)
         {
           XmlTvModel = new XmlTreeModel();
