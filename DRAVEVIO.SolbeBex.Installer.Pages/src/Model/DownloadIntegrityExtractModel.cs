@@ -1158,8 +1158,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         }
         XmlTvModel.LoadFromXmlData(unInstallationModel.OutputXmlData, InstallationMode.Install);
 
-        IList<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false);
-        CompXmlModelNodeList = AllXmlNodeOptions;
+        IList<IXmlTreeModelNode> allXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false);
+        CompXmlModelNodeList = allXmlNodeOptions;
       }
       else if (this.PreviousModel != null && CompXmlModelNodeList == null)
       {
@@ -1169,7 +1169,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           XmlTvModel = new XmlTreeModel();
         }
         XmlTvModel.LoadFromXmlData(optionsPageModel.CheckedOptionsXmlData, InstallationMode.Install);
-        List<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false).ToList();
+        List<IXmlTreeModelNode> allXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false).ToList();
 
         /// Remove Excluded components that are passed in Wizard agrument xml
         if (CommandLineArgument.Instance.ListExcludeComponentInstallData != null && CommandLineArgument.Instance.ListExcludeComponentInstallData.Count > 0)
@@ -1178,11 +1178,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             // An excluded ID that is not in the list gives null, and removing null leaves the list
             // as it was.
-            var prodToBeRemoved = AllXmlNodeOptions.Find(x => x.ID == item);
-            AllXmlNodeOptions.Remove(prodToBeRemoved);
+            var prodToBeRemoved = allXmlNodeOptions.Find(x => x.ID == item);
+            allXmlNodeOptions.Remove(prodToBeRemoved);
           }
         }
-        CompXmlModelNodeList = AllXmlNodeOptions;
+        CompXmlModelNodeList = allXmlNodeOptions;
 
       }
       Log.Detailed.Require(CompXmlModelNodeList != null, Resources.Error_Msg_CompDownload);
