@@ -1158,8 +1158,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         }
         XmlTvModel.LoadFromXmlData(unInstallationModel.OutputXmlData, InstallationMode.Install);
 
-        IList<IXmlTreeModelNode> allXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false);
-        CompXmlModelNodeList = allXmlNodeOptions;
+        CompXmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
       }
       else if (this.PreviousModel != null && CompXmlModelNodeList == null)
       {
