@@ -35,7 +35,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         public string CopyOfflineDataPath { get; set; }
 
-        private Process runingProcess = null;
+        private Process runningProcess = null;
 
         public FinishPageModel(WizardWorkflowTypes workflowType)
             : base(workflowType)
@@ -219,13 +219,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             startInfo.UseShellExecute = true;
             startInfo.RedirectStandardOutput = false;
             startInfo.CreateNoWindow = true;
-            if (runingProcess != null && !runingProcess.HasExited)
+            if (runningProcess != null && !runningProcess.HasExited)
             {
-                Utility.BringRunningAppToFront(runingProcess);
+                Utility.BringRunningAppToFront(runningProcess);
             }
             else
             {
-                runingProcess = Process.Start(startInfo);
+                runningProcess = Process.Start(startInfo);
             }
         }
 
