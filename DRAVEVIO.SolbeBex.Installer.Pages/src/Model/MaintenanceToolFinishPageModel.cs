@@ -104,7 +104,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         /// This holds the last process started by LaunchProcess, so a second request brings that
         /// window forward instead of starting another copy.
         /// </summary>
-        private Process runingProcess = null;
+        private Process runningProcess = null;
         private bool _returnToHomePage = true;
         //declare a property for output XML
         public string OutputXmlData { get; set; }
@@ -315,13 +315,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             psi.CreateNoWindow = true;
             // Only one process is tracked: while it is still running, any other file passed in
             // here is not opened, and the running one is brought forward instead.
-            if (runingProcess != null && !runingProcess.HasExited)
+            if (runningProcess != null && !runningProcess.HasExited)
             {
-                Utility.BringRunningAppToFront(runingProcess);
+                Utility.BringRunningAppToFront(runningProcess);
             }
             else
             {
-                runingProcess = Process.Start(psi);
+                runningProcess = Process.Start(psi);
             }
         }
 
