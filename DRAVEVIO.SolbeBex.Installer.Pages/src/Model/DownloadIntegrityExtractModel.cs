@@ -217,10 +217,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       try
       {
         //Find uninstall page and find if complete uninstall has completed or not.
-        AbstractPageModel unInsPage = FindPreviousPageModel(typeof(UninstallationPageModel));
-        if (unInsPage != null)
+        AbstractPageModel uninstallPage = FindPreviousPageModel(typeof(UninstallationPageModel));
+        if (uninstallPage != null)
         {
-          isUninstalledBeforeinstalled = (unInsPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
+          isUninstalledBeforeinstalled = (uninstallPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
         }
 
         //Code added for download failed components first
@@ -519,10 +519,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     public void PushComponents(CancelEventArgs e)
     {     
 
-      AbstractPageModel unInsPage = FindPreviousPageModel(typeof(UninstallationPageModel));
-      if (unInsPage != null)
+      AbstractPageModel uninstallPage = FindPreviousPageModel(typeof(UninstallationPageModel));
+      if (uninstallPage != null)
       {
-        isUninstalledBeforeinstalled = (unInsPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
+        isUninstalledBeforeinstalled = (uninstallPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
       }
 
       int numberOfComponentsChecked = 0;
