@@ -645,7 +645,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// Returns 0 when the package passes or the component is already installed, 1 when the file is
     /// missing, and -1 when the signature check fails or throws.
     /// </summary>
-    int CheckIntegrityOfComponent(IXmlTreeModelNode compXmlNode)
+    int CheckntegrityOfComponent(IXmlTreeModelNode compXmlNode)
     {
       string fileToDelete = null;
       try
@@ -827,7 +827,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             IXmlTreeModelNode comp = item as IXmlTreeModelNode;
             WriteToLogAsIntegrityTask("Dequeued component " + comp.Name + " to check integrity.");
-            int res = CheckIntegrityOfComponent(comp);
+            int res = CheckntegrityOfComponent(comp);
             if (res == 0)
             {
               WriteToLogAsIntegrityTask("Finished Integrity check of " + comp.Name + " and is success");
