@@ -959,21 +959,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     bool isFileExist = File.Exists(compPackagePath);
                     // The downloaded hash is looked up by file name only, because packages may
                     // have been downloaded to another folder.
-                    var  keyObj = InstallerDataMgr.Instance.CollDownloadedFileHash != null && InstallerDataMgr.Instance.CollDownloadedFileHash.Keys != null ?
-                                InstallerDataMgr.Instance.CollDownloadedFileHash.Keys.FirstOrDefault(keyObj1 => keyObj1 == Path.GetFileName(compPackagePath)) // T650201 - check only for the file name instad of full path, some files may not exists. HM downloads to different folder
+                    var  fileKey = InstallerDataMgr.Instance.CollDownloadedFileHash != null && InstallerDataMgr.Instance.CollDownloadedFileHash.Keys != null ?
+                                InstallerDataMgr.Instance.CollDownloadedFileHash.Keys.FirstOrDefault(keyObj => keyObj == Path.GetFileName(compPackagePath)) // T650201 - check only for the file name instad of full path, some files may not exists. HM downloads to different folder
                                 : string.Empty;
-                    string hashKeyObj = string.Empty;
-                    if (!string.IsNullOrEmpty(keyObj))
-                         hashKeyObj = InstallerDataMgr.Instance.CollDownloadedFileHash[keyObj];
+                    string compFileHash = string.Empty;
+                    if (!string.IsNullOrEmpty(fileKey))
+                         compFileHash = InstallerDataMgr.Instance.CollDownloadedFileHash[fileKey];
 
                     // A component counts as Downloaded when its stored hash equals the expected
                     // hash, or else when the file exists under PackageScopePath. If both the key
                     // is missing and the expected hash is empty, they compare equal and the
                     // component shows as Downloaded.
-                    string imageFromPgManager = hashKeyObj == component.DownloadComponentHashKey ? "Downloaded" : isFileExist ? "Downloaded" : string.Empty;
-                    if (!string.IsNullOrEmpty(imageFromPgManager))
+                    string imgName = compFileHash == component.DownloadComponentHashKey ? "Downloaded" : isFileExist ? "Downloaded" : string.Empty;
+                    if (!string.IsNullOrEmpty(imgName))
                     {
-                        resultImageStatus.Add(imageFromPgManager);
+                        resultImageStatus.Add(imgName);
                     }
                 }
             }
