@@ -98,12 +98,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         public void LoadUIData()
         {
             #region Version Information
-            IVersionChecker RenviLiaFileInfo = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
-            tsLblVersionTxt.Text = Convert.ToString(RenviLiaFileInfo.GetDriveApplicationBuilderVersionWithRevision);
-            tsLblReleaseLabel.Text = Convert.ToString(RenviLiaFileInfo.GetDriveApplicationBuilderReleaseLabel);
+            IVersionChecker versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
+            tsLblVersionTxt.Text = Convert.ToString(versionChecker.GetDriveApplicationBuilderVersionWithRevision);
+            tsLblReleaseLabel.Text = Convert.ToString(versionChecker.GetDriveApplicationBuilderReleaseLabel);
             // The separator sits between the release label and the version, so it is hidden when
             // there is no release label to separate.
-            if (string.IsNullOrEmpty(RenviLiaFileInfo.GetDriveApplicationBuilderReleaseLabel))
+            if (string.IsNullOrEmpty(versionChecker.GetDriveApplicationBuilderReleaseLabel))
             {
                 tsVersionSeparator.Visible = false;
             }
