@@ -99,8 +99,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             #region Version Information
             IVersionChecker versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
-            tsLblVersionTxt.Text = Convert.ToString(versionChecker.GetDriveApplicationBuilderVersionWithRevision);
-            tsLblReleaseLabel.Text = Convert.ToString(versionChecker.GetDriveApplicationBuilderReleaseLabel);
+            tsLblVersionTxt.Text = versionChecker.GetDriveApplicationBuilderVersionWithRevision;
+            tsLblReleaseLabel.Text = versionChecker.GetDriveApplicationBuilderReleaseLabel;
             // The separator sits between the release label and the version, so it is hidden when
             // there is no release label to separate.
             if (string.IsNullOrEmpty(versionChecker.GetDriveApplicationBuilderReleaseLabel))
