@@ -67,9 +67,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             if (this.IsLaunchAppOnFinish)
             {
-                String AppPath = InstallerUtilities.GetExecutablePath(string.Empty);
-                Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Found ExePath = {0}", AppPath));
-                this.LaunchProcess(AppPath);
+                String appPath = InstallerUtilities.GetExecutablePath(string.Empty);
+                Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Found ExePath = {0}", appPath));
+                this.LaunchProcess(appPath);
             }
         }
 
@@ -82,10 +82,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             if (!string.IsNullOrEmpty(InstallerDataMgr.Instance.InstallerReleasedVersion) && !string.IsNullOrEmpty(InstallerDataMgr.Instance.InstallerInstalledVersion))
             {
                 Version installedVersion;
-                Version RelVersion;
-                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
+                Version releasedVersion;
+                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out releasedVersion);
                 Boolean isInstalledVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
-                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
+                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == releasedVersion.Major && installedVersion.Minor == releasedVersion.Minor && releasedVersion.CompareTo(installedVersion) > 0)
                     return true;
                 return false;
             }
