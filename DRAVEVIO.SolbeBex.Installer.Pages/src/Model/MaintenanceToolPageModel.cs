@@ -250,12 +250,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
             }
         }
-        private bool IsComponetinstalledInOtherProduct(string CompDescId)
+        private bool IsComponetinstalledInOtherProduct(string compDescId)
         {
            
-            string PackageConfigsPath = Utility.GetOptionDescriptionDirectory();
+            string packageConfigsPath = Utility.GetOptionDescriptionDirectory();
 
-            foreach (string packageFilename in InstallerUtilities.GetOptionsFiles(PackageConfigsPath))
+            foreach (string packageFilename in InstallerUtilities.GetOptionsFiles(packageConfigsPath))
             {
                 Option option = XmlSerialzeHelper.DeserializeFromXml<Option>(packageFilename);
 
@@ -265,7 +265,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     for (int i = 0; i < components.Length; i++)
                     {
                         Component component = components[i];
-                        if (component.ID.Equals(CompDescId))
+                        if (component.ID.Equals(compDescId))
                         {
                             // Returns true only when the id is listed in an option file and is not
                             // yet in LstCompInstallData. This stops a component found through
