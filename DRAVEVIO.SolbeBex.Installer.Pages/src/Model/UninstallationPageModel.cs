@@ -456,7 +456,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             return listComponents;
         }
     
-        private bool IsComponetinstalledInOtherProduct(string CompDescId)
+        private bool IsComponetinstalledInOtherProduct(string compDescId)
         {
             string dirPath = Utility.GetOptionDescriptionDirectory();
             foreach (string xmlDescFilePath in InstallerUtilities.GetOptionsFiles(dirPath))
@@ -468,7 +468,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 {
                     foreach (Component component in currLoadedOption.Component)
                     {
-                        if (component.ID.Equals(CompDescId))
+                        if (component.ID.Equals(compDescId))
                         {
                             // Checks the list being built rather than other products. The result
                             // depends on how far the caller's loop has already filled
