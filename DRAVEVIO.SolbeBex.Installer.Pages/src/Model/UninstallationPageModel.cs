@@ -407,12 +407,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             ListComponentInstallData = new List<IComponentInstallData>();
             //Remove the components not installed in any other product.
             uniqueComponents.ToList().ForEach(comp => {
-                // IsComponetinstalledInOtherProduct returns false once ListComponentInstallData
+                // IsComponentInstalledInOtherProduct returns false once ListComponentInstallData
                 // already holds the same descriptor id. Because the list fills inside this loop,
                 // only the first entry per descriptor id is added. Guid.Parse throws
                 // FormatException if an id is not a GUID, but it is reached only when an exclude
                 // list exists.
-                if (IsComponetinstalledInOtherProduct(comp.CompDescId) 
+                if (IsComponentInstalledInOtherProduct(comp.CompDescId) 
                     && (CommandLineArgument.Instance.ListExcludeComponentInstallData == null 
                     || !CommandLineArgument.Instance.ListExcludeComponentInstallData.Contains(Guid.Parse( comp.CompDescId))))
                 {
@@ -456,7 +456,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             return listComponents;
         }
     
-        private bool IsComponetinstalledInOtherProduct(string compDescId)
+        private bool IsComponentInstalledInOtherProduct(string compDescId)
         {
             string dirPath = Utility.GetOptionDescriptionDirectory();
             foreach (string xmlDescFilePath in InstallerUtilities.GetOptionsFiles(dirPath))
