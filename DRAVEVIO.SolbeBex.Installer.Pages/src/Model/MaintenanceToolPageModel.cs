@@ -210,7 +210,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     }
                     else
                     {
-                        if (IsComponetinstalledInOtherProduct(installResult.GetCompInstallData.CompDescId))
+                        if (IsComponentInstalledInOtherProduct(installResult.GetCompInstallData.CompDescId))
                             LstCompInstallData.Add(installResult.GetCompInstallData);
                     }
 
@@ -243,14 +243,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     }
                     else
                     {
-                        if(IsComponetinstalledInOtherProduct(comp.CompDescId))
+                        if(IsComponentInstalledInOtherProduct(comp.CompDescId))
                             LstCompInstallData.Add(comp);
                     }
                     
                 }
             }
         }
-        private bool IsComponetinstalledInOtherProduct(string compDescId)
+        private bool IsComponentInstalledInOtherProduct(string compDescId)
         {
            
             string packageConfigsPath = Utility.GetOptionDescriptionDirectory();
