@@ -666,7 +666,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             try
             {
-                int CountRemovedFolders = 0;
+                int countRemovedFolders = 0;
                 // Folder paths are ';'-separated. Split always returns at least one element, so an
                 // empty setting yields one empty entry.
                 string[] folders = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Custom_Folders)).Split(';');
@@ -679,13 +679,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // entries are passed through as literal paths.
                     if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(folder),true);
                     else Utility.DeleteFolder(folder,true);
-                        CountRemovedFolders++;
+                        countRemovedFolders++;
                     }
 
                     // The counter rises after every delete call, so this is false only if an
                     // exception left the loop early. Any exception from a delete lands in the
                     // catch and also returns false.
-                    if (folders.Count() == CountRemovedFolders)
+                    if (folders.Count() == countRemovedFolders)
                         return true;
                     else
                         return false;
@@ -851,14 +851,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     lastComponent = selCompDoc;
                     ComponentDownloadLink = selCompDoc != null ? selCompDoc.DownloadComponentLink : string.Empty;
                     string hashKey = selCompDoc != null && !string.IsNullOrEmpty(selCompDoc.DownloadComponentHashKey) ? selCompDoc.DownloadComponentHashKey.Trim() : string.Empty;
-                    string ComponentDownloadPath = InstallerDataMgr.Instance.PackageScopePath;
+                    string componentDownloadPath = InstallerDataMgr.Instance.PackageScopePath;
 
-                    if (!string.IsNullOrEmpty(ComponentDownloadLink) && !string.IsNullOrEmpty(ComponentDownloadPath))
+                    if (!string.IsNullOrEmpty(ComponentDownloadLink) && !string.IsNullOrEmpty(componentDownloadPath))
                     {
                         //create destination directory if not exists
-                        if (!Directory.Exists(ComponentDownloadPath))
+                        if (!Directory.Exists(componentDownloadPath))
                         {
-                            Directory.CreateDirectory(ComponentDownloadPath);
+                            Directory.CreateDirectory(componentDownloadPath);
                         }
 
                         DownloadStatus downloadStatus = DownloadStatus.None;
@@ -912,7 +912,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // Blocks until the download manager reports a status.
                             // FileDownloadStatus is read right after, so the two lines must stay
                             // in this order.
-                            downloadManagerBase.Download(new DoWorkEventArgs(this), ComponentDownloadLink, ComponentDownloadPath, hashKey);
+                            downloadManagerBase.Download(new DoWorkEventArgs(this), ComponentDownloadLink, componentDownloadPath, hashKey);
                             downloadStatus  = downloadManagerBase.FileDownloadStatus;
                            
                             if (downloadStatus == DownloadStatus.DownloadCompleted)
