@@ -416,25 +416,25 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                CheckBox Chbdata = sender as CheckBox;
+                CheckBox chk = sender as CheckBox;
 
-                if (Chbdata != null)
+                if (chk != null)
                 {
-                    TextBlock lblTooltip = (TextBlock)Chbdata.FindName("txtTooltip");
+                    TextBlock txtTooltip = (TextBlock)chk.FindName("txtTooltip");
 
-                    if (lblTooltip != null)
+                    if (txtTooltip != null)
                     {
-                        if (lblTooltip.Text != string.Empty)
+                        if (txtTooltip.Text != string.Empty)
                         {
-                            ((ToolTip)Chbdata.ToolTip).IsOpen = true;
-                            ((ToolTip)Chbdata.ToolTip).HasDropShadow = true;
+                            ((ToolTip)chk.ToolTip).IsOpen = true;
+                            ((ToolTip)chk.ToolTip).HasDropShadow = true;
                         }
                     }
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
@@ -442,16 +442,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                CheckBox Chbdata = sender as CheckBox;
+                CheckBox chk = sender as CheckBox;
 
-                if (Chbdata != null && (ToolTip)Chbdata.ToolTip != null && ((ToolTip)Chbdata.ToolTip).Content != null)
+                if (chk != null && (ToolTip)chk.ToolTip != null && ((ToolTip)chk.ToolTip).Content != null)
                 {
-                    ((ToolTip)Chbdata.ToolTip).IsOpen = false;
+                    ((ToolTip)chk.ToolTip).IsOpen = false;
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
@@ -484,9 +484,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
