@@ -69,7 +69,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             this.model.OnStopProgressReported = new DownloadIntegrityExtractModel.StopReportingProgress(OnStopProgressReported);
             this.model.RequestCancelDueToIntegrityExtractionAborted = new DownloadIntegrityExtractModel.RequestCancel(OnRequestCancelDueToInegrityExtractionAborted);
             this.model.OnDownloadFileStatus = new DownloadIntegrityExtractModel.UpdateDownloadFileStatus(OnDownloadStatusUpdated);
-            model.UpdateProgressBarByStyle = new DownloadIntegrityExtractModel.UpdateProgressBar(UpdateProgessBarStyle);
+            model.UpdateProgressBarByStyle = new DownloadIntegrityExtractModel.UpdateProgressBar(UpdateProgressBarStyle);
             this.model.OnProxyLoginViewRequested = new DownloadIntegrityExtractModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
             InitializeComponent();
         }
@@ -295,7 +295,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// Update progress status
         /// </summary>
         /// <param name="progStatus"></param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblDownloadingSizeInMb.Visible = false;
             lblTotalSizeInMb.Visible = false;
@@ -310,7 +310,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         /// <param name="progStatus">Status of the download.</param>
         /// <param name="isAllDownloadCompleted">if set to <c>true</c> [is all download completed].</param>
-        private void UpdateProgessBarStyle(string progStatus, bool isAllDownloadCompleted = false)
+        private void UpdateProgressBarStyle(string progStatus, bool isAllDownloadCompleted = false)
         {
             if (isAllDownloadCompleted)
             {                
@@ -347,7 +347,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             progressMessage = message;
             // Invoke is synchronous. The label text is set before the node is marked Running,
             // and CurrentTvNode is set before ToolTipStatus can target it.
-            this.Invoke(new Action<string>(UpdateProgessStatus), message);
+            this.Invoke(new Action<string>(UpdateProgressStatus), message);
             UpdateTreeViewNodeStatus(changedTreeNodeStatus);
         }
 
