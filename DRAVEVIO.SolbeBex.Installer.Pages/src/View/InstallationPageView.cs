@@ -211,7 +211,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblInstall.Text = progStatus;
         }
@@ -287,7 +287,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                  compXmlNode.Name.TrimEnd(compXmlNode.Version.ToCharArray()).TrimEnd(new[] { ' ' }));
 
             // Invoke blocks the worker until the label has been updated on the UI thread.
-            this.Invoke(new Action<string>(UpdateProgessStatus), statusText);
+            this.Invoke(new Action<string>(UpdateProgressStatus), statusText);
             UpdateTreeViewNodeStatus(sysStatus);
         }
 
