@@ -292,7 +292,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// Update Progress Status
         /// </summary>
         /// <param name="progStatus">Progress Status</param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblInstall.Text = progStatus;
         }
@@ -356,7 +356,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
             String strProgress = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Uninstalling, compXmlNode.Name);
             // Label text must be set on the UI thread, so the update goes through Invoke.
-            this.Invoke(new Action<string>(UpdateProgessStatus), strProgress);
+            this.Invoke(new Action<string>(UpdateProgressStatus), strProgress);
 
             UpdateTreeViewNodeStatus(currentTreeNodeStatus);
         }
@@ -377,7 +377,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // This overload shows the model's ProgressStatusMessage rather than the component's
             // name.
             strProgress = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Uninstalling, model.ProgressStatusMessage);
-            this.Invoke(new Action<string>(UpdateProgessStatus), strProgress);
+            this.Invoke(new Action<string>(UpdateProgressStatus), strProgress);
             UpdateTreeViewNodeStatus(currentTreeNodeStatus);
         }
 
