@@ -48,7 +48,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
         
         public bool IsDisplayResult { get; private set; }
 
-        public bool IsPrepareForflineInstallation { get; set; }
+        public bool IsPrepareForOfflineInstallation { get; set; }
 
         public bool IsOfflineInstallation { get; set; }
 
@@ -201,7 +201,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
                         }
                         break;
                     case CommandType.CopyForOfflineInstallation:
-                        IsPrepareForflineInstallation = (cmdVal == "y");
+                        IsPrepareForOfflineInstallation = (cmdVal == "y");
                         break;
                     case CommandType.IsAllPreviousProductChecked:
                         IsAllPreviousProductChecked = (cmdVal == "y");
