@@ -67,7 +67,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             this.model.updateTvTooltip = new DownloadIntegrityExtractModel.UpdateStatus(ToolTipStatus);
             this.model.OnTreeViewUpdateRequested = new DownloadIntegrityExtractModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
             this.model.OnStopProgressReported = new DownloadIntegrityExtractModel.StopReportingProgress(OnStopProgressReported);
-            this.model.RequestCancelDueToIntegrityExtractionAborted = new DownloadIntegrityExtractModel.RequestCancel(OnRequestCancelDueToInegrityExtractionAborted);
+            this.model.RequestCancelDueToIntegrityExtractionAborted = new DownloadIntegrityExtractModel.RequestCancel(OnRequestCancelDueToIntegrityExtractionAborted);
             this.model.OnDownloadFileStatus = new DownloadIntegrityExtractModel.UpdateDownloadFileStatus(OnDownloadStatusUpdated);
             model.UpdateProgressBarByStyle = new DownloadIntegrityExtractModel.UpdateProgressBar(UpdateProgressBarStyle);
             this.model.OnProxyLoginViewRequested = new DownloadIntegrityExtractModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
@@ -217,7 +217,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void OnRequestCancelDueToInegrityExtractionAborted()
+        private void OnRequestCancelDueToIntegrityExtractionAborted()
         {
             try
             {
