@@ -130,7 +130,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     {
       if (OnSetupProgressCompleted != null)
       {
-        IList<IXmlTreeModelNode> failedComponentsToDownload = GetFailedComponetsList();
+        IList<IXmlTreeModelNode> failedComponentsToDownload = GetFailedComponentsList();
         // A retry is offered only when the user did not cancel and at least one component did not
         // succeed; otherwise the page reports completion.
         if ((!IsCancelRequested) && (failedComponentsToDownload != null && failedComponentsToDownload.Count > 0))
@@ -170,7 +170,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// Method to get list of components whose status is not successfully completed.
     /// </summary>
     /// <returns> list of XmlTreeModelNode </returns>
-    private IList<IXmlTreeModelNode> GetFailedComponetsList()
+    private IList<IXmlTreeModelNode> GetFailedComponentsList()
     {
       var components = CompXmlModelNodeList;
       // A null list counts as "nothing failed", so an empty result lets completion go ahead.
@@ -1114,7 +1114,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       base.SetPageFooterBehavior();
 
       IsEnableCancelBtn = true;
-      IList<IXmlTreeModelNode> failedComponents = GetFailedComponetsList();
+      IList<IXmlTreeModelNode> failedComponents = GetFailedComponentsList();
       // Retry appears only when some component actually failed, not merely when it has not
       // started; pause and resume are then disabled.
       if (failedComponents != null && failedComponents.Count > 0 && failedComponents.Any(comp => comp.Status == XmlTreeModelNodeStatusTypes.Failed))
