@@ -39,7 +39,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         public delegate void TreeViewUpdateRequestEventHandler(IComponentInstallData compXmlNode);
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
         public delegate void TreeViewUpdateRequestEventHandlerXmlNode(IXmlTreeModelNode compXmlNode);
-        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpateRequestedXmlNode;
+        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpdateRequestedXmlNode;
         public delegate void UpdateTreeViewToolTip(string tvUpdateMsg);
         public UpdateTreeViewToolTip updateTvTooltip;
         public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string result);
@@ -743,9 +743,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 break;
                             }
 
-                            if (null != OnTreeViewUpateRequestedXmlNode)
+                            if (null != OnTreeViewUpdateRequestedXmlNode)
                             {
-                                OnTreeViewUpateRequestedXmlNode(selComp);
+                                OnTreeViewUpdateRequestedXmlNode(selComp);
                             }
                         }
 

@@ -52,7 +52,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             model.OnTreeViewUpdateRequested = new UninstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
             // The model has two tree-update hooks, one for tree model nodes and one for component
             // install data. Both are bound to the overloads of OnTreeViewUpdateRequested.
-            model.OnTreeViewUpateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
+            model.OnTreeViewUpdateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
             model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgress(OnStopProgressReported);
             model.OnProxyLoginViewRequested = new UninstallationPageModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
             #endregion
