@@ -172,7 +172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             if (this.WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloadCompXmlModelNodeList == null)
             {
                
-                    GetComponetsTreeModelforDouwnload();
+                    GetComponentsTreeModelForDownload();
                     IList<IXmlTreeModelNode> downloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
                     DownloadCompXmlModelNodeList = downloadCompXmlModelNodeList;
                
@@ -300,7 +300,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             SaveInstalledXmlData();
         }
 
-        public void GetComponetsTreeModelforDouwnload()
+        public void GetComponentsTreeModelForDownload()
         {
             if (DownloadXmlTvModel == null)
             {
