@@ -849,12 +849,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
         /// <summary>
         /// Gets the installed status of the give component.
         /// </summary>
-        /// <param name="ComponetId">The component id.</param>
-        /// <param name="ComponentVersion">The component version.</param>
+        /// <param name="componentId">The component id.</param>
+        /// <param name="componentVersion">The component version.</param>
         /// <returns>installed statues</returns>
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult result = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(), ComponentVersion.Trim(),
+            IComponentResult result = _versionChecker.CheckIfComponentInstalled(componentId.Trim(), componentVersion.Trim(),
                 InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
             return  result != null ?result.CompInstallStatus: ComponentInstalledStatus.Unknown;
         }
