@@ -93,7 +93,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 return false;
         }
 
-        public void SaveErrorReport(string ZipFileName, Boolean canSendEmail)
+        public void SaveErrorReport(string zipFileName, Boolean canSendEmail)
         {
             try
             {
@@ -114,11 +114,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                 // The zip name is split into its directory and bare name, since the helper takes
                 // them separately and adds its own extension.
-                var zipFileParentDir = Path.GetDirectoryName(ZipFileName);
+                var zipFileParentDir = Path.GetDirectoryName(zipFileName);
                 if (!Directory.Exists(zipFileParentDir))
                     Directory.CreateDirectory(zipFileParentDir);
 
-                ZipHelper.CreateZipFile(appLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, zipFileParentDir, Path.GetFileNameWithoutExtension(ZipFileName));
+                ZipHelper.CreateZipFile(appLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, zipFileParentDir, Path.GetFileNameWithoutExtension(zipFileName));
                 // When no mail will be sent, the user is told to send the saved zip by hand.
                 if(!canSendEmail)
                 {
@@ -134,15 +134,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
         }
 
-        public void SaveAndSendErrorReport(string ZipFileName, bool SendErrorReport = true)
+        public void SaveAndSendErrorReport(string zipFileName, bool sendErrorReport = true)
         {
               // The flag is passed as canSendEmail, so the manual-send notice appears only when no
               // mail is attempted.
-              SaveErrorReport(ZipFileName, SendErrorReport);
+              SaveErrorReport(zipFileName, sendErrorReport);
 							
             // File.Exists also skips mailing when saving returned early because there were no
             // logs.
-            if (SendErrorReport && File.Exists(ZipFileName))
+            if (sendErrorReport && File.Exists(zipFileName))
             {
                 string emailAddress = Utility.GetValueFromAppSettings(Constants.ConfigKey_SupportEmail);
 
@@ -150,7 +150,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 if (!String.IsNullOrEmpty(emailAddress))
                 {
                     var status = MailStatusEnum.MailStatusMessage.Success;
-                    status = Utility.OpenMailClientandAttachFiles(emailAddress, ZipFileName);
+                    status = Utility.OpenMailClientandAttachFiles(emailAddress, zipFileName);
                     switch (status)
                     {
                         case MailStatusEnum.MailStatusMessage.Success:
