@@ -198,7 +198,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         /// Zips the log folder after the upgradation or installtion
         /// completes and stores the .zip file at the given path.
         /// </summary>
-        public void SaveErrorReport(string ZipFileName,bool canSendEmail)
+        public void SaveErrorReport(string zipFileName,bool canSendEmail)
         {
             try
             {
@@ -217,10 +217,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 }
 
                 //Create the target directory if needed
-                if (!Directory.Exists(Path.GetDirectoryName(ZipFileName))) Directory.CreateDirectory(Path.GetDirectoryName(ZipFileName));
+                if (!Directory.Exists(Path.GetDirectoryName(zipFileName))) Directory.CreateDirectory(Path.GetDirectoryName(zipFileName));
 
                 //Create zip file 
-                ZipHelper.CreateZipFile(srcLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, Path.GetDirectoryName(ZipFileName), Path.GetFileNameWithoutExtension(ZipFileName));
+                ZipHelper.CreateZipFile(srcLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, Path.GetDirectoryName(zipFileName), Path.GetFileNameWithoutExtension(zipFileName));
                 // When no email will be sent, the user is told to send the saved file by hand.
                 if (!canSendEmail)
                 {
@@ -239,22 +239,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         }
 
         /// <summary>
-        /// SendErrorReport does two jobs: it starts the mail step, and when false it makes
+        /// sendErrorReport does two jobs: it starts the mail step, and when false it makes
         /// SaveErrorReport show the manual-send hint.
         /// </summary>
-        public void SaveAndSendErrorReport(string ZipFileName, bool SendErrorReport = true) {
-            SaveErrorReport(ZipFileName, SendErrorReport);
+        public void SaveAndSendErrorReport(string zipFileName, bool sendErrorReport = true) {
+            SaveErrorReport(zipFileName, sendErrorReport);
 
             // This checks that the zip file exists, because SaveErrorReport returns without
             // throwing when there is no log folder.
-            if (SendErrorReport && File.Exists(ZipFileName)) {
+            if (sendErrorReport && File.Exists(zipFileName)) {
                 //Send Mail
                 string to = Utility.GetValueFromAppSettings(Constants.ConfigKey_SupportEmail);
                 // When no support address is configured, the mail step is skipped without any
                 // message.
                 if (!string.IsNullOrEmpty(to)) {
 
-                    MailStatusEnum.MailStatusMessage status = Utility.OpenMailClientandAttachFiles(to, ZipFileName);
+                    MailStatusEnum.MailStatusMessage status = Utility.OpenMailClientandAttachFiles(to, zipFileName);
                     switch (status) {
                         case MailStatusEnum.MailStatusMessage.Success:
                             Log.Detailed.LogInformation("Mail has been sent successfully along with zipped files to the support team");
