@@ -454,7 +454,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// copied again into the root of the target, so nested descriptions sit flat beside the
         /// copied tree. Files with the same name overwrite each other, and the last one wins.
         /// </summary>
-        private void CopyCustomerPkgCompDescFile ( string PkgExtractedScope, string customerPkgScope )
+        private void CopyCustomerPkgCompDescFile ( string pkgExtractedScope, string customerPkgScope )
         {
             try
             {
@@ -463,9 +463,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     System.IO.Directory.CreateDirectory ( customerPkgScope );
                 }
 
-                IList<string> compDescFiles = System.IO.Directory.GetFiles ( PkgExtractedScope, "*.ComponentDesc", System.IO.SearchOption.AllDirectories ).ToList ();
+                IList<string> compDescFiles = System.IO.Directory.GetFiles ( pkgExtractedScope, "*.ComponentDesc", System.IO.SearchOption.AllDirectories ).ToList ();
 
-                Utility.CopyDirectoryWithRetry ( PkgExtractedScope, customerPkgScope, true );
+                Utility.CopyDirectoryWithRetry ( pkgExtractedScope, customerPkgScope, true );
 
                 foreach ( string compDescFile in compDescFiles )
                 {
