@@ -129,8 +129,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private string[] GetCBPLogFileNames()
         {
             string logDir = Logging.LogFileManager.GetLogDirectory();
-            string[] arFiles = Directory.GetFiles(logDir, "*.log");
-            return arFiles;
+            return Directory.GetFiles(logDir, "*.log");
         }
 
         #endregion Helperfunctions
