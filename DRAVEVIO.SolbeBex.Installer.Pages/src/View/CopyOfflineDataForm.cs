@@ -413,9 +413,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 			FileInfo[] files = dir.GetFiles();
 			foreach (FileInfo file in files)
 			{
-				string temppath = Path.Combine(destDirName, file.Name);
+				string destFileName = Path.Combine(destDirName, file.Name);
                 // Unlike the top-level copies, files inside folders always overwrite.
-                Utility.CopyFileWithRetry(file.FullName, temppath, true);
+                Utility.CopyFileWithRetry(file.FullName, destFileName, true);
 			}
 
 			// If copying subdirectories, copy them and their contents to new location.
