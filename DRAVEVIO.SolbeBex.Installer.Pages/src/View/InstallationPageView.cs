@@ -185,8 +185,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         // Each model node has to map to exactly one tree node; tvNodes[0] below
                         // relies on this.
                         Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
-                        XmlTreeModelNodeStatusTypes missStatus = XmlTreeModelNodeStatusTypes.Aborted;
-                        UpdateTreeViewNodeStatus(tvNodes[0], missStatus);
+                        XmlTreeModelNodeStatusTypes xmlTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
+                        UpdateTreeViewNodeStatus(tvNodes[0], xmlTreeNodeStatus);
                     }
                     compIndex++;
                 });
@@ -277,7 +277,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             TreeNode[] tvNodes = xmlTvInstallation.FindTreeViewNode(compXmlNode);
             Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNode = tvNodes[0];
-            var sysStatus =  XmlTreeModelNodeStatusTypes.Running;           
+            var xmlTreeNodeStatus =  XmlTreeModelNodeStatusTypes.Running;           
 
             // Copies the main thread's UI culture onto this thread so the resource string below is
             // formatted in the same language.
@@ -288,7 +288,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
             // Invoke blocks the worker until the label has been updated on the UI thread.
             this.Invoke(new Action<string>(UpdateProgressStatus), statusText);
-            UpdateTreeViewNodeStatus(sysStatus);
+            UpdateTreeViewNodeStatus(xmlTreeNodeStatus);
         }
 
         private void UpdateTreeViewNodeStatus(TreeNode tvNode, XmlTreeModelNodeStatusTypes xmlTreeNodeStatus)
