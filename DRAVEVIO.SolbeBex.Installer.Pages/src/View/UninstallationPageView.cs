@@ -100,8 +100,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     if (null != model.FindPreviousPageModel(typeof(OptionsPageModel)))
                     {
-                        AbstractPageModel absPrevPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
-                        OptionsPageModel prevOpnPgModel = (OptionsPageModel)absPrevPageModel;
+                        OptionsPageModel prevOpnPgModel = (OptionsPageModel)model.FindPreviousPageModel(typeof(OptionsPageModel));
                         int selOptionSetIndex = prevOpnPgModel.SelectedOptionSetIndex;
                         // SelectedOptionSetIndex must be a valid index into
                         // CurrentOptionSetXmlInfo, and that entry's Tag must be non-null.
