@@ -633,7 +633,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                                 if ((item.OptionPreSelectionType != OptionPreselectionEnumType.PreselectedMandatory)
                                     && (item.OptionPreSelectionType != OptionPreselectionEnumType.NotselectedMandatory))
                                 {
-                                    if (this.GetChildInstalledstatus(item))
+                                    if (this.GetChildInstalledStatus(item))
                                     {
                                         if (!item.IsChecked)
                                         {
@@ -770,7 +770,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             }
         }
 
-        private bool GetChildInstalledstatus(IXmlTreeModelNode xmlNode)
+        private bool GetChildInstalledStatus(IXmlTreeModelNode xmlNode)
         {
             if (xmlNode != null && xmlNode.Children != null && xmlNode.Children.Any(x => x.GetType() == typeof(CompXmlTreeModelNode)))
             {
