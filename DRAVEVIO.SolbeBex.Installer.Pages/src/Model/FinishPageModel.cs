@@ -258,9 +258,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             if (installPageModel != null)
             {
-                InstallationPageModel tempPageModel = (InstallationPageModel)installPageModel;
-                this.IsSetupReqRestartOnFinish = tempPageModel.IsSetupReqRestartOnFinish;
-                string inputXmlData = tempPageModel.OutputXmlData;
+                InstallationPageModel installationPageModel = (InstallationPageModel)installPageModel;
+                this.IsSetupReqRestartOnFinish = installationPageModel.IsSetupReqRestartOnFinish;
+                string inputXmlData = installationPageModel.OutputXmlData;
                 SaveInstalledStatusData(inputXmlData);
             }
             if (CommandLineArgument.Instance.IsDisplayResult)
