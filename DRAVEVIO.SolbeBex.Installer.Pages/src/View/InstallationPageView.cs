@@ -97,12 +97,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // The "as" cast yields null if the previous page is not that model, and the
                     // next line would then throw; LoadUIData is called inside the Load handler's
                     // catch.
-                    DownloadIntegrityExtractModel dnldIntExtRelNoteInfo = tempPageModel as DownloadIntegrityExtractModel;
-                    string optionXmlRawData = dnldIntExtRelNoteInfo.OutputXmlData;
+                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = tempPageModel as DownloadIntegrityExtractModel;
+                    string optionXmlRawData = downloadIntegrityExtractModel.OutputXmlData;
 
-                    model.IsSetupReqRestartOnFinish = dnldIntExtRelNoteInfo.IsSetupReqRestartOnFinish;
-                    model.IsSetupReqForceRestart = dnldIntExtRelNoteInfo.IsSetupReqForceRestart;
-                    model.IsSetupProcessAborted = dnldIntExtRelNoteInfo.IsSetupProcessAborted;
+                    model.IsSetupReqRestartOnFinish = downloadIntegrityExtractModel.IsSetupReqRestartOnFinish;
+                    model.IsSetupReqForceRestart = downloadIntegrityExtractModel.IsSetupReqForceRestart;
+                    model.IsSetupProcessAborted = downloadIntegrityExtractModel.IsSetupProcessAborted;
                     model.XmlTvModel = new XmlTreeModel();
                     model.XmlTvModel.LoadFromXmlData(optionXmlRawData);                    
                 }
