@@ -121,7 +121,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         public bool IsInstallationStopped()
         {
-            bool stop = false;
             // Requests cancellation and signals workerBusy. The loop stops only at its next
             // CancellationPending check, so the component being uninstalled at that moment still
             // finishes.
@@ -131,7 +130,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 workerBusy.Set();
                 return true;
             }
-            return stop;
+            return false;
         }
 
         public bool IsWorkerThreadBusy()
