@@ -182,17 +182,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 oldProfileOption.Version = oldProfile.Version.ToString();
 
                 {
-                    foreach (IInstallerCbpComponent cbpInstalllerComp in oldProfile.LstComponents)
+                    foreach (IInstallerCbpComponent cbpInstallerComp in oldProfile.LstComponents)
                     {
                         CompXmlTreeModelNode cbpComponentXmlNode = new CompXmlTreeModelNode()
                         {
-                            ID = cbpInstalllerComp.Id,
-                            Name = cbpInstalllerComp.Name,
-                            Version = cbpInstalllerComp.Version,
-                            Description = cbpInstalllerComp.Description,
-                            Type = cbpInstalllerComp.GetType().ToString(),
-                            OptionGuidsList = null != cbpInstalllerComp.OptionIds && cbpInstalllerComp.OptionIds.Count() > 0 ? cbpInstalllerComp.OptionIds.ToList() : null,
-                            ImgNamesList = GetComponentImageStatus(cbpInstalllerComp)
+                            ID = cbpInstallerComp.Id,
+                            Name = cbpInstallerComp.Name,
+                            Version = cbpInstallerComp.Version,
+                            Description = cbpInstallerComp.Description,
+                            Type = cbpInstallerComp.GetType().ToString(),
+                            OptionGuidsList = null != cbpInstallerComp.OptionIds && cbpInstallerComp.OptionIds.Count() > 0 ? cbpInstallerComp.OptionIds.ToList() : null,
+                            ImgNamesList = GetComponentImageStatus(cbpInstallerComp)
                         };
 
                         oldProfileOption.Children.Add(cbpComponentXmlNode);
@@ -392,10 +392,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 oldProfileOption.Visibility = false;
 
                 {
-                    foreach (IInstallerCbpComponent cbpInstalllerComp in oldProfile.LstComponents)
+                    foreach (IInstallerCbpComponent cbpInstallerComp in oldProfile.LstComponents)
                     {
                         //find matching the component nodes in currentABVersionsComponents
-                        IXmlTreeModelNode matchedCompXmlNode = currentABVersionsComponents.FirstOrDefault(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                        IXmlTreeModelNode matchedCompXmlNode = currentABVersionsComponents.FirstOrDefault(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
 
                         ////Add matching components to collection
                         if (matchedCompXmlNode != null)
@@ -633,7 +633,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                                 if ((item.OptionPreSelectionType != OptionPreselectionEnumType.PreselectedMandatory)
                                     && (item.OptionPreSelectionType != OptionPreselectionEnumType.NotselectedMandatory))
                                 {
-                                    if (this.GetChildInstalledstatus(item))
+                                    if (this.GetChildInstalledStatus(item))
                                     {
                                         if (!item.IsChecked)
                                         {
@@ -770,7 +770,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
             }
         }
 
-        private bool GetChildInstalledstatus(IXmlTreeModelNode xmlNode)
+        private bool GetChildInstalledStatus(IXmlTreeModelNode xmlNode)
         {
             if (xmlNode != null && xmlNode.Children != null && xmlNode.Children.Any(x => x.GetType() == typeof(CompXmlTreeModelNode)))
             {
@@ -849,12 +849,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
         /// <summary>
         /// Gets the installed status of the give component.
         /// </summary>
-        /// <param name="ComponetId">The component id.</param>
-        /// <param name="ComponentVersion">The component version.</param>
+        /// <param name="componentId">The component id.</param>
+        /// <param name="componentVersion">The component version.</param>
         /// <returns>installed statues</returns>
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult result = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(), ComponentVersion.Trim(),
+            IComponentResult result = _versionChecker.CheckIfComponentInstalled(componentId.Trim(), componentVersion.Trim(),
                 InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
             return  result != null ?result.CompInstallStatus: ComponentInstalledStatus.Unknown;
         }
@@ -959,21 +959,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     bool isFileExist = File.Exists(compPackagePath);
                     // The downloaded hash is looked up by file name only, because packages may
                     // have been downloaded to another folder.
-                    var  keyObj = InstallerDataMgr.Instance.CollDownloadedFileHash != null && InstallerDataMgr.Instance.CollDownloadedFileHash.Keys != null ?
-                                InstallerDataMgr.Instance.CollDownloadedFileHash.Keys.FirstOrDefault(keyObj1 => keyObj1 == Path.GetFileName(compPackagePath)) // T650201 - check only for the file name instad of full path, some files may not exists. HM downloads to different folder
+                    var  fileKey = InstallerDataMgr.Instance.CollDownloadedFileHash != null && InstallerDataMgr.Instance.CollDownloadedFileHash.Keys != null ?
+                                InstallerDataMgr.Instance.CollDownloadedFileHash.Keys.FirstOrDefault(keyObj => keyObj == Path.GetFileName(compPackagePath)) // T650201 - check only for the file name instad of full path, some files may not exists. HM downloads to different folder
                                 : string.Empty;
-                    string hashKeyObj = string.Empty;
-                    if (!string.IsNullOrEmpty(keyObj))
-                         hashKeyObj = InstallerDataMgr.Instance.CollDownloadedFileHash[keyObj];
+                    string compFileHash = string.Empty;
+                    if (!string.IsNullOrEmpty(fileKey))
+                         compFileHash = InstallerDataMgr.Instance.CollDownloadedFileHash[fileKey];
 
                     // A component counts as Downloaded when its stored hash equals the expected
                     // hash, or else when the file exists under PackageScopePath. If both the key
                     // is missing and the expected hash is empty, they compare equal and the
                     // component shows as Downloaded.
-                    string imageFromPgManager = hashKeyObj == component.DownloadComponentHashKey ? "Downloaded" : isFileExist ? "Downloaded" : string.Empty;
-                    if (!string.IsNullOrEmpty(imageFromPgManager))
+                    string imgName = compFileHash == component.DownloadComponentHashKey ? "Downloaded" : isFileExist ? "Downloaded" : string.Empty;
+                    if (!string.IsNullOrEmpty(imgName))
                     {
-                        resultImageStatus.Add(imageFromPgManager);
+                        resultImageStatus.Add(imgName);
                     }
                 }
             }
@@ -1323,7 +1323,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 }
 
                 string downloadCompPackageName = string.Empty;
-                string downlaodCompPackageLink = string.Empty;
+                string downloadCompPackageLink = string.Empty;
 
                 //// Get all components from option set 
                 optionInfo.GetComponents().ToList().ForEach(
@@ -1331,7 +1331,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     delegate(IInstallerComponent component)
                     {
                         downloadCompPackageName = string.IsNullOrEmpty(component.DownloadComponentName) ? string.Empty : component.DownloadComponentName;
-                        downlaodCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
+                        downloadCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
 
                         IXmlTreeModelNode componentXmlNode = new CompXmlTreeModelNode()
                         {

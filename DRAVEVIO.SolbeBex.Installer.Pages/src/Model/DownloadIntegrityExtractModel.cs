@@ -130,7 +130,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     {
       if (OnSetupProgressCompleted != null)
       {
-        IList<IXmlTreeModelNode> failedComponentsToDownload = GetFailedComponetsList();
+        IList<IXmlTreeModelNode> failedComponentsToDownload = GetFailedComponentsList();
         // A retry is offered only when the user did not cancel and at least one component did not
         // succeed; otherwise the page reports completion.
         if ((!IsCancelRequested) && (failedComponentsToDownload != null && failedComponentsToDownload.Count > 0))
@@ -144,7 +144,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           ExtractionIntegrityCancelSource = new CancellationTokenSource();
           ExtractionIntegrityCancelToken = ExtractionIntegrityCancelSource.Token;
           DownloadPackagesCompleted = false;
-          IntegrityCheckCompleteed = false;
+          IntegrityCheckCompleted = false;
           // Detaching these handlers lets PrepareModelDataInSilentMode attach them again on retry
           // without two subscriptions to each event.
           downloadManagerBase.OnDownloadOnWorkerThreadStarted -=
@@ -170,7 +170,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     /// Method to get list of components whose status is not successfully completed.
     /// </summary>
     /// <returns> list of XmlTreeModelNode </returns>
-    private IList<IXmlTreeModelNode> GetFailedComponetsList()
+    private IList<IXmlTreeModelNode> GetFailedComponentsList()
     {
       var components = CompXmlModelNodeList;
       // A null list counts as "nothing failed", so an empty result lets completion go ahead.
@@ -217,10 +217,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       try
       {
         //Find uninstall page and find if complete uninstall has completed or not.
-        AbstractPageModel unInsPage = FindPreviousPageModel(typeof(UninstallationPageModel));
-        if (unInsPage != null)
+        AbstractPageModel uninstallPage = FindPreviousPageModel(typeof(UninstallationPageModel));
+        if (uninstallPage != null)
         {
-          isUninstalledBeforeinstalled = (unInsPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
+          isUninstalledBeforeinstalled = (uninstallPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
         }
 
         //Code added for download failed components first
@@ -319,7 +319,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 {
                   OnProxyLoginViewRequested(componentDocument.Name, downloadManagerBase.ErrorDescription);
                 }
-                IsProxyConfigExceptionOccured = false;
+                IsProxyConfigExceptionOccurred = false;
                 IsProxyConfigLoginExcepOccurred = false;
                 downloadManagerBase.Download(e, ComponentDownloadLink, compDownloadPath, compDownloadHashKey);
               }
@@ -395,7 +395,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy configuration required to download component {1}.",
                   attemptsTriedToDownloadComp, componentDocument.Name);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = "Proxy configuration required for  the component " + componentDocument.Name;
               }
@@ -403,7 +403,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
               {
                 Log.Detailed.LogInformation("Attemp #{0} : Proxy authentication required to download component {1}.",
                  attemptsTriedToDownloadComp, componentDocument.Name);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 IsProxyConfigLoginExcepOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = "Proxy authentication required for the component " + componentDocument.Name;
@@ -428,7 +428,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                   componentDocument.Name, status.ToString()));
                 Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Attemp #{0} :  Component {1} is failed to download.", i,
                   componentDocument.Name), TraceEventType.Error);
-                IsProxyConfigExceptionOccured = true;
+                IsProxyConfigExceptionOccurred = true;
                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed; ;
                 componentDocument.StatusMessage = string.Format(Resources.Msg_DownloadFailed, componentDocument.Name);
               }
@@ -519,10 +519,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     public void PushComponents(CancelEventArgs e)
     {     
 
-      AbstractPageModel unInsPage = FindPreviousPageModel(typeof(UninstallationPageModel));
-      if (unInsPage != null)
+      AbstractPageModel uninstallPage = FindPreviousPageModel(typeof(UninstallationPageModel));
+      if (uninstallPage != null)
       {
-        isUninstalledBeforeinstalled = (unInsPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
+        isUninstalledBeforeinstalled = (uninstallPage as UninstallationPageModel).IsInstallationAfterUninstallAll;
       }
 
       int numberOfComponentsChecked = 0;
@@ -864,7 +864,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
           // This flag is the extraction loop's signal that no more items will arrive; it is set
           // only on a normal loop exit, not after an exception.
-          IntegrityCheckCompleteed = true;
+          IntegrityCheckCompleted = true;
         }
       }
       catch (Exception exp)
@@ -972,7 +972,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           
           lock (flagsReaderLocker)
           {
-            getQCompleteStat = IntegrityCheckCompleteed;
+            getQCompleteStat = IntegrityCheckCompleted;
           }
           lock (extractionQueueLocker)
           {
@@ -1064,7 +1064,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
     private bool extractionTaskStarted = false;
 
     private bool DownloadPackagesCompleted = false;
-    private bool IntegrityCheckCompleteed = false;
+    private bool IntegrityCheckCompleted = false;
     /// <summary>
     /// This token is captured from the static source when the field is initialized; after the
     /// source is replaced, this field must be reassigned or it keeps pointing at the old, cancelled
@@ -1114,7 +1114,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       base.SetPageFooterBehavior();
 
       IsEnableCancelBtn = true;
-      IList<IXmlTreeModelNode> failedComponents = GetFailedComponetsList();
+      IList<IXmlTreeModelNode> failedComponents = GetFailedComponentsList();
       // Retry appears only when some component actually failed, not merely when it has not
       // started; pause and resume are then disabled.
       if (failedComponents != null && failedComponents.Count > 0 && failedComponents.Any(comp => comp.Status == XmlTreeModelNodeStatusTypes.Failed))
@@ -1151,27 +1151,24 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       {
         //if the arguments are in Uninstall Only. For Uninstall/modify - from maintanence screen, with xml file 
         //and without -i argument, then also we should get from uninstallpage
-        AbstractPageModel wzdAbsModel = this.PreviousModel;
-        UninstallationPageModel unInstallationModel = (UninstallationPageModel)wzdAbsModel;
+        UninstallationPageModel unInstallationModel = (UninstallationPageModel)this.PreviousModel;
         if (XmlTvModel == null)
         {
           XmlTvModel = new XmlTreeModel();
         }
         XmlTvModel.LoadFromXmlData(unInstallationModel.OutputXmlData, InstallationMode.Install);
 
-        IList<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false);
-        CompXmlModelNodeList = AllXmlNodeOptions;
+        CompXmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
       }
       else if (this.PreviousModel != null && CompXmlModelNodeList == null)
       {
-        AbstractPageModel wzdAbsModel = this.FindPreviousPageModel(typeof(OptionsPageModel));
-        OptionsPageModel optionsPageModel = (OptionsPageModel)wzdAbsModel;
+        OptionsPageModel optionsPageModel = (OptionsPageModel)this.FindPreviousPageModel(typeof(OptionsPageModel));
         if (XmlTvModel == null)
         {
           XmlTvModel = new XmlTreeModel();
         }
         XmlTvModel.LoadFromXmlData(optionsPageModel.CheckedOptionsXmlData, InstallationMode.Install);
-        List<IXmlTreeModelNode> AllXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false).ToList();
+        List<IXmlTreeModelNode> allXmlNodeOptions = XmlTvModel.GetAllOptionsComponents(false).ToList();
 
         /// Remove Excluded components that are passed in Wizard agrument xml
         if (CommandLineArgument.Instance.ListExcludeComponentInstallData != null && CommandLineArgument.Instance.ListExcludeComponentInstallData.Count > 0)
@@ -1180,11 +1177,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
           {
             // An excluded ID that is not in the list gives null, and removing null leaves the list
             // as it was.
-            var prodToBeRemoved = AllXmlNodeOptions.Find(x => x.ID == item);
-            AllXmlNodeOptions.Remove(prodToBeRemoved);
+            var prodToBeRemoved = allXmlNodeOptions.Find(x => x.ID == item);
+            allXmlNodeOptions.Remove(prodToBeRemoved);
           }
         }
-        CompXmlModelNodeList = AllXmlNodeOptions;
+        CompXmlModelNodeList = allXmlNodeOptions;
 
       }
       Log.Detailed.Require(CompXmlModelNodeList != null, Resources.Error_Msg_CompDownload);

@@ -35,7 +35,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         public string CopyOfflineDataPath { get; set; }
 
-        private Process runingProcess = null;
+        private Process runningProcess = null;
 
         public FinishPageModel(WizardWorkflowTypes workflowType)
             : base(workflowType)
@@ -67,9 +67,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             if (this.IsLaunchAppOnFinish)
             {
-                String AppPath = InstallerUtilities.GetExecutablePath(string.Empty);
-                Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Found ExePath = {0}", AppPath));
-                this.LaunchProcess(AppPath);
+                String appPath = InstallerUtilities.GetExecutablePath(string.Empty);
+                Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, "Found ExePath = {0}", appPath));
+                this.LaunchProcess(appPath);
             }
         }
 
@@ -82,10 +82,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             if (!string.IsNullOrEmpty(InstallerDataMgr.Instance.InstallerReleasedVersion) && !string.IsNullOrEmpty(InstallerDataMgr.Instance.InstallerInstalledVersion))
             {
                 Version installedVersion;
-                Version RelVersion;
-                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out RelVersion);
+                Version releasedVersion;
+                Boolean isReleasedVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerReleasedVersion, out releasedVersion);
                 Boolean isInstalledVersionValid = Version.TryParse(InstallerDataMgr.Instance.InstallerInstalledVersion, out installedVersion);
-                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == RelVersion.Major && installedVersion.Minor == RelVersion.Minor && RelVersion.CompareTo(installedVersion) > 0)
+                if (isReleasedVersionValid && isInstalledVersionValid && installedVersion.Major == releasedVersion.Major && installedVersion.Minor == releasedVersion.Minor && releasedVersion.CompareTo(installedVersion) > 0)
                     return true;
                 return false;
             }
@@ -93,7 +93,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 return false;
         }
 
-        public void SaveErrorReport(string ZipFileName, Boolean canSendEmail)
+        public void SaveErrorReport(string zipFileName, Boolean canSendEmail)
         {
             try
             {
@@ -114,11 +114,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
                 // The zip name is split into its directory and bare name, since the helper takes
                 // them separately and adds its own extension.
-                var zipFileParentDir = Path.GetDirectoryName(ZipFileName);
+                var zipFileParentDir = Path.GetDirectoryName(zipFileName);
                 if (!Directory.Exists(zipFileParentDir))
                     Directory.CreateDirectory(zipFileParentDir);
 
-                ZipHelper.CreateZipFile(appLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, zipFileParentDir, Path.GetFileNameWithoutExtension(ZipFileName));
+                ZipHelper.CreateZipFile(appLogDirInfo.FullName, "*.*", SearchOption.AllDirectories, zipFileParentDir, Path.GetFileNameWithoutExtension(zipFileName));
                 // When no mail will be sent, the user is told to send the saved zip by hand.
                 if(!canSendEmail)
                 {
@@ -134,15 +134,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             }
         }
 
-        public void SaveAndSendErrorReport(string ZipFileName, bool SendErrorReport = true)
+        public void SaveAndSendErrorReport(string zipFileName, bool sendErrorReport = true)
         {
               // The flag is passed as canSendEmail, so the manual-send notice appears only when no
               // mail is attempted.
-              SaveErrorReport(ZipFileName, SendErrorReport);
+              SaveErrorReport(zipFileName, sendErrorReport);
 							
             // File.Exists also skips mailing when saving returned early because there were no
             // logs.
-            if (SendErrorReport && File.Exists(ZipFileName))
+            if (sendErrorReport && File.Exists(zipFileName))
             {
                 string emailAddress = Utility.GetValueFromAppSettings(Constants.ConfigKey_SupportEmail);
 
@@ -150,7 +150,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 if (!String.IsNullOrEmpty(emailAddress))
                 {
                     var status = MailStatusEnum.MailStatusMessage.Success;
-                    status = Utility.OpenMailClientandAttachFiles(emailAddress, ZipFileName);
+                    status = Utility.OpenMailClientandAttachFiles(emailAddress, zipFileName);
                     switch (status)
                     {
                         case MailStatusEnum.MailStatusMessage.Success:
@@ -219,13 +219,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             startInfo.UseShellExecute = true;
             startInfo.RedirectStandardOutput = false;
             startInfo.CreateNoWindow = true;
-            if (runingProcess != null && !runingProcess.HasExited)
+            if (runningProcess != null && !runningProcess.HasExited)
             {
-                Utility.BringRunningAppToFront(runingProcess);
+                Utility.BringRunningAppToFront(runningProcess);
             }
             else
             {
-                runingProcess = Process.Start(startInfo);
+                runningProcess = Process.Start(startInfo);
             }
         }
 
@@ -258,9 +258,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             if (installPageModel != null)
             {
-                InstallationPageModel tempPageModel = (InstallationPageModel)installPageModel;
-                this.IsSetupReqRestartOnFinish = tempPageModel.IsSetupReqRestartOnFinish;
-                string inputXmlData = tempPageModel.OutputXmlData;
+                InstallationPageModel installationPageModel = (InstallationPageModel)installPageModel;
+                this.IsSetupReqRestartOnFinish = installationPageModel.IsSetupReqRestartOnFinish;
+                string inputXmlData = installationPageModel.OutputXmlData;
                 SaveInstalledStatusData(inputXmlData);
             }
             if (CommandLineArgument.Instance.IsDisplayResult)

@@ -210,7 +210,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     }
                     else
                     {
-                        if (IsComponetinstalledInOtherProduct(installResult.GetCompInstallData.CompDescId))
+                        if (IsComponentInstalledInOtherProduct(installResult.GetCompInstallData.CompDescId))
                             LstCompInstallData.Add(installResult.GetCompInstallData);
                     }
 
@@ -243,19 +243,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     }
                     else
                     {
-                        if(IsComponetinstalledInOtherProduct(comp.CompDescId))
+                        if(IsComponentInstalledInOtherProduct(comp.CompDescId))
                             LstCompInstallData.Add(comp);
                     }
                     
                 }
             }
         }
-        private bool IsComponetinstalledInOtherProduct(string CompDescId)
+        private bool IsComponentInstalledInOtherProduct(string compDescId)
         {
            
-            string PackageConfigsPath = Utility.GetOptionDescriptionDirectory();
+            string packageConfigsPath = Utility.GetOptionDescriptionDirectory();
 
-            foreach (string packageFilename in InstallerUtilities.GetOptionsFiles(PackageConfigsPath))
+            foreach (string packageFilename in InstallerUtilities.GetOptionsFiles(packageConfigsPath))
             {
                 Option option = XmlSerialzeHelper.DeserializeFromXml<Option>(packageFilename);
 
@@ -265,7 +265,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     for (int i = 0; i < components.Length; i++)
                     {
                         Component component = components[i];
-                        if (component.ID.Equals(CompDescId))
+                        if (component.ID.Equals(compDescId))
                         {
                             // Returns true only when the id is listed in an option file and is not
                             // yet in LstCompInstallData. This stops a component found through
@@ -521,14 +521,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             try
             {
-                var _product = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
-                if (_product == null)
+                var product = XmlSerialzeHelper.DeserializeFromXml<Product>(InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
+                if (product == null)
                     return string.Empty;
                 // The release label is taken from the entry whose version string exactly matches
                 // the released version. If there is no match or the label is empty, the shared
                 // label becomes empty.
-                AutomationBuilderVersion arVersion = _product.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
-                InstallerDataMgr.Instance.ReleaseLabel = arVersion != null && !string.IsNullOrEmpty(arVersion.ReleaseLabel) ? arVersion.ReleaseLabel : string.Empty;
+                AutomationBuilderVersion releasedAbVersion = product.AutomationBuilderVersions.FirstOrDefault(x => x.Version.Equals(InstallerDataMgr.Instance.InstallerReleasedVersion));
+                InstallerDataMgr.Instance.ReleaseLabel = releasedAbVersion != null && !string.IsNullOrEmpty(releasedAbVersion.ReleaseLabel) ? releasedAbVersion.ReleaseLabel : string.Empty;
             }
             catch
             {

@@ -39,11 +39,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         public delegate void TreeViewUpdateRequestEventHandler(IComponentInstallData compXmlNode);
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
         public delegate void TreeViewUpdateRequestEventHandlerXmlNode(IXmlTreeModelNode compXmlNode);
-        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpateRequestedXmlNode;
+        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpdateRequestedXmlNode;
         public delegate void UpdateTreeViewToolTip(string tvUpdateMsg);
         public UpdateTreeViewToolTip updateTvTooltip;
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string result);
-        public StopReportingProgres OnStopProgressReported;
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string result);
+        public StopReportingProgress OnStopProgressReported;
         public delegate void ShowProxyLoginViewRequestHandler(string compName ,string errorDescription);
         public ShowProxyLoginViewRequestHandler OnProxyLoginViewRequested;
 
@@ -121,7 +121,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         public bool IsInstallationStopped()
         {
-            bool stop = false;
             // Requests cancellation and signals workerBusy. The loop stops only at its next
             // CancellationPending check, so the component being uninstalled at that moment still
             // finishes.
@@ -131,7 +130,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 workerBusy.Set();
                 return true;
             }
-            return stop;
+            return false;
         }
 
         public bool IsWorkerThreadBusy()
@@ -172,7 +171,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             if (this.WzdWorkflowType == WizardWorkflowTypes.UnInstallation && DownloadCompXmlModelNodeList == null)
             {
                
-                    GetComponetsTreeModelforDouwnload();
+                    GetComponentsTreeModelForDownload();
                     IList<IXmlTreeModelNode> downloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
                     DownloadCompXmlModelNodeList = downloadCompXmlModelNodeList;
                
@@ -300,7 +299,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             SaveInstalledXmlData();
         }
 
-        public void GetComponetsTreeModelforDouwnload()
+        public void GetComponentsTreeModelForDownload()
         {
             if (DownloadXmlTvModel == null)
             {
@@ -407,12 +406,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             ListComponentInstallData = new List<IComponentInstallData>();
             //Remove the components not installed in any other product.
             uniqueComponents.ToList().ForEach(comp => {
-                // IsComponetinstalledInOtherProduct returns false once ListComponentInstallData
+                // IsComponentInstalledInOtherProduct returns false once ListComponentInstallData
                 // already holds the same descriptor id. Because the list fills inside this loop,
                 // only the first entry per descriptor id is added. Guid.Parse throws
                 // FormatException if an id is not a GUID, but it is reached only when an exclude
                 // list exists.
-                if (IsComponetinstalledInOtherProduct(comp.CompDescId) 
+                if (IsComponentInstalledInOtherProduct(comp.CompDescId) 
                     && (CommandLineArgument.Instance.ListExcludeComponentInstallData == null 
                     || !CommandLineArgument.Instance.ListExcludeComponentInstallData.Contains(Guid.Parse( comp.CompDescId))))
                 {
@@ -427,14 +426,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
         private List<IComponentInstallData> GetPreviousInstalledComponents()
         {
-            List<IComponentInstallData> listComponets = new List<IComponentInstallData>();
+            List<IComponentInstallData> listComponents = new List<IComponentInstallData>();
             
             IVersionChecker versionCheckerInstance = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
             IList<PreviousProductInfo> listProducts= InstallerDataMgr.Instance.GetAllCbpOpnComponents();
             IComponentResult result =null;
-            foreach (PreviousProductInfo ProductInfo in listProducts)
+            foreach (PreviousProductInfo productInfo in listProducts)
             {
-                foreach (IInstallerCbpComponent comp in ProductInfo.LstComponents)
+                foreach (IInstallerCbpComponent comp in productInfo.LstComponents)
                 {
                     // Components with an empty or whitespace-only install key are never queried,
                     // so they cannot appear in the list.
@@ -447,16 +446,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                         if (result != null && (result.CompInstallStatus == ComponentInstalledStatus.Installed ||
                             result.CompInstallStatus == ComponentInstalledStatus.OlderVersionInstalled))
                         {
-                            listComponets.Add(result.GetCompInstallData);
+                            listComponents.Add(result.GetCompInstallData);
                         }
                     }
                 }
             }
 
-            return listComponets;
+            return listComponents;
         }
     
-        private bool IsComponetinstalledInOtherProduct(string CompDescId)
+        private bool IsComponentInstalledInOtherProduct(string compDescId)
         {
             string dirPath = Utility.GetOptionDescriptionDirectory();
             foreach (string xmlDescFilePath in InstallerUtilities.GetOptionsFiles(dirPath))
@@ -468,7 +467,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 {
                     foreach (Component component in currLoadedOption.Component)
                     {
-                        if (component.ID.Equals(CompDescId))
+                        if (component.ID.Equals(compDescId))
                         {
                             // Checks the list being built rather than other products. The result
                             // depends on how far the caller's loop has already filled
@@ -627,12 +626,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
-                        System.Diagnostics.Process cleanUpProccess = new System.Diagnostics.Process();
-                        cleanUpProccess.StartInfo.FileName = CleanUpToolExecutableName;
-                        cleanUpProccess.StartInfo.Arguments = "/s";
-                        cleanUpProccess.Start();
-                        cleanUpProccess.WaitForExit();
-                        exitCode = cleanUpProccess.ExitCode;
+                        System.Diagnostics.Process cleanUpProcess = new System.Diagnostics.Process();
+                        cleanUpProcess.StartInfo.FileName = CleanUpToolExecutableName;
+                        cleanUpProcess.StartInfo.Arguments = "/s";
+                        cleanUpProcess.Start();
+                        cleanUpProcess.WaitForExit();
+                        exitCode = cleanUpProcess.ExitCode;
                         if (exitCode != 0)
                         {
                             Log.Detailed.LogInformation("Error while Cleaning up previous installation please refer log for more details ");
@@ -645,15 +644,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                         int exitCode = -1;
                         ProgressStatusMessage = Properties.Resources.CleaningUpAsUninstallFailed;
-                        System.Diagnostics.Process cleanUpProccess = new System.Diagnostics.Process();
-                        cleanUpProccess.StartInfo.FileName = CleanUpToolExecutableName;
+                        System.Diagnostics.Process cleanUpProcess = new System.Diagnostics.Process();
+                        cleanUpProcess.StartInfo.FileName = CleanUpToolExecutableName;
                         // After a partial failure the tool also gets the log directory, wrapped in
                         // quotes so a path containing spaces stays one argument. For example: /s
                         // /l"C:\Logs".
-                        cleanUpProccess.StartInfo.Arguments = "/s" + " /l\"" + Utility.GetAppLogDirectory()+"\"";
-                        cleanUpProccess.Start();
-                        cleanUpProccess.WaitForExit();
-                        exitCode = cleanUpProccess.ExitCode;
+                        cleanUpProcess.StartInfo.Arguments = "/s" + " /l\"" + Utility.GetAppLogDirectory()+"\"";
+                        cleanUpProcess.Start();
+                        cleanUpProcess.WaitForExit();
+                        exitCode = cleanUpProcess.ExitCode;
                         if (exitCode != 0)
                         {
                             Log.Detailed.LogInformation("Error while Cleaning up previous installation please refer log for more details ");
@@ -666,7 +665,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         {
             try
             {
-                int CountRemovedFolders = 0;
+                int countRemovedFolders = 0;
                 // Folder paths are ';'-separated. Split always returns at least one element, so an
                 // empty setting yields one empty entry.
                 string[] folders = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Custom_Folders)).Split(';');
@@ -679,13 +678,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     // entries are passed through as literal paths.
                     if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(folder),true);
                     else Utility.DeleteFolder(folder,true);
-                        CountRemovedFolders++;
+                        countRemovedFolders++;
                     }
 
                     // The counter rises after every delete call, so this is false only if an
                     // exception left the loop early. Any exception from a delete lands in the
                     // catch and also returns false.
-                    if (folders.Count() == CountRemovedFolders)
+                    if (folders.Count() == countRemovedFolders)
                         return true;
                     else
                         return false;
@@ -743,9 +742,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 break;
                             }
 
-                            if (null != OnTreeViewUpateRequestedXmlNode)
+                            if (null != OnTreeViewUpdateRequestedXmlNode)
                             {
-                                OnTreeViewUpateRequestedXmlNode(selComp);
+                                OnTreeViewUpdateRequestedXmlNode(selComp);
                             }
                         }
 
@@ -851,14 +850,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     lastComponent = selCompDoc;
                     ComponentDownloadLink = selCompDoc != null ? selCompDoc.DownloadComponentLink : string.Empty;
                     string hashKey = selCompDoc != null && !string.IsNullOrEmpty(selCompDoc.DownloadComponentHashKey) ? selCompDoc.DownloadComponentHashKey.Trim() : string.Empty;
-                    string ComponentDownloadPath = InstallerDataMgr.Instance.PackageScopePath;
+                    string componentDownloadPath = InstallerDataMgr.Instance.PackageScopePath;
 
-                    if (!string.IsNullOrEmpty(ComponentDownloadLink) && !string.IsNullOrEmpty(ComponentDownloadPath))
+                    if (!string.IsNullOrEmpty(ComponentDownloadLink) && !string.IsNullOrEmpty(componentDownloadPath))
                     {
                         //create destination directory if not exists
-                        if (!Directory.Exists(ComponentDownloadPath))
+                        if (!Directory.Exists(componentDownloadPath))
                         {
-                            Directory.CreateDirectory(ComponentDownloadPath);
+                            Directory.CreateDirectory(componentDownloadPath);
                         }
 
                         DownloadStatus downloadStatus = DownloadStatus.None;
@@ -906,13 +905,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                             // The proxy flags are cleared before each download so they describe
                             // only this attempt. The status branches below set them again on proxy
                             // or credential failures.
-                            IsProxyConfigExceptionOccured = false;
+                            IsProxyConfigExceptionOccurred = false;
                             IsProxyConfigLoginExcepOccurred = false;
 
                             // Blocks until the download manager reports a status.
                             // FileDownloadStatus is read right after, so the two lines must stay
                             // in this order.
-                            downloadManagerBase.Download(new DoWorkEventArgs(this), ComponentDownloadLink, ComponentDownloadPath, hashKey);
+                            downloadManagerBase.Download(new DoWorkEventArgs(this), ComponentDownloadLink, componentDownloadPath, hashKey);
                             downloadStatus  = downloadManagerBase.FileDownloadStatus;
                            
                             if (downloadStatus == DownloadStatus.DownloadCompleted)
@@ -939,7 +938,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy configuration required to download component {1}.", currentAttempt, selCompDoc.Name));
                                 // No break here, unlike in the success and cancel branches. The
                                 // loop moves to the next attempt with the proxy flags set.
-                                IsProxyConfigExceptionOccured = true;
+                                IsProxyConfigExceptionOccurred = true;
                                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy configuration required for  the component " + selCompDoc.Name;
                             }
@@ -948,7 +947,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                                 Log.Detailed.LogInformation("Downloader Task: " + String.Format("Attempt #{0} : Proxy authentication required to download component {1}.", currentAttempt, selCompDoc.Name));
                                 CurrentComponentStatus = XmlTreeModelNodeStatusTypes.Failed;
                                 selCompDoc.StatusMessage = "Proxy authentication required for the component " + selCompDoc.Name;
-                                IsProxyConfigExceptionOccured = true;
+                                IsProxyConfigExceptionOccurred = true;
                                 IsProxyConfigLoginExcepOccurred = true;
                             }
                             else if (downloadStatus == DownloadStatus.Unknown)

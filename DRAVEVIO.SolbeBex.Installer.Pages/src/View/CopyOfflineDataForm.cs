@@ -30,7 +30,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 	{
 		private const string _abFolderName = "DriveApplicationBuilderSetup";
 		private const string _abSetupFolderName = "Setup";
-		private const string _optioinDesc = "OptionDescriptions";
+		private const string _optionDesc = "OptionDescriptions";
 		private const string _options = "Options";
         private const string _abPackagesFolder = "Packages";
 		/// <summary>
@@ -413,9 +413,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 			FileInfo[] files = dir.GetFiles();
 			foreach (FileInfo file in files)
 			{
-				string temppath = Path.Combine(destDirName, file.Name);
+				string destFileName = Path.Combine(destDirName, file.Name);
                 // Unlike the top-level copies, files inside folders always overwrite.
-                Utility.CopyFileWithRetry(file.FullName, temppath, true);
+                Utility.CopyFileWithRetry(file.FullName, destFileName, true);
 			}
 
 			// If copying subdirectories, copy them and their contents to new location.
@@ -424,7 +424,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 				foreach (DirectoryInfo subDirectory in dirs)
 				{
 					//Option Description folder is copied as the Options folder
-					var folderName = subDirectory.Name == _optioinDesc ? _options : subDirectory.Name;
+					var folderName = subDirectory.Name == _optionDesc ? _options : subDirectory.Name;
 					var path = Path.Combine(destDirName, folderName);
 					CopyDirectories(subDirectory.FullName, path, copySubDirs);
 				}

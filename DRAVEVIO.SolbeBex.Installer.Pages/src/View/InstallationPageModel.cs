@@ -73,7 +73,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private const string SORT_KEY_UNKNOWN_PROFILE = "Unknown Profile";   // This has to the same as in SilentPackageManager.cs
         private const string SORT_KEY_COMMON = "Common";                     // This has to the same as in SilentPackageManager.cs
 
-        public delegate void StopReportingProgres( string errorMsg, bool isCanceled, string result );
+        public delegate void StopReportingProgress( string errorMsg, bool isCanceled, string result );
 
         public delegate void TreeViewUpdateRequestEventHandler ( IXmlTreeModelNode compXmlNode );
 
@@ -81,7 +81,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         public delegate void UpdateTreeViewToolTip ( string tvUpdateMsg );
 
-        public StopReportingProgres OnStopPogressReported;
+        public StopReportingProgress OnStopProgressReported;
 
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
 
@@ -454,7 +454,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// copied again into the root of the target, so nested descriptions sit flat beside the
         /// copied tree. Files with the same name overwrite each other, and the last one wins.
         /// </summary>
-        private void CopyCustomerPkgCompDescFile ( string PkgExtractedScope, string customerPkgScope )
+        private void CopyCustomerPkgCompDescFile ( string pkgExtractedScope, string customerPkgScope )
         {
             try
             {
@@ -463,9 +463,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     System.IO.Directory.CreateDirectory ( customerPkgScope );
                 }
 
-                IList<string> compDescFiles = System.IO.Directory.GetFiles ( PkgExtractedScope, "*.ComponentDesc", System.IO.SearchOption.AllDirectories ).ToList ();
+                IList<string> compDescFiles = System.IO.Directory.GetFiles ( pkgExtractedScope, "*.ComponentDesc", System.IO.SearchOption.AllDirectories ).ToList ();
 
-                Utility.CopyDirectoryWithRetry ( PkgExtractedScope, customerPkgScope, true );
+                Utility.CopyDirectoryWithRetry ( pkgExtractedScope, customerPkgScope, true );
 
                 foreach ( string compDescFile in compDescFiles )
                 {
@@ -690,7 +690,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 
         private void installBgWorker_OnWorkerThreadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (OnStopPogressReported != null)
+            if (OnStopProgressReported != null)
             {
 
                 // Same order as the silent path: copy customer descriptions first, then delete the
@@ -729,7 +729,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 // cancelled. Otherwise it is empty.
                 var result = (string.IsNullOrEmpty(errMsg) && !isCanceled) ? e.Result != null ? e.Result.ToString() : "" : "";
 
-                OnStopPogressReported(errMsg, isCanceled, result); 
+                OnStopProgressReported(errMsg, isCanceled, result); 
             }
         }
 
@@ -878,7 +878,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Log.Detailed.LogInformation(installListLog.ToString());
 
             var optionsPageModel = FindPreviousPageModel ( typeof ( OptionsPageModel ) ) as OptionsPageModel;
-            var _isFreeTasksInstalled = false;
+            var isFreeTasksInstalled = false;
             foreach ( var treeNode in treeNodeQueue )
             {
                 while ( treeNode.Value.Count > 0 )
@@ -988,20 +988,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             DeleteParentOptionExtractedFolder ( id, optionsPageModel.OutputXmlData );
 
                             // Will not update DAB Version XML for If Compoenet installation is fail
-                            if ( !_isFreeTasksInstalled && installResultNodeStatus == XmlTreeModelNodeStatusTypes.Success )
+                            if ( !isFreeTasksInstalled && installResultNodeStatus == XmlTreeModelNodeStatusTypes.Success )
                             {
                                 if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && component.Type == ComponentType.Licensed
                                     && Utility.CheckIfComponentIsCBP( component.Id, component.InstallKey ) )
                                 {
                                     UpdateVersionInRegistry( optionsPageModel.SelectedOptionset );
                                     DownloadLatestABVersionToAppData();
-                                    _isFreeTasksInstalled = true;
+                                    isFreeTasksInstalled = true;
 
                                 }
                                 else if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction == false )
                                 {
                                     DownloadLatestABVersionToAppData();
-                                    _isFreeTasksInstalled = true;
+                                    isFreeTasksInstalled = true;
                                 }
                             }
 
@@ -1042,19 +1042,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         }
 
         /// <summary>
-        /// CheckDependancyCount counts the options referencing the component. A count of 1 means
+        /// CheckDependencyCount counts the options referencing the component. A count of 1 means
         /// only the current option uses it. _productOutputXml must already be loaded.
         /// </summary>
         private bool IsComponentToBeRetainedForOtherOptionInstallation ( string id, string componentName )
         {
             var count = 0;
-            _productOutputXml.OptionSet.CheckDependancyCount ( id, ref count );
-            var dependancyAvailable = count > 1;
-            if ( dependancyAvailable )
+            _productOutputXml.OptionSet.CheckDependencyCount ( id, ref count );
+            var dependencyAvailable = count > 1;
+            if ( dependencyAvailable )
             {
                 Log.Summary.LogInformation ( "Skipping deletion of the component  " + componentName + ". Since it is required by other options also." );
             }
-            return dependancyAvailable;
+            return dependencyAvailable;
         }
 
         private void LoadUpdatePackageXmlInfo()

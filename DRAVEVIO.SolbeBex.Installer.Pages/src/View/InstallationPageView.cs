@@ -40,7 +40,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             model.UpdateTvNodeStatus = new InstallationPageModel.UpdateTreeViewNodeStatus(this.UpdateTreeViewNodeStatus);
             model.UpdateTvTooltip = new InstallationPageModel.UpdateTreeViewToolTip(this.ToolTipStatus);
             model.OnTreeViewUpdateRequested = new InstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            model.OnStopPogressReported = new InstallationPageModel.StopReportingProgres(this.OnStopPogressReported);
+            model.OnStopProgressReported = new InstallationPageModel.StopReportingProgress(this.OnStopProgressReported);
             
             InitializeComponent();
         }
@@ -97,12 +97,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     // The "as" cast yields null if the previous page is not that model, and the
                     // next line would then throw; LoadUIData is called inside the Load handler's
                     // catch.
-                    DownloadIntegrityExtractModel dnldIntExtRelNoteInfo = tempPageModel as DownloadIntegrityExtractModel;
-                    string optionXmlRawData = dnldIntExtRelNoteInfo.OutputXmlData;
+                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = tempPageModel as DownloadIntegrityExtractModel;
+                    string optionXmlRawData = downloadIntegrityExtractModel.OutputXmlData;
 
-                    model.IsSetupReqRestartOnFinish = dnldIntExtRelNoteInfo.IsSetupReqRestartOnFinish;
-                    model.IsSetupReqForceRestart = dnldIntExtRelNoteInfo.IsSetupReqForceRestart;
-                    model.IsSetupProcessAborted = dnldIntExtRelNoteInfo.IsSetupProcessAborted;
+                    model.IsSetupReqRestartOnFinish = downloadIntegrityExtractModel.IsSetupReqRestartOnFinish;
+                    model.IsSetupReqForceRestart = downloadIntegrityExtractModel.IsSetupReqForceRestart;
+                    model.IsSetupProcessAborted = downloadIntegrityExtractModel.IsSetupProcessAborted;
                     model.XmlTvModel = new XmlTreeModel();
                     model.XmlTvModel.LoadFromXmlData(optionXmlRawData);                    
                 }
@@ -185,8 +185,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         // Each model node has to map to exactly one tree node; tvNodes[0] below
                         // relies on this.
                         Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
-                        XmlTreeModelNodeStatusTypes missStatus = XmlTreeModelNodeStatusTypes.Aborted;
-                        UpdateTreeViewNodeStatus(tvNodes[0], missStatus);
+                        XmlTreeModelNodeStatusTypes xmlTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
+                        UpdateTreeViewNodeStatus(tvNodes[0], xmlTreeNodeStatus);
                     }
                     compIndex++;
                 });
@@ -211,7 +211,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblInstall.Text = progStatus;
         }
@@ -236,7 +236,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
         }
 
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {
@@ -277,7 +277,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             TreeNode[] tvNodes = xmlTvInstallation.FindTreeViewNode(compXmlNode);
             Log.Detailed.Require(1 == tvNodes.Length, "Either same XmlTreeModelNode object exists (or) given XmlTreeModelNode does not exists!");
             CurrentTvNode = tvNodes[0];
-            var sysStatus =  XmlTreeModelNodeStatusTypes.Running;           
+            var xmlTreeNodeStatus =  XmlTreeModelNodeStatusTypes.Running;           
 
             // Copies the main thread's UI culture onto this thread so the resource string below is
             // formatted in the same language.
@@ -287,8 +287,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                  compXmlNode.Name.TrimEnd(compXmlNode.Version.ToCharArray()).TrimEnd(new[] { ' ' }));
 
             // Invoke blocks the worker until the label has been updated on the UI thread.
-            this.Invoke(new Action<string>(UpdateProgessStatus), statusText);
-            UpdateTreeViewNodeStatus(sysStatus);
+            this.Invoke(new Action<string>(UpdateProgressStatus), statusText);
+            UpdateTreeViewNodeStatus(xmlTreeNodeStatus);
         }
 
         private void UpdateTreeViewNodeStatus(TreeNode tvNode, XmlTreeModelNodeStatusTypes xmlTreeNodeStatus)
@@ -416,25 +416,25 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                CheckBox Chbdata = sender as CheckBox;
+                CheckBox chk = sender as CheckBox;
 
-                if (Chbdata != null)
+                if (chk != null)
                 {
-                    TextBlock lblTooltip = (TextBlock)Chbdata.FindName("txtTooltip");
+                    TextBlock txtTooltip = (TextBlock)chk.FindName("txtTooltip");
 
-                    if (lblTooltip != null)
+                    if (txtTooltip != null)
                     {
-                        if (lblTooltip.Text != string.Empty)
+                        if (txtTooltip.Text != string.Empty)
                         {
-                            ((ToolTip)Chbdata.ToolTip).IsOpen = true;
-                            ((ToolTip)Chbdata.ToolTip).HasDropShadow = true;
+                            ((ToolTip)chk.ToolTip).IsOpen = true;
+                            ((ToolTip)chk.ToolTip).HasDropShadow = true;
                         }
                     }
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
@@ -442,16 +442,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             try
             {
-                CheckBox Chbdata = sender as CheckBox;
+                CheckBox chk = sender as CheckBox;
 
-                if (Chbdata != null && (ToolTip)Chbdata.ToolTip != null && ((ToolTip)Chbdata.ToolTip).Content != null)
+                if (chk != null && (ToolTip)chk.ToolTip != null && ((ToolTip)chk.ToolTip).Content != null)
                 {
-                    ((ToolTip)Chbdata.ToolTip).IsOpen = false;
+                    ((ToolTip)chk.ToolTip).IsOpen = false;
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
@@ -468,14 +468,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     var elem = e.OriginalSource as FrameworkElement;                    
 
-                    var uielemnt = elem.DataContext;
+                    var dataContext = elem.DataContext;
 
-                    if (uielemnt != null)
+                    if (dataContext != null)
                     {
-                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)uielemnt).Name))
+                        if (tree.SelectedItem == null || !((OptionXmlTreeModelNode)tree.SelectedItem).Name.Equals(((OptionXmlTreeModelNode)dataContext).Name))
                         {
                             tree.UpdateLayout();
-                            TreeViewItem tvi = tree.ContainerFromItem(uielemnt);
+                            TreeViewItem tvi = tree.ContainerFromItem(dataContext);
 
                             tvi.IsSelected = true;
 
@@ -484,9 +484,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     }
                 }
             }
-            catch (Exception serException)
+            catch (Exception ex)
             {
-                Log.Summary.LogError(serException);
+                Log.Summary.LogError(ex);
             }
         }
 
@@ -511,15 +511,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 var elem = e.OriginalSource as FrameworkElement;
 
-                var uielemnt = elem.DataContext;
+                var dataContext = elem.DataContext;
 
-                if (uielemnt != null)
+                if (dataContext != null)
                 { 
                     if (lstCbpComponents != null)
                     {
-                        if (lstCbpComponents.SelectedItem != uielemnt)
+                        if (lstCbpComponents.SelectedItem != dataContext)
                         {
-                            lstCbpComponents.SelectedItem = uielemnt;
+                            lstCbpComponents.SelectedItem = dataContext;
                         }
                     }
 

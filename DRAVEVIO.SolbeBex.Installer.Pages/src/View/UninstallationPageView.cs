@@ -52,8 +52,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             model.OnTreeViewUpdateRequested = new UninstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
             // The model has two tree-update hooks, one for tree model nodes and one for component
             // install data. Both are bound to the overloads of OnTreeViewUpdateRequested.
-            model.OnTreeViewUpateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
-            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgres(OnStopProgressReported);
+            model.OnTreeViewUpdateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
+            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgress(OnStopProgressReported);
             model.OnProxyLoginViewRequested = new UninstallationPageModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
             #endregion
 
@@ -100,8 +100,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     if (null != model.FindPreviousPageModel(typeof(OptionsPageModel)))
                     {
-                        AbstractPageModel absPrevPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
-                        OptionsPageModel prevOpnPgModel = (OptionsPageModel)absPrevPageModel;
+                        OptionsPageModel prevOpnPgModel = (OptionsPageModel)model.FindPreviousPageModel(typeof(OptionsPageModel));
                         int selOptionSetIndex = prevOpnPgModel.SelectedOptionSetIndex;
                         // SelectedOptionSetIndex must be a valid index into
                         // CurrentOptionSetXmlInfo, and that entry's Tag must be non-null.
@@ -292,7 +291,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// Update Progress Status
         /// </summary>
         /// <param name="progStatus">Progress Status</param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblInstall.Text = progStatus;
         }
@@ -356,7 +355,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             Thread.CurrentThread.CurrentUICulture = Utility.MainThreadUICulture;
             String strProgress = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Uninstalling, compXmlNode.Name);
             // Label text must be set on the UI thread, so the update goes through Invoke.
-            this.Invoke(new Action<string>(UpdateProgessStatus), strProgress);
+            this.Invoke(new Action<string>(UpdateProgressStatus), strProgress);
 
             UpdateTreeViewNodeStatus(currentTreeNodeStatus);
         }
@@ -377,7 +376,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // This overload shows the model's ProgressStatusMessage rather than the component's
             // name.
             strProgress = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Uninstalling, model.ProgressStatusMessage);
-            this.Invoke(new Action<string>(UpdateProgessStatus), strProgress);
+            this.Invoke(new Action<string>(UpdateProgressStatus), strProgress);
             UpdateTreeViewNodeStatus(currentTreeNodeStatus);
         }
 

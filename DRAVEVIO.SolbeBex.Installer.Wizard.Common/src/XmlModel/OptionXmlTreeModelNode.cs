@@ -60,7 +60,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         /// Variable to hold the decscription string
         /// </summary>
-        private string _decscription = string.Empty;
+        private string _description = string.Empty;
 
         /// <summary>
         /// variable to hold the visibility of tree node 
@@ -249,7 +249,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 TreeNodeCheckedState = _nodeCheckState.ToString();
                 // Rebuilt on every state change so dependency tooltips on other options reflect
                 // which dependants are now checked.
-                GenerateDependancyTooltip();
+                GenerateDependencyTooltip();
             }
         }
 
@@ -257,7 +257,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// Method to generate the optionDependency list which are not
         /// present in the ISD due to existing installations programs
         /// </summary>
-        private void GenerateDependancyTooltip()
+        private void GenerateDependencyTooltip()
         {
             // For each GUID this option depends on, rewrites the Tooltip of the option with that
             // ID to list the names of checked options that depend on it. Example: A and B both
@@ -410,8 +410,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// </summary>
         public string Description 
         {
-            get { return _decscription; }
-            set { _decscription = value; }
+            get { return _description; }
+            set { _description = value; }
         }
         /// <summary>
         /// variable to hold the type of an option 

@@ -83,21 +83,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// </summary>
         public IList<IXmlTreeModelNode> GetAllOptions()
         {
-            var nodelList = new List<IXmlTreeModelNode>();
+            var nodeList = new List<IXmlTreeModelNode>();
             XmlModelNodes.ToList().ForEach((xmlModelNode) =>
             {
                 // Only top-level nodes whose exact type is OptionXmlTreeModelNode start a walk;
                 // update packages are ignored.
                 if (xmlModelNode.GetType() == typeof (OptionXmlTreeModelNode))
                 {
-                    AddOption(xmlModelNode, nodelList);
+                    AddOption(xmlModelNode, nodeList);
                 }
             });
 
-            return nodelList;
+            return nodeList;
         }
 
-        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodelList)
+        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodeList)
         {
             if (optionNode == null)
             {
@@ -105,9 +105,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             }
 
             //Contain all the nodes including sub-options
-            if (!nodelList.Any(x => x.ID == optionNode.ID))
+            if (!nodeList.Any(x => x.ID == optionNode.ID))
             {
-                nodelList.Add(optionNode);
+                nodeList.Add(optionNode);
             }
 
             if (optionNode.Children != null)
@@ -117,7 +117,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                     // Recurses depth-first into sub-options only; component children are left for
                     // GetComponents.
                     optionNode.Children.ToList().FindAll(x => x.GetType() == typeof (OptionXmlTreeModelNode))
-                        .ForEach((subOption) => { AddOption(subOption, nodelList); });
+                        .ForEach((subOption) => { AddOption(subOption, nodeList); });
                 }
             }
         }
@@ -290,7 +290,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         ///     Save xml raw data from xml model
         /// </summary>
-        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)
@@ -313,11 +313,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                         optionNode.SerializeToXml(xmlParams, xpath);
                         nodeIndex++;
                     });
-                    if (isWorkFlowDownloadOffleData)
+                    if (isWorkFlowDownloadOfflineData)
                     {
                         // For offline downloads every "OptionDescriptions" in the output text
                         // becomes "Options".
-                        OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optioinDesc, _options);
+                        OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optionDesc, _options);
                     }
                     else
                     {
@@ -353,14 +353,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
         /// <summary>
         ///     Set the Xml model back to xml file
         /// </summary>
-        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             Log.Detailed.Require(!String.IsNullOrEmpty(xmlFileFullPath));
             OutputXmlFileFullPath = xmlFileFullPath;
 
             // The raw data is rebuilt first, and the file is written from the tag or update text
             // it produces.
-            SaveAsXmlRawData(installMode,isWorkFlowDownloadOffleData);
+            SaveAsXmlRawData(installMode,isWorkFlowDownloadOfflineData);
 
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)
@@ -418,7 +418,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
             return compName;
         }
 
-        private const string _optioinDesc = "OptionDescriptions";
+        private const string _optionDesc = "OptionDescriptions";
         private const string _options = "Options";
         private readonly Object _statusLock = new Object();
     }
