@@ -620,7 +620,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // Argument order differs by mode. The range compare takes the requested version first,
             // the plain compare takes the matched version first. A positive result means the
             // matched version is newer, and -2 is treated as not installed.
-            int result = isVersionRangeProvided == true ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int result = isVersionRangeProvided == true ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
             if (exact)
             {
                 return (result == 0) ? ComponentInstalledStatus.Installed : ComponentInstalledStatus.NotInstalled;
@@ -721,7 +721,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
-            ErrorBase.Require(lstAbProductInfo.ToList().FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0,
+            ErrorBase.Require(lstAbProductInfo.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0,
                 "The Drive Application Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
             return;
         }

@@ -73,7 +73,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 			}
 			// Result is 0 for a match, positive for newer, negative for older, and -2 when a range
 			// could not be evaluated.
-			int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedVersion, version);
+			int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
 			if (exact)
 			{
 				if (compareResult != 0)

@@ -392,7 +392,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     // strings are compared after padding to four parts.
                     result = isPredefinedPatternMatched
                                         ? CompareVersionRangeResult(version, compInstalledVersion)
-                                        : VersionComparer.ComapreVersionStrings(strbufProductVersion.ToString(), version);
+                                        : VersionComparer.CompareVersionStrings(strbufProductVersion.ToString(), version);
 
                     // With an exact check every non-zero result, including older and newer, is
                     // reported as NotInstalled.
@@ -489,7 +489,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
                 var result = isPredefinedPatternMatched
                                     ? CompareVersionRangeResult(version, compInstalledVersion)
-                                    : VersionComparer.ComapreVersionStrings(installedVersion, version);
+                                    : VersionComparer.CompareVersionStrings(installedVersion, version);
 
 
 

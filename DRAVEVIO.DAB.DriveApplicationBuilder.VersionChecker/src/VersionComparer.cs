@@ -23,7 +23,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// then return 0
         /// else return -2 on exception
         /// </returns>
-        public static int ComapreVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
+        public static int CompareVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
         {
             ErrorBase.Require(!String.IsNullOrEmpty(versionToBeCompared),
                 "Paramteter versionToBeCompared is either null or empty.");

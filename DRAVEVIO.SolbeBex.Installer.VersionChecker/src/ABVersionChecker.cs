@@ -701,7 +701,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         {
             // The two comparers take their arguments in opposite order; here installed comes
             // first, so a positive result means the installed version is higher.
-            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
 
             if (exact)
             {
@@ -823,7 +823,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // At least one product version in the document must be equal to or above the installed
             // version. A null list from the document throws NullReferenceException here instead of
             // failing the Require.
-            ErrorBase.Require(lstDABVersions.ToList().FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0, "The Drive Application Builder installed " +
+            ErrorBase.Require(lstDABVersions.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0, "The Drive Application Builder installed " +
                 " version is greater than the versions found in AB version Description file. Please update the AB description file.");
            
         }

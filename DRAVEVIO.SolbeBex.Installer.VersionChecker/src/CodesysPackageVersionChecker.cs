@@ -118,7 +118,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
       }
       // Result codes: 0 match, above 0 newer installed, below 0 older installed, and -2 when the
       // range could not be applied.
-      int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedVersion, version);
+      int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
       // In exact mode any mismatch, newer or older, is reported as not installed.
       if (exact)
       {

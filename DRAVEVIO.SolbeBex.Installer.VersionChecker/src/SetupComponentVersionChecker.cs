@@ -442,7 +442,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
                     // The comparer results are -1, 0 and 1, and -2 for an error or an unmatched
                     // range.
-                    int result = isRangeProvided ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(bufferVersion.ToString(), version);
+                    int result = isRangeProvided ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(bufferVersion.ToString(), version);
 
                     // get the comparison result and set the right component installed code
                     if (exact)
@@ -556,7 +556,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     return ComponentInstalledStatus.SystemError;
                 }
 
-                int result = isRangePresent ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(regVer, version);
+                int result = isRangePresent ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(regVer, version);
 
                 // get the comparison result and set the right component installed code
                 if (bExact)

@@ -29,7 +29,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         ///              0                          versionToBeCompared is the same as withSpecifiedVersion
         ///              1                          versionToBeCompared is later than withSpecifiedVersion
         /// </returns>
-        public static int ComapreVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
+        public static int CompareVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
         {
             ErrorBase.Require(!string.IsNullOrEmpty(versionToBeCompared), "Paramteter versionToBeCompared is either null or empty.");
             ErrorBase.Require(!string.IsNullOrEmpty(withSpecifiedVersion), "Paramteter withSpecifiedVersion is either null or empty.");

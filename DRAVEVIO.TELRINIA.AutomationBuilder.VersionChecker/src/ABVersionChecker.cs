@@ -698,7 +698,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // result means the matched version is above the one being checked.
             int compareResult = isVersionRangeProvided
                                     ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion)
-                                    : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+                                    : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
 
             if (exact)
             {
@@ -833,7 +833,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             // Keeps the listed products whose version is not below the installed one; the count
             // must be non-zero.
-            abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0);
+            abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0);
 
             Log.Detailed.Require(abProductMatchedVersionInfo.Count != 0, "The Automation Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
         }

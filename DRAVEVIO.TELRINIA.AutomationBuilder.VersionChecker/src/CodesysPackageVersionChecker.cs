@@ -120,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             // Range patterns are compared by the range checker, plain versions as strings; both
             // give 0 for equal, -2 for unusable, positive when installed is newer.
-            int compareResult = isVersionPatternMatched ? this.CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedPackageVers, version);
+            int compareResult = isVersionPatternMatched ? this.CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedPackageVers, version);
             logTrailer += " Compare with version: " + (isVersionPatternMatched ? compInstalledVersion.ToString() : installedPackageVers) + string.Format(" Compare result: {0} ", compareResult);
             ComponentInstalledStatus installedStatus = ComponentInstalledStatus.Unknown;
             // Exact mode treats any mismatch, older or newer, as not installed.

@@ -248,7 +248,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             try
             {
                 //Swap input arguments for comparison result
-                return VersionComparer.ComapreVersionStrings(inputVersionRange, productFoundVersion.ToString());
+                return VersionComparer.CompareVersionStrings(inputVersionRange, productFoundVersion.ToString());
             }
             catch (Exception ex)
             {

@@ -580,7 +580,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         }
                         else if (!string.IsNullOrEmpty(installedVersion.ToString()))
                         {
-                            compareRes = VersionComparer.ComapreVersionStrings(installedVersion.ToString(), version);
+                            compareRes = VersionComparer.CompareVersionStrings(installedVersion.ToString(), version);
                         }
                     }
 
@@ -707,7 +707,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     return ComponentInstalledStatus.SystemError;
                 }
 
-                int compareRes = isPredefinedMatchPatternFound ? CompareVersionRangeResult(version, this.compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedVersion, version);
+                int compareRes = isPredefinedMatchPatternFound ? CompareVersionRangeResult(version, this.compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
                 logMessages.AppendLine(string.Format("Compare with version: {0}, Compare result: {1}",
                         isPredefinedMatchPatternFound ? this.compInstalledVersion.ToString() : installedVersion, compareRes));
 

@@ -889,7 +889,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                           string.IsNullOrEmpty(compLatestVersion)
                           || string.IsNullOrEmpty(currAbVersion) )
                           ? 
-                          VersionComparer.ComapreVersionStrings(currAbVersion, compLatestVersion)
+                          VersionComparer.CompareVersionStrings(currAbVersion, compLatestVersion)
                           : -2;
 
                 string imageName = compLatestVerComparisonRes == 0
@@ -999,7 +999,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                 {
                     string currAbVersion =  result.GetCompInstallData != null && result.GetCompInstallData.CompInstalledProductVersion != null ? 
                                             result.GetCompInstallData.CompInstalledProductVersion.ToString() : string.Empty;
-                     int compLatestVerComparisonRes = VersionComparer.ComapreVersionStrings(currAbVersion, component.Version);
+                     int compLatestVerComparisonRes = VersionComparer.CompareVersionStrings(currAbVersion, component.Version);
 
                      if (compLatestVerComparisonRes == 0)
                          return ComponentInstalledStatus.Installed;

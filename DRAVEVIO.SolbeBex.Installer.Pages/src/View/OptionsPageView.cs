@@ -423,7 +423,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                 //Compare version and display a icon
                                 //If installed version and setup version not null and setup version > Installed version then UpdateVersion Icon else It should be UpToDate
                                 int versionCompareResult = !string.IsNullOrEmpty(localPackage.SetupVersion) && !string.IsNullOrEmpty(localPackage.InstalledVersion)
-                                   ? VersionComparer.ComapreVersionStrings(localPackage.InstalledVersion, localPackage.SetupVersion)
+                                   ? VersionComparer.CompareVersionStrings(localPackage.InstalledVersion, localPackage.SetupVersion)
                                    : -2;
 
                                 string versionStatusIcon = versionCompareResult == 0 ? "UpToDate"

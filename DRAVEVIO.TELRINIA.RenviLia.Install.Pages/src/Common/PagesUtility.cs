@@ -889,7 +889,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
 
             // -2 marks a missing version on either side, and maps to NotInstalled. Other results
             // follow the comparer's sign, with installed compared against available.
-            int compareVersionResult = (!string.IsNullOrEmpty(compVersion) && !string.IsNullOrEmpty(compInstalledVersion)) ? VersionComparer.ComapreVersionStrings(compInstalledVersion, compVersion) : -2;
+            int compareVersionResult = (!string.IsNullOrEmpty(compVersion) && !string.IsNullOrEmpty(compInstalledVersion)) ? VersionComparer.CompareVersionStrings(compInstalledVersion, compVersion) : -2;
 
             if (compareVersionResult == 0)
             {

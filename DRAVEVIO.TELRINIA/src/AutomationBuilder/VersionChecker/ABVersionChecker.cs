@@ -652,7 +652,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // The two comparisons take their arguments in opposite order. With a plain compare, a
             // positive result means the matched version is above the checked one, which is
             // reported as NewerVersionInstalled.
-            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int compareResult = isVersionRangeProvided ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
             // Exact mode accepts only equality. Anything else is NotInstalled.
             if (exact)
             {// Sould be equal and no patch to be installed in either case.
@@ -778,7 +778,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             IList<AutomationBuilderProduct> matchedVersionComps = new List<AutomationBuilderProduct>();
             // This keeps products whose version is at or above the installed one. An empty result
             // means the document is older than the installation.
-            matchedVersionComps = (lstABVersionComps.ToList()).FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0);
+            matchedVersionComps = (lstABVersionComps.ToList()).FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0);
             Log.Detailed.Require(matchedVersionComps.Count != 0,
                 "The Automation Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
         }

@@ -142,7 +142,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             // Range patterns compare through the range checker; plain versions compare the
             // installed string against the expected one.
-            int compareResult = isVersionRangePattern ? this.CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedPackageVersion, version);
+            int compareResult = isVersionRangePattern ? this.CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedPackageVersion, version);
             logMessage += " Compare with version: " + (isVersionRangePattern ? compInstalledVersion.ToString() : installedPackageVersion) + string.Format(" Compare result: {0} ", compareResult);
 
             ComponentInstalledStatus installedResult = ComponentInstalledStatus.Unknown;

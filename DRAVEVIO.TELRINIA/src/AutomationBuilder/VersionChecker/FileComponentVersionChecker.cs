@@ -273,7 +273,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             {
                 // Argument order is expected then installed, the reverse of the package checker;
                 // the signs above depend on it.
-                return VersionComparer.ComapreVersionStrings(inputVersionRange, productFoundVersion.ToString());
+                return VersionComparer.CompareVersionStrings(inputVersionRange, productFoundVersion.ToString());
             }
             catch (Exception exception)
             {

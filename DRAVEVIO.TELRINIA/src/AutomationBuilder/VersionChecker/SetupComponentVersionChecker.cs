@@ -698,7 +698,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         }
                         else if (!string.IsNullOrEmpty(productVersion.ToString()))
                         {
-                            compareVersionResult = VersionComparer.ComapreVersionStrings(productVersion.ToString(), version);
+                            compareVersionResult = VersionComparer.CompareVersionStrings(productVersion.ToString(), version);
                         }
                     }
 
@@ -838,7 +838,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
                 // Unlike the MSI path, a version is always given here, since validation above has
                 // already required it.
-                var compareVersionResult = isVRangePredefPatternTypeMatched ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.ComapreVersionStrings(versStr, version);
+                var compareVersionResult = isVRangePredefPatternTypeMatched ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(versStr, version);
 
                 logMessages.AppendLine(string.Format("Compare with version: {0}, Compare result: {1}",
                     isVRangePredefPatternTypeMatched ? compInstalledVersion : (object)versStr,

@@ -37,20 +37,20 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// string version4 = "1-Apr-07";
         /// string version5 = "2.2.3.5";
         /// 
-        /// int result1 = VersionComparer.ComapreVersionStrings(version1, version2); // returns 1
-        /// int result2 = VersionComparer.ComapreVersionStrings(version1, version3); // returns -1
-        /// int result3 = VersionComparer.ComapreVersionStrings(version1, version4); // -2
-        /// int result4 = VersionComparer.ComapreVersionStrings(version3, version5); // returns -1
+        /// int result1 = VersionComparer.CompareVersionStrings(version1, version2); // returns 1
+        /// int result2 = VersionComparer.CompareVersionStrings(version1, version3); // returns -1
+        /// int result3 = VersionComparer.CompareVersionStrings(version1, version4); // -2
+        /// int result4 = VersionComparer.CompareVersionStrings(version3, version5); // returns -1
         /// 
         /// Checking for for Domino Wlan dll Version.
         /// 
         /// Windows Vista : 6.0.6000.18002
         ///
         /// Windows XP :  5.10.0.8, 5.30.42.0, 5.10.0.42, 10.7.2.0
-        /// int result5 = VersionComparer.ComapreVersionStrings("6.0.6000.18002", "5.10.0.8"); // returns 1
-        /// int result6 = VersionComparer.ComapreVersionStrings("6.0.6000.18002", "5.30.42.0"); // returns 1
-        /// int result7 = VersionComparer.ComapreVersionStrings("6.0.6000.18002", "5.10.0.42"); // returns 1
-        /// int result8 = VersionComparer.ComapreVersionStrings("6.0.6000.18002", "10.7.2.0"); // returns 1
+        /// int result5 = VersionComparer.CompareVersionStrings("6.0.6000.18002", "5.10.0.8"); // returns 1
+        /// int result6 = VersionComparer.CompareVersionStrings("6.0.6000.18002", "5.30.42.0"); // returns 1
+        /// int result7 = VersionComparer.CompareVersionStrings("6.0.6000.18002", "5.10.0.42"); // returns 1
+        /// int result8 = VersionComparer.CompareVersionStrings("6.0.6000.18002", "10.7.2.0"); // returns 1
         /// </code>
         /// </example>
         /// <returns>
@@ -59,7 +59,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// 1  : If the version is greater than the specified version   
         /// -2 : Invalid Version string
         /// </returns>
-        public static int ComapreVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
+        public static int CompareVersionStrings(string versionToBeCompared, string withSpecifiedVersion)
         {
             // Implement post conditions and check the input parameters
             Log.Detailed.Require(!String.IsNullOrEmpty(versionToBeCompared), "Paramteter versionToBeCompared is either null or empty.");
