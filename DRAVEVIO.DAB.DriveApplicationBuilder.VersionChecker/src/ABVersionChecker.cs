@@ -60,22 +60,22 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">Id of the component which has to be validated, e.g. "6FBBE4F7-BCD8-4a66-8FE8-9CA61542B7A6".</param>
         /// <param name="compDescVersion">Version of the component, e.g. "1.0.0.0".</param>
-        /// <param name="compInsallCheckId">Installer check id, e.g. "{8ABCB16F-17B0-4491-8DA2-CF7E9D24EB6C}".</param>
+        /// <param name="compInstallCheckId">Installer check id, e.g. "{8ABCB16F-17B0-4491-8DA2-CF7E9D24EB6C}".</param>
         /// <param name="compInstallCheckVersion">Installer check version, e.g. "4.14.10.1".</param>
         /// <param name="compName">Component name.</param>
         /// <param name="compDesc">Component description.</param>
         /// <returns></returns>
         IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion,
-            string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+            string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
         {
             ErrorBase.Require(!string.IsNullOrEmpty(compDescId));
             ErrorBase.Require(!string.IsNullOrEmpty(compDescVersion));
-            ErrorBase.Require(!string.IsNullOrEmpty(compInsallCheckId));
+            ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckId));
             ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckVersion));
             ErrorBase.Require(!string.IsNullOrEmpty(compName));
             ErrorBase.Require(!typeOfComp.Equals(ComponentType.unknown), "Component Type is not specified.");
             
-            return new ComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
+            return new ComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
         }
 
         /// <summary>

@@ -33,11 +33,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
 		private string destinationProductKey;
 
-		public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
+		public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
 		{
 			compDesId = compDescId;
 			compDesVers = compDescVersion;
-			compInstallChkId = compInsallCheckId;
+			compInstallChkId = compInstallCheckId;
 			compInstallChkVers = compInstallCheckVersion;
 			collKeyFilesIdPath = colInstallCheckKeyFiles;
 			this.compName = compName;
@@ -48,11 +48,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 			SetComponentType(compType);
 		}
 
-		public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp, Dictionary<string, Tuple<string, string>> keyAndValueType, string destinationProductKeyForKeyFiles)
+		public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp, Dictionary<string, Tuple<string, string>> keyAndValueType, string destinationProductKeyForKeyFiles)
 		{
 			compDesId = compDescId;
 			compDesVers = compDescVersion;
-			compInstallChkId = compInsallCheckId;
+			compInstallChkId = compInstallCheckId;
 			compInstallChkVers = compInstallCheckVersion;
 			collKeyFilesIdPath = colInstallCheckKeyFiles;
 			this.compName = compName;

@@ -85,13 +85,13 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// </summary>
         /// <param name="compDescId">Component Description Id.</param>
         /// <param name="compDescVersion">Component Description Version</param>
-        /// <param name="compInsallCheckId">Installation Check Id.</param>
+        /// <param name="compInstallCheckId">Installation Check Id.</param>
         /// <param name="compInstallCheckVersion">Installation Check Version</param>
         /// <param name="compName">Component Name.</param>
         /// <param name="compDesc">Component Description.</param>
         /// <param name="typeOfComp">Type of Component</param>
         /// <returns></returns>
-        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId,
+        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId,
                                                             string compInstallCheckVersion,  
                                                             string compName, string compDesc, ComponentType typeOfComp)
         {
@@ -99,14 +99,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // or empty.
             ErrorBase.Require(!string.IsNullOrEmpty(compDescId));
             ErrorBase.Require(!string.IsNullOrEmpty(compDescVersion));
-            ErrorBase.Require(!string.IsNullOrEmpty(compInsallCheckId));
+            ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckId));
             ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckVersion));
             ErrorBase.Require(!string.IsNullOrEmpty(compName));
             ErrorBase.Require(typeOfComp != ComponentType.None, "Component Type is not specified.");
 
             // Passing null key files selects the install-check constructor, so KeyFileCollection
             // is null for these components.
-            return new ComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
+            return new ComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
         }
 
         /// <summary>

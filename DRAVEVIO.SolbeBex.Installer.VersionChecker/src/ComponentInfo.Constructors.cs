@@ -41,19 +41,19 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// </summary>
         /// <param name="compDescId">Component Description Id.</param>
         /// <param name="compDescVersion">Component description Version.</param>
-        /// <param name="compInsallCheckId">Install Check Id.</param>
+        /// <param name="compInstallCheckId">Install Check Id.</param>
         /// <param name="compInstallCheckVersion">Install Check Version.</param>
         /// <param name="collKeyFiles">Key Files Collection of a Component.</param>
         /// <param name="compName">Component Name.</param>
         /// <param name="compDesc">Component Description. </param>
         /// <param name="typeOfComp">Support Type of the component.</param>
-        public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
+        public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> collKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
         {
             // This overload comes from CreateComponentInfo with a null key file collection, so
             // KeyFileCollection stays null on instances built here.
             this.CompDescId = compDescId;
             this.CompVersion = compDescVersion;
-            this.InstallationCheckId = compInsallCheckId;
+            this.InstallationCheckId = compInstallCheckId;
             this.InstallationCheckVersion = compInstallCheckVersion;
             this.KeyFileCollection = collKeyFiles;
             this.CompName = compName;

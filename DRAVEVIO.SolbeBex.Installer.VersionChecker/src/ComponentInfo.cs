@@ -30,19 +30,19 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
     /// </summary> 
     /// <param name="compDescId"></param>
     /// <param name="compDescVersion"></param>
-    /// <param name="compInsallCheckId"></param>
+    /// <param name="compInstallCheckId"></param>
     /// <param name="compInstallCheckVersion"></param>
     /// <param name="colInstallCheckKeyFiles"></param>
     /// <param name="compName"></param>
     /// <param name="compDesc"></param>
     /// <param name="typeOfComp"></param>
-    public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId,
+    public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId,
       string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles,
       string compName, string compDesc, ComponentType typeOfComp)
     {
       this.compDesId = compDescId;
       this.compDesVers = compDescVersion;
-      this.compInstallChkId = compInsallCheckId;
+      this.compInstallChkId = compInstallCheckId;
       this.compInstallChkVers = compInstallCheckVersion;
       this.collKeyFilesIdPath = colInstallCheckKeyFiles;
       this.compName = compName;
@@ -58,7 +58,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
     /// </summary>
     /// <param name="compDescId"></param>
     /// <param name="compDescVersion"></param>
-    /// <param name="compInsallCheckId"></param>
+    /// <param name="compInstallCheckId"></param>
     /// <param name="compInstallCheckVersion"></param>
     /// <param name="colInstallCheckKeyFiles"></param>
     /// <param name="compName"></param>
@@ -66,13 +66,13 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
     /// <param name="typeOfComp"></param>
     /// <param name="keyAndValueType"></param>
     /// <param name="destinationProductKeyForKeyFiles"></param>
-    public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId,
+    public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId,
       string compInstallCheckVersion, Dictionary<string, Tuple<string, string>> colInstallCheckKeyFiles,
       string compName, string compDesc, ComponentType typeOfComp, Dictionary<string, Tuple<string, string>> keyAndValueType, string destinationProductKeyForKeyFiles)
     {
       this.compDesId = compDescId;
       this.compDesVers = compDescVersion;
-      this.compInstallChkId = compInsallCheckId;
+      this.compInstallChkId = compInstallCheckId;
       this.compInstallChkVers = compInstallCheckVersion;
       this.collKeyFilesIdPath = colInstallCheckKeyFiles;
       this.compName = compName;

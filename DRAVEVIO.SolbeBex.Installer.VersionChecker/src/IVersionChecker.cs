@@ -26,7 +26,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
         /// <summary>
         /// Creates the component information of a component checked by its install check id and version.
         /// </summary>
-        IComponentInfo CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp);
+        IComponentInfo CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp);
 
         /// <summary>
         /// Creates the component information of a component checked by its key files.

@@ -98,24 +98,24 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">The component id.</param>
         /// <param name="compDescVersion">The component version.</param>
-        /// <param name="compInsallCheckId">The component install check id.</param>
+        /// <param name="compInstallCheckId">The component install check id.</param>
         /// <param name="compInstallCheckVersion">The component install version.</param>
         /// <param name="compName">The component name.</param>
         /// <param name="compDesc">The component description.</param>
         /// <param name="typeOfComp">Component type.</param>
         /// <returns>Component info Object</returns>
-        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(compDescId));
             Log.Detailed.Require(!string.IsNullOrEmpty(compDescVersion));
-            Log.Detailed.Require(!string.IsNullOrEmpty(compInsallCheckId));
+            Log.Detailed.Require(!string.IsNullOrEmpty(compInstallCheckId));
             Log.Detailed.Require(!string.IsNullOrEmpty(compInstallCheckVersion));
             Log.Detailed.Require(!string.IsNullOrEmpty(compName));
             Log.Detailed.Require(typeOfComp != ComponentType.Unknown, "Component Type is not specified.");
 
             // This form checks by install id and version. The key file collection is passed as
             // null.
-            return new ComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
+            return new ComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">Component description id</param>
         /// <param name="compDescVersion">Component description version</param>
-        /// <param name="compInsallCheckId">Component install check id</param>
+        /// <param name="compInstallCheckId">Component install check id</param>
         /// <param name="compInstallCheckVersion">Component install check version</param>
         /// <param name="colInstallCheckKeyFiles">Install check key files as Dictionary with Id and path holded</param>
         /// <param name="compName">Name of the component</param>
@@ -35,7 +35,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <param name="typeOfComp">Component type</param>
         public ComponentInfo(string compDescId,
                        string compDescVersion,
-                       string compInsallCheckId,
+                       string compInstallCheckId,
                        string compInstallCheckVersion,
                        Dictionary<string, string> colInstallCheckKeyFiles,
                        string compName,
@@ -44,7 +44,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             this.compDesId = compDescId;
             this.compDesVers = compDescVersion;
-            this.compInstallChkId = compInsallCheckId;
+            this.compInstallChkId = compInstallCheckId;
             this.compInstallChkVers = compInstallCheckVersion;
             this.collKeyFilesIdPath = colInstallCheckKeyFiles;
             this.compName = compName;
@@ -57,7 +57,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
         public ComponentInfo(string compDescId,
                       string compDescVersion,
-                      string compInsallCheckId,
+                      string compInstallCheckId,
                       string compInstallCheckVersion,
                       Dictionary<string, string> colInstallCheckKeyFiles,
                       string compName,
@@ -68,7 +68,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             this.compDesId = compDescId;
             this.compDesVers = compDescVersion;
-            this.compInstallChkId = compInsallCheckId;
+            this.compInstallChkId = compInstallCheckId;
             this.compInstallChkVers = compInstallCheckVersion;
             this.collKeyFilesIdPath = colInstallCheckKeyFiles;
             this.compName = compName;

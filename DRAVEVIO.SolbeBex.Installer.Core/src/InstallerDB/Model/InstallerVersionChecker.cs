@@ -57,9 +57,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDesc, typeOfComp);
 		}
 
-		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
+		IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, VersionChecker.ComponentType typeOfComp)
 		{
-			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
+			return versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
 		}
 
 		string IVersionChecker.GetDriveApplicationBuilderLatestReleasedVersion(string abVersionDescFile)

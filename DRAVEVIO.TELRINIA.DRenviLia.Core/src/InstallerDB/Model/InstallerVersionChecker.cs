@@ -43,9 +43,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
             return versionChkr.CreateComponentInfo(compDescId, compDescVersion, collKeyFiles, compName, compDes, typeOfComp);
         }
 
-        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
         {
-            return versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
+            return versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
         }
 
         string IVersionChecker.GetDriveApplicationBuilderLatestReleasedVersion(string abVersionDescFile)

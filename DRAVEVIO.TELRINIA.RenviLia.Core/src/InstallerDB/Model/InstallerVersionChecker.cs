@@ -57,13 +57,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
     IComponentInfo IVersionChecker.CreateComponentInfo(
       string compDescId,
       string compDescVersion,
-      string compInsallCheckId,
+      string compInstallCheckId,
       string compInstallCheckVersion,
       string compName,
       string compDesc,
       DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.ComponentType typeOfComp)
     {
-      return this.versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
+      return this.versionChkr.CreateComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, compName, compDesc, typeOfComp);
     }
 
     string IVersionChecker.GetAutomationBuilderLatestReleasedVersion(string abVersionDescFile)

@@ -28,17 +28,17 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">CompDescId</param>
         /// <param name="compDescVersion">Component Description Version</param>
-        /// <param name="compInsallCheckId">Component Install Check Id</param>
+        /// <param name="compInstallCheckId">Component Install Check Id</param>
         /// <param name="compInstallCheckVersion">CompInstallCheckVersion</param>
         /// <param name="colInstallCheckKeyFiles">Column Install Check KeyFiles</param>
         /// <param name="compName">Component Name</param>
         /// <param name="compDesc">Component Description</param>
         /// <param name="typeOfComp">Component type</param>
-        public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, Dictionary<string, string> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
+        public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, Dictionary<string, string> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp)
         {
             this.compDesId = compDescId;
             this.compDesVers = compDescVersion;
-            this.compInstallChkId = compInsallCheckId;
+            this.compInstallChkId = compInstallCheckId;
             this.compInstallChkVers = compInstallCheckVersion;
             this.collKeyFilesIdPath = colInstallCheckKeyFiles;
             this.compName = compName;
@@ -54,7 +54,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">CompDescId</param>
         /// <param name="compDescVersion">Component Description Version</param>
-        /// <param name="compInsallCheckId">Component Install Check Id</param>
+        /// <param name="compInstallCheckId">Component Install Check Id</param>
         /// <param name="compInstallCheckVersion">Component Install Check Version</param>
         /// <param name="colInstallCheckKeyFiles">Column Install Check KeyFiles</param>
         /// <param name="compName">Component Name</param>
@@ -62,11 +62,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <param name="typeOfComp">Component type</param>
         /// <param name="keyAndValueType">Key file name, type, value</param>
         /// <param name="destinationProductKeyForKeyFiles">Destination product key of key files</param>
-        public ComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, Dictionary<string, string> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp, Dictionary<string, Tuple<string, string>> keyAndValueType, string destinationProductKeyForKeyFiles)
+        public ComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, Dictionary<string, string> colInstallCheckKeyFiles, string compName, string compDesc, ComponentType typeOfComp, Dictionary<string, Tuple<string, string>> keyAndValueType, string destinationProductKeyForKeyFiles)
         {
             this.compDesId = compDescId;
             this.compDesVers = compDescVersion;
-            this.compInstallChkId = compInsallCheckId;
+            this.compInstallChkId = compInstallCheckId;
             this.compInstallChkVers = compInstallCheckVersion;
             this.collKeyFilesIdPath = colInstallCheckKeyFiles;
             this.compName = compName;
