@@ -414,7 +414,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                     // model. Later readers of ProductXmlObj, such as
                                     // GetFileComponentInfo, see the expanded folder and skip their
                                     // own 64-bit "(x86)" mapping.
-                                    keyFileObj.DestinationFolder = Utility.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
+                                    keyFileObj.DestinationFolder = Utility.ResolveEnvironmentVariablesInString(keyFileObj.DestinationFolder);
                                 }
                                 if (string.IsNullOrEmpty(keyFileObj.DestinationInstallerProductKey))
                                 {

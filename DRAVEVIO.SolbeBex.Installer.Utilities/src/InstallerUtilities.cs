@@ -297,7 +297,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// Expands %VAR% tokens, and on 64-bit Windows redirects a few tokens to their (x86) forms.
         /// Input without '%' is returned unchanged. Null input throws on Contains.
         /// </summary>
-        public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
+        public static string ResolveEnvironmentVariablesInString(string inputUnresolvedString)
         {
             string resultantString = inputUnresolvedString;
             if (resultantString.Contains("%"))
@@ -600,7 +600,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // Line breaks are removed before expansion, so entries read from multi-line config
                 // still resolve to a single path.
-                folderToDelete = ResolveEnvironmentVariabesInString(folderToDelete.Trim().Replace(Environment.NewLine, string.Empty));
+                folderToDelete = ResolveEnvironmentVariablesInString(folderToDelete.Trim().Replace(Environment.NewLine, string.Empty));
                 Log.Detailed.LogInformation("Trying to delete folder: {0}", folderToDelete);
                 if (!String.IsNullOrEmpty(folderToDelete))
                 {
@@ -648,7 +648,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 if (Utility.checkIfWindowsXp())
                     filePath = filePath.Replace(@"%ProgramData%", @"%ALLUSERSPROFILE%\Application Data");
 
-                filePath = ResolveEnvironmentVariabesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
+                filePath = ResolveEnvironmentVariablesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
                 Log.Detailed.LogInformation("Trying to delete file: {0}", filePath);
                 if (!String.IsNullOrEmpty(filePath))
                 {

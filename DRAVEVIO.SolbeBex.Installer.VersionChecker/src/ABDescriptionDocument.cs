@@ -471,7 +471,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                                                     // deserialized object itself, so ProductXmlObj keeps
                                                                     // the expanded path. Any later read of this key file
                                                                     // sees the resolved folder, not the variable form.
-                                                                    keyFileObj.DestinationFolder = Utility.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
+                                                                    keyFileObj.DestinationFolder = Utility.ResolveEnvironmentVariablesInString(keyFileObj.DestinationFolder);
                                                                 }
 
                                                                 if (string.IsNullOrEmpty(keyFileObj.DestinationInstallerProductKey))

@@ -333,7 +333,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 				/// <summary>
 				/// Like the setup case, except that file lists have no registry checks and no
 				/// 64-bit (x86) redirection. Variables are resolved through
-				/// Utility.ResolveEnvironmentVariabesInString.
+				/// Utility.ResolveEnvironmentVariablesInString.
 				/// </summary>
 				private void ProcessFileListComponent(FileListComponent[] fileListComponents)
 				{
@@ -360,7 +360,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 														// This writes the resolved path back into the
 														// deserialized object, so a second pass over the
 														// same object sees no '%' left.
-														keyFile.DestinationFolder = Utility.ResolveEnvironmentVariabesInString(keyFile.DestinationFolder);
+														keyFile.DestinationFolder = Utility.ResolveEnvironmentVariablesInString(keyFile.DestinationFolder);
 												}
 
 												if (string.IsNullOrEmpty(keyFile.DestinationInstallerProductKey))

@@ -262,7 +262,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
                             // Newlines and surrounding spaces from the XML text are removed first,
                             // then environment variables are expanded.
-                            directoryPath = CleanUpUtility.ResolveEnvironmentVariabesInString(directoryPath.Trim().Replace(Environment.NewLine, string.Empty));
+                            directoryPath = CleanUpUtility.ResolveEnvironmentVariablesInString(directoryPath.Trim().Replace(Environment.NewLine, string.Empty));
                             if (!string.IsNullOrEmpty(directoryPath))
                             {
                                 Log.Detailed.LogInformation("Now deleting Directory {0}", directoryPath);
@@ -333,7 +333,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                                 filePath = filePath.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                             }
 
-                            filePath = CleanUpUtility.ResolveEnvironmentVariabesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
+                            filePath = CleanUpUtility.ResolveEnvironmentVariablesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
                             if (!string.IsNullOrEmpty(filePath))
                             {
                                 FileInfo file = new FileInfo(filePath);
@@ -648,7 +648,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// </summary>
         /// <param name="inputUnresolvedString">inputUnresolvedString</param>
         /// <returns>string</returns>
-        public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
+        public static string ResolveEnvironmentVariablesInString(string inputUnresolvedString)
         {
             string returnString = inputUnresolvedString;
             if (returnString.Contains("%"))

@@ -366,7 +366,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                 // Configuration text can carry surrounding whitespace and line breaks from the XML
                 // layout, and these are removed before the path is resolved. A value that resolves
                 // to empty is skipped but still counts as success.
-                directoryNameResolved = ResolveEnvironmentVariabesInString(directoryNameResolved.Trim().Replace(Environment.NewLine, string.Empty));
+                directoryNameResolved = ResolveEnvironmentVariablesInString(directoryNameResolved.Trim().Replace(Environment.NewLine, string.Empty));
 
                 if (!string.IsNullOrEmpty(directoryNameResolved))
                 {
@@ -454,7 +454,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
                                 // This uses the same path rewrite as DeleteFolder.
                                 fileToDelete = fileToDelete.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
                             }
-                            fileToDelete = ResolveEnvironmentVariabesInString(fileToDelete.Trim().Replace(Environment.NewLine, string.Empty));
+                            fileToDelete = ResolveEnvironmentVariablesInString(fileToDelete.Trim().Replace(Environment.NewLine, string.Empty));
                             if (!string.IsNullOrEmpty(fileToDelete))
                             {
                                 FileInfo fileToDeleteInfo = new FileInfo(fileToDelete);
@@ -779,7 +779,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// </summary>
         /// <param name="inputUnresolvedString"></param>
         /// <returns>Resolved environment variables string</returns>
-        public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
+        public static string ResolveEnvironmentVariablesInString(string inputUnresolvedString)
         {
             string outputResolvedString = inputUnresolvedString;
             // A string without "%" is returned as given, and invalid path characters are not

@@ -218,7 +218,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     }
                     // An entry that resolves to an empty string is skipped rather than turned into
                     // a DirectoryInfo.
-                    folderPath = InstallerUtilities.ResolveEnvironmentVariabesInString(folderPath.Trim().Replace(Environment.NewLine, string.Empty));
+                    folderPath = InstallerUtilities.ResolveEnvironmentVariablesInString(folderPath.Trim().Replace(Environment.NewLine, string.Empty));
                     if (string.IsNullOrEmpty(folderPath))
                     {
                         continue;

@@ -338,7 +338,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     {
                         // Environment variables are expanded in place, so the FileCopy object
                         // keeps the resolved folder after this call.
-                        fileCopy.DestinationFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(fileCopy.DestinationFolder);
+                        fileCopy.DestinationFolder = InstallerUtilities.ResolveEnvironmentVariablesInString(fileCopy.DestinationFolder);
                     }
 
                     string strXmlDestinationFolder = fileCopy.DestinationFolder.Replace("\"", string.Empty);
@@ -974,7 +974,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             strDestinationFolder = keyFileObj.DestinationFolder;
                             if (strDestinationFolder.Contains("%"))
                             {
-                                strDestinationFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
+                                strDestinationFolder = InstallerUtilities.ResolveEnvironmentVariablesInString(keyFileObj.DestinationFolder);
                             }
                             // The folder and the file name are joined by plain concatenation, and
                             // Path.Combine with one element returns it unchanged.

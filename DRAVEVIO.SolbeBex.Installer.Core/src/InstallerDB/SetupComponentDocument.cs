@@ -1254,7 +1254,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         {
                             // This overwrites the description's location with the resolved path,
                             // so later calls see the expanded value.
-                            _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariabesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
+                            _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariablesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
                         }
 
                         if (File.Exists(_componentXml.Setup_Uninstall.UninstallerLocation.Trim()))
@@ -1281,7 +1281,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             int EndIndex = uninstallArgument.LastIndexOf("%");
                             int StartIndex = uninstallArgument.IndexOf("%");
                             string argumentReplaceString = uninstallArgument.Substring(StartIndex, EndIndex + 1 - StartIndex);
-                            string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariabesInString(argumentReplaceString);
+                            string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariablesInString(argumentReplaceString);
                             uninstallArgument = uninstallArgument.Replace(argumentReplaceString, argumentReplacedString);
                         }
                     }
@@ -1397,7 +1397,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             filePath = fileObj.DestinationFolder;
                             if (filePath.Contains("%"))
                             {
-                                filePath = InstallerUtilities.ResolveEnvironmentVariabesInString(fileObj.DestinationFolder);
+                                filePath = InstallerUtilities.ResolveEnvironmentVariablesInString(fileObj.DestinationFolder);
                             }
                             // Path.Combine with one argument only concatenates. DestinationFolder
                             // must therefore end with a separator, as in "C:\Tool\" + "a.dll".

@@ -676,7 +676,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                     // Environment variables are expanded only for entries that contain '%'. Other
                     // entries are passed through as literal paths.
-                    if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(folder),true);
+                    if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariablesInString(folder),true);
                     else Utility.DeleteFolder(folder,true);
                         countRemovedFolders++;
                     }

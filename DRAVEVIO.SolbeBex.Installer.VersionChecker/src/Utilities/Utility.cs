@@ -91,7 +91,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// Expands the environment variables of a path; on a 64-bit OS "%ProgramFiles%",
         /// "%CommonProgramFiles%" and "%System%" are taken as their (x86) folders.
         /// </summary>
-        public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
+        public static string ResolveEnvironmentVariablesInString(string inputUnresolvedString)
         {
             string resolvedString = inputUnresolvedString;
             if (resolvedString.Contains("%"))

@@ -403,7 +403,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     // written back into componentXml.
                     if (objFileCopy.DestinationFolder.Contains('%'))
                     {
-                        objFileCopy.DestinationFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(objFileCopy.DestinationFolder);
+                        objFileCopy.DestinationFolder = InstallerUtilities.ResolveEnvironmentVariablesInString(objFileCopy.DestinationFolder);
                     }
 
                     string strDstFolderPathActual = objFileCopy.DestinationFolder.Replace("\"", string.Empty);
@@ -1017,7 +1017,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         destFolderPath = keyFileObj.DestinationFolder;
                         if (destFolderPath.Contains('%'))
                         {
-                            destFolderPath = InstallerUtilities.ResolveEnvironmentVariabesInString(keyFileObj.DestinationFolder);
+                            destFolderPath = InstallerUtilities.ResolveEnvironmentVariablesInString(keyFileObj.DestinationFolder);
                         }
                         // Path.Combine with one argument returns it unchanged, so the folder and
                         // name are joined as plain text. For example, "C:\Tools\" + "a.dll" gives

@@ -472,7 +472,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                             if (fileDestinationPath.Contains("%"))
                             {
-                                fileDestinationPath = InstallerUtilities.ResolveEnvironmentVariabesInString(file.DestinationFolder);
+                                fileDestinationPath = InstallerUtilities.ResolveEnvironmentVariablesInString(file.DestinationFolder);
                             }
 
                             // Combine is given a single concatenated string. DestinationFolder
@@ -1018,7 +1018,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         {
                             // The resolved location is written back into the component XML object,
                             // so later calls see the expanded path.
-                            this._componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariabesInString(this._componentXml.Setup_Uninstall.UninstallerLocation);
+                            this._componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariablesInString(this._componentXml.Setup_Uninstall.UninstallerLocation);
                         }
 
                         if (File.Exists(this._componentXml.Setup_Uninstall.UninstallerLocation.Trim()))
@@ -1051,7 +1051,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             int indexOfEndPercent = uninstallationAdditionalArguments.LastIndexOf("%");
                             int indexOfStartPercent = uninstallationAdditionalArguments.IndexOf("%");
                             string toBeResolvedString = uninstallationAdditionalArguments.Substring(indexOfStartPercent, (indexOfEndPercent + 1) - indexOfStartPercent);
-                            string resolvedString = Utilities.InstallerUtilities.ResolveEnvironmentVariabesInString(toBeResolvedString);
+                            string resolvedString = Utilities.InstallerUtilities.ResolveEnvironmentVariablesInString(toBeResolvedString);
                             uninstallationAdditionalArguments = uninstallationAdditionalArguments.Replace(toBeResolvedString, resolvedString);
                         }
                     }

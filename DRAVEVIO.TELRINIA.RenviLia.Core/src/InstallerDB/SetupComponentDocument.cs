@@ -440,7 +440,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             // in case if the xml file contains environment variables (eg - "%SystemDrive%\02_Installations\DRAVEVIOAutomationBuilder\Drivers\USBDabber\ctx107mgr\Install\amd64\\","%SystemDrive%\02_Installations\DRAVEVIOAutomationBuilder\Drivers\USBDabber\ctx107mgr\Install\ntx86\\")
                             if (destinationpath.Contains('%'))
                             {
-                                destinationpath = InstallerUtilities.ResolveEnvironmentVariabesInString(keyFileCompDesc.DestinationFolder);
+                                destinationpath = InstallerUtilities.ResolveEnvironmentVariablesInString(keyFileCompDesc.DestinationFolder);
                             }
                             // Folder and file name are joined by plain concatenation, so
                             // DestinationFolder must end with a separator.
@@ -1349,7 +1349,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // to get path for uninstallers, by part/prd file entry
                 if (_componentXml.Setup_Uninstall.UninstallerLocation.Contains("%"))
                 {
-                    _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariabesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
+                    _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariablesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
                 }
 
                 if (File.Exists(_componentXml.Setup_Uninstall.UninstallerLocation.Trim()))
@@ -1379,7 +1379,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         int lastindex = additionalParams.LastIndexOf("%");
                         int firstindex = additionalParams.IndexOf("%");
                         string argumentReplaceString = additionalParams.Substring(firstindex, lastindex + 1 - firstindex);
-                        string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariabesInString(argumentReplaceString);
+                        string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariablesInString(argumentReplaceString);
                         additionalParams = additionalParams.Replace(argumentReplaceString, argumentReplacedString);
                     }
                     additionalParams = ResolvePlaceHolderArguments(additionalParams);
@@ -2165,7 +2165,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (folder.Contains("%"))
                     {
-                        folder = InstallerUtilities.ResolveEnvironmentVariabesInString(folder);
+                        folder = InstallerUtilities.ResolveEnvironmentVariablesInString(folder);
                     }
 
                     if (Directory.Exists(folder))
@@ -2213,7 +2213,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (file.Contains("%"))
                     {
-                        file = InstallerUtilities.ResolveEnvironmentVariabesInString(file);
+                        file = InstallerUtilities.ResolveEnvironmentVariablesInString(file);
                     }
 
                     if (File.Exists(file))
@@ -2303,7 +2303,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (toFolder.Contains("%"))
                     {
-                        toFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(toFolder).Replace("\"", string.Empty);
+                        toFolder = InstallerUtilities.ResolveEnvironmentVariablesInString(toFolder).Replace("\"", string.Empty);
                     }
 
                     if (Directory.Exists(fromFolder))
@@ -2368,7 +2368,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (toFolder.Contains("%"))
                     {
-                        toFolder = InstallerUtilities.ResolveEnvironmentVariabesInString(toFolder).Replace("\"", string.Empty);
+                        toFolder = InstallerUtilities.ResolveEnvironmentVariablesInString(toFolder).Replace("\"", string.Empty);
                     }
 
                     if (File.Exists(pathFromFile))

@@ -145,7 +145,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
                 // relative path that also has a variable stays relative.
                 if (value.Contains("%"))
                 {
-                    value = InstallerUtilities.ResolveEnvironmentVariabesInString(value);
+                    value = InstallerUtilities.ResolveEnvironmentVariablesInString(value);
                 }
                 else
                 {

@@ -886,7 +886,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                         // Only entries containing % are expanded. Other entries are passed as
                         // written.
                         if (customFolder.Contains('%'))
-                            Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(customFolder), true);
+                            Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariablesInString(customFolder), true);
                         else
                             Utility.DeleteFolder(customFolder, true);
                         // This counts folders attempted, so the method returns true unless an

@@ -47,7 +47,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     if (keyFile.DestinationFolder.Contains("%"))
                     {
                         // resolve environment variables
-                        keyFile.DestinationFolder = Utility.ResolveEnvironmentVariabesInString(keyFile.DestinationFolder);
+                        keyFile.DestinationFolder = Utility.ResolveEnvironmentVariablesInString(keyFile.DestinationFolder);
                     }
 
                     // Trim removes invalid path characters only at the ends, not inside the path.

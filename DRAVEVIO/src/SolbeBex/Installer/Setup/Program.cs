@@ -774,7 +774,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // variables. This result must match the path hashed in
                 // GetHashOfAlreadyDownloadedPackages.
                 string packagePath = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Components_DownloadScope));
-                string preparedInstallerScope = packagePath.Contains("%") ? InstallerUtilities.ResolveEnvironmentVariabesInString(packagePath) : packagePath;
+                string preparedInstallerScope = packagePath.Contains("%") ? InstallerUtilities.ResolveEnvironmentVariablesInString(packagePath) : packagePath;
                 abpackageScope = Utility.GetFilePathWithMajorVersion(preparedInstallerScope);
 
                 // Create package scope directory
@@ -1067,7 +1067,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 // package is checked as internal.
                 bool isExternalCertificate = VerifySign.Certificate != null && VerifySign.Certificate.Subject.Equals("CN=DABCertDRAVEVIO");
                 string downloadedPath = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Components_DownloadScope));
-                string downloadedPackages = downloadedPath.Contains("%") ? InstallerUtilities.ResolveEnvironmentVariabesInString(downloadedPath) : downloadedPath;
+                string downloadedPackages = downloadedPath.Contains("%") ? InstallerUtilities.ResolveEnvironmentVariablesInString(downloadedPath) : downloadedPath;
                 // GetFiles throws if the folder does not exist. The catch below then leaves
                 // CollDownloadedFileHash as it was, which may mean it is never assigned on that
                 // run.

@@ -652,7 +652,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             {
                 string tempRelativePath = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Components_DownloadScope));
                 string absolutePath = tempRelativePath.Contains("%")
-                                          ? InstallerUtilities.ResolveEnvironmentVariabesInString(tempRelativePath)
+                                          ? InstallerUtilities.ResolveEnvironmentVariablesInString(tempRelativePath)
                                           : tempRelativePath;
                 abpackageScope = Utility.GetFilePathWithMajorVersion(absolutePath);
 
@@ -911,7 +911,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                 //Get files with hash
                 string tempRelativePath = Utility.GetFilePathWithMajorVersion(Utility.GetValueFromAppSettings(Constants.ConfigKey_Components_DownloadScope));
                 string absolutePath = tempRelativePath.Contains("%")
-                                          ? InstallerUtilities.ResolveEnvironmentVariabesInString(tempRelativePath)
+                                          ? InstallerUtilities.ResolveEnvironmentVariablesInString(tempRelativePath)
                                           : tempRelativePath;
                 var filesWithHash = Directory.GetFiles(absolutePath, "*.abpkg");
                 Dictionary<string, string> downloadedHashFirstTime = new Dictionary<string, string>();
