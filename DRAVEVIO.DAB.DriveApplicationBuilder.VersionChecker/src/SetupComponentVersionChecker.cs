@@ -279,7 +279,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     {
                         // Both branches pass the text after the first backslash, so the hive name
                         // itself is never used to pick a hive.
-                        objRegValue = key.Substring(0, key.IndexOf('\\')).Trim().Contains(HKEY_LOCAL_MACHINE) ? RegistryUtility.GetRegistrykeyValuLocalMachineByPath(key.Substring((key.IndexOf('\\') + 1), key.Length - (key.IndexOf('\\') + 1))) : RegistryUtility.GetRegistrykeyValuLocalMachineByPath(key.Substring((key.IndexOf('\\') + 1), key.Length - (key.IndexOf('\\') + 1)));
+                        objRegValue = key.Substring(0, key.IndexOf('\\')).Trim().Contains(HKEY_LOCAL_MACHINE) ? RegistryUtility.GetRegistrykeyValueLocalMachineByPath(key.Substring((key.IndexOf('\\') + 1), key.Length - (key.IndexOf('\\') + 1))) : RegistryUtility.GetRegistrykeyValueLocalMachineByPath(key.Substring((key.IndexOf('\\') + 1), key.Length - (key.IndexOf('\\') + 1)));
                     }
                     // objRegValue is not reset per key, so a key without a backslash is compared
                     // against the previous key's value.

@@ -312,11 +312,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                             // HKEY_LOCAL_MACHINE, so any root name is treated as local machine.
                             if (regKeyTemp.Substring(0, regKeyTemp.IndexOf('\\')).Trim().Contains(HKEY_LOCAL_MACHINE))
                             {
-                                regValue = RegistryUtility.GetRegistrykeyValuLocalMachineByPath(regKeyTemp.Substring((regKeyTemp.IndexOf('\\') + 1), (regKeyTemp.Length - (regKeyTemp.IndexOf('\\') + 1))));
+                                regValue = RegistryUtility.GetRegistrykeyValueLocalMachineByPath(regKeyTemp.Substring((regKeyTemp.IndexOf('\\') + 1), (regKeyTemp.Length - (regKeyTemp.IndexOf('\\') + 1))));
                             }
                             else
                             {
-                                regValue = RegistryUtility.GetRegistrykeyValuLocalMachineByPath(regKeyTemp.Substring((regKeyTemp.IndexOf('\\') + 1), (regKeyTemp.Length - (regKeyTemp.IndexOf('\\') + 1))));
+                                regValue = RegistryUtility.GetRegistrykeyValueLocalMachineByPath(regKeyTemp.Substring((regKeyTemp.IndexOf('\\') + 1), (regKeyTemp.Length - (regKeyTemp.IndexOf('\\') + 1))));
                             }
                         }
                     }

@@ -435,11 +435,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // entry.
                         if (eachKey.Substring(0, eachKey.IndexOf('\\')).Trim().Contains(this.HKEY_LOCAL_MACHINE))
                         {
-                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValuLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
+                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValueLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
                         }
                         else
                         {
-                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValuLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
+                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValueLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
                         }
                     }
 

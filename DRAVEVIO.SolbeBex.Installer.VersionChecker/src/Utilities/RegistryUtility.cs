@@ -220,7 +220,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// </summary>
         /// <param name="Path">The registry path</param>
         /// <returns>The registry value</returns>
-        public static object GetRegistrykeyValuLocalMachineByPath(string Path)
+        public static object GetRegistrykeyValueLocalMachineByPath(string Path)
         {
             try
             {

@@ -184,7 +184,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             return regKeyValue;
         }
 
-        public static object GetRegistrykeyValuLocalMachineByPath(string Path)
+        public static object GetRegistrykeyValueLocalMachineByPath(string Path)
         {
             try
             {

@@ -460,7 +460,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     if (!string.IsNullOrEmpty(regPath) && regPath.Contains('\\'))
                     {
                         //remove subfolder path
-                        regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValuLocalMachineByPath(
+                        regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValueLocalMachineByPath(
                             regPath.Substring(regPath.IndexOf('\\') + 1));
                     }
 

@@ -190,7 +190,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// </summary>
         /// <param name="path">Registry path, e.g. SOFTWARE\DRAVEVIO\Automation Builder Setup\Settings\AutermationBuilderInstallation</param>
         /// <returns></returns>
-        public static object GetRegistrykeyValuLocalMachineByPath(string path)
+        public static object GetRegistrykeyValueLocalMachineByPath(string path)
         {
             try
             {
