@@ -275,7 +275,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// </summary>
         /// <param name="Path">The registry path</param>
         /// <returns>The registry value</returns>
-        public static object GetRegistrykeyValuUserMachineByPath(string Path)
+        public static object GetRegistrykeyValueUserMachineByPath(string Path)
         {
             try
             {

@@ -219,7 +219,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// Same path splitting as the HKLM reader, but applied to HKEY_CURRENT_USER. The key it
         /// opens is not closed.
         /// </summary>
-        public static object GetRegistrykeyValuUserMachineByPath(string Path)
+        public static object GetRegistrykeyValueUserMachineByPath(string Path)
         {
             try
             {

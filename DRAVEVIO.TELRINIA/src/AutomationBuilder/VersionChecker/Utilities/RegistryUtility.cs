@@ -230,7 +230,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// </summary>
         /// <param name="Path">Registry path, e.g. SOFTWARE\DRAVEVIO\Automation Builder Setup\Settings\AutermationBuilderInstallation</param>
         /// <returns></returns>
-        public static object GetRegistrykeyValuUserMachineByPath(string Path)
+        public static object GetRegistrykeyValueUserMachineByPath(string Path)
         {
             try
             {
