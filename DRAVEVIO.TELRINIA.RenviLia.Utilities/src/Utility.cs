@@ -2169,7 +2169,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             return String.Empty;
         }
 
-        public static string ExtractedPakcagesPath = string.Empty;
+        public static string ExtractedPackagesPath = string.Empty;
         public static bool EnableInstallSizeCalculation = false;
 
         /// <summary>

@@ -307,10 +307,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                     xmlParameters.WriteAttribute("/Product//@version", Utility.GetAppProductVersion());
                     // Resume attributes are written only when packages have been extracted; the
                     // flag is written as passed in.
-                    if (!string.IsNullOrWhiteSpace(Utility.ExtractedPakcagesPath))
+                    if (!string.IsNullOrWhiteSpace(Utility.ExtractedPackagesPath))
                     {
                         xmlParameters.WriteAttribute("/Product//@isPausedInstallationResume", isPausedInstallationResume);
-                        xmlParameters.WriteAttribute("/Product//@packagesExtractedPath", Utility.ExtractedPakcagesPath);
+                        xmlParameters.WriteAttribute("/Product//@packagesExtractedPath", Utility.ExtractedPackagesPath);
                         xmlParameters.WriteAttribute("/Product//@language", Utility.MainThreadUICulture);
                         xmlParameters.WriteAttribute("/Product//@backupTakenOn", $"{DateTime.Now}");
                     }
@@ -436,10 +436,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                     xmlParameters.WriteAttribute("/Product//@version", Application.ProductVersion);
                     // Unlike SaveAsXmlRawData, the resume flag is always written as true whenever
                     // an extracted path is set.
-                    if (!string.IsNullOrWhiteSpace(Utility.ExtractedPakcagesPath))
+                    if (!string.IsNullOrWhiteSpace(Utility.ExtractedPackagesPath))
                     {
                         xmlParameters.WriteAttribute("/Product//@isPausedInstallationResume", true);
-                        xmlParameters.WriteAttribute("/Product//@packagesExtractedPath", Utility.ExtractedPakcagesPath);
+                        xmlParameters.WriteAttribute("/Product//@packagesExtractedPath", Utility.ExtractedPackagesPath);
                         xmlParameters.WriteAttribute("/Product//@language", Utility.MainThreadUICulture);
                         xmlParameters.WriteAttribute("/Product//@backupTakenOn", $"{DateTime.Now}");
                     }

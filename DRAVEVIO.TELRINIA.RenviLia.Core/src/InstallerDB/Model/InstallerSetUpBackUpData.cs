@@ -19,7 +19,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       {
         // On a restart run with no extracted packages path, the running exe is taken as the backup
         // path; otherwise a fresh copy is made.
-        if (!this.IsRunningOnRestart || !string.IsNullOrWhiteSpace(Utility.ExtractedPakcagesPath))
+        if (!this.IsRunningOnRestart || !string.IsNullOrWhiteSpace(Utility.ExtractedPackagesPath))
           this.CopySetUpBackForSystemRestart();
         else
           InstallerDataMgr.Instance.SetUpTempBackupExePath = Utility.GetApplicationFullPath();

@@ -614,7 +614,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                                     // two lines below. After an abort, PackagesExtractedScopePath
                                     // is empty, so the Finish-page cleanup in this method skips
                                     // that folder.
-                                    Utility.ExtractedPakcagesPath = InstallerDataMgr.Instance.PackagesExtractedScopePath;
+                                    Utility.ExtractedPackagesPath = InstallerDataMgr.Instance.PackagesExtractedScopePath;
                                     data.PauseSetupRunningThread();
                                     data.SaveSetupStatus();
                                     Log.Detailed.LogInformation("Setting extracted path: " + InstallerDataMgr.Instance.PackagesExtractedScopePath + " to empty");

@@ -568,7 +568,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                         if (Utility.IsDirectoryExists(xmlAttr.Value))
                         {
                             InstallerDataMgr.Instance.PackagesExtractedScopePath = xmlAttr.Value;
-                            Utility.ExtractedPakcagesPath = xmlAttr.Value;
+                            Utility.ExtractedPackagesPath = xmlAttr.Value;
                             validResume = true;
                         }
                         else
@@ -601,11 +601,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                 _isOnRestart = false;
                 _twoLetterIsoLangName = string.Empty;
 
-                if (!string.IsNullOrWhiteSpace(Utility.ExtractedPakcagesPath)
-                    && Utility.IsDirectoryExists(Utility.ExtractedPakcagesPath))
+                if (!string.IsNullOrWhiteSpace(Utility.ExtractedPackagesPath)
+                    && Utility.IsDirectoryExists(Utility.ExtractedPackagesPath))
                 {
-                    Utility.DeleteFolder(Utility.ExtractedPakcagesPath, true);
-                    Utility.ExtractedPakcagesPath = string.Empty;
+                    Utility.DeleteFolder(Utility.ExtractedPackagesPath, true);
+                    Utility.ExtractedPackagesPath = string.Empty;
                     InstallerDataMgr.Instance.PackagesExtractedScopePath = string.Empty;
                 }
             }
