@@ -223,7 +223,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
             }
             else
             {
-                filteredNewModel = RemoveAllreadyInstalledOptions(filteredXmlTreeModel);
+                filteredNewModel = RemoveAlreadyInstalledOptions(filteredXmlTreeModel);
                 newModel = RemoveNodesWithoutChildren(filteredNewModel);
             }
 
@@ -315,7 +315,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Common
         /// </summary>
         /// <param name="xmlTreeModel">model with included options before filtering for installations.</param>
         /// <returns>Xml tree model with options that have not yet been installed.</returns>
-        public static XmlTreeModel RemoveAllreadyInstalledOptions(XmlTreeModel xmlTreeModel)
+        public static XmlTreeModel RemoveAlreadyInstalledOptions(XmlTreeModel xmlTreeModel)
         {
             XmlTreeModel filteredXmlTreeModel = new XmlTreeModel();
             filteredXmlTreeModel.LoadFromXmlData(xmlTreeModel.XmlData, InstallationMode.Add, null);

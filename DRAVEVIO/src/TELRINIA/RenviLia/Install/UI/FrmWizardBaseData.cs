@@ -441,7 +441,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
         Log.Summary.LogInformation("FinishPageModel - status xml file path: " + installationInprogressXMLData);
       }
 
-      xmlParsedData = PagesUtility.RemoveAllreadyInstalledOptions(xmlParsedData);
+      xmlParsedData = PagesUtility.RemoveAlreadyInstalledOptions(xmlParsedData);
       PagesUtility.SetAllNodeStatus(xmlParsedData, XmlTreeModelNodeStatusTypes.ALL);
       xmlParsedData.SaveAsXml(installationInprogressXMLData, default(InstallationMode), true);
     }
