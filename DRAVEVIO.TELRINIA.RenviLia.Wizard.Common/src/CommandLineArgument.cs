@@ -172,7 +172,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
         /// <summary>
         /// Gets a value indicating whether we need to create a copy of the installater and evrything for the offline installation 
         /// </summary>
-        public bool IsPrepareForflineInstallation { get; set; }
+        public bool IsPrepareForOfflineInstallation { get; set; }
 
         /// <summary>
         /// Gets a value indicating whether we have to install from the offline installation 
@@ -359,7 +359,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
                             break;
                         }
                     case CommandType.CopyForOfflineInstallation:
-                        this.IsPrepareForflineInstallation = (cmdVal == "y") ? true : false;
+                        this.IsPrepareForOfflineInstallation = (cmdVal == "y") ? true : false;
                         break;
 
                     case CommandType.IsAllPreviousProductChecked:
