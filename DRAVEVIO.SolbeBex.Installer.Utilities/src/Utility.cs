@@ -2349,7 +2349,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if PMDBu instance is in running state 
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static bool ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
         {
             bool isPackageMgrInstanceRunning = Utility.CheckIfPackageManagerInstanceRunning();
             if (isPackageMgrInstanceRunning)
@@ -2370,7 +2370,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         {
                             // The recursive call drops includeSilentPackageManager, which the
                             // method never uses anyway.
-                            return Utility.ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrenInstallation);
                         }
 
                 }

@@ -1808,7 +1808,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static Boolean ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
         {
             if (CheckIfPackageManagerInstanceRunning())
             {
@@ -1816,7 +1816,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The recursive call does not pass includeSilentPackageManager, but the check here
                 // never reads that flag. CheckIfPackageManagerInstanceRunning always looks for
                 // both the normal and the silent package manager.
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrenInstallation));
                 isUserAbortedCurrenInstallation = userResponse;
                 return userResponse;
             }

@@ -253,7 +253,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     return InstallStatus.InstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
                 if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));
@@ -515,7 +515,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     return InstallStatus.UninstallationFail;
                 }
 
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
                 if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(String.Format(CultureInfo.CurrentUICulture, "{0}User aborted the current installation. Failed Installing component '{1}', Id: {2}, Version : {3} ***", Environment.NewLine, name, this.Id, version));

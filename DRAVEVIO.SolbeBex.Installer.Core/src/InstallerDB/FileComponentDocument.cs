@@ -275,7 +275,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     bool isAbort = false;
                     // isAbort is set by the callee when the user chooses to abort while the
                     // package manager is running.
-                    Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, out isAbort);
+                    Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, out isAbort);
                     if (isAbort)
                     {
                         Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ***", name, Id, version));

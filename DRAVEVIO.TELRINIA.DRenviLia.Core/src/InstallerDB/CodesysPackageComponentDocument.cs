@@ -323,7 +323,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						return InstallStatus.InstallationFail;
 					}
 
-					Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
+					Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
 					if (isUserAbortedCurrenInstallation)
 					{
 						Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version));
@@ -567,7 +567,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 							return InstallStatus.UninstallationFail;
 						}
 
-						Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
+						Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
 						if (isUserAbortedCurrenInstallation)
 						{
 							Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version);

@@ -327,12 +327,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 }
 
                 // For this action the install is abandoned while a package manager instance is
-                // running. ShowMsgIfPackageMgrInstanceRuning reports this through the ref flag.
+                // running. ShowMsgIfPackageMgrInstanceRunning reports this through the ref flag.
                 if (DRenviLia.Core.InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
                 {
                     bool isUserAbortedCurrentInstallation = false;
 
-                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRuning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, true);
+                    DRAVEVIO.TELRINIA.DRenviLia.Utilities.Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, true);
                     if (isUserAbortedCurrentInstallation)
                     {
                         Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component \"{0}\", Id: {1}, Version : {2} ***", this.name, this.Id, this.version));

@@ -268,7 +268,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
 
                 // Check if Package Manager instance is running
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
 
                 if (isUserAbortedCurrenInstallation)
                 {
@@ -504,7 +504,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return InstallStatus.UninstallationFail;
                 }
                 // Check if Package Manager instance is running
-                Utility.ShowMsgIfPackageMgrInstanceRuning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
 
                 if (isUserAbortedCurrenInstallation)
                 {
