@@ -2381,7 +2381,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if codesys instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             bool isCodeSysInstanceRunning = Utility.CheckIfCodeSysInstanceRunning();
             if (isCodeSysInstanceRunning)
@@ -2400,7 +2400,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrenInstallation);
                         }
 
                 }

@@ -1830,12 +1830,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             if (CheckIfCodeSysInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrenInstallation));
                 isUserAbortedCurrenInstallation = userResponse;
                 return userResponse;
             }

@@ -804,7 +804,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             // Each check may set cancelClicked through ref. The first one the user cancels ends
             // the sequence, and the remaining checks are not shown.
-            Utility.ShowMsgIfCodeSysInstanceRuning(Properties.Resources.AB_Codesys_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfCodeSysInstanceRunning(Properties.Resources.AB_Codesys_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;

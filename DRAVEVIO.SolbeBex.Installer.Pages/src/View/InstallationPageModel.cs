@@ -431,7 +431,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private bool CheckRunningProcessForCodesys ()
         {
             var isCodesyProcessRunning = false;
-            Utility.ShowMsgIfCodeSysInstanceRuning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;

@@ -432,7 +432,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         {
             bool isInstanceRunning = false;
 
-            Utility.ShowMsgIfCodeSysInstanceRuning(Resources.AB_Codesys_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfCodeSysInstanceRunning(Resources.AB_Codesys_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
