@@ -2413,7 +2413,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if gateway instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             bool isGatewayInstanceRunning = Utility.CheckIfGatewayInstanceRunning();
             if (isGatewayInstanceRunning)
@@ -2432,7 +2432,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrenInstallation);
                         }
 
                 }

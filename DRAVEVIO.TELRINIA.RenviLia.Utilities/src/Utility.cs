@@ -1850,12 +1850,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             if (CheckIfGatewayInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrenInstallation));
                 isUserAbortedCurrenInstallation = userResponse;
                 return userResponse;
             }

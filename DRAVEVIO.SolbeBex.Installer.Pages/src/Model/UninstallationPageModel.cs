@@ -810,7 +810,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfGatewayInstanceRuning(Properties.Resources.AB_Gateway_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfGatewayInstanceRunning(Properties.Resources.AB_Gateway_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;

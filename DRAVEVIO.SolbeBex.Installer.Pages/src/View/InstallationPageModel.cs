@@ -436,7 +436,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 return true;
             }
-            Utility.ShowMsgIfGatewayInstanceRuning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;

@@ -439,7 +439,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 return true;
             }
 
-            Utility.ShowMsgIfGatewayInstanceRuning(Resources.AB_Gateway_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfGatewayInstanceRunning(Resources.AB_Gateway_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
