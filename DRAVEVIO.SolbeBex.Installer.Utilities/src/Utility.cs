@@ -2504,7 +2504,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if OPCConfig instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             bool isInstanceRunning = Utility.CheckIfOPCConfigInstanceRunning();
             if (isInstanceRunning)
@@ -2523,7 +2523,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrenInstallation);
                         }
 
                 }

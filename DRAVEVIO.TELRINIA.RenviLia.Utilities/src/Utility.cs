@@ -1939,12 +1939,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
             if (CheckIfOPCConfigInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrenInstallation));
                 isUserAbortedCurrenInstallation = userResponse;
                 return userResponse;
 

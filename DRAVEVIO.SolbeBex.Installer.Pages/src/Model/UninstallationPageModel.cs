@@ -816,7 +816,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfOPCConfigInstanceRuning(Properties.Resources.AB_OPCConfig_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfOPCConfigInstanceRunning(Properties.Resources.AB_OPCConfig_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;

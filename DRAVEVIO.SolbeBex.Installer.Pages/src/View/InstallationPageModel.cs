@@ -441,7 +441,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 return true;
             }
-            Utility.ShowMsgIfOPCConfigInstanceRuning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;

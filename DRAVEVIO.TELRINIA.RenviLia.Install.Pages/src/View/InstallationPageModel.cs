@@ -446,7 +446,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 return true;
             }
 
-            Utility.ShowMsgIfOPCConfigInstanceRuning(Resources.AB_OPCConfig_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfOPCConfigInstanceRunning(Resources.AB_OPCConfig_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
