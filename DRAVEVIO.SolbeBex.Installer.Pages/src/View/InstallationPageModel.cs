@@ -809,7 +809,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
-                        _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
+                        _installerSetupBackupData.PrepareSetUpBackUpForIntermediateInstall();
                     }
                 }
             }

@@ -816,7 +816,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     {
                         if (_installerSetupBackupData != null)
                         {
-                            _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
+                            _installerSetupBackupData.PrepareSetUpBackUpForIntermediateInstall();
                         }
 
                         break;

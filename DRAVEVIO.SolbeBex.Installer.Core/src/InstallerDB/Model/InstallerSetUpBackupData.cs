@@ -18,7 +18,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 		/// Called to prepare a backup of the currently running set up that later can 
 		/// be used to uninstall the DABxppInstaller.
 		/// </summary>
-		public void PreapreSetUpBackUpForIntermediateInstall()
+		public void PrepareSetUpBackUpForIntermediateInstall()
 		{
 			try
 			{

@@ -17,7 +17,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         /// When not resuming, the copy runs on a background task, so the backup path is still unset
         /// or old when the summary line below logs it.
         /// </summary>
-        public void PreapreSetUpBackUpForIntermediateInstall()
+        public void PrepareSetUpBackUpForIntermediateInstall()
         {
             try
             {
