@@ -269,7 +269,7 @@ namespace DRAVEVIO.Tests
 
             // Preselected: only the two components not installed yet are to install.
             Assert.True(option.IsChecked);
-            Assert.True(model.CheckIfModificantionCaseExists());
+            Assert.True(model.CheckIfModificationCaseExists());
             Assert.Equal(new[] { "Sample Package", "Sample Templates" }, model.ComponentsToInstallInModify.OrderBy(name => name));
             Assert.Empty(model.ComponentsToUninstallInModify);
 
@@ -277,7 +277,7 @@ namespace DRAVEVIO.Tests
             // built here; unlocked as the modify workflow leaves it, then unchecked.
             option.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
             option.IsChecked = false;
-            Assert.True(model.CheckIfModificantionCaseExists());
+            Assert.True(model.CheckIfModificationCaseExists());
             Assert.Equal(new[] { "Sample Product" }, model.ComponentsToUninstallInModify);
             Assert.Equal(new[] { "Sample Product" }, model.OptionsToUninstallInModify);
             Assert.Empty(model.ComponentsToInstallInModify);
@@ -347,7 +347,7 @@ namespace DRAVEVIO.Tests
             IXmlTreeModelNode option = options.XmlTvModel.GetAllOptions().Single();
             option.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
             option.IsChecked = false;
-            Assert.True(options.CheckIfModificantionCaseExists());
+            Assert.True(options.CheckIfModificationCaseExists());
 
             // As the uninstall page view drives it in the modify workflow: the dropped option's components, the
             // view's status callbacks, then the page's worker (and its download of what stays checked: nothing).

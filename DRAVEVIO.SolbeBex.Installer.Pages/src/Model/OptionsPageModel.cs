@@ -319,7 +319,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         /// <summary>
         /// this method checks if modification case exists
         /// </summary>
-        public bool CheckIfModificantionCaseExists()
+        public bool CheckIfModificationCaseExists()
         {
             // UI state must be saved into the current option set's Tag before the transforms below
             // read it. Otherwise the latest check changes would be ignored.
