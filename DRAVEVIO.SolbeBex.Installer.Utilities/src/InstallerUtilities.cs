@@ -81,7 +81,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
         public static readonly string DocFolder = Utility.GetDocPath();
         public static readonly string UnchecheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\UncheckedOptionSetModify.xsl");
-        public static readonly string ChecheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSetModify.xsl");
+        public static readonly string CheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSetModify.xsl");
         public static readonly string EliminateOptionWithNoComponentsSsPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\EliminateEmptyOptionNodes.xsl");
         public static readonly string CheckedOptionSetStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSet.xsl");
 

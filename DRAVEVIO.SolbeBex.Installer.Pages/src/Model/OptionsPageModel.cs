@@ -335,7 +335,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             _componentsToUninstallInModifyXmlData = Utility.GetXslTransformedOutputData(_componentsToUninstallInModifyXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
 
             //Get the checked option to install case
-            _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.ChecheckedOptionModifyStyleSheetPath);
+            _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.CheckedOptionModifyStyleSheetPath);
             //Remove options without components
             _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(_componentsToInstallInModifyXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
             //get the components to uninstall and get the option to uninstall list.
