@@ -80,7 +80,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         #region STATIC_DETAILS_FOR_MSI
 
         public static readonly string DocFolder = Utility.GetDocPath();
-        public static readonly string UnchecheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\UncheckedOptionSetModify.xsl");
+        public static readonly string UncheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\UncheckedOptionSetModify.xsl");
         public static readonly string CheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSetModify.xsl");
         public static readonly string EliminateOptionWithNoComponentsSsPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\EliminateEmptyOptionNodes.xsl");
         public static readonly string CheckedOptionSetStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSet.xsl");

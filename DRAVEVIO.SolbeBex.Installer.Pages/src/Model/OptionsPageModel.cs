@@ -326,7 +326,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             SaveUIdata();
             //Get the uncheckedOptions to uninstall case.
             _componentsToUninstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(),
-          InstallerUtilities.UnchecheckedOptionModifyStyleSheetPath);
+          InstallerUtilities.UncheckedOptionModifyStyleSheetPath);
             var checkOptionsXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.CheckedOptionSetStyleSheetPath);
             // Components still needed by a checked option are removed from the uninstall list, so
             // a component shared by a kept and a dropped option stays installed.
