@@ -38,9 +38,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             get { return (string[])codesysfoldersToBedeleted.Clone(); }
         } 
 
-        public static string[] ProcessesToBeStoppedBeforUninstall
+        public static string[] ProcessesToBeStoppedBeforeUninstall
         {
-            get { return (string[])processesToBeStoppedBeforUninstall.Clone(); }
+            get { return (string[])processesToBeStoppedBeforeUninstall.Clone(); }
         } 
 
         public static string[] CodesysRegistryKeys32ToBeDeleted
@@ -133,7 +133,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                                                                          @"HKEY_CURRENT_USER\Software\3S-Smart Software Solutions GmbH"
                                                                      };
 
-        private static readonly string[] processesToBeStoppedBeforUninstall =  { "GatewayService", "ServiceControl", "Gateway", "GatewaySysTray" };
+        private static readonly string[] processesToBeStoppedBeforeUninstall =  { "GatewayService", "ServiceControl", "Gateway", "GatewaySysTray" };
 
         private static readonly string[] codesysfoldersToBedeleted = {  
                                                                         @"%ProgramFiles%\3S Software\CODESYS V2.3",

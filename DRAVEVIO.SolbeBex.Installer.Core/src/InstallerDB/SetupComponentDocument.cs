@@ -204,7 +204,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 Log.Detailed.LogInformation("Starting to kill Gateway processes ");
                 // Processes are killed and waited on before files are deleted, so the files are
                 // not locked when deletion starts.
-                foreach (string procName in InstallerUtilities.ProcessesToBeStoppedBeforUninstall)
+                foreach (string procName in InstallerUtilities.ProcessesToBeStoppedBeforeUninstall)
                 {
                     foreach (Process proc in Process.GetProcessesByName(procName))
                     {

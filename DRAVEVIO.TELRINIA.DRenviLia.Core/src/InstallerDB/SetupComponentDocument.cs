@@ -384,7 +384,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                 Log.Detailed.LogInformation("Starting to kill Gateway processes ");
                 // kill gateway service
-                foreach (string processName in InstallerUtilities.ProcessesToBeStoppedBeforUninstall)
+                foreach (string processName in InstallerUtilities.ProcessesToBeStoppedBeforeUninstall)
                 {
                     foreach (Process process in Process.GetProcessesByName(processName))
                     {

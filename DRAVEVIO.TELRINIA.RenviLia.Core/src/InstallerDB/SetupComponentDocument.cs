@@ -360,7 +360,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                 //kill all codesys gateway process running
                 Log.Detailed.LogInformation("Starting to kill Gateway processes ");
-                foreach (var processName in InstallerUtilities.ProcessesToBeStoppedBeforUninstall)
+                foreach (var processName in InstallerUtilities.ProcessesToBeStoppedBeforeUninstall)
                 {
                     foreach (Process process in Process.GetProcessesByName(processName))
                     {
