@@ -2316,7 +2316,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if TELRINIA or CBP or PMDBU instance is in running state 
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             bool isInstanceRunning = Utility.IsInstanceRunning();
             if (isInstanceRunning)
@@ -2329,27 +2329,27 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     case DialogResult.Ignore:
                         {
-                            return isUserAbortedCurrenInstallation = false;
+                            return isUserAbortedCurrentInstallation = false;
                         }
                     case DialogResult.Abort:
                         {
-                            return isUserAbortedCurrenInstallation = true;
+                            return isUserAbortedCurrentInstallation = true;
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrentInstallation);
                         }
 
                 }
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
 
         /// <summary>
         /// This function displays warning message if PMDBu instance is in running state 
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static bool ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
         {
             bool isPackageMgrInstanceRunning = Utility.CheckIfPackageManagerInstanceRunning();
             if (isPackageMgrInstanceRunning)
@@ -2360,28 +2360,28 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     case DialogResult.Ignore:
                         {
-                            return isUserAbortedCurrenInstallation = false;
+                            return isUserAbortedCurrentInstallation = false;
                         }
                     case DialogResult.Abort:
                         {
-                            return isUserAbortedCurrenInstallation = true;
+                            return isUserAbortedCurrentInstallation = true;
                         }
                     default:
                         {
                             // The recursive call drops includeSilentPackageManager, which the
                             // method never uses anyway.
-                            return Utility.ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrentInstallation);
                         }
 
                 }
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
         /// <summary>
         /// This function displays warning message if codesys instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             bool isCodeSysInstanceRunning = Utility.CheckIfCodeSysInstanceRunning();
             if (isCodeSysInstanceRunning)
@@ -2392,20 +2392,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     case DialogResult.Ignore:
                         {
-                            return isUserAbortedCurrenInstallation = false;
+                            return isUserAbortedCurrentInstallation = false;
                         }
                     case DialogResult.Abort:
                         {
-                            return isUserAbortedCurrenInstallation = true;
+                            return isUserAbortedCurrentInstallation = true;
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrentInstallation);
                         }
 
                 }
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
 
 
@@ -2413,7 +2413,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if gateway instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             bool isGatewayInstanceRunning = Utility.CheckIfGatewayInstanceRunning();
             if (isGatewayInstanceRunning)
@@ -2424,20 +2424,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     case DialogResult.Ignore:
                         {
-                            return isUserAbortedCurrenInstallation = false;
+                            return isUserAbortedCurrentInstallation = false;
                         }
                     case DialogResult.Abort:
                         {
-                            return isUserAbortedCurrenInstallation = true;
+                            return isUserAbortedCurrentInstallation = true;
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrentInstallation);
                         }
 
                 }
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
 
         /// <summary>
@@ -2504,7 +2504,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// This function displays warning message if OPCConfig instance is in running state.
         /// </summary>
         /// <returns></returns>
-        public static bool ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             bool isInstanceRunning = Utility.CheckIfOPCConfigInstanceRunning();
             if (isInstanceRunning)
@@ -2515,20 +2515,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 {
                     case DialogResult.Ignore:
                         {
-                            return isUserAbortedCurrenInstallation = false;
+                            return isUserAbortedCurrentInstallation = false;
                         }
                     case DialogResult.Abort:
                         {
-                            return isUserAbortedCurrenInstallation = true;
+                            return isUserAbortedCurrentInstallation = true;
                         }
                     default:
                         {
-                            return Utility.ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrenInstallation);
+                            return Utility.ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrentInstallation);
                         }
 
                 }
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
 
         /// <summary>

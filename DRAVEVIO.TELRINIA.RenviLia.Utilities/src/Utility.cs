@@ -1781,10 +1781,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         ///Show Abort message to User if instances running
         /// </summary>
         /// <param name="msg">message to display</param>
-        /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
+        /// <param name="isUserAbortedCurrentInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (IsInstanceRunning())
             {
@@ -1793,11 +1793,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // processes and shows the prompt again. The out value comes from the innermost
                 // call, where the user finally chose Abort or Ignore, or where nothing was running
                 // any more. Abort yields true, Ignore yields false.
-                var userResponse = (result == DialogResult.Ignore) ? false :((result == DialogResult.Abort) ? true : ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrenInstallation));
-                isUserAbortedCurrenInstallation = userResponse;
+                var userResponse = (result == DialogResult.Ignore) ? false :((result == DialogResult.Abort) ? true : ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrentInstallation));
+                isUserAbortedCurrentInstallation = userResponse;
                 return userResponse;
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
 
         }
 
@@ -1805,10 +1805,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// Show Abort message to User if Package manager  is running
         /// </summary>
         /// <param name="msg">message to display</param>
-        /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
+        /// <param name="isUserAbortedCurrentInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static Boolean ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
         {
             if (CheckIfPackageManagerInstanceRunning())
             {
@@ -1816,30 +1816,30 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The recursive call does not pass includeSilentPackageManager, but the check here
                 // never reads that flag. CheckIfPackageManagerInstanceRunning always looks for
                 // both the normal and the silent package manager.
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrenInstallation));
-                isUserAbortedCurrenInstallation = userResponse;
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrentInstallation));
+                isUserAbortedCurrentInstallation = userResponse;
                 return userResponse;
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
         }
 
         /// <summary> 
         /// Show Abort message to User if codesys instance is running 
         /// </summary>
         /// <param name="msg">message to display</param>
-        /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
+        /// <param name="isUserAbortedCurrentInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (CheckIfCodeSysInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrenInstallation));
-                isUserAbortedCurrenInstallation = userResponse;
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrentInstallation));
+                isUserAbortedCurrentInstallation = userResponse;
                 return userResponse;
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
 
         }
 
@@ -1847,19 +1847,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// Show Abort message If gataway instance is Running
         /// </summary>
         /// <param name="msg">message to display</param>
-        /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
+        /// <param name="isUserAbortedCurrentInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (CheckIfGatewayInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrenInstallation));
-                isUserAbortedCurrenInstallation = userResponse;
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrentInstallation));
+                isUserAbortedCurrentInstallation = userResponse;
                 return userResponse;
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
 
         }
 
@@ -1936,20 +1936,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// Show Abort message If OPCConfig instance is Running
         /// </summary>
         /// <param name="msg">message to display</param>
-        /// <param name="isUserAbortedCurrenInstallation">bool variable to indicate if the
+        /// <param name="isUserAbortedCurrentInstallation">bool variable to indicate if the
         /// current installation should be aborted by the User</param>
         /// <returns>boolean</returns>
-        public static Boolean ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static Boolean ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (CheckIfOPCConfigInstanceRunning())
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
-                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrenInstallation));
-                isUserAbortedCurrenInstallation = userResponse;
+                var userResponse = (result == DialogResult.Ignore) ? false : ((result == DialogResult.Abort) ? true : ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrentInstallation));
+                isUserAbortedCurrentInstallation = userResponse;
                 return userResponse;
 
             }
-            return isUserAbortedCurrenInstallation = false;
+            return isUserAbortedCurrentInstallation = false;
 
         }
 

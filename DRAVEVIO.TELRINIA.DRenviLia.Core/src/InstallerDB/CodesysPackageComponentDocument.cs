@@ -46,7 +46,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 			private CodesysPackageComponent componentXml;
 			private string descriptionFilePath;
 			private InstallStatus installStatus;
-			private bool isUserAbortedCurrenInstallation;
+			private bool isUserAbortedCurrentInstallation;
 			private ComponentType compType = ComponentType.CodesysPackage;
 			private string installedVersion = string.Empty;
 			private IVersionChecker1 versionChecker = InstallerDataMgr.Instance.InstallerVersionChkrInstance;
@@ -312,19 +312,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						return InstallStatus.AlreadyInstalled;
 					}
 					
-					// Both running-instance checks can set isUserAbortedCurrenInstallation through
+					// Both running-instance checks can set isUserAbortedCurrentInstallation through
 					// ref. The field is reused across Install and Uninstall, so each check tests
 					// it right after the call.
-					Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrenInstallation);
-					if (isUserAbortedCurrenInstallation)
+					Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrentInstallation);
+					if (isUserAbortedCurrentInstallation)
 					{
 						Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version));
 						this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", this.name, this.Id, this.version);
 						return InstallStatus.InstallationFail;
 					}
 
-					Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
-					if (isUserAbortedCurrenInstallation)
+					Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, false);
+					if (isUserAbortedCurrentInstallation)
 					{
 						Log.Detailed.LogCriticalWithoutException(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version));
 						this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", this.name, this.Id, this.version);
@@ -559,16 +559,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						result.CompInstallStatus == ComponentInstalledStatus.InvalidInfo)
 					{
 						// Check for showing warring related to currently running app instance.
-						Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrenInstallation);
-						if (isUserAbortedCurrenInstallation)
+						Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrentInstallation);
+						if (isUserAbortedCurrentInstallation)
 						{
 							Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version);
 							this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", this.name, this.Id, this.version);
 							return InstallStatus.UninstallationFail;
 						}
 
-						Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrenInstallation, false);
-						if (isUserAbortedCurrenInstallation)
+						Utility.ShowMsgIfPackageMgrInstanceRunning(Resource.PackageManager_Running_Msg, ref isUserAbortedCurrentInstallation, false);
+						if (isUserAbortedCurrentInstallation)
 						{
 							Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ***", this.name, this.Id, this.version);
 							this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "User aborted the current installation. Failed Installing component '{0}', Id: {1}, Version : {2} ", this.name, this.Id, this.version);

@@ -46,7 +46,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         //Download Information
         private String installedVersion = string.Empty;
         //When current user has clicked X on uninstall/install/Rollback dialog box
-        private bool isUserAbortedCurrenInstallation = false;
+        private bool isUserAbortedCurrentInstallation = false;
         #endregion
 
         #region Constructors / Destructor
@@ -259,8 +259,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return InstallStatus.AlreadyInstalled;
                 }
                 // Check if any other DRAVEVIO application is running
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrenInstallation);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + $"User aborted the current installation. Failed Installing component '{name}', Id: {Id}, Version : {version} ***");
                     StatusMessage = $"User aborted the current installation. Failed Installing component '{name}', Id: {Id}, Version : {version} ";
@@ -268,9 +268,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
 
                 // Check if Package Manager instance is running
-                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
 
-                if (isUserAbortedCurrenInstallation)
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + $"User aborted the current installation. Failed Installing component '{name}', Id: {Id}, Version : {version} ***");
                     StatusMessage = $"User aborted the current installation. Failed Installing component '{name}', Id: {Id}, Version : {version} ";
@@ -496,17 +496,17 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 || componentResult.CompInstallStatus == ComponentInstalledStatus.InstalledRatherNewerComponent)
             {
 
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrenInstallation);
-                if (isUserAbortedCurrenInstallation)
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current uninstallation. Failed to uninstalling the component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     StatusMessage = $"User aborted the current uninstallation. Failed to uninstalling the component '{name}', Id: {Id}, Version : {version} ";
                     return InstallStatus.UninstallationFail;
                 }
                 // Check if Package Manager instance is running
-                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrenInstallation, false);
+                Utility.ShowMsgIfPackageMgrInstanceRunning(Properties.Resource.PackageManager_Running_Msg, out isUserAbortedCurrentInstallation, false);
 
-                if (isUserAbortedCurrenInstallation)
+                if (isUserAbortedCurrentInstallation)
                 {
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current uninstallation. Failed to uninstall the component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     StatusMessage = $"User aborted the current uninstallation. Failed to uninstall the component '{name}', Id: {Id}, Version : {version} ";
