@@ -240,7 +240,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     lstSubOptions.Add(subOption);
 
                                     //Add to cache
-                                    PackageDescriptionXmlCache.AddAddtionOption(subOption);
+                                    PackageDescriptionXmlCache.AddAdditionOption(subOption);
                                     Log.Detailed.LogInformation(
                                         string.Format(CultureInfo.CurrentCulture,
                                             "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ",

@@ -290,7 +290,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
         /// <param name="optionDoc"></param>
 
-        public static void AddAddtionOption(OptionDocument optionDoc)
+        public static void AddAdditionOption(OptionDocument optionDoc)
         {
 
             PkgDescKey pkgKey = new PkgDescKey(optionDoc.ID, optionDoc.Version);

@@ -258,7 +258,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             OptionDocument optdoc = new OptionDocument(this.scopePath, optdescObj, file, true);
                             optdoc.DescriptionFilePath = file;
                             lstSubOptions.Add(optdoc);
-                            PackageDescriptionXmlCache.AddAddtionOption(optdoc);
+                            PackageDescriptionXmlCache.AddAdditionOption(optdoc);
                             Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentCulture, "Loaded successfully Option description XML '{0}', ID: {1} Version: {2} ", optdoc.Name, optdoc.ID, optdoc.Version));
                             // Only the first verified file with a matching ID is taken for each
                             // sub-option.

@@ -238,7 +238,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             return null;
         }
 
-        public static void AddAddtionOption(OptionDocument optionDoc)
+        public static void AddAdditionOption(OptionDocument optionDoc)
         {
             var key = new PkgDescKey(optionDoc.ID, optionDoc.Version);
             // Same add rules as AddOption, kept in a separate dictionary for additional options.
