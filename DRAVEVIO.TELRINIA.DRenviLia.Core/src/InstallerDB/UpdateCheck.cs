@@ -21,7 +21,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         private const string tempExecFolderIfdiffVersionLaunched = "RenviLia_Updtd";
 
         public string LatestProductLink { get; set; }
-        public bool IsLauchError { get; set; }
+        public bool IsLaunchError { get; set; }
         public Version LatestProductVersionAvilable { get; set; }
         public string LatestUpdateLink { get; set; }
         public bool IsPackagesUpdateAvailable { get; private set; }
@@ -203,7 +203,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 }
                 catch (Exception ex)
                 {
-                    IsLauchError = true;
+                    IsLaunchError = true;
                     Log.Detailed.LogInformation("launch error : {0}", ex.Message);
                 }
             }

@@ -20,7 +20,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         private const string tempExecFolderIfdiffVersionLaunched = "RenviLia_Updtd";
 
         public string LatestProductLink { get; set; }
-        public bool IsLauchError { get; set; }
+        public bool IsLaunchError { get; set; }
 
         public Version LatestProductVersionAvilable { get; set; }
 
@@ -194,7 +194,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 }
                 catch (Exception ex)
                 {
-                    IsLauchError = true;
+                    IsLaunchError = true;
                     Log.Detailed.LogInformation("launch error : {0}", ex.Message);
                 }
 
