@@ -22,7 +22,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
         public string LatestProductLink { get; set; }
         public bool IsLaunchError { get; set; }
-        public Version LatestProductVersionAvilable { get; set; }
+        public Version LatestProductVersionAvailable { get; set; }
         public string LatestUpdateLink { get; set; }
         public bool IsPackagesUpdateAvailable { get; private set; }
         
@@ -106,7 +106,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             IsPackagesUpdateAvailable = true;
-                            LatestProductVersionAvilable = updatedAbVersion;
+                            LatestProductVersionAvailable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
                             LatestUpdateLink = abNodeFromReleaseInfo.Element(ns + "UpdatesLink") != null ? abNodeFromReleaseInfo.Element(ns + "UpdatesLink").Value.Trim() : string.Empty;
                             isUpdateAvailable = isInstallationMgrTool;
@@ -114,7 +114,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         else if (currentApplicationVersion < updatedAbVersion)
                         {
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
-                            LatestProductVersionAvilable = updatedAbVersion;
+                            LatestProductVersionAvailable = updatedAbVersion;
                             LatestProductLink = abNodeFromReleaseInfo.Element(ns + "Link") != null ? abNodeFromReleaseInfo.Element(ns + "Link").Value.Trim() : string.Empty;
                             isUpdateAvailable = true;
                         }

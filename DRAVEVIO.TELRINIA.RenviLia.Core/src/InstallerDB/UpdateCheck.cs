@@ -22,7 +22,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         public string LatestProductLink { get; set; }
         public bool IsLaunchError { get; set; }
 
-        public Version LatestProductVersionAvilable { get; set; }
+        public Version LatestProductVersionAvailable { get; set; }
 
         public string LatestUpdateLink { get; set; }
 
@@ -93,7 +93,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             //AB setup Launched Version is compatible for getting Latest updates
                             Log.Detailed.LogInformation("CheckForUpdate: Set up launched version is compatible for newer updates. Downloading only the updates for the launched set up.");
                             this.IsPackagesUpdateAvailable = true;
-                            this.LatestProductVersionAvilable = latestAbVersion;
+                            this.LatestProductVersionAvailable = latestAbVersion;
                             this.LatestProductLink = abInfonode.Element(ns + "Link") != null ? abInfonode.Element(ns + "Link").Value.Trim() : string.Empty;
                             this.LatestUpdateLink = abInfonode.Element(ns + "UpdatesLink") != null ? abInfonode.Element(ns + "UpdatesLink").Value.Trim() : string.Empty;
                             reLaunchtoOtherVersion = isInstallationMgrTool;
@@ -102,7 +102,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         {
                             //If Installed version is lower than Latest released version,We inform user for downloading latest version
                             Log.Detailed.LogInformation("CheckForUpdate: Downloading newer setup as the launched set up is older than the latest released set up.");
-                            this.LatestProductVersionAvilable = latestAbVersion;
+                            this.LatestProductVersionAvailable = latestAbVersion;
                             this.LatestProductLink = abInfonode.Element(ns + "Link") != null ? abInfonode.Element(ns + "Link").Value.Trim() : string.Empty;
                             reLaunchtoOtherVersion = true;
                         }
