@@ -1247,14 +1247,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <summary>
         /// Get the language ID that matches codesys V2.3 installers
         /// </summary>
-        /// <param name="insallerLangId"></param>
+        /// <param name="installerLangId"></param>
         /// <returns></returns>
-        private string GetCodesysV23MatchedLanguage(string insallerLangId)
+        private string GetCodesysV23MatchedLanguage(string installerLangId)
         {
             string languageSelection = string.Empty;
 
             //English then german then french then spanish then chinese
-            switch (insallerLangId)
+            switch (installerLangId)
             {
                 // This maps the LCID switch from GetLanguageID to the hex form that these
                 // installers expect. Chinese (/L2052) and any unknown switch fall back to the
