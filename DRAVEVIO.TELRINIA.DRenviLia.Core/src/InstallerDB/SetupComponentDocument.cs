@@ -1033,7 +1033,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     {
                         // Get Uninstall string for given 'ProductKey', first from <Setup_Uninstall> element, second from <Setup_InstallCheck> element.
                         // If both elements and their ProductKey element are empty, then log critical message.
-                        uninstallerLocationForSetupTool = this.GetUnintallCommandFromProductKey();
+                        uninstallerLocationForSetupTool = this.GetUninstallCommandFromProductKey();
                     }
 
                     //On occassions Uninstall_Arguments field may hold - sensitive ISS response file path.
@@ -1559,7 +1559,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// If both sources do not contain ProductKey, then log critical message.
         /// </summary>
         /// <returns>uninstall string, if exists; else, string Empty</returns>
-        private string GetUnintallCommandFromProductKey()
+        private string GetUninstallCommandFromProductKey()
         {
             var productKey = string.Empty;
 

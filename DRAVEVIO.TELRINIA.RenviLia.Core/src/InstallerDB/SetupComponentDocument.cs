@@ -1359,7 +1359,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             }
             else
             {
-                repairString = GetUnintallCommandFromProductKey();
+                repairString = GetUninstallCommandFromProductKey();
             }
 
             string additionalParams = string.Empty;
@@ -1912,7 +1912,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <summary>
         /// Gets the uninstall command for the product key of the component.
         /// </summary>
-        private string GetUnintallCommandFromProductKey()
+        private string GetUninstallCommandFromProductKey()
         {
             string productKey = string.Empty;
             string unInstallString = string.Empty;
