@@ -194,7 +194,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
         /// </summary>
         public bool IsPackagesXmlUpdatedWhenABLaucnhed
         {
-            // Stays false until UpdateCodesyInstalledPackagesToXml succeeds.
+            // Stays false until UpdateCodesysInstalledPackagesToXml succeeds.
             get;
             private set;
         }
@@ -276,7 +276,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
             return InstallerRepository.Instance.LoadIndividualPackageDescriptionXml();
         }
 
-        public void UpdateCodesyInstalledPackagesToXml()
+        public void UpdateCodesysInstalledPackagesToXml()
         {
             try
             {

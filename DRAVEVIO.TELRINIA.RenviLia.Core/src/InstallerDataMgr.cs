@@ -185,7 +185,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
             return InstallerRepository.Instance.LoadIndividualPackageDescriptionXml();
         }
 
-        public void UpdateCodesyInstalledPackagesToXml()
+        public void UpdateCodesysInstalledPackagesToXml()
         {
             try
             {

@@ -896,7 +896,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction)
             {
                 // Update the already installed packages existing in other locations into the inventry.xml
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
             }
 
             InstallerDataMgr.Instance.CreateRepository(InstallMode.Install, false);

@@ -719,7 +719,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
             {
                 // Collect installed Components that are not associated to a packge so that these componets
                 // are not uninstalled always during upgrade.
-                InstallerDataMgr.Instance.UpdateCodesyInstalledPackagesToXml();
+                InstallerDataMgr.Instance.UpdateCodesysInstalledPackagesToXml();
             }
 
             InstallerDataMgr.Instance.CreateRepository(InstallMode.Install
