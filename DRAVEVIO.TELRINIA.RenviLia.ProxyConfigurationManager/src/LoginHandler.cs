@@ -11,7 +11,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
         public byte[] UserSecuredDwp { get; private set; }
         public byte[] UserDomain { get; private set; }
         public NetworkCredential UserNetworkCredential { get; set; }
-        public const int NoOfAttempstToBeTried = 3;
+        public const int NoOfAttemptsToBeTried = 3;
         public bool IsLoginFormCancelled = false;
 
         public void LaunchLoginForm(string compDownloadLink)
@@ -22,11 +22,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
 
         /// <summary>
         /// Each failed but accepted-OK attempt recurses with the same form, so the form shows at
-        /// most NoOfAttempstToBeTried times (3). A null form does nothing.
+        /// most NoOfAttemptsToBeTried times (3). A null form does nothing.
         /// </summary>
         private void LaunchLoginForm(LoginForm loginFormInstance, string compDownloadLink)
         {
-            if (loginFormInstance != null && noOfAttempts < NoOfAttempstToBeTried)
+            if (loginFormInstance != null && noOfAttempts < NoOfAttemptsToBeTried)
             {
                 // The attempt number logged is zero-based, so the first showing logs "Attempt 0".
                 Log.Detailed.LogInformation("Attempt {0} : Launching login form for the user to enter login details manually.", noOfAttempts);

@@ -105,9 +105,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
   private void ShowManualProxyConfigRecursiveWhenFailed(ProxyConfigurationDialog proxyConfigFrm)
   {
 
-   // At most NoOfAttempstToBeTried dialogs are shown; the counter lives on the handler, so a
+   // At most NoOfAttemptsToBeTried dialogs are shown; the counter lives on the handler, so a
    // second call on the same instance continues from the previous count.
-   if (proxyConfigFrm != null && noOfAttempts < NoOfAttempstToBeTried)
+   if (proxyConfigFrm != null && noOfAttempts < NoOfAttemptsToBeTried)
    {
     // The counter starts at 0, so the attempts are logged as 0, 1 and 2.
     ErrorBase.WriteToLog(string.Format("Attempt {0} : Launching Proxy configuration form for the user to enter proxy settings manually.", noOfAttempts));
@@ -171,6 +171,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
   /// <summary>
   /// Used as an exclusive upper bound on noOfAttempts, giving three dialogs in total.
   /// </summary>
-  public const int NoOfAttempstToBeTried = 3;
+  public const int NoOfAttemptsToBeTried = 3;
  }
 }
