@@ -48,7 +48,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// </summary>
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
 
-        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpateRequestedXmlNode;
+        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpdateRequestedXmlNode;
 
         public StopReportingProgres OnStopProgressReported;
 
@@ -447,9 +447,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                         e.Cancel = true;
                         return;
                     }
-                    if (OnTreeViewUpateRequestedXmlNode != null)
+                    if (OnTreeViewUpdateRequestedXmlNode != null)
                     {
-                        OnTreeViewUpateRequestedXmlNode(compXmlNode);
+                        OnTreeViewUpdateRequestedXmlNode(compXmlNode);
                     }
                 }
                 Uninstallation(iComp);
