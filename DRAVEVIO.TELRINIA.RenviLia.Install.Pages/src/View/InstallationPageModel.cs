@@ -156,7 +156,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         }
 
         public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string result);
-        public StopReportingProgres OnStopPogressReported;
+        public StopReportingProgres OnStopProgressReported;
 
         public delegate void TreeViewUpdateRequestEventHandler(IXmlTreeModelNode compXmlNode);
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
@@ -700,12 +700,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         }
 
         /// <summary>
-        /// All cleanup here runs only when OnStopPogressReported has a subscriber. It mirrors the
+        /// All cleanup here runs only when OnStopProgressReported has a subscriber. It mirrors the
         /// silent branch of PrepareModelDataInSilentMode, so keep the two in step.
         /// </summary>
         private void installBgWorker_OnWorkerThreadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (OnStopPogressReported != null)
+            if (OnStopProgressReported != null)
             {
                 if (WzdWorkflowType.Equals(WizardWorkflowTypes.InstallCustomerPackages) && _isCustomerPackageInstalled)
                 {
@@ -733,7 +733,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 bool isCanceled = e.Cancelled;
                 string result = string.IsNullOrEmpty(errorMsg) && !isCanceled ? (e.Result != null ? e.Result.ToString() : String.Empty) : string.Empty;
 
-                OnStopPogressReported(errorMsg, isCanceled, result);
+                OnStopProgressReported(errorMsg, isCanceled, result);
             }
         }
 

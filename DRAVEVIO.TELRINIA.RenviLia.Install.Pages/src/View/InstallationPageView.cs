@@ -58,7 +58,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             this._controller.UpdateProgressStatusText = UpdateProgressStatusAction;
             // OnStopProgressReported shows dialogs and touches picInstall directly, so it too must
             // run on the UI thread.
-            this._controller.OnStopPogressReported = OnStopProgressReported;
+            this._controller.OnStopProgressReported = OnStopProgressReported;
 
             // This also wires the Load handler, so the tree is built when the control loads, not
             // in the constructor.
