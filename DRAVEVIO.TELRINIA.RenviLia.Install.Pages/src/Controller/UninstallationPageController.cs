@@ -50,7 +50,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
         public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpdateRequestedXmlNode;
 
-        public StopReportingProgres OnStopProgressReported;
+        public StopReportingProgress OnStopProgressReported;
 
         public ShowProxyLoginViewRequestHandler OnProxyLoginViewRequested;
 
@@ -66,7 +66,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
         public delegate void ShowProxyLoginViewRequestHandler(string compName, string errorDescription);
 
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string resultMsg);
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string resultMsg);
 
         public delegate void TreeViewUpdateRequestEventHandler(IComponentInstallData compXmlNode);
 

@@ -155,8 +155,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             return optList;
         }
 
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string result);
-        public StopReportingProgres OnStopProgressReported;
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string result);
+        public StopReportingProgress OnStopProgressReported;
 
         public delegate void TreeViewUpdateRequestEventHandler(IXmlTreeModelNode compXmlNode);
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
