@@ -275,7 +275,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {
         }
 
-        private ExitcodeStatus ExcecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
@@ -1163,9 +1163,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // is one. With no registry command, an exact-version install falls back to
                     // Uninstall.
                     if (registryUninstallString != string.Empty && uninstallCommandArgument != string.Empty)
-                        exitstatus = ExcecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
+                        exitstatus = ExecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
                     else if (registryUninstallString != string.Empty)
-                        exitstatus = ExcecuteUninstallCommand(registryUninstallString, false);
+                        exitstatus = ExecuteUninstallCommand(registryUninstallString, false);
                     else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                         return Uninstall();
 
@@ -1292,12 +1292,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         if (!string.IsNullOrEmpty(uninstallArgument))
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallCommand + "' with argument '" + uninstallArgument + "'");
-                            processResult = ExcecuteUninstallCommand(uninstallCommand, forProductionScenario, uninstallArgument);
+                            processResult = ExecuteUninstallCommand(uninstallCommand, forProductionScenario, uninstallArgument);
                         }
                         else
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallCommand + "'");
-                            processResult = ExcecuteUninstallCommand(uninstallCommand, forProductionScenario);
+                            processResult = ExecuteUninstallCommand(uninstallCommand, forProductionScenario);
                         }
                     }
 

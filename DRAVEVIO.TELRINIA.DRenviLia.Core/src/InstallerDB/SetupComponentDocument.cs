@@ -905,11 +905,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     if (repairString != string.Empty && additionalArgument != string.Empty)
                     {
-                        repairStatus = ExcecuteUninstallCommand(repairString + " " + additionalArgument, false);
+                        repairStatus = ExecuteUninstallCommand(repairString + " " + additionalArgument, false);
                     }
                     else if (repairString != string.Empty)
                     {
-                        repairStatus = ExcecuteUninstallCommand(repairString, false);
+                        repairStatus = ExecuteUninstallCommand(repairString, false);
                     }
                     else if (compCheckRes.CompInstallStatus == ComponentInstalledStatus.Installed)
                     {
@@ -1010,7 +1010,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.UninstallerLocation))
                     {
                         // The flag name aside, it is set only for a configured
-                        // UninstallerLocation. It makes ExcecuteUninstallCommand start the file
+                        // UninstallerLocation. It makes ExecuteUninstallCommand start the file
                         // directly instead of running it through cmd.exe.
                         isInstallerLocationForSetupToolPickedFromRegistry = true;
 
@@ -1062,12 +1062,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         if (!string.IsNullOrEmpty(uninstallationAdditionalArguments))
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallerLocationForSetupTool + "'" + " with argument '" + uninstallationAdditionalArguments + "'");
-                            uninstallationStatus = this.ExcecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry, uninstallationAdditionalArguments);
+                            uninstallationStatus = this.ExecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry, uninstallationAdditionalArguments);
                         }
                         else
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallerLocationForSetupTool + "'");
-                            uninstallationStatus = this.ExcecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry);
+                            uninstallationStatus = this.ExecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry);
                         }
                     }
 
@@ -1167,7 +1167,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <param name="uninstallCommand">The uninstall command.</param>
         /// <param name="arguments">The arguments.</param>
         /// <returns>Success if the exit code is zero; else, Fail</returns>
-        private ExitcodeStatus ExcecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
