@@ -547,7 +547,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     // The element is looked up in the installer package namespace; a Version
                     // element without that namespace is not found, and the result stays null.
                     XElement primaryTag = root.Elements(defaultNS + "Version").Select
-                        (nodeAtomationBuilber_version => nodeAtomationBuilber_version).FirstOrDefault();
+                        (abVersionNode => abVersionNode).FirstOrDefault();
                     if (primaryTag != null)
                     {
                         versionCheckVersion = primaryTag.Value.ToString().Trim();
