@@ -87,8 +87,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
         private IList<AutomationBuilderVersionExtended> GetHighestServiceAbVersion(AutomationBuilderVersionExtended abPrevProdObj)
         {
             // A build number above 0 marks a service release of the same major.minor.
-            return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbverOj => serviceReleaseAbverOj.VersionObj.Major == abPrevProdObj.VersionObj.Major
-            && serviceReleaseAbverOj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbverOj.VersionObj.Build > 0);
+            return LstABPrevProdVersion.ToList().FindAll(serviceReleaseAbVerObj => serviceReleaseAbVerObj.VersionObj.Major == abPrevProdObj.VersionObj.Major
+            && serviceReleaseAbVerObj.VersionObj.Minor == abPrevProdObj.VersionObj.Minor && serviceReleaseAbVerObj.VersionObj.Build > 0);
         }
 
 
