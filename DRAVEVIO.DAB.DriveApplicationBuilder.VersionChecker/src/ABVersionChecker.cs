@@ -60,22 +60,22 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">Id of the component which has to be validated, e.g. "6FBBE4F7-BCD8-4a66-8FE8-9CA61542B7A6".</param>
         /// <param name="compDescVersion">Version of the component, e.g. "1.0.0.0".</param>
-        /// <param name="compInsallCheckId">Installer check id, e.g. "{8ABCB16F-17B0-4491-8DA2-CF7E9D24EB6C}".</param>
+        /// <param name="compInstallCheckId">Installer check id, e.g. "{8ABCB16F-17B0-4491-8DA2-CF7E9D24EB6C}".</param>
         /// <param name="compInstallCheckVersion">Installer check version, e.g. "4.14.10.1".</param>
         /// <param name="compName">Component name.</param>
         /// <param name="compDesc">Component description.</param>
         /// <returns></returns>
         IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion,
-            string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+            string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
         {
             ErrorBase.Require(!string.IsNullOrEmpty(compDescId));
             ErrorBase.Require(!string.IsNullOrEmpty(compDescVersion));
-            ErrorBase.Require(!string.IsNullOrEmpty(compInsallCheckId));
+            ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckId));
             ErrorBase.Require(!string.IsNullOrEmpty(compInstallCheckVersion));
             ErrorBase.Require(!string.IsNullOrEmpty(compName));
             ErrorBase.Require(!typeOfComp.Equals(ComponentType.unknown), "Component Type is not specified.");
             
-            return new ComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
+            return new ComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
         }
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // Argument order differs by mode. The range compare takes the requested version first,
             // the plain compare takes the matched version first. A positive result means the
             // matched version is newer, and -2 is treated as not installed.
-            int result = isVersionRangeProvided == true ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+            int result = isVersionRangeProvided == true ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion) : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
             if (exact)
             {
                 return (result == 0) ? ComponentInstalledStatus.Installed : ComponentInstalledStatus.NotInstalled;
@@ -721,7 +721,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             }
             ErrorBase.Require(abDescXml != null);
             IList<AutomationBuilderProduct> lstAbProductInfo = abDescXml.GetInstallerDataMatchedInDistComp();
-            ErrorBase.Require(lstAbProductInfo.ToList().FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0,
+            ErrorBase.Require(lstAbProductInfo.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0).Count != 0,
                 "The Drive Application Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
             return;
         }

@@ -38,9 +38,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             get { return (string[])codesysfoldersToBedeleted.Clone(); }
         } 
 
-        public static string[] ProcessesToBeStoppedBeforUninstall
+        public static string[] ProcessesToBeStoppedBeforeUninstall
         {
-            get { return (string[])processesToBeStoppedBeforUninstall.Clone(); }
+            get { return (string[])processesToBeStoppedBeforeUninstall.Clone(); }
         } 
 
         public static string[] CodesysRegistryKeys32ToBeDeleted
@@ -80,8 +80,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         #region STATIC_DETAILS_FOR_MSI
 
         public static readonly string DocFolder = Utility.GetDocPath();
-        public static readonly string UnchecheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\UncheckedOptionSetModify.xsl");
-        public static readonly string ChecheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSetModify.xsl");
+        public static readonly string UncheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\UncheckedOptionSetModify.xsl");
+        public static readonly string CheckedOptionModifyStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSetModify.xsl");
         public static readonly string EliminateOptionWithNoComponentsSsPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\EliminateEmptyOptionNodes.xsl");
         public static readonly string CheckedOptionSetStyleSheetPath = Utility.GetCombinedPath(DocFolder, "StyleSheets\\CheckedOptionSet.xsl");
 
@@ -133,7 +133,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                                                                          @"HKEY_CURRENT_USER\Software\3S-Smart Software Solutions GmbH"
                                                                      };
 
-        private static readonly string[] processesToBeStoppedBeforUninstall =  { "GatewayService", "ServiceControl", "Gateway", "GatewaySysTray" };
+        private static readonly string[] processesToBeStoppedBeforeUninstall =  { "GatewayService", "ServiceControl", "Gateway", "GatewaySysTray" };
 
         private static readonly string[] codesysfoldersToBedeleted = {  
                                                                         @"%ProgramFiles%\3S Software\CODESYS V2.3",
@@ -297,7 +297,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// Expands %VAR% tokens, and on 64-bit Windows redirects a few tokens to their (x86) forms.
         /// Input without '%' is returned unchanged. Null input throws on Contains.
         /// </summary>
-        public static string ResolveEnvironmentVariabesInString(string inputUnresolvedString)
+        public static string ResolveEnvironmentVariablesInString(string inputUnresolvedString)
         {
             string resultantString = inputUnresolvedString;
             if (resultantString.Contains("%"))
@@ -600,7 +600,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 // Line breaks are removed before expansion, so entries read from multi-line config
                 // still resolve to a single path.
-                folderToDelete = ResolveEnvironmentVariabesInString(folderToDelete.Trim().Replace(Environment.NewLine, string.Empty));
+                folderToDelete = ResolveEnvironmentVariablesInString(folderToDelete.Trim().Replace(Environment.NewLine, string.Empty));
                 Log.Detailed.LogInformation("Trying to delete folder: {0}", folderToDelete);
                 if (!String.IsNullOrEmpty(folderToDelete))
                 {
@@ -648,7 +648,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 if (Utility.checkIfWindowsXp())
                     filePath = filePath.Replace(@"%ProgramData%", @"%ALLUSERSPROFILE%\Application Data");
 
-                filePath = ResolveEnvironmentVariabesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
+                filePath = ResolveEnvironmentVariablesInString(filePath.Trim().Replace(Environment.NewLine, string.Empty));
                 Log.Detailed.LogInformation("Trying to delete file: {0}", filePath);
                 if (!String.IsNullOrEmpty(filePath))
                 {

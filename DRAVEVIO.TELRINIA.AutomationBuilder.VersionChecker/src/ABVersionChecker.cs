@@ -98,24 +98,24 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// </summary>
         /// <param name="compDescId">The component id.</param>
         /// <param name="compDescVersion">The component version.</param>
-        /// <param name="compInsallCheckId">The component install check id.</param>
+        /// <param name="compInstallCheckId">The component install check id.</param>
         /// <param name="compInstallCheckVersion">The component install version.</param>
         /// <param name="compName">The component name.</param>
         /// <param name="compDesc">The component description.</param>
         /// <param name="typeOfComp">Component type.</param>
         /// <returns>Component info Object</returns>
-        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInsallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
+        IComponentInfo IVersionChecker.CreateComponentInfo(string compDescId, string compDescVersion, string compInstallCheckId, string compInstallCheckVersion, string compName, string compDesc, ComponentType typeOfComp)
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(compDescId));
             Log.Detailed.Require(!string.IsNullOrEmpty(compDescVersion));
-            Log.Detailed.Require(!string.IsNullOrEmpty(compInsallCheckId));
+            Log.Detailed.Require(!string.IsNullOrEmpty(compInstallCheckId));
             Log.Detailed.Require(!string.IsNullOrEmpty(compInstallCheckVersion));
             Log.Detailed.Require(!string.IsNullOrEmpty(compName));
             Log.Detailed.Require(typeOfComp != ComponentType.Unknown, "Component Type is not specified.");
 
             // This form checks by install id and version. The key file collection is passed as
             // null.
-            return new ComponentInfo(compDescId, compDescVersion, compInsallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
+            return new ComponentInfo(compDescId, compDescVersion, compInstallCheckId, compInstallCheckVersion, null, compName, compDesc, typeOfComp);
         }
 
         /// <summary>
@@ -698,7 +698,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             // result means the matched version is above the one being checked.
             int compareResult = isVersionRangeProvided
                                     ? VersionComparer.CompareVersionRangeResult(versionToBeChkd, matchedCompVersion)
-                                    : VersionComparer.ComapreVersionStrings(matchedCompVersion, versionToBeChkd);
+                                    : VersionComparer.CompareVersionStrings(matchedCompVersion, versionToBeChkd);
 
             if (exact)
             {
@@ -833,7 +833,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
             // Keeps the listed products whose version is not below the installed one; the count
             // must be non-zero.
-            abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.ComapreVersionStrings(abVersion, abProductObj.Version) <= 0);
+            abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0);
 
             Log.Detailed.Require(abProductMatchedVersionInfo.Count != 0, "The Automation Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
         }

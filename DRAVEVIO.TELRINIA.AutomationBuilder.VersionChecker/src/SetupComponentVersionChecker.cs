@@ -435,11 +435,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         // entry.
                         if (eachKey.Substring(0, eachKey.IndexOf('\\')).Trim().Contains(this.HKEY_LOCAL_MACHINE))
                         {
-                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValuLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
+                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValueLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
                         }
                         else
                         {
-                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValuLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
+                            regValue = DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities.RegistryUtility.GetRegistrykeyValueLocalMachineByPath(eachKey.Substring(eachKey.IndexOf('\\') + 1, (eachKey.Length - (eachKey.IndexOf('\\') + 1))));
                         }
                     }
 
@@ -580,7 +580,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                         }
                         else if (!string.IsNullOrEmpty(installedVersion.ToString()))
                         {
-                            compareRes = VersionComparer.ComapreVersionStrings(installedVersion.ToString(), version);
+                            compareRes = VersionComparer.CompareVersionStrings(installedVersion.ToString(), version);
                         }
                     }
 
@@ -707,7 +707,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     return ComponentInstalledStatus.SystemError;
                 }
 
-                int compareRes = isPredefinedMatchPatternFound ? CompareVersionRangeResult(version, this.compInstalledVersion) : VersionComparer.ComapreVersionStrings(installedVersion, version);
+                int compareRes = isPredefinedMatchPatternFound ? CompareVersionRangeResult(version, this.compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
                 logMessages.AppendLine(string.Format("Compare with version: {0}, Compare result: {1}",
                         isPredefinedMatchPatternFound ? this.compInstalledVersion.ToString() : installedVersion, compareRes));
 

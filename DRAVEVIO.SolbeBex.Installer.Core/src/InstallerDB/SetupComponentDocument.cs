@@ -204,7 +204,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 Log.Detailed.LogInformation("Starting to kill Gateway processes ");
                 // Processes are killed and waited on before files are deleted, so the files are
                 // not locked when deletion starts.
-                foreach (string procName in InstallerUtilities.ProcessesToBeStoppedBeforUninstall)
+                foreach (string procName in InstallerUtilities.ProcessesToBeStoppedBeforeUninstall)
                 {
                     foreach (Process proc in Process.GetProcessesByName(procName))
                     {
@@ -275,7 +275,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         {
         }
 
-        private ExitcodeStatus ExcecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
@@ -1163,9 +1163,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     // is one. With no registry command, an exact-version install falls back to
                     // Uninstall.
                     if (registryUninstallString != string.Empty && uninstallCommandArgument != string.Empty)
-                        exitstatus = ExcecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
+                        exitstatus = ExecuteUninstallCommand(registryUninstallString + " " + uninstallCommandArgument, false);
                     else if (registryUninstallString != string.Empty)
-                        exitstatus = ExcecuteUninstallCommand(registryUninstallString, false);
+                        exitstatus = ExecuteUninstallCommand(registryUninstallString, false);
                     else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.Installed)
                         return Uninstall();
 
@@ -1254,7 +1254,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         {
                             // This overwrites the description's location with the resolved path,
                             // so later calls see the expanded value.
-                            _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariabesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
+                            _componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariablesInString(_componentXml.Setup_Uninstall.UninstallerLocation);
                         }
 
                         if (File.Exists(_componentXml.Setup_Uninstall.UninstallerLocation.Trim()))
@@ -1281,7 +1281,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             int EndIndex = uninstallArgument.LastIndexOf("%");
                             int StartIndex = uninstallArgument.IndexOf("%");
                             string argumentReplaceString = uninstallArgument.Substring(StartIndex, EndIndex + 1 - StartIndex);
-                            string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariabesInString(argumentReplaceString);
+                            string argumentReplacedString = InstallerUtilities.ResolveEnvironmentVariablesInString(argumentReplaceString);
                             uninstallArgument = uninstallArgument.Replace(argumentReplaceString, argumentReplacedString);
                         }
                     }
@@ -1292,12 +1292,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         if (!string.IsNullOrEmpty(uninstallArgument))
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallCommand + "' with argument '" + uninstallArgument + "'");
-                            processResult = ExcecuteUninstallCommand(uninstallCommand, forProductionScenario, uninstallArgument);
+                            processResult = ExecuteUninstallCommand(uninstallCommand, forProductionScenario, uninstallArgument);
                         }
                         else
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallCommand + "'");
-                            processResult = ExcecuteUninstallCommand(uninstallCommand, forProductionScenario);
+                            processResult = ExecuteUninstallCommand(uninstallCommand, forProductionScenario);
                         }
                     }
 
@@ -1397,7 +1397,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                             filePath = fileObj.DestinationFolder;
                             if (filePath.Contains("%"))
                             {
-                                filePath = InstallerUtilities.ResolveEnvironmentVariabesInString(fileObj.DestinationFolder);
+                                filePath = InstallerUtilities.ResolveEnvironmentVariablesInString(fileObj.DestinationFolder);
                             }
                             // Path.Combine with one argument only concatenates. DestinationFolder
                             // must therefore end with a separator, as in "C:\Tool\" + "a.dll".

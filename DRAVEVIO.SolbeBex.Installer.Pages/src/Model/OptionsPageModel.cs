@@ -319,14 +319,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         /// <summary>
         /// this method checks if modification case exists
         /// </summary>
-        public bool CheckIfModificantionCaseExists()
+        public bool CheckIfModificationCaseExists()
         {
             // UI state must be saved into the current option set's Tag before the transforms below
             // read it. Otherwise the latest check changes would be ignored.
             SaveUIdata();
             //Get the uncheckedOptions to uninstall case.
             _componentsToUninstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(),
-          InstallerUtilities.UnchecheckedOptionModifyStyleSheetPath);
+          InstallerUtilities.UncheckedOptionModifyStyleSheetPath);
             var checkOptionsXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.CheckedOptionSetStyleSheetPath);
             // Components still needed by a checked option are removed from the uninstall list, so
             // a component shared by a kept and a dropped option stays installed.
@@ -335,7 +335,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             _componentsToUninstallInModifyXmlData = Utility.GetXslTransformedOutputData(_componentsToUninstallInModifyXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
 
             //Get the checked option to install case
-            _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.ChecheckedOptionModifyStyleSheetPath);
+            _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(CurrentOptionSetXmlInfo[SelectedOptionSetIndex].Tag.ToString(), InstallerUtilities.CheckedOptionModifyStyleSheetPath);
             //Remove options without components
             _componentsToInstallInModifyXmlData = Utility.GetXslTransformedOutputData(_componentsToInstallInModifyXmlData, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
             //get the components to uninstall and get the option to uninstall list.

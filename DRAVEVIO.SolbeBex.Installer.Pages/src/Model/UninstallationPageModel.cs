@@ -676,7 +676,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                     {
                     // Environment variables are expanded only for entries that contain '%'. Other
                     // entries are passed through as literal paths.
-                    if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(folder),true);
+                    if (folder.Contains('%')) Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariablesInString(folder),true);
                     else Utility.DeleteFolder(folder,true);
                         countRemovedFolders++;
                     }
@@ -804,19 +804,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
 
             // Each check may set cancelClicked through ref. The first one the user cancels ends
             // the sequence, and the remaining checks are not shown.
-            Utility.ShowMsgIfCodeSysInstanceRuning(Properties.Resources.AB_Codesys_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfCodeSysInstanceRunning(Properties.Resources.AB_Codesys_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfGatewayInstanceRuning(Properties.Resources.AB_Gateway_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfGatewayInstanceRunning(Properties.Resources.AB_Gateway_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;
             }
 
-            Utility.ShowMsgIfOPCConfigInstanceRuning(Properties.Resources.AB_OPCConfig_Running_Message, out cancelClicked);
+            Utility.ShowMsgIfOPCConfigInstanceRunning(Properties.Resources.AB_OPCConfig_Running_Message, out cancelClicked);
             if (cancelClicked == true)
             {
                 return cancelClicked;

@@ -431,17 +431,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private bool CheckRunningProcessForCodesys ()
         {
             var isCodesyProcessRunning = false;
-            Utility.ShowMsgIfCodeSysInstanceRuning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfGatewayInstanceRuning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfOPCConfigInstanceRuning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
+            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
             if ( isCodesyProcessRunning )
             {
                 return true;
@@ -809,7 +809,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 {
                     if (WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                     {
-                        _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
+                        _installerSetupBackupData.PrepareSetUpBackUpForIntermediateInstall();
                     }
                 }
             }

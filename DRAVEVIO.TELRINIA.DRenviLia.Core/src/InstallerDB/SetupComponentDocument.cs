@@ -384,7 +384,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                 Log.Detailed.LogInformation("Starting to kill Gateway processes ");
                 // kill gateway service
-                foreach (string processName in InstallerUtilities.ProcessesToBeStoppedBeforUninstall)
+                foreach (string processName in InstallerUtilities.ProcessesToBeStoppedBeforeUninstall)
                 {
                     foreach (Process process in Process.GetProcessesByName(processName))
                     {
@@ -472,7 +472,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                             if (fileDestinationPath.Contains("%"))
                             {
-                                fileDestinationPath = InstallerUtilities.ResolveEnvironmentVariabesInString(file.DestinationFolder);
+                                fileDestinationPath = InstallerUtilities.ResolveEnvironmentVariablesInString(file.DestinationFolder);
                             }
 
                             // Combine is given a single concatenated string. DestinationFolder
@@ -905,11 +905,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     if (repairString != string.Empty && additionalArgument != string.Empty)
                     {
-                        repairStatus = ExcecuteUninstallCommand(repairString + " " + additionalArgument, false);
+                        repairStatus = ExecuteUninstallCommand(repairString + " " + additionalArgument, false);
                     }
                     else if (repairString != string.Empty)
                     {
-                        repairStatus = ExcecuteUninstallCommand(repairString, false);
+                        repairStatus = ExecuteUninstallCommand(repairString, false);
                     }
                     else if (compCheckRes.CompInstallStatus == ComponentInstalledStatus.Installed)
                     {
@@ -1010,7 +1010,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrWhiteSpace(this._componentXml.Setup_Uninstall.UninstallerLocation))
                     {
                         // The flag name aside, it is set only for a configured
-                        // UninstallerLocation. It makes ExcecuteUninstallCommand start the file
+                        // UninstallerLocation. It makes ExecuteUninstallCommand start the file
                         // directly instead of running it through cmd.exe.
                         isInstallerLocationForSetupToolPickedFromRegistry = true;
 
@@ -1018,7 +1018,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         {
                             // The resolved location is written back into the component XML object,
                             // so later calls see the expanded path.
-                            this._componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariabesInString(this._componentXml.Setup_Uninstall.UninstallerLocation);
+                            this._componentXml.Setup_Uninstall.UninstallerLocation = InstallerUtilities.ResolveEnvironmentVariablesInString(this._componentXml.Setup_Uninstall.UninstallerLocation);
                         }
 
                         if (File.Exists(this._componentXml.Setup_Uninstall.UninstallerLocation.Trim()))
@@ -1033,7 +1033,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     {
                         // Get Uninstall string for given 'ProductKey', first from <Setup_Uninstall> element, second from <Setup_InstallCheck> element.
                         // If both elements and their ProductKey element are empty, then log critical message.
-                        uninstallerLocationForSetupTool = this.GetUnintallCommandFromProductKey();
+                        uninstallerLocationForSetupTool = this.GetUninstallCommandFromProductKey();
                     }
 
                     //On occassions Uninstall_Arguments field may hold - sensitive ISS response file path.
@@ -1051,7 +1051,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             int indexOfEndPercent = uninstallationAdditionalArguments.LastIndexOf("%");
                             int indexOfStartPercent = uninstallationAdditionalArguments.IndexOf("%");
                             string toBeResolvedString = uninstallationAdditionalArguments.Substring(indexOfStartPercent, (indexOfEndPercent + 1) - indexOfStartPercent);
-                            string resolvedString = Utilities.InstallerUtilities.ResolveEnvironmentVariabesInString(toBeResolvedString);
+                            string resolvedString = Utilities.InstallerUtilities.ResolveEnvironmentVariablesInString(toBeResolvedString);
                             uninstallationAdditionalArguments = uninstallationAdditionalArguments.Replace(toBeResolvedString, resolvedString);
                         }
                     }
@@ -1062,12 +1062,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         if (!string.IsNullOrEmpty(uninstallationAdditionalArguments))
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallerLocationForSetupTool + "'" + " with argument '" + uninstallationAdditionalArguments + "'");
-                            uninstallationStatus = this.ExcecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry, uninstallationAdditionalArguments);
+                            uninstallationStatus = this.ExecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry, uninstallationAdditionalArguments);
                         }
                         else
                         {
                             Log.Detailed.LogInformation("Start uninstallation command '" + uninstallerLocationForSetupTool + "'");
-                            uninstallationStatus = this.ExcecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry);
+                            uninstallationStatus = this.ExecuteUninstallCommand(uninstallerLocationForSetupTool, isInstallerLocationForSetupToolPickedFromRegistry);
                         }
                     }
 
@@ -1167,7 +1167,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <param name="uninstallCommand">The uninstall command.</param>
         /// <param name="arguments">The arguments.</param>
         /// <returns>Success if the exit code is zero; else, Fail</returns>
-        private ExitcodeStatus ExcecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
@@ -1247,14 +1247,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <summary>
         /// Get the language ID that matches codesys V2.3 installers
         /// </summary>
-        /// <param name="insallerLangId"></param>
+        /// <param name="installerLangId"></param>
         /// <returns></returns>
-        private string GetCodesysV23MatchedLanguage(string insallerLangId)
+        private string GetCodesysV23MatchedLanguage(string installerLangId)
         {
             string languageSelection = string.Empty;
 
             //English then german then french then spanish then chinese
-            switch (insallerLangId)
+            switch (installerLangId)
             {
                 // This maps the LCID switch from GetLanguageID to the hex form that these
                 // installers expect. Chinese (/L2052) and any unknown switch fall back to the
@@ -1559,7 +1559,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// If both sources do not contain ProductKey, then log critical message.
         /// </summary>
         /// <returns>uninstall string, if exists; else, string Empty</returns>
-        private string GetUnintallCommandFromProductKey()
+        private string GetUninstallCommandFromProductKey()
         {
             var productKey = string.Empty;
 

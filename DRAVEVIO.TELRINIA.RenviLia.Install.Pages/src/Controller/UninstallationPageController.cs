@@ -48,9 +48,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// </summary>
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
 
-        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpateRequestedXmlNode;
+        public TreeViewUpdateRequestEventHandlerXmlNode OnTreeViewUpdateRequestedXmlNode;
 
-        public StopReportingProgres OnStopProgressReported;
+        public StopReportingProgress OnStopProgressReported;
 
         public ShowProxyLoginViewRequestHandler OnProxyLoginViewRequested;
 
@@ -66,7 +66,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
 
         public delegate void ShowProxyLoginViewRequestHandler(string compName, string errorDescription);
 
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string resultMsg);
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string resultMsg);
 
         public delegate void TreeViewUpdateRequestEventHandler(IComponentInstallData compXmlNode);
 
@@ -447,9 +447,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                         e.Cancel = true;
                         return;
                     }
-                    if (OnTreeViewUpateRequestedXmlNode != null)
+                    if (OnTreeViewUpdateRequestedXmlNode != null)
                     {
-                        OnTreeViewUpateRequestedXmlNode(compXmlNode);
+                        OnTreeViewUpdateRequestedXmlNode(compXmlNode);
                     }
                 }
                 Uninstallation(iComp);
@@ -886,7 +886,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
                         // Only entries containing % are expanded. Other entries are passed as
                         // written.
                         if (customFolder.Contains('%'))
-                            Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariabesInString(customFolder), true);
+                            Utility.DeleteFolder(InstallerUtilities.ResolveEnvironmentVariablesInString(customFolder), true);
                         else
                             Utility.DeleteFolder(customFolder, true);
                         // This counts folders attempted, so the method returns true unless an

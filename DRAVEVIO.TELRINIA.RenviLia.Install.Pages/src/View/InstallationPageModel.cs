@@ -155,8 +155,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             return optList;
         }
 
-        public delegate void StopReportingProgres(string errorMsg, bool isCanceled, string result);
-        public StopReportingProgres OnStopPogressReported;
+        public delegate void StopReportingProgress(string errorMsg, bool isCanceled, string result);
+        public StopReportingProgress OnStopProgressReported;
 
         public delegate void TreeViewUpdateRequestEventHandler(IXmlTreeModelNode compXmlNode);
         public TreeViewUpdateRequestEventHandler OnTreeViewUpdateRequested;
@@ -432,21 +432,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         {
             bool isInstanceRunning = false;
 
-            Utility.ShowMsgIfCodeSysInstanceRuning(Resources.AB_Codesys_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfCodeSysInstanceRunning(Resources.AB_Codesys_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
                 return true;
             }
 
-            Utility.ShowMsgIfGatewayInstanceRuning(Resources.AB_Gateway_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfGatewayInstanceRunning(Resources.AB_Gateway_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
                 return true;
             }
 
-            Utility.ShowMsgIfOPCConfigInstanceRuning(Resources.AB_OPCConfig_Running_Message, out isInstanceRunning);
+            Utility.ShowMsgIfOPCConfigInstanceRunning(Resources.AB_OPCConfig_Running_Message, out isInstanceRunning);
 
             if (isInstanceRunning)
             {
@@ -700,12 +700,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         }
 
         /// <summary>
-        /// All cleanup here runs only when OnStopPogressReported has a subscriber. It mirrors the
+        /// All cleanup here runs only when OnStopProgressReported has a subscriber. It mirrors the
         /// silent branch of PrepareModelDataInSilentMode, so keep the two in step.
         /// </summary>
         private void installBgWorker_OnWorkerThreadCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (OnStopPogressReported != null)
+            if (OnStopProgressReported != null)
             {
                 if (WzdWorkflowType.Equals(WizardWorkflowTypes.InstallCustomerPackages) && _isCustomerPackageInstalled)
                 {
@@ -733,7 +733,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                 bool isCanceled = e.Cancelled;
                 string result = string.IsNullOrEmpty(errorMsg) && !isCanceled ? (e.Result != null ? e.Result.ToString() : String.Empty) : string.Empty;
 
-                OnStopPogressReported(errorMsg, isCanceled, result);
+                OnStopProgressReported(errorMsg, isCanceled, result);
             }
         }
 
@@ -816,7 +816,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     {
                         if (_installerSetupBackupData != null)
                         {
-                            _installerSetupBackupData.PreapreSetUpBackUpForIntermediateInstall();
+                            _installerSetupBackupData.PrepareSetUpBackUpForIntermediateInstall();
                         }
 
                         break;
