@@ -82,19 +82,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 && model.PreviousModel.GetType() == typeof(UninstallationPageModel))
             {
                 wPageModel = model.FindPreviousPageModel(typeof(UninstallationPageModel));
-                UninstallationPageModel wUnnstgModel = (UninstallationPageModel)wPageModel;
-                SetInstallerStatusInFinishPageModel(wUnnstgModel);
+                UninstallationPageModel uninstallationPageModel = (UninstallationPageModel)wPageModel;
+                SetInstallerStatusInFinishPageModel(uninstallationPageModel);
                 PrepareUninstallTreeView(ref wPageModel);
             }
             else if ((model.PreviousModel != null)
                 && model.PreviousModel.GetType() == typeof(InstallationPageModel))                
             {
                 wPageModel = model.FindPreviousPageModel(typeof(InstallationPageModel));
-                InstallationPageModel wInstlgModel = (InstallationPageModel)wPageModel;
+                InstallationPageModel installationPageModel = (InstallationPageModel)wPageModel;
 
                 // When the installation page produced no tree nodes, only the uninstall result is
                 // shown and its status is the only one copied.
-                if (!wInstlgModel.IsInstallationXmlTreeNodesEmpty)
+                if (!installationPageModel.IsInstallationXmlTreeNodesEmpty)
                 {
                     SetInstallerStatusInFinishPageModel(wPageModel);
                     PrepareInstallTreeView(ref wPageModel, WizardPageType.InstallationPage);
@@ -123,9 +123,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 && model.PreviousModel.GetType() == typeof(DownloadIntegrityExtractModel))
             {
                 wPageModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
-                DownloadIntegrityExtractModel wDnltModel = (DownloadIntegrityExtractModel)wPageModel;
+                DownloadIntegrityExtractModel downloadPageModel = (DownloadIntegrityExtractModel)wPageModel;
 
-                SetInstallerStatusInFinishPageModel(wDnltModel);
+                SetInstallerStatusInFinishPageModel(downloadPageModel);
                 PrepareInstallTreeView(ref wPageModel, WizardPageType.PackageDownloadExtractionPage);
             }
             else
@@ -202,8 +202,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             else if (typeof(UninstallationPageModel) == model.PreviousModel.GetType())
             {
                 AbstractPageModel wPageModel = model.FindPreviousPageModel(typeof(UninstallationPageModel));
-                UninstallationPageModel wUnnstgModel = (UninstallationPageModel)wPageModel;
-                SetInstallerStatusInFinishPageModel(wUnnstgModel);
+                UninstallationPageModel uninstallationPageModel = (UninstallationPageModel)wPageModel;
+                SetInstallerStatusInFinishPageModel(uninstallationPageModel);
                 PrepareUninstallTreeView(ref wPageModel);
             }
             else
