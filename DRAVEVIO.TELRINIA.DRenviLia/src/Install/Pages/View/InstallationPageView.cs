@@ -68,11 +68,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 {
 
                     pageModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
-                    DownloadIntegrityExtractModel dLDNdIntegrityVerDModel = pageModel as DownloadIntegrityExtractModel;
-                    string outputXmlDataOfDownloadAndIntegrityPage = dLDNdIntegrityVerDModel.OutputXmlData;
-                    model.IsSetupReqRestartOnFinish = dLDNdIntegrityVerDModel.IsSetupReqRestartOnFinish;
-                    model.IsSetupReqForceRestart = dLDNdIntegrityVerDModel.IsSetupReqForceRestart;
-                    model.IsSetupProcessAborted = dLDNdIntegrityVerDModel.IsSetupProcessAborted;
+                    DownloadIntegrityExtractModel downloadIntegrityModel = pageModel as DownloadIntegrityExtractModel;
+                    string outputXmlDataOfDownloadAndIntegrityPage = downloadIntegrityModel.OutputXmlData;
+                    model.IsSetupReqRestartOnFinish = downloadIntegrityModel.IsSetupReqRestartOnFinish;
+                    model.IsSetupReqForceRestart = downloadIntegrityModel.IsSetupReqForceRestart;
+                    model.IsSetupProcessAborted = downloadIntegrityModel.IsSetupProcessAborted;
 
                     // get It from previous page model
                     this.model.XmlTvModel = new XmlTreeModel();
@@ -83,9 +83,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                             WizardWorkflowTypes.DeveloperInstall == this.model.WzdWorkflowType)
                 {
                     pageModel = this.model.FindPreviousPageModel(typeof(OptionsPageModel));
-                    OptionsPageModel optPagePageModel = (OptionsPageModel)pageModel;
-                    int CurSelectedOptionId = optPagePageModel.SelectedOptionSetIndex;
-                    string outputXmlDataOfOptionPage = optPagePageModel.CurrentOptionSetXmlInfo[CurSelectedOptionId].Tag.ToString();
+                    OptionsPageModel optionsPageModel = (OptionsPageModel)pageModel;
+                    int selOptionSetIndex = optionsPageModel.SelectedOptionSetIndex;
+                    string outputXmlDataOfOptionPage = optionsPageModel.CurrentOptionSetXmlInfo[selOptionSetIndex].Tag.ToString();
 
                     // Two XSL passes run in this order: first the checked-option stylesheet, then
                     // the one that drops options with no components. The second pass works on the
