@@ -122,13 +122,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             {
                 // In Modify, the tree model is rebuilt on every load from the options page data.
                 // If no options page model is found, the earlier XmlTvModel is kept.
-                AbstractPageModel _model = model.FindPreviousPageModel(typeof(OptionsPageModel));
+                AbstractPageModel prevAbsPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
 
-                if (_model != null)
+                if (prevAbsPageModel != null)
                 {
-                    OptionsPageModel opionsModel = (OptionsPageModel)_model;
+                    OptionsPageModel prevModel = (OptionsPageModel)prevAbsPageModel;
                     model.XmlTvModel = new Wizard.Common.XmlModel.XmlTreeModel();
-                    model.XmlTvModel.LoadFromXmlData(opionsModel.ComponentsToUninstallInModifyXmlData, 
+                    model.XmlTvModel.LoadFromXmlData(prevModel.ComponentsToUninstallInModifyXmlData, 
                         Wizard.Common.XmlModel.InstallationMode.Uninstall, null);
                 }
             }
