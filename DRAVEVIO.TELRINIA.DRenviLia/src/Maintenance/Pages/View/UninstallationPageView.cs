@@ -159,7 +159,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 {
                     if (model.FindPreviousPageModel(typeof(OptionsPageModel)) != null)
                     {
-                        AbstractPageModel pageModel = (AbstractPageModel)
+                        AbstractPageModel pageModel =
                             model.FindPreviousPageModel(typeof(OptionsPageModel));
 
                         OptionsPageModel optionModel = (OptionsPageModel)pageModel;
