@@ -437,16 +437,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             // progress value outside Minimum..Maximum, so one bad report only skips that update.
             try {
 
-                double recievedSize = ConvertBytesToMegaBytes(recvdSize);
+                double receivedSize = ConvertBytesToMegaBytes(recvdSize);
                 double totalSizeInMb = ConvertBytesToMegaBytes(totalSize);
 
-                recievedSize = Math.Round(recievedSize, 2, MidpointRounding.AwayFromZero);
+                receivedSize = Math.Round(receivedSize, 2, MidpointRounding.AwayFromZero);
                 totalSizeInMb = Math.Round(totalSizeInMb, 2, MidpointRounding.AwayFromZero);
                 
                 // Sizes are rounded to two decimals before display, so "1572864" and "5242880"
                 // show as 1.5 of 5. GetValue runs on the UI thread, and Invoke blocks this caller
                 // until it returns.
-                this.Invoke(new Action<double, double>(GetValue), recievedSize, totalSizeInMb);
+                this.Invoke(new Action<double, double>(GetValue), receivedSize, totalSizeInMb);
 
                 // Maximum is reset only when the total differs from the last one applied. A total
                 // of 0, or one that does not parse as an int (above int.MaxValue bytes, about 2
