@@ -171,28 +171,28 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
             // whose exact type is OptionXmlTreeModelNode count, so subclasses and options below
             // any other node are never reached. In Update mode the roots are package nodes, so the
             // list is empty.
-            List<IXmlTreeModelNode> nodelList = new List<IXmlTreeModelNode>();
+            List<IXmlTreeModelNode> nodeList = new List<IXmlTreeModelNode>();
 
             // XmlModelNodes is null until a load method has run, so calling this earlier throws.
             this.XmlModelNodes.ToList().ForEach(xmlModelNode =>
             {
                 if ((xmlModelNode.GetType()) == typeof(OptionXmlTreeModelNode))
                 {
-                    AddOption(xmlModelNode, nodelList);
+                    AddOption(xmlModelNode, nodeList);
                 }
             });
-            return nodelList;
+            return nodeList;
         }
 
-        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodelList)
+        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodeList)
         {
             if (optionNode == null)
                 return;
 
             // A duplicate ID is not added again, but its sub-options are still visited.
-            if (!nodelList.Any(x => x.ID == optionNode.ID))
+            if (!nodeList.Any(x => x.ID == optionNode.ID))
             {
-                nodelList.Add(optionNode);
+                nodeList.Add(optionNode);
             }
 
             if (optionNode.Children != null)
@@ -202,7 +202,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                     var subOptions = optionNode.Children.ToList().FindAll(x => x.GetType() == typeof(OptionXmlTreeModelNode));
                     subOptions.ForEach(subOption =>
                         {
-                            AddOption(subOption, nodelList);
+                            AddOption(subOption, nodeList);
                         });
                 }
             }
