@@ -59,7 +59,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// serialized text is replaced with the second. This includes element names and any text
         /// content.
         /// </summary>
-        private const string _optioinDesc = "OptionDescriptions";
+        private const string _optionDesc = "OptionDescriptions";
         private const string _options = "Options";
         private readonly Object _statusLock = new Object();
         /// <summary>
@@ -399,7 +399,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
 
                     if (isWorkFlowDownloadOffleData)
                     {
-                        this.OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optioinDesc, _options);
+                        this.OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optionDesc, _options);
                     }
                     else
                     {
