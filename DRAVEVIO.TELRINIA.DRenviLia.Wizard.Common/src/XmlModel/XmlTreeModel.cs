@@ -371,7 +371,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// <summary>
         /// Used to create the output data based on user input and package information
         /// </summary>
-        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             // Rebuilds the whole document from the tree. The result goes to OptionSetXmlInfo.Tag
             // or UpdatePackageXmlInfo, and nothing is written to disk.
@@ -397,7 +397,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                         nodeIndex++;
                     });
 
-                    if (isWorkFlowDownloadOffleData)
+                    if (isWorkFlowDownloadOfflineData)
                     {
                         this.OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optionDesc, _options);
                     }
@@ -432,14 +432,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// <summary>
         /// Used to create the output data based on user input and package information
         /// </summary>
-        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             Log.Detailed.Require(!String.IsNullOrEmpty(xmlFileFullPath));
 
             OutputXmlFileFullPath = xmlFileFullPath;
 
             // Must run first, because the switch below reads the text it has just produced.
-            this.SaveAsXmlRawData(installMode, isWorkFlowDownloadOffleData);
+            this.SaveAsXmlRawData(installMode, isWorkFlowDownloadOfflineData);
 
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)
