@@ -25,7 +25,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
     private const string _abFolderName = "DriveApplicationBuilderSetup";
     private const string _abSetupFolderName = "Setup";
 
-    private const string _optioinDesc = "OptionDescriptions";
+    private const string _optionDesc = "OptionDescriptions";
     private const string _options = "Options";
 
     private const string _abPackagesFolder = "Packages";
@@ -404,7 +404,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         foreach (DirectoryInfo subdir in dirs)
         {
           // OptionDescriptions is renamed to Options at every depth, not only at the top level.
-          string folderName = (subdir.Name == _optioinDesc) ? _options : subdir.Name;
+          string folderName = (subdir.Name == _optionDesc) ? _options : subdir.Name;
           string temppath = Path.Combine(destDirName, folderName);
           CopyDirectories(subdir.FullName, temppath, copySubDirs);
         }
