@@ -738,10 +738,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
         }
 
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult componentResult = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(),
-                ComponentVersion.Trim(), InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
+            IComponentResult componentResult = _versionChecker.CheckIfComponentInstalled(componentId.Trim(),
+                componentVersion.Trim(), InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
             
             // A missing checker result maps to Unknown, not NotInstalled.
             return componentResult != null ? componentResult.CompInstallStatus : ComponentInstalledStatus.Unknown;
