@@ -498,9 +498,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
             // First() throws if no default option set shares its name with the offline tree's
             // option set. The name is read even when the offline XML file is missing.
-            OptionSetXmlModel offlineOptSetXmlModl = _model.DefaultOptionSetXmlInfo.Where(x => x.Name.Equals(_model.XmlTvModel.OptionSetXmlInfo.Name)).First();
+            OptionSetXmlModel offlineOptSetXmlModel = _model.DefaultOptionSetXmlInfo.Where(x => x.Name.Equals(_model.XmlTvModel.OptionSetXmlInfo.Name)).First();
             _model.OfflineXmlTreeModel = new XmlTreeModel();
-            _model.OfflineXmlTreeModel.LoadFromXmlData(offlineOptSetXmlModl.Tag.ToString(), InstallationMode.Install, null);
+            _model.OfflineXmlTreeModel.LoadFromXmlData(offlineOptSetXmlModel.Tag.ToString(), InstallationMode.Install, null);
             // Only the offline tree's option set is kept, so the option set list has exactly one
             // entry in offline mode.
             _model.DefaultOptionSetXmlInfo = new List<OptionSetXmlModel> { _model.XmlTvModel.OptionSetXmlInfo };
@@ -841,7 +841,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
         }
         private ComponentInstalledStatus GetComponentInstallStatus(IComponentResult result, IInstallerComponent component)
         {
-            ComponentInstalledStatus compInstallstatus = result.CompInstallStatus;
+            ComponentInstalledStatus compInstallStatus = result.CompInstallStatus;
             try
             {
                 // Update check scenario
@@ -870,7 +870,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             {
                 Log.Detailed.LogInformation("Failed to determine the install status of package using Install Package feature of Installation Manager");
             }
-            return compInstallstatus;
+            return compInstallStatus;
         }
         /// <summary>
         /// Return image name for component based on download and install status
