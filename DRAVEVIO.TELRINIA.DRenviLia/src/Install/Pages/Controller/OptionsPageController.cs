@@ -1519,7 +1519,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // The two IDs name the option nodes whose checked children are counted.
                 Guid zenonEditionParentId = new Guid("{ee5d68d8-133f-4e33-869a-1c7064b53d1f}");
                 Guid zenonComponentEnabled = new Guid("{257730b8-94c8-4063-b7cb-d91f98c01158}");
-                var zenOnEdition = 0;
+                var zenonEditionCnt = 0;
                 var zenonComponentEnabledCnt = 0;
 
                 //Check other restrictons here
@@ -1532,7 +1532,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                             // Only the checked direct children are counted. If an option ID occurs
                             // in several root nodes' lists, the last match overwrites the earlier
                             // count.
-                            zenOnEdition = option.Children.Count(x => x.IsChecked);
+                            zenonEditionCnt = option.Children.Count(x => x.IsChecked);
                         }
                         else if (option.ID == zenonComponentEnabled)
                         {
@@ -1544,7 +1544,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // Rejects the selection when both edition groups have a checked child, or either
                 // group has more than one. For example, 1 and 0 passes, 1 and 1 fails, and 2 and 0
                 // fails.
-                if ((zenOnEdition != 0 && zenonComponentEnabledCnt != 0) || ((zenOnEdition > 1) || zenonComponentEnabledCnt > 1))
+                if ((zenonEditionCnt != 0 && zenonComponentEnabledCnt != 0) || ((zenonEditionCnt > 1) || zenonComponentEnabledCnt > 1))
                 {
                     Utility.ShowErrorDialog(Resources.Err_Msg_MutlipleZenonEditionsSelected, null);
                     return false;
