@@ -1360,8 +1360,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                     //Update matched component details
                     foreach (IXmlTreeModelNode child in optItem.Children)
                     {
-                        bool compmatch = matchedOpt.Children.ToList().Any(x => x.ID == child.ID && x.Version == child.Version);
-                        if (compmatch)
+                        bool compMatch = matchedOpt.Children.ToList().Any(x => x.ID == child.ID && x.Version == child.Version);
+                        if (compMatch)
                         {
                             IXmlTreeModelNode matchedComp = matchedOpt.Children.ToList().FirstOrDefault(x => x.ID == child.ID && x.Version == child.Version);
                             child.Name = matchedComp.Name;
