@@ -2058,8 +2058,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <returns>bool based on AbortRetryIgnore result</returns>
         public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrenInstallation)
         {
-            bool hasseAppRunning = IsInstanceRunning();
-            if (hasseAppRunning)
+            bool isInstanceRunning = IsInstanceRunning();
+            if (isInstanceRunning)
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
 
