@@ -1320,10 +1320,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// To do inter process communication. Allow only one instance of application to be running
         /// in UM profiles.
         /// </summary>
-        /// <param name="erromessageToDisplay">string to be displayed if the application has another instance
+        /// <param name="errorMessageToDisplay">string to be displayed if the application has another instance
         /// with same service profiles</param>
         /// <returns>If application is running returns false else returns true</returns>
-        public static bool IsAppFirstInstance(string erromessageToDisplay)
+        public static bool IsAppFirstInstance(string errorMessageToDisplay)
         {
             bool eventCreated = false;
 
@@ -1391,8 +1391,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             // error dialog and the caller should not continue.
             if(!eventCreated)
             {
-                Log.Detailed.LogInformation(erromessageToDisplay);
-                Utility.ShowErrorDialog(erromessageToDisplay, null);
+                Log.Detailed.LogInformation(errorMessageToDisplay);
+                Utility.ShowErrorDialog(errorMessageToDisplay, null);
             }
             return eventCreated;
         }
