@@ -2056,7 +2056,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// </summary>
         /// <param name="msg">msg to be passed</param>
         /// <returns>bool based on AbortRetryIgnore result</returns>
-        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             bool isInstanceRunning = IsInstanceRunning();
             if (isInstanceRunning)
@@ -2070,31 +2070,31 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                         // Retry re-runs the whole check, which may show the dialog again. The
                         // nested call's outcome becomes this call's outcome, so recursion depth
                         // grows with every Retry the user presses.
-                        return (isUserAbortedCurrenInstallation = ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
                         // Ignore lets installation continue while the program is still running.
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
 
             // Any other dialog result, such as closing the box, and the case where nothing is
             // running, both report "not aborted".
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dialog message if Package mgr instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
         {
             bool packageMgrRunning = CheckIfPackageManagerInstanceRunning();
             if (packageMgrRunning)
@@ -2108,27 +2108,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                         // The recursive call does not pass includeSilentPackageManager. That flag
                         // is not read anywhere in this method;
                         // CheckIfPackageManagerInstanceRunning always checks both executables.
-                        return (isUserAbortedCurrenInstallation = ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dilaog message if codesys instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfCodeSysInstanceRunning())
             {
@@ -2138,27 +2138,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dilaog message if gateway instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfGatewayInstanceRunning())
             {
@@ -2168,20 +2168,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
 
                 }
             }
 
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
@@ -2263,9 +2263,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// shows the dialog if opcconfig instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfOPCConfigInstanceRunning())
             {
@@ -2275,20 +2275,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
 
                 }
             }
 
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
