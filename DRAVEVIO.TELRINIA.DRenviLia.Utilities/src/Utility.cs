@@ -722,11 +722,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                     // The destination keeps the source folder and extension and changes only the
                     // base name. For example, C:\x\a.log with "a_old" gives C:\x\a_old.log.
-                    string dstfilePath = GetCombinedPath(GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + GetFileExtension(srcFileFullPath));
+                    string dstFilePath = GetCombinedPath(GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + GetFileExtension(srcFileFullPath));
 
                     // The copy runs first, then the source is deleted. If the copy fails, the
                     // source is kept and false is returned.
-                    CopyFileWithRetry(srcFileFullPath, dstfilePath, isOverWrite);
+                    CopyFileWithRetry(srcFileFullPath, dstFilePath, isOverWrite);
                     DeleteFileWithRetry(srcFileFullPath, true);
                     isRenamed = true;
                 }
