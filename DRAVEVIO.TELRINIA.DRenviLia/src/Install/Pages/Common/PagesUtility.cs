@@ -24,14 +24,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
         /// </summary>
         internal static void SetAllNodeStatusToNone(XmlTreeModel xmlTvModel)
         {
-            IList<IXmlTreeModelNode> olist = xmlTvModel.GetAllOptions();
-            foreach (IXmlTreeModelNode opt in olist)
+            IList<IXmlTreeModelNode> optionList = xmlTvModel.GetAllOptions();
+            foreach (IXmlTreeModelNode opt in optionList)
             {
                 opt.Status = XmlTreeModelNodeStatusTypes.None;
                 IList<IXmlTreeModelNode> cnodeList = xmlTvModel.GetComponents(opt);
                 if (cnodeList != null && cnodeList.Any())
                 {
-                    cnodeList.ToList().ForEach(obj => obj.Status = XmlTreeModelNodeStatusTypes.None);
+                    cnodeList.ToList().ForEach(compNode => compNode.Status = XmlTreeModelNodeStatusTypes.None);
                 }
             }
         }
