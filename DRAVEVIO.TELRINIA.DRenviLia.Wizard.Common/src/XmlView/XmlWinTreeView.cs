@@ -359,12 +359,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlView
             this.SelectedNode = selectedTvNode;
 
             // Counts the children whose state image is Unchecked.
-            int checkedChildNodesCount = selectedTvNode.Nodes.Cast<TreeNode>().ToList().FindAll(obj => obj.StateImageIndex == (int)XmlTreeModelNodeCheckStateTypes.Unchecked).Count;
+            int uncheckedChildNodesCount = selectedTvNode.Nodes.Cast<TreeNode>().ToList().FindAll(childNode => childNode.StateImageIndex == (int)XmlTreeModelNodeCheckStateTypes.Unchecked).Count;
 
             // Unchecked becomes Checked. Otherwise, any Unchecked child or an Indeterminate state
             // gives CheckedBothParentChild, e.g. Checked with 1 of 3 children unchecked. Anything
             // else, including Checked with no unchecked child, becomes Unchecked.
-            selectedTvNode.StateImageIndex = (((int)XmlTreeModelNodeCheckStateTypes.Unchecked == selectedTvNode.StateImageIndex) ? (int)XmlTreeModelNodeCheckStateTypes.Checked : (((checkedChildNodesCount > 0) || ((int)XmlTreeModelNodeCheckStateTypes.Indeterminate == selectedTvNode.StateImageIndex)) ? (int)XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild : (int)XmlTreeModelNodeCheckStateTypes.Unchecked));
+            selectedTvNode.StateImageIndex = (((int)XmlTreeModelNodeCheckStateTypes.Unchecked == selectedTvNode.StateImageIndex) ? (int)XmlTreeModelNodeCheckStateTypes.Checked : (((uncheckedChildNodesCount > 0) || ((int)XmlTreeModelNodeCheckStateTypes.Indeterminate == selectedTvNode.StateImageIndex)) ? (int)XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild : (int)XmlTreeModelNodeCheckStateTypes.Unchecked));
             this.EndUpdate();
 
             // Update the TickState of underlying model!.
