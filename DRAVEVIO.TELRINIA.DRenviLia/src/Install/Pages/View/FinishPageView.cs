@@ -79,7 +79,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         private void LoadXmlTreeViewControl()
         {
             AbstractPageModel prevPageModel = null;
-            DownloadIntegrityExtractModel privousModel = null;
+            DownloadIntegrityExtractModel downloadIntegrityModel = null;
             string outputXmlData = string.Empty;
             // A fresh tree model on each load keeps nodes from an earlier load out of the tree.
             this.model.XmlTvModel = new XmlTreeModel();
@@ -111,15 +111,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 prevPageModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
                 if (prevPageModel != null)
                 {
-                    privousModel = prevPageModel as DownloadIntegrityExtractModel;
-                    outputXmlData = privousModel.OutputXmlData;
+                    downloadIntegrityModel = prevPageModel as DownloadIntegrityExtractModel;
+                    outputXmlData = downloadIntegrityModel.OutputXmlData;
                 }
 
                 // Flags are taken from the same page whose XML is shown, so the status area and
                 // the tree describe the same run.
-                this.model.IsSetupReqRestartOnFinish = privousModel.IsSetupReqRestartOnFinish;
-                this.model.IsSetupReqForceRestart = privousModel.IsSetupReqForceRestart;
-                this.model.IsSetupProcessAborted = privousModel.IsSetupProcessAborted;
+                this.model.IsSetupReqRestartOnFinish = downloadIntegrityModel.IsSetupReqRestartOnFinish;
+                this.model.IsSetupReqForceRestart = downloadIntegrityModel.IsSetupReqForceRestart;
+                this.model.IsSetupProcessAborted = downloadIntegrityModel.IsSetupProcessAborted;
             }
             else
             {
@@ -138,13 +138,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
             // Only the skipped-installation branch has found the download page model so far; the
             // other branches look it up here, and it stays null when no download page ran.
-            if (privousModel == null)
+            if (downloadIntegrityModel == null)
             {
-                privousModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
+                downloadIntegrityModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
             }
 
             // Without a download page model an empty list is used instead.
-            IList<IXmlTreeModelNode> prodUpdates = privousModel == null ? new List<IXmlTreeModelNode>() : privousModel.CompXmlModelNodeList;
+            IList<IXmlTreeModelNode> prodUpdates = downloadIntegrityModel == null ? new List<IXmlTreeModelNode>() : downloadIntegrityModel.CompXmlModelNodeList;
 
             var modifiedList = prodUpdates != null ? prodUpdates.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.SetupPerformed) : null;
             this.isDownloadAborted = modifiedList != null && modifiedList.Count > 0;
@@ -574,8 +574,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             bool isExist = false;
             var prevModel = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
 
-            DownloadIntegrityExtractModel dxModel = prevModel as DownloadIntegrityExtractModel;
-            IList<IXmlTreeModelNode> prodUpdates = dxModel.CompXmlModelNodeList;
+            DownloadIntegrityExtractModel downloadIntegrityModel = prevModel as DownloadIntegrityExtractModel;
+            IList<IXmlTreeModelNode> prodUpdates = downloadIntegrityModel.CompXmlModelNodeList;
 
             var modifiedList = prodUpdates.ToList().FindAll(comp => comp.Status != XmlTreeModelNodeStatusTypes.SetupPerformed);
 
