@@ -1009,37 +1009,37 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             if (showBalloon)
             {
                 // The tooltip is disposed together with the control it is shown on.
-                ToolTip userNameToolTip = new ToolTip();
-                ctrlToShow.Disposed += (sender, e) => userNameToolTip.Dispose();
+                ToolTip toolTip = new ToolTip();
+                ctrlToShow.Disposed += (sender, e) => toolTip.Dispose();
                 {
-                    Log.Detailed.Require(userNameToolTip != null);
+                    Log.Detailed.Require(toolTip != null);
 
-                    userNameToolTip.RemoveAll();
+                    toolTip.RemoveAll();
 
-                    userNameToolTip.IsBalloon = true;
-                    userNameToolTip.SetToolTip(ctrlToShow.Parent,
+                    toolTip.IsBalloon = true;
+                    toolTip.SetToolTip(ctrlToShow.Parent,
                                                string.Empty);
 
-                    userNameToolTip.ToolTipIcon = ToolTipIcon.Warning;
+                    toolTip.ToolTipIcon = ToolTipIcon.Warning;
 
                     // Both Show calls use this 2000 ms delay as the display duration.
-                    userNameToolTip.AutoPopDelay = 2000;
+                    toolTip.AutoPopDelay = 2000;
                     StringBuilder toolTipText = new StringBuilder();
                     toolTipText.Append(popupText);
 
                     // The tooltip is deactivated and shown once, then activated and shown again.
                     // The second Show, made while Active is true, is the call that displays the
                     // balloon.
-                    userNameToolTip.Active = false;
-                    userNameToolTip.Show(toolTipText.ToString(),
+                    toolTip.Active = false;
+                    toolTip.Show(toolTipText.ToString(),
                                          (IWin32Window)ctrlToShow,
                                          toolTipLocation,
-                                         userNameToolTip.AutoPopDelay);
-                    userNameToolTip.Active = true;
-                    userNameToolTip.Show(toolTipText.ToString(),
+                                         toolTip.AutoPopDelay);
+                    toolTip.Active = true;
+                    toolTip.Show(toolTipText.ToString(),
                                          (IWin32Window)ctrlToShow,
                                          toolTipLocation,
-                                         userNameToolTip.AutoPopDelay);
+                                         toolTip.AutoPopDelay);
                 }
             }
         }
