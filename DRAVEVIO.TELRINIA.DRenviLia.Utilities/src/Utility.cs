@@ -1032,12 +1032,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                     // balloon.
                     toolTip.Active = false;
                     toolTip.Show(toolTipText.ToString(),
-                                         (IWin32Window)ctrlToShow,
+                                         ctrlToShow,
                                          toolTipLocation,
                                          toolTip.AutoPopDelay);
                     toolTip.Active = true;
                     toolTip.Show(toolTipText.ToString(),
-                                         (IWin32Window)ctrlToShow,
+                                         ctrlToShow,
                                          toolTipLocation,
                                          toolTip.AutoPopDelay);
                 }
