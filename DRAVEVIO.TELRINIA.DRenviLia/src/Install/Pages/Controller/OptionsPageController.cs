@@ -183,17 +183,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 oldProfileOption.ID = Guid.NewGuid();
                 oldProfileOption.Version = previousReleaseOption.Version.ToString();
 
-                foreach (IInstallerCbpComponent cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (IInstallerCbpComponent cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     IXmlTreeModelNode CompXmlNode = new CompXmlTreeModelNode
                     {
-                        ID = cbpInstalllerComp.Id,
-                        Name = cbpInstalllerComp.Name,
-                        Version = cbpInstalllerComp.Version,
-                        Description = cbpInstalllerComp.Description,
-                        Type = cbpInstalllerComp.GetType().ToString(),
-                        OptionGuidsList = (cbpInstalllerComp.OptionIds != null && cbpInstalllerComp.OptionIds.Count() > 0) ? cbpInstalllerComp.OptionIds.ToList() : null,
-                        ImgNamesList = GetComponentImageStatus(cbpInstalllerComp)
+                        ID = cbpInstallerComp.Id,
+                        Name = cbpInstallerComp.Name,
+                        Version = cbpInstallerComp.Version,
+                        Description = cbpInstallerComp.Description,
+                        Type = cbpInstallerComp.GetType().ToString(),
+                        OptionGuidsList = (cbpInstallerComp.OptionIds != null && cbpInstallerComp.OptionIds.Count() > 0) ? cbpInstallerComp.OptionIds.ToList() : null,
+                        ImgNamesList = GetComponentImageStatus(cbpInstallerComp)
                     };
                     oldProfileOption.Children.Add(CompXmlNode);
                 }
@@ -366,10 +366,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // hidden are left out of the set.
                 oldProfileOption.Visibility = false;
                 
-                foreach (IInstallerCbpComponent cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (IInstallerCbpComponent cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     // below check component is ib all options and implementing in the prev option
-                    IXmlTreeModelNode matchedCompXmlNode = previousCompsList.FirstOrDefault(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                    IXmlTreeModelNode matchedCompXmlNode = previousCompsList.FirstOrDefault(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
                     
                     if (matchedCompXmlNode != null)
                     {
@@ -534,14 +534,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // the ref parameter, so the custom package is appended after the last option.
                 if (optionXmlNodeDataCol.ToList().Count > 0)
                 {
-                    foreach (IXmlTreeModelNode optionXmlNdeData in optionXmlNodeDataCol)
+                    foreach (IXmlTreeModelNode optionXmlNodeData in optionXmlNodeDataCol)
                     {
                         string optionXpath = String.Empty;
                         optionXpath = String.Format("/Product/OptionSet/Option[{0}]", nodeIndex.ToString());    // each option is indexed                      
                         var options = new List<IXmlTreeModelNode>();
-                        GetAllSubOptions(optionXmlNdeData, ref options);
+                        GetAllSubOptions(optionXmlNodeData, ref options);
 
-                        optionXmlNdeData.AllOptionsList = GetAllOptions(optionXmlNodeDataCol);
+                        optionXmlNodeData.AllOptionsList = GetAllOptions(optionXmlNodeDataCol);
 
                         foreach (var item in options)
                         {
@@ -562,10 +562,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                                 }                                                       
                             }
 
-                            GetOptionDependencyData(item, optionXmlNdeData.AllOptionsList);
+                            GetOptionDependencyData(item, optionXmlNodeData.AllOptionsList);
                         }
                         
-                        optionXmlNdeData.SerializeToXml(xmlParams, optionXpath);
+                        optionXmlNodeData.SerializeToXml(xmlParams, optionXpath);
                         nodeIndex = nodeIndex + 1;
                     }
                 }
