@@ -185,7 +185,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
 
                 foreach (IInstallerCbpComponent cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
-                    IXmlTreeModelNode CompXmlNode = new CompXmlTreeModelNode
+                    IXmlTreeModelNode compXmlNode = new CompXmlTreeModelNode
                     {
                         ID = cbpInstallerComp.Id,
                         Name = cbpInstallerComp.Name,
@@ -195,7 +195,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                         OptionGuidsList = (cbpInstallerComp.OptionIds != null && cbpInstallerComp.OptionIds.Count() > 0) ? cbpInstallerComp.OptionIds.ToList() : null,
                         ImgNamesList = GetComponentImageStatus(cbpInstallerComp)
                     };
-                    oldProfileOption.Children.Add(CompXmlNode);
+                    oldProfileOption.Children.Add(compXmlNode);
                 }
                 if (oldProfileOption.Children != null && oldProfileOption.Children.Any())
                 {
@@ -1411,10 +1411,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 }
 
                 // An old profile is merged only if at least one of its components is installed.
-                bool IsAnyPrevABComponentInstalled = (prevOption as OptionXmlTreeModelNode).IsAnyComponentIsInstalled();
+                bool isAnyPrevABComponentInstalled = (prevOption as OptionXmlTreeModelNode).IsAnyComponentIsInstalled();
 
                 // if all the components of the old profile is not installed, then this old profile needs not to be considered
-                if (!IsAnyPrevABComponentInstalled)
+                if (!isAnyPrevABComponentInstalled)
                 {
                     continue;
                 }
