@@ -232,7 +232,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             if (null == wAbortedPageModel)
                 return;
             string strOutputXmlData = string.Empty;
-            bool IsComponentExists = false;
+            bool isComponentExists = false;
             if (pageType == WizardPageType.InstallationPage)
             {
                 if (((InstallationPageModel)wAbortedPageModel).OutputXmlData != null)
@@ -241,7 +241,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
 
                     if (((InstallationPageModel)wAbortedPageModel).CompXmlModelNodeList != null
                         && ((InstallationPageModel)wAbortedPageModel).CompXmlModelNodeList.Count > 0)
-                        IsComponentExists = true;
+                        isComponentExists = true;
                 }
             }
             else if (pageType == WizardPageType.PackageDownloadExtractionPage)
@@ -263,7 +263,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 // above must run first.
                 UpdateInstallationStatus(true);
 
-                if (IsComponentExists)
+                if (isComponentExists)
                 {
                     this.xmlTvFinish.Visible = true;
                     this.lblInstallStatus.Visible = true;
@@ -280,14 +280,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             if (null == wAbortedPageModel)
                 return;
             string strOutputXmlData = string.Empty;
-            bool IsComponentExists = false;
+            bool isComponentExists = false;
             if (((UninstallationPageModel)wAbortedPageModel).OutputXmlData != null)
             {
                 strOutputXmlData = ((UninstallationPageModel)wAbortedPageModel).OutputXmlData;
 
                 if (((UninstallationPageModel)wAbortedPageModel).CompXmlModelNodeList != null
                     && ((UninstallationPageModel)wAbortedPageModel).CompXmlModelNodeList.Count > 0)
-                    IsComponentExists = true;
+                    isComponentExists = true;
             }
             // With no XML the uninstall tree's visibility is left unchanged; with XML its
             // visibility follows whether any components exist.
@@ -301,7 +301,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                 // above must run first.
                 UpdateInstallationStatus(false);
 
-                if (IsComponentExists)
+                if (isComponentExists)
                 {
                     this.xmlTvUninstallFinish.Visible = true;
                     this.lblUnistallStatus.Visible = true;
