@@ -1924,13 +1924,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="fileShare">The file share.</param>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
+            Package abPackage = null;
 
             // The package is assigned inside the retried lambda. The caller owns the Package and
             // must close it.
             RetryHelper.DoWithRetry(
-                    () => ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare), true);
-            return ABpackage;
+                    () => abPackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare), true);
+            return abPackage;
         }
 
         /// <summary>
@@ -2022,10 +2022,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             {
                 // The expected OPCConfig.exe location is a fixed path under the 32-bit Program
                 // Files folder.
-                string OPCExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"3S Software\CoDeSysOPC\OPCConfig.exe");
+                string opcExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"3S Software\CoDeSysOPC\OPCConfig.exe");
 
                 List<Process> processList = currentlyRunningProcesses.ToList().FindAll(processObj => (!string.IsNullOrEmpty(processObj.MainModule.FileName)) &&
-                                                                             processObj.MainModule.FileName.Equals(OPCExePath, StringComparison.CurrentCultureIgnoreCase));
+                                                                             processObj.MainModule.FileName.Equals(opcExePath, StringComparison.CurrentCultureIgnoreCase));
                 return processList.Count > 0;
             }
             catch { return false; }
