@@ -90,9 +90,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                     // Two XSL passes run in this order: first the checked-option stylesheet, then
                     // the one that drops options with no components. The second pass works on the
                     // output of the first.
-                    string SelectedCheckedOptionSsFile = Utility.GetCombinedPath(Utility.GetDocPath(), "StyleSheets\\CheckedOptionSet.xsl");
+                    string selectedCheckedOptionSsFile = Utility.GetCombinedPath(Utility.GetDocPath(), "StyleSheets\\CheckedOptionSet.xsl");
 
-                    string xmlDataOfCheckedOptionsPage = Utility.GetXslTransformedOutputData(outputXmlDataOfOptionPage, SelectedCheckedOptionSsFile);
+                    string xmlDataOfCheckedOptionsPage = Utility.GetXslTransformedOutputData(outputXmlDataOfOptionPage, selectedCheckedOptionSsFile);
 
                     // remove nodes which have no components assigned
                     xmlDataOfCheckedOptionsPage = Utility.GetXslTransformedOutputData(xmlDataOfCheckedOptionsPage, InstallerUtilities.EliminateOptionWithNoComponentsSsPath);
