@@ -151,22 +151,22 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <summary>
         /// Create a Registry file and save the contents
         /// </summary>
-        /// <param name="FullFilePathName">Full path of the Registry File</param>
-        /// <param name="Contents">Content of the Registry File</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">Full path of the Registry File</param>
+        /// <param name="contents">Content of the Registry File</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // delete the output file if it exists
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    Utility.DeleteFileWithRetry(FullFilePathName, true);
+                    Utility.DeleteFileWithRetry(fullFilePathName, true);
                 }
-                Log.Detailed.LogInformation("Creating file :{0}", FullFilePathName);
+                Log.Detailed.LogInformation("Creating file :{0}", fullFilePathName);
 
                 // GetDirectoryName returns null for a root path, and the DirectoryInfo constructor
                 // then throws. That exception is also logged and swallowed.
-                DirectoryInfo info = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo info = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!info.Exists)
                 {
                     // create the directory and all its parent directories if it does not exist
@@ -175,14 +175,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                 // FileShare.Read lets other processes read the file while it is being written. The
                 // StreamWriter uses UTF-8 without a byte order mark.
-                using (FileStream fileStream = OpenNewFileStreamWithRetry(Path.Combine(FullFilePathName),
+                using (FileStream fileStream = OpenNewFileStreamWithRetry(Path.Combine(fullFilePathName),
                                                                             FileMode.Create,
                                                                             FileAccess.ReadWrite,
                                                                             FileShare.Read))
                 {
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
-                        writer.Write(Contents);
+                        writer.Write(contents);
                     }
                 }
             }
