@@ -123,9 +123,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         {
             string stLogDirectory = LogFileManager.GetLogDirectory();
             // Only the top level of the log directory is searched, not its subdirectories.
-            string[] arCBPProjectFiles = Directory.GetFiles(stLogDirectory, "*.log");
-
-            return arCBPProjectFiles;
+            return Directory.GetFiles(stLogDirectory, "*.log");
         }
     }
 }
