@@ -213,7 +213,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 }
                 else if (descriptionPath.Contains(_optionsFolderName) || descriptionPath.Contains(_optionDescriptionFolderName))
                 {
-                    string sDescFile = Path.GetFileName(descriptionPath);
                     string descDirPath = Path.GetDirectoryName(descriptionPath);
                     DirectoryInfo dInfo = new DirectoryInfo(descDirPath);
                     string relativePath = dInfo.Name;
@@ -260,7 +259,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                 }
                 else if (relnotesPath.Contains(_optionsFolderName) || relnotesPath.Contains(_optionDescriptionFolderName))
                 {
-                    string sRelNotesFile = Path.GetFileName(relnotesPath);
                     string relNotesDirPath = Path.GetDirectoryName(relnotesPath);
                     DirectoryInfo dInfo = new DirectoryInfo(relNotesDirPath);
                     var relativePath = dInfo.Name;
