@@ -66,7 +66,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             model.updateTvTooltip = ToolTipStatus;
             model.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
             model.OnStopProgressReported = OnStopPogressReported;
-            model.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToInegrityExtractionAborted;
+            model.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             model.OnDownloadFileStatus = OnDownloadStatusUpdated;
             model.UpdateProgressBarByStyle = UpdateProgessBarStyle;
             model.OnProxyLoginViewRequested = ProxyLoginViewRequested;
@@ -200,7 +200,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// Whenever exception or cancellation code is occure in extraction or Integrity queue manager this even is subscribed to get callback
         /// and cancel rest of the operations in sibling's and notify this download UI to reset and shutdown the UI process
         /// </summary>
-        private void OnRequestCancelDueToInegrityExtractionAborted() {
+        private void OnRequestCancelDueToIntegrityExtractionAborted() {
             try {
                 // Set Abort status to all un-processed nodes on Tree model 
                 model.ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.None, XmlTreeModelNodeStatusTypes.Abort);
