@@ -552,7 +552,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                                 // state.
                                 if (item.OptionPreSelectionType != OptionPreselectionEnumType.SelectedLocked && item.OptionPreSelectionType != OptionPreselectionEnumType.NotSelected)
                                 {
-                                    if (GetChildInstalledstatus(item))
+                                    if (GetChildInstalledStatus(item))
                                     {
                                         if (!item.IsChecked)
                                         {
@@ -661,7 +661,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
         }
 
-        private bool GetChildInstalledstatus(IXmlTreeModelNode xmlNode)
+        private bool GetChildInstalledStatus(IXmlTreeModelNode xmlNode)
         {
             if (xmlNode != null && xmlNode.Children != null && xmlNode.Children.Any(x => x.GetType() == typeof(CompXmlTreeModelNode)))
             {
