@@ -65,10 +65,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             model.UpdateTreeViewNodeStatusByNode = UpdateTreeViewNodeStatus;
             model.updateTvTooltip = ToolTipStatus;
             model.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
-            model.OnStopProgressReported = OnStopPogressReported;
+            model.OnStopProgressReported = OnStopProgressReported;
             model.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             model.OnDownloadFileStatus = OnDownloadStatusUpdated;
-            model.UpdateProgressBarByStyle = UpdateProgessBarStyle;
+            model.UpdateProgressBarByStyle = UpdateProgressBarStyle;
             model.OnProxyLoginViewRequested = ProxyLoginViewRequested;
             // The callbacks set above use controls created here, so the model must not raise them
             // before InitializeComponent has run.
@@ -268,7 +268,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
                 xmlTvDownload.UpdateTreeViewNodeStatus(tvNode, xmlTreeNodeStatus);
         }
 
-        private void UpdateProgessStatus(string progStatus) {
+        private void UpdateProgressStatus(string progStatus) {
             lblDownloadingSizeInMb.Visible = false;
             lblTotalSizeInMb.Visible = false;
             lblTotalSizeInMb.Text = string.Empty;
@@ -280,7 +280,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// Only the completed branch marshals through Invoke. The other branch touches controls
         /// directly, so it must be called on the UI thread.
         /// </summary>
-        private void UpdateProgessBarStyle(string progStatus, bool isAllDownloadCompleted = false) {
+        private void UpdateProgressBarStyle(string progStatus, bool isAllDownloadCompleted = false) {
             if (isAllDownloadCompleted) {
                 // Marquee shows work of unknown length once every download has finished.
                 pbDownloadApp.Invoke((Action)(() => pbDownloadApp.Style = ProgressBarStyle.Marquee));
@@ -321,7 +321,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             progressMessage = progStatus;
             // The message is stored before the call so that GetValue, run by later size reports,
             // repeats it.
-            this.Invoke((Action<string>)UpdateProgessStatus, progStatus);
+            this.Invoke((Action<string>)UpdateProgressStatus, progStatus);
 
             //Invoking in the UI thread
             UpdateTreeViewNodeStatus(compStatus);
@@ -383,7 +383,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// <param name="errorMsg"> string contains </param>
         /// <param name="isCancelled"></param>
         /// <param name="result"></param>
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result) {
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result) {
 
             try {
 
