@@ -1857,10 +1857,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <summary>
         /// Deletes the directory and files with retry.
         /// </summary>
-        /// <param name="Directory">The directory.</param>
+        /// <param name="directory">The directory.</param>
         /// <param name="throwExceptionOnFailure">if set to <c>true</c> [throw exception on failure].</param>
         /// <returns></returns>
-        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool ret = true;
             try
@@ -1868,14 +1868,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 // Subdirectories are processed first, depth-first, using the same throw setting.
                 // Their results are not checked, so a nested failure does not change this call's
                 // return value.
-                foreach (DirectoryInfo newDirectory in Directory.GetDirectories())
+                foreach (DirectoryInfo newDirectory in directory.GetDirectories())
                 {
                     Utility.DeleteDirectoryAndFilesWithRetry(newDirectory, throwExceptionOnFailure);
                 }
 
                 // The search is recursive, so files left behind by the nested calls are listed
                 // again. The Exists check below skips those that are gone.
-                var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
+                var files = directory.GetFiles("*.*", SearchOption.AllDirectories);
                 if (files.Count() > 0)
                 {
                     foreach (FileInfo file in files)
@@ -1885,11 +1885,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                             DeleteFileWithRetry(file, throwExceptionOnFailure);
                         }
                     }
-                    RetryHelper.DoWithRetry(() => Directory.Delete(), throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => directory.Delete(), throwExceptionOnFailure);
                 }
                 else
                 {
-                    RetryHelper.DoWithRetry(() => Directory.Delete(), throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => directory.Delete(), throwExceptionOnFailure);
                 }
             }
             catch (Exception)
