@@ -52,9 +52,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         {
             // A container this generator does not own yields DependencyProperty.UnsetValue, and
             // the search then goes on through the nested generators.
-            Object parentContainer = treeView.ItemContainerGenerator.ItemFromContainer(container);
-            if (parentContainer != null && parentContainer != System.Windows.DependencyProperty.UnsetValue)
-                return parentContainer;
+            Object item = treeView.ItemContainerGenerator.ItemFromContainer(container);
+            if (item != null && item != System.Windows.DependencyProperty.UnsetValue)
+                return item;
             else
                 return ItemFromContainer(treeView.ItemContainerGenerator, treeView.Items, container);
         }
