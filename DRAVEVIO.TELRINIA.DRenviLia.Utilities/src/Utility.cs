@@ -151,22 +151,22 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <summary>
         /// Create a Registry file and save the contents
         /// </summary>
-        /// <param name="FullFilePathName">Full path of the Registry File</param>
-        /// <param name="Contents">Content of the Registry File</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">Full path of the Registry File</param>
+        /// <param name="contents">Content of the Registry File</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // delete the output file if it exists
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    Utility.DeleteFileWithRetry(FullFilePathName, true);
+                    Utility.DeleteFileWithRetry(fullFilePathName, true);
                 }
-                Log.Detailed.LogInformation("Creating file :{0}", FullFilePathName);
+                Log.Detailed.LogInformation("Creating file :{0}", fullFilePathName);
 
                 // GetDirectoryName returns null for a root path, and the DirectoryInfo constructor
                 // then throws. That exception is also logged and swallowed.
-                DirectoryInfo info = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo info = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!info.Exists)
                 {
                     // create the directory and all its parent directories if it does not exist
@@ -175,14 +175,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                 // FileShare.Read lets other processes read the file while it is being written. The
                 // StreamWriter uses UTF-8 without a byte order mark.
-                using (FileStream fileStream = OpenNewFileStreamWithRetry(Path.Combine(FullFilePathName),
+                using (FileStream fileStream = OpenNewFileStreamWithRetry(Path.Combine(fullFilePathName),
                                                                             FileMode.Create,
                                                                             FileAccess.ReadWrite,
                                                                             FileShare.Read))
                 {
                     using (StreamWriter writer = new StreamWriter(fileStream))
                     {
-                        writer.Write(Contents);
+                        writer.Write(contents);
                     }
                 }
             }
@@ -722,11 +722,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                     // The destination keeps the source folder and extension and changes only the
                     // base name. For example, C:\x\a.log with "a_old" gives C:\x\a_old.log.
-                    string dstfilePath = GetCombinedPath(GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + GetFileExtension(srcFileFullPath));
+                    string dstFilePath = GetCombinedPath(GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + GetFileExtension(srcFileFullPath));
 
                     // The copy runs first, then the source is deleted. If the copy fails, the
                     // source is kept and false is returned.
-                    CopyFileWithRetry(srcFileFullPath, dstfilePath, isOverWrite);
+                    CopyFileWithRetry(srcFileFullPath, dstFilePath, isOverWrite);
                     DeleteFileWithRetry(srcFileFullPath, true);
                     isRenamed = true;
                 }
@@ -1009,37 +1009,37 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             if (showBalloon)
             {
                 // The tooltip is disposed together with the control it is shown on.
-                ToolTip userNameToolTip = new ToolTip();
-                ctrlToShow.Disposed += (sender, e) => userNameToolTip.Dispose();
+                ToolTip toolTip = new ToolTip();
+                ctrlToShow.Disposed += (sender, e) => toolTip.Dispose();
                 {
-                    Log.Detailed.Require(userNameToolTip != null);
+                    Log.Detailed.Require(toolTip != null);
 
-                    userNameToolTip.RemoveAll();
+                    toolTip.RemoveAll();
 
-                    userNameToolTip.IsBalloon = true;
-                    userNameToolTip.SetToolTip(ctrlToShow.Parent,
+                    toolTip.IsBalloon = true;
+                    toolTip.SetToolTip(ctrlToShow.Parent,
                                                string.Empty);
 
-                    userNameToolTip.ToolTipIcon = ToolTipIcon.Warning;
+                    toolTip.ToolTipIcon = ToolTipIcon.Warning;
 
                     // Both Show calls use this 2000 ms delay as the display duration.
-                    userNameToolTip.AutoPopDelay = 2000;
+                    toolTip.AutoPopDelay = 2000;
                     StringBuilder toolTipText = new StringBuilder();
                     toolTipText.Append(popupText);
 
                     // The tooltip is deactivated and shown once, then activated and shown again.
                     // The second Show, made while Active is true, is the call that displays the
                     // balloon.
-                    userNameToolTip.Active = false;
-                    userNameToolTip.Show(toolTipText.ToString(),
-                                         (IWin32Window)ctrlToShow,
+                    toolTip.Active = false;
+                    toolTip.Show(toolTipText.ToString(),
+                                         ctrlToShow,
                                          toolTipLocation,
-                                         userNameToolTip.AutoPopDelay);
-                    userNameToolTip.Active = true;
-                    userNameToolTip.Show(toolTipText.ToString(),
-                                         (IWin32Window)ctrlToShow,
+                                         toolTip.AutoPopDelay);
+                    toolTip.Active = true;
+                    toolTip.Show(toolTipText.ToString(),
+                                         ctrlToShow,
                                          toolTipLocation,
-                                         userNameToolTip.AutoPopDelay);
+                                         toolTip.AutoPopDelay);
                 }
             }
         }
@@ -1320,10 +1320,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// To do inter process communication. Allow only one instance of application to be running
         /// in UM profiles.
         /// </summary>
-        /// <param name="erromessageToDisplay">string to be displayed if the application has another instance
+        /// <param name="errorMessageToDisplay">string to be displayed if the application has another instance
         /// with same service profiles</param>
         /// <returns>If application is running returns false else returns true</returns>
-        public static bool IsAppFirstInstance(string erromessageToDisplay)
+        public static bool IsAppFirstInstance(string errorMessageToDisplay)
         {
             bool eventCreated = false;
 
@@ -1391,8 +1391,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             // error dialog and the caller should not continue.
             if(!eventCreated)
             {
-                Log.Detailed.LogInformation(erromessageToDisplay);
-                Utility.ShowErrorDialog(erromessageToDisplay, null);
+                Log.Detailed.LogInformation(errorMessageToDisplay);
+                Utility.ShowErrorDialog(errorMessageToDisplay, null);
             }
             return eventCreated;
         }
@@ -1857,10 +1857,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <summary>
         /// Deletes the directory and files with retry.
         /// </summary>
-        /// <param name="Directory">The directory.</param>
+        /// <param name="directory">The directory.</param>
         /// <param name="throwExceptionOnFailure">if set to <c>true</c> [throw exception on failure].</param>
         /// <returns></returns>
-        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool ret = true;
             try
@@ -1868,14 +1868,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 // Subdirectories are processed first, depth-first, using the same throw setting.
                 // Their results are not checked, so a nested failure does not change this call's
                 // return value.
-                foreach (DirectoryInfo newDirectory in Directory.GetDirectories())
+                foreach (DirectoryInfo newDirectory in directory.GetDirectories())
                 {
                     Utility.DeleteDirectoryAndFilesWithRetry(newDirectory, throwExceptionOnFailure);
                 }
 
                 // The search is recursive, so files left behind by the nested calls are listed
                 // again. The Exists check below skips those that are gone.
-                var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
+                var files = directory.GetFiles("*.*", SearchOption.AllDirectories);
                 if (files.Count() > 0)
                 {
                     foreach (FileInfo file in files)
@@ -1885,11 +1885,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                             DeleteFileWithRetry(file, throwExceptionOnFailure);
                         }
                     }
-                    RetryHelper.DoWithRetry(() => Directory.Delete(), throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => directory.Delete(), throwExceptionOnFailure);
                 }
                 else
                 {
-                    RetryHelper.DoWithRetry(() => Directory.Delete(), throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => directory.Delete(), throwExceptionOnFailure);
                 }
             }
             catch (Exception)
@@ -1924,13 +1924,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="fileShare">The file share.</param>
         public static Package OpenPackageWithRetry(string packagefilePath, FileMode fileMode, FileAccess fileAccess, FileShare fileShare)
         {
-            Package ABpackage = null;
+            Package abPackage = null;
 
             // The package is assigned inside the retried lambda. The caller owns the Package and
             // must close it.
             RetryHelper.DoWithRetry(
-                    () => ABpackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare), true);
-            return ABpackage;
+                    () => abPackage = Package.Open(packagefilePath, fileMode, fileAccess, fileShare), true);
+            return abPackage;
         }
 
         /// <summary>
@@ -2022,10 +2022,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             {
                 // The expected OPCConfig.exe location is a fixed path under the 32-bit Program
                 // Files folder.
-                string OPCExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"3S Software\CoDeSysOPC\OPCConfig.exe");
+                string opcExePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86), @"3S Software\CoDeSysOPC\OPCConfig.exe");
 
                 List<Process> processList = currentlyRunningProcesses.ToList().FindAll(processObj => (!string.IsNullOrEmpty(processObj.MainModule.FileName)) &&
-                                                                             processObj.MainModule.FileName.Equals(OPCExePath, StringComparison.CurrentCultureIgnoreCase));
+                                                                             processObj.MainModule.FileName.Equals(opcExePath, StringComparison.CurrentCultureIgnoreCase));
                 return processList.Count > 0;
             }
             catch { return false; }
@@ -2056,10 +2056,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// </summary>
         /// <param name="msg">msg to be passed</param>
         /// <returns>bool based on AbortRetryIgnore result</returns>
-        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfInstanceIsRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
-            bool hasseAppRunning = IsInstanceRunning();
-            if (hasseAppRunning)
+            bool isInstanceRunning = IsInstanceRunning();
+            if (isInstanceRunning)
             {
                 DialogResult result = AskAbortRetryIgnoreConfirmation(msg);
 
@@ -2070,31 +2070,31 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                         // Retry re-runs the whole check, which may show the dialog again. The
                         // nested call's outcome becomes this call's outcome, so recursion depth
                         // grows with every Retry the user presses.
-                        return (isUserAbortedCurrenInstallation = ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = ShowMsgIfInstanceIsRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
                         // Ignore lets installation continue while the program is still running.
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
 
             // Any other dialog result, such as closing the box, and the case where nothing is
             // running, both report "not aborted".
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dialog message if Package mgr instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation, bool includeSilentPackageManager = false)
+        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
         {
             bool packageMgrRunning = CheckIfPackageManagerInstanceRunning();
             if (packageMgrRunning)
@@ -2108,27 +2108,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                         // The recursive call does not pass includeSilentPackageManager. That flag
                         // is not read anywhere in this method;
                         // CheckIfPackageManagerInstanceRunning always checks both executables.
-                        return (isUserAbortedCurrenInstallation = ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dilaog message if codesys instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfCodeSysInstanceRunning())
             {
@@ -2138,27 +2138,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
                 }
             }
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
         /// shows the dilaog message if gateway instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfGatewayInstanceRunning())
             {
@@ -2168,20 +2168,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
 
                 }
             }
 
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>
@@ -2263,9 +2263,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// shows the dialog if opcconfig instance is running
         /// </summary>
         /// <param name="msg"></param>
-        /// <param name="isUserAbortedCurrenInstallation"></param>
+        /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrenInstallation)
+        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfOPCConfigInstanceRunning())
             {
@@ -2275,20 +2275,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrenInstallation = Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrenInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
-                        return (isUserAbortedCurrenInstallation = false);
+                        return (isUserAbortedCurrentInstallation = false);
 
                         // ABORT
                     case DialogResult.Abort:
-                        return (isUserAbortedCurrenInstallation = true);
+                        return (isUserAbortedCurrentInstallation = true);
 
                 }
             }
 
-            return (isUserAbortedCurrenInstallation = false);
+            return (isUserAbortedCurrentInstallation = false);
         }
 
         /// <summary>

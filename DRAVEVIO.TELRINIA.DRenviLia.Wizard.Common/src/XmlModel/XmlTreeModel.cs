@@ -59,7 +59,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// serialized text is replaced with the second. This includes element names and any text
         /// content.
         /// </summary>
-        private const string _optioinDesc = "OptionDescriptions";
+        private const string _optionDesc = "OptionDescriptions";
         private const string _options = "Options";
         private readonly Object _statusLock = new Object();
         /// <summary>
@@ -171,28 +171,28 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
             // whose exact type is OptionXmlTreeModelNode count, so subclasses and options below
             // any other node are never reached. In Update mode the roots are package nodes, so the
             // list is empty.
-            List<IXmlTreeModelNode> nodelList = new List<IXmlTreeModelNode>();
+            List<IXmlTreeModelNode> nodeList = new List<IXmlTreeModelNode>();
 
             // XmlModelNodes is null until a load method has run, so calling this earlier throws.
             this.XmlModelNodes.ToList().ForEach(xmlModelNode =>
             {
                 if ((xmlModelNode.GetType()) == typeof(OptionXmlTreeModelNode))
                 {
-                    AddOption(xmlModelNode, nodelList);
+                    AddOption(xmlModelNode, nodeList);
                 }
             });
-            return nodelList;
+            return nodeList;
         }
 
-        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodelList)
+        private void AddOption(IXmlTreeModelNode optionNode, List<IXmlTreeModelNode> nodeList)
         {
             if (optionNode == null)
                 return;
 
             // A duplicate ID is not added again, but its sub-options are still visited.
-            if (!nodelList.Any(x => x.ID == optionNode.ID))
+            if (!nodeList.Any(x => x.ID == optionNode.ID))
             {
-                nodelList.Add(optionNode);
+                nodeList.Add(optionNode);
             }
 
             if (optionNode.Children != null)
@@ -202,7 +202,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                     var subOptions = optionNode.Children.ToList().FindAll(x => x.GetType() == typeof(OptionXmlTreeModelNode));
                     subOptions.ForEach(subOption =>
                         {
-                            AddOption(subOption, nodelList);
+                            AddOption(subOption, nodeList);
                         });
                 }
             }
@@ -371,7 +371,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// <summary>
         /// Used to create the output data based on user input and package information
         /// </summary>
-        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXmlRawData(InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             // Rebuilds the whole document from the tree. The result goes to OptionSetXmlInfo.Tag
             // or UpdatePackageXmlInfo, and nothing is written to disk.
@@ -397,9 +397,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                         nodeIndex++;
                     });
 
-                    if (isWorkFlowDownloadOffleData)
+                    if (isWorkFlowDownloadOfflineData)
                     {
-                        this.OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optioinDesc, _options);
+                        this.OptionSetXmlInfo.Tag = xmlParams.XmlData.Replace(_optionDesc, _options);
                     }
                     else
                     {
@@ -432,14 +432,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
         /// <summary>
         /// Used to create the output data based on user input and package information
         /// </summary>
-        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOffleData = false)
+        public void SaveAsXml(string xmlFileFullPath, InstallationMode installMode, bool isWorkFlowDownloadOfflineData = false)
         {
             Log.Detailed.Require(!String.IsNullOrEmpty(xmlFileFullPath));
 
             OutputXmlFileFullPath = xmlFileFullPath;
 
             // Must run first, because the switch below reads the text it has just produced.
-            this.SaveAsXmlRawData(installMode, isWorkFlowDownloadOffleData);
+            this.SaveAsXmlRawData(installMode, isWorkFlowDownloadOfflineData);
 
             XMLParameters xmlParams = new XMLParameters();
             switch (installMode)

@@ -183,19 +183,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 oldProfileOption.ID = Guid.NewGuid();
                 oldProfileOption.Version = previousReleaseOption.Version.ToString();
 
-                foreach (IInstallerCbpComponent cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (IInstallerCbpComponent cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
-                    IXmlTreeModelNode CompXmlNode = new CompXmlTreeModelNode
+                    IXmlTreeModelNode compXmlNode = new CompXmlTreeModelNode
                     {
-                        ID = cbpInstalllerComp.Id,
-                        Name = cbpInstalllerComp.Name,
-                        Version = cbpInstalllerComp.Version,
-                        Description = cbpInstalllerComp.Description,
-                        Type = cbpInstalllerComp.GetType().ToString(),
-                        OptionGuidsList = (cbpInstalllerComp.OptionIds != null && cbpInstalllerComp.OptionIds.Count() > 0) ? cbpInstalllerComp.OptionIds.ToList() : null,
-                        ImgNamesList = GetComponentImageStatus(cbpInstalllerComp)
+                        ID = cbpInstallerComp.Id,
+                        Name = cbpInstallerComp.Name,
+                        Version = cbpInstallerComp.Version,
+                        Description = cbpInstallerComp.Description,
+                        Type = cbpInstallerComp.GetType().ToString(),
+                        OptionGuidsList = (cbpInstallerComp.OptionIds != null && cbpInstallerComp.OptionIds.Count() > 0) ? cbpInstallerComp.OptionIds.ToList() : null,
+                        ImgNamesList = GetComponentImageStatus(cbpInstallerComp)
                     };
-                    oldProfileOption.Children.Add(CompXmlNode);
+                    oldProfileOption.Children.Add(compXmlNode);
                 }
                 if (oldProfileOption.Children != null && oldProfileOption.Children.Any())
                 {
@@ -366,10 +366,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // hidden are left out of the set.
                 oldProfileOption.Visibility = false;
                 
-                foreach (IInstallerCbpComponent cbpInstalllerComp in previousReleaseOption.LstComponents)
+                foreach (IInstallerCbpComponent cbpInstallerComp in previousReleaseOption.LstComponents)
                 {
                     // below check component is ib all options and implementing in the prev option
-                    IXmlTreeModelNode matchedCompXmlNode = previousCompsList.FirstOrDefault(x => x.ID == cbpInstalllerComp.Id && x.Version == cbpInstalllerComp.Version);
+                    IXmlTreeModelNode matchedCompXmlNode = previousCompsList.FirstOrDefault(x => x.ID == cbpInstallerComp.Id && x.Version == cbpInstallerComp.Version);
                     
                     if (matchedCompXmlNode != null)
                     {
@@ -498,9 +498,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
             // First() throws if no default option set shares its name with the offline tree's
             // option set. The name is read even when the offline XML file is missing.
-            OptionSetXmlModel offlineOptSetXmlModl = _model.DefaultOptionSetXmlInfo.Where(x => x.Name.Equals(_model.XmlTvModel.OptionSetXmlInfo.Name)).First();
+            OptionSetXmlModel offlineOptSetXmlModel = _model.DefaultOptionSetXmlInfo.Where(x => x.Name.Equals(_model.XmlTvModel.OptionSetXmlInfo.Name)).First();
             _model.OfflineXmlTreeModel = new XmlTreeModel();
-            _model.OfflineXmlTreeModel.LoadFromXmlData(offlineOptSetXmlModl.Tag.ToString(), InstallationMode.Install, null);
+            _model.OfflineXmlTreeModel.LoadFromXmlData(offlineOptSetXmlModel.Tag.ToString(), InstallationMode.Install, null);
             // Only the offline tree's option set is kept, so the option set list has exactly one
             // entry in offline mode.
             _model.DefaultOptionSetXmlInfo = new List<OptionSetXmlModel> { _model.XmlTvModel.OptionSetXmlInfo };
@@ -534,14 +534,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // the ref parameter, so the custom package is appended after the last option.
                 if (optionXmlNodeDataCol.ToList().Count > 0)
                 {
-                    foreach (IXmlTreeModelNode optionXmlNdeData in optionXmlNodeDataCol)
+                    foreach (IXmlTreeModelNode optionXmlNodeData in optionXmlNodeDataCol)
                     {
                         string optionXpath = String.Empty;
                         optionXpath = String.Format("/Product/OptionSet/Option[{0}]", nodeIndex.ToString());    // each option is indexed                      
                         var options = new List<IXmlTreeModelNode>();
-                        GetAllSubOptions(optionXmlNdeData, ref options);
+                        GetAllSubOptions(optionXmlNodeData, ref options);
 
-                        optionXmlNdeData.AllOptionsList = GetAllOptions(optionXmlNodeDataCol);
+                        optionXmlNodeData.AllOptionsList = GetAllOptions(optionXmlNodeDataCol);
 
                         foreach (var item in options)
                         {
@@ -552,7 +552,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                                 // state.
                                 if (item.OptionPreSelectionType != OptionPreselectionEnumType.SelectedLocked && item.OptionPreSelectionType != OptionPreselectionEnumType.NotSelected)
                                 {
-                                    if (GetChildInstalledstatus(item))
+                                    if (GetChildInstalledStatus(item))
                                     {
                                         if (!item.IsChecked)
                                         {
@@ -562,10 +562,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                                 }                                                       
                             }
 
-                            GetOptionDependencyData(item, optionXmlNdeData.AllOptionsList);
+                            GetOptionDependencyData(item, optionXmlNodeData.AllOptionsList);
                         }
                         
-                        optionXmlNdeData.SerializeToXml(xmlParams, optionXpath);
+                        optionXmlNodeData.SerializeToXml(xmlParams, optionXpath);
                         nodeIndex = nodeIndex + 1;
                     }
                 }
@@ -661,7 +661,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
         }
 
-        private bool GetChildInstalledstatus(IXmlTreeModelNode xmlNode)
+        private bool GetChildInstalledStatus(IXmlTreeModelNode xmlNode)
         {
             if (xmlNode != null && xmlNode.Children != null && xmlNode.Children.Any(x => x.GetType() == typeof(CompXmlTreeModelNode)))
             {
@@ -738,10 +738,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             }
         }
 
-        private ComponentInstalledStatus GetInstalledStatus(string ComponetId, string ComponentVersion)
+        private ComponentInstalledStatus GetInstalledStatus(string componentId, string componentVersion)
         {
-            IComponentResult componentResult = _versionChecker.CheckIfComponentInstalled(ComponetId.Trim(),
-                ComponentVersion.Trim(), InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
+            IComponentResult componentResult = _versionChecker.CheckIfComponentInstalled(componentId.Trim(),
+                componentVersion.Trim(), InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
             
             // A missing checker result maps to Unknown, not NotInstalled.
             return componentResult != null ? componentResult.CompInstallStatus : ComponentInstalledStatus.Unknown;
@@ -841,7 +841,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
         }
         private ComponentInstalledStatus GetComponentInstallStatus(IComponentResult result, IInstallerComponent component)
         {
-            ComponentInstalledStatus compInstallstatus = result.CompInstallStatus;
+            ComponentInstalledStatus compInstallStatus = result.CompInstallStatus;
             try
             {
                 // Update check scenario
@@ -870,7 +870,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             {
                 Log.Detailed.LogInformation("Failed to determine the install status of package using Install Package feature of Installation Manager");
             }
-            return compInstallstatus;
+            return compInstallStatus;
         }
         /// <summary>
         /// Return image name for component based on download and install status
@@ -1360,8 +1360,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                     //Update matched component details
                     foreach (IXmlTreeModelNode child in optItem.Children)
                     {
-                        bool compmatch = matchedOpt.Children.ToList().Any(x => x.ID == child.ID && x.Version == child.Version);
-                        if (compmatch)
+                        bool compMatch = matchedOpt.Children.ToList().Any(x => x.ID == child.ID && x.Version == child.Version);
+                        if (compMatch)
                         {
                             IXmlTreeModelNode matchedComp = matchedOpt.Children.ToList().FirstOrDefault(x => x.ID == child.ID && x.Version == child.Version);
                             child.Name = matchedComp.Name;
@@ -1411,10 +1411,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 }
 
                 // An old profile is merged only if at least one of its components is installed.
-                bool IsAnyPrevABComponentInstalled = (prevOption as OptionXmlTreeModelNode).IsAnyComponentIsInstalled();
+                bool isAnyPrevABComponentInstalled = (prevOption as OptionXmlTreeModelNode).IsAnyComponentIsInstalled();
 
                 // if all the components of the old profile is not installed, then this old profile needs not to be considered
-                if (!IsAnyPrevABComponentInstalled)
+                if (!isAnyPrevABComponentInstalled)
                 {
                     continue;
                 }
@@ -1519,7 +1519,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // The two IDs name the option nodes whose checked children are counted.
                 Guid zenonEditionParentId = new Guid("{ee5d68d8-133f-4e33-869a-1c7064b53d1f}");
                 Guid zenonComponentEnabled = new Guid("{257730b8-94c8-4063-b7cb-d91f98c01158}");
-                var zenOnEdition = 0;
+                var zenonEditionCnt = 0;
                 var zenonComponentEnabledCnt = 0;
 
                 //Check other restrictons here
@@ -1532,7 +1532,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                             // Only the checked direct children are counted. If an option ID occurs
                             // in several root nodes' lists, the last match overwrites the earlier
                             // count.
-                            zenOnEdition = option.Children.Count(x => x.IsChecked);
+                            zenonEditionCnt = option.Children.Count(x => x.IsChecked);
                         }
                         else if (option.ID == zenonComponentEnabled)
                         {
@@ -1544,7 +1544,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 // Rejects the selection when both edition groups have a checked child, or either
                 // group has more than one. For example, 1 and 0 passes, 1 and 1 fails, and 2 and 0
                 // fails.
-                if ((zenOnEdition != 0 && zenonComponentEnabledCnt != 0) || ((zenOnEdition > 1) || zenonComponentEnabledCnt > 1))
+                if ((zenonEditionCnt != 0 && zenonComponentEnabledCnt != 0) || ((zenonEditionCnt > 1) || zenonComponentEnabledCnt > 1))
                 {
                     Utility.ShowErrorDialog(Resources.Err_Msg_MutlipleZenonEditionsSelected, null);
                     return false;

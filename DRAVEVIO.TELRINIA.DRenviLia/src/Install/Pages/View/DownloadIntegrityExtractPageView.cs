@@ -65,10 +65,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             model.UpdateTreeViewNodeStatusByNode = UpdateTreeViewNodeStatus;
             model.updateTvTooltip = ToolTipStatus;
             model.OnTreeViewUpdateRequested = OnTreeViewUpdateRequested;
-            model.OnStopProgressReported = OnStopPogressReported;
-            model.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToInegrityExtractionAborted;
+            model.OnStopProgressReported = OnStopProgressReported;
+            model.RequestCancelDueToIntegrityExtractionAborted = OnRequestCancelDueToIntegrityExtractionAborted;
             model.OnDownloadFileStatus = OnDownloadStatusUpdated;
-            model.UpdateProgressBarByStyle = UpdateProgessBarStyle;
+            model.UpdateProgressBarByStyle = UpdateProgressBarStyle;
             model.OnProxyLoginViewRequested = ProxyLoginViewRequested;
             // The callbacks set above use controls created here, so the model must not raise them
             // before InitializeComponent has run.
@@ -200,7 +200,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// Whenever exception or cancellation code is occure in extraction or Integrity queue manager this even is subscribed to get callback
         /// and cancel rest of the operations in sibling's and notify this download UI to reset and shutdown the UI process
         /// </summary>
-        private void OnRequestCancelDueToInegrityExtractionAborted() {
+        private void OnRequestCancelDueToIntegrityExtractionAborted() {
             try {
                 // Set Abort status to all un-processed nodes on Tree model 
                 model.ToggleNodeStatusOfTree(XmlTreeModelNodeStatusTypes.None, XmlTreeModelNodeStatusTypes.Abort);
@@ -268,7 +268,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
                 xmlTvDownload.UpdateTreeViewNodeStatus(tvNode, xmlTreeNodeStatus);
         }
 
-        private void UpdateProgessStatus(string progStatus) {
+        private void UpdateProgressStatus(string progStatus) {
             lblDownloadingSizeInMb.Visible = false;
             lblTotalSizeInMb.Visible = false;
             lblTotalSizeInMb.Text = string.Empty;
@@ -280,7 +280,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// Only the completed branch marshals through Invoke. The other branch touches controls
         /// directly, so it must be called on the UI thread.
         /// </summary>
-        private void UpdateProgessBarStyle(string progStatus, bool isAllDownloadCompleted = false) {
+        private void UpdateProgressBarStyle(string progStatus, bool isAllDownloadCompleted = false) {
             if (isAllDownloadCompleted) {
                 // Marquee shows work of unknown length once every download has finished.
                 pbDownloadApp.Invoke((Action)(() => pbDownloadApp.Style = ProgressBarStyle.Marquee));
@@ -321,7 +321,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             progressMessage = progStatus;
             // The message is stored before the call so that GetValue, run by later size reports,
             // repeats it.
-            this.Invoke((Action<string>)UpdateProgessStatus, progStatus);
+            this.Invoke((Action<string>)UpdateProgressStatus, progStatus);
 
             //Invoking in the UI thread
             UpdateTreeViewNodeStatus(compStatus);
@@ -383,7 +383,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// <param name="errorMsg"> string contains </param>
         /// <param name="isCancelled"></param>
         /// <param name="result"></param>
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result) {
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result) {
 
             try {
 
@@ -437,16 +437,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
             // progress value outside Minimum..Maximum, so one bad report only skips that update.
             try {
 
-                double recievedSize = ConvertBytesToMegaBytes(recvdSize);
+                double receivedSize = ConvertBytesToMegaBytes(recvdSize);
                 double totalSizeInMb = ConvertBytesToMegaBytes(totalSize);
 
-                recievedSize = Math.Round(recievedSize, 2, MidpointRounding.AwayFromZero);
+                receivedSize = Math.Round(receivedSize, 2, MidpointRounding.AwayFromZero);
                 totalSizeInMb = Math.Round(totalSizeInMb, 2, MidpointRounding.AwayFromZero);
                 
                 // Sizes are rounded to two decimals before display, so "1572864" and "5242880"
                 // show as 1.5 of 5. GetValue runs on the UI thread, and Invoke blocks this caller
                 // until it returns.
-                this.Invoke(new Action<double, double>(GetValue), recievedSize, totalSizeInMb);
+                this.Invoke(new Action<double, double>(GetValue), receivedSize, totalSizeInMb);
 
                 // Maximum is reset only when the total differs from the last one applied. A total
                 // of 0, or one that does not parse as an int (above int.MaxValue bytes, about 2
