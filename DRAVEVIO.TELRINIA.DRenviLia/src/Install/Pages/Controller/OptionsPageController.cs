@@ -767,7 +767,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 string updateAssemblyVersion = compUptDoc != null ? compUptDoc.Version : string.Empty;
                 string installedAssemblyVersion = compUptDoc != null ? compUptDoc.CompInstalledVersion : string.Empty;
                 int compMatched = (!String.IsNullOrEmpty(updateAssemblyVersion) && !String.IsNullOrEmpty(installedAssemblyVersion)) ? 
-                                    VersionComparer.ComapreVersionStrings(installedAssemblyVersion, updateAssemblyVersion) : -2;
+                                    VersionComparer.CompareVersionStrings(installedAssemblyVersion, updateAssemblyVersion) : -2;
                 string updateCheckStatus = (compMatched == 0)  ? "UpToDate"       :
                                             (compMatched == -2) ? "NotInstalled"   :
                                             (compMatched > 0)   ? "NewVersion"     :
@@ -854,7 +854,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                     // In update check, the status comes from comparing the registry version with
                     // the version in the description. Any other comparer result falls through to
                     // the checker's own status.
-                    int compTreeMatched = VersionComparer.ComapreVersionStrings(compInstalledVersion, component.Version);
+                    int compTreeMatched = VersionComparer.CompareVersionStrings(compInstalledVersion, component.Version);
 
                     if (compTreeMatched == 0)
                         return ComponentInstalledStatus.UpToDate;

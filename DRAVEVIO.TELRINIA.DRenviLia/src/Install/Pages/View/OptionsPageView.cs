@@ -344,7 +344,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
                                 // -2 marks a missing setup or installed version. It is tested
                                 // before the sign checks below, so it maps to NotInstalled rather
                                 // than UpdateRequired.
-                                result = !string.IsNullOrEmpty(pkgObj.SetupVersion) && !string.IsNullOrEmpty(pkgObj.InstalledVersion) ? VersionComparer.ComapreVersionStrings(pkgObj.InstalledVersion, pkgObj.SetupVersion) : -2;
+                                result = !string.IsNullOrEmpty(pkgObj.SetupVersion) && !string.IsNullOrEmpty(pkgObj.InstalledVersion) ? VersionComparer.CompareVersionStrings(pkgObj.InstalledVersion, pkgObj.SetupVersion) : -2;
                                 var stateStr = result == 0 ? "UpToDate" : result == -2 ? "NotInstalled" : result > 0 ? "NewVersion" : result < 0 ? "UpdateRequired" : String.Empty;
                                 compNode.ImgNamesList.Add(stateStr);
                             }
