@@ -2094,7 +2094,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="msg"></param>
         /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfPackageMgrInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
+        public static bool ShowMsgIfPackageMgrInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation, bool includeSilentPackageManager = false)
         {
             bool packageMgrRunning = CheckIfPackageManagerInstanceRunning();
             if (packageMgrRunning)
@@ -2108,7 +2108,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                         // The recursive call does not pass includeSilentPackageManager. That flag
                         // is not read anywhere in this method;
                         // CheckIfPackageManagerInstanceRunning always checks both executables.
-                        return (isUserAbortedCurrentInstallation = ShowMsgIfPackageMgrInstanceRuning(msg, out isUserAbortedCurrentInstallation));
+                        return (isUserAbortedCurrentInstallation = ShowMsgIfPackageMgrInstanceRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
@@ -2128,7 +2128,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="msg"></param>
         /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfCodeSysInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
+        public static bool ShowMsgIfCodeSysInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfCodeSysInstanceRunning())
             {
@@ -2138,7 +2138,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfCodeSysInstanceRuning(msg, out isUserAbortedCurrentInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfCodeSysInstanceRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
@@ -2158,7 +2158,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="msg"></param>
         /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfGatewayInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
+        public static bool ShowMsgIfGatewayInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfGatewayInstanceRunning())
             {
@@ -2168,7 +2168,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfGatewayInstanceRuning(msg, out isUserAbortedCurrentInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfGatewayInstanceRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
@@ -2265,7 +2265,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <param name="msg"></param>
         /// <param name="isUserAbortedCurrentInstallation"></param>
         /// <returns></returns>
-        public static bool ShowMsgIfOPCConfigInstanceRuning(string msg, out bool isUserAbortedCurrentInstallation)
+        public static bool ShowMsgIfOPCConfigInstanceRunning(string msg, out bool isUserAbortedCurrentInstallation)
         {
             if (Utility.CheckIfOPCConfigInstanceRunning())
             {
@@ -2275,7 +2275,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 {
                         // Call this method again. 
                     case DialogResult.Retry:
-                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfOPCConfigInstanceRuning(msg, out isUserAbortedCurrentInstallation));
+                        return (isUserAbortedCurrentInstallation = Utility.ShowMsgIfOPCConfigInstanceRunning(msg, out isUserAbortedCurrentInstallation));
 
                         // Say that we want to ignore this error. 
                     case DialogResult.Ignore:
