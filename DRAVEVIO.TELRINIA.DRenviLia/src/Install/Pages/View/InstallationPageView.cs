@@ -39,7 +39,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             this.model.UpdateTvNodeStatus = new InstallationPageModel.UpdateTreeViewNodeStatus(this.UpdateTreeViewNodeStatus);
             this.model.UpdateTvTooltip = new InstallationPageModel.UpdateTreeViewToolTip(this.ToolTipStatus);
             this.model.OnTreeViewUpdateRequested = new InstallationPageModel.TreeViewUpdateRequestEventHandler(this.OnTreeViewUpdateRequested);
-            this.model.OnStopPogressReported = new InstallationPageModel.StopReportingProgres(this.OnStopPogressReported);
+            this.model.OnStopProgressReported = new InstallationPageModel.StopReportingProgress(this.OnStopProgressReported);
             this.InitializeComponent();
         }
 
@@ -287,7 +287,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         /// <param name="errorMsg">The error MSG.</param>
         /// <param name="isCancelled">if set to <c>true</c> [is cancelled].</param>
         /// <param name="result">The result.</param>
-        private void OnStopPogressReported(string errorMsg, bool isCancelled, string result)
+        private void OnStopProgressReported(string errorMsg, bool isCancelled, string result)
         {
             try
             {

@@ -60,8 +60,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             model.UpdateTvNodeStatus = new UninstallationPageModel.UpdateTreeViewNodeStatus(UpdateTreeViewNodeStatus);
             model.updateTvTooltip = new UninstallationPageModel.UpdateTreeViewToolTip(ToolTipStatus);
             model.OnTreeViewUpdateRequested = new UninstallationPageModel.TreeViewUpdateRequestEventHandler(OnTreeViewUpdateRequested);
-            model.OnTreeViewUpateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
-            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgres(OnStopProgressReported);
+            model.OnTreeViewUpdateRequestedXmlNode = new UninstallationPageModel.TreeViewUpdateRequestEventHandlerXmlNode(OnTreeViewUpdateRequested);
+            model.OnStopProgressReported = new UninstallationPageModel.StopReportingProgress(OnStopProgressReported);
             model.OnProxyLoginViewRequested = new UninstallationPageModel.ShowProxyLoginViewRequestHandler(ProxyLoginViewRequested);
             InitializeComponent();
         }
