@@ -1475,9 +1475,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 XElement rootTag = XElement.Load(xmlFileName);
                 XNamespace ns = Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET;
 
-                XElement abVersionNode = (from nodeAtomationBuilber_version in rootTag.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
-                                          where nodeAtomationBuilber_version.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
-                                          select nodeAtomationBuilber_version).Last();
+                XElement abVersionNode = (from versionNode in rootTag.Elements(ns + "AutomationBuilderVersions").Elements(ns + "AutomationBuilderVersion")
+                                          where versionNode.Element(ns + "Version").Value.Contains(RegistryUtility.GetValueFromLocalMachine("ProductVersion"))
+                                          select versionNode).Last();
 
                 XElement readValue = (from nodeComponent in abVersionNode.Elements(ns + "InstallerData").Elements(ns + "Component")
                                       where nodeComponent.Element(ns + "ID").Value.Contains("A1FC4087-766A-4EE4-9CFE-71F0EF065CE3")
@@ -1505,8 +1505,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                 // Only direct child "Version" elements of the root in the description namespace
                 // are read. The first one wins.
-                XElement readValue = (from nodeAtomationBuilber_version in rootTag.Elements(ns + "Version")
-                                      select nodeAtomationBuilber_version).FirstOrDefault();
+                XElement readValue = (from versionNode in rootTag.Elements(ns + "Version")
+                                      select versionNode).FirstOrDefault();
 
                 return readValue != null ? readValue.Value.ToString().Trim() : string.Empty;
             }
@@ -2473,8 +2473,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 XElement manifestFile = XElement.Load(filePath);
                 // Only the first "ReleaseInfoFile" child in the description namespace is read. An
                 // empty or missing element gives an empty string.
-                XElement version = (from nodeAtomationBuilberVersion in manifestFile.Elements(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "ReleaseInfoFile")
-                                    select nodeAtomationBuilberVersion).FirstOrDefault();
+                XElement version = (from releaseInfoNode in manifestFile.Elements(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "ReleaseInfoFile")
+                                    select releaseInfoNode).FirstOrDefault();
 
                 return version != null && !string.IsNullOrEmpty(version.Value) ? version.Value.ToString().Trim() : string.Empty;
             }
