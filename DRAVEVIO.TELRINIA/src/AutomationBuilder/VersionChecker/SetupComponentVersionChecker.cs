@@ -129,7 +129,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             ComponentInstalledStatus isInstalled = ComponentInstalledStatus.Unknown;
             // This starts as the raw installCheck id and is replaced below when the id is a
             // registry path, not a product code.
-            string localProdutKetStr = productId;
+            string productKey = productId;
 
             // The contents of the product key need to be parsed if it contains the keyword DRAVEVIO\HMIStudio\common.
             // The string is composed of the following structure - #DRAVEVIO\HMIStudio\common\{Product Version}\Versions.
@@ -142,35 +142,35 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // key, instead of a path to walk.
                 if (productId.Contains(DynamicRegKey))
                 {   // Product key is provided in the registry
-                    localProdutKetStr = GetProductIdFromRegistry(productId);
+                    productKey = GetProductIdFromRegistry(productId);
 
                     // An empty result here falls back to walking the common Versions list. Only a
                     // key empty after both attempts becomes a SystemError.
-                    if (string.IsNullOrEmpty(localProdutKetStr))
+                    if (string.IsNullOrEmpty(productKey))
                     {   // Parse the product key from the xml only if the product key is not available in the registry.
                         // Since the registry value gets populated only on first run, there could be scenarios where
                         // only the machine.cong of the application would have been updated. Such invocations will not
                         // be mapped in the AB MainRegistry. In this case, the installChecks is parsed to get the
                         // product key.
-                        localProdutKetStr = GetProductKeyValueOfPBFromRegistry(PANELBUILDER_PRODUCTKEY_BASE_PATH, ref sb);
+                        productKey = GetProductKeyValueOfPBFromRegistry(PANELBUILDER_PRODUCTKEY_BASE_PATH, ref sb);
                     }
                 }
                 else
                 {
-                    localProdutKetStr = GetProductKeyValueOfPBFromRegistry(productId, ref sb);
+                    productKey = GetProductKeyValueOfPBFromRegistry(productId, ref sb);
                 }
 
                 // Check for errors in reading the product key from the installCheckID
                 // installCheck entry.
-                isInstalled = string.IsNullOrEmpty(localProdutKetStr) ? ComponentInstalledStatus.SystemError : ComponentInstalledStatus.Unknown;
+                isInstalled = string.IsNullOrEmpty(productKey) ? ComponentInstalledStatus.SystemError : ComponentInstalledStatus.Unknown;
             }
             else if (IsProductKeyRegistryPathProvided(productId))
             {
                 // The full "#path;valueName" string is passed on, so
                 // GetProductKeyValueFromRegistry does the splitting.
-                localProdutKetStr = GetProductKeyValueFromRegistry(localProdutKetStr);
+                productKey = GetProductKeyValueFromRegistry(productKey);
 
-                if (string.IsNullOrEmpty(localProdutKetStr))
+                if (string.IsNullOrEmpty(productKey))
                 {
                     // Set the flag to true if the product key is not found in the registry only if
                     // xml contains the registry path in the "installChecks" tag.
@@ -178,9 +178,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 }
             }
 
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
-                sb.AppendLine("Product Key from registry: " + localProdutKetStr);
+                sb.AppendLine("Product Key from registry: " + productKey);
             }
 
             // Check for key file existence before exiting.
@@ -218,12 +218,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 }
             }
 
-            if (!string.IsNullOrEmpty(localProdutKetStr))
+            if (!string.IsNullOrEmpty(productKey))
             {
                 // The MSI check runs first. Unknown, NotInstalled and SystemError all fall through
                 // to the uninstall-entry lookup, which serves products copied without Windows
                 // Installer.
-                isInstalled = CheckIfMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion, ref sb);
+                isInstalled = CheckIfMSIProductInstalled(productKey, productVersion, isExactVersion, ref sb);
 
                 if (isInstalled == ComponentInstalledStatus.Unknown ||
                     isInstalled == ComponentInstalledStatus.NotInstalled ||
@@ -231,7 +231,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     // Do Product Check against productKEy found in InstallChecks for non MSI register apps.
                     // If the app is installed using File Copying method.
-                    isInstalled = CheckNonMSIProductInstalled(localProdutKetStr, productVersion, isExactVersion, ref sb);
+                    isInstalled = CheckNonMSIProductInstalled(productKey, productVersion, isExactVersion, ref sb);
                 }
 
                 if (!IsComponentInstalled(isInstalled))
@@ -241,7 +241,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                     return isInstalled;
                 }
             }
-            else if (IsProductKeyRegistryPath && string.IsNullOrEmpty(localProdutKetStr))
+            else if (IsProductKeyRegistryPath && string.IsNullOrEmpty(productKey))
             {
                 isInstalled = ComponentInstalledStatus.NotInstalled;
                 sb.AppendLine(string.Format("Couldn't find product key in registry, Installation status: {0}", ComponentInstalledStatus.NotInstalled));
@@ -298,9 +298,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         /// <summary>
         /// Function to return the productKey of the product from the registry.
         /// </summary>
-        /// <param name="localProdutKetStr">Path to be read in the Local Machine\Software folder</param>
+        /// <param name="productKey">Path to be read in the Local Machine\Software folder</param>
         /// <returns>productKey</returns>
-        private string GetProductIdFromRegistry(string localProdutKetStr)
+        private string GetProductIdFromRegistry(string productKey)
         {
             try
             {
@@ -308,31 +308,31 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // The text after the last backslash is the value name, and the text before it is
                 // the key path under SOFTWARE. For example, "A\B\Key" reads the value "Key" from
                 // HKLM\SOFTWARE\A\B.
-                var productId = localProdutKetStr.Substring(localProdutKetStr.LastIndexOf('\\') + 1);
-                var procudFolderPath = System.IO.Path.Combine(productPath, localProdutKetStr.Substring(0, localProdutKetStr.LastIndexOf('\\')));
+                var productId = productKey.Substring(productKey.LastIndexOf('\\') + 1);
+                var keyPath = System.IO.Path.Combine(productPath, productKey.Substring(0, productKey.LastIndexOf('\\')));
 
                 // Registry.GetValue uses the default registry view of the process. The ?. operator
                 // yields null when the key or the value is absent.
-                localProdutKetStr = Registry.GetValue(System.IO.Path.Combine(Registry.LocalMachine.Name, procudFolderPath), productId, null)?.ToString().Trim();
+                productKey = Registry.GetValue(System.IO.Path.Combine(Registry.LocalMachine.Name, keyPath), productId, null)?.ToString().Trim();
             }
             catch (Exception e)
             {
-                localProdutKetStr = null;
+                productKey = null;
                 Log.Detailed.LogError(e);
                 IsPrintFullLog = true;
             }
 
-            return localProdutKetStr;
+            return productKey;
         }
 
 
         /// <summary>
         /// Function to return the productKey of the product (Panel Builder).
         /// </summary>
-        /// <param name="localProdutKetStr">Path to be read in the Local Machine\Software folder</param>
+        /// <param name="productKey">Path to be read in the Local Machine\Software folder</param>
         /// <param name="logMessages">String Builder instance to be used for logging the productKey</param>
         /// <returns></returns>
-        private string GetProductKeyValueOfPBFromRegistry(string localProdutKetStr, ref StringBuilder logMessages)
+        private string GetProductKeyValueOfPBFromRegistry(string productKey, ref StringBuilder logMessages)
         {
             // productVersion must parse as a Version, or an empty key is returned.
             if (!Version.TryParse(productVersion, out var parsedVersion))
@@ -347,7 +347,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             string uninstallationPath = string.Empty;
             var regView = RegistryView.Registry32;
 
-            string productVersionFolderpath = System.IO.Path.Combine(panelCommonRegPath, localProdutKetStr);
+            string productVersionFolderpath = System.IO.Path.Combine(panelCommonRegPath, productKey);
             uninstallationPath = Uninstallation32BitPath;
             panelBuilderCommonFolderpath = productVersionFolderpath;
             panelBuilderCommonFolderpath = System.IO.Path.Combine(panelBuilderCommonFolderpath, parsedVersion.Major + "." + parsedVersion.Minor);
