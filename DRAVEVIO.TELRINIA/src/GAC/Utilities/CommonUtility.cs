@@ -66,8 +66,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities
         {
             // The folder is named after the running executable, so the setup and the installation
             // manager each get their own script folder.
-            string scriptFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Path.GetFileNameWithoutExtension(Application.ExecutablePath), Constants.TemporaryFilesFolder, Constants.ScriptFolderName);
-            return scriptFolderPath;
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Path.GetFileNameWithoutExtension(Application.ExecutablePath), Constants.TemporaryFilesFolder, Constants.ScriptFolderName);
         }
 
         /// <summary>
