@@ -65,25 +65,25 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 this.FileDownloadStatus = DownloadStatus.DownloadCompleted;
                 DownloadCompleted("Completed");
             }
-            catch (System.TimeoutException TMex)
+            catch (System.TimeoutException tex)
             {
                 // The status code is 0 when the failure happened before a response arrived. Every
                 // failure is reported through the completion event as DownloadFailed and is never
                 // thrown.
                 FtpStatusCode statusCode = response != null ? response.StatusCode : 0;
                 this.FileDownloadStatus = DownloadStatus.DownloadFailed;
-                string sServerResponse = string.Format("Status of download response is {0}. ", TMex.Message);
+                string sServerResponse = string.Format("Status of download response is {0}. ", tex.Message);
                 string sStatusCode = string.Format("Status Code is {0}. ", statusCode);
-                DownloadCompleted(sServerResponse + sStatusCode + TMex.Message);
+                DownloadCompleted(sServerResponse + sStatusCode + tex.Message);
             }
-            catch (WebException webex)
+            catch (WebException wex)
             {
 
                 FtpStatusCode statusCode = response != null ? response.StatusCode : 0;
                 this.FileDownloadStatus = DownloadStatus.DownloadFailed;
-                string sServerResponse = string.Format("Status of download response is {0}. ", webex.Status);
+                string sServerResponse = string.Format("Status of download response is {0}. ", wex.Status);
                 string sStatusCode = string.Format("Status Code is {0}. ", statusCode);
-                DownloadCompleted(sServerResponse + sStatusCode + webex.Message);
+                DownloadCompleted(sServerResponse + sStatusCode + wex.Message);
             }
             catch (Exception ex)
             {
