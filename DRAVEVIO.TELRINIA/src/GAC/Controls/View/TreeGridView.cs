@@ -365,7 +365,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.View
             return saveFileInfo;
         }
 
-        private void tsMnuCustColumns_Click(object sender, EventArgs e)
+        private void tsMnuCustomizeColumns_Click(object sender, EventArgs e)
         {
             try
             {
@@ -657,7 +657,7 @@ namespace DRAVEVIO.TELRINIA.GAC.Controls.View
             this.tsMnuCustomizeColumns.Name = "tsMnuCustomizeColumns";
             this.tsMnuCustomizeColumns.Size = new System.Drawing.Size(190, 22);
             this.tsMnuCustomizeColumns.Text = "Customize Columns...";
-            this.tsMnuCustomizeColumns.Click += new System.EventHandler(this.tsMnuCustColumns_Click);
+            this.tsMnuCustomizeColumns.Click += new System.EventHandler(this.tsMnuCustomizeColumns_Click);
             // 
             // tsSptrCustColumns
             // 
