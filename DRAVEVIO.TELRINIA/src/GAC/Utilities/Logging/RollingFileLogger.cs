@@ -175,24 +175,24 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                         logFile = Path.Combine(_logDirectory, GetLogFileName());
                     }
 
-                    using (StreamWriter cdWriter = new StreamWriter(logFile, true, Encoding.UTF8))
+                    using (StreamWriter writer = new StreamWriter(logFile, true, Encoding.UTF8))
                     {
                         FileInfo fi = new FileInfo(logFile);
                         // An empty file gets the process and environment header before its first
                         // entry, including a new file after rollover or clearing.
                         if (fi.Length == 0)
                         {
-                            WriteHeader(cdWriter);
+                            WriteHeader(writer);
                         }
 
                         // Write the current message to the log file
-                        cdWriter.WriteLine(message);
+                        writer.WriteLine(message);
 
                         // Ensure that the items are flushed to disk After each write instead the regular interval
-                        cdWriter.Flush();
+                        writer.Flush();
 
                         // Close the log file so other application components can access it
-                        cdWriter.Close();
+                        writer.Close();
                     }
                 }
                 catch
@@ -408,12 +408,12 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                     }
 
                     // Open the log file for the current date
-                    using (StreamWriter cdWriter = new StreamWriter(_logFilePath, true, Encoding.UTF8))
+                    using (StreamWriter writer = new StreamWriter(_logFilePath, true, Encoding.UTF8))
                     {
                         FileInfo fi = new FileInfo(_logFilePath);
                         if (fi.Length == 0)
                         {
-                            WriteHeader(cdWriter);
+                            WriteHeader(writer);
                         }
 
                         string message;
@@ -423,14 +423,14 @@ namespace DRAVEVIO.TELRINIA.GAC.Utilities.Logging
                         {
                             if (_buffer.TryDequeue(out message))
                             {
-                                cdWriter.WriteLine(message);
+                                writer.WriteLine(message);
                             }
                         }
 
-                        cdWriter.Flush();
+                        writer.Flush();
 
                         // Close the log file so other application components can access it
-                        cdWriter.Close();
+                        writer.Close();
                     }
                 }
                 finally
