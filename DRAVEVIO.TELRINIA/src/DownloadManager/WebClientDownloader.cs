@@ -47,20 +47,20 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                         FileInfoData.FileDownloadedSize = Convert.ToUInt32(fileInfo.Length);
                     }
                 }
-                using (WebClient fileDownloader = new WebClient())
+                using (WebClient webClient = new WebClient())
                 {
                     if (IsCancelAsyncRequested)
                     {
-                        fileDownloader.CancelAsync();
+                        webClient.CancelAsync();
                         FileDownloadStatus = DownloadStatus.DownloadCanceled;
                         DownloadCompleted("Cancelled");
                         return;
                     }
                     Uri fileAddress = new Uri(FileDownloadLink);
-                    fileDownloader.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
-                    fileDownloader.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
-                    fileDownloader.DownloadFile(fileAddress, fileCompleteDownloadPath);
-                    while (fileDownloader.IsBusy)
+                    webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
+                    webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
+                    webClient.DownloadFile(fileAddress, fileCompleteDownloadPath);
+                    while (webClient.IsBusy)
                     {
                     }
                     DownloadedFile = fileCompleteDownloadPath;
