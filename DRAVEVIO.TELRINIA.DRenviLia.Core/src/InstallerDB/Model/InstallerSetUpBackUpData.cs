@@ -107,8 +107,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
                 Directory.CreateDirectory(tempPath);
 
                 var diExeDir = new DirectoryInfo(exeDir);
-                var arrDir = diExeDir.GetDirectories();
-                var arrFiles = diExeDir.GetFiles();
+                diExeDir.GetDirectories();
+                diExeDir.GetFiles();
 
                 CopySetUpData(diExeDir.FullName, tempPath, true);
 

@@ -85,8 +85,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
         string backUpTempDirPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Directory.CreateDirectory(backUpTempDirPath);
         DirectoryInfo directoryInfo = new DirectoryInfo(directoryName);
-        DirectoryInfo[] directories = directoryInfo.GetDirectories();
-        FileInfo[] files = directoryInfo.GetFiles();
+        directoryInfo.GetDirectories();
+        directoryInfo.GetFiles();
         this.CopySetUpData(directoryInfo.FullName, backUpTempDirPath, true);
         string exePath = Path.Combine(backUpTempDirPath, Path.GetFileName(Utility.GetApplicationFullPath()));
         // Empty when the exe did not arrive in the copy, so later steps can tell the backup is
