@@ -555,7 +555,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// <returns>
         ///   <c>true</c> if [is highest base line vershion is from latest release] [the specified latest released version]; otherwise, <c>false</c>.
         /// </returns>
-        private bool IsHighestBaselineVersinFromLatestRelease(Version latestReleasedVersion, Version highestBaselineVersion)
+        private bool IsHighestBaselineVersionFromLatestRelease(Version latestReleasedVersion, Version highestBaselineVersion)
         {
             return (highestBaselineVersion != null) && (latestReleasedVersion != null) && (highestBaselineVersion.Major == latestReleasedVersion.Major) && (highestBaselineVersion.Minor == latestReleasedVersion.Minor);
         }

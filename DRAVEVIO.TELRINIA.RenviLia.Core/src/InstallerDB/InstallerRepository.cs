@@ -483,7 +483,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// <param name="latestReleasedVersion">latest released version</param>
         /// <param name="highestBaselineVersion">highestBaseLine version</param>
         /// <returns>true, if highestBaseLine version publically released</returns>
-        private bool IsHighestBaselineVersinFromLatestRelease(Version latestReleasedVersion, Version highestBaselineVersion)
+        private bool IsHighestBaselineVersionFromLatestRelease(Version latestReleasedVersion, Version highestBaselineVersion)
         {
             return (highestBaselineVersion != null && latestReleasedVersion != null && highestBaselineVersion.Major == latestReleasedVersion.Major && highestBaselineVersion.Minor == latestReleasedVersion.Minor);
         }
