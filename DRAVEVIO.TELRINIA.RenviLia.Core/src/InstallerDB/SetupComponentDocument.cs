@@ -246,7 +246,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         /// </summary>
         /// <param name="productKey">Product Key to use to search for InstallLocation.</param>
         /// <returns>InstallLocation value from registry. Null if InstallLocation is blank or not found.</returns>
-        private string GetInstallionLocationFromRegistry(string productKey)
+        private string GetInstallationLocationFromRegistry(string productKey)
         {
             string installLocation = null;
             RegistryKey unInstallKey = null;
@@ -1194,7 +1194,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                             }
                         }
                         repairString = GetRepairString(productKey);
-                        InstalledPath = GetInstallionLocationFromRegistry(productKey);
+                        InstalledPath = GetInstallationLocationFromRegistry(productKey);
                     }
 
                     if (this._componentXml.Setup_Uninstall != null && this._componentXml.Setup_Uninstall.Arguments != null &&
@@ -1982,7 +1982,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 Log.Detailed.LogInformation("Getting Uninstall string for '" + productKey + "'");
                 unInstallString = GetUninstallString(productKey);
 
-                InstalledPath = GetInstallionLocationFromRegistry(productKey);
+                InstalledPath = GetInstallationLocationFromRegistry(productKey);
 
                 // ArgumentsFilter is removed as plain text from the uninstall command.
                 if (this._componentXml.Setup_Uninstall != null && !string.IsNullOrEmpty(this._componentXml.Setup_Uninstall.ArgumentsFilter))
