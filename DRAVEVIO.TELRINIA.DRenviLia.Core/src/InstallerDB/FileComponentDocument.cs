@@ -876,7 +876,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         {
 
             InstallStatus retStatus = InstallStatus.Unknown;
-            DirectoryInfo temptdir = null;
+            DirectoryInfo rollBackdir = null;
             // Temporary folder that is always removed in the finally block, whether the uninstall
             // succeeds or fails.
             DirectoryInfo BackupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
@@ -927,7 +927,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 Log.Detailed.HandleException(ex, true);
                 retStatus = InstallStatus.UninstallationFail;
-                CopyDirectories(BackupDir, temptdir);
+                CopyDirectories(BackupDir, rollBackdir);
                 return retStatus;
             }
             finally
