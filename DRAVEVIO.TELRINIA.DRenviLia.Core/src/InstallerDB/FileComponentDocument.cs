@@ -1065,10 +1065,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     CopyDirectories(subdir, BackupDirectory.CreateSubdirectory(subdir.Name));
                 }
-                foreach (FileInfo files in Directory.GetFiles())
+                foreach (FileInfo file in Directory.GetFiles())
                 {
 
-                        Utility.CopyFileWithRetry(files.FullName,  Path.Combine(BackupDirectory.FullName, files.Name), true);
+                        Utility.CopyFileWithRetry(file.FullName,  Path.Combine(BackupDirectory.FullName, file.Name), true);
                     
                 }
                 return true;
