@@ -54,7 +54,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             cacheBufferSize = cacheBufferSize * 1000;
             int bytesRead;
             byte[] baBuffer = new byte[cacheBufferSize];
-            DownloadFileValidator fileValid = null;
+            DownloadFileValidator validator = null;
             bool isfileValidated = false;
 
             try
@@ -111,8 +111,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                 // Check if the file downloaded already
                 if (File.Exists(this.usrDownloadSelPath))
                 {
-                    fileValid = new DownloadFileValidator(this.FileInfoData);
-                    isfileValidated = fileValid.ValidateDownloadedFile();
+                    validator = new DownloadFileValidator(this.FileInfoData);
+                    isfileValidated = validator.ValidateDownloadedFile();
 
                     if (isfileValidated)
                     {
@@ -190,8 +190,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                 {
                     this.CleanUpUsedResources();
 
-                    fileValid = new DownloadFileValidator(this.FileInfoData);
-                    isfileValidated = fileValid.ValidateDownloadedFile();
+                    validator = new DownloadFileValidator(this.FileInfoData);
+                    isfileValidated = validator.ValidateDownloadedFile();
 
                     if (!isfileValidated)
                     {
