@@ -681,22 +681,22 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     return InstallStatus.InstallationFail;
                 }
 
-                IComponentResult channelResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-                if (channelResult != null)
+                IComponentResult installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                if (installCheckResult != null)
                 {
                     // Installed and installed-but-corrupted both count as already installed, so no
                     // reinstall is attempted.
-                    if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted)
+                    if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted)
                     {
                         Model.ComponentDocumentUtility.LogAlreadyInstalled(this, dependentCompName);
                         return _installStatus = InstallStatus.AlreadyInstalled;
                     }
 
-                    if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorruptedRegistry)
+                    if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorruptedRegistry)
                     {
                         Log.Detailed.LogInformation("Checked component is installed: Invalid version check information.");
                     }
-                    else if (channelResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled && this.IsInstallshield)
+                    else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled && this.IsInstallshield)
                     {
                         Log.Detailed.LogInformation("Old version of Installshield component detected. Trigger uninstallation.");
                         // check if uninstall required.
@@ -803,7 +803,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                         // Arguments_Update is used only when a newer version is reported as
                         // installed and update arguments are defined. Otherwise the normal silent
                         // arguments are used.
-                        if ((channelResult != null) && (channelResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled) && !string.IsNullOrEmpty(_componentXml.Setup_Install.Arguments_Update))
+                        if ((installCheckResult != null) && (installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled) && !string.IsNullOrEmpty(_componentXml.Setup_Install.Arguments_Update))
                         {
                             arguments += _componentXml.Setup_Install.Arguments_Update;
                         }
@@ -930,20 +930,20 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     }
 
                     Log.Detailed.LogInformation(string.Format("Exit Code of the Installer is : {0}. Running 'Install_Check' again.", exitCode));
-                    channelResult = null;
-                    channelResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                    installCheckResult = null;
+                    installCheckResult = _versionChecker.CheckIfComponentInstalled(_componentXml.General.ID, _componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
 
-                    if (channelResult != null)
+                    if (installCheckResult != null)
                     {
                         // After install, CompInstalledCorruptedRegistry also counts as success.
                         // Before install, that status only logs a message and lets the install go
                         // ahead.
-                        if (ComponentInstalledStatus.CompInstalled == channelResult.CompInstallStatus || ComponentInstalledStatus.CompInstalledCorruptedRegistry == channelResult.CompInstallStatus || ComponentInstalledStatus.CompInstalledCorrupted == channelResult.CompInstallStatus)
+                        if (ComponentInstalledStatus.CompInstalled == installCheckResult.CompInstallStatus || ComponentInstalledStatus.CompInstalledCorruptedRegistry == installCheckResult.CompInstallStatus || ComponentInstalledStatus.CompInstalledCorrupted == installCheckResult.CompInstallStatus)
                         {
                             Log.Detailed.LogInformation(Environment.NewLine + "Successfully Installed component." + Environment.NewLine);
                             return _installStatus = InstallStatus.InstallationSuccess;
                         }
-                        else if (ComponentInstalledStatus.NotInstalled == channelResult.CompInstallStatus || ComponentInstalledStatus.CompInstallCheckFailed == channelResult.CompInstallStatus)
+                        else if (ComponentInstalledStatus.NotInstalled == installCheckResult.CompInstallStatus || ComponentInstalledStatus.CompInstallCheckFailed == installCheckResult.CompInstallStatus)
                         {
                             Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "Failed Installing component." + Environment.NewLine);
                             _installStatus = InstallStatus.InstallationFail;
@@ -1168,11 +1168,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 string additionalParams = string.Empty;
                 ExitcodeStatus processExitCode = ExitcodeStatus.Unknown;
 
-                IComponentResult channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                IComponentResult installCheckResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
 
                 // Repair runs only when the component is present. A missing component returns
                 // RepairSuccess without doing anything.
-                if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted || channelResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled)
+                if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted || installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled)
                 {
                     if (this._componentXml.Setup_InstallCheck.Tool != null && this._componentXml.Setup_InstallCheck.Tool.ProductKey != string.Empty)
                     {
@@ -1229,16 +1229,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     {
                         processExitCode = ExecuteCommandUninstallCommand(repairString, false);
                     }
-                    else if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled)
+                    else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled)
                     {
                         return Uninstall();
                     }
 
-                    channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                    installCheckResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
 
                     // Repair falls back to Uninstall unless the command exits with 0 and the check
                     // then reports CompInstalled.
-                    if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled && processExitCode == ExitcodeStatus.Success)
+                    if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled && processExitCode == ExitcodeStatus.Success)
                     {
                         return InstallStatus.RepairSuccess;
                     }
@@ -1278,9 +1278,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
                     return InstallStatus.UninstallationFail;
                 }
-                IComponentResult channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-                Log.Detailed.LogInformation(string.Format("Component installation status is before uninstall: {0}.", channelResult.CompInstallStatus));
-                if (channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || channelResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted || channelResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled)
+                IComponentResult installCheckResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                Log.Detailed.LogInformation(string.Format("Component installation status is before uninstall: {0}.", installCheckResult.CompInstallStatus));
+                if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled || installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalledCorrupted || installCheckResult.CompInstallStatus == ComponentInstalledStatus.NewerVersionCompInstalled)
                 {
 
                     // This component ID is removed by stopping processes and deleting folders,
@@ -1302,11 +1302,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     }
 
-                    channelResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
-                    Log.Detailed.LogInformation(string.Format("Component installation status is after uninstall: {0}.", channelResult.CompInstallStatus));
+                    installCheckResult = _versionChecker.CheckIfComponentInstalled(this._componentXml.General.ID, this._componentXml.General.Version, InstallerDataMgr.Instance.VersionCheckXmlFilePath, false);
+                    Log.Detailed.LogInformation(string.Format("Component installation status is after uninstall: {0}.", installCheckResult.CompInstallStatus));
                     // Only the exact CompInstalled status counts as a failed uninstall. Corrupted
                     // or newer states after removal are reported as success.
-                    if (channelResult.CompInstallStatus != ComponentInstalledStatus.CompInstalled)
+                    if (installCheckResult.CompInstallStatus != ComponentInstalledStatus.CompInstalled)
                     {
                         WriteStatusMessage(StatusMessageResult.Success);
                         Log.Detailed.LogInformation(Environment.NewLine + this.StatusMessage + Environment.NewLine);
