@@ -151,19 +151,19 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
         private IList<IInstallerCbpComponent> AddAbComponents(IList<Component> lstComponent)
         {
             IList<IInstallerCbpComponent> lstinstallerComp = new List<IInstallerCbpComponent>();
-            foreach (var nextAbc in lstComponent)
+            foreach (var component in lstComponent)
             {
                 Guid id = Guid.Empty;
                 // An ID that fails to parse leaves id as Guid.Empty, and the lookup is still made
                 // with that value.
-                Guid.TryParse(nextAbc.ID, out id);
-                var comp = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(id, nextAbc.Version, nextAbc.Exact) as IInstallerCbpComponent;
+                Guid.TryParse(component.ID, out id);
+                var comp = PackageDescriptionXmlCache.GetCompFromAllDistributedCompList(id, component.Version, component.Exact) as IInstallerCbpComponent;
                 
                 // Components missing from the distributed list, or not of type
                 // IInstallerCbpComponent, are dropped without notice.
                 if (comp != null)
                 {
-                    comp.OptionIds = nextAbc.PartOfOptions;
+                    comp.OptionIds = component.PartOfOptions;
                     lstinstallerComp.Add(comp);
                 }
             }
