@@ -182,9 +182,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
                 {
                     // Only Major.Minor is kept, so 2.1.3 becomes "Drive Application Builder 2.1"
                     // with Version 2.1.
-                    Version clsVersion = new Version(prevAbVersion.VersionObj.Major, prevAbVersion.VersionObj.Minor);
-                    prevProd.Name = AutomationBuilderName + " " + clsVersion;
-                    prevProd.Version = clsVersion;
+                    Version prevVer = new Version(prevAbVersion.VersionObj.Major, prevAbVersion.VersionObj.Minor);
+                    prevProd.Name = AutomationBuilderName + " " + prevVer;
+                    prevProd.Version = prevVer;
                 }
 
                 prevProd.LstComponents = lstHighestAbVersComp;
