@@ -422,7 +422,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             bool isLocal = VerifySign.VerifyApplicationCertificate() == VerifySignCertificate.local;
             foreach (string optionSetDescFilePath in PackageDescFilesFindHelper.GetOptionSetDescFilesForAdditionalOptionDesc(this.descPathScope))
             {
-                IList<IComponentInstallData> component_version;
+                IList<IComponentInstallData> componentInstallData;
 
                 try
                 {
@@ -451,10 +451,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         {
                             foreach (string componentId in doc.ShareComponentsList)
                             {
-                                component_version = components.Where(Cmp => Cmp.CompDescId == componentId).ToList();
-                                if (component_version != null && component_version.Count > 0 && InstallerDataMgr.Instance.SharedComponents != null && !InstallerDataMgr.Instance.SharedComponents.ContainsKey(component_version[0].CompDescId))
+                                componentInstallData = components.Where(Cmp => Cmp.CompDescId == componentId).ToList();
+                                if (componentInstallData != null && componentInstallData.Count > 0 && InstallerDataMgr.Instance.SharedComponents != null && !InstallerDataMgr.Instance.SharedComponents.ContainsKey(componentInstallData[0].CompDescId))
                                 {
-                                    InstallerDataMgr.Instance.SharedComponents.Add(component_version[0].CompDescId, component_version[0].CompInstalledProductVersion.ToString());
+                                    InstallerDataMgr.Instance.SharedComponents.Add(componentInstallData[0].CompDescId, componentInstallData[0].CompInstalledProductVersion.ToString());
                                 }
                             }
                         }
