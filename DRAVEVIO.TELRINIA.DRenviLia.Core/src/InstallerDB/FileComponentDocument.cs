@@ -604,7 +604,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         private void AddInstallationDataInRegistry(string componentId, string name, string version, string description, string filePath)
         {
 
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
 
@@ -614,27 +614,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // pattern is repeated in each registry helper below.
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
 
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     if (componentIdSubKey == null)
                     {
-                        componentIdSubKey = localMachine.CreateSubKey(componentId);
+                        componentIdSubKey = componentListkey.CreateSubKey(componentId);
                         componentIdSubKey.SetValue("Name", name);
                         componentIdSubKey.SetValue("Version", version);
                         componentIdSubKey.SetValue("Description", description);
@@ -664,7 +664,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 fileSubKey.Close();
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
 
@@ -675,7 +675,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private bool CheckIfFileIsInstalledByAnotherComponent(string componentId, FileInfo filetodelete)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             bool fileFound = false;
@@ -683,30 +683,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    string[] subkeys = localMachine.GetSubKeyNames();
+                    string[] subkeys = componentListkey.GetSubKeyNames();
                     foreach (string subkey in subkeys)
                     {
                         // Skips this component's own key. The id comparison is ordinal and
                         // case-sensitive.
                         if (!subkey.Equals(componentId))
                         {
-                            componentIdSubKey = localMachine.OpenSubKey(subkey, true);
+                            componentIdSubKey = componentListkey.OpenSubKey(subkey, true);
                             if (componentIdSubKey != null)
                             {
                                 fileSubKey = componentIdSubKey.OpenSubKey("Files", true);
@@ -727,7 +727,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             }
                         }
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
                 return fileFound;
             }
@@ -746,37 +746,37 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private void RemoveInstallationDataFromRegistry(string componentId, string name, string version, string description, string filePath)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     // Name and Version must both match, so an entry written by another version of
                     // the component is kept.
                     if (componentIdSubKey != null && componentIdSubKey.GetValue("Name", string.Empty).Equals(name) && componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
                     {
                         componentIdSubKey.Close();
-                        localMachine.DeleteSubKey(componentId);
+                        componentListkey.DeleteSubKey(componentId);
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
             }
             catch (Exception ex)
@@ -789,7 +789,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             finally
             {
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
 
@@ -801,30 +801,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private void UpdateInstallationDataInRegistry(string componentId, string name, string version, string filePath)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     if (componentIdSubKey != null)
                     {
                         if (componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
@@ -840,7 +840,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                 {
                                     fileSubKey.Close();
                                     componentIdSubKey.Close();
-                                    localMachine.DeleteSubKeyTree(componentId);
+                                    componentListkey.DeleteSubKeyTree(componentId);
                                 }
                                 else
                                 {
@@ -849,7 +849,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                 }
                             }
                         }
-                        localMachine.Close();
+                        componentListkey.Close();
                     }
                 }
             }
@@ -864,7 +864,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 fileSubKey.Close();
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
         /// <summary>
@@ -945,30 +945,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         private string[] GetAllInstalledFiles(string componentId, string version)
         {
             string[] filepaths = new string[0];
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId);
                     if (componentIdSubKey != null)
                     {
                         if (componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
@@ -982,7 +982,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         }
                         componentIdSubKey.Close();
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
                 return filepaths;
             }
