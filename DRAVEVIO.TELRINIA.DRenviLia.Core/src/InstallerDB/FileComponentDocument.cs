@@ -350,10 +350,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     return this.installStatus = InstallStatus.FilesInstallationFail;
                 }
 
-                // Despite its name, isInstall set to true means at least one FileCopy step or file
+                // isCopyFailed set to true means at least one FileCopy step or file
                 // failed. The component is then reported as FilesInstallationFail, although files
                 // that did copy stay in place.
-                bool isInstall = false;
+                bool isCopyFailed = false;
 
                 foreach (DriveApplicationBuilder.VersionChecker.InstallerDB.FileCopy objFileCopy in this.componentXml.FileCopy)
                 {
@@ -396,7 +396,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (srcFilePaths == null)
                     {
                         Log.Detailed.LogWarning("\t Validation Failed on xml node <SourceFiles> value");
-                        isInstall = true;
+                        isCopyFailed = true;
                     }
 
                     // Environment variables are expanded in place, so the resolved folder is
@@ -426,7 +426,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (string.IsNullOrEmpty(strCalDstFolder))
                     {
                         Log.Detailed.LogWarning("\t Validation Failed on xml node <DestinationFolder> value");
-                        isInstall = true;
+                        isCopyFailed = true;
                     }
 
                     if (srcFilePaths != null && string.IsNullOrEmpty(strCalDstFolder) == false)
@@ -526,13 +526,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 Thread.Sleep(2000);
                                                 if (retries == 3)
                                                 {
-                                                    isInstall = true;
+                                                    isCopyFailed = true;
                                                     Log.Detailed.HandleException(ex, true);
                                                 }
                                             }
                                             else
                                             {
-                                                isInstall = true;
+                                                isCopyFailed = true;
                                                 Log.Detailed.HandleException(ex, true);
                                                 break;
                                             }
@@ -546,7 +546,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     // A failure outside the retry loop, such as creating the
                                     // destination folder, fails only this file. The remaining
                                     // files are still processed.
-                                    isInstall = true;
+                                    isCopyFailed = true;
                                     Log.Detailed.HandleException(ex, true);
                                 }
                             }
@@ -554,7 +554,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     }
                 }
 
-                if (isInstall == false)
+                if (isCopyFailed == false)
                 {
                     this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Succesfully Installed component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Succesfully Installed component '{0}', Id: {1}, Version : {2}" + Environment.NewLine, name, Id, version));
@@ -1119,7 +1119,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             // overwrote them. Newly added files are not removed here.
             if (fileBackupData != null)
             {
-                bool isInstall = false;
+                bool isCopyFailed = false;
                 foreach (BackupFileData fileDetails in fileBackupData)
                 {
                     string strDestinationFilePath = fileDetails.destinationPath;
@@ -1155,7 +1155,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             Thread.Sleep(2000);
                             if (retries == 3)
                             {
-                                isInstall = true;
+                                isCopyFailed = true;
                                 Log.Detailed.HandleException(ex, true);
                             }
                             else
@@ -1165,7 +1165,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         }
                     }
                 }
-                if (!isInstall)
+                if (!isCopyFailed)
                 {
                     StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Succesfully rolled back component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Succesfully rolled back component '{0}', Id: {1}, Version : {2} " + Environment.NewLine, name, Id, version));
