@@ -1223,11 +1223,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                     if (repairString != string.Empty && additionalParams != string.Empty)
                     {
-                        processExitCode = ExecuteCommandUninstallCommand(repairString + " " + additionalParams, false);
+                        processExitCode = ExecuteUninstallCommand(repairString + " " + additionalParams, false);
                     }
                     else if (repairString != string.Empty)
                     {
-                        processExitCode = ExecuteCommandUninstallCommand(repairString, false);
+                        processExitCode = ExecuteUninstallCommand(repairString, false);
                     }
                     else if (installCheckResult.CompInstallStatus == ComponentInstalledStatus.CompInstalled)
                     {
@@ -1392,11 +1392,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
                 if (!string.IsNullOrEmpty(additionalParams))
                 {
-                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
+                    processExitCode = ExecuteUninstallCommand(repairString, isCallingExeOrBatchUninstaller, additionalParams);
                 }
                 else
                 {
-                    processExitCode = ExecuteCommandUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
+                    processExitCode = ExecuteUninstallCommand(repairString, isCallingExeOrBatchUninstaller);
                 }
 
                 Log.Detailed.LogInformation(string.Format("Exit Code of the Uninstaller is : {0}. Running 'Install_Check' again.", processExitCode));
@@ -1598,7 +1598,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             return exitCode;
         }
 
-        private ExitcodeStatus ExecuteCommandUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
+        private ExitcodeStatus ExecuteUninstallCommand(string UninstallCommand, bool isCallingExeOrBatchUninstaller, params string[] arguments)
         {
             try
             {
