@@ -38,15 +38,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             Version launchedAppVersion = null;
             bool reLaunchtoOtherVersion = false;
             var objDownloadManager = new DownloadManagerBase();
-            var minSupportedInstallerFolder = Path.Combine(Path.GetTempPath(), Utility.GetValueFromAppSettings(Constants.ConfigKey_InstallerFolder));
-            if (!Directory.Exists(minSupportedInstallerFolder)) { Directory.CreateDirectory(minSupportedInstallerFolder); }
-            fullPathOfReleaseInfoFile = Path.Combine(minSupportedInstallerFolder, Path.GetFileName(pathReleaseInfoFile));
+            var localCopyFileFolder = Path.Combine(Path.GetTempPath(), Utility.GetValueFromAppSettings(Constants.ConfigKey_InstallerFolder));
+            if (!Directory.Exists(localCopyFileFolder)) { Directory.CreateDirectory(localCopyFileFolder); }
+            fullPathOfReleaseInfoFile = Path.Combine(localCopyFileFolder, Path.GetFileName(pathReleaseInfoFile));
 
             if (File.Exists(fullPathOfReleaseInfoFile))
             {
                 Utility.DeleteFileWithRetry(fullPathOfReleaseInfoFile, true);
             }
-            objDownloadManager.Download(new DoWorkEventArgs(""), pathReleaseInfoFile, minSupportedInstallerFolder);
+            objDownloadManager.Download(new DoWorkEventArgs(""), pathReleaseInfoFile, localCopyFileFolder);
 
             if (objDownloadManager.FileDownloadStatus == DownloadStatus.Success || objDownloadManager.FileDownloadStatus == DownloadStatus.SuccessAlreadyAvailable)
             {
