@@ -71,7 +71,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
 
         #endregion
 
-        #region Construtor
+        #region Constructor
 
         /// <summary>
         /// Private so that Instance is the only way to obtain the manager.
