@@ -666,15 +666,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             int exitCode = -1;
             bool currentAttemptSilent = false;
             string setupFileName = "";
-            bool RelaunchSuccess;
+            bool isUserAbortedCurrentInstallation;
             string setupFilePath;
             string destinationFolder;
             
             try
             {
                 // Check for Installer instance already running.
-                RelaunchSuccess = false; Utility.ShowMsgIfInstanceIsRunning(String.Format(Core.Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out RelaunchSuccess);
-                if (RelaunchSuccess)
+                isUserAbortedCurrentInstallation = false; Utility.ShowMsgIfInstanceIsRunning(String.Format(Core.Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current installation.");
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Installing component!");
@@ -1271,8 +1271,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             try
             {
                 Model.ComponentDocumentUtility.LogUninstall(this);
-                var RelaunchSuccess = false; Utility.ShowMsgIfInstanceIsRunning(String.Format(Core.Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out RelaunchSuccess);
-                if (RelaunchSuccess)
+                var isUserAbortedCurrentInstallation = false; Utility.ShowMsgIfInstanceIsRunning(String.Format(Core.Properties.Resource.App_Running_Msg, Utility.GetApplicationNameFromConfigFile()), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current uninstallation.");
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
