@@ -350,10 +350,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     return this.installStatus = InstallStatus.FilesInstallationFail;
                 }
 
-                // Despite its name, isInstall set to true means at least one FileCopy step or file
+                // isCopyFailed set to true means at least one FileCopy step or file
                 // failed. The component is then reported as FilesInstallationFail, although files
                 // that did copy stay in place.
-                bool isInstall = false;
+                bool isCopyFailed = false;
 
                 foreach (DriveApplicationBuilder.VersionChecker.InstallerDB.FileCopy objFileCopy in this.componentXml.FileCopy)
                 {
@@ -396,7 +396,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (srcFilePaths == null)
                     {
                         Log.Detailed.LogWarning("\t Validation Failed on xml node <SourceFiles> value");
-                        isInstall = true;
+                        isCopyFailed = true;
                     }
 
                     // Environment variables are expanded in place, so the resolved folder is
@@ -426,7 +426,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     if (string.IsNullOrEmpty(strCalDstFolder))
                     {
                         Log.Detailed.LogWarning("\t Validation Failed on xml node <DestinationFolder> value");
-                        isInstall = true;
+                        isCopyFailed = true;
                     }
 
                     if (srcFilePaths != null && string.IsNullOrEmpty(strCalDstFolder) == false)
@@ -526,13 +526,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                                 Thread.Sleep(2000);
                                                 if (retries == 3)
                                                 {
-                                                    isInstall = true;
+                                                    isCopyFailed = true;
                                                     Log.Detailed.HandleException(ex, true);
                                                 }
                                             }
                                             else
                                             {
-                                                isInstall = true;
+                                                isCopyFailed = true;
                                                 Log.Detailed.HandleException(ex, true);
                                                 break;
                                             }
@@ -546,7 +546,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                     // A failure outside the retry loop, such as creating the
                                     // destination folder, fails only this file. The remaining
                                     // files are still processed.
-                                    isInstall = true;
+                                    isCopyFailed = true;
                                     Log.Detailed.HandleException(ex, true);
                                 }
                             }
@@ -554,7 +554,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     }
                 }
 
-                if (isInstall == false)
+                if (isCopyFailed == false)
                 {
                     this.StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Succesfully Installed component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Succesfully Installed component '{0}', Id: {1}, Version : {2}" + Environment.NewLine, name, Id, version));
@@ -604,7 +604,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         private void AddInstallationDataInRegistry(string componentId, string name, string version, string description, string filePath)
         {
 
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
 
@@ -614,27 +614,27 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // pattern is repeated in each registry helper below.
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
 
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     if (componentIdSubKey == null)
                     {
-                        componentIdSubKey = localMachine.CreateSubKey(componentId);
+                        componentIdSubKey = componentListkey.CreateSubKey(componentId);
                         componentIdSubKey.SetValue("Name", name);
                         componentIdSubKey.SetValue("Version", version);
                         componentIdSubKey.SetValue("Description", description);
@@ -664,7 +664,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 fileSubKey.Close();
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
 
@@ -675,7 +675,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private bool CheckIfFileIsInstalledByAnotherComponent(string componentId, FileInfo filetodelete)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             bool fileFound = false;
@@ -683,30 +683,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    string[] subkeys = localMachine.GetSubKeyNames();
+                    string[] subkeys = componentListkey.GetSubKeyNames();
                     foreach (string subkey in subkeys)
                     {
                         // Skips this component's own key. The id comparison is ordinal and
                         // case-sensitive.
                         if (!subkey.Equals(componentId))
                         {
-                            componentIdSubKey = localMachine.OpenSubKey(subkey, true);
+                            componentIdSubKey = componentListkey.OpenSubKey(subkey, true);
                             if (componentIdSubKey != null)
                             {
                                 fileSubKey = componentIdSubKey.OpenSubKey("Files", true);
@@ -727,7 +727,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             }
                         }
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
                 return fileFound;
             }
@@ -746,37 +746,37 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private void RemoveInstallationDataFromRegistry(string componentId, string name, string version, string description, string filePath)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     // Name and Version must both match, so an entry written by another version of
                     // the component is kept.
                     if (componentIdSubKey != null && componentIdSubKey.GetValue("Name", string.Empty).Equals(name) && componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
                     {
                         componentIdSubKey.Close();
-                        localMachine.DeleteSubKey(componentId);
+                        componentListkey.DeleteSubKey(componentId);
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
             }
             catch (Exception ex)
@@ -789,7 +789,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             finally
             {
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
 
@@ -801,30 +801,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         /// </summary>
         private void UpdateInstallationDataInRegistry(string componentId, string name, string version, string filePath)
         {
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId, true);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId, true);
                     if (componentIdSubKey != null)
                     {
                         if (componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
@@ -840,7 +840,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                 {
                                     fileSubKey.Close();
                                     componentIdSubKey.Close();
-                                    localMachine.DeleteSubKeyTree(componentId);
+                                    componentListkey.DeleteSubKeyTree(componentId);
                                 }
                                 else
                                 {
@@ -849,7 +849,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                 }
                             }
                         }
-                        localMachine.Close();
+                        componentListkey.Close();
                     }
                 }
             }
@@ -864,7 +864,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 fileSubKey.Close();
                 componentIdSubKey.Close();
-                localMachine.Close();
+                componentListkey.Close();
             }
         }
         /// <summary>
@@ -876,7 +876,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         {
 
             InstallStatus retStatus = InstallStatus.Unknown;
-            DirectoryInfo temptdir = null;
+            DirectoryInfo rollBackdir = null;
             // Temporary folder that is always removed in the finally block, whether the uninstall
             // succeeds or fails.
             DirectoryInfo BackupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
@@ -927,7 +927,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 Log.Detailed.HandleException(ex, true);
                 retStatus = InstallStatus.UninstallationFail;
-                CopyDirectories(BackupDir, temptdir);
+                CopyDirectories(BackupDir, rollBackdir);
                 return retStatus;
             }
             finally
@@ -945,30 +945,30 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         private string[] GetAllInstalledFiles(string componentId, string version)
         {
             string[] filepaths = new string[0];
-            RegistryKey localMachine = null;
+            RegistryKey componentListkey = null;
             RegistryKey componentIdSubKey = null;
             RegistryKey fileSubKey = null;
             try
             {
                 if (!Environment.Is64BitOperatingSystem)
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY));
                     }
                 }
                 else
                 {
-                    localMachine = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
-                    if (localMachine == null)
+                    componentListkey = Registry.LocalMachine.OpenSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64), true);
+                    if (componentListkey == null)
                     {
-                        localMachine = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
+                        componentListkey = Registry.LocalMachine.CreateSubKey(Utility.GetFilePathWithMajorVersion(FILECOMPONENTREGISTRY64));
                     }
                 }
-                if (localMachine != null)
+                if (componentListkey != null)
                 {
-                    componentIdSubKey = localMachine.OpenSubKey(componentId);
+                    componentIdSubKey = componentListkey.OpenSubKey(componentId);
                     if (componentIdSubKey != null)
                     {
                         if (componentIdSubKey.GetValue("Version", string.Empty).Equals(version))
@@ -982,7 +982,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         }
                         componentIdSubKey.Close();
                     }
-                    localMachine.Close();
+                    componentListkey.Close();
                 }
                 return filepaths;
             }
@@ -1065,10 +1065,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     CopyDirectories(subdir, BackupDirectory.CreateSubdirectory(subdir.Name));
                 }
-                foreach (FileInfo files in Directory.GetFiles())
+                foreach (FileInfo file in Directory.GetFiles())
                 {
 
-                        Utility.CopyFileWithRetry(files.FullName,  Path.Combine(BackupDirectory.FullName, files.Name), true);
+                        Utility.CopyFileWithRetry(file.FullName,  Path.Combine(BackupDirectory.FullName, file.Name), true);
                     
                 }
                 return true;
@@ -1119,7 +1119,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             // overwrote them. Newly added files are not removed here.
             if (fileBackupData != null)
             {
-                bool isInstall = false;
+                bool isCopyFailed = false;
                 foreach (BackupFileData fileDetails in fileBackupData)
                 {
                     string strDestinationFilePath = fileDetails.destinationPath;
@@ -1155,7 +1155,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                             Thread.Sleep(2000);
                             if (retries == 3)
                             {
-                                isInstall = true;
+                                isCopyFailed = true;
                                 Log.Detailed.HandleException(ex, true);
                             }
                             else
@@ -1165,7 +1165,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                         }
                     }
                 }
-                if (!isInstall)
+                if (!isCopyFailed)
                 {
                     StatusMessage = string.Format(CultureInfo.CurrentUICulture, "Succesfully rolled back component '{0}', Id: {1}, Version : {2} ***", name, Id, version);
                     Log.Detailed.LogInformation(string.Format(CultureInfo.CurrentUICulture, Environment.NewLine + "Succesfully rolled back component '{0}', Id: {1}, Version : {2} " + Environment.NewLine, name, Id, version));
