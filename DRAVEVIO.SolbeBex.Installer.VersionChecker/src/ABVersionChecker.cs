@@ -145,8 +145,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             // singleton.
             ComponentInstalledStatus compStatus = compInfo.CompVersChecker.CheckIfComponentInstalled();
             
-            IComponentResult compResObj = new ComponentResultData(compInfo, compStatus);
-            return compResObj;
+            return new ComponentResultData(compInfo, compStatus);
         }
 
         /// <summary>
