@@ -107,8 +107,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         IComponentResult IVersionChecker.CheckIfComponentInstalled(IComponentInfo compInfo)
         {
             ErrorBase.Require(compInfo != null);            
-            ComponentInstalledStatus isComponentInstalled = compInfo.CompVersChecker.CheckIfComponentInstalled();            
-            return new ComponentResultData(compInfo, isComponentInstalled);
+            ComponentInstalledStatus compStatus = compInfo.CompVersChecker.CheckIfComponentInstalled();            
+            return new ComponentResultData(compInfo, compStatus);
         }
 
         /// <summary>
@@ -185,10 +185,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             // An Unknown status leaves compResult null, so callers of this overload must handle a
             // null result.
-            ComponentInstalledStatus isComponentInstalled = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : compMatchedInfo.CompVersChecker.CheckIfComponentInstalled();
-            if (!isComponentInstalled.Equals(ComponentInstalledStatus.Unknown))
+            ComponentInstalledStatus compStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : compMatchedInfo.CompVersChecker.CheckIfComponentInstalled();
+            if (!compStatus.Equals(ComponentInstalledStatus.Unknown))
             {
-                compResult = new ComponentResultData(compMatchedInfo, isComponentInstalled);
+                compResult = new ComponentResultData(compMatchedInfo, compStatus);
             }
             return compResult;            
         }
