@@ -362,7 +362,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                     }
                                     else
                                     {
-                                       char[] milestoneChar = new char[] { '.', '\\' };
+                                       char[] charsToTrim = new char[] { '.', '\\' };
                                        destinationInstallerProductKey = keyFileObj.DestinationInstallerProductKey;
                             string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(destinationInstallerProductKey);
                                         // When the product key resolves to an existing folder, the
@@ -372,7 +372,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                         // discard the installation folder. Otherwise the
                                         // destination folder is used on its own.
                                         fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
-                                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name)
                                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                     }
 
@@ -480,14 +480,14 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                                                 }
                                                                 else
                                                                 {
-                                                                    char[] milestoneChar = new char[] { '.', '\\' };
+                                                                    char[] charsToTrim = new char[] { '.', '\\' };
                                                                     string installationFolder = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                                                                     // Same rule as for setup components: use the
                                                                     // installed product folder when it exists, trimming
                                                                     // leading '.' and '\' from the relative part,
                                                                     // otherwise fall back to the destination folder.
                                                                     fileLocation = Directory.Exists(installationFolder) && !string.IsNullOrEmpty(installationFolder)
-                                                                                   ? Path.Combine(installationFolder, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                                                                   ? Path.Combine(installationFolder, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name)
                                                                                    : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                                                 }
 
@@ -748,10 +748,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     }
                     else
                     {
-                       char[] milestoneChar = new char[] { '.', '\\' };
+                       char[] charsToTrim = new char[] { '.', '\\' };
                        string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                         fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
-                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
@@ -862,10 +862,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     }
                     else
                     {
-                       char[] milestoneChar = new char[] { '.', '\\' };
+                       char[] charsToTrim = new char[] { '.', '\\' };
                        string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                         fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath)
-                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(milestoneChar), keyFileObj.Name)
+                                       ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name)
                                        : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
 
