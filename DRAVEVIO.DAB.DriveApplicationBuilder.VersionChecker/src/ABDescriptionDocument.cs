@@ -675,8 +675,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             string fileLocation = string.Empty;
             
             Dictionary<string, Tuple<string, string>> collFileHashIdPath = new Dictionary<string, Tuple<string, string>>();
-            Guid setupDescGuid = Guid.Empty;
-            Version setupVersion = null;
+            Guid componentDescGuid = Guid.Empty;
+            Version componentDescVersion = null;
             Guid distributedCompId = Guid.Empty;
             Version distributedCompVersion = null;
             IComponentInfo matchedCompInfo = null;
@@ -743,11 +743,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             if (this.LstDistributedComponent != null)
             {
-                Guid.TryParse(fileListComp.General.ID, out setupDescGuid);
-                Version.TryParse(fileListComp.General.Version, out setupVersion);
+                Guid.TryParse(fileListComp.General.ID, out componentDescGuid);
+                Version.TryParse(fileListComp.General.Version, out componentDescVersion);
                 // Same Guid and Version equality rule as for package components. The fallback
                 // below is not added to the list.
-                matchedCompInfo = this.LstDistributedComponent.FirstOrDefault(componentObj => Guid.TryParse(componentObj.CompDescId, out distributedCompId) && distributedCompId == setupDescGuid && Version.TryParse(componentObj.CompVersion, out distributedCompVersion) && distributedCompVersion == setupVersion);
+                matchedCompInfo = this.LstDistributedComponent.FirstOrDefault(componentObj => Guid.TryParse(componentObj.CompDescId, out distributedCompId) && distributedCompId == componentDescGuid && Version.TryParse(componentObj.CompVersion, out distributedCompVersion) && distributedCompVersion == componentDescVersion);
             }
 
             return matchedCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, name, description, ComponentType.FileListComponent);

@@ -800,8 +800,8 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             string fileLocation = string.Empty;
             var collFileHashIdPath = new Dictionary<string, Tuple<string, string>>();
-            Guid setupDescGuid = Guid.Empty;
-            Version setupVersion = null;
+            Guid componentDescGuid = Guid.Empty;
+            Version componentDescVersion = null;
             Guid distributedCompId = Guid.Empty;
             Version distributedCompVersion = null;
             IComponentInfo compInfo = null;
@@ -875,15 +875,15 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
             if (this.LstDistributedComponent != null)
             {
-                Guid.TryParse(fileListComp.General.ID, out setupDescGuid);
-                Version.TryParse(fileListComp.General.Version, out setupVersion);
+                Guid.TryParse(fileListComp.General.ID, out componentDescGuid);
+                Version.TryParse(fileListComp.General.Version, out componentDescVersion);
                 compInfo =
                     this.LstDistributedComponent.FirstOrDefault(
                         compObj =>
                         Guid.TryParse(compObj.CompDescId, out distributedCompId)
-                        && distributedCompId == setupDescGuid
+                        && distributedCompId == componentDescGuid
                         && Version.TryParse(compObj.CompVersion, out distributedCompVersion)
-                        && distributedCompVersion == setupVersion);
+                        && distributedCompVersion == componentDescVersion);
             }
 
             // The existing entry wins over the freshly computed file map, just as in the other two

@@ -678,8 +678,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 				{
 						var filePath = string.Empty;
 						var collFileHashIdPath = new Dictionary<string, string>();
-						Guid setupDescGuid = Guid.Empty;
-						Version setupVersion = null;
+						Guid componentDescGuid = Guid.Empty;
+						Version componentDescVersion = null;
 						Guid distributedCompId = Guid.Empty;
 						Version distributedCompVersion = null;
 						IComponentInfo sourceCompInfo = null;
@@ -738,12 +738,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
 						if (LstDistributedComponent != null)
 						{
-								Guid.TryParse(fileListComp.General.ID, out setupDescGuid);
-								Version.TryParse(fileListComp.General.Version, out setupVersion);
+								Guid.TryParse(fileListComp.General.ID, out componentDescGuid);
+								Version.TryParse(fileListComp.General.Version, out componentDescVersion);
 
 								sourceCompInfo = LstDistributedComponent.FirstOrDefault(compObj
-										=> Guid.TryParse(compObj.CompDescId, out distributedCompId) && distributedCompId == setupDescGuid
-										&& Version.TryParse(compObj.CompVersion, out distributedCompVersion) && distributedCompVersion == setupVersion);
+										=> Guid.TryParse(compObj.CompDescId, out distributedCompId) && distributedCompId == componentDescGuid
+										&& Version.TryParse(compObj.CompVersion, out distributedCompVersion) && distributedCompVersion == componentDescVersion);
 						}
 
 						return sourceCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, compName,
