@@ -253,17 +253,17 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                     {
                         // Only an opening brace is added, at the start; entries that already
                         // contain "{" are used unchanged as the uninstall subkey name.
-                        string panelBuilderVersionWithoutParanthesis = panelBuilderVersion.Contains("{") ? panelBuilderVersion : panelBuilderVersion.Insert(0, "{");
+                        string currentKey = panelBuilderVersion.Contains("{") ? panelBuilderVersion : panelBuilderVersion.Insert(0, "{");
                         // Registry.LocalMachine uses the process's default view, not registryView,
                         // so the uninstall lookup may be redirected differently from the lookup
                         // above.
-                        using (RegistryKey uninstallKey = Registry.LocalMachine.OpenSubKey(System.IO.Path.Combine(unInstallRegPath, panelBuilderVersionWithoutParanthesis)))
+                        using (RegistryKey uninstallKey = Registry.LocalMachine.OpenSubKey(System.IO.Path.Combine(unInstallRegPath, currentKey)))
                         {
                             if (uninstallKey != null)
                             {
                                 if (productVersion.ToString().Equals(uninstallKey.GetValue(DisplayVersion) as string))
                                 {
-                                    panelBuilderProductKey = panelBuilderVersionWithoutParanthesis;
+                                    panelBuilderProductKey = currentKey;
                                     break;
                                 }
                             }
