@@ -691,7 +691,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             try
             {
-                Version ver = new Version(version);
+                new Version(version);
             }
             catch (Exception ex)
             {

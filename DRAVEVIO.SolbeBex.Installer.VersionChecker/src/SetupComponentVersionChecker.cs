@@ -792,7 +792,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
             try
             {
                 // The parse only validates the format; the Version object itself is discarded.
-                Version inV = new Version(version);
+                new Version(version);
             }
             catch (Exception ex)
             {
