@@ -52,8 +52,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 		{
 			// A range pattern skips the plain version and Guid validation, so a malformed package
 			// id with a range still reaches the lookup.
-			bool packageValidated = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
-			if (!packageValidated && !ValidateInstallVersionCheckInfoProvided(packageId, version))
+			bool isVersionRangePattern = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
+			if (!isVersionRangePattern && !ValidateInstallVersionCheckInfoProvided(packageId, version))
 			{
 				return ComponentInstalledStatus.InvalidVersionCheckInfo;
 			}
@@ -73,7 +73,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 			}
 			// Result is 0 for a match, positive for newer, negative for older, and -2 when a range
 			// could not be evaluated.
-			int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
+			int compareResult = isVersionRangePattern ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
 			if (exact)
 			{
 				if (compareResult != 0)

@@ -91,8 +91,8 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
     {
       // A range pattern is used as it is. Otherwise the id must parse as a Guid and the version as
       // a Version, or the check info is reported invalid.
-      bool packageValidated = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
-      if (!packageValidated)
+      bool isVersionRangePattern = VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(version);
+      if (!isVersionRangePattern)
       {
         if (!ValidateInstallVersionCheckInfoProvided(packageId, version))
         {
@@ -118,7 +118,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
       }
       // Result codes: 0 match, above 0 newer installed, below 0 older installed, and -2 when the
       // range could not be applied.
-      int compareResult = packageValidated ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
+      int compareResult = isVersionRangePattern ? CompareVersionRangeResult(version, compInstalledVersion) : VersionComparer.CompareVersionStrings(installedVersion, version);
       // In exact mode any mismatch, newer or older, is reported as not installed.
       if (exact)
       {
