@@ -379,10 +379,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
 
                 if (ProductKeyRegistry != null)
                 {
-                    object oinstalLocation = ProductKeyRegistry.GetValue(INSTALLPATH);
-                    if (oinstalLocation != null)
+                    object installLocationValue = ProductKeyRegistry.GetValue(INSTALLPATH);
+                    if (installLocationValue != null)
                     {
-                        installLocation = oinstalLocation.ToString().Trim();
+                        installLocation = installLocationValue.ToString().Trim();
                     }
                 }
 
