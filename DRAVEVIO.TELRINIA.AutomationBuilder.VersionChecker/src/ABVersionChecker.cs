@@ -829,11 +829,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             Log.Detailed.Require(this.abDescXml != null);
             var abProductList = this.abDescXml.GetInstallerDataMatchedInDistComp();
 
-            var abProductMatchedVersionInfo = new List<AutomationBuilderProduct>();
-
             // Keeps the listed products whose version is not below the installed one; the count
             // must be non-zero.
-            abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0);
+            var abProductMatchedVersionInfo = abProductList.ToList().FindAll(abProductObj => VersionComparer.CompareVersionStrings(abVersion, abProductObj.Version) <= 0);
 
             Log.Detailed.Require(abProductMatchedVersionInfo.Count != 0, "The Automation Builder installed  version is greater than the versions found in AB version Description file. Please update the AB description file.");
         }
