@@ -1016,15 +1016,15 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                VersionMatchedResult langResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                VersionMatchedResult verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
 
-                if (!langResult.Equals(VersionMatchedResult.MatchedRange))
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (langResult.Equals(VersionMatchedResult.LessThanRange))
+                    if (verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
                         return -1;
                     }
-                    else if (langResult.Equals(VersionMatchedResult.GreaterThanRange))
+                    else if (verMatchResult.Equals(VersionMatchedResult.GreaterThanRange))
                     {
                         return 1;
                     }
