@@ -984,8 +984,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 string[] keyValuePath = setUpProductKey.Split(panelBuilderRegPathDelimiter);
                 string regProductKey = keyValuePath?[0];
                 regProductKey = !string.IsNullOrEmpty(regProductKey) ? regProductKey.Substring(regProductKey.LastIndexOf(this.panelBuilderRegPathParser) + 1) : string.Empty;
-                string regKeyPath = keyValuePath != null && keyValuePath.Count() > 1 ? keyValuePath[1] : string.Empty;
-                regKeyPath = regKeyPath.Substring(regKeyPath.LastIndexOf(this.panelBuilderRegPathParser) + 1);
+                string regValName = keyValuePath != null && keyValuePath.Count() > 1 ? keyValuePath[1] : string.Empty;
+                regValName = regValName.Substring(regValName.LastIndexOf(this.panelBuilderRegPathParser) + 1);
 
                 softwareRegPath = Path.Combine(panelCommonRegPath, regProductKey);
                 string softwareRegPath64 = Path.Combine(panel32BitOn64BitCommonRegPath, regProductKey);
@@ -998,7 +998,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     if (regKey != null)
                     {
-                        var productKeyObject = regKey.GetValue(regKeyPath);
+                        var productKeyObject = regKey.GetValue(regValName);
 
                         return productKeyObject != null ? productKeyObject.ToString() : string.Empty;
                     }
