@@ -185,9 +185,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         {
             ErrorBase.Require(!string.IsNullOrEmpty(InputVersion));
 
-            char[] charSplit = { '(', ')', '[', ']', 'I', 'N', 'F' };
+            char[] trimChars = { '(', ')', '[', ']', 'I', 'N', 'F' };
 
-            var twoVersions = InputVersion.Trim(charSplit).Split(',');
+            var twoVersions = InputVersion.Trim(trimChars).Split(',');
 
             var lstVersion = new List<Version>();
 
