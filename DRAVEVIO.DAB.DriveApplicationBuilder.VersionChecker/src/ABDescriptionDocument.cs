@@ -529,23 +529,23 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// </summary>
         internal IComponentInfo GetComponentInfo<T>(T compObject) where T : class
         {
-            IComponentInfo matchedinfoTodistributedComp = null;
+            IComponentInfo compInfoObj = null;
             if (compObject.GetType().Equals(typeof(CodesysPackageComponent)))
             {
                 CodesysPackageComponent codesysComp = compObject as CodesysPackageComponent;
-                matchedinfoTodistributedComp = GetCodesysCompInfo(codesysComp);
+                compInfoObj = GetCodesysCompInfo(codesysComp);
             }
             else if (compObject.GetType().Equals(typeof(SetupComponent)))
             {
                 SetupComponent setupComp = compObject as SetupComponent;
-                matchedinfoTodistributedComp = GetSetupComponentInfo(setupComp);
+                compInfoObj = GetSetupComponentInfo(setupComp);
             }
             else if (compObject.GetType().Equals(typeof(FileListComponent)))
             {
                 FileListComponent fileListComp = compObject as FileListComponent;
-                matchedinfoTodistributedComp = GetFileComponentInfo(fileListComp);
+                compInfoObj = GetFileComponentInfo(fileListComp);
             }
-            return matchedinfoTodistributedComp;
+            return compInfoObj;
         }
 
         private IComponentInfo GetCodesysCompInfo(CodesysPackageComponent codesysComp)
