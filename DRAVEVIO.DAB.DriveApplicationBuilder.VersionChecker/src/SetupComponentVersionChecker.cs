@@ -226,16 +226,16 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     {
                         // Entries stored without a leading brace get one prepended so they match
                         // uninstall key names; only the opening brace is added.
-                        var localSoftwareCodeFormattedStr = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
+                        var currentKey = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
                         // This opens through Registry.LocalMachine, not the view chosen above, so
                         // the Wow6432Node prefix in the path decides where it looks.
-                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, localSoftwareCodeFormattedStr)))
+                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, currentKey)))
                         {
                             if (localInstalledSoftwareRegKey != null)
                             {
                                 if (localPBInstalledVersion.ToString().Equals(localInstalledSoftwareRegKey.GetValue(DisplayVersion) as string))
                                 {
-                                    panelBuilderProductKey = localSoftwareCodeFormattedStr;
+                                    panelBuilderProductKey = currentKey;
                                     break;
                                 }
                             }
