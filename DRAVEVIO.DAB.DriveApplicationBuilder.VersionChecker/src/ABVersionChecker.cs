@@ -639,9 +639,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         private Version GetLatestBaselineVersion(string abVersionDescFile)
         {
             string installedLatestABVersion = ((IVersionChecker)this).GetDriveApplicationBuilderVersion;
-            Version abBaseLineVersion = null;
-            Version.TryParse(installedLatestABVersion, out abBaseLineVersion);
-            if (abBaseLineVersion == null)
+            Version installedVersion = null;
+            Version.TryParse(installedLatestABVersion, out installedVersion);
+            if (installedVersion == null)
             {
                 return null;
             }
@@ -656,7 +656,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
 
-                if (tmpABVersion != null && tmpABVersion.Major == abBaseLineVersion.Major && tmpABVersion.Minor == abBaseLineVersion.Minor)
+                if (tmpABVersion != null && tmpABVersion.Major == installedVersion.Major && tmpABVersion.Minor == installedVersion.Minor)
                 {
                     if (tmpABVersion.Build == 0)
                     {
