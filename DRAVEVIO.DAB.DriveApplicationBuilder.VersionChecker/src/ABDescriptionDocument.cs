@@ -329,13 +329,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                         // a relative folder such as ".\bin" is appended under the
                                         // installation folder. Otherwise Path.Combine would treat
                                         // "\bin" as rooted and discard the installation folder.
-                                        char[] charArray = new char[] { '.', '\\' };
+                                        char[] charsToTrim = new char[] { '.', '\\' };
                                         destinationInstallerProductKey = keyFileObj.DestinationInstallerProductKey;
                                         string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(destinationInstallerProductKey);
                                         // If the product's installation folder cannot be found,
                                         // the folder from the XML is used unchanged. The file
                                         // check then fails later rather than here.
-                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                     }
                                     // HashKey must be unique within a component. A duplicate makes
                                     // Add throw, which the outer catch logs before rethrowing, so
@@ -422,12 +422,12 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                 }
                                 else
                                 {
-                                    char[] charArray = new char[] { '.', '\\' };
+                                    char[] charsToTrim = new char[] { '.', '\\' };
                                     string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                                     // Same relative-folder handling as for setup components: the
                                     // leading '.' and '\' are trimmed before combining with the
                                     // installation folder.
-                                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name) ;
+                                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name) ;
                                 }
                                 Tuple<string, string> pathVersionTupple = new Tuple<string, string>(fileLocation, null);
                                 try
@@ -631,9 +631,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     else
                     {
-                        char[] charArray = new char[] { '.', '\\' };
+                        char[] charsToTrim = new char[] { '.', '\\' };
                         string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
                     // Unlike the loader, this stores each key file's FileVersion as the second
                     // tuple value, so the fallback object can also check file versions.
@@ -733,9 +733,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 }
                 else
                 {
-                    char[] charArray = new char[] { '.', '\\' };
+                    char[] charsToTrim = new char[] { '.', '\\' };
                     string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                 }
                 collFileHashIdPath.Add(keyFileObj.HashKey, new Tuple<string, string>(fileLocation, null));
             });
