@@ -169,26 +169,26 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
             string version = string.Empty;
             try
             {
-                XmlParameters param = new XmlParameters();
-                param.LoadXml(installedPackagesXmlFile);
+                XmlParameters xmlParameters = new XmlParameters();
+                xmlParameters.LoadXml(installedPackagesXmlFile);
                 // Package Guids are matched in lower case, so the stored Guid must be lower case
                 // in the file.
-                var packageNode = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']";
-                if (param.QueryExists(packageNode))
+                var queryStr = "/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']";
+                if (xmlParameters.QueryExists(queryStr))
                 {
-                    version = param.QueryString(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
+                    version = xmlParameters.QueryString(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version");
                     // When the package appears more than once, the highest version wins;
                     // versions are compared numerically, so "10.0" beats "9.0".
-                    version = param.QueryStringValues(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version")
+                    version = xmlParameters.QueryStringValues(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/Version")
                         .OrderBy(v => { Version parsed; return Version.TryParse(v, out parsed) ? parsed : null; })
                         .ThenBy(v => v, StringComparer.Ordinal)
                         .LastOrDefault();
-                    var dateQueryNode = @"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
-                    if (param.QueryExists(dateQueryNode))
+                    var installedDateQuery = @"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate";
+                    if (xmlParameters.QueryExists(installedDateQuery))
                     {
                         // The date is only set when the node exists; otherwise it stays
                         // DateTime.MinValue.
-                        _date = DateTime.Parse(param.QueryString(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate"));
+                        _date = DateTime.Parse(xmlParameters.QueryString(@"/InstalledPackages/Package[Guid='" + packageId.ToLower() + "']/InstallationDate"));
                     }
                 }
             }
