@@ -51,8 +51,6 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
             if (key == null) {
                 return false;
             }
-            // Exact is read, but the result does not depend on it; any existing key returns true.
-            bool exact = prerequisite.Exact;
             return true;
         }
 
