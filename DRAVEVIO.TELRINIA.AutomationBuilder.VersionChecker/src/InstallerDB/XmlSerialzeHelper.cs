@@ -18,11 +18,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
             // makes the stream null and XmlReader.Create throws.
             using (Stream schema = typeof(XmlSerialzeHelper).Assembly.GetManifestResourceStream("DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB.RenviLiaPackageSchema.xsd")){
                 using (var readerForSchema = XmlReader.Create(schema)) {
-                    XmlWriterSettings xwSettings = new XmlWriterSettings();
-                    xwSettings.CloseOutput = true;
+                    XmlWriterSettings writerSettings = new XmlWriterSettings();
+                    writerSettings.CloseOutput = true;
                     // The schema is copied to a fixed file in the temp folder and then added by
                     // path. Concurrent callers share this one file name.
-                    using (var writerForSchemaCopy = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "RenviLiaPackageSchema.xsd"), xwSettings)) {
+                    using (var writerForSchemaCopy = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "RenviLiaPackageSchema.xsd"), writerSettings)) {
                         writerForSchemaCopy.WriteNode(readerForSchema, true);
                     }
                     settings.Schemas.Add("http://installer.example/schemas/InstallerPackageDescription", Path.Combine(Path.GetTempPath(), "RenviLiaPackageSchema.xsd"));
@@ -33,9 +33,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB
         public static void LoadSignatureSchema(XmlReaderSettings settings) {
             using (Stream schema = typeof(XmlSerialzeHelper).Assembly.GetManifestResourceStream("DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.InstallerDB.xmldsig-core-schema.xsd")) {
                 using (var readerForSchema = XmlReader.Create(schema)) {
-                    XmlWriterSettings xwSettings = new XmlWriterSettings();
-                    xwSettings.CloseOutput = true;
-                    using (var writerForSchemaCopy = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "xmldsig-core-schema.xsd"), xwSettings)) {
+                    XmlWriterSettings writerSettings = new XmlWriterSettings();
+                    writerSettings.CloseOutput = true;
+                    using (var writerForSchemaCopy = XmlWriter.Create(Path.Combine(Path.GetTempPath(), "xmldsig-core-schema.xsd"), writerSettings)) {
                         writerForSchemaCopy.WriteNode(readerForSchema, true);
                     }
                     // The signature schema is registered under the XML-DSig namespace so that
