@@ -223,12 +223,12 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 					Dictionary<string, Tuple<string, string>> registryEntry;
 					if (setupComp.Setup_InstallCheck.KeyFiles != null)
 					{
-						foreach (var key in setupComp.Setup_InstallCheck.KeyFiles)
+						foreach (var keyFile in setupComp.Setup_InstallCheck.KeyFiles)
 						{
 							// Check key file condition 
-							if (string.IsNullOrEmpty(key.DestinationInstallerProductKey))
+							if (string.IsNullOrEmpty(keyFile.DestinationInstallerProductKey))
 							{
-								filePath = key.DestinationFolder;
+								filePath = keyFile.DestinationFolder;
 								if (filePath.Contains("%"))
 								{
 									// On a 32-bit OS the plain variables already point to the only
@@ -249,17 +249,17 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										// so the prefix "%ProgramFiles%" matches and the result is
 										// "%ProgramFiles(x86)%\Vendor\". A folder such as
 										// "%A%\%B%" has a longer prefix, so it is not redirected.
-										indexOfLastPercent = key.DestinationFolder.LastIndexOf("%");
-										string subpath = key.DestinationFolder.Substring(0, indexOfLastPercent + 1);
+										indexOfLastPercent = keyFile.DestinationFolder.LastIndexOf("%");
+										string subpath = keyFile.DestinationFolder.Substring(0, indexOfLastPercent + 1);
 										if ((string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase))
 											|| (string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase))
 											|| (string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%System%", StringComparison.CurrentCultureIgnoreCase)))
 										{
-											tempPath = key.DestinationFolder.Substring(0, indexOfLastPercent) + "(x86)%" + key.DestinationFolder.Substring(indexOfLastPercent + 1, key.DestinationFolder.Length - indexOfLastPercent - 1);
+											tempPath = keyFile.DestinationFolder.Substring(0, indexOfLastPercent) + "(x86)%" + keyFile.DestinationFolder.Substring(indexOfLastPercent + 1, keyFile.DestinationFolder.Length - indexOfLastPercent - 1);
 										}
 										else
 										{
-											tempPath = key.DestinationFolder;
+											tempPath = keyFile.DestinationFolder;
 										}
 
 										filePath = Environment.ExpandEnvironmentVariables(tempPath);
@@ -267,22 +267,22 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 										filePath = filePath.Trim(Path.GetInvalidPathChars());
 									}
 								}
-								filePath = Path.Combine(filePath, key.Name);
+								filePath = Path.Combine(filePath, keyFile.Name);
 							}
 							else
 							{
 								// Leading '.' and '\' are stripped so the relative folder combines
 								// under the tool's install directory instead of replacing it.
 								char[] charsToTrim = { '.', '\\' };
-								productKey = InstallerUtilities.GetResolvedProductKey(key.DestinationInstallerProductKey);
+								productKey = InstallerUtilities.GetResolvedProductKey(keyFile.DestinationInstallerProductKey);
 								var instDirOfTool = InstallerUtilities.GetInstallationFolderPath(productKey);
 								// If the tool's install directory is empty or missing, the raw
 								// destination folder is used unresolved.
 								filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool,
-									key.DestinationFolder.TrimStart(charsToTrim), key.Name) : Path.Combine(key.DestinationFolder, key.Name);
+									keyFile.DestinationFolder.TrimStart(charsToTrim), keyFile.Name) : Path.Combine(keyFile.DestinationFolder, keyFile.Name);
 							}
 
-							collFileHashIdPath.Add(key.HashKey, filePath);
+							collFileHashIdPath.Add(keyFile.HashKey, filePath);
 						}
 					}
 
@@ -586,11 +586,11 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 						// logged but do not stop the entry from being built.
 						if (setUpComp.Setup_InstallCheck.KeyFiles != null)
 						{
-								foreach (var key in setUpComp.Setup_InstallCheck.KeyFiles)
+								foreach (var keyFile in setUpComp.Setup_InstallCheck.KeyFiles)
 								{
-										if (string.IsNullOrEmpty(key.DestinationInstallerProductKey))
+										if (string.IsNullOrEmpty(keyFile.DestinationInstallerProductKey))
 										{
-												filePath = key.DestinationFolder;
+												filePath = keyFile.DestinationFolder;
 												if (filePath.Contains("%"))
 												{
 														if (!Environment.Is64BitOperatingSystem)
@@ -607,17 +607,17 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 														else
 														{
 																var tempPath = string.Empty;
-																var indexOfLastPercent = key.DestinationFolder.LastIndexOf("%");
-																string subpath = key.DestinationFolder.Substring(0, indexOfLastPercent + 1);
+																var indexOfLastPercent = keyFile.DestinationFolder.LastIndexOf("%");
+																string subpath = keyFile.DestinationFolder.Substring(0, indexOfLastPercent + 1);
 																if ((string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%CommonProgramFiles%", StringComparison.CurrentCultureIgnoreCase))
 																		|| (string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%ProgramFiles%", StringComparison.CurrentCultureIgnoreCase))
 																		|| (string.Equals(subpath.Trim(Path.GetInvalidPathChars()), "%System%", StringComparison.CurrentCultureIgnoreCase)))
 																{
-																		tempPath = key.DestinationFolder.Substring(0, indexOfLastPercent) + "(x86)%" + key.DestinationFolder.Substring(indexOfLastPercent + 1, key.DestinationFolder.Length - indexOfLastPercent - 1);
+																		tempPath = keyFile.DestinationFolder.Substring(0, indexOfLastPercent) + "(x86)%" + keyFile.DestinationFolder.Substring(indexOfLastPercent + 1, keyFile.DestinationFolder.Length - indexOfLastPercent - 1);
 																}
 																else
 																{
-																		tempPath = key.DestinationFolder;
+																		tempPath = keyFile.DestinationFolder;
 																}
 
 																filePath = Environment.ExpandEnvironmentVariables(tempPath);
@@ -631,18 +631,18 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 																}
 														}
 												}
-												filePath = Path.Combine(filePath, key.Name);
+												filePath = Path.Combine(filePath, keyFile.Name);
 										}
 										else
 										{
 												char[] charsToTrim = { '.', '\\' };
-												var productKey = InstallerUtilities.GetResolvedProductKey(key.DestinationInstallerProductKey);
+												var productKey = InstallerUtilities.GetResolvedProductKey(keyFile.DestinationInstallerProductKey);
 												string instDirOfTool = InstallerUtilities.GetInstallationFolderPath(productKey);
-												filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool, key.DestinationFolder.TrimStart(charsToTrim), key.Name) : Path.Combine(key.DestinationFolder, key.Name);
+												filePath = Directory.Exists(instDirOfTool) && !string.IsNullOrEmpty(instDirOfTool) ? Path.Combine(instDirOfTool, keyFile.DestinationFolder.TrimStart(charsToTrim), keyFile.Name) : Path.Combine(keyFile.DestinationFolder, keyFile.Name);
 										}
 										// A duplicate HashKey throws here, and this method does
 										// not catch it.
-										collFileHashIdPath.Add(key.HashKey, filePath);
+										collFileHashIdPath.Add(keyFile.HashKey, filePath);
 								}
 						}
 
