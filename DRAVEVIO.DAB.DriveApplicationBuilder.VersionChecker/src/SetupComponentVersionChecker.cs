@@ -762,14 +762,14 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // verify the version format
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                var retValue = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
-                if (!retValue.Equals(VersionMatchedResult.MatchedRange))
+                var verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (!retValue.Equals(VersionMatchedResult.LessThanRange))
+                    if (!verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
                         // Outside the range above maps to 1 (newer); any result that is not below
                         // range maps to -2, read by callers as a failed check.
-                        return retValue.Equals(VersionMatchedResult.GreaterThanRange) ? 1 : -2;
+                        return verMatchResult.Equals(VersionMatchedResult.GreaterThanRange) ? 1 : -2;
                     }
                     return -1;
                 }
