@@ -329,13 +329,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                         // a relative folder such as ".\bin" is appended under the
                                         // installation folder. Otherwise Path.Combine would treat
                                         // "\bin" as rooted and discard the installation folder.
-                                        char[] charArray = new char[] { '.', '\\' };
+                                        char[] charsToTrim = new char[] { '.', '\\' };
                                         destinationInstallerProductKey = keyFileObj.DestinationInstallerProductKey;
                                         string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(destinationInstallerProductKey);
                                         // If the product's installation folder cannot be found,
                                         // the folder from the XML is used unchanged. The file
                                         // check then fails later rather than here.
-                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                                     }
                                     // HashKey must be unique within a component. A duplicate makes
                                     // Add throw, which the outer catch logs before rethrowing, so
@@ -422,12 +422,12 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                                 }
                                 else
                                 {
-                                    char[] charArray = new char[] { '.', '\\' };
+                                    char[] charsToTrim = new char[] { '.', '\\' };
                                     string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
                                     // Same relative-folder handling as for setup components: the
                                     // leading '.' and '\' are trimmed before combining with the
                                     // installation folder.
-                                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name) ;
+                                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name) ;
                                 }
                                 Tuple<string, string> pathVersionTupple = new Tuple<string, string>(fileLocation, null);
                                 try
@@ -529,23 +529,23 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         /// </summary>
         internal IComponentInfo GetComponentInfo<T>(T compObject) where T : class
         {
-            IComponentInfo matchedinfoTodistributedComp = null;
+            IComponentInfo compInfoObj = null;
             if (compObject.GetType().Equals(typeof(CodesysPackageComponent)))
             {
                 CodesysPackageComponent codesysComp = compObject as CodesysPackageComponent;
-                matchedinfoTodistributedComp = GetCodesysCompInfo(codesysComp);
+                compInfoObj = GetCodesysCompInfo(codesysComp);
             }
             else if (compObject.GetType().Equals(typeof(SetupComponent)))
             {
                 SetupComponent setupComp = compObject as SetupComponent;
-                matchedinfoTodistributedComp = GetSetupComponentInfo(setupComp);
+                compInfoObj = GetSetupComponentInfo(setupComp);
             }
             else if (compObject.GetType().Equals(typeof(FileListComponent)))
             {
                 FileListComponent fileListComp = compObject as FileListComponent;
-                matchedinfoTodistributedComp = GetFileComponentInfo(fileListComp);
+                compInfoObj = GetFileComponentInfo(fileListComp);
             }
-            return matchedinfoTodistributedComp;
+            return compInfoObj;
         }
 
         private IComponentInfo GetCodesysCompInfo(CodesysPackageComponent codesysComp)
@@ -631,9 +631,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     }
                     else
                     {
-                        char[] charArray = new char[] { '.', '\\' };
+                        char[] charsToTrim = new char[] { '.', '\\' };
                         string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                        fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                     }
                     // Unlike the loader, this stores each key file's FileVersion as the second
                     // tuple value, so the fallback object can also check file versions.
@@ -675,8 +675,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             string fileLocation = string.Empty;
             
             Dictionary<string, Tuple<string, string>> collFileHashIdPath = new Dictionary<string, Tuple<string, string>>();
-            Guid setupDescGuid = Guid.Empty;
-            Version setupVersion = null;
+            Guid componentDescGuid = Guid.Empty;
+            Version componentDescVersion = null;
             Guid distributedCompId = Guid.Empty;
             Version distributedCompVersion = null;
             IComponentInfo matchedCompInfo = null;
@@ -733,9 +733,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                 }
                 else
                 {
-                    char[] charArray = new char[] { '.', '\\' };
+                    char[] charsToTrim = new char[] { '.', '\\' };
                     string destinationFolderPath = InstallerUtilities.GetInstallationFolderPath(keyFileObj.DestinationInstallerProductKey);
-                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charArray), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
+                    fileLocation = Directory.Exists(destinationFolderPath) && !string.IsNullOrEmpty(destinationFolderPath) ? Path.Combine(destinationFolderPath, keyFileObj.DestinationFolder.TrimStart(charsToTrim), keyFileObj.Name) : Path.Combine(keyFileObj.DestinationFolder, keyFileObj.Name);
                 }
                 collFileHashIdPath.Add(keyFileObj.HashKey, new Tuple<string, string>(fileLocation, null));
             });
@@ -743,11 +743,11 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             if (this.LstDistributedComponent != null)
             {
-                Guid.TryParse(fileListComp.General.ID, out setupDescGuid);
-                Version.TryParse(fileListComp.General.Version, out setupVersion);
+                Guid.TryParse(fileListComp.General.ID, out componentDescGuid);
+                Version.TryParse(fileListComp.General.Version, out componentDescVersion);
                 // Same Guid and Version equality rule as for package components. The fallback
                 // below is not added to the list.
-                matchedCompInfo = this.LstDistributedComponent.FirstOrDefault(componentObj => Guid.TryParse(componentObj.CompDescId, out distributedCompId) && distributedCompId == setupDescGuid && Version.TryParse(componentObj.CompVersion, out distributedCompVersion) && distributedCompVersion == setupVersion);
+                matchedCompInfo = this.LstDistributedComponent.FirstOrDefault(componentObj => Guid.TryParse(componentObj.CompDescId, out distributedCompId) && distributedCompId == componentDescGuid && Version.TryParse(componentObj.CompVersion, out distributedCompVersion) && distributedCompVersion == componentDescVersion);
             }
 
             return matchedCompInfo ?? new ComponentInfo(fileListComp.General.ID, fileListComp.General.Version, collFileHashIdPath, name, description, ComponentType.FileListComponent);

@@ -107,8 +107,8 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         IComponentResult IVersionChecker.CheckIfComponentInstalled(IComponentInfo compInfo)
         {
             ErrorBase.Require(compInfo != null);            
-            ComponentInstalledStatus isComponentInstalled = compInfo.CompVersChecker.CheckIfComponentInstalled();            
-            return new ComponentResultData(compInfo, isComponentInstalled);
+            ComponentInstalledStatus compStatus = compInfo.CompVersChecker.CheckIfComponentInstalled();            
+            return new ComponentResultData(compInfo, compStatus);
         }
 
         /// <summary>
@@ -185,10 +185,10 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             // An Unknown status leaves compResult null, so callers of this overload must handle a
             // null result.
-            ComponentInstalledStatus isComponentInstalled = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : compMatchedInfo.CompVersChecker.CheckIfComponentInstalled();
-            if (!isComponentInstalled.Equals(ComponentInstalledStatus.Unknown))
+            ComponentInstalledStatus compStatus = compMatchedInfo == null ? ComponentInstalledStatus.Unknown : compMatchedInfo.CompVersChecker.CheckIfComponentInstalled();
+            if (!compStatus.Equals(ComponentInstalledStatus.Unknown))
             {
-                compResult = new ComponentResultData(compMatchedInfo, isComponentInstalled);
+                compResult = new ComponentResultData(compMatchedInfo, compStatus);
             }
             return compResult;            
         }
@@ -639,9 +639,9 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
         private Version GetLatestBaselineVersion(string abVersionDescFile)
         {
             string installedLatestABVersion = ((IVersionChecker)this).GetDriveApplicationBuilderVersion;
-            Version abBaseLineVersion = null;
-            Version.TryParse(installedLatestABVersion, out abBaseLineVersion);
-            if (abBaseLineVersion == null)
+            Version installedVersion = null;
+            Version.TryParse(installedLatestABVersion, out installedVersion);
+            if (installedVersion == null)
             {
                 return null;
             }
@@ -656,7 +656,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             {
                 Version.TryParse(abProductObj.Version, out tmpABVersion);
 
-                if (tmpABVersion != null && tmpABVersion.Major == abBaseLineVersion.Major && tmpABVersion.Minor == abBaseLineVersion.Minor)
+                if (tmpABVersion != null && tmpABVersion.Major == installedVersion.Major && tmpABVersion.Minor == installedVersion.Minor)
                 {
                     if (tmpABVersion.Build == 0)
                     {

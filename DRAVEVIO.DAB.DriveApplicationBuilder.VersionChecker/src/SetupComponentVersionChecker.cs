@@ -226,16 +226,16 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                     {
                         // Entries stored without a leading brace get one prepended so they match
                         // uninstall key names; only the opening brace is added.
-                        var localSoftwareCodeFormattedStr = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
+                        var currentKey = localSoftwareCodeStr.Contains(@"{") ? localSoftwareCodeStr : localSoftwareCodeStr.Insert(0, @"{");
                         // This opens through Registry.LocalMachine, not the view chosen above, so
                         // the Wow6432Node prefix in the path decides where it looks.
-                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, localSoftwareCodeFormattedStr)))
+                        using (var localInstalledSoftwareRegKey = Registry.LocalMachine.OpenSubKey(Path.Combine(unInstallRegPath, currentKey)))
                         {
                             if (localInstalledSoftwareRegKey != null)
                             {
                                 if (localPBInstalledVersion.ToString().Equals(localInstalledSoftwareRegKey.GetValue(DisplayVersion) as string))
                                 {
-                                    panelBuilderProductKey = localSoftwareCodeFormattedStr;
+                                    panelBuilderProductKey = currentKey;
                                     break;
                                 }
                             }
@@ -691,7 +691,7 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
 
             try
             {
-                Version ver = new Version(version);
+                new Version(version);
             }
             catch (Exception ex)
             {
@@ -762,14 +762,14 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
             // verify the version format
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                var retValue = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
-                if (!retValue.Equals(VersionMatchedResult.MatchedRange))
+                var verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (!retValue.Equals(VersionMatchedResult.LessThanRange))
+                    if (!verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
                         // Outside the range above maps to 1 (newer); any result that is not below
                         // range maps to -2, read by callers as a failed check.
-                        return retValue.Equals(VersionMatchedResult.GreaterThanRange) ? 1 : -2;
+                        return verMatchResult.Equals(VersionMatchedResult.GreaterThanRange) ? 1 : -2;
                     }
                     return -1;
                 }

@@ -517,7 +517,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
 
                 // Special treatment for CODESYS V2.3
                 // ProductCode => {07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}
-                if (string.Equals(productCodeToFind, "{07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}"))
+                if (string.Equals(productCodeToFind, InstallerUtilities.StrCodesysV23ProductKey))
                 {
                     return this.CheckIfCodeSysV2_3Installed(version, exact, ref logMessages);
                 }
@@ -984,8 +984,8 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 string[] keyValuePath = setUpProductKey.Split(panelBuilderRegPathDelimiter);
                 string regProductKey = keyValuePath?[0];
                 regProductKey = !string.IsNullOrEmpty(regProductKey) ? regProductKey.Substring(regProductKey.LastIndexOf(this.panelBuilderRegPathParser) + 1) : string.Empty;
-                string regKeyPath = keyValuePath != null && keyValuePath.Count() > 1 ? keyValuePath[1] : string.Empty;
-                regKeyPath = regKeyPath.Substring(regKeyPath.LastIndexOf(this.panelBuilderRegPathParser) + 1);
+                string regValName = keyValuePath != null && keyValuePath.Count() > 1 ? keyValuePath[1] : string.Empty;
+                regValName = regValName.Substring(regValName.LastIndexOf(this.panelBuilderRegPathParser) + 1);
 
                 softwareRegPath = Path.Combine(panelCommonRegPath, regProductKey);
                 string softwareRegPath64 = Path.Combine(panel32BitOn64BitCommonRegPath, regProductKey);
@@ -998,7 +998,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     if (regKey != null)
                     {
-                        var productKeyObject = regKey.GetValue(regKeyPath);
+                        var productKeyObject = regKey.GetValue(regValName);
 
                         return productKeyObject != null ? productKeyObject.ToString() : string.Empty;
                     }
@@ -1016,15 +1016,15 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                VersionMatchedResult langResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                VersionMatchedResult verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
 
-                if (!langResult.Equals(VersionMatchedResult.MatchedRange))
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (langResult.Equals(VersionMatchedResult.LessThanRange))
+                    if (verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
                         return -1;
                     }
-                    else if (langResult.Equals(VersionMatchedResult.GreaterThanRange))
+                    else if (verMatchResult.Equals(VersionMatchedResult.GreaterThanRange))
                     {
                         return 1;
                     }
