@@ -241,12 +241,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             if (CommandLineArgument.Instance.IsInstallationSilent)
             {
                 // check if uninstall is needed or not.
-                bool uninstall = false;
+                bool isUninstallationDone = false;
                 // The result decides below whether the uninstall page is skipped and how
                 // IsInstallationAfterUninstallAll is set on each model.
                 if (InstallerUtilities.CheckIfUninstallActionNeeded() == IsUninstallActionNeeded.No)
                 {
-                    uninstall = true;
+                    isUninstallationDone = true;
                 }
 
                 // If install type is full and workflow specific elements are to be installed
@@ -263,13 +263,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                 foreach (AbstractPageModel pageModel in this.wzdPageList)
                 {
                     // Check if uninstall is already exited and next page is to deal with uninstall page : skip prepareing the mode data.
-                    if (pageModel is UninstallationPageModel && uninstall)
+                    if (pageModel is UninstallationPageModel && isUninstallationDone)
                     {
                         continue;
                     }
                     // This must be set before PrepareModelDataInSilentMode so the model can read
                     // it.
-                    pageModel.IsInstallationAfterUninstallAll = !uninstall;                    
+                    pageModel.IsInstallationAfterUninstallAll = !isUninstallationDone;                    
                     pageModel.PrepareModelDataInSilentMode();
 
                     // If cancel is requested for the core installation. Break and load finish page.
