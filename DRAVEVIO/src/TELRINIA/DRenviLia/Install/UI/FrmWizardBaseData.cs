@@ -196,7 +196,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
             if (CommandLineArgument.Instance.IsInstallationSilent)
             {
                 // True when CheckIfUninstallActionNeeded returns None.
-                bool isInstallationAfterUninstallAll = InstallerUtilities.CheckIfUninstallActionNeeded() == IsUninstallActionNeeded.None ? true : false;
+                bool isUninstallationDone = InstallerUtilities.CheckIfUninstallActionNeeded() == IsUninstallActionNeeded.None ? true : false;
                 // A silent fresh install that starts in the Start workflow switches to Online. The
                 // setter builds Online's list and skips its start page, and the loop below then
                 // prepares Online's models.
@@ -212,12 +212,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                     // When the flag is true, uninstallation pages are not prepared and every
                     // prepared model gets false. When it is false, every model, uninstallation
                     // included, gets true.
-                    if (model is UninstallationPageModel && isInstallationAfterUninstallAll == true)
+                    if (model is UninstallationPageModel && isUninstallationDone == true)
                     {
                         continue;
                     }
 
-                    model.IsInstallationAfterUninstallAll = !isInstallationAfterUninstallAll;
+                    model.IsInstallationAfterUninstallAll = !isUninstallationDone;
                     model.PrepareModelDataInSilentMode();
                     // Models are prepared in list order, and preparation stops at the first
                     // download model whose cancel was requested. Pages after it, such as
