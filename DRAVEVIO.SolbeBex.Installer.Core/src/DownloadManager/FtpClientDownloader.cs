@@ -52,20 +52,20 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 int cacheBufferSize = 1024; //1kb
                 cacheBufferSize = cacheBufferSize * 1000;
                 int bytesRead;
-                byte[] baBuffer = new byte[cacheBufferSize];
+                byte[] buffer = new byte[cacheBufferSize];
 
                 // Create local target file to save the downloaded file to
                 targetFileName = Path.Combine(this.FileDownloadScope, fileName);
                 targetFile = new FileStream(targetFileName, FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
 
-                while ((bytesRead = stream.Read(baBuffer, 0, baBuffer.Length)) > 0)
+                while ((bytesRead = stream.Read(buffer, 0, buffer.Length)) > 0)
                 {
                     if (downloadBgModel != null)
                     {
                         downloadBgModel.WaitOnWorkerThread();
                     }
 
-                    targetFile.Write(baBuffer, 0, bytesRead);
+                    targetFile.Write(buffer, 0, bytesRead);
                 }
 
                 this.FileDownloadStatus = DownloadStatus.DownloadCompleted;
