@@ -670,12 +670,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         /// </summary>
         public static string GetXMLFilePath()
         {
-            string folderpath = Utility.GetFilePathWithMajorVersion(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Utility.GetValueFromAppSettings(Constants.ConfigKey_InstallerFolder)));
-            if (!Directory.Exists(folderpath))
+            string folderPath = Utility.GetFilePathWithMajorVersion(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), Utility.GetValueFromAppSettings(Constants.ConfigKey_InstallerFolder)));
+            if (!Directory.Exists(folderPath))
             {
-                Directory.CreateDirectory(folderpath);
+                Directory.CreateDirectory(folderPath);
             }
-            return Path.Combine(folderpath, XMLFileName);
+            return Path.Combine(folderPath, XMLFileName);
         }
 
         /// <summary>
