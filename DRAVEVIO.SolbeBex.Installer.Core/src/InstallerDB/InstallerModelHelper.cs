@@ -25,28 +25,28 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             // Splitting at most twice keeps the rest of the path whole, so
             // "HKEY_LOCAL_MACHINE\A\B" gives the root and "A\B". A value with no backslash gives
             // one token, and the prerequisite then counts as not found.
-            string[] streamTokens = prerequisite.RegistryEntry.Split(new[] { '\\' }, 2);
+            string[] rootKeyArray = prerequisite.RegistryEntry.Split(new[] { '\\' }, 2);
 
             RegistryKey regKey;
 
             // Identify the root key from the registry string
-            if (streamTokens[0].Equals("HKEY_CURRENT_USER"))
+            if (rootKeyArray[0].Equals("HKEY_CURRENT_USER"))
             {
                 regKey = Registry.CurrentUser;
             }
-            else if (streamTokens[0].Equals("HKEY_LOCAL_MACHINE"))
+            else if (rootKeyArray[0].Equals("HKEY_LOCAL_MACHINE"))
             {
                 regKey = Registry.LocalMachine;
             }
-            else if (streamTokens[0].Equals("HKEY_CLASSES_ROOT"))
+            else if (rootKeyArray[0].Equals("HKEY_CLASSES_ROOT"))
             {
                 regKey = Registry.ClassesRoot;
             }
-            else if (streamTokens[0].Equals("HKEY_CURRENT_CONFIG"))
+            else if (rootKeyArray[0].Equals("HKEY_CURRENT_CONFIG"))
             {
                 regKey = Registry.CurrentConfig;
             }
-            else if (streamTokens[0].Equals("HKEY_USERS"))
+            else if (rootKeyArray[0].Equals("HKEY_USERS"))
             {
                 regKey = Registry.Users;
             }
@@ -56,9 +56,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             }
 
             // Only the key is checked, not any value under it. The opened key is never closed.
-            if (streamTokens.Length < 2)
+            if (rootKeyArray.Length < 2)
                 return retVal;
-            RegistryKey registryKey = regKey.OpenSubKey(streamTokens[1]);
+            RegistryKey registryKey = regKey.OpenSubKey(rootKeyArray[1]);
 
             if (registryKey != null)
             {
