@@ -37,7 +37,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             HttpWebRequest webRequest = null; // Holds the request object
             HttpWebResponse webResponse = null; // Holds the response object
             FileStream outputFileStream = null; // Holds the output file
-            int nReadInBytes;
+            int bytesRead;
             byte[] buffer = new byte[1024 * 1000]; // ~1MB
             // The local name is the last segment of the link, so two links ending in the same name
             // share one file in the scope folder.
@@ -131,11 +131,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     {
                         Stopwatch stopwatch = new Stopwatch();
                         stopwatch.Restart();
-                        while ((nReadInBytes = largeFileStream.Read(buffer, 0, buffer.Length)) > 0)
+                        while ((bytesRead = largeFileStream.Read(buffer, 0, buffer.Length)) > 0)
                         {
                             // The count grows before the write below, so on cancel it includes one
                             // chunk that is never written to disk.
-                            FileInfoData.FileDownloadedSize += (uint)nReadInBytes;
+                            FileInfoData.FileDownloadedSize += (uint)bytesRead;
                             if (FileInfoData.FileDownloadedSize == FileInfoData.FileActualSize)
                             {
                                 Log.Detailed.LogInformation("download finished");
@@ -153,7 +153,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                             //progress bar updation 
                             SetDownloadProgressInBytes((int)FileInfoData.FileDownloadedSize);
 
-                            outputFileStream.Write(buffer, 0, nReadInBytes);
+                            outputFileStream.Write(buffer, 0, bytesRead);
                         }
 
                         outputFileStream.Flush();
