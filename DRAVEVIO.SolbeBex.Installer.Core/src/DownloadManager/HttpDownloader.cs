@@ -354,14 +354,14 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         /// </summary>
         private long GetFileSizeFromServer(string fileDownloadLink)
         {
-            long contentlength = 0;
+            long fileSize = 0;
             try
             {
                 HttpWebRequest webRequest = CreateWebRequestWithProxy(fileDownloadLink);
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 using (HttpWebResponse webResponse = (HttpWebResponse)webRequest.GetResponse())
                 {
-                    contentlength = webResponse.ContentLength;
+                    fileSize = webResponse.ContentLength;
                     webResponse.Close();
                 }
                  // Abort drops the connection left after disposal so the body is not read.
@@ -371,7 +371,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             {
             }
 
-            return contentlength;
+            return fileSize;
         }
 
         /// <summary>
