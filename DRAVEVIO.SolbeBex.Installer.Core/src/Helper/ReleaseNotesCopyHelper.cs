@@ -242,11 +242,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
             Directory.CreateDirectory(tempPath);
             string packageName = Path.GetFileName(_releaseNotesPackageUrl);
             string packagePath = Path.Combine(tempPath, packageName);
-            using (var dwnldmgr = new DownloadManagerBase())
+            using (var downloadManager = new DownloadManagerBase())
             {
 
-                dwnldmgr.Download(new DoWorkEventArgs(("")), _releaseNotesPackageUrl, tempPath, null);
-                if (dwnldmgr.FileDownloadStatus == DownloadStatus.DownloadCompleted)
+                downloadManager.Download(new DoWorkEventArgs(("")), _releaseNotesPackageUrl, tempPath, null);
+                if (downloadManager.FileDownloadStatus == DownloadStatus.DownloadCompleted)
                 {
                     // Verification extracts into the same temp folder; only the missing-file and
                     // additional-file results are treated as failure.
