@@ -49,13 +49,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                     // Reads the local version before the server values are checked; a missing or
                     // unparsable local file yields null, which counts as older so the package is
                     // fetched.
-                    Version currentversion = GetReleaseNotesCurrentVersion();
+                    Version currentVersion = GetReleaseNotesCurrentVersion();
                     //Check whether version information is present and release notes package url is not empty
                     if ((null != _releaseNotesVersion) && (!String.IsNullOrEmpty(_releaseNotesPackageUrl)))
                     {
                         //Check whether by any reason ReleaseNotesVersion.xml file is available and compare with version in releases.xml file
                         //If present version is matching do not download Release notes and skip rest of the steps.
-                        if (null != currentversion && currentversion >= _releaseNotesVersion)
+                        if (null != currentVersion && currentVersion >= _releaseNotesVersion)
                         {
                             // Equal versions also return here, so re-running with unchanged server
                             // data copies nothing.
@@ -180,12 +180,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.Helper
                 if (File.Exists(filePath))
                     Utility.DeleteFileWithRetry(filePath, true);
                 //Release notes version information element
-                XElement releaseNotesVersionelement = majorVersionElement.Element(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "AB_ReleaseNotes_Version");
+                XElement releaseNotesVersionElement = majorVersionElement.Element(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "AB_ReleaseNotes_Version");
                 //Release notes URL element
                 XElement releaseNotesPackagePath = majorVersionElement.Element(Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET + "AB_ReleaseNotes_URL");
                 // An absent or unparsable version element leaves _releaseNotesVersion null, which
                 // makes the caller skip the download.
-                if (Version.TryParse(releaseNotesVersionelement != null ? releaseNotesVersionelement.Value.Trim() : null, out version))
+                if (Version.TryParse(releaseNotesVersionElement != null ? releaseNotesVersionElement.Value.Trim() : null, out version))
                 {
                     _releaseNotesVersion = version;
                 }
