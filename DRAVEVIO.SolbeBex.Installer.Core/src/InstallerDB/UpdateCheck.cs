@@ -32,7 +32,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             Version latestSetupVersion = null;
             bool isUpdateAvailable = false;
 
-            var dmInstaller = new DownloadManagerBase();
+            var downloadManager = new DownloadManagerBase();
             string localCopyFileFolder = Utility.GetFilePathWithMajorVersion(Path.Combine(Path.GetTempPath(),
                  Utility.GetValueFromAppSettings(Constants.ConfigKey_InstallerFolder)));
 
@@ -48,8 +48,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 Utility.DeleteFileWithRetry(releaseInfoLocalCopyFile, true);
             }
 
-            dmInstaller.Download(new DoWorkEventArgs(""), pathReleaseInfoFile, localCopyFileFolder);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted || dmInstaller.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
+            downloadManager.Download(new DoWorkEventArgs(""), pathReleaseInfoFile, localCopyFileFolder);
+            if (downloadManager.FileDownloadStatus == DownloadStatus.DownloadCompleted || downloadManager.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
             {
                 try
                 {
@@ -150,9 +150,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             var updateCabFileName = Path.GetFileName(LatestUpdateLink);
             var updateCabFilePath = Path.Combine(tempFldrPath, updateCabFileName);
 
-            DownloadManagerBase dmInstaller = new DownloadManagerBase();
-            dmInstaller.Download(new DoWorkEventArgs(""), LatestUpdateLink, tempFldrPath);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted)
+            DownloadManagerBase packageDownloadManager = new DownloadManagerBase();
+            packageDownloadManager.Download(new DoWorkEventArgs(""), LatestUpdateLink, tempFldrPath);
+            if (packageDownloadManager.FileDownloadStatus == DownloadStatus.DownloadCompleted)
             {
                 VerifySignResult vsr = VerifySign.ExtractFiles(updateCabFilePath, tempFldrPath);
 
@@ -180,15 +180,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
         public int LaunchdifferentVersion(string webLink)
         {
-            var dmInstaller = new DownloadManagerBase();
+            var launcherDownloadManager = new DownloadManagerBase();
             string folderPath = Path.Combine(Path.GetTempPath(), tempExecFolderIfdiffVersionLaunched);
             if (!Directory.Exists(folderPath))
             {
                 Directory.CreateDirectory(folderPath);
             }
 
-            dmInstaller.Download(new DoWorkEventArgs(""), webLink, folderPath);
-            if (dmInstaller.FileDownloadStatus == DownloadStatus.DownloadCompleted || dmInstaller.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
+            launcherDownloadManager.Download(new DoWorkEventArgs(""), webLink, folderPath);
+            if (launcherDownloadManager.FileDownloadStatus == DownloadStatus.DownloadCompleted || launcherDownloadManager.FileDownloadStatus == DownloadStatus.AlreadyDownloaded)
             {
                 try
                 {
