@@ -197,11 +197,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                         Log.Detailed.LogInformation
                             (string.Format(CultureInfo.CurrentUICulture, "Starting to launch dowloaded version"));
 
-                        ProcessStartInfo psInstaller = new ProcessStartInfo();
-                        psInstaller.FileName = Path.Combine(folderPath, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
-                        psInstaller.UseShellExecute = false;
-                        psInstaller.Arguments = "/t:relaunch,/l:" + CultureInfo.CurrentUICulture.Name;
-                        Process.Start(psInstaller);
+                        ProcessStartInfo startInfo = new ProcessStartInfo();
+                        startInfo.FileName = Path.Combine(folderPath, webLink.Substring(webLink.LastIndexOf('/')).Trim(new char[] { '/' }));
+                        startInfo.UseShellExecute = false;
+                        startInfo.Arguments = "/t:relaunch,/l:" + CultureInfo.CurrentUICulture.Name;
+                        Process.Start(startInfo);
                         return 0;
                     }
                 }
