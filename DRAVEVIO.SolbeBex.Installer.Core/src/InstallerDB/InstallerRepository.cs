@@ -550,8 +550,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             // Create an empty List
             List<PreviousProductInfo> lstPrevProductInfo = new List<PreviousProductInfo>();
 
-            System.Version CbReleasedVer = null;
-            System.Version.TryParse(GetABReleasedVersion(), out CbReleasedVer);
+            System.Version latestVersion = null;
+            System.Version.TryParse(GetABReleasedVersion(), out latestVersion);
 
             AutomationBuilderVersionExtended abObj = new AutomationBuilderVersionExtended();
             IList<AutomationBuilderVersionExtended> lstAbPrevVer =
@@ -559,11 +559,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
 
             // Find out all Previous Versions except the released one
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(abPrevVer =>
-            abPrevVer.VersionObj != null && abPrevVer.VersionObj != CbReleasedVer);
+            abPrevVer.VersionObj != null && abPrevVer.VersionObj != latestVersion);
 
             // Exclude the versions sharing the major and minor version of the released DRAVEVIO Drive Application Builder
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(prevVersions =>
-                !(CbReleasedVer != null && prevVersions.VersionObj.Major == CbReleasedVer.Major && prevVersions.VersionObj.Minor == CbReleasedVer.Minor));
+                !(latestVersion != null && prevVersions.VersionObj.Major == latestVersion.Major && prevVersions.VersionObj.Minor == latestVersion.Minor));
 
             PreviousProductInfo prevProductInfo = new PreviousProductInfo();
             lstPrevProductInfo.AddRange(prevProductInfo.GetAllPreviousAbProducts(lstAbPrevVer));
