@@ -553,9 +553,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             System.Version latestVersion = null;
             System.Version.TryParse(GetABReleasedVersion(), out latestVersion);
 
-            AutomationBuilderVersionExtended abObj = new AutomationBuilderVersionExtended();
+            AutomationBuilderVersionExtended abVersionObj = new AutomationBuilderVersionExtended();
             IList<AutomationBuilderVersionExtended> lstAbPrevVer =
-                    abObj.GetAllAutomationBuilderVersion().ToList();
+                    abVersionObj.GetAllAutomationBuilderVersion().ToList();
 
             // Find out all Previous Versions except the released one
             lstAbPrevVer = lstAbPrevVer.ToList().FindAll(abPrevVer =>
