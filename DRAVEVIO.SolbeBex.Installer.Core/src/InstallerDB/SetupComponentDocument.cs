@@ -721,20 +721,20 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         private string ResolveDynamicProductKey(string pathAndKeyString)
         {
             string productKey;
-            string[] delimiters = pathAndKeyString.Split(DYNAMICPRODUCTKEYPATHKEYDELIMITER.ToCharArray());
-            if (delimiters.Count() < 2)
+            string[] registryPathAndSubKey = pathAndKeyString.Split(DYNAMICPRODUCTKEYPATHKEYDELIMITER.ToCharArray());
+            if (registryPathAndSubKey.Count() < 2)
             {
                 return String.Empty;
             }
             if (Environment.Is64BitOperatingSystem)
             {
-                Log.Detailed.LogInformation(LogMsgSearchInRegKey + delimiters[1].Trim().Trim('#') + " in SOFTWARE\\Wow6432Node\\" + delimiters[0].Trim().Trim('#'));
-                productKey = GetRegValues(Path.Combine("SOFTWARE", "Wow6432Node", delimiters[0].Trim().Trim('#')), delimiters[1].Trim().Trim('#'));
+                Log.Detailed.LogInformation(LogMsgSearchInRegKey + registryPathAndSubKey[1].Trim().Trim('#') + " in SOFTWARE\\Wow6432Node\\" + registryPathAndSubKey[0].Trim().Trim('#'));
+                productKey = GetRegValues(Path.Combine("SOFTWARE", "Wow6432Node", registryPathAndSubKey[0].Trim().Trim('#')), registryPathAndSubKey[1].Trim().Trim('#'));
             }
             else
             {
-                Log.Detailed.LogInformation(LogMsgSearchInRegKey + delimiters[1].Trim().Trim('#') + " in SOFTWARE\\" + delimiters[0].Trim().Trim('#'));
-                productKey = GetRegValues(Path.Combine("SOFTWARE", delimiters[0].Trim().Trim('#')), delimiters[1].Trim().Trim('#'));
+                Log.Detailed.LogInformation(LogMsgSearchInRegKey + registryPathAndSubKey[1].Trim().Trim('#') + " in SOFTWARE\\" + registryPathAndSubKey[0].Trim().Trim('#'));
+                productKey = GetRegValues(Path.Combine("SOFTWARE", registryPathAndSubKey[0].Trim().Trim('#')), registryPathAndSubKey[1].Trim().Trim('#'));
             }
             return productKey;
         }
