@@ -1087,11 +1087,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         if (VerifySign.VerifySignature(pkgFile, isExternalCertificate) == 0)
                         {
                             string fileName = Path.GetFileName(pkgFile);
-                            string hashOfePkgFile = HashCheckUtility.GetHashKey(pkgFile, HashAlgorithmType.SHA256);
+                            string hashKey = HashCheckUtility.GetHashKey(pkgFile, HashAlgorithmType.SHA256);
                             // Add throws on a duplicate key. File names from a single folder are
                             // unique, so this only happens if the method runs twice against the
                             // same dictionary.
-                            InstallerDataMgr.Instance.CollDownloadedFileHash.Add(fileName, hashOfePkgFile);
+                            InstallerDataMgr.Instance.CollDownloadedFileHash.Add(fileName, hashKey);
                         }
                     }
                 }
