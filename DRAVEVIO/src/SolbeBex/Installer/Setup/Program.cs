@@ -966,13 +966,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         private static bool CheckForUpdateAvailableAndLaunchNew()
         {
             Log.Summary.LogInformation("starting the update check ");
-            string releasexmlDownloadLink = Utility.GetReleaseXMLDownloadLink(abVersionDescriptionFilePath);
+            string releaseXmlDownloadLink = Utility.GetReleaseXMLDownloadLink(abVersionDescriptionFilePath);
             
-            if (!string.IsNullOrEmpty(releasexmlDownloadLink))
+            if (!string.IsNullOrEmpty(releaseXmlDownloadLink))
             {
                 UpdateCheck update = new UpdateCheck();
             
-                if (update.CheckForUpdates(releasexmlDownloadLink, abVersionDescriptionFilePath, Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET, false))
+                if (update.CheckForUpdates(releaseXmlDownloadLink, abVersionDescriptionFilePath, Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET, false))
                 {
                     // The new installer is launched only after a Yes and only when a link exists.
                     // A positive return value from the launch is reported as a download error.
