@@ -970,31 +970,31 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
             
             if (!string.IsNullOrEmpty(releaseXmlDownloadLink))
             {
-                UpdateCheck update = new UpdateCheck();
+                UpdateCheck updateCheck = new UpdateCheck();
             
-                if (update.CheckForUpdates(releaseXmlDownloadLink, abVersionDescriptionFilePath, Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET, false))
+                if (updateCheck.CheckForUpdates(releaseXmlDownloadLink, abVersionDescriptionFilePath, Constants.DAEINSTALLER_DESCRIPTION_STYLESHEET, false))
                 {
                     // The new installer is launched only after a Yes and only when a link exists.
                     // A positive return value from the launch is reported as a download error.
-                    if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe, null) == DialogResult.Yes && !string.IsNullOrEmpty(update.LatestProductLink))
+                    if (Utility.AskYesNoConfirmation(InstallerProductResources.LaunchingLatestVersionexe, null) == DialogResult.Yes && !string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
-                        int launchResult = update.LaunchdifferentVersion(update.LatestProductLink);
+                        int launchResult = updateCheck.LaunchdifferentVersion(updateCheck.LatestProductLink);
                         if (launchResult > 0)
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                         }
                     }
-                    else if (string.IsNullOrEmpty(update.LatestProductLink))
+                    else if (string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
                         Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                     }
 
                     return true;
                 }
-                else if (update.IsPackagesUpdateAvailable && update.CheckForPackageUpdates())
+                else if (updateCheck.IsPackagesUpdateAvailable && updateCheck.CheckForPackageUpdates())
                 {
-                    string newAbVersionDescFilePath = Path.Combine(update.UpdatedDescScope, Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile));
-                    string newOptionDescScope = Path.Combine(update.UpdatedDescScope, "OptionDescriptions");
+                    string newAbVersionDescFilePath = Path.Combine(updateCheck.UpdatedDescScope, Utility.GetValueFromAppSettings(Constants.ConfigKey_VersionCheckXMLFile));
+                    string newOptionDescScope = Path.Combine(updateCheck.UpdatedDescScope, "OptionDescriptions");
                     CopyUpdatedToApplicationPath(newAbVersionDescFilePath, newOptionDescScope);
                     return false;
                 }
