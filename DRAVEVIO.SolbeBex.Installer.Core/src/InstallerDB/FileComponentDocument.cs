@@ -823,11 +823,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
         public InstallStatus Uninstall()
         {
             InstallStatus uninstallStatus = InstallStatus.Unknown;
-            DirectoryInfo rollBackdir = null;
+            DirectoryInfo rollbackDir = null;
             // This temporary folder is created before anything else and always deleted in the
             // finally block, whatever the outcome.
-            DirectoryInfo dIBackupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
-            dIBackupDir.Create();
+            DirectoryInfo backupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            backupDir.Create();
             // Check if component is installed or not. Proceed ahead only if it installed.
             IComponentResult compResult = versionChecker.CheckIfComponentInstalled(componentXml.General.ID, componentXml.General.Version,
                InstallerDataMgr.Instance.DABVersionDescriptionFilePath);
@@ -880,13 +880,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
             {
                     Log.Detailed.HandleException(exception);
                     uninstallStatus = InstallStatus.UninstallationFail;
-                    CopyDirectories(dIBackupDir, rollBackdir);
+                    CopyDirectories(backupDir, rollbackDir);
                    
                 return uninstallStatus;
             }
             finally
             {
-                Utility.DeleteDirectoryAndFilesWithRetry(dIBackupDir, false);
+                Utility.DeleteDirectoryAndFilesWithRetry(backupDir, false);
             }
         }
 
