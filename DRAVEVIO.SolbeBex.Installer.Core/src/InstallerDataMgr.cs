@@ -162,7 +162,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
 
         public bool DriveApplicationBuilderSpecificAction { get; set; }
 
-        public bool IsPackagesXmlUpdatedWhenABLaucnhed { get; private set; }
+        public bool IsPackagesXmlUpdatedWhenABLaunched { get; private set; }
 
         public IVersionChecker1 InstallerVersionChkrInstance
         {
@@ -272,13 +272,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
                 int errorCode = CodesysPackageComponentDocument.GetInstalledCodesysPackagesForProfile(PROFILE_TO_GET_INSTALLED_PACKAGES);
                 // The flag is true only when the refresh returns 0; any other code counts as a
                 // failure.
-                IsPackagesXmlUpdatedWhenABLaucnhed = errorCode == 0;
+                IsPackagesXmlUpdatedWhenABLaunched = errorCode == 0;
             }
             catch
             {
                 // Exceptions are logged and not rethrown, so launch continues with the flag set to
                 // false.
-                IsPackagesXmlUpdatedWhenABLaucnhed = false;
+                IsPackagesXmlUpdatedWhenABLaunched = false;
                 Log.Detailed.LogInformation("InstalledPackages xml is failed to update when {0} is launched.", InstallerProductResources.ToolName);
             }
         }

@@ -25,7 +25,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			//Check If Drive Application Builder Specific and
 			//check if DABInstalledPackages data is up to date by calling package manager to get installed codesys packages.
 			if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction &&
-				!InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaucnhed)
+				!InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaunched)
 			{
 				// The package manager is called only for Drive Application Builder specific
 				// actions and only when the packages xml was not already refreshed at launch. The
