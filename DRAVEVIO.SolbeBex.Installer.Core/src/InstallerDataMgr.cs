@@ -129,7 +129,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
         private string pkgExtractedScopePath;
         private string packageScopePath;
         private InstallStatus installationStatus;
-        private IVersionChecker1 installerVersnChkInstance;
+        private IVersionChecker1 installerVersionChkrInstance;
         private string optionDescScope;
 
         InstallerDataMgr()
@@ -169,11 +169,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Core
             get
             {
                 // Built on first use and kept, so later calls share one checker.
-                if (null == installerVersnChkInstance)
+                if (null == installerVersionChkrInstance)
                 {
-                    installerVersnChkInstance = new DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model.InstallerVersionChecker();
+                    installerVersionChkrInstance = new DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model.InstallerVersionChecker();
                 }
-                return installerVersnChkInstance;
+                return installerVersionChkrInstance;
             }
         }
 
