@@ -35,7 +35,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB.Model
 			}
 		}
 
-		#region IVersionChecker Memebers
+		#region IVersionChecker Members
 
 		/// <summary>
 		/// The explicit interface members below are reachable only through an IVersionChecker
