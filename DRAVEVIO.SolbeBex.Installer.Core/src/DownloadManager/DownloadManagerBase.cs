@@ -459,6 +459,6 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
             Dispose(false);
         }
 
-        #endregion Idisposable Members / Destructor
+        #endregion IDisposable Members / Destructor
     }
 }
