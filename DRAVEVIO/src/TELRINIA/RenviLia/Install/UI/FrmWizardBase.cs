@@ -678,8 +678,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
 
             try
             {
-                DialogResult isAcceptanceProceed = Utility.AskYesNoConfirmation(Resources.Info_Reset, this);
-                if (DialogResult.Yes == isAcceptanceProceed)
+                DialogResult actionResult = Utility.AskYesNoConfirmation(Resources.Info_Reset, this);
+                if (DialogResult.Yes == actionResult)
                 {
                     data.CurrentPageModel.ResetModelDataToDefault();
                     data.CurrentPageView.LoadUIData();
