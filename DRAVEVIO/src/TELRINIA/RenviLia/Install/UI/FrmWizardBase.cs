@@ -529,8 +529,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                         case WizardPageType.Options:
                             string cancelConfirmationMsg = string.Format(CultureInfo.CurrentUICulture, Resources.Exit_AB_Installation);
 
-                            DialogResult userInputType = Utility.AskYesNoConfirmation(cancelConfirmationMsg, this.Text, this);
-                            if (DialogResult.No == userInputType)
+                            DialogResult actionResult = Utility.AskYesNoConfirmation(cancelConfirmationMsg, this.Text, this);
+                            if (DialogResult.No == actionResult)
                             {
                                 e.Cancel = true;
                             }
