@@ -513,8 +513,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
             {
                 // An OS shutdown closes the form with no prompts and no temp-file cleanup. Only
                 // the finally block still runs.
-                bool shouldCancel = (CloseReason.WindowsShutDown == e.CloseReason);
-                if (shouldCancel)
+                bool isWindowsShutDown = (CloseReason.WindowsShutDown == e.CloseReason);
+                if (isWindowsShutDown)
                 {
                     e.Cancel = false; // Allow when shuting down os
                 }
