@@ -639,8 +639,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
 
             if (wzWorkflowType == WizardWorkflowTypes.Offline || wzWorkflowType == WizardWorkflowTypes.OfflineAddTool)
             {
-                 DirectoryInfo directoryCreated = Directory.GetParent(Application.StartupPath);
-                abpackageScope = Utility.GetFilePathWithMajorVersion(Path.Combine(directoryCreated.FullName, "Packages"));
+                 DirectoryInfo webBasedToolsDir = Directory.GetParent(Application.StartupPath);
+                abpackageScope = Utility.GetFilePathWithMajorVersion(Path.Combine(webBasedToolsDir.FullName, "Packages"));
                 
                 // If directory not exists, create the directory.
                 if (!Directory.Exists(abpackageScope))
