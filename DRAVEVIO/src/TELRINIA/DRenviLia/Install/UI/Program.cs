@@ -914,8 +914,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                                           ? InstallerUtilities.ResolveEnvironmentVariablesInString(tempRelativePath)
                                           : tempRelativePath;
                 var filesWithHash = Directory.GetFiles(absolutePath, "*.abpkg");
-                Dictionary<string, string> downloadedHashFirstTime = new Dictionary<string, string>();
-                InstallerDataMgr.Instance.CollDownloadedFileHash = downloadedHashFirstTime;
+                Dictionary<string, string> collDownloadedFileHash = new Dictionary<string, string>();
+                InstallerDataMgr.Instance.CollDownloadedFileHash = collDownloadedFileHash;
                 if (filesWithHash != null)
                 {
                     foreach (string path in filesWithHash.ToList())
