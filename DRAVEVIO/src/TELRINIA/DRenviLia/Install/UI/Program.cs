@@ -639,8 +639,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
 
             if (wzWorkflowType == WizardWorkflowTypes.Offline || wzWorkflowType == WizardWorkflowTypes.OfflineAddTool)
             {
-                 DirectoryInfo directoryCreated = Directory.GetParent(Application.StartupPath);
-                abpackageScope = Utility.GetFilePathWithMajorVersion(Path.Combine(directoryCreated.FullName, "Packages"));
+                 DirectoryInfo webBasedToolsDir = Directory.GetParent(Application.StartupPath);
+                abpackageScope = Utility.GetFilePathWithMajorVersion(Path.Combine(webBasedToolsDir.FullName, "Packages"));
                 
                 // If directory not exists, create the directory.
                 if (!Directory.Exists(abpackageScope))
@@ -914,8 +914,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                                           ? InstallerUtilities.ResolveEnvironmentVariablesInString(tempRelativePath)
                                           : tempRelativePath;
                 var filesWithHash = Directory.GetFiles(absolutePath, "*.abpkg");
-                Dictionary<string, string> downloadedHashFirstTime = new Dictionary<string, string>();
-                InstallerDataMgr.Instance.CollDownloadedFileHash = downloadedHashFirstTime;
+                Dictionary<string, string> collDownloadedFileHash = new Dictionary<string, string>();
+                InstallerDataMgr.Instance.CollDownloadedFileHash = collDownloadedFileHash;
                 if (filesWithHash != null)
                 {
                     foreach (string path in filesWithHash.ToList())

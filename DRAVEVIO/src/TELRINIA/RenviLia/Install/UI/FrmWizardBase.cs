@@ -513,8 +513,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
             {
                 // An OS shutdown closes the form with no prompts and no temp-file cleanup. Only
                 // the finally block still runs.
-                bool shouldCancel = (CloseReason.WindowsShutDown == e.CloseReason);
-                if (shouldCancel)
+                bool isWindowsShutDown = (CloseReason.WindowsShutDown == e.CloseReason);
+                if (isWindowsShutDown)
                 {
                     e.Cancel = false; // Allow when shuting down os
                 }
@@ -529,8 +529,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                         case WizardPageType.Options:
                             string cancelConfirmationMsg = string.Format(CultureInfo.CurrentUICulture, Resources.Exit_AB_Installation);
 
-                            DialogResult userInputType = Utility.AskYesNoConfirmation(cancelConfirmationMsg, this.Text, this);
-                            if (DialogResult.No == userInputType)
+                            DialogResult actionResult = Utility.AskYesNoConfirmation(cancelConfirmationMsg, this.Text, this);
+                            if (DialogResult.No == actionResult)
                             {
                                 e.Cancel = true;
                             }
@@ -678,8 +678,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
 
             try
             {
-                DialogResult isAcceptanceProceed = Utility.AskYesNoConfirmation(Resources.Info_Reset, this);
-                if (DialogResult.Yes == isAcceptanceProceed)
+                DialogResult actionResult = Utility.AskYesNoConfirmation(Resources.Info_Reset, this);
+                if (DialogResult.Yes == actionResult)
                 {
                     data.CurrentPageModel.ResetModelDataToDefault();
                     data.CurrentPageView.LoadUIData();
