@@ -105,7 +105,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 Log.Summary.LogInformation("Starting CleanUp Activity");
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                status = this.LoadCleanUpConiguration();
+                status = this.LoadCleanUpConfiguration();
                 Log.Detailed.LogInformation("Loaded Cleanup Configuration File");
                 // When the configuration fails to load this block is skipped, status keeps the
                 // false from loading, and the run ends with exit code 1.
@@ -692,7 +692,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// Loads whole XMl into Object
         /// </summary>
         /// <returns>bool</returns>
-        public bool LoadCleanUpConiguration()
+        public bool LoadCleanUpConfiguration()
         {
             string fileName = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
             // The configuration text is a format string: "{0}" becomes the major version, e.g.
@@ -893,7 +893,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         private string GetApplicationMajorVersion()
         {
             // ProductVersion must parse as a Version with at least two parts, e.g. "5.2.1", which
-            // gives "5.0"; otherwise this throws, before the try block in LoadCleanUpConiguration.
+            // gives "5.0"; otherwise this throws, before the try block in LoadCleanUpConfiguration.
             Version appVersion = new Version(Application.ProductVersion);
             return string.Format("{0}.0", appVersion.Major);
         }
