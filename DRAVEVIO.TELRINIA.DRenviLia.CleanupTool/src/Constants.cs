@@ -13,7 +13,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// The {0} placeholder must be filled with string.Format before the environment variable is
         /// expanded.
         /// </summary>
-        public const string DefaultcleanupConfigrationFilePath = @"%ProgramData%\DriveApplicationBuilderInstaller\{0}\Uninstallation";
+        public const string DefaultCleanupConfigurationFilePath = @"%ProgramData%\DriveApplicationBuilderInstaller\{0}\Uninstallation";
         public const string SilentArgument = " /s ";
         public const string RegistryEditorProcessName = "regedit.exe";
         public const string installerDirectoryName = @"DriveApplicationBuilderInstaller\{0}";
