@@ -395,31 +395,31 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// <summary>
         /// Creates file and writes contents in it
         /// </summary>
-        /// <param name="FullFilePathName">FullFilePathName</param>
-        /// <param name="Contents">contents</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">fullFilePathName</param>
+        /// <param name="contents">contents</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // The old file is removed and the folder created so the write always starts from
                 // an empty file in an existing directory.
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    File.Delete(FullFilePathName);
+                    File.Delete(fullFilePathName);
                 }
 
                 //// making sure directory exists or not
-                DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!directoryInfo.Exists)
                 {
                     directoryInfo.Create();
                 }
 
-                using (FileStream fileStream = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fileStream = new FileStream(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
                     using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
-                        streamWriter.Write(Contents);
+                        streamWriter.Write(contents);
                     }
                 }
             }

@@ -521,31 +521,31 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to write the file with content
         /// </summary>
-        /// <param name="FullFilePathName">The full file path</param>
-        /// <param name="Contents">Content to be written</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">The full file path</param>
+        /// <param name="contents">Content to be written</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // Any existing file is removed first, and the parent folder is created if it is
                 // missing. FileMode.Create would also truncate the file.
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    File.Delete(FullFilePathName);
+                    File.Delete(fullFilePathName);
                 }
 
-                DirectoryInfo fileParent = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo fileParent = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!fileParent.Exists)
                 {
                     fileParent.Create();
                 }
 
                 //============// Create File
-                using (FileStream fs = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fs = new FileStream(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
                     using (StreamWriter sw = new StreamWriter(fs))
                     {
-                        sw.Write(Contents);
+                        sw.Write(contents);
                     }
                 }
             }
