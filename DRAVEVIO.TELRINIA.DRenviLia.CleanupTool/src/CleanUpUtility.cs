@@ -758,9 +758,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             return false;
         }
 
-        public static void ResolveSilentArguments(string[] Args)
+        public static void ResolveSilentArguments(string[] args)
         {
-            foreach (string arg in Args)
+            foreach (string arg in args)
             {
                 // Arguments are matched by prefix, so "/s" and "/l" can have text attached, e.g.
                 // /l"C:\\x.log".

@@ -877,10 +877,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to resolve all the arguments of the silent cleanup
         /// </summary>
-        /// <param name="Args"></param>
-        public static void ResolveSilentArguments(string[] Args)
+        /// <param name="args"></param>
+        public static void ResolveSilentArguments(string[] args)
         {
-            foreach (string arg in Args)
+            foreach (string arg in args)
             {
                 // Argument prefixes are matched as given. For example, "/lC:\x.log" sets the log
                 // base name to "C:\x.log" after any quotes are trimmed, and any argument starting
