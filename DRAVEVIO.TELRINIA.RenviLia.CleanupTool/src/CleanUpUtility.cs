@@ -764,10 +764,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns></returns>
         public static bool checkIfWindowsXp()
         {
-            System.Version OSVersion = Environment.OSVersion.Version;
+            System.Version osVersion = Environment.OSVersion.Version;
             // This covers OS versions 5.0 to 5.2. Those versions have no %ProgramData% variable,
             // so paths are rewritten to use %ALLUSERSPROFILE%\Application Data instead.
-            if (OSVersion.Major == 5 && OSVersion.Minor <= 2)
+            if (osVersion.Major == 5 && osVersion.Minor <= 2)
             {
                 return true;
             }
