@@ -826,10 +826,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
 
                 // Create the cleanup xml file
                 CreateFileAndWriteContents(filePath, fileContent);
-                XmlSerializer ser = new XmlSerializer(typeof(CleanUpConfiguration));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, no external resources referenced from the XML are
                 // resolved.
-                CleanUpConfigurationData = (CleanUpConfiguration)ser.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
+                CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
             }
             catch (Exception exp)
             {
