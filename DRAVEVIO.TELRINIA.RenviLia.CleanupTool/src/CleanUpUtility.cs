@@ -866,11 +866,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             {
                 targetDir.Create();
             }
-            FileStream installedpackages = new FileStream(Path.Combine(installerFolderPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
-            StreamWriter packageswriter = new StreamWriter(installedpackages);
-            packageswriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-            packageswriter.WriteLine("<InstalledPackages></InstalledPackages>");
-            packageswriter.Close();
+            FileStream installedPackagesStream = new FileStream(Path.Combine(installerFolderPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+            StreamWriter packagesWriter = new StreamWriter(installedPackagesStream);
+            packagesWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+            packagesWriter.WriteLine("<InstalledPackages></InstalledPackages>");
+            packagesWriter.Close();
             return false;
         }
 
