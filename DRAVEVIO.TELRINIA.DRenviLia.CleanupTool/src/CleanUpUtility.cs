@@ -246,12 +246,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 foreach (object xmlNode in this.CleanUpConfigurationData.FoldersToDelete)
                 {
-                    XmlNode[] directoryName = xmlNode as XmlNode[];
-                    if (directoryName != null && directoryName.Any())
+                    XmlNode[] folderToDeleteArray = xmlNode as XmlNode[];
+                    if (folderToDeleteArray != null && folderToDeleteArray.Any())
                     {
                         try
                         {
-                            string directoryPath = directoryName.FirstOrDefault().Value;
+                            string directoryPath = folderToDeleteArray.FirstOrDefault().Value;
                             if (CleanUpUtility.checkIfWindowsXp())
                             {
                                 // On Windows XP there is no %ProgramData%; its counterpart is
@@ -292,7 +292,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                             // One failed folder marks the step as failed but does not stop the
                             // remaining folders.
                             status = false;
-                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", directoryName.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
+                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", folderToDeleteArray.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
                         }
                     }
                 }
@@ -322,12 +322,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 foreach (object xmlNode in this.CleanUpConfigurationData.FilesToDelete)
                 {
-                    XmlNode[] fileName = xmlNode as XmlNode[];
-                    if (fileName != null && fileName.Any())
+                    XmlNode[] filePathArray = xmlNode as XmlNode[];
+                    if (filePathArray != null && filePathArray.Any())
                     {
                         try
                         {
-                            string filePath = fileName.FirstOrDefault().Value;
+                            string filePath = filePathArray.FirstOrDefault().Value;
                             if (CleanUpUtility.checkIfWindowsXp())
                             {
                                 filePath = filePath.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
@@ -350,7 +350,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                         catch (Exception exception)
                         {
                             status = false;
-                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", fileName.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
+                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", filePathArray.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
                         }
                     }
                 }
@@ -605,13 +605,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
             if (registryFiles != null && registryFiles.Any())
             {
-                foreach (XmlNode[] registryFileName in registryFiles)
+                foreach (XmlNode[] registryFileArray in registryFiles)
                 {
-                    if (registryFileName != null && registryFileName.Any())
+                    if (registryFileArray != null && registryFileArray.Any())
                     {
                         try
                         {
-                            regFileNamesList.Add(registryFileName.FirstOrDefault().Value);
+                            regFileNamesList.Add(registryFileArray.FirstOrDefault().Value);
                         }
                         catch (Exception)
                         {
@@ -868,16 +868,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
             if (registryEntries != null && registryEntries.Any())
             {
-                foreach (XmlNode[] registryKeyName in registryEntries)
+                foreach (XmlNode[] registryEntryArray in registryEntries)
                 {
-                    if (registryKeyName != null && registryKeyName.Any())
+                    if (registryEntryArray != null && registryEntryArray.Any())
                     {
                         try
                         {
                             // Entries are format strings like the configuration itself. A
                             // malformed entry is logged and left out, and it does not fail the
                             // step.
-                            regEntriesList.Add(string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion));
+                            regEntriesList.Add(string.Format(registryEntryArray.FirstOrDefault().Value, appMajorVersion));
                         }
                         catch (Exception exception)
                         {
