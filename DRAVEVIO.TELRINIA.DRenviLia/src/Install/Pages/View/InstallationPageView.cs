@@ -264,7 +264,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         /// Updates the progess status.
         /// </summary>
         /// <param name="progStatus">The prog status.</param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             this.lblInstall.Text = progStatus;
         }
@@ -349,7 +349,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             string compName = String.Format(
                                     CultureInfo.CurrentUICulture, Resources.Info_Installing,
                                     compXmlNode.Name.TrimEnd(compXmlNode.Version.ToCharArray()).TrimEnd(' '));
-            Invoke(new Action<string>(UpdateProgessStatus), compName);
+            Invoke(new Action<string>(UpdateProgressStatus), compName);
             this.UpdateTreeViewNodeStatus(xmlTreeNodeStatus);
         }
 

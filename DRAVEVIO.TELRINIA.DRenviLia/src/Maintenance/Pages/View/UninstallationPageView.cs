@@ -313,7 +313,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
         /// This method will invokes when 'worker' component is raised its progress changed
         /// </summary>
         /// <param name="progStatus"></param>
-        private void UpdateProgessStatus(string progStatus)
+        private void UpdateProgressStatus(string progStatus)
         {
             lblInstall.Text = progStatus;
         }
@@ -394,7 +394,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             
 
             // The label must be set on the UI thread. Invoke waits until it is done.
-            Invoke(new Action<string>(UpdateProgessStatus), new object[] { progStatus });
+            Invoke(new Action<string>(UpdateProgressStatus), new object[] { progStatus });
             
             UpdateTreeViewNodeStatus(compModelNodeStatus);
         }
@@ -423,7 +423,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
             progStatus = string.Format(CultureInfo.CurrentUICulture, Resources.Info_Uninstalling, model.ProgressStatusMessage);
             
 
-            Invoke(new Action<string>(UpdateProgessStatus), new object[] { progStatus });
+            Invoke(new Action<string>(UpdateProgressStatus), new object[] { progStatus });
             
             UpdateTreeViewNodeStatus(compModelNodeStatus);
         }
