@@ -165,8 +165,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             optionXml.WriteAttribute("/Product//@name", InstallerProductResources.ProductName);
             optionXml.WriteAttribute("/Product//@version", Application.ProductVersion);           
             IList<OptionXmlTreeModelNode> prevOptionList = new List<OptionXmlTreeModelNode>();
-            OptionSetXmlModel modiProfileOptionSetXml = new OptionSetXmlModel();
-            modiProfileOptionSetXml.SerializeToXml(optionXml, "/Product/OptionSet");
+            OptionSetXmlModel defaultPreviousOldOptionSetXmlInfo = new OptionSetXmlModel();
+            defaultPreviousOldOptionSetXmlInfo.SerializeToXml(optionXml, "/Product/OptionSet");
             int nodeIndex = 1;
 
             foreach (PreviousProductInfo previousReleaseOption in cbpOpnComponentList)
@@ -248,7 +248,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
 
                 // The Tag is reassigned on each pass, so it ends up holding the full XML with
                 // every option serialized so far.
-                modiProfileOptionSetXml.Tag = optionXml.XmlData;
+                defaultPreviousOldOptionSetXmlInfo.Tag = optionXml.XmlData;
 
                 nodeIndex++;
             }
@@ -256,7 +256,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             //load the prev option set to model
             if (cbpOpnComponentList != null && cbpOpnComponentList.Count > 0)
             {
-                _model.PreviousABVersionsDefaultOptionSetXml = modiProfileOptionSetXml;
+                _model.PreviousABVersionsDefaultOptionSetXml = defaultPreviousOldOptionSetXmlInfo;
             }
 
             // The silent-install merge runs only when both command-line flags are set. It relies
@@ -347,8 +347,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             optionXml.WriteAttribute("/Product//@version", Application.ProductVersion);
 
             IList<OptionXmlTreeModelNode> prevOptionList = new List<OptionXmlTreeModelNode>();
-            OptionSetXmlModel modiProfileOptionSetXml = new OptionSetXmlModel();            
-            modiProfileOptionSetXml.SerializeToXml(optionXml, "/Product/OptionSet");
+            OptionSetXmlModel defaultPreviousOldOptionSetXmlInfo = new OptionSetXmlModel();            
+            defaultPreviousOldOptionSetXmlInfo.SerializeToXml(optionXml, "/Product/OptionSet");
             int nodeIndex = 1;
 
             foreach (PreviousProductInfo previousReleaseOption in cbpOpnComponentList.ToList())
@@ -430,7 +430,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
                 oldProfileOption.IsPrevious = true;
                 oldProfileOption.SerializeToXml(optionXml, optionXpath);                             
 
-                modiProfileOptionSetXml.Tag = optionXml.XmlData;                
+                defaultPreviousOldOptionSetXmlInfo.Tag = optionXml.XmlData;                
 
                 nodeIndex++;
             }
@@ -438,7 +438,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Controller
             //load the prev option set to model
             if (previousCompsList != null && previousCompsList.Any())
             {
-                _model.PreviousABVersionsDefaultOptionSetXml = modiProfileOptionSetXml;
+                _model.PreviousABVersionsDefaultOptionSetXml = defaultPreviousOldOptionSetXmlInfo;
             }
             else
             {
