@@ -186,9 +186,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                     }
                 }
             }
-            catch(Exception Ex)
+            catch(Exception ex)
             {
-                Log.Detailed.LogInformation("There was an error while creating temparary registry file and ended with error :{0}", Ex.Message);
+                Log.Detailed.LogInformation("There was an error while creating temparary registry file and ended with error :{0}", ex.Message);
             }
         }
 
@@ -779,9 +779,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                     Log.Summary.LogInformation("Deleting the folder: " + folderPath + " is successful...!");
                 }
             }
-            catch (Exception Exception)
+            catch (Exception exception)
             {
-                Log.Detailed.HandleException(Exception, true);
+                Log.Detailed.HandleException(exception, true);
             }
         }
 
@@ -1718,11 +1718,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 
                 return false;
             }
-            catch (Exception Ex)
+            catch (Exception ex)
             {
                 // A failed check is treated as "nothing running", so installation is not blocked
                 // by the check itself.
-                Log.Detailed.LogWarning("Some problem while checking for running instance. " + Ex.Message);
+                Log.Detailed.LogWarning("Some problem while checking for running instance. " + ex.Message);
                 return false;
             }
         }
@@ -2416,9 +2416,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 // keeps one decimal place, rounded by the current culture's formatting.
                 return string.Format("{0:0.0} {1}", bytes, sizes[place]);
             }
-            catch (Exception Ex)
+            catch (Exception ex)
             {
-                Log.Detailed.LogInformation(Ex.Message);
+                Log.Detailed.LogInformation(ex.Message);
             }
             // Reached only when formatting throws. The value has already been divided at least
             // once at that point.
@@ -2478,9 +2478,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
 
                 return version != null && !string.IsNullOrEmpty(version.Value) ? version.Value.ToString().Trim() : string.Empty;
             }
-            catch (Exception Ex)
+            catch (Exception ex)
             {
-                Log.Detailed.LogWarning("Error in loading/ parsing file : " + filePath, Ex.Message);
+                Log.Detailed.LogWarning("Error in loading/ parsing file : " + filePath, ex.Message);
                 return string.Empty;
             }
         }
