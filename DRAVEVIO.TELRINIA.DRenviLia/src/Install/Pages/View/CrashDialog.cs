@@ -102,11 +102,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
             _txtZipFileContent.Text += Properties.Resources.Summary_IncludedFiles;
             _txtZipFileContent.Text += Environment.NewLine;
 
-            string[] arProjectFiles = new string[_arCBPLogFiles.Length];
+            string[] arCBPLogFileNames = new string[_arCBPLogFiles.Length];
             for (int i=0; i<_arCBPLogFiles.Length; i++ )
             {
-                arProjectFiles[i] = Path.GetFileName(_arCBPLogFiles[i]);
-                _txtZipFileContent.Text += "- " + arProjectFiles[i] + " (" + _stAssemblyTitle + " - Logfile)";
+                arCBPLogFileNames[i] = Path.GetFileName(_arCBPLogFiles[i]);
+                _txtZipFileContent.Text += "- " + arCBPLogFileNames[i] + " (" + _stAssemblyTitle + " - Logfile)";
                 _txtZipFileContent.Text += Environment.NewLine;
             }
 
