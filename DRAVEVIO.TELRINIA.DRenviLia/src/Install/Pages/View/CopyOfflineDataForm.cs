@@ -392,21 +392,21 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
       FileInfo[] files = dir.GetFiles();
       foreach (FileInfo file in files)
       {
-        string temppath = Path.Combine(destDirName, file.Name);
+        string destFileName = Path.Combine(destDirName, file.Name);
         // Unlike CopyFiles, files here are copied without checking the destination, so files
         // already there may be replaced.
-        Utility.CopyFileWithRetry(file.FullName, temppath, true);
+        Utility.CopyFileWithRetry(file.FullName, destFileName, true);
       }
 
       //// If copying subdirectories, copy them and their contents to new location.
       if (copySubDirs)
       {
-        foreach (DirectoryInfo subdir in dirs)
+        foreach (DirectoryInfo subDirectory in dirs)
         {
           // OptionDescriptions is renamed to Options at every depth, not only at the top level.
-          string folderName = (subdir.Name == _optionDesc) ? _options : subdir.Name;
-          string temppath = Path.Combine(destDirName, folderName);
-          CopyDirectories(subdir.FullName, temppath, copySubDirs);
+          string folderName = (subDirectory.Name == _optionDesc) ? _options : subDirectory.Name;
+          string path = Path.Combine(destDirName, folderName);
+          CopyDirectories(subDirectory.FullName, path, copySubDirs);
         }
       }
     }
