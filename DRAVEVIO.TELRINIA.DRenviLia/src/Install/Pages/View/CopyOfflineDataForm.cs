@@ -138,24 +138,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
           // The parent of the startup folder is the source. Its subfolders are copied whole, and
           // its loose files go to the top of the destination.
           string sourcePath = Path.GetDirectoryName(installerFilePath);
-          DirectoryInfo di = new DirectoryInfo(sourcePath);
-          DirectoryInfo[] diArray = di.GetDirectories();
-          FileInfo[] fiArray = di.GetFiles();
+          DirectoryInfo directoryInfo = new DirectoryInfo(sourcePath);
+          DirectoryInfo[] directories = directoryInfo.GetDirectories();
+          FileInfo[] files = directoryInfo.GetFiles();
 
-          foreach (DirectoryInfo subdir in diArray)
+          foreach (DirectoryInfo subDirectory in directories)
           {
            
             // Only a top-level folder with this name is renamed to Setup. Any deeper folders keep
             // their names.
-            string destPath = Path.Combine(copyOfflineDataPath, (subdir.Name == _abFolderName) ? _abSetupFolderName : subdir.Name);
+            string destPath = Path.Combine(copyOfflineDataPath, (subDirectory.Name == _abFolderName) ? _abSetupFolderName : subDirectory.Name);
 
-            CopyDirectories(subdir.FullName, destPath, true);
+            CopyDirectories(subDirectory.FullName, destPath, true);
           }
 
           Log.Detailed.LogInformation("Initializing copy of Set Up files to the destination at .{0}", copyOfflineDataPath);
-          foreach (FileInfo fi in fiArray)
+          foreach (FileInfo file in files)
           {
-            CopyFiles(fi.FullName, copyOfflineDataPath);
+            CopyFiles(file.FullName, copyOfflineDataPath);
           }
 
           Log.Detailed.LogInformation("Set Ups are copied succesfully to the destination at .{0}", copyOfflineDataPath);
