@@ -694,7 +694,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// <returns>bool</returns>
         public bool LoadCleanUpConfiguration()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
+            string filePath = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
             // The configuration text is a format string: "{0}" becomes the major version, e.g.
             // "5.0", and literal braces in it must be doubled.
             string applicationMajorVersion = this.GetApplicationMajorVersion();
@@ -711,11 +711,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                     }
                 }
 
-                CleanUpUtility.CreateFileAndWriteContents(fileName, fileContent);
+                CleanUpUtility.CreateFileAndWriteContents(filePath, fileContent);
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, external entities and DTD references in the file
                 // are not resolved.
-                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
+                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
                 return true;
             }
             catch (Exception exception)
