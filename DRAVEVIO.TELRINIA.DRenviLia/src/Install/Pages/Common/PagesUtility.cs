@@ -28,10 +28,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
             foreach (IXmlTreeModelNode opt in optionList)
             {
                 opt.Status = XmlTreeModelNodeStatusTypes.None;
-                IList<IXmlTreeModelNode> cnodeList = xmlTvModel.GetComponents(opt);
-                if (cnodeList != null && cnodeList.Any())
+                IList<IXmlTreeModelNode> compNodeList = xmlTvModel.GetComponents(opt);
+                if (compNodeList != null && compNodeList.Any())
                 {
-                    cnodeList.ToList().ForEach(compNode => compNode.Status = XmlTreeModelNodeStatusTypes.None);
+                    compNodeList.ToList().ForEach(compNode => compNode.Status = XmlTreeModelNodeStatusTypes.None);
                 }
             }
         }
@@ -60,7 +60,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
  
             // Every item is cast to CompXmlTreeModelNode; only selected nodes that are neither
             // mandatory, unchecked nor None are counted.
-            foreach (CompXmlTreeModelNode cnode in compXmlNodes)
+            foreach (CompXmlTreeModelNode compNode in compXmlNodes)
             {
                 string sDwnldSize = "- NA -";
                 string sInstallSize = "- NA -";
@@ -69,16 +69,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
 
                 // Each component ID is counted once, so a component reached through several
                 // options does not add its sizes twice.
-                if (guidsList.Contains(cnode.ID))
+                if (guidsList.Contains(compNode.ID))
                     continue;
-                else if (cnode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Mandatory && cnode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.UnChecked && cnode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.None)
+                else if (compNode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.Mandatory && compNode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.UnChecked && compNode.NodeCheckState != XmlTreeModelNodeCheckStateTypes.None)
                 {
                     // The ID is recorded before the up-to-date check, so a later duplicate of an
                     // up-to-date component is skipped as well.
-                    guidsList.Add(cnode.ID);
+                    guidsList.Add(compNode.ID);
                     
                     //if the node is already up to date, not to update/install
-                    if (cnode.ImgNamesList.Contains("UpToDate"))
+                    if (compNode.ImgNamesList.Contains("UpToDate"))
                         continue;
                 
                     long lCompInstallLen = 0;
@@ -91,20 +91,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             // This case will arise in 2 scenarios -
                             //1. If the release does not have Downloaded Node against it and the release has predownload available
                             //2. If the release has Downloaded Node against it, but archive file is deleted from Downloaded folder
-                            if (cnode.ImgNamesList.Contains("UpdateRequired") || (cnode.ImgNamesList.Contains("NotInstalled") && !cnode.ImgNamesList.Contains("Downloaded")))
+                            if (compNode.ImgNamesList.Contains("UpdateRequired") || (compNode.ImgNamesList.Contains("NotInstalled") && !compNode.ImgNamesList.Contains("Downloaded")))
                             {
-                                totalDSize += cnode.DownloadSize;                                
-                                sDwnldSize = Utility.FormatByteSize(cnode.DownloadSize);
+                                totalDSize += compNode.DownloadSize;                                
+                                sDwnldSize = Utility.FormatByteSize(compNode.DownloadSize);
                             }
                             // When no installation size is set, the download size stands in for
                             // it, so the install total is never zero for a selected component.
-                            lCompInstallLen = cnode.InstallationSize > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                            lCompInstallLen = compNode.InstallationSize > 0 ? compNode.InstallationSize : compNode.DownloadSize;
                             totalISize += lCompInstallLen;
                             // Extraction space is always taken as the download size, even when the
                             // archive is already downloaded and nothing is fetched.
-                            totalESize += cnode.DownloadSize;                            
+                            totalESize += compNode.DownloadSize;                            
                             
-                            sExtractSize = Utility.FormatByteSize(cnode.DownloadSize);
+                            sExtractSize = Utility.FormatByteSize(compNode.DownloadSize);
                             sInstallSize = Utility.FormatByteSize(lCompInstallLen);
                             break;
                         }
@@ -113,14 +113,14 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                             {
                                 // Download workflows count only the download size; install and
                                 // extract stay at "- NA -" in the log row.
-                                if (cnode.ImgNamesList.Contains("Downloaded"))
+                                if (compNode.ImgNamesList.Contains("Downloaded"))
                                 {
                                     isdownloadedAlready = "Already Downloaded";                                    
                                 }
                                 else
                                  {
-                                        totalDSize += cnode.DownloadSize;                                        
-                                        sDwnldSize = Utility.FormatByteSize(cnode.DownloadSize);
+                                        totalDSize += compNode.DownloadSize;                                        
+                                        sDwnldSize = Utility.FormatByteSize(compNode.DownloadSize);
                                  }
                                 break;
                             }
@@ -129,20 +129,20 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.Common
                         {
                             // Install-only workflows add nothing for download, because the archive
                             // is expected to be present already.
-                            if (cnode.ImgNamesList.Contains("NotInstalled"))
+                            if (compNode.ImgNamesList.Contains("NotInstalled"))
                             {
-                                lCompInstallLen = cnode.InstallationSize > 0 ? cnode.InstallationSize : cnode.DownloadSize;
+                                lCompInstallLen = compNode.InstallationSize > 0 ? compNode.InstallationSize : compNode.DownloadSize;
                                 totalISize += lCompInstallLen;
-                                totalESize += cnode.DownloadSize;
+                                totalESize += compNode.DownloadSize;
                                 
-                                sExtractSize = Utility.FormatByteSize(cnode.DownloadSize);
+                                sExtractSize = Utility.FormatByteSize(compNode.DownloadSize);
                                 sInstallSize = Utility.FormatByteSize(lCompInstallLen);
                             }
                             break;
                         }                           
                     }
 
-                    sbDebug.AppendLine(string.Format("| {0,15} | {1,15} | {2,15} | {3,25} | {4}", sDwnldSize, sInstallSize, sExtractSize, isdownloadedAlready, cnode.Name));
+                    sbDebug.AppendLine(string.Format("| {0,15} | {1,15} | {2,15} | {3,25} | {4}", sDwnldSize, sInstallSize, sExtractSize, isdownloadedAlready, compNode.Name));
                     sbDebug.AppendLine(dashLine);
                 } //Node's selected
             } //For each node
