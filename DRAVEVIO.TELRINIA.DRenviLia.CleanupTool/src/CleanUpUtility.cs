@@ -464,8 +464,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 status = true;
                 // Keys are read from the same file that was imported; they are the "[-...]" delete
                 // sections of the reg file.
-                List<string> allkeys = this.GetRegistryKeysFromRegFile(regFilePath);
-                foreach (string keyPath in allkeys)
+                List<string> allKeys = this.GetRegistryKeysFromRegFile(regFilePath);
+                foreach (string keyPath in allKeys)
                 {
                     RegistryKey keyHandle = this.OpenRegistryKey(keyPath);
                     // Any key that can still be opened means the import did not remove it, so the
