@@ -1228,10 +1228,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
             removedXmlDocument.XmlResolver = null;
             removedXmlDocument.LoadXml(componentsToUninstall);
             
-            XmlNodeList nodelist = removedXmlDocument.SelectNodes(".//Component//@id");
+            XmlNodeList nodeList = removedXmlDocument.SelectNodes(".//Component//@id");
             removedXmlDocument.LoadXml(componentsToUninstall);
 
-            foreach (XmlNode node in nodelist)
+            foreach (XmlNode node in nodeList)
             {
 
                 XmlDocument optionsTreeXmlDocument = new XmlDocument();
