@@ -105,7 +105,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 Log.Summary.LogInformation("Starting CleanUp Activity");
                 Log.Detailed.LogInformation("Loading Cleanup Configuration File");
-                status = this.LoadCleanUpConiguration();
+                status = this.LoadCleanUpConfiguration();
                 Log.Detailed.LogInformation("Loaded Cleanup Configuration File");
                 // When the configuration fails to load this block is skipped, status keeps the
                 // false from loading, and the run ends with exit code 1.
@@ -246,12 +246,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 foreach (object xmlNode in this.CleanUpConfigurationData.FoldersToDelete)
                 {
-                    XmlNode[] directoryName = xmlNode as XmlNode[];
-                    if (directoryName != null && directoryName.Any())
+                    XmlNode[] folderToDeleteArray = xmlNode as XmlNode[];
+                    if (folderToDeleteArray != null && folderToDeleteArray.Any())
                     {
                         try
                         {
-                            string directoryPath = directoryName.FirstOrDefault().Value;
+                            string directoryPath = folderToDeleteArray.FirstOrDefault().Value;
                             if (CleanUpUtility.checkIfWindowsXp())
                             {
                                 // On Windows XP there is no %ProgramData%; its counterpart is
@@ -292,7 +292,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                             // One failed folder marks the step as failed but does not stop the
                             // remaining folders.
                             status = false;
-                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", directoryName.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
+                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", folderToDeleteArray.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
                         }
                     }
                 }
@@ -322,12 +322,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 bool status = true;
                 foreach (object xmlNode in this.CleanUpConfigurationData.FilesToDelete)
                 {
-                    XmlNode[] fileName = xmlNode as XmlNode[];
-                    if (fileName != null && fileName.Any())
+                    XmlNode[] filePathArray = xmlNode as XmlNode[];
+                    if (filePathArray != null && filePathArray.Any())
                     {
                         try
                         {
-                            string filePath = fileName.FirstOrDefault().Value;
+                            string filePath = filePathArray.FirstOrDefault().Value;
                             if (CleanUpUtility.checkIfWindowsXp())
                             {
                                 filePath = filePath.Replace(Constants.progDataForNewerthanWinXp, Constants.progDataForXp);
@@ -350,7 +350,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                         catch (Exception exception)
                         {
                             status = false;
-                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", fileName.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
+                            Log.Detailed.LogInformation("An error occured while deleting the folder: {0}{1}it ended with following error : {2}{3}", filePathArray.FirstOrDefault().Value, Environment.NewLine, Environment.NewLine, exception.Message);
                         }
                     }
                 }
@@ -395,31 +395,31 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// <summary>
         /// Creates file and writes contents in it
         /// </summary>
-        /// <param name="FullFilePathName">FullFilePathName</param>
-        /// <param name="Contents">contents</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">fullFilePathName</param>
+        /// <param name="contents">contents</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // The old file is removed and the folder created so the write always starts from
                 // an empty file in an existing directory.
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    File.Delete(FullFilePathName);
+                    File.Delete(fullFilePathName);
                 }
 
                 //// making sure directory exists or not
-                DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!directoryInfo.Exists)
                 {
                     directoryInfo.Create();
                 }
 
-                using (FileStream fileStream = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fileStream = new FileStream(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
                     using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
-                        streamWriter.Write(Contents);
+                        streamWriter.Write(contents);
                     }
                 }
             }
@@ -464,8 +464,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                 status = true;
                 // Keys are read from the same file that was imported; they are the "[-...]" delete
                 // sections of the reg file.
-                List<string> allkeys = this.GetRegistryKeysFromRegFile(regFilePath);
-                foreach (string keyPath in allkeys)
+                List<string> allKeys = this.GetRegistryKeysFromRegFile(regFilePath);
+                foreach (string keyPath in allKeys)
                 {
                     RegistryKey keyHandle = this.OpenRegistryKey(keyPath);
                     // Any key that can still be opened means the import did not remove it, so the
@@ -605,13 +605,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
             if (registryFiles != null && registryFiles.Any())
             {
-                foreach (XmlNode[] registryFileName in registryFiles)
+                foreach (XmlNode[] registryFileArray in registryFiles)
                 {
-                    if (registryFileName != null && registryFileName.Any())
+                    if (registryFileArray != null && registryFileArray.Any())
                     {
                         try
                         {
-                            regFileNamesList.Add(registryFileName.FirstOrDefault().Value);
+                            regFileNamesList.Add(registryFileArray.FirstOrDefault().Value);
                         }
                         catch (Exception)
                         {
@@ -692,9 +692,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         /// Loads whole XMl into Object
         /// </summary>
         /// <returns>bool</returns>
-        public bool LoadCleanUpConiguration()
+        public bool LoadCleanUpConfiguration()
         {
-            string fileName = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
+            string filePath = Path.Combine(Path.GetTempPath(), "RenviLiaCleanUP", "CleanupConfigFile.xml");
             // The configuration text is a format string: "{0}" becomes the major version, e.g.
             // "5.0", and literal braces in it must be doubled.
             string applicationMajorVersion = this.GetApplicationMajorVersion();
@@ -711,11 +711,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
                     }
                 }
 
-                CleanUpUtility.CreateFileAndWriteContents(fileName, fileContent);
+                CleanUpUtility.CreateFileAndWriteContents(filePath, fileContent);
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, external entities and DTD references in the file
                 // are not resolved.
-                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(fileName) { XmlResolver = null });
+                this.CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
                 return true;
             }
             catch (Exception exception)
@@ -758,9 +758,9 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
             return false;
         }
 
-        public static void ResolveSilentArguments(string[] Args)
+        public static void ResolveSilentArguments(string[] args)
         {
-            foreach (string arg in Args)
+            foreach (string arg in args)
             {
                 // Arguments are matched by prefix, so "/s" and "/l" can have text attached, e.g.
                 // /l"C:\\x.log".
@@ -868,16 +868,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
 
             if (registryEntries != null && registryEntries.Any())
             {
-                foreach (XmlNode[] registryKeyName in registryEntries)
+                foreach (XmlNode[] registryEntryArray in registryEntries)
                 {
-                    if (registryKeyName != null && registryKeyName.Any())
+                    if (registryEntryArray != null && registryEntryArray.Any())
                     {
                         try
                         {
                             // Entries are format strings like the configuration itself. A
                             // malformed entry is logged and left out, and it does not fail the
                             // step.
-                            regEntriesList.Add(string.Format(registryKeyName.FirstOrDefault().Value, appMajorVersion));
+                            regEntriesList.Add(string.Format(registryEntryArray.FirstOrDefault().Value, appMajorVersion));
                         }
                         catch (Exception exception)
                         {
@@ -893,7 +893,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.CleanupTool
         private string GetApplicationMajorVersion()
         {
             // ProductVersion must parse as a Version with at least two parts, e.g. "5.2.1", which
-            // gives "5.0"; otherwise this throws, before the try block in LoadCleanUpConiguration.
+            // gives "5.0"; otherwise this throws, before the try block in LoadCleanUpConfiguration.
             Version appVersion = new Version(Application.ProductVersion);
             return string.Format("{0}.0", appVersion.Major);
         }

@@ -521,31 +521,31 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <summary>
         /// Method to write the file with content
         /// </summary>
-        /// <param name="FullFilePathName">The full file path</param>
-        /// <param name="Contents">Content to be written</param>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">The full file path</param>
+        /// <param name="contents">Content to be written</param>
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // Any existing file is removed first, and the parent folder is created if it is
                 // missing. FileMode.Create would also truncate the file.
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
-                    File.Delete(FullFilePathName);
+                    File.Delete(fullFilePathName);
                 }
 
-                DirectoryInfo fileParent = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo fileParent = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!fileParent.Exists)
                 {
                     fileParent.Create();
                 }
 
                 //============// Create File
-                using (FileStream fs = new FileStream(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite))
+                using (FileStream fs = new FileStream(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite))
                 {
                     using (StreamWriter sw = new StreamWriter(fs))
                     {
-                        sw.Write(Contents);
+                        sw.Write(contents);
                     }
                 }
             }
@@ -764,10 +764,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
         /// <returns></returns>
         public static bool checkIfWindowsXp()
         {
-            System.Version OSVersion = Environment.OSVersion.Version;
+            System.Version osVersion = Environment.OSVersion.Version;
             // This covers OS versions 5.0 to 5.2. Those versions have no %ProgramData% variable,
             // so paths are rewritten to use %ALLUSERSPROFILE%\Application Data instead.
-            if (OSVersion.Major == 5 && OSVersion.Minor <= 2)
+            if (osVersion.Major == 5 && osVersion.Minor <= 2)
             {
                 return true;
             }
@@ -826,10 +826,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
 
                 // Create the cleanup xml file
                 CreateFileAndWriteContents(filePath, fileContent);
-                XmlSerializer ser = new XmlSerializer(typeof(CleanUpConfiguration));
+                XmlSerializer xmlSerializer = new XmlSerializer(typeof(CleanUpConfiguration));
                 // With XmlResolver set to null, no external resources referenced from the XML are
                 // resolved.
-                CleanUpConfigurationData = (CleanUpConfiguration)ser.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
+                CleanUpConfigurationData = (CleanUpConfiguration)xmlSerializer.Deserialize(new XmlTextReader(filePath) { XmlResolver = null });
             }
             catch (Exception exp)
             {
@@ -866,21 +866,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.CleanupTool
             {
                 targetDir.Create();
             }
-            FileStream installedpackages = new FileStream(Path.Combine(installerFolderPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
-            StreamWriter packageswriter = new StreamWriter(installedpackages);
-            packageswriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-            packageswriter.WriteLine("<InstalledPackages></InstalledPackages>");
-            packageswriter.Close();
+            FileStream installedPackagesStream = new FileStream(Path.Combine(installerFolderPath, "InstalledPackages.xml"), FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+            StreamWriter packagesWriter = new StreamWriter(installedPackagesStream);
+            packagesWriter.WriteLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+            packagesWriter.WriteLine("<InstalledPackages></InstalledPackages>");
+            packagesWriter.Close();
             return false;
         }
 
         /// <summary>
         /// Method to resolve all the arguments of the silent cleanup
         /// </summary>
-        /// <param name="Args"></param>
-        public static void ResolveSilentArguments(string[] Args)
+        /// <param name="args"></param>
+        public static void ResolveSilentArguments(string[] args)
         {
-            foreach (string arg in Args)
+            foreach (string arg in args)
             {
                 // Argument prefixes are matched as given. For example, "/lC:\x.log" sets the log
                 // base name to "C:\x.log" after any quotes are trimmed, and any argument starting

@@ -138,24 +138,24 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
           // The parent of the startup folder is the source. Its subfolders are copied whole, and
           // its loose files go to the top of the destination.
           string sourcePath = Path.GetDirectoryName(installerFilePath);
-          DirectoryInfo di = new DirectoryInfo(sourcePath);
-          DirectoryInfo[] diArray = di.GetDirectories();
-          FileInfo[] fiArray = di.GetFiles();
+          DirectoryInfo directoryInfo = new DirectoryInfo(sourcePath);
+          DirectoryInfo[] directories = directoryInfo.GetDirectories();
+          FileInfo[] files = directoryInfo.GetFiles();
 
-          foreach (DirectoryInfo subdir in diArray)
+          foreach (DirectoryInfo subDirectory in directories)
           {
            
             // Only a top-level folder with this name is renamed to Setup. Any deeper folders keep
             // their names.
-            string destPath = Path.Combine(copyOfflineDataPath, (subdir.Name == _abFolderName) ? _abSetupFolderName : subdir.Name);
+            string destPath = Path.Combine(copyOfflineDataPath, (subDirectory.Name == _abFolderName) ? _abSetupFolderName : subDirectory.Name);
 
-            CopyDirectories(subdir.FullName, destPath, true);
+            CopyDirectories(subDirectory.FullName, destPath, true);
           }
 
           Log.Detailed.LogInformation("Initializing copy of Set Up files to the destination at .{0}", copyOfflineDataPath);
-          foreach (FileInfo fi in fiArray)
+          foreach (FileInfo file in files)
           {
-            CopyFiles(fi.FullName, copyOfflineDataPath);
+            CopyFiles(file.FullName, copyOfflineDataPath);
           }
 
           Log.Detailed.LogInformation("Set Ups are copied succesfully to the destination at .{0}", copyOfflineDataPath);
@@ -392,21 +392,21 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
       FileInfo[] files = dir.GetFiles();
       foreach (FileInfo file in files)
       {
-        string temppath = Path.Combine(destDirName, file.Name);
+        string destFileName = Path.Combine(destDirName, file.Name);
         // Unlike CopyFiles, files here are copied without checking the destination, so files
         // already there may be replaced.
-        Utility.CopyFileWithRetry(file.FullName, temppath, true);
+        Utility.CopyFileWithRetry(file.FullName, destFileName, true);
       }
 
       //// If copying subdirectories, copy them and their contents to new location.
       if (copySubDirs)
       {
-        foreach (DirectoryInfo subdir in dirs)
+        foreach (DirectoryInfo subDirectory in dirs)
         {
           // OptionDescriptions is renamed to Options at every depth, not only at the top level.
-          string folderName = (subdir.Name == _optionDesc) ? _options : subdir.Name;
-          string temppath = Path.Combine(destDirName, folderName);
-          CopyDirectories(subdir.FullName, temppath, copySubDirs);
+          string folderName = (subDirectory.Name == _optionDesc) ? _options : subDirectory.Name;
+          string path = Path.Combine(destDirName, folderName);
+          CopyDirectories(subDirectory.FullName, path, copySubDirs);
         }
       }
     }
