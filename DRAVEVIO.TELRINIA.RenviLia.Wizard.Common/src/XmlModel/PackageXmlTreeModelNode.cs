@@ -684,18 +684,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                 IsPrevious = xmlParams.Querybool(xPath + "//@isPrevious", false);
                 DownloadFileName = xmlParams.QueryString(xPath + "//@downloadfilename", string.Empty);
 
-                string downloadsize = xmlParams.QueryString(xPath + "//@downloadfilesize", string.Empty);
-                uint downloadSize = 0;
+                string downloadFileSizeValue = xmlParams.QueryString(xPath + "//@downloadfilesize", string.Empty);
+                uint downloadFileSize = 0;
                 // Sizes are parsed as uint. A missing, negative or non-numeric value, or one above
                 // 4294967295, becomes 0. Example: "4294967296" reads back as 0, even though the
                 // long property can hold it when written.
-                uint.TryParse(downloadsize, out downloadSize);
-                DownloadSize = downloadSize;
+                uint.TryParse(downloadFileSizeValue, out downloadFileSize);
+                DownloadSize = downloadFileSize;
 
-                string installSize = xmlParams.QueryString(xPath + "//@installfilesize", string.Empty);
-                uint installationSize = 0;
-                uint.TryParse(installSize, out installationSize);
-                InstallationSize = installationSize;
+                string installFileSizeValue = xmlParams.QueryString(xPath + "//@installfilesize", string.Empty);
+                uint installFileSize = 0;
+                uint.TryParse(installFileSizeValue, out installFileSize);
+                InstallationSize = installFileSize;
 
                 Type = xmlParams.QueryString(xPath + "//@type", string.Empty);
 
