@@ -104,7 +104,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
             while (null != xmlParentNode)
             {
                 // Check the status for the child nodes. 
-                bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
+                bool isAllChildrenNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
                 // Here a child in Running is what marks the parent
                 // IndeterminateRunning, unless all children succeeded. Because this test comes
                 // before the failure tests, a parent with both Running and Failed children becomes
@@ -116,7 +116,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
 
                 // The order of these tests sets the precedence: the first one that matches wins.
                 // If none matches, the parent keeps the status it had.
-                if (isChildNotStarted)
+                if (isAllChildrenNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
@@ -577,7 +577,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
             for (var xmlParentNode = Parent; xmlParentNode != null; xmlParentNode = xmlParentNode.Parent)
             {
                 // Check the status for the child nodes. 
-                bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
+                bool isAllChildrenNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
                 bool isIndeterminateRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Running == xmlChildNode.Status));
                 bool isChildAborted = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Aborted == xmlChildNode.Status));
                 bool isChildFailed = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status));
@@ -585,7 +585,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                     XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
                 bool allChildrenSuccess = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
                 
-                if (isChildNotStarted)
+                if (isAllChildrenNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
