@@ -321,7 +321,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                     optionCount = 1;
                     foreach (IXmlTreeModelNode optionNode in this.XmlModelNodes)
                     {
-                        string tmpOptionPath = "/Product/OptionSet/Option[" + Convert.ToString(optionCount) + "]";
                         optionCount++;
                     }
                     break;
