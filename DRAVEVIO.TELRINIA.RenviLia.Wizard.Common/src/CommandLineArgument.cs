@@ -241,9 +241,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
             //Iterate through all the values in the command line arguments. Since not all of them will
             //be present programatically check if the values are present before accessing.
             //Divide all the values into set of KeyWithValue.
-            foreach (CommandType iCmdItem in Enum.GetValues(typeof(CommandType)))
+            foreach (CommandType type in Enum.GetValues(typeof(CommandType)))
             {
-                string enumDesc = Utility.GetEnumDescriptionFrom(iCmdItem);
+                string enumDesc = Utility.GetEnumDescriptionFrom(type);
                 // Each key is matched by prefix on the lowercased argument. When several arguments
                 // match, the first one wins, and a key that is a prefix of another key can pick up
                 // the wrong argument.
@@ -255,7 +255,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common
                 //split the key and value pair
                 cmdVal = !string.IsNullOrEmpty(cmdVal) ? (cmdVal.Trim().StartsWith(":") ? cmdVal.Trim().Substring(1).ToLower() : cmdVal.Trim().ToLower()) : cmdVal;
 
-                switch (iCmdItem)
+                switch (type)
                 {
                     case CommandType.OptionsDescriptionsCommandLinePath:
                         
