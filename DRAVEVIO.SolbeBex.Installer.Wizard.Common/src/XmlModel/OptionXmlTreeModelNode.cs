@@ -621,12 +621,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
                     // A child counts as fully checked when it is AlwaysChecked, Checked without
                     // option children, or CheckedBothParentChild with option children.
-                    bool isAllChildrensChecked = xmlChildrenNodes.ToList().TrueForAll(xmlChildNode =>
+                    bool isAllChildrenChecked = xmlChildrenNodes.ToList().TrueForAll(xmlChildNode =>
                         XmlTreeModelNodeCheckStateTypes.AlwaysChecked == xmlChildNode.NodeCheckState ? true :
                         XmlTreeModelNodeCheckStateTypes.Checked == xmlChildNode.NodeCheckState ? !xmlChildNode.Children.OfType<OptionXmlTreeModelNode>().Any() :
                         XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild == xmlChildNode.NodeCheckState ? xmlChildNode.Children.OfType<OptionXmlTreeModelNode>().Any() : false);
 
-                    bool isAllChildrensUnChecked = xmlChildrenNodes.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeCheckStateTypes.Unchecked == xmlChildNode.NodeCheckState);
+                    bool isAllChildrenUnChecked = xmlChildrenNodes.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeCheckStateTypes.Unchecked == xmlChildNode.NodeCheckState);
 
                     // Any checked, indeterminate or fully checked child counts as partial; the
                     // all-checked case is tested first below.
@@ -636,13 +636,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
 
                     // A non-empty tooltip means checked options depend on this parent, so it stays
                     // Checked even with every child unchecked.
-                    if (isAllChildrensUnChecked && (!String.IsNullOrEmpty(xmlParentNode.Tooltip)))
+                    if (isAllChildrenUnChecked && (!String.IsNullOrEmpty(xmlParentNode.Tooltip)))
                     {
                         xmlParentNode.NodeCheckState = XmlTreeModelNodeCheckStateTypes.Checked;
                     }
                     else
                     {
-                        xmlParentNode.NodeCheckState = isAllChildrensChecked ? XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild :
+                        xmlParentNode.NodeCheckState = isAllChildrenChecked ? XmlTreeModelNodeCheckStateTypes.CheckedBothParentChild :
                             isAnyChildrenChecked ? XmlTreeModelNodeCheckStateTypes.Indeterminate :
                             XmlTreeModelNodeCheckStateTypes.Unchecked;
 
