@@ -672,14 +672,14 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common.XmlModel
                 // The first matching rule wins. Some, not all, children succeeded gives
                 // IndeterminateRunning; all succeeded gives Success. An empty child list gives
                 // NotStarted. When no rule matches, the status is left unchanged.
-                bool isAllChildsNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.NotStarted == xmlChildNode.Status);
+                bool isAllChildrenNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.NotStarted == xmlChildNode.Status);
                 bool isAnyChildSuccess = xmlParentNode.Children.Any(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
                 bool isAnyChildAborted = xmlParentNode.Children.Any(xmlChildNode => XmlTreeModelNodeStatusTypes.Aborted == xmlChildNode.Status);
                 bool isAnyChildFailed = xmlParentNode.Children.Any(xmlChildNode => XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
                 bool isAllChildFailed = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
                 bool isAllChildSuccess = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
 
-                if (isAllChildsNotStarted)
+                if (isAllChildrenNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
