@@ -332,7 +332,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </returns>
         public static List<string> GetConfigSection(string sectionName)
         {
-            List<string> processNames = new List<string>();
+            List<string> sectionValues = new List<string>();
             NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
             if (section != null)
             {
@@ -340,11 +340,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // collect the values in key order.
                 foreach (var item in section)
                 {
-                    processNames.Add(section[item.ToString()]);
+                    sectionValues.Add(section[item.ToString()]);
                 }
             }
 
-            return processNames;
+            return sectionValues;
         }
 
         /// <summary>
