@@ -563,17 +563,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 //to get the total RAM memory in the machine
                 string totalMemory = Utility.GetTotalRAM();
-                sbLogInfo.Append("Total RAM Memory: " + totalMemory.ToString() + " GB");
+                sbLogInfo.Append("Total RAM Memory: " + totalMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the available RAM memory in the machine
                 string availableMemory = Utility.GetAvailableRAM();
-                sbLogInfo.Append("Available RAM Memory: " + availableMemory.ToString() + " GB");
+                sbLogInfo.Append("Available RAM Memory: " + availableMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //CPU info
                 string cpuInfo = Utility.GetCPUInfo();
-                sbLogInfo.Append("CPU Info: " + cpuInfo.ToString());
+                sbLogInfo.Append("CPU Info: " + cpuInfo);
                 sbLogInfo.Append(Environment.NewLine);
 
                 //COMMONAPPDATAFOLDER
@@ -698,17 +698,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 //to get the total RAM memory in the machine
                 string totalMemory = Utility.GetTotalRAM();
-                sbLogInfo.Append("Total RAM Memory: " + totalMemory.ToString() + " GB");
+                sbLogInfo.Append("Total RAM Memory: " + totalMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the available RAM memory in the machine
                 string availableMemory = Utility.GetAvailableRAM();
-                sbLogInfo.Append("Available RAM Memory: " + availableMemory.ToString() + " GB");
+                sbLogInfo.Append("Available RAM Memory: " + availableMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //CPU info
                 string cpuInfo = Utility.GetCPUInfo();
-                sbLogInfo.Append("CPU Info: " + cpuInfo.ToString());
+                sbLogInfo.Append("CPU Info: " + cpuInfo);
                 sbLogInfo.Append(Environment.NewLine);
 
                 //COMMONAPPDATAFOLDER
