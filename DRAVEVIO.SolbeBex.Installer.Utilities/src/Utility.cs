@@ -1532,7 +1532,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 opDataXmlDocument.LoadXml(optionTreeXmlData);
                 // Ids are put straight into the XPath, so an id containing a single quote breaks
                 // the query.
-                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + attributes.Value.ToString() + "']");
+                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + attributes.Value + "']");
                 if (xmlNode != null)            //If node with specified id is found in optionsList.xml
                 {
                     string strValue = xmlNode.Attributes["id"].Value;
