@@ -1518,10 +1518,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             xmlComponentsToDocument.LoadXml(componentsToUninstall);
             // The id nodes are taken from the first load; the second load below replaces the
             // document, so removals apply to the new copy.
-            XmlNodeList componentsTouninstallNodeList = xmlComponentsToDocument.SelectNodes(".//Component//@id");
+            XmlNodeList componentsToUninstallIdList = xmlComponentsToDocument.SelectNodes(".//Component//@id");
 
             xmlComponentsToDocument.LoadXml(componentsToUninstall);
-            foreach (XmlNode attributes in componentsTouninstallNodeList)                   //Iterates upto count of nodes in that xml string          
+            foreach (XmlNode idAttribute in componentsToUninstallIdList)                   //Iterates upto count of nodes in that xml string          
             {
                 XmlDocument opDataXmlDocument = new XmlDocument(); //It will contain the xml string which contains the common
                 //components to be removed
@@ -1532,7 +1532,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 opDataXmlDocument.LoadXml(optionTreeXmlData);
                 // Ids are put straight into the XPath, so an id containing a single quote breaks
                 // the query.
-                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + attributes.Value + "']");
+                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + idAttribute.Value + "']");
                 if (xmlNode != null)            //If node with specified id is found in optionsList.xml
                 {
                     string strValue = xmlNode.Attributes["id"].Value;
