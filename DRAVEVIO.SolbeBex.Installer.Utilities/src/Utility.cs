@@ -2142,22 +2142,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <summary>
         /// This function deletes the directory and all the files
         /// </summary>
-        /// <param name="Directory">the directory to be deleted</param>  
+        /// <param name="directory">the directory to be deleted</param>  
         /// <returns></returns>
-        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool isOperationSuccessful = true;
             try
             {
                 // Subfolders are handled first, recursively.
-                foreach (var dir in Directory.GetDirectories())
+                foreach (var dir in directory.GetDirectories())
                 {
                     DeleteDirectoryAndFilesWithRetry(dir, throwExceptionOnFailure);
                 }
 
 
                 // The GetFiles search is recursive, so nested files are also deleted here.
-                var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
+                var files = directory.GetFiles("*.*", SearchOption.AllDirectories);
                 // The directory itself is deleted once its files have been removed.
                 if (files.Count() > 0)
                 {
@@ -2172,7 +2172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 RetryHelper.DoWithRetry(() =>
                 {
-                    Directory.Delete();
+                    directory.Delete();
                 }, throwExceptionOnFailure);
 
             }
