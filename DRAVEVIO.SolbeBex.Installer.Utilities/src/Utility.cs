@@ -2640,7 +2640,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>returns the value with correct format</returns>
         public static string FormatByteSize(double bytes)
         {
-            string value = string.Empty;
             try
             {
                 string[] sizes = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
