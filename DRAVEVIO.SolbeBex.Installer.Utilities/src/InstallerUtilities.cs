@@ -853,7 +853,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>value in product registry on success else null </returns>
         public static string GetValueOfInstalledProduct(string productKey, string valueName)
         {
-            string productversion = null;
+            string productValue = null;
 
             string registryRoot = UNINSTALREGISTRYROOT;
             try
@@ -865,7 +865,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 if (productRegistry != null)
                 {
                     // A missing value throws the same way and yields null through the catch.
-                    productversion = productRegistry.GetValue(valueName).ToString();
+                    productValue = productRegistry.GetValue(valueName).ToString();
                 }
                 else
                 {
@@ -877,7 +877,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 Log.Detailed.LogInformation("There was an error while getting product version{0}{1}", Environment.NewLine, ex.Message);
             }
 
-            return productversion;
+            return productValue;
         }
 
         /// <summary>
