@@ -332,7 +332,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </returns>
         public static List<string> GetConfigSection(string sectionName)
         {
-            List<string> processNames = new List<string>();
+            List<string> sectionValues = new List<string>();
             NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
             if (section != null)
             {
@@ -340,11 +340,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 // collect the values in key order.
                 foreach (var item in section)
                 {
-                    processNames.Add(section[item.ToString()]);
+                    sectionValues.Add(section[item.ToString()]);
                 }
             }
 
-            return processNames;
+            return sectionValues;
         }
 
         /// <summary>
@@ -563,17 +563,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 //to get the total RAM memory in the machine
                 string totalMemory = Utility.GetTotalRAM();
-                sbLogInfo.Append("Total RAM Memory: " + totalMemory.ToString() + " GB");
+                sbLogInfo.Append("Total RAM Memory: " + totalMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the available RAM memory in the machine
                 string availableMemory = Utility.GetAvailableRAM();
-                sbLogInfo.Append("Available RAM Memory: " + availableMemory.ToString() + " GB");
+                sbLogInfo.Append("Available RAM Memory: " + availableMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //CPU info
                 string cpuInfo = Utility.GetCPUInfo();
-                sbLogInfo.Append("CPU Info: " + cpuInfo.ToString());
+                sbLogInfo.Append("CPU Info: " + cpuInfo);
                 sbLogInfo.Append(Environment.NewLine);
 
                 //COMMONAPPDATAFOLDER
@@ -698,17 +698,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 //to get the total RAM memory in the machine
                 string totalMemory = Utility.GetTotalRAM();
-                sbLogInfo.Append("Total RAM Memory: " + totalMemory.ToString() + " GB");
+                sbLogInfo.Append("Total RAM Memory: " + totalMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //to get the available RAM memory in the machine
                 string availableMemory = Utility.GetAvailableRAM();
-                sbLogInfo.Append("Available RAM Memory: " + availableMemory.ToString() + " GB");
+                sbLogInfo.Append("Available RAM Memory: " + availableMemory + " GB");
                 sbLogInfo.Append(Environment.NewLine);
 
                 //CPU info
                 string cpuInfo = Utility.GetCPUInfo();
-                sbLogInfo.Append("CPU Info: " + cpuInfo.ToString());
+                sbLogInfo.Append("CPU Info: " + cpuInfo);
                 sbLogInfo.Append(Environment.NewLine);
 
                 //COMMONAPPDATAFOLDER
@@ -1518,10 +1518,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             xmlComponentsToDocument.LoadXml(componentsToUninstall);
             // The id nodes are taken from the first load; the second load below replaces the
             // document, so removals apply to the new copy.
-            XmlNodeList componentsTouninstallNodeList = xmlComponentsToDocument.SelectNodes(".//Component//@id");
+            XmlNodeList componentsToUninstallIdList = xmlComponentsToDocument.SelectNodes(".//Component//@id");
 
             xmlComponentsToDocument.LoadXml(componentsToUninstall);
-            foreach (XmlNode attributes in componentsTouninstallNodeList)                   //Iterates upto count of nodes in that xml string          
+            foreach (XmlNode idAttribute in componentsToUninstallIdList)                   //Iterates upto count of nodes in that xml string          
             {
                 XmlDocument opDataXmlDocument = new XmlDocument(); //It will contain the xml string which contains the common
                 //components to be removed
@@ -1532,7 +1532,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 opDataXmlDocument.LoadXml(optionTreeXmlData);
                 // Ids are put straight into the XPath, so an id containing a single quote breaks
                 // the query.
-                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + attributes.Value.ToString() + "']");
+                XmlNode xmlNode = opDataXmlDocument.SelectSingleNode("//Component[@id='" + idAttribute.Value + "']");
                 if (xmlNode != null)            //If node with specified id is found in optionsList.xml
                 {
                     string strValue = xmlNode.Attributes["id"].Value;
@@ -2142,22 +2142,22 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <summary>
         /// This function deletes the directory and all the files
         /// </summary>
-        /// <param name="Directory">the directory to be deleted</param>  
+        /// <param name="directory">the directory to be deleted</param>  
         /// <returns></returns>
-        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static bool DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool isOperationSuccessful = true;
             try
             {
                 // Subfolders are handled first, recursively.
-                foreach (var dir in Directory.GetDirectories())
+                foreach (var dir in directory.GetDirectories())
                 {
                     DeleteDirectoryAndFilesWithRetry(dir, throwExceptionOnFailure);
                 }
 
 
                 // The GetFiles search is recursive, so nested files are also deleted here.
-                var files = Directory.GetFiles("*.*", SearchOption.AllDirectories);
+                var files = directory.GetFiles("*.*", SearchOption.AllDirectories);
                 // The directory itself is deleted once its files have been removed.
                 if (files.Count() > 0)
                 {
@@ -2172,7 +2172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
 
                 RetryHelper.DoWithRetry(() =>
                 {
-                    Directory.Delete();
+                    directory.Delete();
                 }, throwExceptionOnFailure);
 
             }
@@ -2640,7 +2640,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <returns>returns the value with correct format</returns>
         public static string FormatByteSize(double bytes)
         {
-            string value = string.Empty;
             try
             {
                 string[] sizes = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };

@@ -104,7 +104,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
             while (null != xmlParentNode)
             {
                 // Check the status for the child nodes. 
-                bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
+                bool isAllChildrenNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
                 // Here a child in Running is what marks the parent
                 // IndeterminateRunning, unless all children succeeded. Because this test comes
                 // before the failure tests, a parent with both Running and Failed children becomes
@@ -116,7 +116,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
 
                 // The order of these tests sets the precedence: the first one that matches wins.
                 // If none matches, the parent keeps the status it had.
-                if (isChildNotStarted)
+                if (isAllChildrenNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
@@ -577,7 +577,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
             for (var xmlParentNode = Parent; xmlParentNode != null; xmlParentNode = xmlParentNode.Parent)
             {
                 // Check the status for the child nodes. 
-                bool isChildNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
+                bool isAllChildrenNotStarted = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => xmlChildNode.Status == XmlTreeModelNodeStatusTypes.NotStarted);
                 bool isIndeterminateRunning = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Running == xmlChildNode.Status));
                 bool isChildAborted = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Aborted == xmlChildNode.Status));
                 bool isChildFailed = xmlParentNode.Children.Any(xmlChildNode => (XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status));
@@ -585,7 +585,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                     XmlTreeModelNodeStatusTypes.Failed == xmlChildNode.Status);
                 bool allChildrenSuccess = xmlParentNode.Children.ToList().TrueForAll(xmlChildNode => XmlTreeModelNodeStatusTypes.Success == xmlChildNode.Status);
                 
-                if (isChildNotStarted)
+                if (isAllChildrenNotStarted)
                 {
                     xmlParentNode.Status = XmlTreeModelNodeStatusTypes.NotStarted;
                 }
@@ -684,18 +684,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Wizard.Common.XmlModel
                 IsPrevious = xmlParams.Querybool(xPath + "//@isPrevious", false);
                 DownloadFileName = xmlParams.QueryString(xPath + "//@downloadfilename", string.Empty);
 
-                string downloadsize = xmlParams.QueryString(xPath + "//@downloadfilesize", string.Empty);
-                uint downloadSize = 0;
+                string downloadFileSizeValue = xmlParams.QueryString(xPath + "//@downloadfilesize", string.Empty);
+                uint downloadFileSize = 0;
                 // Sizes are parsed as uint. A missing, negative or non-numeric value, or one above
                 // 4294967295, becomes 0. Example: "4294967296" reads back as 0, even though the
                 // long property can hold it when written.
-                uint.TryParse(downloadsize, out downloadSize);
-                DownloadSize = downloadSize;
+                uint.TryParse(downloadFileSizeValue, out downloadFileSize);
+                DownloadSize = downloadFileSize;
 
-                string installSize = xmlParams.QueryString(xPath + "//@installfilesize", string.Empty);
-                uint installationSize = 0;
-                uint.TryParse(installSize, out installationSize);
-                InstallationSize = installationSize;
+                string installFileSizeValue = xmlParams.QueryString(xPath + "//@installfilesize", string.Empty);
+                uint installFileSize = 0;
+                uint.TryParse(installFileSizeValue, out installFileSize);
+                InstallationSize = installFileSize;
 
                 Type = xmlParams.QueryString(xPath + "//@type", string.Empty);
 
