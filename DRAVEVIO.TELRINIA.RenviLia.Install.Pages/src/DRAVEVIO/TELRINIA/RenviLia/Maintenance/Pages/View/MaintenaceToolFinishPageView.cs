@@ -191,10 +191,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Maintenance.Pages.View
                     // The previous page is already known to be an InstallationPageModel, so this
                     // cast always succeeds.
                     AbstractPageModel prevModel = _model.FindPreviousPageModel(typeof(InstallationPageModel));
-                    InstallationPageModel inspgModel = (InstallationPageModel)prevModel;
+                    InstallationPageModel installPageModel = (InstallationPageModel)prevModel;
 
                     // Copying the XML is skipped when the installation tree has no nodes.
-                    if (!inspgModel.IsInstallationXmlTreeNodesEmpty)
+                    if (!installPageModel.IsInstallationXmlTreeNodesEmpty)
                     {
                         SetInstallerStatusInFinishPageModel(prevModel);
                         PrepareInstallTreeView(ref prevModel, WizardPageType.PG_Installation);
