@@ -31,7 +31,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
         /// handler use it, so switching tabs refreshes the details for this node without a new
         /// selection.
         /// </summary>
-        object data_selected = null;
+        object selectedTreeNode = null;
         /// <summary>
         /// Initializes a new instance of the <see cref="MaintenanceOptionPageView"/> class.
         /// </summary>
@@ -50,14 +50,14 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
             var treeView = sender as CustomeTreeView;
             // The checked node's AllOptionsList is filled only while it is still null, so after
             // the first check it is never recomputed.
-            data_selected = (treeView.tree.SelectedItem);
-            if ((data_selected as IXmlTreeModelNode).AllOptionsList == null)
+            selectedTreeNode = (treeView.tree.SelectedItem);
+            if ((selectedTreeNode as IXmlTreeModelNode).AllOptionsList == null)
                 {
-                    (data_selected as IXmlTreeModelNode).AllOptionsList = new List<IXmlTreeModelNode>();
+                    (selectedTreeNode as IXmlTreeModelNode).AllOptionsList = new List<IXmlTreeModelNode>();
 
                     try
                     {
-                        if ((data_selected as IXmlTreeModelNode).OptionDependencyGuidList.Count > 0)
+                        if ((selectedTreeNode as IXmlTreeModelNode).OptionDependencyGuidList.Count > 0)
                         {
                             // Each pass overwrites AllOptionsList, so only the options under the
                             // last top-level item remain. Any exception leaves the empty list
@@ -70,7 +70,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                                     model.Controller.FindAllXmlTreeModelNodes(typeof(OptionXmlTreeModelNode),
                                         topLevelNode.Children.ToList()).ToList();
 
-                                (data_selected as IXmlTreeModelNode).AllOptionsList = SubOptions;
+                                (selectedTreeNode as IXmlTreeModelNode).AllOptionsList = SubOptions;
                             }
                         }
                     }
@@ -374,16 +374,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
         void customeTreeView_SelectionChanged(System.Object sender, System.Windows.RoutedEventArgs e) {
            
             var treeView = sender as CustomeTreeView;
-            data_selected = (treeView.tree.SelectedItem);
+            selectedTreeNode = (treeView.tree.SelectedItem);
             try {
-                if (data_selected != null)
+                if (selectedTreeNode != null)
                 {
                     // The tab is chosen by its caption prefix. If a caption is changed in
                     // resources so that it no longer starts with one of these texts, that tab is
                     // left unfilled.
-                    if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Software Package Description")) ShowDescription(data_selected);
-                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Release Notes")) ReleaseNotes(data_selected);
-                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Packages")) Packages(data_selected);
+                    if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Software Package Description")) ShowDescription(selectedTreeNode);
+                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Release Notes")) ReleaseNotes(selectedTreeNode);
+                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Packages")) Packages(selectedTreeNode);
                 }
             }
             catch (Exception ex) {
@@ -440,11 +440,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
         /// </summary>
         private void opnTabCtrl_SelectedIndexChanged(object sender, EventArgs e) {
             try {
-                if (data_selected != null)
+                if (selectedTreeNode != null)
                 {
-                    if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Software Package Description")) ShowDescription(data_selected);
-                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Release Notes")) ReleaseNotes(data_selected);
-                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Packages")) Packages(data_selected);
+                    if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Software Package Description")) ShowDescription(selectedTreeNode);
+                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Release Notes")) ReleaseNotes(selectedTreeNode);
+                    else if (this.opnTabCtrl.SelectedTab.Text.StartsWith("Packages")) Packages(selectedTreeNode);
                 }
             }
             catch (Exception ex) {
