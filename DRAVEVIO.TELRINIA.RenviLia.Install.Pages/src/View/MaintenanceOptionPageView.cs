@@ -66,11 +66,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View {
                             {
                                 var topLevelNode = (item as IXmlTreeModelNode);
 
-                                var SubOptions =
+                                var subOptions =
                                     model.Controller.FindAllXmlTreeModelNodes(typeof(OptionXmlTreeModelNode),
                                         topLevelNode.Children.ToList()).ToList();
 
-                                (selectedTreeNode as IXmlTreeModelNode).AllOptionsList = SubOptions;
+                                (selectedTreeNode as IXmlTreeModelNode).AllOptionsList = subOptions;
                             }
                         }
                     }
