@@ -2239,9 +2239,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                                     break;
                                 }
                             }
-                            catch (Exception streamEx)
+                            catch (Exception ex)
                             {
-                                Log.Detailed.LogError(streamEx);
+                                Log.Detailed.LogError(ex);
                                 // A failed delete shows this message and then returns to the
                                 // folder dialog for another choice. The Yes/No answer here is not
                                 // used.
@@ -2293,11 +2293,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             isFolderDirDeleted = true;         
                 
         }
-        catch (Exception streamEx)
+        catch (Exception ex)
         {
-            // Rethrowing with "throw streamEx" resets the stack trace. The caller catches this and
+            // Rethrowing with "throw ex" resets the stack trace. The caller catches this and
             // shows the delete-failure message.
-            throw streamEx;
+            throw ex;
         }
         return isFolderDirDeleted;
     }
