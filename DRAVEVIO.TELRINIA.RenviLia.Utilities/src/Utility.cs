@@ -1428,7 +1428,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             IntPtr WinSysMenuHandle = NativeMethods.GetSystemMenu(frmHdl, isEnable);
             // GetSystemMenu with a true revert flag restores the default system menu. The item is
             // grayed in both cases, so for isEnable the re-enabling relies on that restore.
-            Int32 operationstatus = NativeMethods.EnableMenuItem(WinSysMenuHandle, SC_CLOSE, MF_GRAYED);
+            NativeMethods.EnableMenuItem(WinSysMenuHandle, SC_CLOSE, MF_GRAYED);
         }
 
         /// <summary> Check if the current application instance is running </summary>
