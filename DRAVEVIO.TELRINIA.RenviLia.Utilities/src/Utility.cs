@@ -633,7 +633,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(srcFileFullPath));
             Log.Detailed.Require(!string.IsNullOrEmpty(dstFileNameWithoutExt));
-            Boolean _result = false;
+            Boolean isSuccessful = false;
             try
             {
                 if (Utility.IsFileExists(srcFileFullPath))
@@ -641,7 +641,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     string strDstPath = Utility.GetCombinedPath(Utility.GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + Utility.GetFileExtension(srcFileFullPath));
                     CopyFileWithRetry(srcFileFullPath, strDstPath, isOverWrite);
                     DeleteFileWithRetry(srcFileFullPath, true);
-                    _result = true;
+                    isSuccessful = true;
                 }
             }
             catch (Exception excp)
@@ -649,7 +649,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Log.Detailed.LogError(excp);
             }
 
-            return _result;
+            return isSuccessful;
         }
 
         /// <summary> Deletes the existing/specified file. </summary>
@@ -696,21 +696,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(sourceFilePath));
             Log.Detailed.Require(!string.IsNullOrEmpty(destinationFilePath));
-            Boolean _result = false;
+            Boolean isSuccessful = false;
 
             try
             {
                 if (Utility.IsFileExists(sourceFilePath))
                 {
                     File.Move(sourceFilePath, destinationFilePath);
-                    _result = true;
+                    isSuccessful = true;
                 }
             }
             catch (Exception excp)
             {
                 Log.Detailed.LogError(excp);
             }
-            return _result;
+            return isSuccessful;
         }
 
         /// <summary>Displays a message-box including the application short name.</summary>
