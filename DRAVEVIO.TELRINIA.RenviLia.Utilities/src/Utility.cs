@@ -846,15 +846,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static TEnum ConvertToEnumValue<TEnum>(String value, TEnum defaultValue)
         {
-            TEnum _result = defaultValue;
+            TEnum enumValueConverted = defaultValue;
             try
             {
                 // Parsing ignores case and also accepts numeric strings. A null or unknown value
                 // returns defaultValue.
-                _result = (TEnum)Enum.Parse(typeof(TEnum), value, true);
+                enumValueConverted = (TEnum)Enum.Parse(typeof(TEnum), value, true);
             }
             catch { }
-            return _result;
+            return enumValueConverted;
         }
 
         /// <summary> Check if Automation Builder is already installed </summary> 
@@ -892,7 +892,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static TEnum GetEnumValueFrom<TEnum>(String description, TEnum defaultValue)
         {
-            TEnum _result = defaultValue;
+            TEnum enumValueConverted = defaultValue;
             try
             {
                 // The first enum member whose description matches exactly is used. A member with
@@ -900,12 +900,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // defaultValue.
                 foreach (var itemValue in Enum.GetValues(typeof(TEnum)).Cast<Object>().Where(value => Utility.GetEnumDescriptionFrom((Enum)value).Equals(description)))
                 {
-                    _result = (TEnum)itemValue;
+                    enumValueConverted = (TEnum)itemValue;
                     break;
                 }
             }
             catch { }
-            return _result;
+            return enumValueConverted;
         }
 
         /// <summary>
