@@ -1280,7 +1280,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static void WriteToHKCURunOnceRegistry(string name, string data)
         {
             Log.Detailed.Require((!string.IsNullOrEmpty(name)) && (!string.IsNullOrEmpty(data)));
-            Boolean _result = false;
+            Boolean isWritten = false;
             // The second argument opens the key writable. If the RunOnce key does not exist,
             // nothing is written, and only the failure line below is logged.
             Microsoft.Win32.RegistryKey hkcuRunOnceRegistryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(RunOnce_RegistryKeyPath,true);
@@ -1297,12 +1297,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     if (testObj != null)
                     {
                         Log.Detailed.LogInformation("Successfully written HKEY_CURRENT_USER run once entry at " + hkcuRunOnceRegistryKey.Name + " => Name: " + name + ", Data: " + testObj.ToString());
-                        _result = true;
+                        isWritten = true;
                     }
                 }
                 hkcuRunOnceRegistryKey.Close();
             }
-            if (!_result)
+            if (!isWritten)
             {
                 Log.Detailed.LogErrorWithoutException("Failed to write HKEY_CURRENT_USER run once entry.");
             }
