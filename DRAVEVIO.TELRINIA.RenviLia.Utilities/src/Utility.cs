@@ -2077,7 +2077,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="bytes">size in bytes</param>
         public static string FormatByteSize(double bytes)
         {
-            string finalfilesize = string.Empty;
             try
             {
                 string[] sizeArr = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
@@ -2092,8 +2091,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     bytes /= 1024;
                     index++;
                 } while (bytes > 1024);
-                finalfilesize = string.Format("{0:0.0} {1}", bytes, sizeArr[index]);
-                return finalfilesize;
+                return string.Format("{0:0.0} {1}", bytes, sizeArr[index]);
             }
             catch (Exception excp)
             {
