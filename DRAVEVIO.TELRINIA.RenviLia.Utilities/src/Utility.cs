@@ -2079,7 +2079,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             try
             {
-                string[] sizeArr = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
+                string[] sizes = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
                 int index = 0;
                 do
                 {
@@ -2091,7 +2091,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     bytes /= 1024;
                     index++;
                 } while (bytes > 1024);
-                return string.Format("{0:0.0} {1}", bytes, sizeArr[index]);
+                return string.Format("{0:0.0} {1}", bytes, sizes[index]);
             }
             catch (Exception excp)
             {
