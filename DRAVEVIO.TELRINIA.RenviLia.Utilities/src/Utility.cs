@@ -304,15 +304,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static List<String> GetConfigSection(String sectionName)
         {
             List<String> listOfNames = new List<string>();
-            NameValueCollection namesOfPackages = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
-            if (namesOfPackages != null)
+            NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
+            if (section != null)
             {
 
                 // Enumerating a NameValueCollection yields its keys. The list holds the value for
                 // each key, in config order.
-                foreach (String item in namesOfPackages)
+                foreach (String item in section)
                 {
-                    listOfNames.Add(namesOfPackages[item]);
+                    listOfNames.Add(section[item]);
                 }
             }
 
