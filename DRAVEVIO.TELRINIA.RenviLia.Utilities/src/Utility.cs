@@ -1471,11 +1471,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 bool isPackageManagerRunning = false;
                 bool isSilentPackageManagerRunning = false;
 
-                Process[] objPackageManager = System.Diagnostics.Process.GetProcessesByName("PackageManager");
+                Process[] packageManagerProcesses = System.Diagnostics.Process.GetProcessesByName("PackageManager");
                 string packageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
 
                 //// Check whether Package Manager is running
-                objListProcess = objPackageManager.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
+                objListProcess = packageManagerProcesses.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
                 {
                     // MainModule throws for processes this process cannot inspect, such as
                     // elevated or 64-bit processes seen from 32-bit. That exception ends the whole
@@ -1492,12 +1492,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
 
                 //// Check whether Silent Package Manager is running
-                objPackageManager = System.Diagnostics.Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
+                packageManagerProcesses = System.Diagnostics.Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
                 // The silent manager is matched against the same executable path as the normal
                 // package manager.
                 string silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
 
-                objListProcess = objPackageManager.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
+                objListProcess = packageManagerProcesses.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
                 {
                     return !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath);
                 });
