@@ -2341,7 +2341,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="downloadSize">downloaded size in bytes</param>
         /// <param name="downloadTime">download time in milliseconds</param>
         /// <returns>download speed in MB per second</returns>
-        public static double CalulateDownloadSpeed(double downloadSize, double downloadTime)
+        public static double CalculateDownloadSpeed(double downloadSize, double downloadTime)
         {
             /// To Avoid the exception while diving by zero. This case happens, when user removes the internet connection.
             if (downloadTime == 0)
