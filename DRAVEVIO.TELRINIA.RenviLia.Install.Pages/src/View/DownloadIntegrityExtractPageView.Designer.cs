@@ -66,7 +66,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         #region Methods
         private void LoadXmlTreeViewControl()
         {
-            AbstractPageModel previousPageModel = _model.PreviousModel;
             if (_model.XmlTvModel == null )
             {
                 _model.XmlTvModel = new XmlTreeModel();
