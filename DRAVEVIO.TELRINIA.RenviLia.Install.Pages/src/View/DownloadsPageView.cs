@@ -290,11 +290,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
 
         private double ConvertBytesToMegaBytes(string strSize)
         {
-            long lSize = 0;
-            long.TryParse(strSize, out lSize);
+            long size = 0;
+            long.TryParse(strSize, out size);
             // Zero or unparsable input gives 0. The division is done in float, so 5242880 bytes
             // gives exactly 5 MB, but very large sizes lose precision beyond about seven digits.
-            return lSize == 0 ? 0 : lSize / 1024f / 1024f;
+            return size == 0 ? 0 : size / 1024f / 1024f;
         }
 
         public void OnDownloadStatusUpdated(string recvdSize, string totalSize)
