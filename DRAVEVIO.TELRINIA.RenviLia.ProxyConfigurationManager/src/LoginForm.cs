@@ -234,12 +234,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 string password = CryptographyAlgorithm.Decrypt(byteUserPwd);
 
                 netCredentials = new NetworkCredential(username, password);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (netCredentials);
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (netCredentials);
                 // Proxy comes from the system settings. If the request has no proxy, this line
                 // throws and the catch treats the case as failed.
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     // ContentLength is -1 when the server sends no length, so -1 here still means
@@ -281,10 +281,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 string domain = CryptographyAlgorithm.Decrypt(this.UserDomain);
 
                 netCredentials = new NetworkCredential(username, password, domain);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (netCredentials);
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (netCredentials);
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using Case2 is {0}", objResponse.ContentLength);
@@ -322,10 +322,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 netCredentials = new NetworkCredential(username, password, domain);
                 CredentialCache myCache = new CredentialCache();
                 myCache.Add(desturl, "Basic", netCredentials);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (netCredentials);
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (netCredentials);
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case3 is {0}", objResponse.ContentLength);
@@ -365,10 +365,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 // The cache hands this credential out only for NTLM challenges from addresses
                 // under desturl's prefix.
                 myCache.Add(desturl, "NTLM", netCredentials);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (myCache);
-                webRequestAdapter.Proxy.Credentials = (myCache);
-                objResponse = webRequestAdapter.GetResponse();
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (myCache);
+                webRequest.Proxy.Credentials = (myCache);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case4 is {0}", objResponse.ContentLength);
@@ -399,7 +399,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             WebResponse objResponse = null;
             try
             {
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
+                WebRequest webRequest = WebRequest.Create(desturl);
 
                 string username = CryptographyAlgorithm.Decrypt(byteUsername);
                 string password = CryptographyAlgorithm.Decrypt(byteUserPwd);
@@ -409,8 +409,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 // The header is built by hand, so the request sends it without waiting for a
                 // challenge. For "user" and "pw" the value is "Basic dXNlOnB3", the Base64 of the
                 // UTF-8 bytes of "user:pw". No proxy credentials are set in this case.
-                webRequestAdapter.Headers["Authorization"] = "Basic " + Convert.ToBase64String(bytes);
-                objResponse = webRequestAdapter.GetResponse();
+                webRequest.Headers["Authorization"] = "Basic " + Convert.ToBase64String(bytes);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case 5 is {0}", objResponse.ContentLength);
@@ -441,12 +441,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             WebResponse objResponse = null;
             try
             {
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
+                WebRequest webRequest = WebRequest.Create(desturl);
                 // Like case 9, this ignores the typed name and password and relies on the
                 // logged-on user's identity.
-                webRequestAdapter.Credentials = (CredentialCache.DefaultCredentials);
-                webRequestAdapter.Proxy.Credentials = (CredentialCache.DefaultCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                webRequest.Credentials = (CredentialCache.DefaultCredentials);
+                webRequest.Proxy.Credentials = (CredentialCache.DefaultCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case 6 is {0}", objResponse.ContentLength);
@@ -489,10 +489,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 string username = CryptographyAlgorithm.Decrypt(byteUsername);
 
                 netCredentials = new NetworkCredential(username, secureStringPassWd);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (netCredentials);
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (netCredentials);
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case7 is {0}", objResponse.ContentLength);
@@ -534,10 +534,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
                 string domain = CryptographyAlgorithm.Decrypt(this.UserDomain);
 
                 netCredentials = new NetworkCredential(username, secureStringPassWd, domain);
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
-                webRequestAdapter.Credentials = (netCredentials);
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                WebRequest webRequest = WebRequest.Create(desturl);
+                webRequest.Credentials = (netCredentials);
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case8 is {0}", objResponse.ContentLength);
@@ -568,13 +568,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
             WebResponse objResponse = null;
             try
             {
-                WebRequest webRequestAdapter = WebRequest.Create(desturl);
+                WebRequest webRequest = WebRequest.Create(desturl);
                 // This case ignores the typed values and returns the logged-on user's default
                 // network credentials when the request succeeds.
                 netCredentials = CredentialCache.DefaultNetworkCredentials;
-                webRequestAdapter.Credentials = (netCredentials);
-                webRequestAdapter.Proxy.Credentials = (netCredentials);
-                objResponse = webRequestAdapter.GetResponse();
+                webRequest.Credentials = (netCredentials);
+                webRequest.Proxy.Credentials = (netCredentials);
+                objResponse = webRequest.GetResponse();
                 if (objResponse != null)
                 {
                     Log.Detailed.LogInformation("The response using case 9 is {0}", objResponse.ContentLength);
