@@ -304,15 +304,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static List<String> GetConfigSection(String sectionName)
         {
             List<String> listOfNames = new List<string>();
-            NameValueCollection namesOfPackages = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
-            if (namesOfPackages != null)
+            NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
+            if (section != null)
             {
 
                 // Enumerating a NameValueCollection yields its keys. The list holds the value for
                 // each key, in config order.
-                foreach (String item in namesOfPackages)
+                foreach (String item in section)
                 {
-                    listOfNames.Add(namesOfPackages[item]);
+                    listOfNames.Add(section[item]);
                 }
             }
 
@@ -633,7 +633,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(srcFileFullPath));
             Log.Detailed.Require(!string.IsNullOrEmpty(dstFileNameWithoutExt));
-            Boolean _result = false;
+            Boolean isSuccessful = false;
             try
             {
                 if (Utility.IsFileExists(srcFileFullPath))
@@ -641,7 +641,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     string strDstPath = Utility.GetCombinedPath(Utility.GetDirectoryPath(srcFileFullPath), dstFileNameWithoutExt + Utility.GetFileExtension(srcFileFullPath));
                     CopyFileWithRetry(srcFileFullPath, strDstPath, isOverWrite);
                     DeleteFileWithRetry(srcFileFullPath, true);
-                    _result = true;
+                    isSuccessful = true;
                 }
             }
             catch (Exception excp)
@@ -649,7 +649,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 Log.Detailed.LogError(excp);
             }
 
-            return _result;
+            return isSuccessful;
         }
 
         /// <summary> Deletes the existing/specified file. </summary>
@@ -696,21 +696,21 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         {
             Log.Detailed.Require(!string.IsNullOrEmpty(sourceFilePath));
             Log.Detailed.Require(!string.IsNullOrEmpty(destinationFilePath));
-            Boolean _result = false;
+            Boolean isSuccessful = false;
 
             try
             {
                 if (Utility.IsFileExists(sourceFilePath))
                 {
                     File.Move(sourceFilePath, destinationFilePath);
-                    _result = true;
+                    isSuccessful = true;
                 }
             }
             catch (Exception excp)
             {
                 Log.Detailed.LogError(excp);
             }
-            return _result;
+            return isSuccessful;
         }
 
         /// <summary>Displays a message-box including the application short name.</summary>
@@ -846,15 +846,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static TEnum ConvertToEnumValue<TEnum>(String value, TEnum defaultValue)
         {
-            TEnum _result = defaultValue;
+            TEnum enumValueConverted = defaultValue;
             try
             {
                 // Parsing ignores case and also accepts numeric strings. A null or unknown value
                 // returns defaultValue.
-                _result = (TEnum)Enum.Parse(typeof(TEnum), value, true);
+                enumValueConverted = (TEnum)Enum.Parse(typeof(TEnum), value, true);
             }
             catch { }
-            return _result;
+            return enumValueConverted;
         }
 
         /// <summary> Check if Automation Builder is already installed </summary> 
@@ -892,7 +892,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static TEnum GetEnumValueFrom<TEnum>(String description, TEnum defaultValue)
         {
-            TEnum _result = defaultValue;
+            TEnum enumValueConverted = defaultValue;
             try
             {
                 // The first enum member whose description matches exactly is used. A member with
@@ -900,12 +900,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // defaultValue.
                 foreach (var itemValue in Enum.GetValues(typeof(TEnum)).Cast<Object>().Where(value => Utility.GetEnumDescriptionFrom((Enum)value).Equals(description)))
                 {
-                    _result = (TEnum)itemValue;
+                    enumValueConverted = (TEnum)itemValue;
                     break;
                 }
             }
             catch { }
-            return _result;
+            return enumValueConverted;
         }
 
         /// <summary>
@@ -1280,7 +1280,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         public static void WriteToHKCURunOnceRegistry(string name, string data)
         {
             Log.Detailed.Require((!string.IsNullOrEmpty(name)) && (!string.IsNullOrEmpty(data)));
-            Boolean _result = false;
+            Boolean isWritten = false;
             // The second argument opens the key writable. If the RunOnce key does not exist,
             // nothing is written, and only the failure line below is logged.
             Microsoft.Win32.RegistryKey hkcuRunOnceRegistryKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(RunOnce_RegistryKeyPath,true);
@@ -1297,12 +1297,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     if (testObj != null)
                     {
                         Log.Detailed.LogInformation("Successfully written HKEY_CURRENT_USER run once entry at " + hkcuRunOnceRegistryKey.Name + " => Name: " + name + ", Data: " + testObj.ToString());
-                        _result = true;
+                        isWritten = true;
                     }
                 }
                 hkcuRunOnceRegistryKey.Close();
             }
-            if (!_result)
+            if (!isWritten)
             {
                 Log.Detailed.LogErrorWithoutException("Failed to write HKEY_CURRENT_USER run once entry.");
             }
@@ -1428,7 +1428,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             IntPtr WinSysMenuHandle = NativeMethods.GetSystemMenu(frmHdl, isEnable);
             // GetSystemMenu with a true revert flag restores the default system menu. The item is
             // grayed in both cases, so for isEnable the re-enabling relies on that restore.
-            Int32 operationstatus = NativeMethods.EnableMenuItem(WinSysMenuHandle, SC_CLOSE, MF_GRAYED);
+            NativeMethods.EnableMenuItem(WinSysMenuHandle, SC_CLOSE, MF_GRAYED);
         }
 
         /// <summary> Check if the current application instance is running </summary>
@@ -1471,11 +1471,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 bool isPackageManagerRunning = false;
                 bool isSilentPackageManagerRunning = false;
 
-                Process[] objPackageManager = System.Diagnostics.Process.GetProcessesByName("PackageManager");
+                Process[] packageManagerProcesses = System.Diagnostics.Process.GetProcessesByName("PackageManager");
                 string packageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
 
                 //// Check whether Package Manager is running
-                objListProcess = objPackageManager.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
+                objListProcess = packageManagerProcesses.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
                 {
                     // MainModule throws for processes this process cannot inspect, such as
                     // elevated or 64-bit processes seen from 32-bit. That exception ends the whole
@@ -1492,12 +1492,12 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 }
 
                 //// Check whether Silent Package Manager is running
-                objPackageManager = System.Diagnostics.Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
+                packageManagerProcesses = System.Diagnostics.Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
                 // The silent manager is matched against the same executable path as the normal
                 // package manager.
                 string silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
 
-                objListProcess = objPackageManager.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
+                objListProcess = packageManagerProcesses.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
                 {
                     return !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath);
                 });
@@ -2077,10 +2077,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="bytes">size in bytes</param>
         public static string FormatByteSize(double bytes)
         {
-            string finalfilesize = string.Empty;
             try
             {
-                string[] sizeArr = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
+                string[] sizes = { "bytes", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };
                 int index = 0;
                 do
                 {
@@ -2092,8 +2091,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     bytes /= 1024;
                     index++;
                 } while (bytes > 1024);
-                finalfilesize = string.Format("{0:0.0} {1}", bytes, sizeArr[index]);
-                return finalfilesize;
+                return string.Format("{0:0.0} {1}", bytes, sizes[index]);
             }
             catch (Exception excp)
             {
@@ -2239,9 +2237,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                                     break;
                                 }
                             }
-                            catch (Exception streamEx)
+                            catch (Exception ex)
                             {
-                                Log.Detailed.LogError(streamEx);
+                                Log.Detailed.LogError(ex);
                                 // A failed delete shows this message and then returns to the
                                 // folder dialog for another choice. The Yes/No answer here is not
                                 // used.
@@ -2293,11 +2291,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
             isFolderDirDeleted = true;         
                 
         }
-        catch (Exception streamEx)
+        catch (Exception ex)
         {
-            // Rethrowing with "throw streamEx" resets the stack trace. The caller catches this and
+            // Rethrowing with "throw ex" resets the stack trace. The caller catches this and
             // shows the delete-failure message.
-            throw streamEx;
+            throw ex;
         }
         return isFolderDirDeleted;
     }
@@ -2343,7 +2341,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <param name="downloadSize">downloaded size in bytes</param>
         /// <param name="downloadTime">download time in milliseconds</param>
         /// <returns>download speed in MB per second</returns>
-        public static double CalulateDownloadSpeed(double downloadSize, double downloadTime)
+        public static double CalculateDownloadSpeed(double downloadSize, double downloadTime)
         {
             /// To Avoid the exception while diving by zero. This case happens, when user removes the internet connection.
             if (downloadTime == 0)
