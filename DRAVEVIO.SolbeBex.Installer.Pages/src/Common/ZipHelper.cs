@@ -299,12 +299,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
                 // lose the common root found by GetSourceZipDirectoryPath.
                 if (!Path.IsPathRooted(zipEntryName))
                 {
-                    String patternFrwrdSlsh = "/";
-                    String rplmntBckwrdSlsh = Path.DirectorySeparatorChar.ToString();
-                    Regex rgx = new Regex(patternFrwrdSlsh);
+                    String forwardSlashRegex = "/";
+                    String dosDirectorySeparator = Path.DirectorySeparatorChar.ToString();
+                    Regex rgx = new Regex(forwardSlashRegex);
                     if (rgx.IsMatch(zipEntryName))
                     {
-                        relativeZipEntryPath = rgx.Replace(zipEntryName, rplmntBckwrdSlsh);
+                        relativeZipEntryPath = rgx.Replace(zipEntryName, dosDirectorySeparator);
                     }
                     else
                     {
