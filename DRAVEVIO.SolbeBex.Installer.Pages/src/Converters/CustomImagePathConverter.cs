@@ -25,10 +25,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Converters
 
         private string GetImageName(string text)
         {
-            string stringValue = "";
             // Lowercased so that the file names on disk are expected in lower case.
-            stringValue = text.ToLower() + ".png";
-            return stringValue;
+            return text.ToLower() + ".png";
         }
     }
 }
