@@ -430,19 +430,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         private bool CheckRunningProcessForCodesys ()
         {
-            var isCodesyProcessRunning = false;
-            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            var isInstanceRunning = false;
+            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
