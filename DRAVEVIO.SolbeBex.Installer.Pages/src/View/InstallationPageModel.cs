@@ -337,9 +337,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 System.Version sourceFileVersion;
                 System.Version targetFileVersion;
-                bool isSourceFileVrsnValid = System.Version.TryParse ( sourceFileDocument.ReleasedVersion, out sourceFileVersion );
-                bool isTargetFileVrsnValid = System.Version.TryParse ( targetFileDocument.ReleasedVersion, out targetFileVersion );
-                if ( isSourceFileVrsnValid && isTargetFileVrsnValid )
+                bool isSourceFileVersionValid = System.Version.TryParse ( sourceFileDocument.ReleasedVersion, out sourceFileVersion );
+                bool isTargetFileVersionValid = System.Version.TryParse ( targetFileDocument.ReleasedVersion, out targetFileVersion );
+                if ( isSourceFileVersionValid && isTargetFileVersionValid )
                 {
                     if ( targetFileVersion == null || targetFileVersion.CompareTo(sourceFileVersion) < 0 )
                     {
