@@ -798,17 +798,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
       try
       {
 
-        bool getQCompleteStat = false;
+        bool isDownloadCompleted = false;
         while (!ExtractionIntegrityCancelToken.IsCancellationRequested)
         {
           lock (flagsReaderLocker)
           {
-            getQCompleteStat = DownloadPackagesCompleted;
+            isDownloadCompleted = DownloadPackagesCompleted;
           }
           lock (integrityQueueLocker)
           {
           
-            if (getQCompleteStat && ComponentsToBeCheckedForIntegrity.Count == 0)
+            if (isDownloadCompleted && ComponentsToBeCheckedForIntegrity.Count == 0)
             {
               // Both conditions are needed; with an empty queue alone, the loop would end while
               // downloads are still producing items.
@@ -965,21 +965,21 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
         InstallerDataMgr.Instance.PackagesExtractedScopePath = tempfolder;
         
         WriteToLogAsExtractionTask("PackgeExtractionFolder : " + packageExtractionFolder);
-        bool getQCompleteStat = false;
+        bool isIntegrityCompleted = false;
        
         while (!ExtractionIntegrityCancelToken.IsCancellationRequested)
         {
           
           lock (flagsReaderLocker)
           {
-            getQCompleteStat = IntegrityCheckCompleted;
+            isIntegrityCompleted = IntegrityCheckCompleted;
           }
           lock (extractionQueueLocker)
           {
            
             // Extraction ends only after integrity checking has finished and this queue is empty,
             // mirroring the integrity loop.
-            if (getQCompleteStat && ComponentsToBeExtracted.Count == 0)
+            if (isIntegrityCompleted && ComponentsToBeExtracted.Count == 0)
             {              
               break;
             }
