@@ -925,17 +925,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                 // platform registry values are still written.
                                 if ( IsInstallationAfterUninstallAll == true || component.CompInstallStatus != InstallStatus.InstallationSuccess ) 
                                 {
-                                    bool isCommonComponent = false;
+                                    bool closeInstall = false;
                                     // These two components are checked for running processes only
                                     // when the DriveApplicationBuilder-specific action is on. If
                                     // any checked process is found, the component fails without an
                                     // install attempt.
                                     if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && ( component.Id == new Guid ( InstallerUtilities.CodesysCompId ) || component.Id == new Guid ( InstallerUtilities.GatewayDriverCompId ) ) )
                                     {
-                                        isCommonComponent = CheckRunningProcessForCodesys();
+                                        closeInstall = CheckRunningProcessForCodesys();
                                     }
 
-                                    if ( !isCommonComponent )
+                                    if ( !closeInstall )
                                     {
                                         // Running package-manager instances are shut down before
                                         // the package-manager component is replaced. All instances
