@@ -172,8 +172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             {
                
                     GetComponentsTreeModelForDownload();
-                    IList<IXmlTreeModelNode> downloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
-                    DownloadCompXmlModelNodeList = downloadCompXmlModelNodeList;
+                    DownloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
                
                  // The cancellation source is passed only as the task's state object, and the
                  // lambda ignores it. Cancellation reaches the download loop because
