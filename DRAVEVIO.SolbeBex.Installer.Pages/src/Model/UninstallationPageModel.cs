@@ -223,9 +223,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 // the earlier page left.
                 Common.PagesUtility.SetAllNodeStatusToNone(XmlTvModel);
 
-                IList<IXmlTreeModelNode> xmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
-
-                CompXmlModelNodeList = xmlModelNodeList;
+                CompXmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
             }
 
             // Interactive mode uninstalls on a BackgroundWorker that supports progress and
