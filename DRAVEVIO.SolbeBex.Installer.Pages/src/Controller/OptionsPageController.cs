@@ -685,10 +685,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                         continue;
                     }
 
-                    // This local is never read. The switch below reads the interface property
-                    // instead.
-                    OptionPreselectionEnumType optionPreSelection = (item as OptionXmlTreeModelNode).OptionPreSelectionType;
-
                     switch (item.OptionPreSelectionType)
                     {
                         case OptionPreselectionEnumType.PreselectedOptional:
