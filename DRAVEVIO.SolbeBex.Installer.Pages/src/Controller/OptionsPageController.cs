@@ -1318,17 +1318,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     }
                 }
 
-                string downloadCompPackageName = string.Empty;
-                string downloadCompPackageLink = string.Empty;
-
                 //// Get all components from option set 
                 optionInfo.GetComponents().ToList().ForEach(
 
                     delegate(IInstallerComponent component)
                     {
-                        downloadCompPackageName = string.IsNullOrEmpty(component.DownloadComponentName) ? string.Empty : component.DownloadComponentName;
-                        downloadCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
-
                         IXmlTreeModelNode componentXmlNode = new CompXmlTreeModelNode()
                         {
                             ID = component.Id,
