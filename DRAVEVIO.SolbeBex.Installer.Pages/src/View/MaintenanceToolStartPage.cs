@@ -153,8 +153,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // Read on every iteration. Components with a null or empty product key are always
                 // listed.
-                string keyABIM = Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
-                if (objCompInstallData.CompInstalledProductKey != null && objCompInstallData.CompInstalledProductKey != string.Empty && objCompInstallData.CompInstalledProductKey == keyABIM)
+                string installationManagerProductKey = Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
+                if (objCompInstallData.CompInstalledProductKey != null && objCompInstallData.CompInstalledProductKey != string.Empty && objCompInstallData.CompInstalledProductKey == installationManagerProductKey)
                 {
                     abim = objCompInstallData;
                 }
