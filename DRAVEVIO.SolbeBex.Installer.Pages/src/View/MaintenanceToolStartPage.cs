@@ -145,7 +145,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // load.
             if (model.InstalledCompListInfo != null && model.InstalledCompListInfo.Count > 0)
                 model.InstalledCompListInfo.Clear();
-            IComponentInstallData abim = null;
+            IComponentInstallData installationManagerComponent = null;
             lvPackageData.Items.Clear();
             int count = 0;
 
@@ -156,7 +156,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 string installationManagerProductKey = Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
                 if (objCompInstallData.CompInstalledProductKey != null && objCompInstallData.CompInstalledProductKey != string.Empty && objCompInstallData.CompInstalledProductKey == installationManagerProductKey)
                 {
-                    abim = objCompInstallData;
+                    installationManagerComponent = objCompInstallData;
                 }
                 else
                 {
@@ -193,13 +193,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
             else
             {
-                if (abim != null)
+                if (installationManagerComponent != null)
                 {
                     // Removed after the loop because changing the collection while its Keys are
                     // being enumerated would throw. The component whose product key matches the
                     // configured key is never listed and is dropped from the collection only when
                     // other components exist.
-                    model.CompInstalledCollection.Remove(abim);
+                    model.CompInstalledCollection.Remove(installationManagerComponent);
                 }
             }
         }
