@@ -322,7 +322,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     Log.Detailed.LogInformation("Package scope path is {0}.", InstallerDataMgr.Instance.PackageScopePath);
 
                     Log.Detailed.LogInformation("Extracting the package {0}.", browsePackageDlg.FileName);
-                    CancellationTokenSource token = new CancellationTokenSource();
                     CancellationTokenSource cts = new CancellationTokenSource();
                     //This is to capture the Result.                  
                     bool okToProceed = false;
