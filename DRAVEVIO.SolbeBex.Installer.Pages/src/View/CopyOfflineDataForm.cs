@@ -353,13 +353,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 					?? Path.Combine(InstallerDataMgr.Instance.PackageScopePath, downloadFile);
 				string downloadedFileDest = Path.Combine(selectedDirectory, downloadedFileName);
 
-				bool isAlreadyCopied = File.Exists(downloadedFileSource);
+				bool sourceExists = File.Exists(downloadedFileSource);
 
-				bool isAlreadyDownloaded = File.Exists(downloadedFileDest);
+				bool destinationExists = File.Exists(downloadedFileDest);
 				
                 // Copies only when the source exists and the destination does not, so an existing
                 // file is never replaced here.
-                if (isAlreadyCopied && !isAlreadyDownloaded)
+                if (sourceExists && !destinationExists)
                 {
                     Utility.CopyFileWithRetry(downloadedFileSource, downloadedFileDest, true);
 				}
@@ -373,11 +373,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
 				string downloadedFileName = Path.GetFileName(autoRunFile);
 				string downloadedFileDest = Path.Combine(selectedDirectory, downloadedFileName);
 
-				bool isAlreadyCopied = File.Exists(autoRunFile);
+				bool sourceExists = File.Exists(autoRunFile);
 
-				bool isAlreadyDownloaded = File.Exists(downloadedFileDest);
+				bool destinationExists = File.Exists(downloadedFileDest);
 				
-                if (isAlreadyCopied && !isAlreadyDownloaded)
+                if (sourceExists && !destinationExists)
                 {
                     Utility.CopyFileWithRetry(autoRunFile, downloadedFileDest, true);
                 }
