@@ -93,11 +93,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools ||
                         model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
-                    AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
                     // The "as" cast yields null if the previous page is not that model, and the
                     // next line would then throw; LoadUIData is called inside the Load handler's
                     // catch.
-                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = tempPageModel as DownloadIntegrityExtractModel;
+                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
                     string optionXmlRawData = downloadIntegrityExtractModel.OutputXmlData;
 
                     model.IsSetupReqRestartOnFinish = downloadIntegrityExtractModel.IsSetupReqRestartOnFinish;
@@ -108,8 +107,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 }
                 else if (model.WzdWorkflowType == WizardWorkflowTypes.None || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
-                    AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
-                    OptionsPageModel optModel = (OptionsPageModel)tempPageModel;
+                    OptionsPageModel optModel = (OptionsPageModel)model.FindPreviousPageModel(typeof(OptionsPageModel));
                     int currentSetIndexId = optModel.SelectedOptionSetIndex;
                     // SelectedOptionSetIndex has to be a valid index into CurrentOptionSetXmlInfo.
                     string currentOptionSetXmlInfo = optModel.CurrentOptionSetXmlInfo[currentSetIndexId].Tag.ToString();
