@@ -64,9 +64,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 pageModelForTreeView
                             = this.model.FindPreviousPageModel(typeof(UninstallationPageModel));
-                UninstallationPageModel tempModel
+                UninstallationPageModel uninstallationPageModel
                             = (UninstallationPageModel)pageModelForTreeView;
-                SetInstallerStatusInFinishPageModel(tempModel);
+                SetInstallerStatusInFinishPageModel(uninstallationPageModel);
                 PrepareUninstallTreeView(ref pageModelForTreeView);
             }
             else if (this.model.PreviousModel != null &&
@@ -108,9 +108,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 pageModelForTreeView
                         = this.model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
-                DownloadIntegrityExtractModel tempModel
+                DownloadIntegrityExtractModel downloadPageModel
                             = (DownloadIntegrityExtractModel)pageModelForTreeView;
-                SetInstallerStatusInFinishPageModel(tempModel);
+                SetInstallerStatusInFinishPageModel(downloadPageModel);
                 PrepareInstallTreeView(ref pageModelForTreeView, WizardPageType.Download);
             }
             else
@@ -183,9 +183,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 AbstractPageModel pageModelForTreeView
                     = this.model.FindPreviousPageModel(typeof(UninstallationPageModel));
-                UninstallationPageModel tempModel
+                UninstallationPageModel uninstallationPageModel
                             = (UninstallationPageModel)pageModelForTreeView;
-                SetInstallerStatusInFinishPageModel(tempModel);
+                SetInstallerStatusInFinishPageModel(uninstallationPageModel);
                 PrepareUninstallTreeView(ref pageModelForTreeView);
             }
             else
