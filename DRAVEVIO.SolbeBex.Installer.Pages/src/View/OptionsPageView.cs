@@ -134,30 +134,30 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             // A GUID string that is not well formed makes the Guid constructor
                             // throw. The outer catch then logs the error and ends the whole sync
                             // for this profile, not just this entry.
-                            var updOption = _optionPageModel.XmlTvModel.GetAllOptions().ToList()
+                            var matchedOption = _optionPageModel.XmlTvModel.GetAllOptions().ToList()
                                                 .FirstOrDefault(x => x.ID == new Guid(optionGuid));
 
                             // GUIDs with no matching current option are skipped.
-                            if (updOption == null)
+                            if (matchedOption == null)
                                 continue;
 
-                            oldVerComp.IsChecked = updOption.IsChecked;
+                            oldVerComp.IsChecked = matchedOption.IsChecked;
 
                             if (selectedOption.IsChecked)
                             {
-                                if (!updOption.Children.Any(x => x.ID == oldVerComp.ID))
+                                if (!matchedOption.Children.Any(x => x.ID == oldVerComp.ID))
                                 {
-                                    updOption.Children.Add(oldVerComp);
+                                    matchedOption.Children.Add(oldVerComp);
 
                                     oldVerComp.IsPrevious = true;
                                 }
                             }
                             else
                             {
-                                if (updOption.Children.Any(x => x.ID == oldVerComp.ID))
+                                if (matchedOption.Children.Any(x => x.ID == oldVerComp.ID))
                                 {
-                                    var comp = updOption.Children.FirstOrDefault(x => x.ID == oldVerComp.ID);
-                                    updOption.Children.Remove(comp);
+                                    var comp = matchedOption.Children.FirstOrDefault(x => x.ID == oldVerComp.ID);
+                                    matchedOption.Children.Remove(comp);
                                 }
                             }
 
