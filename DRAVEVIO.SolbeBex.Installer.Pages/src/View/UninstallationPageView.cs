@@ -212,8 +212,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         {
             //Find all Option Sets components
             IList<IXmlTreeModelNode> compXmlNodeList = xmlTvUnistallation.Model.GetAllOptionsComponents(false);            
-            //Component Index
-            int compIndex = 1;
 
             // Only components still in None or NotStarted status become Failed. Components that
             // already finished or failed keep their status.
@@ -234,9 +232,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                             //Update the treevie node status..Failed/Not Completed
                             UpdateTreeViewNodeStatus(tvNodeList[0],status);
                         }
-
-                        // compIndex counts the components but is never read.
-                        ++compIndex;
                 });
         }        
         #endregion
