@@ -239,7 +239,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> compXmlNodeList = xmlTvDownload.Model.GetAllOptionsComponents(false);
-            int compIndex = 1;
             compXmlNodeList.ToList().ForEach(
                 compXmlNode =>
                 {
@@ -255,7 +254,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         XmlTreeModelNodeStatusTypes changedTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                         UpdateTreeViewNodeStatus(tvNodes[0], changedTreeNodeStatus);
                     }
-                    compIndex++;
                 }
             );
         }
