@@ -173,8 +173,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> xmlNodes = xmlTvInstallation.Model.GetAllOptionsComponents(false);
-            // compIndex is counted up but not read.
-            int compIndex = 1;
             xmlNodes.ToList().ForEach(compXmlNode =>
                 {
                     if (compXmlNode.Status == XmlTreeModelNodeStatusTypes.None || (-1 == (int)compXmlNode.Status))
@@ -186,7 +184,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         XmlTreeModelNodeStatusTypes xmlTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                         UpdateTreeViewNodeStatus(tvNodes[0], xmlTreeNodeStatus);
                     }
-                    compIndex++;
                 });
 
         }
