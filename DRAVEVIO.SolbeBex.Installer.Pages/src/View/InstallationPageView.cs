@@ -175,7 +175,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             IList<IXmlTreeModelNode> xmlNodes = xmlTvInstallation.Model.GetAllOptionsComponents(false);
             xmlNodes.ToList().ForEach(compXmlNode =>
                 {
-                    if (compXmlNode.Status == XmlTreeModelNodeStatusTypes.None || (-1 == (int)compXmlNode.Status))
+                    if (compXmlNode.Status == XmlTreeModelNodeStatusTypes.None || (XmlTreeModelNodeStatusTypes.None == compXmlNode.Status))
                     {
                         TreeNode[] tvNodes = xmlTvInstallation.FindTreeViewNode(compXmlNode);
                         // Each model node has to map to exactly one tree node; tvNodes[0] below
