@@ -446,12 +446,12 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// <returns></returns>
         private double ConvertBytesToMegaBytes(string strSize)
         {
-            long intSize = 0;
-            long.TryParse(strSize, out intSize);
+            long sizeInBytes = 0;
+            long.TryParse(strSize, out sizeInBytes);
 
             // Divides by 1024 twice, so 1048576 bytes gives 1.0 MB. Text that is not a number, or
             // is empty, yields 0. The float math keeps only about 7 significant digits.
-            return(intSize != 0) ? intSize / 1024f / 1024f : 0;
+            return(sizeInBytes != 0) ? sizeInBytes / 1024f / 1024f : 0;
         }
 
         /// <summary>
