@@ -685,10 +685,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                         continue;
                     }
 
-                    // This local is never read. The switch below reads the interface property
-                    // instead.
-                    OptionPreselectionEnumType optionPreSelection = (item as OptionXmlTreeModelNode).OptionPreSelectionType;
-
                     switch (item.OptionPreSelectionType)
                     {
                         case OptionPreselectionEnumType.PreselectedOptional:
@@ -1322,17 +1318,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Controller
                     }
                 }
 
-                string downloadCompPackageName = string.Empty;
-                string downloadCompPackageLink = string.Empty;
-
                 //// Get all components from option set 
                 optionInfo.GetComponents().ToList().ForEach(
 
                     delegate(IInstallerComponent component)
                     {
-                        downloadCompPackageName = string.IsNullOrEmpty(component.DownloadComponentName) ? string.Empty : component.DownloadComponentName;
-                        downloadCompPackageLink = string.IsNullOrEmpty(component.DownloadComponentLink) ? string.Empty : component.DownloadComponentLink;
-
                         IXmlTreeModelNode componentXmlNode = new CompXmlTreeModelNode()
                         {
                             ID = component.Id,

@@ -172,8 +172,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
             {
                
                     GetComponentsTreeModelForDownload();
-                    IList<IXmlTreeModelNode> downloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
-                    DownloadCompXmlModelNodeList = downloadCompXmlModelNodeList;
+                    DownloadCompXmlModelNodeList = DownloadXmlTvModel.GetAllOptionsComponents(false);
                
                  // The cancellation source is passed only as the task's state object, and the
                  // lambda ignores it. Cancellation reaches the download loop because
@@ -224,9 +223,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.Model
                 // the earlier page left.
                 Common.PagesUtility.SetAllNodeStatusToNone(XmlTvModel);
 
-                IList<IXmlTreeModelNode> xmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
-
-                CompXmlModelNodeList = xmlModelNodeList;
+                CompXmlModelNodeList = XmlTvModel.GetAllOptionsComponents(false);
             }
 
             // Interactive mode uninstalls on a BackgroundWorker that supports progress and

@@ -337,9 +337,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 System.Version sourceFileVersion;
                 System.Version targetFileVersion;
-                bool isSourceFileVrsnValid = System.Version.TryParse ( sourceFileDocument.ReleasedVersion, out sourceFileVersion );
-                bool isTargetFileVrsnValid = System.Version.TryParse ( targetFileDocument.ReleasedVersion, out targetFileVersion );
-                if ( isSourceFileVrsnValid && isTargetFileVrsnValid )
+                bool isSourceFileVersionValid = System.Version.TryParse ( sourceFileDocument.ReleasedVersion, out sourceFileVersion );
+                bool isTargetFileVersionValid = System.Version.TryParse ( targetFileDocument.ReleasedVersion, out targetFileVersion );
+                if ( isSourceFileVersionValid && isTargetFileVersionValid )
                 {
                     if ( targetFileVersion == null || targetFileVersion.CompareTo(sourceFileVersion) < 0 )
                     {
@@ -430,19 +430,19 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// </summary>
         private bool CheckRunningProcessForCodesys ()
         {
-            var isCodesyProcessRunning = false;
-            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            var isInstanceRunning = false;
+            Utility.ShowMsgIfCodeSysInstanceRunning ( Resources.AB_Codesys_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            Utility.ShowMsgIfGatewayInstanceRunning ( Resources.AB_Gateway_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
-            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isCodesyProcessRunning );
-            if ( isCodesyProcessRunning )
+            Utility.ShowMsgIfOPCConfigInstanceRunning( Resources.AB_OPCConfig_Running_Message, out isInstanceRunning );
+            if ( isInstanceRunning )
             {
                 return true;
             }
@@ -925,17 +925,17 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                                 // platform registry values are still written.
                                 if ( IsInstallationAfterUninstallAll == true || component.CompInstallStatus != InstallStatus.InstallationSuccess ) 
                                 {
-                                    bool isCommonComponent = false;
+                                    bool closeInstall = false;
                                     // These two components are checked for running processes only
                                     // when the DriveApplicationBuilder-specific action is on. If
                                     // any checked process is found, the component fails without an
                                     // install attempt.
                                     if ( InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && ( component.Id == new Guid ( InstallerUtilities.CodesysCompId ) || component.Id == new Guid ( InstallerUtilities.GatewayDriverCompId ) ) )
                                     {
-                                        isCommonComponent = CheckRunningProcessForCodesys();
+                                        closeInstall = CheckRunningProcessForCodesys();
                                     }
 
-                                    if ( !isCommonComponent )
+                                    if ( !closeInstall )
                                     {
                                         // Running package-manager instances are shut down before
                                         // the package-manager component is replaced. All instances

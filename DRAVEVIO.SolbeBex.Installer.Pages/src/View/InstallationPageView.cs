@@ -93,11 +93,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallation || model.WzdWorkflowType == WizardWorkflowTypes.OfflineInstallationForAdditionalTools ||
                         model.WzdWorkflowType == WizardWorkflowTypes.UnInstallation)
                 {
-                    AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel));
                     // The "as" cast yields null if the previous page is not that model, and the
                     // next line would then throw; LoadUIData is called inside the Load handler's
                     // catch.
-                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = tempPageModel as DownloadIntegrityExtractModel;
+                    DownloadIntegrityExtractModel downloadIntegrityExtractModel = model.FindPreviousPageModel(typeof(DownloadIntegrityExtractModel)) as DownloadIntegrityExtractModel;
                     string optionXmlRawData = downloadIntegrityExtractModel.OutputXmlData;
 
                     model.IsSetupReqRestartOnFinish = downloadIntegrityExtractModel.IsSetupReqRestartOnFinish;
@@ -108,8 +107,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                 }
                 else if (model.WzdWorkflowType == WizardWorkflowTypes.None || model.WzdWorkflowType == WizardWorkflowTypes.DownloadOffline)
                 {
-                    AbstractPageModel tempPageModel = model.FindPreviousPageModel(typeof(OptionsPageModel));
-                    OptionsPageModel optModel = (OptionsPageModel)tempPageModel;
+                    OptionsPageModel optModel = (OptionsPageModel)model.FindPreviousPageModel(typeof(OptionsPageModel));
                     int currentSetIndexId = optModel.SelectedOptionSetIndex;
                     // SelectedOptionSetIndex has to be a valid index into CurrentOptionSetXmlInfo.
                     string currentOptionSetXmlInfo = optModel.CurrentOptionSetXmlInfo[currentSetIndexId].Tag.ToString();
@@ -175,11 +173,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> xmlNodes = xmlTvInstallation.Model.GetAllOptionsComponents(false);
-            // compIndex is counted up but not read.
-            int compIndex = 1;
             xmlNodes.ToList().ForEach(compXmlNode =>
                 {
-                    if (compXmlNode.Status == XmlTreeModelNodeStatusTypes.None || (-1 == (int)compXmlNode.Status))
+                    if (compXmlNode.Status == XmlTreeModelNodeStatusTypes.None || (XmlTreeModelNodeStatusTypes.None == compXmlNode.Status))
                     {
                         TreeNode[] tvNodes = xmlTvInstallation.FindTreeViewNode(compXmlNode);
                         // Each model node has to map to exactly one tree node; tvNodes[0] below
@@ -188,7 +184,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                         XmlTreeModelNodeStatusTypes xmlTreeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                         UpdateTreeViewNodeStatus(tvNodes[0], xmlTreeNodeStatus);
                     }
-                    compIndex++;
                 });
 
         }

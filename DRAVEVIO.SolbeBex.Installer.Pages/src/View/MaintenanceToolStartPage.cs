@@ -145,7 +145,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             // load.
             if (model.InstalledCompListInfo != null && model.InstalledCompListInfo.Count > 0)
                 model.InstalledCompListInfo.Clear();
-            IComponentInstallData abim = null;
+            IComponentInstallData installationManagerComponent = null;
             lvPackageData.Items.Clear();
             int count = 0;
 
@@ -153,10 +153,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             {
                 // Read on every iteration. Components with a null or empty product key are always
                 // listed.
-                string keyABIM = Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
-                if (objCompInstallData.CompInstalledProductKey != null && objCompInstallData.CompInstalledProductKey != string.Empty && objCompInstallData.CompInstalledProductKey == keyABIM)
+                string installationManagerProductKey = Utility.GetValueFromAppSettings(Constants.ConfigKey_ImProductKey);
+                if (objCompInstallData.CompInstalledProductKey != null && objCompInstallData.CompInstalledProductKey != string.Empty && objCompInstallData.CompInstalledProductKey == installationManagerProductKey)
                 {
-                    abim = objCompInstallData;
+                    installationManagerComponent = objCompInstallData;
                 }
                 else
                 {
@@ -193,13 +193,13 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
             }
             else
             {
-                if (abim != null)
+                if (installationManagerComponent != null)
                 {
                     // Removed after the loop because changing the collection while its Keys are
                     // being enumerated would throw. The component whose product key matches the
                     // configured key is never listed and is dropped from the collection only when
                     // other components exist.
-                    model.CompInstalledCollection.Remove(abim);
+                    model.CompInstalledCollection.Remove(installationManagerComponent);
                 }
             }
         }
@@ -322,7 +322,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
                     Log.Detailed.LogInformation("Package scope path is {0}.", InstallerDataMgr.Instance.PackageScopePath);
 
                     Log.Detailed.LogInformation("Extracting the package {0}.", browsePackageDlg.FileName);
-                    CancellationTokenSource token = new CancellationTokenSource();
                     CancellationTokenSource cts = new CancellationTokenSource();
                     //This is to capture the Result.                  
                     bool okToProceed = false;
