@@ -19,7 +19,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         /// Counts internal restarts after a short download; it is per instance and never reset, so
         /// later calls on the same instance get fewer retries.
         /// </summary>
-        private int startFrmFailedChances;
+        private int retryCount;
 
         public HttpDownloader(string fileDownloadLink, string fileDownloadScope)
         {
@@ -172,10 +172,10 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 {
                     // Below is a workaround - Because of some anomalities some times  FileDownloadedSize will be less than the actual size of the file 
                     // Also below logic has been written in this fashion because of the limitation with the existing download manager of resuming failed downloads manually on failure
-                    if (this.startFrmFailedChances <= 3)
+                    if (this.retryCount <= 3)
                     {
-                        this.startFrmFailedChances++;
-                        Log.Detailed.LogInformation($"internal retry handling #{startFrmFailedChances}, calling Download() ");
+                        this.retryCount++;
+                        Log.Detailed.LogInformation($"internal retry handling #{retryCount}, calling Download() ");
                         Download(e, downloadBgModel, downloadedFileHashKey);
                     }
                     else

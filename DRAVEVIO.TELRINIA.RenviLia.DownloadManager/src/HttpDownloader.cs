@@ -12,7 +12,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
         #region [Data members]
 
         private uint uCurrentSize;
-        private int startFrmFailedChances = 0;
+        private int retryCount = 0;
         private uint lengthDownloaded = 0;
         private long startRange;
         private long endRange;
@@ -172,9 +172,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
 
                 if (this.FileInfoData.FileDownloadedSize != 0 && this.FileInfoData.FileActualSize != 0 && this.FileInfoData.FileDownloadedSize < this.FileInfoData.FileActualSize)
                 {
-                    if (this.startFrmFailedChances <= 3)
+                    if (this.retryCount <= 3)
                     {
-                        this.startFrmFailedChances++;
+                        this.retryCount++;
                         this.Download(e, downloadBgModel, byteUsername, byteUserPwd, downloadedFileHashKey);
                         return;
                     }

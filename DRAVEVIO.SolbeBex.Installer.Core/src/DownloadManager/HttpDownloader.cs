@@ -21,7 +21,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
         /// Counts recursive retries for a short download; it is kept on the instance and never
         /// reset, so the limit spans every Download call on this object.
         /// </summary>
-        int startFrmFailedChances = 0; // Retry counter
+        int retryCount = 0; // Retry counter
         public HttpDownloader(string fileDownloadLink, string fileDownloadScope)
         {
             this.FileDownloadLink = fileDownloadLink;
@@ -180,11 +180,11 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 {
                     // Since the counter starts at 0 and the test is <= 3, up to four retries run
                     // before the download is called invalid.
-                    if (startFrmFailedChances <= 3)
+                    if (retryCount <= 3)
                     {
                         
-                        startFrmFailedChances += 1;
-                        Log.Detailed.LogInformation(string.Format("internal retry handling #{0}, calling Download() ", startFrmFailedChances));
+                        retryCount += 1;
+                        Log.Detailed.LogInformation(string.Format("internal retry handling #{0}, calling Download() ", retryCount));
 
                         // Recursion resumes from FileDownloadedSize, which already counts the
                         // bytes just read.
@@ -283,7 +283,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 {
                     Utility.DeleteFileWithRetry(strFilePath, false);
                     FileInfoData.FileDownloadedSize = 0;
-                    // This restart does not touch startFrmFailedChances, so it is not limited by
+                    // This restart does not touch retryCount, so it is not limited by
                     // the retry counter.
                     Download(e, downloadBgModel, downloadedFileHashKey);
                     return;

@@ -20,7 +20,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
         /// is never reset. Values 0 to 3 still retry, so there are at most four retries (five
         /// attempts) before InvalidDownload is reported.
         /// </summary>
-        private int startFrmFailedChances = 0;
+        private int retryCount = 0;
 
         #region Constructors
         public HttpDownloader(string fileDownloadLink, string fileDownloadScope)
@@ -171,7 +171,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                 }
                 else if ((FileInfoData.FileDownloadedSize != 0) && (FileInfoData.FileActualSize != 0) && FileInfoData.FileDownloadedSize < FileInfoData.FileActualSize)
                 {
-                    if (startFrmFailedChances > 3)
+                    if (retryCount > 3)
                     {
                         FileDownloadStatus = DownloadStatus.InvalidDownload;
                         string sMessage = string.Format("Download Failed. The downloaded size of the file {0} is {1} but the actual size of the file {2} is {3}", strFileName, FileInfoData.FileDownloadedSize, strFileName, FileInfoData.FileActualSize);
@@ -179,8 +179,8 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     }
                     else
                     {
-                        startFrmFailedChances++;
-                        Log.Detailed.LogInformation(string.Format("internal retry handling #{0}, calling Download() ", startFrmFailedChances));
+                        retryCount++;
+                        Log.Detailed.LogInformation(string.Format("internal retry handling #{0}, calling Download() ", retryCount));
                         // The retry resumes from the current file length, because it is still
                         // smaller than the server size.
                         Download(e, downloadBgModel, downloadedFileHashKey);
