@@ -62,7 +62,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
         /// <summary>
         /// This variable holds the instance of IVersionChecker1
         /// </summary>
-        private IVersionChecker1 installerVersnChkInstance = null;
+        private IVersionChecker1 installerVersionChkrInstance = null;
 
         /// <summary>
         /// Variable to hold the Option description scope.
@@ -192,7 +192,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
         /// <summary>
         /// Gets whether the installed packages xml was updated for the current profile.
         /// </summary>
-        public bool IsPackagesXmlUpdatedWhenABLaucnhed
+        public bool IsPackagesXmlUpdatedWhenABLaunched
         {
             // Stays false until UpdateCodesysInstalledPackagesToXml succeeds.
             get;
@@ -231,11 +231,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
             get
             {
                 // The checker is created on first use and reused afterwards.
-                if (installerVersnChkInstance == null)
+                if (installerVersionChkrInstance == null)
                 {
-                    installerVersnChkInstance = new InstallerVersionChecker();
+                    installerVersionChkrInstance = new InstallerVersionChecker();
                 }
-                return installerVersnChkInstance;
+                return installerVersionChkrInstance;
             }
         }
 
@@ -285,13 +285,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core
                 int result = CodesysPackageComponentDocument.GetInstalledCodesysPackagesForProfile(PROFILE_TO_GET_INSTALLED_PACKAGES);
                 // Only a zero result marks the packages xml as updated; any other return code
                 // leaves the flag false without logging.
-                IsPackagesXmlUpdatedWhenABLaucnhed = result == 0;
+                IsPackagesXmlUpdatedWhenABLaunched = result == 0;
             }
             catch
             {
                 // The failure is logged and swallowed, so callers learn of it only through
-                // IsPackagesXmlUpdatedWhenABLaucnhed.
-                IsPackagesXmlUpdatedWhenABLaucnhed = false;
+                // IsPackagesXmlUpdatedWhenABLaunched.
+                IsPackagesXmlUpdatedWhenABLaunched = false;
                 Log.Detailed.LogInformation(@"InstalledPackages xml is failed to update when {0} is launched.", InstallerProductResources.ToolName);
             }
         }

@@ -120,7 +120,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
         public IList<IComponentInstallData> InstalledComponentsList { get; set; }
         public InstallStatus InstallationStatus { get; set; }
 
-        public bool IsPackagesXmlUpdatedWhenABLaucnhed { get; private set; }
+        public bool IsPackagesXmlUpdatedWhenABLaunched { get; private set; }
 
         public static readonly string PROFILE_TO_GET_INSTALLED_PACKAGES = "Automation Builder 1.2";
 
@@ -191,11 +191,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core
             {
                 int result = CodesysPackageComponentDocument.GetInstalledCodesysPackagesForProfile(PROFILE_TO_GET_INSTALLED_PACKAGES);
                 // Only a return code of 0 counts as success. Any other code leaves the flag false.
-                IsPackagesXmlUpdatedWhenABLaucnhed = result == 0;
+                IsPackagesXmlUpdatedWhenABLaunched = result == 0;
             }
             catch
             {
-                IsPackagesXmlUpdatedWhenABLaucnhed = false;
+                IsPackagesXmlUpdatedWhenABLaunched = false;
                 Log.Detailed.LogInformation("InstalledPackages xml is failed to update when {0} is launched.", InstallerProductResources.ToolName);
             }
         }

@@ -19,7 +19,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
             versionChkr = ABVersionChecker.Instance;
             // The package data is refreshed once per run: only for the drive application builder
             // action, and only while the flag says it was not yet updated at launch.
-            if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && !InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaucnhed)
+            if (InstallerDataMgr.Instance.DriveApplicationBuilderSpecificAction && !InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaunched)
             {
                 CallPackageManagerToUpdateCodesysCompData(InstallerDataMgr.PROFILE_TO_GET_INSTALLED_PACKAGES);
             }

@@ -20,7 +20,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.Model
       this.versionChkr = ABVersionChecker.Instance;
       // The refresh is skipped unless the suite-specific action is on and the packages XML was not
       // already refreshed at launch, avoiding a second run.
-      if (!InstallerDataMgr.Instance.AutomationBuilderSpecificAction || InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaucnhed)
+      if (!InstallerDataMgr.Instance.AutomationBuilderSpecificAction || InstallerDataMgr.Instance.IsPackagesXmlUpdatedWhenABLaunched)
         return;
       this.CallPackageManagerToUpdateCodesysCompData(InstallerDataMgr.PROFILE_TO_GET_INSTALLED_PACKAGES);
     }
