@@ -2002,8 +2002,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
         private string ResolveDynamicProductKey(string pathAndKeyString)
         {
             string dynamicProductKey;
-            string[] paths = pathAndKeyString.Split(';');
-            if (paths.Count() < 2)
+            string[] registryPathAndSubKey = pathAndKeyString.Split(';');
+            if (registryPathAndSubKey.Count() < 2)
             {
                 return string.Empty;
             }
@@ -2012,19 +2012,19 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 if (Environment.Is64BitOperatingSystem)
                 {
 
-                    Log.Detailed.LogInformation("{0}{1} in SOFTWARE\\Wow6432Node\\{2}", LogMsgSearchInRegKey, paths[1].Trim().Trim('#'), paths[0].Trim().Trim('#'));
+                    Log.Detailed.LogInformation("{0}{1} in SOFTWARE\\Wow6432Node\\{2}", LogMsgSearchInRegKey, registryPathAndSubKey[1].Trim().Trim('#'), registryPathAndSubKey[0].Trim().Trim('#'));
                     // The product key text is "#path;#valueName". Example:
                     // "#Vendor\App;#ProductCode" reads value ProductCode under
                     // HKLM\SOFTWARE\Wow6432Node\Vendor\App. Fewer than two parts gives an empty
                     // key.
-                    dynamicProductKey = GetRegValues(Path.Combine("SOFTWARE", "Wow6432Node", paths[0].Trim().Trim('#')), paths[1].Trim().Trim('#'));
+                    dynamicProductKey = GetRegValues(Path.Combine("SOFTWARE", "Wow6432Node", registryPathAndSubKey[0].Trim().Trim('#')), registryPathAndSubKey[1].Trim().Trim('#'));
                 }
                 else
                 {
-                    Log.Detailed.LogInformation("{0}{1} in SOFTWARE\\{2}", LogMsgSearchInRegKey, paths[1].Trim().Trim('#'), paths[0].Trim().Trim('#'));
+                    Log.Detailed.LogInformation("{0}{1} in SOFTWARE\\{2}", LogMsgSearchInRegKey, registryPathAndSubKey[1].Trim().Trim('#'), registryPathAndSubKey[0].Trim().Trim('#'));
                     // On a 32-bit OS the value is read from SOFTWARE\<path> instead of the
                     // Wow6432Node view.
-                    dynamicProductKey = GetRegValues(Path.Combine("SOFTWARE", paths[0].Trim().Trim('#')), paths[1].Trim().Trim('#'));
+                    dynamicProductKey = GetRegValues(Path.Combine("SOFTWARE", registryPathAndSubKey[0].Trim().Trim('#')), registryPathAndSubKey[1].Trim().Trim('#'));
                 }
                 return dynamicProductKey;
             }
