@@ -343,15 +343,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <summary>
         /// This function finds the location where an installed product is installed
         /// </summary>
-        /// <param name="sbProductCode">product code of the product</param>
+        /// <param name="productCode">product code of the product</param>
         /// <returns>
         /// The path of the installed product 
         /// </returns>
-        public static string GetInstallationFolderPath(string sbProductCode)
+        public static string GetInstallationFolderPath(string productCode)
         {
             // The product code is only used to get a readable name for the log. An unknown code
             // gives a default pair with a null Value.
-            KeyValuePair<string, string> pair = KNOWN_PRODUCTKEYS.FirstOrDefault(x => x.Key == sbProductCode);
+            KeyValuePair<string, string> pair = KNOWN_PRODUCTKEYS.FirstOrDefault(x => x.Key == productCode);
             string productDescription = (pair.Value == null) ? "Unknown" : pair.Value;
 
             // The size is passed by ref. MSI writes back the length it needs when the buffer is
@@ -360,7 +360,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             StringBuilder sbReturnBuffer = new StringBuilder(requiredBufferSize);
 
             sbReturnBuffer.Clear();
-            NativeMethods.MSI_ERROR result = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", sbReturnBuffer, ref requiredBufferSize);
+            NativeMethods.MSI_ERROR result = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), "InstallLocation", sbReturnBuffer, ref requiredBufferSize);
 
             if (result == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
             {
@@ -374,7 +374,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 requiredBufferSize = requiredBufferSize * 2; //double the buffer size
                 sbReturnBuffer.Capacity = requiredBufferSize;
                 //now call the function with the proper buffer size
-                result = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", sbReturnBuffer, ref requiredBufferSize);
+                result = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), "InstallLocation", sbReturnBuffer, ref requiredBufferSize);
                 if (result == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
                 {
                     //installation location obtained from local machine
@@ -384,9 +384,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
             else
             {
                 if (result == NativeMethods.MSI_ERROR.ERROR_UNKNOWN_PRODUCT)
-                    Log.Detailed.LogInformation("Product '" + productDescription + "' with Product ID: " + sbProductCode + " is not installed");
+                    Log.Detailed.LogInformation("Product '" + productDescription + "' with Product ID: " + productCode + " is not installed");
                 else
-                    Log.Detailed.LogInformation("Failed to get the installation folder path for Product '" + productDescription + "' ID: " + sbProductCode);
+                    Log.Detailed.LogInformation("Failed to get the installation folder path for Product '" + productDescription + "' ID: " + productCode);
             }
 
             // Also reached when the second, larger call still fails. No error is logged for that

@@ -39,9 +39,9 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
         /// <summary>
         /// Get install folder of products.
         /// </summary>
-        /// <param name="sbProductCode">Product code.</param>
+        /// <param name="productCode">Product code.</param>
         /// <returns>Installation folder path.</returns>
-        public static string GetInstallationFolderPath(string sbProductCode)
+        public static string GetInstallationFolderPath(string productCode)
         {
             // MaxProductMessageLength
 
@@ -55,7 +55,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
 
 
             // execute the function
-            status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
+            status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(productCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
 
             // check result
             if (status == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
@@ -74,7 +74,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                 installLocation.Capacity = maxProductMessageLength;
 
                 // execute the function
-                status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
+                status = (NativeMethods.MSI_ERROR)(NativeMethods.MsiGetProductInfo(productCode.ToString(), "InstallLocation", installLocation, ref maxProductMessageLength));
 
                 // check result
                 if (status == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
@@ -93,10 +93,10 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
                 // Windows Installer does not know this product code, so the uninstall entry in the
                 // registry is tried. That lookup returns an empty string, never null, when nothing
                 // is found.
-                string strValue = InstallerUtilities.GetProductInstallLocationByRegistry(sbProductCode);
+                string strValue = InstallerUtilities.GetProductInstallLocationByRegistry(productCode);
                 if (String.IsNullOrEmpty(strValue))
                 {
-                    ErrorBase.WriteToLog(string.Format("Product of Product ID: {0} might not be installed.", sbProductCode), TraceEventType.Information);
+                    ErrorBase.WriteToLog(string.Format("Product of Product ID: {0} might not be installed.", productCode), TraceEventType.Information);
                     return null;
                 }
                 else
@@ -107,7 +107,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker.Utilities
             else
             {
                 // Any other status ends here with null, and the registry is not consulted.
-                ErrorBase.WriteToLog(string.Format("Failed to get the installation folder path for Product ID: {0}", sbProductCode), TraceEventType.Information);
+                ErrorBase.WriteToLog(string.Format("Failed to get the installation folder path for Product ID: {0}", productCode), TraceEventType.Information);
                 return null;
             }
         }

@@ -101,9 +101,9 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <summary>
         /// Gets the installation folder path.
         /// </summary>
-        /// <param name="sbProductCode">The product code.</param>
+        /// <param name="productCode">The product code.</param>
         /// <returns>Installation folder value.</returns>
-        public static string GetInstallationFolderPath(string sbProductCode)
+        public static string GetInstallationFolderPath(string productCode)
         {
             int capacity = 1024;
             StringBuilder sb = new StringBuilder(capacity);
@@ -111,7 +111,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             var ret = NativeMethods.MSI_ERROR.ERROR_SUCCESS;
             // MsiGetProductInfo writes into the builder and sets capacity to the length it needs;
             // the 1024-character buffer covers ordinary install paths.
-            ret = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), INSTALLPATH, sb, ref capacity);
+            ret = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), INSTALLPATH, sb, ref capacity);
             if (ret == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
             {
                 return sb.ToString();
@@ -124,7 +124,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 capacity = capacity * 2;
                 sb.Capacity = capacity;
 
-                ret = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), INSTALLPATH, sb, ref capacity);
+                ret = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), INSTALLPATH, sb, ref capacity);
                 if (ret == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
                 {
                     return sb.ToString();
@@ -139,7 +139,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 // The product is not known to the installer service, so the uninstall entry in the
                 // registry is read instead. An empty string from that lookup becomes null, so
                 // callers only ever see null for "not found".
-                string strLocation = GetProductInstallLocationByRegistry(sbProductCode);
+                string strLocation = GetProductInstallLocationByRegistry(productCode);
 
                 if (string.IsNullOrEmpty(strLocation))
                 {

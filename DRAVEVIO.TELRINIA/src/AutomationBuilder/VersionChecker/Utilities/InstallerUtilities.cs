@@ -63,7 +63,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
         /// <summary>
         /// Get the installation folder path of the given product
         /// </summary>
-        public static string GetInstallationFolderPath(string sbProductCode)
+        public static string GetInstallationFolderPath(string productCode)
         {
             // Default value
             string installationPath = string.Empty;
@@ -78,7 +78,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             NativeMethods.MSI_ERROR uiReturn = NativeMethods.MSI_ERROR.ERROR_SUCCESS;
 
             // Try to get the installpath information
-            uiReturn = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), INSTALLPATH, returnValue, ref bufferLength);
+            uiReturn = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), INSTALLPATH, returnValue, ref bufferLength);
             if (uiReturn == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
             {
                 installationPath = returnValue.ToString();
@@ -89,7 +89,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
                 // stays an empty string.
                 bufferLength *= 2;
                 returnValue.Capacity = bufferLength;
-                uiReturn = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(sbProductCode.ToString(), INSTALLPATH, returnValue, ref bufferLength);
+                uiReturn = (NativeMethods.MSI_ERROR)NativeMethods.MsiGetProductInfo(productCode.ToString(), INSTALLPATH, returnValue, ref bufferLength);
                 if (uiReturn == NativeMethods.MSI_ERROR.ERROR_SUCCESS)
                 {
                     installationPath = returnValue.ToString();
@@ -97,7 +97,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker.Utilities
             }
             else if (uiReturn == NativeMethods.MSI_ERROR.ERROR_UNKNOWN_PRODUCT)
             {
-                installationPath = GetProductInstallLocationByRegistry(sbProductCode);
+                installationPath = GetProductInstallLocationByRegistry(productCode);
             }
 
             return installationPath;
