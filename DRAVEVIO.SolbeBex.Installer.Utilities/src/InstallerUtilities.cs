@@ -588,7 +588,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// </summary>
         /// <param name="folderToDelete"> folder that needs to be deleted.</param>
         /// <returns></returns>
-        public static Boolean DeleteFoldrs(string folderToDelete)
+        public static Boolean DeleteFolders(string folderToDelete)
         {
 
             try
@@ -658,7 +658,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                         Utility.DeleteFileWithRetry(fileToDeleteFI, true);
                     }
                 }
-                // A missing file counts as success, the same as in DeleteFoldrs.
+                // A missing file counts as success, the same as in DeleteFolders.
                 return true;
             }
             catch

@@ -219,7 +219,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                 {
                     // Each failed deletion sets the status to failure, but the loop continues so
                     // the remaining items are still removed.
-                    if (!InstallerUtilities.DeleteFoldrs(delFolderPath))
+                    if (!InstallerUtilities.DeleteFolders(delFolderPath))
                     {
                         status = InstallStatus.UninstallationFail;
                     }

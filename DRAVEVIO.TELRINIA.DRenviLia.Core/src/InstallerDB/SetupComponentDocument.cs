@@ -399,7 +399,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 {
                     // The routine keeps going after a failure so that every step is attempted. A
                     // single failing step is enough to make the overall result a failure.
-                    if (!InstallerUtilities.DeleteFoldrs(codesysFolder))
+                    if (!InstallerUtilities.DeleteFolders(codesysFolder))
                     {
                         result = InstallStatus.UninstallationFail;
                     }

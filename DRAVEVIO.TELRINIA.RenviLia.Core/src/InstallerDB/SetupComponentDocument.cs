@@ -373,7 +373,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 // Delete the addtional dependencies from CoDeSys (folders)
                 foreach (string folderPath in InstallerUtilities.CodesysfoldersToBedeleted)
                 {
-                    bool folderdeleted = InstallerUtilities.DeleteFoldrs(folderPath);
+                    bool folderdeleted = InstallerUtilities.DeleteFolders(folderPath);
                     if (!folderdeleted)
                         uninstallstatus = InstallStatus.UninstallationFail;
 
