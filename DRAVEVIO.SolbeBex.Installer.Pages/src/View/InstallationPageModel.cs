@@ -320,16 +320,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages.View
         /// released version is lower. For example, 2.0.5 in AppData and 2.1.0 at the source gets a
         /// copy, while equal versions do not. If either version fails to parse, nothing is copied.
         /// </summary>
-        private static void CopyVersionChecker ( string dravevioVersionDescriptionFilePathFromAppData, string dravevioVersion )
+        private static void CopyVersionChecker ( string dravevioVersionDescriptionFilePathFromAppData, string sourceVersionDescriptionFilePath )
         {
             string dravevioVersionDescriptionFilePath;
-            if ( !System.IO.File.Exists ( dravevioVersion ) )
+            if ( !System.IO.File.Exists ( sourceVersionDescriptionFilePath ) )
             {
                 dravevioVersionDescriptionFilePath = InstallerDataMgr.Instance.DABVersionDescriptionFilePath;
             }
             else
             {
-                dravevioVersionDescriptionFilePath = dravevioVersion;
+                dravevioVersionDescriptionFilePath = sourceVersionDescriptionFilePath;
             }
             var sourceFileDocument = new VersionCheckDocument ( dravevioVersionDescriptionFilePath );
             var targetFileDocument = new VersionCheckDocument ( dravevioVersionDescriptionFilePathFromAppData );

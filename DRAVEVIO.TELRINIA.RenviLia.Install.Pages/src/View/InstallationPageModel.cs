@@ -330,9 +330,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         /// when both versions parse and it is older. E.g. source 2.1.0 over destination 2.0.5
         /// copies; equal or newer keeps it.
         /// </summary>
-        private static void CopyVersionChecker(string dravevioVersionDescriptionFilePathFromAppData, string dravevioVersion)
+        private static void CopyVersionChecker(string dravevioVersionDescriptionFilePathFromAppData, string sourceVersionDescriptionFilePath)
         {
-            string sourcePath = File.Exists(dravevioVersion) ? dravevioVersion : InstallerDataMgr.Instance.ABVersionDescriptionFilePath;
+            string sourcePath = File.Exists(sourceVersionDescriptionFilePath) ? sourceVersionDescriptionFilePath : InstallerDataMgr.Instance.ABVersionDescriptionFilePath;
             VersionCheckDocument sourceVersionCheckDoc = new VersionCheckDocument(sourcePath);
             VersionCheckDocument destinationVersionCheckDoc = new VersionCheckDocument(dravevioVersionDescriptionFilePathFromAppData);
 
