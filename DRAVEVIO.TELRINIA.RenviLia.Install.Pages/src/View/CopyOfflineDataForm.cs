@@ -262,18 +262,18 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
             FileInfo[] files = dir.GetFiles();
             foreach (FileInfo file in files)
             {
-                string temppath = Path.Combine(destDirName, file.Name);
-                Utility.CopyFileWithRetry(file.FullName, temppath, true);
+                string destFileName = Path.Combine(destDirName, file.Name);
+                Utility.CopyFileWithRetry(file.FullName, destFileName, true);
             }
 
             if (copySubDirs)
             {
-                foreach (DirectoryInfo subdir in dir.GetDirectories())
+                foreach (DirectoryInfo subDirectory in dir.GetDirectories())
                 {
-                    string destinationPath = Path.Combine(destDirName, subdir.Name);
+                    string destinationPath = Path.Combine(destDirName, subDirectory.Name);
                     // The flag is passed down unchanged, so recursion goes as deep as the source
                     // tree.
-                    CopyDirectories(subdir.FullName, destinationPath, copySubDirs);
+                    CopyDirectories(subDirectory.FullName, destinationPath, copySubDirs);
                 }
             }
         }
