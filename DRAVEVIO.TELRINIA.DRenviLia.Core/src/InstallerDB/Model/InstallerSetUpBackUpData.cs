@@ -152,10 +152,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
             foreach (FileInfo file in files)
             {
                 // Create the path to the new copy of the file.
-                string temppath = Path.Combine(destDirName, file.Name);
+                string destFileName = Path.Combine(destDirName, file.Name);
 
                 // The false flag is passed on to the retry helper.
-                Utility.CopyFileWithRetry(file.FullName, temppath,false);
+                Utility.CopyFileWithRetry(file.FullName, destFileName,false);
             }
 
             // If copySubDirs is true, copy the subdirectories.
@@ -165,10 +165,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB.Model
                 foreach (DirectoryInfo subdir in dirs)
                 {
                     // Create the subdirectory.
-                    string temppath = Path.Combine(destDirName, subdir.Name);
+                    string subDirDestPath = Path.Combine(destDirName, subdir.Name);
 
                     // Copy the subdirectories.
-                    CopySetUpData(subdir.FullName, temppath, copySubDirs);
+                    CopySetUpData(subdir.FullName, subDirDestPath, copySubDirs);
                 }
             }
         }
