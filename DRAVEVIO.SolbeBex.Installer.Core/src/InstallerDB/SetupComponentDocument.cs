@@ -838,9 +838,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     strb.Append("...Installing tool '" + _componentXml.Setup_InstallCheck.Tool.Name + "', ProductKey: '" + _componentXml.Setup_InstallCheck.Tool.ProductKey + "', Version: '" + _componentXml.Setup_InstallCheck.Tool.Version + "'");
                 }
                 Log.Detailed.LogInformation(strb.ToString());
-                bool isRunning = false;
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isRunning);
-                if (isRunning)
+                bool isUserAbortedCurrentInstallation = false;
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current uninstallation.");
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
@@ -1220,9 +1220,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                     return InstallStatus.UninstallationSuccess;
                 }
 
-                bool isRunning = false;
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isRunning);
-                if (isRunning)
+                bool isUserAbortedCurrentInstallation = false;
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Properties.Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), out isUserAbortedCurrentInstallation);
+                if (isUserAbortedCurrentInstallation)
                 {
                     WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current uninstallation.");
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
