@@ -556,10 +556,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                 // retry skips it.
                 if (_isReLaunchedinUiMode == false)
                 {
-                    bool isAbortInstall = false;
-                    Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isAbortInstall);
+                    bool isUserAbortedCurrentInstallation = false;
+                    Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrentInstallation);
 
-                    if (isAbortInstall)
+                    if (isUserAbortedCurrentInstallation)
                     {
                         this.WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current uninstallation.");
                         Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
@@ -978,10 +978,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     return InstallStatus.UninstallationSuccess;
                 }
 
-                bool isAbortInstall = false;
-                Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isAbortInstall);
+                bool isUserAbortedCurrentInstallation = false;
+                Utility.ShowMsgIfInstanceIsRunning(string.Format(Resource.App_Running_Msg, Utility.GetValueFromAppSettings(Constants.ConfigKey_ApplicationName)), ref isUserAbortedCurrentInstallation);
 
-                if (isAbortInstall)
+                if (isUserAbortedCurrentInstallation)
                 {
                     this.WriteStatusMessage(StatusMessageResult.Fail, "User aborted the current uninstallation.");
                     Log.Detailed.LogCriticalWithoutException(Environment.NewLine + "User aborted the current installation. Failed Uninstalling component!");
