@@ -876,11 +876,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
         {
 
             InstallStatus retStatus = InstallStatus.Unknown;
-            DirectoryInfo rollBackdir = null;
+            DirectoryInfo rollbackDir = null;
             // Temporary folder that is always removed in the finally block, whether the uninstall
             // succeeds or fails.
-            DirectoryInfo BackupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
-            BackupDir.Create();
+            DirectoryInfo backupDir = new DirectoryInfo(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            backupDir.Create();
             DriveApplicationBuilder.VersionChecker.IComponentResult installedInfo = this.versionChecker.CheckIfComponentInstalled(this.componentXml.General.ID, componentXml.General.Version, DRenviLia.Core.InstallerDataMgr.Instance.DABVersionDescriptionFilePath, false);
             if (installedInfo != null && installedInfo.CompInstallStatus == DriveApplicationBuilder.VersionChecker.ComponentInstalledStatus.NotInstalled)
             {
@@ -927,12 +927,12 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 Log.Detailed.HandleException(ex, true);
                 retStatus = InstallStatus.UninstallationFail;
-                CopyDirectories(BackupDir, rollBackdir);
+                CopyDirectories(backupDir, rollbackDir);
                 return retStatus;
             }
             finally
             {
-                DRenviLiaUtility.Utility.DeleteDirectoryAndFilesWithRetry(BackupDir, false);
+                DRenviLiaUtility.Utility.DeleteDirectoryAndFilesWithRetry(backupDir, false);
             }
         }
 
