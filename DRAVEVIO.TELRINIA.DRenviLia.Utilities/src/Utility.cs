@@ -316,7 +316,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         /// <returns>List of Domain Names</returns>
         public static List<string> GetConfigSection(string sectionName)
         {
-            List<string> domainList = new List<string>();
+            List<string> sectionValues = new List<string>();
             // Get the object of ConfigurationSettings using the configuration manager
             NameValueCollection configSettings = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
             if (configSettings != null)
@@ -326,10 +326,10 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 // gives an empty list.
                 foreach (string key in configSettings)
                 {
-                    domainList.Add(configSettings[key]);
+                    sectionValues.Add(configSettings[key]);
                 }
             }
-            return domainList;
+            return sectionValues;
         }
 
         /// <summary>

@@ -303,7 +303,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static List<String> GetConfigSection(String sectionName)
         {
-            List<String> listOfNames = new List<string>();
+            List<String> sectionValues = new List<string>();
             NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
             if (section != null)
             {
@@ -312,11 +312,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // each key, in config order.
                 foreach (String item in section)
                 {
-                    listOfNames.Add(section[item]);
+                    sectionValues.Add(section[item]);
                 }
             }
 
-            return listOfNames;
+            return sectionValues;
         }
 
         /// <summary>Gets the application name with out product settings.</summary>
