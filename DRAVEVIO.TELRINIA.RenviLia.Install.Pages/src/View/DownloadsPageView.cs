@@ -167,7 +167,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> compNodeslist = xmlTvDownload.Model.FindAllXmlTreeModelNodes(typeof(CompXmlTreeModelNode));
-            int compIndex = 1;
             compNodeslist.ToList<IXmlTreeModelNode>().ForEach(compXmlNode =>
             {
                 // Only components that have not started or have no status become Aborted. Finished
@@ -183,7 +182,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     XmlTreeModelNodeStatusTypes treeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                     UpdateTreeViewNodeStatus(tvNodes[0], treeNodeStatus);
                 }
-                compIndex++;
             });
         }
 

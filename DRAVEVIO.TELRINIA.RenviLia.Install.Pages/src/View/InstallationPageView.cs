@@ -331,7 +331,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         {
             IList<IXmlTreeModelNode> nodeList = this.xmlTvInstallation.Model.GetAllOptionsComponents(false);
 
-            int Id = 1;
             bool isAborted = false;
 
             foreach (IXmlTreeModelNode node in nodeList)
@@ -354,7 +353,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB.IInstallerComponent compDescObj = this._controller.GetComponentDescription(node);
                     PagesUtility.UpdateComponentStatus(compDescObj, "IA");
                 }
-                Id++;
             }
             // The overall status becomes "Aborted" only if at least one node was unfinished.
             if (isAborted)

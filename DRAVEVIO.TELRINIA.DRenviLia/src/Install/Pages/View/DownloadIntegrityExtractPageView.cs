@@ -221,7 +221,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// </summary>
         private void UpdateTreeViewNodeAbortedStatus() {
             var components = xmlTvDownload.Model.GetAllOptionsComponents();
-            int compIndex = 1;
             components.ToList().ForEach(compXmlNode => {
                 // Components that are None, Fail or Processing become Abort; any other status is
                 // left as it is.
@@ -234,7 +233,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
                     XmlTreeModelNodeStatusTypes compStatus = XmlTreeModelNodeStatusTypes.Abort;
                     UpdateTreeViewNodeStatus(queryTreeNode[0], compStatus);
                 }
-                compIndex++;
 
             });
 

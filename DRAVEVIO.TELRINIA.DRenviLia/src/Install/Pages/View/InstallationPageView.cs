@@ -211,7 +211,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> compXmlModelNodeList = this.xmlTvInstallation.Model.GetAllOptionsComponents(false);
-            int compIndex = 1;
 
             compXmlModelNodeList.ToList().ForEach(compXmlNode =>
             {
@@ -226,7 +225,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View
 
                     this.UpdateTreeViewNodeStatus(foundTvNodes[0], xmlTreeNodeStatus);
                 }
-                compIndex++;
             });
         }
 

@@ -277,8 +277,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
         {
             IList<Wizard.Common.XmlModel.IXmlTreeModelNode> _compXmlModelNodeList = xmlTvUnistallation.Model.GetAllOptionsComponents(false);
 
-            int compIndex = 1;
-
             _compXmlModelNodeList.ToList().ForEach(compXmlNode => 
             {
                 // Only nodes not yet started, or whose status is None (-1), become Aborted. Nodes
@@ -295,7 +293,6 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Maintenance.Pages.View
                     //invokes on the same thread
                     UpdateTreeViewNodeStatus(treeNode[0], compModelNodeStatus);
                 }
-                compIndex++;
             });
         }
 
