@@ -529,17 +529,17 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Wizard.Common.XmlModel
                 DownloadLink = xmlParams.QueryString(xPath + "//@downloadlink", String.Empty);
                 IsPrevious = xmlParams.Querybool(xPath + "//@isPrevious", false);
                 DownloadFileName = xmlParams.QueryString(xPath + "//@downloadfilename", String.Empty);
-                string downloadFileSize = xmlParams.QueryString(xPath + "//@downloadfilesize", String.Empty);
+                string downloadFileSizeValue = xmlParams.QueryString(xPath + "//@downloadfilesize", String.Empty);
                 // TryParse sets the out value to 0 on failure, so a missing, negative, non-numeric
                 // or over-4294967295 size becomes 0. For example, "-1" reads as 0, even though the
                 // property is a long.
-                UInt32 downloadSize = 0;
-                UInt32.TryParse(downloadFileSize, out downloadSize);
-                DownloadSize = downloadSize;
-                string installSize = xmlParams.QueryString(xPath + "//@installfilesize", String.Empty);
-                UInt32 installationSize = 0;
-                UInt32.TryParse(installSize, out installationSize);
-                InstallationSize = installationSize;
+                UInt32 downloadFileSize = 0;
+                UInt32.TryParse(downloadFileSizeValue, out downloadFileSize);
+                DownloadSize = downloadFileSize;
+                string installFileSizeValue = xmlParams.QueryString(xPath + "//@installfilesize", String.Empty);
+                UInt32 installFileSize = 0;
+                UInt32.TryParse(installFileSizeValue, out installFileSize);
+                InstallationSize = installFileSize;
                 Type = xmlParams.QueryString(xPath + "//@type", String.Empty);
 
                 // This is always replaced with a new list, empty when LstOptionIds is absent, so
