@@ -53,7 +53,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
             int cacheBufferSize = 1024; //1kb
             cacheBufferSize = cacheBufferSize * 1000;
             int bytesRead;
-            byte[] baBuffer = new byte[cacheBufferSize];
+            byte[] buffer = new byte[cacheBufferSize];
             DownloadFileValidator validator = null;
             bool isfileValidated = false;
 
@@ -134,7 +134,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                         this.fileStream = new FileStream(this.usrDownloadSelPath, FileMode.Create, FileAccess.ReadWrite, FileShare.ReadWrite);
                     }
 
-                    while ((bytesRead = localStream.Read(baBuffer, 0, baBuffer.Length)) > 0)
+                    while ((bytesRead = localStream.Read(buffer, 0, buffer.Length)) > 0)
                     {
                         this.startRange += bytesRead;
 
@@ -150,7 +150,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                         }
 
                         this.SetDownloadProgressInBytes(bytesRead);
-                        this.fileStream.Write(baBuffer, 0, bytesRead);
+                        this.fileStream.Write(buffer, 0, bytesRead);
                     }
                 }
 
