@@ -147,24 +147,24 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         /// <summary>
         /// This function deletes the existing file and creates a new file with given contents
         /// </summary>        
-        /// <param name="FullFilePathName">The path of the file to be created</param>
-        /// <param name="Contents">The contents to be written</param>        
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        /// <param name="fullFilePathName">The path of the file to be created</param>
+        /// <param name="contents">The contents to be written</param>        
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
                 // The old file is removed first; the delete throws on failure, and the catch below
                 // then skips writing.
-                if (File.Exists(FullFilePathName))
+                if (File.Exists(fullFilePathName))
                 {
                     // Delete the existing file
-                    Utility.DeleteFileWithRetry(FullFilePathName, true);
+                    Utility.DeleteFileWithRetry(fullFilePathName, true);
                 }
 
-                Log.Detailed.LogInformation("Creating file :{0}", FullFilePathName);
+                Log.Detailed.LogInformation("Creating file :{0}", fullFilePathName);
 
                 // Create the file                                 
-                DirectoryInfo drInfo = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                DirectoryInfo drInfo = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 // Missing parent folders are created so the stream open below does not fail on a
                 // fresh path.
                 if (!drInfo.Exists)
@@ -173,11 +173,11 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 }
 
                 // Creating the file with corresponding data
-                using (FileStream fileStream = Utility.OpenNewFileStreamWithRetry(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
+                using (FileStream fileStream = Utility.OpenNewFileStreamWithRetry(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
                 {
                     using (StreamWriter streamWriter = new StreamWriter(fileStream))
                     {
-                        streamWriter.Write(Contents);
+                        streamWriter.Write(contents);
                     }
                 }
             }

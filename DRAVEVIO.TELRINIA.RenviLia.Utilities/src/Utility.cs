@@ -130,28 +130,28 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <summary>
         /// This method will delete an existing file and create it again with updated Contents.
         /// </summary>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
-                if (System.IO.File.Exists(FullFilePathName))
+                if (System.IO.File.Exists(fullFilePathName))
                 {
                     // The old file is deleted first. A delete that fails after its retries throws,
                     // and the catch below then skips writing new contents.
-                    Utility.DeleteFileWithRetry(FullFilePathName, true);
+                    Utility.DeleteFileWithRetry(fullFilePathName, true);
                 }
-                Log.Detailed.LogInformation("Creating file :{0}", FullFilePathName);
-                DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                Log.Detailed.LogInformation("Creating file :{0}", fullFilePathName);
+                DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!directory.Exists)
                 {
                     directory.Create();
                 }
                 // FileMode.Create truncates any file that is still there. FileShare.Read lets
                 // other processes read while this write is in progress.
-                using (FileStream stream = OpenNewFileStreamWithRetry(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
+                using (FileStream stream = OpenNewFileStreamWithRetry(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
                 using (StreamWriter writer = new StreamWriter(stream))
                 {
-                    writer.Write(Contents);
+                    writer.Write(contents);
                 }
           
             }
