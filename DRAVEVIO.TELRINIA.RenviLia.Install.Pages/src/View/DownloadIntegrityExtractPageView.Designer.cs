@@ -365,9 +365,9 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
 
         private double ConvertBytesToMegaBytes(string strSize)
         {
-            long size = 0;
-            long.TryParse(strSize, out size);
-            return size != 0 ? ((size / 1024f) / 1024f) : 0;
+            long sizeInBytes = 0;
+            long.TryParse(strSize, out sizeInBytes);
+            return sizeInBytes != 0 ? ((sizeInBytes / 1024f) / 1024f) : 0;
         }
 
         /// <summary>

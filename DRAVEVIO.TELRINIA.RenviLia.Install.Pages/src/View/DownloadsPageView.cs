@@ -288,11 +288,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
 
         private double ConvertBytesToMegaBytes(string strSize)
         {
-            long size = 0;
-            long.TryParse(strSize, out size);
+            long sizeInBytes = 0;
+            long.TryParse(strSize, out sizeInBytes);
             // Zero or unparsable input gives 0. The division is done in float, so 5242880 bytes
             // gives exactly 5 MB, but very large sizes lose precision beyond about seven digits.
-            return size == 0 ? 0 : size / 1024f / 1024f;
+            return sizeInBytes == 0 ? 0 : sizeInBytes / 1024f / 1024f;
         }
 
         public void OnDownloadStatusUpdated(string recvdSize, string totalSize)

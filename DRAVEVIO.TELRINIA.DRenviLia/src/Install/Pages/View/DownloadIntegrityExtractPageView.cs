@@ -415,11 +415,11 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.Pages.View {
         /// <param name="strSize">Byte size in string as input.</param>
         /// <returns>Returns corresponding value in megabytes.</returns>
         private double ConvertBytesToMegaBytes(string strSize) {
-            long totalBytes = 0;
-            long.TryParse(strSize, out totalBytes);
+            long sizeInBytes = 0;
+            long.TryParse(strSize, out sizeInBytes);
             // A size that fails to parse counts as 0. For example, "1572864" gives 1572864 /
             // 1048576 = 1.5 MB.
-            return totalBytes != 0f ? totalBytes / (1024f * 1024f) : 0f;
+            return sizeInBytes != 0f ? sizeInBytes / (1024f * 1024f) : 0f;
         }
         #endregion
 
