@@ -1240,7 +1240,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 
                 // The component id is inserted directly into the XPath. An id that contains an
                 // apostrophe breaks the query and throws.
-                XmlNode optionsTreeNode = optionsTreeXmlDocument.SelectSingleNode("//Component[@id='" + node.Value.ToString() + "']");
+                XmlNode optionsTreeNode = optionsTreeXmlDocument.SelectSingleNode("//Component[@id='" + node.Value + "']");
                 if (optionsTreeNode != null)
                 {
                     string packageName = optionsTreeNode.Attributes["id"].Value;

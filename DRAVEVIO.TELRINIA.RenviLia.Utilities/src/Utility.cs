@@ -975,7 +975,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The option tree is parsed again on every pass. Ids are put into the XPath
                 // without escaping, so an id containing a quote breaks the query.
                 componentsSelection.LoadXml(optionTreeXmlData);
-                var componentFound = componentsSelection.SelectSingleNode("//Component[@id='" + item.Value.ToString() + "']");
+                var componentFound = componentsSelection.SelectSingleNode("//Component[@id='" + item.Value + "']");
                 if (componentFound != null)
                 {
                     string componentId = componentFound.Attributes["id"].Value;
