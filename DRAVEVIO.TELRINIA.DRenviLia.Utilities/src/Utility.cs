@@ -1243,8 +1243,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 XmlNode optionsTreeNode = optionsTreeXmlDocument.SelectSingleNode("//Component[@id='" + node.Value + "']");
                 if (optionsTreeNode != null)
                 {
-                    string packageName = optionsTreeNode.Attributes["id"].Value;
-                    XmlNode removedTreeNode = removedXmlDocument.SelectSingleNode("//Component[@id='" + packageName + "']");
+                    string componentId = optionsTreeNode.Attributes["id"].Value;
+                    XmlNode removedTreeNode = removedXmlDocument.SelectSingleNode("//Component[@id='" + componentId + "']");
                     if (removedTreeNode != null)
                     {
                         removedTreeNode.ParentNode.RemoveChild(removedTreeNode);
