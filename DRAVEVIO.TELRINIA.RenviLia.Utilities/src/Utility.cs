@@ -1600,15 +1600,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <summary>
         /// Deletes the files of a directory and its sub directories with retry; an empty directory is deleted itself.
         /// </summary>
-        /// <param name="Directory">directory to be deleted</param>
+        /// <param name="directory">directory to be deleted</param>
         /// <param name="throwExceptionOnFailure">True to throw when delete operation fails in all retry, false otherwise</param>
         /// <returns>false if an error occurred, true otherwise</returns>
-        public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool isOperationSuccessful = true;
             try
             {
-                foreach (DirectoryInfo childDirectory in Directory.GetDirectories())
+                foreach (DirectoryInfo childDirectory in directory.GetDirectories())
                 {
                     DeleteDirectoryAndFilesWithRetry(childDirectory, throwExceptionOnFailure);
                 }
@@ -1616,7 +1616,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The child directories have already been handled by the recursion above. This
                 // search still covers all levels, so any files left in them are attempted again
                 // here.
-                FileInfo[] files = Directory.GetFiles("*.*", System.IO.SearchOption.AllDirectories);
+                FileInfo[] files = directory.GetFiles("*.*", System.IO.SearchOption.AllDirectories);
                 if (files.Count() > 0)
                 {
                     //// Delete all the files recusively in the directory. No need to delete directory as its done outside of the loop
@@ -1632,7 +1632,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     // it. A folder that held files therefore stays, empty, after this call. Its
                     // parent also stays, because the parent's own file search ran before this
                     // level's files were deleted, not after.
-                    RetryHelper.DoWithRetry(() => { Directory.Delete(); }, throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => { directory.Delete(); }, throwExceptionOnFailure);
                 }
             }
             catch (Exception ex)
