@@ -1202,14 +1202,14 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                var compareResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                var verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
                 // The range result maps to the -1/0/1 convention. Any other result becomes the
                 // NotInstalled sentinel.
-                if (!compareResult.Equals(VersionMatchedResult.MatchedRange))
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (!compareResult.Equals(VersionMatchedResult.LessThanRange))
+                    if (!verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
-                        if (!compareResult.Equals(VersionMatchedResult.GreaterThanRange))
+                        if (!verMatchResult.Equals(VersionMatchedResult.GreaterThanRange))
                         {
                             return NotInstalled;
                         }
