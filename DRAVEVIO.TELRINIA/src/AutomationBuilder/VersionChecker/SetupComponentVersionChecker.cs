@@ -1166,10 +1166,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // "#Vendor\App;ProductKey" reads HKLM\SOFTWARE\Vendor\App, value ProductKey.
                 localProductFolderPathStr = !string.IsNullOrEmpty(localProductFolderPathStr) ? localProductFolderPathStr.Substring(localProductFolderPathStr.LastIndexOf(panelBuilderRegPathParser) + 1) : string.Empty;
 
-                string alternateProductFolderPathStr = productKeyPathCollection != null && productKeyPathCollection.Count() > 1 ? productKeyPathCollection[1] : string.Empty;
+                string regValName = productKeyPathCollection != null && productKeyPathCollection.Count() > 1 ? productKeyPathCollection[1] : string.Empty;
                 // Without a ";" part this is empty, and GetValue("") reads the default value of
                 // the key.
-                alternateProductFolderPathStr = alternateProductFolderPathStr.Substring(alternateProductFolderPathStr.LastIndexOf(panelBuilderRegPathParser) + 1);
+                regValName = regValName.Substring(regValName.LastIndexOf(panelBuilderRegPathParser) + 1);
 
                 // Read the registry path to determine the productKey
                 string localProductFolderPath = System.IO.Path.Combine(panelCommonRegPath, localProductFolderPathStr);
@@ -1183,7 +1183,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     if (registryKey != null)
                     {
-                        var val = registryKey.GetValue(alternateProductFolderPathStr);
+                        var val = registryKey.GetValue(regValName);
                         return val == null ? string.Empty : val.ToString();
                     }
                 }
