@@ -624,7 +624,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 }
 
                 // CodeSys V2.3
-                if (string.Equals(productCodeToFind, "{07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}"))
+                if (string.Equals(productCodeToFind, InstallerUtilities.StrCodesysV23ProductKey))
                 {
                     return CheckIfCodeSysV2_3Installed(version, exact, ref logMessages);
                 }
