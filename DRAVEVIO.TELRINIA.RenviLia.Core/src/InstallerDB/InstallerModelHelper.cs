@@ -21,27 +21,27 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
             // Splits only on the first backslash, so "HKEY_LOCAL_MACHINE\SOFTWARE\A\B" gives the
             // hive "HKEY_LOCAL_MACHINE" and the path "SOFTWARE\A\B". A string with no backslash
             // gives one part, which counts as not found below.
-            string[] regComp = prerequisite.RegistryEntry.Split(new char[] { '\\' }, 2);
+            string[] rootKeyArray = prerequisite.RegistryEntry.Split(new char[] { '\\' }, 2);
             Microsoft.Win32.RegistryKey regKey;
             // Hive names must be spelled out in full and match case exactly; short forms such as
             // "HKLM" return false.
-            if (regComp[0].Equals("HKEY_CURRENT_USER"))
+            if (rootKeyArray[0].Equals("HKEY_CURRENT_USER"))
             {
                 regKey = Microsoft.Win32.Registry.CurrentUser;
             }
-            else if (regComp[0].Equals("HKEY_LOCAL_MACHINE"))
+            else if (rootKeyArray[0].Equals("HKEY_LOCAL_MACHINE"))
             {
                 regKey = Microsoft.Win32.Registry.LocalMachine;
             }
-            else if (regComp[0].Equals("HKEY_CLASSES_ROOT"))
+            else if (rootKeyArray[0].Equals("HKEY_CLASSES_ROOT"))
             {
                 regKey = Microsoft.Win32.Registry.ClassesRoot;
             }
-            else if (regComp[0].Equals("HKEY_CURRENT_CONFIG"))
+            else if (rootKeyArray[0].Equals("HKEY_CURRENT_CONFIG"))
             {
                 regKey = Microsoft.Win32.Registry.CurrentConfig;
             }
-            else if (regComp[0].Equals("HKEY_USERS"))
+            else if (rootKeyArray[0].Equals("HKEY_USERS"))
             {
                 regKey = Microsoft.Win32.Registry.Users;
             }
@@ -52,7 +52,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
 
             // Only the key's presence counts; no value inside it is read. The opened key is not
             // disposed.
-            if (regComp.Length < 2 || regKey.OpenSubKey(regComp[1]) == null)
+            if (rootKeyArray.Length < 2 || regKey.OpenSubKey(rootKeyArray[1]) == null)
             {
                 return false;
             }
