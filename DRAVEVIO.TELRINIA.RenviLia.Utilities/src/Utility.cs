@@ -130,28 +130,28 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <summary>
         /// This method will delete an existing file and create it again with updated Contents.
         /// </summary>
-        public static void CreateFileAndWriteContents(string FullFilePathName, string Contents)
+        public static void CreateFileAndWriteContents(string fullFilePathName, string contents)
         {
             try
             {
-                if (System.IO.File.Exists(FullFilePathName))
+                if (System.IO.File.Exists(fullFilePathName))
                 {
                     // The old file is deleted first. A delete that fails after its retries throws,
                     // and the catch below then skips writing new contents.
-                    Utility.DeleteFileWithRetry(FullFilePathName, true);
+                    Utility.DeleteFileWithRetry(fullFilePathName, true);
                 }
-                Log.Detailed.LogInformation("Creating file :{0}", FullFilePathName);
-                DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(FullFilePathName));
+                Log.Detailed.LogInformation("Creating file :{0}", fullFilePathName);
+                DirectoryInfo directory = new DirectoryInfo(Path.GetDirectoryName(fullFilePathName));
                 if (!directory.Exists)
                 {
                     directory.Create();
                 }
                 // FileMode.Create truncates any file that is still there. FileShare.Read lets
                 // other processes read while this write is in progress.
-                using (FileStream stream = OpenNewFileStreamWithRetry(Path.Combine(FullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
+                using (FileStream stream = OpenNewFileStreamWithRetry(Path.Combine(fullFilePathName), FileMode.Create, FileAccess.ReadWrite, FileShare.Read))
                 using (StreamWriter writer = new StreamWriter(stream))
                 {
-                    writer.Write(Contents);
+                    writer.Write(contents);
                 }
           
             }
@@ -303,7 +303,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// </summary>
         public static List<String> GetConfigSection(String sectionName)
         {
-            List<String> listOfNames = new List<string>();
+            List<String> sectionValues = new List<string>();
             NameValueCollection section = ConfigurationManager.GetSection(sectionName) as NameValueCollection;
             if (section != null)
             {
@@ -312,11 +312,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // each key, in config order.
                 foreach (String item in section)
                 {
-                    listOfNames.Add(section[item]);
+                    sectionValues.Add(section[item]);
                 }
             }
 
-            return listOfNames;
+            return sectionValues;
         }
 
         /// <summary>Gets the application name with out product settings.</summary>
@@ -975,7 +975,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The option tree is parsed again on every pass. Ids are put into the XPath
                 // without escaping, so an id containing a quote breaks the query.
                 componentsSelection.LoadXml(optionTreeXmlData);
-                var componentFound = componentsSelection.SelectSingleNode("//Component[@id='" + item.Value.ToString() + "']");
+                var componentFound = componentsSelection.SelectSingleNode("//Component[@id='" + item.Value + "']");
                 if (componentFound != null)
                 {
                     string componentId = componentFound.Attributes["id"].Value;
@@ -1600,15 +1600,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
         /// <summary>
         /// Deletes the files of a directory and its sub directories with retry; an empty directory is deleted itself.
         /// </summary>
-        /// <param name="Directory">directory to be deleted</param>
+        /// <param name="directory">directory to be deleted</param>
         /// <param name="throwExceptionOnFailure">True to throw when delete operation fails in all retry, false otherwise</param>
         /// <returns>false if an error occurred, true otherwise</returns>
-        public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo Directory, bool throwExceptionOnFailure)
+        public static Boolean DeleteDirectoryAndFilesWithRetry(DirectoryInfo directory, bool throwExceptionOnFailure)
         {
             bool isOperationSuccessful = true;
             try
             {
-                foreach (DirectoryInfo childDirectory in Directory.GetDirectories())
+                foreach (DirectoryInfo childDirectory in directory.GetDirectories())
                 {
                     DeleteDirectoryAndFilesWithRetry(childDirectory, throwExceptionOnFailure);
                 }
@@ -1616,7 +1616,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                 // The child directories have already been handled by the recursion above. This
                 // search still covers all levels, so any files left in them are attempted again
                 // here.
-                FileInfo[] files = Directory.GetFiles("*.*", System.IO.SearchOption.AllDirectories);
+                FileInfo[] files = directory.GetFiles("*.*", System.IO.SearchOption.AllDirectories);
                 if (files.Count() > 0)
                 {
                     //// Delete all the files recusively in the directory. No need to delete directory as its done outside of the loop
@@ -1632,7 +1632,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
                     // it. A folder that held files therefore stays, empty, after this call. Its
                     // parent also stays, because the parent's own file search ran before this
                     // level's files were deleted, not after.
-                    RetryHelper.DoWithRetry(() => { Directory.Delete(); }, throwExceptionOnFailure);
+                    RetryHelper.DoWithRetry(() => { directory.Delete(); }, throwExceptionOnFailure);
                 }
             }
             catch (Exception ex)

@@ -167,7 +167,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
         private void UpdateTreeViewNodeAbortedStatus()
         {
             IList<IXmlTreeModelNode> compNodeslist = xmlTvDownload.Model.FindAllXmlTreeModelNodes(typeof(CompXmlTreeModelNode));
-            int compIndex = 1;
             compNodeslist.ToList<IXmlTreeModelNode>().ForEach(compXmlNode =>
             {
                 // Only components that have not started or have no status become Aborted. Finished
@@ -183,7 +182,6 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
                     XmlTreeModelNodeStatusTypes treeNodeStatus = XmlTreeModelNodeStatusTypes.Aborted;
                     UpdateTreeViewNodeStatus(tvNodes[0], treeNodeStatus);
                 }
-                compIndex++;
             });
         }
 
@@ -290,11 +288,11 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.View
 
         private double ConvertBytesToMegaBytes(string strSize)
         {
-            long size = 0;
-            long.TryParse(strSize, out size);
+            long sizeInBytes = 0;
+            long.TryParse(strSize, out sizeInBytes);
             // Zero or unparsable input gives 0. The division is done in float, so 5242880 bytes
             // gives exactly 5 MB, but very large sizes lose precision beyond about seven digits.
-            return size == 0 ? 0 : size / 1024f / 1024f;
+            return sizeInBytes == 0 ? 0 : sizeInBytes / 1024f / 1024f;
         }
 
         public void OnDownloadStatusUpdated(string recvdSize, string totalSize)

@@ -624,7 +624,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 }
 
                 // CodeSys V2.3
-                if (string.Equals(productCodeToFind, "{07976DRAVEVIO-1EBD-4A65-A7C7-155A0DC17173}"))
+                if (string.Equals(productCodeToFind, InstallerUtilities.StrCodesysV23ProductKey))
                 {
                     return CheckIfCodeSysV2_3Installed(version, exact, ref logMessages);
                 }
@@ -1166,10 +1166,10 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 // "#Vendor\App;ProductKey" reads HKLM\SOFTWARE\Vendor\App, value ProductKey.
                 localProductFolderPathStr = !string.IsNullOrEmpty(localProductFolderPathStr) ? localProductFolderPathStr.Substring(localProductFolderPathStr.LastIndexOf(panelBuilderRegPathParser) + 1) : string.Empty;
 
-                string alternateProductFolderPathStr = productKeyPathCollection != null && productKeyPathCollection.Count() > 1 ? productKeyPathCollection[1] : string.Empty;
+                string regValName = productKeyPathCollection != null && productKeyPathCollection.Count() > 1 ? productKeyPathCollection[1] : string.Empty;
                 // Without a ";" part this is empty, and GetValue("") reads the default value of
                 // the key.
-                alternateProductFolderPathStr = alternateProductFolderPathStr.Substring(alternateProductFolderPathStr.LastIndexOf(panelBuilderRegPathParser) + 1);
+                regValName = regValName.Substring(regValName.LastIndexOf(panelBuilderRegPathParser) + 1);
 
                 // Read the registry path to determine the productKey
                 string localProductFolderPath = System.IO.Path.Combine(panelCommonRegPath, localProductFolderPathStr);
@@ -1183,7 +1183,7 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
                 {
                     if (registryKey != null)
                     {
-                        var val = registryKey.GetValue(alternateProductFolderPathStr);
+                        var val = registryKey.GetValue(regValName);
                         return val == null ? string.Empty : val.ToString();
                     }
                 }
@@ -1202,14 +1202,14 @@ namespace DRAVEVIO.TELRINIA.AutomationBuilder.VersionChecker
         {
             if (VersionRangeChecker.Instance.IsPredefinedPatternTypeMatched(inputVersionRange))
             {
-                var compareResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
+                var verMatchResult = VersionRangeChecker.Instance.GetMatchComponentResult(inputVersionRange, productFoundVersion);
                 // The range result maps to the -1/0/1 convention. Any other result becomes the
                 // NotInstalled sentinel.
-                if (!compareResult.Equals(VersionMatchedResult.MatchedRange))
+                if (!verMatchResult.Equals(VersionMatchedResult.MatchedRange))
                 {
-                    if (!compareResult.Equals(VersionMatchedResult.LessThanRange))
+                    if (!verMatchResult.Equals(VersionMatchedResult.LessThanRange))
                     {
-                        if (!compareResult.Equals(VersionMatchedResult.GreaterThanRange))
+                        if (!verMatchResult.Equals(VersionMatchedResult.GreaterThanRange))
                         {
                             return NotInstalled;
                         }
