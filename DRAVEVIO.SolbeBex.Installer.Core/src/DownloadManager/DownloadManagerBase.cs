@@ -3,6 +3,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.Net;
 using System.IO;
+using System.Text;
 
 namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
 {
@@ -223,9 +224,10 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                 return;
 
             // Here every parsed link goes through WebClientDownloader with no hash key, whatever
-            // its scheme.
+            // its scheme, and with the given user name and password as its credentials.
             WebClientDownloader webClientDownloader = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
             webClientDownloader.OnDownloadCompleted = this.OnDownloadCompleted;
+            webClientDownloader.UserNetworkCredential = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(byteUserPwd));
             webClientDownloader.Download(downloadBgWkModel, null);
 
             this.FileDownloadStatus = webClientDownloader.FileDownloadStatus;

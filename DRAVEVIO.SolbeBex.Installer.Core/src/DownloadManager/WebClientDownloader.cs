@@ -60,6 +60,7 @@ namespace DRAVEVIO.SolbeBex.Installer.DownloadManager
                     Uri uri = new Uri(FileDownloadLink);
                     webClient.DownloadFileCompleted += fileDownloader_DownloadFileCompleted;
                     webClient.DownloadProgressChanged += webClient_DownloadProgressChanged;
+                    webClient.Credentials = UserNetworkCredential;
                     // DownloadFile is synchronous, so the busy-wait loop that follows exits at
                     // once.
                     webClient.DownloadFile(uri, strFilePath);
