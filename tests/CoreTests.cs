@@ -219,6 +219,41 @@ namespace DRAVEVIO.Tests
 
             Assert.Equal(DownloadStatus.None, downloader.FileDownloadStatus);
         }
+
+        [Fact]
+        public void TheGivenLoginIsSentToAServerThatAsksForIt()
+        {
+            // A server that answers 401 (Basic) until a request carries user:secret. Both DownloadManagerBase copies.
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            using (var http = new HttpListener { Prefixes = { url } })
+            {
+                http.Start();
+                System.Threading.Tasks.Task.Run(() =>
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = http.GetContext();
+                        if (context.Request.Headers["Authorization"] != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:secret")))
+                        {
+                            context.Response.StatusCode = 401;
+                            context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"files\"");
+                        }
+
+                        context.Response.Close(Encoding.ASCII.GetBytes("protected"), false);
+                    }
+                });
+                var telrinia = new DRAVEVIO.TELRINIA.DownloadManager.DownloadManagerBase();
+
+                downloader.Download(url + "Protected.txt", scope, Encoding.UTF8.GetBytes("user"), Encoding.UTF8.GetBytes("secret"));
+                telrinia.Download(url + "Protected.txt", scope, Encoding.UTF8.GetBytes("user"), Encoding.UTF8.GetBytes("secret"));
+
+                Assert.Equal(DownloadStatus.DownloadCompleted, downloader.FileDownloadStatus);
+                Assert.Equal(DRAVEVIO.TELRINIA.DownloadManager.DownloadStatus.DownloadCompleted, telrinia.FileDownloadStatus);
+            }
+        }
     }
 
     /// <summary>

@@ -62,6 +62,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     var uri = new Uri(FileDownloadLink);
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
+                    webClient.Credentials = UserNetworkCredential;
                     // DownloadFile is synchronous, so the completed and progress handlers attached
                     // above are not raised by this call; the sizes and the completion are set below.
                     webClient.DownloadFile(uri, fileDownLoadPath);

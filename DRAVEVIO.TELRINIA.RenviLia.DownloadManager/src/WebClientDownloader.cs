@@ -67,6 +67,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.DownloadManager
                     Uri serverUri = new Uri(this.FileDownloadLink);
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(this.fileDownloader_DownloadFileCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.webClient_DownloadProgressChanged);
+                    webClient.Credentials = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(byteUserPwd));
                     webClient.DownloadFile(serverUri, filePathName);
 
                     while (webClient.IsBusy) // Wait for file to download completely before gauging filestream

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Net;
+using System.Text;
 
 namespace DRAVEVIO.TELRINIA.DownloadManager
 {
@@ -166,8 +167,9 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             }
         }
         /// <summary>
-        /// Every scheme goes through WebClientDownloader with no hash key. Only FileDownloadStatus
-        /// is copied back; ErrorDescription keeps its previous value.
+        /// Every scheme goes through WebClientDownloader with no hash key, with the given user name
+        /// and password as its credentials. Only FileDownloadStatus is copied back;
+        /// ErrorDescription keeps its previous value.
         /// </summary>
         public void Download(string fileServerLink, string fileDownloadScope, byte[] byteUsername, byte[] byteUserPwd)
         {
@@ -181,6 +183,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
             }
             WebClientDownloader webClientDownloader = new WebClientDownloader(FileDownloadLink, FileDownloadScope);
             webClientDownloader.OnDownloadCompleted = OnDownloadCompleted;
+            webClientDownloader.UserNetworkCredential = new NetworkCredential(Encoding.UTF8.GetString(byteUsername), Encoding.UTF8.GetString(byteUserPwd));
             webClientDownloader.Download(this.downloadBgWkModel);
             FileDownloadStatus = webClientDownloader.FileDownloadStatus;
         }

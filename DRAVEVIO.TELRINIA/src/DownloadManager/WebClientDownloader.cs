@@ -59,6 +59,7 @@ namespace DRAVEVIO.TELRINIA.DownloadManager
                     Uri fileAddress = new Uri(FileDownloadLink);
                     webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(fileDownloader_DownloadFileCompleted);
                     webClient.DownloadProgressChanged += new DownloadProgressChangedEventHandler(webClient_DownloadProgressChanged);
+                    webClient.Credentials = UserNetworkCredential;
                     webClient.DownloadFile(fileAddress, fileCompleteDownloadPath);
                     while (webClient.IsBusy)
                     {
