@@ -412,6 +412,37 @@ namespace DRAVEVIO.Tests
             // As ASetupIsInstalledThroughMsiexec notes, the check after the uninstall is not testable in one process: only its end is.
             Assert.True(System.Threading.Tasks.Task.Run(() => component.Uninstall()).Wait(60000));
         }
+
+        [Fact]
+        public void ARollbackReportsWhetherItsUninstallAndReinstallSucceeded()
+        {
+            IInstallerComponent removed = StubComponent.Returning(InstallStatus.UninstallationSuccess);
+            var engine = DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine.InstallerEngine.Instance;
+
+            Assert.Equal(InstallStatus.RollbackFailed, engine.RollbackComponent(removed, StubComponent.Returning(InstallStatus.InstallationFail)));
+            Assert.Equal(InstallStatus.RollbackSuccess, engine.RollbackComponent(removed, StubComponent.Returning(InstallStatus.InstallationSuccess)));
+        }
+
+        /// <summary>A component whose every call (Install, Uninstall, ...) returns the given status.</summary>
+        private sealed class StubComponent : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private readonly InstallStatus status;
+
+            private StubComponent(InstallStatus status) : base(typeof(IInstallerComponent))
+            {
+                this.status = status;
+            }
+
+            internal static IInstallerComponent Returning(InstallStatus status)
+            {
+                return (IInstallerComponent)new StubComponent(status).GetTransparentProxy();
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
+            {
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(status, null, 0, null, (System.Runtime.Remoting.Messaging.IMethodCallMessage)message);
+            }
+        }
     }
 
     /// <summary>

@@ -152,9 +152,10 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine
         /// <returns>Status</returns>
         public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
-            UninstallComponent(newComponent);
-            InstallComponent(originalComponent);
-            return InstallStatus.None;
+            InstallStatus uninstallStatus = UninstallComponent(newComponent);
+            InstallStatus reinstallStatus = InstallComponent(originalComponent);
+            return uninstallStatus == InstallStatus.UninstallationSuccess && (reinstallStatus == InstallStatus.InstallationSuccess || reinstallStatus == InstallStatus.InstallationSuccessRebootRequired
+                || reinstallStatus == InstallStatus.InstallationSuccessRebootInitiated || reinstallStatus == InstallStatus.AlreadyInstalled) ? InstallStatus.RollbackSuccess : InstallStatus.RollbackFailed;
         }
 
     }
