@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using DRAVEVIO.SolbeBex.Installer.Core;
 using DRAVEVIO.SolbeBex.Installer.Core.Helper;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
@@ -411,6 +412,26 @@ namespace DRAVEVIO.Tests
 
             // As ASetupIsInstalledThroughMsiexec notes, the check after the uninstall is not testable in one process: only its end is.
             Assert.True(System.Threading.Tasks.Task.Run(() => component.Uninstall()).Wait(60000));
+        }
+
+        [Fact]
+        public void AComponentAlreadyCachedIsGivenItsOwnDescriptionFile()
+        {
+            // Two file list components, the one asked for in a description file below the other's.
+            XElement fileList = XDocument.Load(description).Descendants().First(e => e.Name.LocalName == "FileListComponent");
+            XElement id = fileList.Descendants().First(e => e.Name.LocalName == "ID");
+            string own = Path.Combine(InstallerDataMgr.Instance.OptionDescriptionScope, "Templates", "Templates.ComponentDesc");
+            Directory.CreateDirectory(Path.GetDirectoryName(own));
+            id.Value = "{11111111-2222-4333-8444-555555555555}";
+            new XElement("FileListComponent", fileList.Elements()).Save(own);
+            id.Value = "{66666666-7777-4888-9999-000000000000}";
+            new XElement("FileListComponent", fileList.Elements()).Save(Path.Combine(InstallerDataMgr.Instance.OptionDescriptionScope, "Other.ComponentDesc"));
+
+            // Looking for a component that no file describes caches both (without documents).
+            Assert.Null(InstallerDataMgr.Instance.GetComponentDescriptionFromId("{AAAAAAAA-BBBB-4CCC-8DDD-EEEEEEEEEEEE}", "1.0.0.0", true));
+            IInstallerComponent component = InstallerDataMgr.Instance.GetComponentDescriptionFromId("{11111111-2222-4333-8444-555555555555}", "1.0.0.0", true);
+
+            Assert.Equal(own, component.DescriptionFilePath);
         }
 
         [Fact]

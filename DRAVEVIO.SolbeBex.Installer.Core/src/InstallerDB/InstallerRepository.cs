@@ -889,6 +889,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 case @"CodesysPackageComponent":
                                     // get from cache.
                                     CodesysPackageComponent compDescCodesys = PackageDescriptionXmlCache.GetCodesysComponentXml(new Guid(id.Trim()), version.Trim(), exact);
+                                    if (compDescCodesys != null)
+                                    {
+                                        CodesysPackageComponent describedPackage = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(compDescFile);
+                                        if (describedPackage == null || !string.Equals(describedPackage.General.ID.Trim(), compDescCodesys.General.ID.Trim()) || !string.Equals(describedPackage.General.Version.Trim(), compDescCodesys.General.Version.Trim()))
+                                        {
+                                            readToEnd = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (compDescCodesys == null)
                                     {
                                         if (VerifySign.VerifySignature(compDescFile, needToVerifyCert) != VerifySignResult.Valid)
@@ -933,6 +943,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 case @"SetupComponent":
                                     // get from cache
                                     SetupComponent compDescSetup = PackageDescriptionXmlCache.GetSetupComponentXml(new Guid(id.Trim()), version.Trim(), exact);
+                                    if (compDescSetup != null)
+                                    {
+                                        SetupComponent describedSetup = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFile);
+                                        if (describedSetup == null || !string.Equals(describedSetup.General.ID.Trim(), compDescSetup.General.ID.Trim()) || !string.Equals(describedSetup.General.Version.Trim(), compDescSetup.General.Version.Trim()))
+                                        {
+                                            readToEnd = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (compDescSetup == null)
                                     {
                                         compDescSetup = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFile);
@@ -971,6 +991,16 @@ namespace DRAVEVIO.SolbeBex.Installer.Core.InstallerDB
                                 case @"FileListComponent":
                                     // get from cache
                                     FileListComponent compDescFileList = PackageDescriptionXmlCache.GetFileListComponentXml(new Guid(id.Trim()), version.Trim(), exact);
+                                    if (compDescFileList != null)
+                                    {
+                                        FileListComponent describedFileList = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFile);
+                                        if (describedFileList == null || !string.Equals(describedFileList.General.ID.Trim(), compDescFileList.General.ID.Trim()) || !string.Equals(describedFileList.General.Version.Trim(), compDescFileList.General.Version.Trim()))
+                                        {
+                                            readToEnd = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (compDescFileList == null)
                                     {
                                         compDescFileList = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFile);
