@@ -12,6 +12,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using DRAVEVIO.SolbeBex.Installer.Core;
 using DRAVEVIO.SolbeBex.Installer.Core.Helper;
 using DRAVEVIO.SolbeBex.Installer.Core.InstallerDB;
@@ -219,6 +220,41 @@ namespace DRAVEVIO.Tests
 
             Assert.Equal(DownloadStatus.None, downloader.FileDownloadStatus);
         }
+
+        [Fact]
+        public void TheGivenLoginIsSentToAServerThatAsksForIt()
+        {
+            // A server that answers 401 (Basic) until a request carries user:secret. Both DownloadManagerBase copies.
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
+            port.Stop();
+            using (var http = new HttpListener { Prefixes = { url } })
+            {
+                http.Start();
+                System.Threading.Tasks.Task.Run(() =>
+                {
+                    while (true)
+                    {
+                        HttpListenerContext context = http.GetContext();
+                        if (context.Request.Headers["Authorization"] != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("user:secret")))
+                        {
+                            context.Response.StatusCode = 401;
+                            context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"files\"");
+                        }
+
+                        context.Response.Close(Encoding.ASCII.GetBytes("protected"), false);
+                    }
+                });
+                var telrinia = new DRAVEVIO.TELRINIA.DownloadManager.DownloadManagerBase();
+
+                downloader.Download(url + "Protected.txt", scope, Encoding.UTF8.GetBytes("user"), Encoding.UTF8.GetBytes("secret"));
+                telrinia.Download(url + "Protected.txt", scope, Encoding.UTF8.GetBytes("user"), Encoding.UTF8.GetBytes("secret"));
+
+                Assert.Equal(DownloadStatus.DownloadCompleted, downloader.FileDownloadStatus);
+                Assert.Equal(DRAVEVIO.TELRINIA.DownloadManager.DownloadStatus.DownloadCompleted, telrinia.FileDownloadStatus);
+            }
+        }
     }
 
     /// <summary>
@@ -376,6 +412,57 @@ namespace DRAVEVIO.Tests
 
             // As ASetupIsInstalledThroughMsiexec notes, the check after the uninstall is not testable in one process: only its end is.
             Assert.True(System.Threading.Tasks.Task.Run(() => component.Uninstall()).Wait(60000));
+        }
+
+        [Fact]
+        public void AComponentAlreadyCachedIsGivenItsOwnDescriptionFile()
+        {
+            // Two file list components, the one asked for in a description file below the other's.
+            XElement fileList = XDocument.Load(description).Descendants().First(e => e.Name.LocalName == "FileListComponent");
+            XElement id = fileList.Descendants().First(e => e.Name.LocalName == "ID");
+            string own = Path.Combine(InstallerDataMgr.Instance.OptionDescriptionScope, "Templates", "Templates.ComponentDesc");
+            Directory.CreateDirectory(Path.GetDirectoryName(own));
+            id.Value = "{11111111-2222-4333-8444-555555555555}";
+            new XElement("FileListComponent", fileList.Elements()).Save(own);
+            id.Value = "{66666666-7777-4888-9999-000000000000}";
+            new XElement("FileListComponent", fileList.Elements()).Save(Path.Combine(InstallerDataMgr.Instance.OptionDescriptionScope, "Other.ComponentDesc"));
+
+            // Looking for a component that no file describes caches both (without documents).
+            Assert.Null(InstallerDataMgr.Instance.GetComponentDescriptionFromId("{AAAAAAAA-BBBB-4CCC-8DDD-EEEEEEEEEEEE}", "1.0.0.0", true));
+            IInstallerComponent component = InstallerDataMgr.Instance.GetComponentDescriptionFromId("{11111111-2222-4333-8444-555555555555}", "1.0.0.0", true);
+
+            Assert.Equal(own, component.DescriptionFilePath);
+        }
+
+        [Fact]
+        public void ARollbackReportsWhetherItsUninstallAndReinstallSucceeded()
+        {
+            IInstallerComponent removed = StubComponent.Returning(InstallStatus.UninstallationSuccess);
+            var engine = DRAVEVIO.SolbeBex.Installer.Core.InstallerEngine.InstallerEngine.Instance;
+
+            Assert.Equal(InstallStatus.RollbackFailed, engine.RollbackComponent(removed, StubComponent.Returning(InstallStatus.InstallationFail)));
+            Assert.Equal(InstallStatus.RollbackSuccess, engine.RollbackComponent(removed, StubComponent.Returning(InstallStatus.InstallationSuccess)));
+        }
+
+        /// <summary>A component whose every call (Install, Uninstall, ...) returns the given status.</summary>
+        private sealed class StubComponent : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private readonly InstallStatus status;
+
+            private StubComponent(InstallStatus status) : base(typeof(IInstallerComponent))
+            {
+                this.status = status;
+            }
+
+            internal static IInstallerComponent Returning(InstallStatus status)
+            {
+                return (IInstallerComponent)new StubComponent(status).GetTransparentProxy();
+            }
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage message)
+            {
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(status, null, 0, null, (System.Runtime.Remoting.Messaging.IMethodCallMessage)message);
+            }
         }
     }
 
