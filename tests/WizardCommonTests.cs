@@ -74,5 +74,16 @@ namespace DRAVEVIO.Tests
             Assert.Equal(OptionSetType.Nothing, args.OptionSetSelected);
             Assert.Equal("zh-CHS", Parse("/d:" + scope + ",/l:zh").SelectedLanguage);
         }
+
+        [Fact]
+        public void AForeachOverACustomListKeepsItsItems()
+        {
+            var pages = new CustomList<string>(new[] { "start", "finish" });
+            foreach (string page in pages)
+            {
+            }
+
+            Assert.Equal(2, pages.Count);
+        }
     }
 }

@@ -117,7 +117,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
         /// <summary>
         /// Returns this instance without resetting it. A foreach run after another enumeration, or
         /// after navigation, starts from the current cursor. Disposing the enumerator at the end of
-        /// a foreach clears the list.
+        /// a foreach resets the cursor and keeps the items.
         /// </summary>
         public IEnumerator<T> GetEnumerator()
         {
@@ -212,7 +212,6 @@ namespace DRAVEVIO.SolbeBex.Installer.Wizard.Common
             if (disposing)
             {
                 this.Reset();
-                this.innerList.Clear();
             }
         }
 
