@@ -932,12 +932,16 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                                             if (verificationResult != VerifySignResult.Success)
                                             {
                                                 Log.Detailed.LogInformation("{0} could not be verified successfully.", sFile);
+                                                readComplete = true;
+                                                continue;
                                             }
                                         }
                                         catch(Exception e)
                                         {
                                             Log.Detailed.LogInformation("{0} could not be verified successfully.", sFile);
                                             Log.Detailed.LogInformation(e.Message);
+                                            readComplete = true;
+                                            continue;
                                         }
                                         codesysComp = XmlSerialzeHelper.DeserializeFromXml<CodesysPackageComponent>(sFile);
 
