@@ -162,8 +162,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
             {
                 if (VerifySign.VerifySignature(filePath, isLocal) != VerifySignResult.valid)
                 {
-                    Log.Detailed.HandleException(new IntegrityException());
                     Log.Detailed.LogInformation("{0} could not be verified successfully.", filePath);
+                    throw new IntegrityException();
                 }
             }
 

@@ -121,8 +121,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerDB
                 VerifySignResult verificationResult = VerifySign.VerifySignature(fileName, isDevelopment);
                 if (verificationResult != VerifySignResult.Success)
                 {
-                    Log.Detailed.HandleException(new IntegrityException());
                     Log.Detailed.LogInformation("{0} could not be verified successfully.", fileName);
+                    throw new IntegrityException();
                 }
             }
 
