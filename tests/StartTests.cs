@@ -89,6 +89,13 @@ namespace DRAVEVIO.Tests
         }
 
         [Fact]
+        public void ANewerInstallerTheUserDeclinesLetsThisSetupGoOn()
+        {
+            string versionFile = ServeReleases("2.0.0.0");
+            Assert.Equal("False, dialogs: Yes|No", Run(steps => steps.CheckForUpdate(versionFile, DialogResult.No)));
+        }
+
+        [Fact]
         public void TheServersReleaseNotesAreCopiedIntoTheOptionDescriptionScope()
         {
             server.Serve("StartReleaseNotes.abpkg", CoreData.MakePackage("OptionDescriptions/ReleaseNotes.html"));
@@ -130,8 +137,8 @@ namespace DRAVEVIO.Tests
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static;
         private readonly Type program = Assembly.LoadFrom(Path.Combine(StartTests.SetupDir, "Setup.exe")).GetType("DRAVEVIO.SolbeBex.Installer.Setup.Program", true);
 
-        /// <summary>CheckForUpdateAvailableAndLaunchNew on the given version description; its message boxes are answered Yes.</summary>
-        public string CheckForUpdate(string versionFile)
+        /// <summary>CheckForUpdateAvailableAndLaunchNew on the given version description; its message boxes get the given answer.</summary>
+        public string CheckForUpdate(string versionFile, DialogResult answer = DialogResult.Yes)
         {
             program.GetField("abVersionDescriptionFilePath", Private).SetValue(null, versionFile);
             var dialogs = new List<string>();
@@ -142,7 +149,7 @@ namespace DRAVEVIO.Tests
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(form => form.GetType().Name == "MessageBoxForm").ToList())
                     {
                         dialogs.Add(string.Join("|", box.Controls.OfType<Button>().Select(button => button.Text)));
-                        box.DialogResult = DialogResult.Yes;
+                        box.DialogResult = answer;
                     }
                 };
                 timer.Start();

@@ -260,8 +260,8 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                     Utility.IsFileExists(abVersionDescriptionFilePath) == true && 
                     Utility.IsFileExists(xmlOfflineInstallPath) == false)
                 {
-                    // A true result means a newer installer was offered. Even if the user declined
-                    // or the download failed, this instance exits with 0.
+                    // A true result means a newer installer was launched, and this instance exits
+                    // with 0. If the user declined or the download failed, the setup goes on.
                     updateAvailable = CheckForUpdateAvailableAndLaunchNew();
                     if (updateAvailable)
                     {
@@ -983,13 +983,15 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                         }
+
+                        return launchResult == 0;
                     }
                     else if (string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
                         Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile, null);
                     }
 
-                    return true;
+                    return false;
                 }
                 else if (updateCheck.IsPackagesUpdateAvailable && updateCheck.CheckForPackageUpdates())
                 {
