@@ -674,12 +674,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.UI
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                         }
+                        return launchResult == 0;
                     }
                     else if (string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
                         Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                     }
-                    return true;
+                    return false;
                 }
                 else if (updateCheck.IsPackagesUpdateAvailable && updateCheck.CheckForPackageUpdates())
                 {
