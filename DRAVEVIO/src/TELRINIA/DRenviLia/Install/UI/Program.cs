@@ -839,13 +839,15 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Install.UI
                         {
                             Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                         }
+
+                        return launchResult == 0;
                     }
                     else if (string.IsNullOrEmpty(updateCheck.LatestProductLink))
                     {
                         Utility.ShowErrorDialog(Resources.ErrorWhileDowloadingFile);
                     }
 
-                    return true;
+                    return false;
                 }
 
                 if (updateCheck.IsPackagesUpdateAvailable)
