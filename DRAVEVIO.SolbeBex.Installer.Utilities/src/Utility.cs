@@ -2031,8 +2031,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
                 }
 
                 Process[] silentPackageManagerProcesses = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
-                // The same package manager path is compared for the silent process too.
-                var silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
+                var silentPackageMgrExePath = InstallerUtilities.GetSilentPackageManagerExePath();
                 multiProcess = silentPackageManagerProcesses.ToList().FindAll(processObj => !string.IsNullOrEmpty(processObj.MainModule.FileName) && processObj.MainModule.FileName.Equals(silentPackageMgrExePath));
                 if (multiProcess.Count() > 0)
                 {

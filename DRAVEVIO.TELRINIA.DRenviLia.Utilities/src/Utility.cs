@@ -1751,7 +1751,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
                 }
 
                 currentlyRunningProcesses = Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
-                string silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
+                string silentPackageMgrExePath = InstallerUtilities.GetSilentPackageManagerExePath();
 
                 // current user specific Silent Package Manager path
                 processList = currentlyRunningProcesses.ToList().FindAll(processObj => (!string.IsNullOrEmpty(processObj.MainModule.FileName)) &&

@@ -1493,9 +1493,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Utilities
 
                 //// Check whether Silent Package Manager is running
                 packageManagerProcesses = System.Diagnostics.Process.GetProcessesByName(Constants.ProcessName_DRAVEVIOSilentPackageManager);
-                // The silent manager is matched against the same executable path as the normal
-                // package manager.
-                string silentPackageMgrExePath = InstallerUtilities.GetCodesysPackageManagerExePath();
+                string silentPackageMgrExePath = InstallerUtilities.GetSilentPackageManagerExePath();
 
                 objListProcess = packageManagerProcesses.ToList().FindAll(delegate(System.Diagnostics.Process processObj)
                 {
