@@ -11,8 +11,8 @@ using System.Globalization;
 namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
 {
     /// <summary>
-    /// Extracts a downloaded package; returns 0 when it succeeds or the file is missing, and -1
-    /// when the package is corrupt or an exception is thrown.
+    /// Extracts a downloaded package; returns 0 when it succeeds, and -1 when the file is missing,
+    /// the package is corrupt or an exception is thrown.
     /// </summary>
     public class ExtractPackageModel
     {
@@ -43,12 +43,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Model
             try
             {
                 downloadedFilePath = Path.Combine(InstallerDataMgr.Instance.PackagesDownloadsFolderPath, extractingComponent);
-                // A missing package is only logged and still returns 0, so callers cannot tell it
-                // apart from a successful extraction.
+                // A missing package marks the extraction as failed, as extraction is mandatory.
                 if (!File.Exists(downloadedFilePath))
                 {
                     WriteToLogAsExtractionTask(string.Format("Package {0} does not exist at location {1}.",
                         name, InstallerDataMgr.Instance.PackagesDownloadsFolderPath));
+                    InstallerDataMgr.Instance.InstallationStatus = InstallStatus.ExtractionFailed;
+                    return -1;
                 }
                 else
                 {
