@@ -352,12 +352,15 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Install.Pages.Controller
         /// </summary>
         private void InitDownloadCompXmlModelNodeList()
         {
-            // Only Maintenance downloads components, and the list and task are built only once per
-            // controller.
+            // Only Maintenance downloads components. The list is built only once per controller;
+            // the task is built on every call, as a task can be started only once.
             if (_model.WzdWorkflowType == WizardWorkflowTypes.Maintenance && _model.DownloadCompXmlModelNodeList == null)
             {
                 InitDownloadXmlTvModel();
                 _model.DownloadCompXmlModelNodeList = _model.DownloadXmlTvModel.GetAllOptionsComponents(false);
+            }
+            if (_model.WzdWorkflowType == WizardWorkflowTypes.Maintenance)
+            {
                 // The cancel source is passed as the task's state object, not as a
                 // CancellationToken, so the task itself is not tied to cancellation.
                 // DownloadComponents polls IsCancellationRequested instead. The task is created
