@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -151,6 +152,17 @@ namespace DRAVEVIO.Tests
 
             Install(string.Empty, null);
             Assert.Equal(ComponentInstalledStatus.Installed, setup.CheckIfComponentInstalled());
+        }
+
+        [Fact]
+        public void AKeyFileOfAnotherHashWithAHigherFileVersionIsANewerVersion()
+        {
+            // The tests' own assembly (file version 1.0.0.0) as a key file stated at 0.9.
+            var keyFiles = new Dictionary<string, Tuple<string, string>> { { "D41D8CD98F00B204E9800998ECF8427E", Tuple.Create(typeof(VersionCheckerTests).Assembly.Location, "0.9.0.0") } };
+            var setup = (ComponentVersionChecker)Activator.CreateInstance(typeof(ComponentVersionChecker).Assembly.GetType(typeof(ComponentVersionChecker).Namespace + ".SetupComponentVersionChecker"),
+                SetupId, string.Empty, "1.0.0.0", false, keyFiles, "1.0.0.0", "Sample Product", null, null);
+
+            Assert.Equal(ComponentInstalledStatus.NewerVersionInstalled, setup.CheckIfComponentInstalled());
         }
 
         [Fact]

@@ -635,13 +635,13 @@ namespace DRAVEVIO.DAB.DriveApplicationBuilder.VersionChecker
                         {
                             Version footprintVersion, installedVersion;
                             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(filePath);
-                            // A hash mismatch is tolerated as OlderVersionInstalled only when the
+                            // A hash mismatch is tolerated as NewerVersionInstalled only when the
                             // file's own version is above the recorded one; mismatches with a
                             // lower or equal file version report NotInstalled.
                             if ((Version.TryParse(keyFileIdPathColl[key].Item2, out footprintVersion))
                                 && (!string.IsNullOrEmpty(versionInfo.FileVersion)) && (Version.TryParse(versionInfo.FileVersion, out installedVersion)) && (footprintVersion < installedVersion))
                             {
-                                return ComponentInstalledStatus.OlderVersionInstalled;
+                                return ComponentInstalledStatus.NewerVersionInstalled;
                             }
                             return ComponentInstalledStatus.NotInstalled;
                         }

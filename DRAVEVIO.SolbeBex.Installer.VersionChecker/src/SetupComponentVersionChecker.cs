@@ -688,7 +688,7 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
 
         /// <summary>
         /// Every key file must exist and match its hash. For a file whose hash differs,
-        /// OlderVersionInstalled is returned when the file's FileVersion is higher than a version
+        /// NewerVersionInstalled is returned when the file's FileVersion is higher than a version
         /// of the form major.minor[.build[.revision]] in Item2, and NotInstalled otherwise.
         /// </summary>
         private ComponentInstalledStatus CheckIfFilesAreInstalled()
@@ -728,11 +728,11 @@ namespace DRAVEVIO.SolbeBex.Installer.VersionChecker
                                 && !string.IsNullOrEmpty(fileVers.FileVersion) && Version.TryParse(fileVers.FileVersion,out fileDetectionVers))
                             {
                                 // A file version higher than the stated one returns
-                                // OlderVersionInstalled; an equal or lower version, or one that
+                                // NewerVersionInstalled; an equal or lower version, or one that
                                 // cannot be parsed, reports NotInstalled.
                                 if (compVers < fileDetectionVers)
                                 {
-                                    return ComponentInstalledStatus.OlderVersionInstalled;
+                                    return ComponentInstalledStatus.NewerVersionInstalled;
                                 }
                             }
                             return ComponentInstalledStatus.NotInstalled;
