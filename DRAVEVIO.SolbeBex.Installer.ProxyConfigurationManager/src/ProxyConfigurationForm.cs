@@ -133,9 +133,9 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                                 continue;
                             }
                             ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
-                            // Keeps the first proxy that answered. Later successes, including
-                            // those from later calls on the same form, do not overwrite it.
-                            GetProxyAddressConfigured = string.IsNullOrEmpty(GetProxyAddressConfigured) ? proxy : GetProxyAddressConfigured;
+                            // Records the proxy that answered, in place of any address kept from
+                            // an earlier call on the same form.
+                            GetProxyAddressConfigured = proxy;
                             lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebResponse.StatusCode.ToString();
                             sbMsg.Append("Request was successful and status code is " + httpWebResponse.StatusCode.ToString());
                             sbMsg.AppendLine();

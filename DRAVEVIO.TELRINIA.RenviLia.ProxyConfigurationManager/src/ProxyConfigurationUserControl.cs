@@ -118,6 +118,8 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
      // The lookup result may hold several proxies separated by semicolons; each is tried in turn
      // against the destination.
      bool anyProxyPassed = false;
+     // An address kept from an earlier run is dropped, so the first proxy of this run is stored.
+     GetProxyAddressConfigured = null;
      foreach (string address in proxyAddressString.Split(';'))
      {
       try
