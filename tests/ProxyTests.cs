@@ -193,5 +193,48 @@ namespace DRAVEVIO.Tests
             Assert.False(handler.IsProxySettingsCancelled);
             Assert.Equal(new[] { "GET http://download.invalid/component.zip HTTP/1.1" }, requests);
         }
+
+        [Fact]
+        public void AProxyTypedWithItsPortInTheAddressKeepsNoPortOfAnEarlierAttempt()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            string port = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            listener.Stop();
+            var proxy = new HttpListener();
+            proxy.Prefixes.Add("http://*:" + port + "/");
+            proxy.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        proxy.GetContext().Response.Close();
+                    }
+                }
+                catch (HttpListenerException)
+                {
+                    // Stopped.
+                }
+            }) { IsBackground = true }.Start();
+
+            // The form as ProxyHandler keeps it: a first attempt with a port where no proxy answers, then the proxy
+            // typed as address:port with the port box empty.
+            var form = (Form)System.Activator.CreateInstance(typeof(ProxyHandler).Assembly.GetType(typeof(ProxyHandler).Namespace + ".ProxyConfigurationForm"), "http://download.invalid/component.zip");
+            ((RadioButton)form.Controls.Find("rbManualConfig", true)[0]).Checked = true;
+            // Found once: OK closes the form, which takes its controls off it.
+            Control address = form.Controls.Find("tbProxyAddress", true)[0], portBox = form.Controls.Find("tbPortAddress", true)[0];
+            foreach (string[] typed in new[] { new[] { "127.0.0.1", "1" }, new[] { "127.0.0.1:" + port, "" } })
+            {
+                address.Text = typed[0];
+                portBox.Text = typed[1];
+                form.GetType().GetMethod("btnOk_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, System.EventArgs.Empty });
+            }
+            proxy.Stop();
+
+            Assert.Equal(ProxyConfiguredStatus.Passed, form.GetType().GetProperty("ProxyConfigurationStatus").GetValue(form));
+            Assert.Equal(0, form.GetType().GetProperty("GetProxyPortAddress").GetValue(form));
+        }
     }
 }

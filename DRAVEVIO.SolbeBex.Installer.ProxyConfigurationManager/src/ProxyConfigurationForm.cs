@@ -133,9 +133,10 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                                 continue;
                             }
                             ProxyConfigurationStatus = ProxyConfiguredStatus.Passed;
-                            // Records the proxy that answered, in place of any address kept from
-                            // an earlier call on the same form.
+                            // Records the proxy that answered, in place of any address and port
+                            // kept from an earlier call on the same form; its port is in the address.
                             GetProxyAddressConfigured = proxy;
+                            GetProxyPortAddress = 0;
                             lblConfigStatusResult.Text = "Request was successful and status code is " + httpWebResponse.StatusCode.ToString();
                             sbMsg.Append("Request was successful and status code is " + httpWebResponse.StatusCode.ToString());
                             sbMsg.AppendLine();
@@ -209,13 +210,14 @@ namespace DRAVEVIO.SolbeBex.Installer.ProxyConfigurationManager
                     {
                         sbMsg.Append("Port Address given by user is  " + portAddrs.ToString());
                         webRequest.Proxy = new WebProxy(proxyAddrs, portAddrs);
-                        // Stored only for a non-zero port. Otherwise the earlier value, initially
-                        // 0, stays.
+                        // Stored here for a non-zero port and as 0 below, so no port of an
+                        // earlier attempt stays.
                         GetProxyPortAddress = portAddrs;
                     }
                     else
                     {
                         webRequest.Proxy = new WebProxy(proxyAddrs);
+                        GetProxyPortAddress = portAddrs;
                     }
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                     httpWebResponse = webRequest.GetResponse() as HttpWebResponse;

@@ -118,8 +118,10 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
      // The lookup result may hold several proxies separated by semicolons; each is tried in turn
      // against the destination.
      bool anyProxyPassed = false;
-     // An address kept from an earlier run is dropped, so the first proxy of this run is stored.
+     // An address and port kept from an earlier run are dropped, so the first proxy of this run is
+     // stored; its port is in the address.
      GetProxyAddressConfigured = null;
+     GetProxyPortAddress = 0;
      foreach (string address in proxyAddressString.Split(';'))
      {
       try
@@ -245,6 +247,7 @@ namespace DRAVEVIO.TELRINIA.RenviLia.ProxyConfigurationManager
      else
      {
       webRequest.Proxy = new WebProxy(proxyAddress);
+      GetProxyPortAddress = portAddress;
      }
 
 
