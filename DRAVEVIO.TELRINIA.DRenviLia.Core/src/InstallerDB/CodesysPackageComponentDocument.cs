@@ -90,8 +90,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 						Text descriptionText = this.componentXml.Strings.ToList().Find(str => str.id.ToString(CultureInfo.CurrentUICulture).Equals(this.componentXml.General.Description.Trim().Trim('$')));
 						this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
 						// The description may be a file path relative to the description file. If
-						// so, it is made absolute against that file's folder.
-						if (InstallerModelHelper.CheckDescriptionStringType(this.description, this.descriptionFilePath) == DescriptionStringType.FilePath)
+						// so, it is made absolute against that file's folder, once that path is set.
+						if (!string.IsNullOrEmpty(this.descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(this.description, this.descriptionFilePath) == DescriptionStringType.FilePath)
 						{
 							this.description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this.descriptionFilePath), this.description));
 						}

@@ -224,8 +224,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                     this.description = InstallerModelHelper.GetLocalizedStringFromPkgDescXml(descriptionText);
 
                     // A description that resolves to a relative path is made absolute against the
-                    // folder of descriptionFilePath.
-                    if (InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DriveApplicationBuilder.VersionChecker.InstallerDB.DescriptionStringType.RelativePath)
+                    // folder of descriptionFilePath, once that path is set.
+                    if (!string.IsNullOrEmpty(descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(description, descriptionFilePath) == DriveApplicationBuilder.VersionChecker.InstallerDB.DescriptionStringType.RelativePath)
                     {
                         description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(descriptionFilePath), description));
                     }

@@ -166,8 +166,8 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
 
                     // _descriptionFilePath is still null while the constructor runs, because it is
                     // only set through the property afterwards. This text-file branch therefore
-                    // gets a null path.
-                    if (InstallerModelHelper.CheckDescriptionStringType(this._description, this._descriptionFilePath) == DescriptionStringType.TextFile)
+                    // is skipped while the path is not set.
+                    if (!string.IsNullOrEmpty(this._descriptionFilePath) && InstallerModelHelper.CheckDescriptionStringType(this._description, this._descriptionFilePath) == DescriptionStringType.TextFile)
                     {
                         this._description = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(this._descriptionFilePath), this._description));
                     }
