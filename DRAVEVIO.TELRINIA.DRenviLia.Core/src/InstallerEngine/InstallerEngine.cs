@@ -136,12 +136,13 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerEngine
 
         public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
-            // Uninstalls the new component before reinstalling the original. Both statuses are
-            // discarded, so the method always returns None.
-            UninstallComponent(newComponent);
+            // Uninstalls the new component before reinstalling the original. The rollback
+            // succeeds only when both steps succeed.
+            InstallStatus uninstallStatus = UninstallComponent(newComponent);
 
-            InstallComponent(originalComponent);
-            return InstallStatus.None;
+            InstallStatus reinstallStatus = InstallComponent(originalComponent);
+            return uninstallStatus == InstallStatus.UninstallationSuccess && (reinstallStatus == InstallStatus.InstallationSuccess || reinstallStatus == InstallStatus.InstallationSuccessRebootRequired
+                || reinstallStatus == InstallStatus.InstallationSuccessRebootInitiated || reinstallStatus == InstallStatus.AlreadyInstalled) ? InstallStatus.RollbackSuccess : InstallStatus.RollbackFailed;
         }
 
         private static string QuoteArgument(string value)

@@ -145,12 +145,13 @@ namespace DRAVEVIO.TELRINIA.RenviLia.Core.InstallerEngine
         public InstallStatus RollbackComponent(IInstallerComponent newComponent, IInstallerComponent originalComponent)
         {
             //Uninstall new component
-            UninstallComponent(newComponent);
+            InstallStatus uninstallStatus = UninstallComponent(newComponent);
             //Install originally installed component
-            InstallComponent(originalComponent);
-            // The new component is uninstalled before the original is reinstalled. Neither step's
-            // status is checked, so the result is always None.
-            return InstallStatus.None;            
+            InstallStatus reinstallStatus = InstallComponent(originalComponent);
+            // The new component is uninstalled before the original is reinstalled. The rollback
+            // succeeds only when both steps succeed.
+            return uninstallStatus == InstallStatus.UninstallationSuccess && (reinstallStatus == InstallStatus.InstallationSuccess || reinstallStatus == InstallStatus.InstallationSuccessRebootRequired
+                || reinstallStatus == InstallStatus.InstallationSuccessRebootInitiated || reinstallStatus == InstallStatus.AlreadyInstalled) ? InstallStatus.RollbackSuccess : InstallStatus.RollbackFailed;
         }
 
         /// <summary>
