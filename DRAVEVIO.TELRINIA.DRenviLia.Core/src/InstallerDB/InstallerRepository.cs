@@ -968,6 +968,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         version.Trim(),
                                         exact);
 
+                                    if (setupComp != null)
+                                    {
+                                        var describedSetup = XmlSerialzeHelper.DeserializeFromXml<SetupComponent>(compDescFilePath);
+                                        if (describedSetup == null || !string.Equals(describedSetup.General.ID.Trim(), setupComp.General.ID.Trim()) || !string.Equals(describedSetup.General.Version.Trim(), setupComp.General.Version.Trim()))
+                                        {
+                                            readComplete = true;
+                                            continue;
+                                        }
+                                    }
+
                                     if (setupComp == null)
                                     {
                                         if (!IsDescriptionVerified(compDescFilePath, isLocal))
@@ -1019,6 +1029,16 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Core.InstallerDB
                                         new Guid(id.Trim()),
                                         version.Trim(),
                                         exact);
+
+                                    if (fileComp != null)
+                                    {
+                                        var describedFileList = XmlSerialzeHelper.DeserializeFromXml<FileListComponent>(compDescFilePath);
+                                        if (describedFileList == null || !string.Equals(describedFileList.General.ID.Trim(), fileComp.General.ID.Trim()) || !string.Equals(describedFileList.General.Version.Trim(), fileComp.General.Version.Trim()))
+                                        {
+                                            readComplete = true;
+                                            continue;
+                                        }
+                                    }
 
                                     if (fileComp == null)
                                     {
