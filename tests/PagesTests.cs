@@ -335,6 +335,15 @@ namespace DRAVEVIO.Tests
         }
 
         [Fact]
+        public void APackageThatCannotBeExtractedFailsTheExtraction()
+        {
+            string package = Path.Combine(folder, "Customer.abpkg");
+            File.WriteAllText(package, "not a zip archive");
+
+            Assert.Throws<InvalidDataException>(() => DRAVEVIO.SolbeBex.Installer.Pages.ZipHelper.ExtractCustomExntPackage(package, dstFolderPath: extracted));
+        }
+
+        [Fact]
         public void TheUninstallPageRemovesTheComponentsOfADroppedOption()
         {
             if (RunInSetupDomain())

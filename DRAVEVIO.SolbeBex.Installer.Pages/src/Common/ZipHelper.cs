@@ -323,8 +323,9 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
 
         /// <summary>
         /// Extracts a package whose extension is not ".zip" by setting the custom-extension flag
-        /// for the duration of the call. Failures are logged and not rethrown, so callers cannot
-        /// detect them from an exception.
+        /// for the duration of the call. Failures are logged and rethrown, so callers do not go on as
+        /// if the package was extracted. A missing package file is skipped by ExtractZipFile without
+        /// an exception.
         /// </summary>
         public static void ExtractCustomExntPackage(string srcZipFilePath,
             string searchPattern = "*.*",
@@ -346,6 +347,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Pages
             catch (Exception ex)
             {
                 Log.Detailed.LogInformation("Package at {0} is failed to  extract to the location {1}. {2}", srcZipFilePath, dstFolderPath, ex.Message);
+                throw;
             }
             finally
             {
