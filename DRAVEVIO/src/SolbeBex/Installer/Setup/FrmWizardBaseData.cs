@@ -1116,7 +1116,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Setup
         /// <param name="disposing">true for disposing</param>
         protected virtual void Dispose(bool disposing)
         {
-            // The page list is released only on an explicit Dispose. The finalizer path leaves
+            // The page list is reset only on an explicit Dispose. The finalizer path leaves
             // managed objects alone, because they may already have been finalized.
             if (disposing && wzdPageList != null)
             {
