@@ -318,6 +318,27 @@ namespace DRAVEVIO.Tests
 
             Assert.Throws<IntegrityException>(() => InstallerDataMgr.Instance.CreateRepository(InstallMode.Install, false));
         }
+
+        [Fact]
+        public void ACopyWithoutOverwriteKeepsAFileAlreadyThere()
+        {
+            string from = Directory.CreateDirectory(Path.Combine(folder, "New")).FullName;
+            string to = Directory.CreateDirectory(Path.Combine(folder, "Old")).FullName;
+            File.WriteAllText(Path.Combine(from, "Base.OptionSetDesc"), "new");
+            File.WriteAllText(Path.Combine(to, "Base.OptionSetDesc"), "old");
+            int retries = DRAVEVIO.TELRINIA.GAC.Utilities.Retry.RetryHelper.NoOfRetries;
+            DRAVEVIO.TELRINIA.GAC.Utilities.Retry.RetryHelper.NoOfRetries = 0;
+            try
+            {
+                Assert.ThrowsAny<IOException>(() => Utility.CopyDirectoryWithRetry(from, to, false));
+            }
+            finally
+            {
+                DRAVEVIO.TELRINIA.GAC.Utilities.Retry.RetryHelper.NoOfRetries = retries;
+            }
+
+            Assert.Equal("old", File.ReadAllText(Path.Combine(to, "Base.OptionSetDesc")));
+        }
     }
 
     /// <summary>

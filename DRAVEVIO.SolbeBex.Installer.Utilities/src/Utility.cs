@@ -2681,9 +2681,7 @@ namespace DRAVEVIO.SolbeBex.Installer.Utilities
         {
             RetryHelper.DoWithRetry(() =>
             {
-				// Existing files are always overwritten; the overwrite parameter is not passed
-				// through.
-				Microsoft.VisualBasic.FileIO.FileSystem.CopyDirectory(sourceDirectoryName, destinationDirectoryName, true);
+				Microsoft.VisualBasic.FileIO.FileSystem.CopyDirectory(sourceDirectoryName, destinationDirectoryName, overwrite);
 
             }, true);
         }

@@ -2428,7 +2428,7 @@ namespace DRAVEVIO.TELRINIA.DRenviLia.Utilities
         public static void CopyDirectoryWithRetry(string sourceDirectoryName, string destinationDirectoryName, bool overwrite)
         {
             RetryHelper.DoWithRetry(
-            () => Microsoft.VisualBasic.FileIO.FileSystem.CopyDirectory(sourceDirectoryName, destinationDirectoryName, true), true);  
+            () => Microsoft.VisualBasic.FileIO.FileSystem.CopyDirectory(sourceDirectoryName, destinationDirectoryName, overwrite), true);  
         }
 
         /// <summary>
